@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using Android.Content;
+using BrineNex.Mobile.Core;
+using UtilsLite.Diagnostics;
+
+namespace BrineNex.Mobile.Infrastructure
+{
+    /// <summary>
+    /// Process-wide map from request code to handler; the lock guards each access.
+    /// </summary>
+    public static class ActivityResultHandlerRegistry
+    {
+        static readonly Dictionary<int, IActivityResultHandler> ms_handlerMap = new Dictionary<int, IActivityResultHandler>();
+
+        public static void Register(IActivityResultHandler handler)
+        {
+            Check.That<PreCondition>().WithId("710201000320").IsNotNull(handler);
+            
+            lock (ms_handlerMap)
+            {
+                // Registering the same request code again replaces the earlier handler.
+                ms_handlerMap[handler.RequestCode] = handler;
+            }
+        }
+
+        public static void Unregister(IActivityResultHandler handler)
+        {
+            Check.That<PreCondition>().WithId("710201000321").IsNotNull(handler);
+
+            lock (ms_handlerMap)
+            {
+                // Removes by request code, so it also removes a different handler registered later
+                // under the same code.
+                ms_handlerMap.Remove(handler.RequestCode);
+            }
+        }
+
+        public static IActivityResultHandler GetHandler(int requestCode)
+        {
+            lock (ms_handlerMap)
+            {
+                // The indexer throws KeyNotFoundException for an unregistered code instead of
+                // returning null.
+                var item = ms_handlerMap[requestCode];
+                return item;
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+
+using Android.App;
+using Android.Graphics;
+
+using AndroidX.Core.Content.Resources;
+
+using UtilsLite.Diagnostics;
+
+namespace BrineNex.Mobile.Infrastructure
+{
+	public static class FontManager
+	{
+		private static IFontManager ms_current;
+		public static IFontManager Current
+		{ 
+			get
+			{
+				return ms_current;
+			}
+			set
+			{
+				Check.That<PreCondition>().WithId("710201000329").IsNotNull(value);
+
+				ms_current = value;
+			}
+		}
+	}
+
+	public class FontManagerImpl : IFontManager
+	{
+		public Typeface GetTypeface(eFontTypes font)
+		{
+			switch (font)
+			{
+				case eFontTypes.Regular:
+					// Fonts are loaded from raw resource ids, so these constants must match the
+					// generated resource table.
+					return ResourcesCompat.GetFont(Application.Context, k_regularFont);
+
+				case eFontTypes.Bold:
+					return ResourcesCompat.GetFont(Application.Context, k_boldFont);
+
+				default:
+					// Only the regular and bold font types are supported.
+					throw new ArgumentOutOfRangeException(nameof(font), font, null);
+			}
+		}
+
+		private const int k_boldFont = 2131230720;
+		private const int k_regularFont = 2131230723;
+	}
+}

@@ -1,0 +1,33 @@
+using Android.Graphics;
+
+namespace BrineNex.Mobile.Infrastructure
+{
+  /// <summary>
+  /// Maps a font weight to a loaded typeface.
+  /// </summary>
+  public interface IFontManager
+  {
+    Typeface GetTypeface(eFontTypes font);
+  }
+
+  public enum eFontTypes
+  {
+    Regular,
+    Bold
+  }
+
+  /// <summary>
+  /// Values start at 1, so 0 never names a font.
+  /// </summary>
+  public enum eFont
+  {
+    AvenirNextLTProBold = 1,
+    AvenirNextLTProDemi,
+    AvenirNextLTProRegular,
+    OneBold,
+    OneRegular,
+    ProximaNovaBold,
+    ProximaNovaRegular,
+    ProximaNovaXbold,
+  }
+}

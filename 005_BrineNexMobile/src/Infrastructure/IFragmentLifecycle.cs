@@ -1,0 +1,11 @@
+namespace BrineNex.Mobile.Infrastructure
+{
+  /// <summary>
+  /// Start and stop hooks for fragments in a swipeable container.
+  /// </summary>
+  public interface IFragmentLifecycle
+  {
+    void OnStopFragment(bool swipeOccurred);
+    void OnStartFragment(Android.OS.Bundle bundle, bool swipeOccurred);
+  }
+}

@@ -1,0 +1,12 @@
+using BrineNex.Mobile.Entities;
+
+namespace BrineNex.Mobile.Core.Operations
+{
+	public interface IPredictor
+	{
+		/// <summary>
+		/// Updates zoneData in place. Nothing is returned.
+		/// </summary>
+		void Predict(ZoneData zoneData);
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using BrineNex.Mobile.Communications;
+using BrineNex.Mobile.Entities;
+using UtilsLite;
+using UtilsLite.Diagnostics;
+using UtilsLite.Extensions;
+
+namespace BrineNex.Mobile.Core
+{
+	public class AppState : DiagnosableObject, IReadOnlyAppState
+	{
+		public AppState ( ) {
+			Reset ( );
+		}
+
+		public event EventHandler WriteAccessChanged;
+
+		public event EventHandler CurrentZoneChanged;
+
+		public event EventHandler CurrentGatewayChanged;
+
+		public AppStateSnapshot TakeSnapshot ( ) {
+			return new AppStateSnapshot ( PlantEnvironment, AuthToken, AppOptions );
+		}
+
+		public AuthToken AuthToken { 
+			get { 
+				return m_authToken; 
+			} 
+			set {
+				Check.That<PreCondition> ( ).WithId ( "710201000619" ).IsNotNull ( value ); 
+				m_authToken = value;
+			}
+		}
+
+		public PlantEnvironment PlantEnvironment {
+			get { return m_plantEnvironment; }
+			set { 
+				if ( value == null ) {
+					m_plantEnvironment = null;
+					return;
+				}
+				var gatewayChanged = value.CurrentGatewayId != CurrentGatewayId;
+				var zoneChanged = value.CurrentZoneNum != CurrentZoneNumber;
+				m_plantEnvironment = value;
+
+				if ( gatewayChanged ) {
+					CurrentGatewayChanged.InvokeIfNotNull(this);
+				}
+				else if ( zoneChanged ) {
+					CurrentZoneChanged.InvokeIfNotNull ( this );
+				}
+			}
+		}
+
+		public String CurrentGatewayId {
+			get {
+				if ( m_plantEnvironment == null ) {
+					return String.Empty;
+				}
+				return m_plantEnvironment.CurrentGatewayId;
+			} 
+		}
+
+		public Int32 CurrentZoneNumber {
+			get {
+				if ( m_plantEnvironment == null ) {
+					return -1;
+				}
+				return m_plantEnvironment.CurrentZoneNum;
+			}
+		}
+
+		public eGwSystemType CurrentSystemType {
+			get {
+				if ( m_plantEnvironment == null ) {
+					return EnumHelper<eGwSystemType>.Invalid;
+				}
+				return m_plantEnvironment.CurrentSystemType;
+			}
+		}
+
+		public Boolean IsGalileo {
+			get { return CurrentSystemType == eGwSystemType.GAS || CurrentSystemType == eGwSystemType.HP; }
+		}
+		public Boolean DemoMode { get; set; }
+
+		public Boolean WriteAccess {
+			get { return m_writeAccess; }
+			set {
+				if ( m_writeAccess == value ) {
+					return;
+				}
+				m_writeAccess = value;
+				WriteAccessChanged.InvokeIfNotNull ( this );
+			}
+		}
+
+		public void Reset ( ) {
+			AuthToken = AuthToken.None;
+			m_plantEnvironment = null;
+			WriteAccess = false;
+			AppOptions = AppOptions.None;
+		}
+
+		public IAppOptions AppOptions {
+			get { return m_appOptions; }
+			set {
+				Check.That<PreCondition> ( ).WithId ( "150210172026" ).IsNotNull ( value );
+				m_appOptions = value;
+			}
+		}
+
+		public string CloudRegistrationId
+		{
+			get { return m_cloudRegistrationId; }
+			set { m_cloudRegistrationId = value;
+				var regIdToLog = value;
+				if ( regIdToLog.IsNullOrBlank( ) ) {
+					regIdToLog = "<NULL>";
+				}
+				Logger.WriteInfo("CloudRegistrationId: " + regIdToLog);
+			}
+		}
+
+		AuthToken m_authToken;
+
+		bool m_writeAccess;
+		IAppOptions m_appOptions;
+		string m_cloudRegistrationId;
+		PlantEnvironment m_plantEnvironment;
+	}
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace BrineNex.Mobile.Core.Broker
+{
+	public interface IBrokerChannelDialer
+	{
+		Task ConnectAsync();
+
+		Task DisconnectAsync();
+	}
+}

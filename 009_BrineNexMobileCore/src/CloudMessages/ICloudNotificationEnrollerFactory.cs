@@ -1,0 +1,7 @@
+namespace BrineNex.Mobile.Core.CloudMessages
+{
+	public interface ICloudNotificationEnrollerFactory
+	{
+		ICloudNotificationEnroller Create();
+	}
+}

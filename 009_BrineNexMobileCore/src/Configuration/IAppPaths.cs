@@ -1,0 +1,17 @@
+namespace BrineNex.Mobile.Core.Configuration
+{
+	public interface IAppPaths
+	{
+		string LogsFolderPath { get; }
+
+		string DbFolderPath { get; }
+
+		string LogFilePath { get; }
+
+		string ExceptionsLogFilePath { get; }
+
+		string GetDbFilePath(int version);
+
+		string TmpFolderPath { get; }
+	}
+}

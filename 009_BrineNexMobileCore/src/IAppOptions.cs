@@ -1,0 +1,25 @@
+namespace BrineNex.Mobile.Core
+{
+	public interface IAppOptions
+	{
+		bool UseTestBackend { get; }
+
+		bool UseAlternativeFtpSetup { get; }
+
+		bool QuickCacheExpiration { get; }
+
+		bool SendErrorReportEnabled { get; }
+
+		bool DebugLoggingEnabled { get; }
+
+		bool StatisticsDisabled { get; }
+
+		bool UseCdnAliasServerUrl { get; }
+
+		bool NotCommunicateWithBackendOverSsl { get; }
+
+		bool NotValidateSslCert { get; }
+
+		bool DeveloperMode { get; }
+	}
+}

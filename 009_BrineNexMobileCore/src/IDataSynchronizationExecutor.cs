@@ -1,0 +1,21 @@
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BrineNex.Mobile.Core {
+	/// <summary>
+	/// Declaration order runs from High to Low.
+	/// </summary>
+	public enum eExecutorPriority {
+		High,
+		Medium,
+		Low,
+	}
+
+	public interface IDataSynchronizationExecutor {
+		eExecutorPriority Priority { get; }
+		/// <summary>
+		/// Runs against a snapshot of the app state and should honour cancellation.
+		/// </summary>
+		Task Execute(AppStateSnapshot appState, CancellationToken cancellationToken);
+	}
+}

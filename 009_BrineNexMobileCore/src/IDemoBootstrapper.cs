@@ -1,0 +1,7 @@
+namespace BrineNex.Mobile.Core
+{
+	public interface IDemoBootstrapper
+	{
+		void Run();
+	}
+}

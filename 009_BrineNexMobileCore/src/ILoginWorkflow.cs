@@ -1,0 +1,22 @@
+using System.Threading;
+using System.Threading.Tasks;
+using BrineNex.Common.Communications.Models;
+
+namespace BrineNex.Mobile.Core
+{
+	public interface ILoginWorkflow
+	{
+		/// <summary>
+		/// Returns a workflow result rather than throwing; MultiPlant means CompleteLogin must
+		/// follow with the chosen gateway.
+		/// </summary>
+		Task<eLoginWorkflowResult> Login(string usr, string pwd,
+			bool rememberMe, eMobileOperatingSystemDTO operatingSystem, 
+			System.Version appVersion, string appId, CancellationToken cancellationToken);
+
+		/// <summary>
+		/// Finishes a login that stopped at MultiPlant, using the chosen gateway id.
+		/// </summary>
+		Task<eLoginWorkflowResult> CompleteLogin(string gatewayId, CancellationToken cancellationToken);
+	}
+}

@@ -1,0 +1,9 @@
+using System.Globalization;
+
+namespace BrineNex.Mobile.Core.Infrastructure
+{
+	public interface IAppEnvironment
+	{
+		CultureInfo SystemCulture { get; }
+	}
+}

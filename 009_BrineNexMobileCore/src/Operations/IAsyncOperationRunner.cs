@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace BrineNex.Mobile.Core.Operations
+{
+	public interface IAsyncOperationRunner
+	{
+		Task RunAsync(AsyncOperationBase operation);
+	}
+}

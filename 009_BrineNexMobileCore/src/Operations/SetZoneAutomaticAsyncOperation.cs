@@ -1,0 +1,20 @@
+using UtilsLite.Diagnostics;
+using UtilsLite.Patterns;
+using BrineNex.Mobile.Communications.Proxies;
+using BrineNex.Mobile.Entities;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BrineNex.Mobile.Core.Operations
+{
+    /// <summary>
+    /// Sets the current zone to Automatic; the app state is the first AppStateSnapshot in args.
+    /// </summary>
+    public class SetZoneAutomaticAsyncOperation : SetZoneModeAsyncOperationBase
+    {
+        public SetZoneAutomaticAsyncOperation(IEnumerable<object> args)
+            : base(args.OfType<AppStateSnapshot>().FirstOrDefault(), eZoneMode.Automatic)
+        {
+        }
+    }
+}

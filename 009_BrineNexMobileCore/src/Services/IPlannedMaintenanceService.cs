@@ -1,0 +1,17 @@
+using BrineNex.Mobile.Core.Services.CachePolicies;
+using BrineNex.Mobile.Entities;
+using System.Threading;
+using System.Threading.Tasks;
+using BrineNex.Mobile.Communications.Proxies.PlannedMaintenance;
+using UtilsLite;
+using UtilsLite.Diagnostics;
+using BrineNex.Mobile.Communications;
+
+namespace BrineNex.Mobile.Core.Services {
+    public interface IPlannedMaintenanceService {
+        /// <summary>
+        /// The cache policy decides whether the maintenance status is fetched again.
+        /// </summary>
+        Task<IResultInfo<PlannedMaintenance>> StatusPlannedMaintenanceAsync(ICacheExpirationPolicy policy, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrineNex.Mobile.Core.WiFiConfiguration
+{
+	public interface IWiFiManager
+	{
+		string CurrentSsid();
+
+		string CurrentGateway();
+	}
+}

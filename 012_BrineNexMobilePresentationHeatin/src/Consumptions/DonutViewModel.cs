@@ -1,0 +1,448 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BrineNex.Common.UnitOfMeasures;
+using BrineNex.Mobile.Core;
+using BrineNex.Mobile.Core.Infrastructure;
+using BrineNex.Mobile.Core.Services;
+using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Entities.Infrastructure;
+using BrineNex.Mobile.Entities.Repos;
+using BrineNex.Mobile.Presentation.Heating.Infrastructure;
+using BrineNex.Mobile.Presentation.Infrastructure;
+using UtilsLite;
+using UtilsLite.Diagnostics;
+using UtilsLite.Extensions;
+using UtilsLite.Patterns;
+using UtilsLite.Patterns.Mvvm;
+
+namespace BrineNex.Mobile.Presentation.Heating.Consumptions
+{
+    public class DonutViewModel : VwModelBase
+    {
+        public ObservableProperty<eViewMode> ViewMode { get; protected set; }
+        public ObservableProperty<DonutData> ChartData { get; protected set; }
+        public ObservableProperty<bool> CanSwitchToCurrencyView { get; protected set; }
+        public ObservableProperty<bool> IsDataAvaible { get; protected set; }
+        public ObservableProperty<string> Unit { get; protected set; }
+        public ObservablePropertyEx<decimal> BoilerElectricity { get; protected set; }
+        public readonly Injectable<IEnergyConverterRepository> EnergyConverterRepository = new Injectable<IEnergyConverterRepository>();
+        public readonly Injectable<IDataItemService> DataItemService = new Injectable<IDataItemService>();
+        public readonly Injectable<IGasTypeTextProvider> GasTypeTextProvider = new Injectable<IGasTypeTextProvider>();
+        public ObservableProperty<eEnergyAccountPeriod> Period { get; protected set; }
+        public eEnergy Energy { get; }
+
+        public DonutViewModel( eEnergy energy )
+            : base( isSettingsPage: false ) 
+        {
+            Check.That<PreCondition>().WithId( "191121135437" ).IsTrue( EnumUtils.IsValid( energy ) );
+            Energy = energy;
+            ViewMode.Value = eViewMode.Energy;
+            IsDataAvaible.Value = false;
+            m_dbEventSuppressor.Survived += _Handle_DbEventSuppressor_Survived;
+        }
+
+        public override void Refresh()
+        {
+            var options = PeriodOptions().ToArray();
+            var gatewayId = AppState.@_.CurrentGatewayId;
+            var plant = Database.@_.Plants.Get(gatewayId);
+            if ( plant.IsBsb )
+                return;
+            var features = Database.@_.PlantFeatures.GetOrDefault(gatewayId);
+            var settings = Database.@_.ConsumptionSettings.GetOrDefault(features.GatewayId);
+            CanSwitchToCurrencyView.Value = _CanSwitchToCurrencyView(features, settings);
+
+            // Falls back to the first option when the selected period is not offered. The first
+            // option is Current on API version 8 and later, otherwise LastMonths. PeriodOptions
+            // always yields LastMonths, so options is never empty.
+            var period = options.Where(x => x.Key == Period.Value).Any()
+                ? options.Where(x => x.Key == Period.Value).First().Key
+                : options.First().Key;
+
+            var accounts = Database.@_.EnergyAccounts.Where(gatewayId, period);
+
+            var set = _Usages( features ).ToHashSet();
+            if ( plant.MqttApiVersion >= 8 )
+            {
+                set = set.Concat( _UsagesApi8( features ) ).ToHashSet();
+            }
+
+            // This period block replaces the feature-based usage set for LastMonths. For the
+            // current period it only adds the ventilation filter. So the feature checks above
+            // decide the usages only for the current period.
+            if ( period == eEnergyAccountPeriod.LastMonths )
+            {
+                if ( Energy == eEnergy.VmcElectricity )
+                {
+                    set = new HashSet<eEnergyUsage> { eEnergyUsage.VmcOperation, eEnergyUsage.VmcElectricity }; // (vmc R2) 
+                }
+                else
+                {
+                    set = new HashSet<eEnergyUsage> { eEnergyUsage.Ch, eEnergyUsage.Cool, eEnergyUsage.Dhw };
+                }
+            }
+            else
+            {
+                if ( Energy == eEnergy.VmcElectricity )
+                {
+                    set = new HashSet<eEnergyUsage> { eEnergyUsage.VmcOperation, eEnergyUsage.VmcElectricity };
+                }
+                else
+                {
+                    // Ventilation usages are removed so they never enter the gas or electricity
+                    // donut. They are shown only when Energy is VmcElectricity.
+                    var vmcSet = new HashSet<eEnergyUsage> { eEnergyUsage.VmcOperation, eEnergyUsage.VmcElectricity };
+                    set = set.Where( x => !vmcSet.Contains( x ) ).ToHashSet();
+                }
+            }
+
+            var dictionary = new Dictionary<eChartSeries, decimal>();
+
+            var boilerElectricity = 0M;
+            var isBoilerVisible = false;
+            // Only usages in the final set are summed. Accounts whose usage maps to no series
+            // still add to boiler electricity before being skipped below.
+            foreach ( var account in accounts.Where( x => set.Contains( x.Usage ) ) )
+            {
+                if ( plant.MqttApiVersion >= 8 )
+                {
+                    // On API version 8 and later, boiler electricity comes only from the two
+                    // dedicated boiler-electricity usages. Those usages map to no series, so they
+                    // never reach the donut.
+                    if ( account.Usage == eEnergyUsage.CondensationBoilerElectricity || account.Usage == eEnergyUsage.HybridCondensationBoilerElectricity )
+                    {
+                        boilerElectricity += account.Electric;
+                        isBoilerVisible = true;
+                    }
+                }
+                else 
+                {
+                    // On older APIs every selected account adds its Electric value on a
+                    // condensation plant. Example: Ch with 3 kWh and Dhw with 2 kWh gives 5 kWh of
+                    // boiler electricity.
+                    if ( features.HeatingType() == eHeatingType.Condensation )
+                    {
+                        boilerElectricity += account.Electric;
+                        isBoilerVisible = true;
+                    }
+                }
+
+                var series = _SeriesFromUsage(account.Usage);
+                if ( series.IsInvalid() ) 
+                    continue;
+
+                switch ( Energy )
+                {
+                    case eEnergy.ConsumedGas:
+                    {
+                        // Several usages can map to the same series, so values accumulate per
+                        // series. Example: Ch 4 and HybridHp 6 both go to the Ch slice, which
+                        // reads 10.
+                        var seriesGas = dictionary.GetValueOrAdd(series, () => 0M);
+                        // The converter depends on the configured gas type. Account gas is held in
+                        // kWh and converted to the unit the user chose. This reads settings
+                        // without a null check, although GetOrDefault is used to load them.
+                        var gas = EnumMapper.Map( settings.GasType ).To<eGasGenre>( false );
+                        var converter = EnergyConverterRepository.@_.For(gas);
+                        var gasConverted = MeteringDataHelper.KwhToGasEnergyUnit(account.Gas, settings.GasEnergyUnit,converter);
+                        seriesGas += gasConverted;
+                        dictionary[ series ] = seriesGas;
+                        break;
+                    }
+                    case eEnergy.ConsumedElectricity:
+                    case eEnergy.VmcElectricity:
+                    {
+                        var seriesElectricity = dictionary.GetValueOrAdd(series, () => 0M);
+                        seriesElectricity += account.Electric;
+                        dictionary[ series ] = seriesElectricity;
+                        break;
+                    }
+                }
+            }
+
+            BoilerElectricity.IsVisible.Value = isBoilerVisible;
+            BoilerElectricity.Value = boilerElectricity;
+
+            var unit = GasTypeTextProvider.@_.GasEnergyUnit(settings.GasEnergyUnit);
+            // Electricity is always shown in kWh, whatever gas unit is set.
+            if ( Energy != eEnergy.ConsumedGas )
+                unit = GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.kWh); // electricity in kWh
+
+            if ( ViewMode.Value == eViewMode.Currency )
+            {
+                // The currency symbol replaces the energy unit. It is set before Unit is published
+                // so the label and the values agree.
+                dictionary = _TransformToCurrency(dictionary, settings);
+                unit = CurrencyHelper.GetCurrencySymbol(settings.Currency);
+            }
+
+            Unit.Value = unit;
+
+            if (ViewMode.Value == eViewMode.Currency)
+            {
+                // Boiler electricity is priced with the electricity tariff, whatever Energy is. A
+                // missing tariff gives zero.
+                BoilerElectricity.Value = BoilerElectricity.Value * (decimal)settings.ElectricityCost.ValueOrDefault();
+            }
+                
+            // An empty dictionary means no matching accounts. Zero-valued slices still count as
+            // data.
+            IsDataAvaible.Value = dictionary.Any();
+            ChartData.Value = new DonutData( dictionary, unit );
+        }
+
+        /// <returns>[ filter, description ]</returns>
+        public IEnumerable<KeyValuePair<eEnergyAccountPeriod,string>> PeriodOptions()
+        {
+            string gatewayId = AppState.@_.CurrentGatewayId;
+            Plant plant = Database.@_.Plants.Get( gatewayId );
+            DateTime localTime = plant.LocalTime( Clock.@_ );
+            // Months are taken from the plant's local clock, not the device's. Example: a local
+            // time of March 15 gives a current month of March and a last month of February.
+            var currentMonth = new DateTime( localTime.Year, localTime.Month, day: 1 );
+            var lastMonth = currentMonth.AddMonths( months: -1 );
+
+            if ( plant.MqttApiVersion >= 8 )
+            {
+                yield return new KeyValuePair<eEnergyAccountPeriod, string>( eEnergyAccountPeriod.Current, MonthNameHelper.LocalizedAbbrMonthName( currentMonth ) );
+            }
+
+            yield return new KeyValuePair<eEnergyAccountPeriod, string>(eEnergyAccountPeriod.LastMonths, MonthNameHelper.LocalizedAbbrMonthName( lastMonth ));
+        }
+
+        /// <summary>
+        /// Maps an account usage to a donut slice. Returns Invalid for usages that feed only boiler
+        /// electricity or are deliberately left out. Any usage not listed throws, so a new usage
+        /// value must be added here.
+        /// </summary>
+        eChartSeries _SeriesFromUsage( eEnergyUsage usage )
+        {
+            switch ( usage )
+            {
+                case eEnergyUsage.Ch:
+                case eEnergyUsage.HybridHp:
+                case eEnergyUsage.HybridHpElectricHeater:
+                case eEnergyUsage.HybridHpBoiler:
+                case eEnergyUsage.HybridHpElectricHeaterSecondZone:
+                case eEnergyUsage.HybridHpBoilerSecondZone:
+                    return eChartSeries.Ch;
+                case eEnergyUsage.HybridHpSlp:
+                case eEnergyUsage.Dhw:
+                case eEnergyUsage.HybridHpSlpElectricHeater:
+                case eEnergyUsage.HybridHpSlpBoiler:
+                case eEnergyUsage.HybridHpSlpElectricHeaterSecondZone:
+                case eEnergyUsage.HybridHpSlpBoilerSecondZone:
+                    return eChartSeries.Dhw;
+                case eEnergyUsage.Cool:
+                    return eChartSeries.Cool;
+                case eEnergyUsage.BoilerHp:
+                case eEnergyUsage.BoilerMicrohp:
+                case eEnergyUsage.BoilerMicrohpSlp:
+                case eEnergyUsage.BoilerCh:
+                case eEnergyUsage.BoilerSlpMini:
+                case eEnergyUsage.BoilerSlp:
+                case eEnergyUsage.BoilerSlpAbitare:
+                case eEnergyUsage.BoilerChMini:
+                    return EnumHelper<eChartSeries>.Invalid; //  Disable filtering by Product (Hp/Ch/etc) on Activity screen
+                case eEnergyUsage.VmcElectricity:
+                    // Ventilation usages reuse the Ch and Cool slices so the ventilation donut has
+                    // two segments.
+                    return eChartSeries.Ch;
+                case eEnergyUsage.VmcOperation:
+                    return eChartSeries.Cool;
+                case eEnergyUsage.CondensationBoilerElectricity:
+                case eEnergyUsage.HybridCondensationBoilerElectricity:
+                    return EnumHelper<eChartSeries>.Invalid;
+                default:
+                    throw new ArgumentOutOfRangeException( nameof( usage ) );
+            }
+        }
+
+        /// <summary>
+        /// Lists the usages a plant can report, based on its features. A hidden DHW setting leaves
+        /// out every hot-water usage. A null IsDhwHidden is read as not hidden.
+        /// </summary>
+        IEnumerable<eEnergyUsage> _Usages(PlantFeatures features)
+        {
+            if ( features.IsHybridSystem )
+            {
+                if ( features.HasBoiler )
+                {
+                    yield return eEnergyUsage.HybridHpBoiler;
+
+                    if ( !( features.IsDhwHidden ?? false ) )
+                        yield return eEnergyUsage.HybridHpSlpBoiler;
+                }
+
+                yield return eEnergyUsage.HybridHpElectricHeater;
+                yield return eEnergyUsage.HybridHp;
+
+                if ( !( features.IsDhwHidden ?? false ) )
+                {
+                    yield return eEnergyUsage.HybridHpSlp;
+                    yield return eEnergyUsage.HybridHpSlpElectricHeater;
+                }
+
+                if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
+                    yield return eEnergyUsage.Cool;
+            }
+            else if ( features.IsHpSystem )
+            {
+                yield return eEnergyUsage.Ch;
+
+                if ( !( features.IsDhwHidden ?? false ) )
+                    yield return eEnergyUsage.Dhw;
+
+                if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
+                    yield return eEnergyUsage.Cool;
+            }
+            else
+            {
+                yield return eEnergyUsage.Ch;
+
+                if ( !( features.IsDhwHidden ?? false ) )
+                    yield return eEnergyUsage.Dhw;
+            }
+
+            if ( features.HasVmc && features.IsVmcR2 )
+            {
+                yield return eEnergyUsage.VmcElectricity;
+                yield return eEnergyUsage.VmcOperation;
+            }
+        }
+
+        /// <summary>
+        /// Extra usages for API version 8 and later, including second zones and boiler electricity.
+        /// The result is merged into a set, so overlap with _Usages is harmless.
+        /// </summary>
+        IEnumerable<eEnergyUsage> _UsagesApi8(PlantFeatures features)
+        {
+            if ( features.HasSlp.ValueOrDefault() )
+            {
+                yield return eEnergyUsage.HybridHpSlp;
+                yield return eEnergyUsage.HybridHpSlpElectricHeater;
+            }
+
+            if ( HpCascadeHelper.IsHybridSystemForConsumptions( features ) )
+            {
+                if ( features.HasBoiler )
+                {
+                    yield return eEnergyUsage.HybridHpBoiler;
+                    yield return eEnergyUsage.CondensationBoilerElectricity;
+
+                    if ( !( features.IsDhwHidden ?? false ) )
+                    {
+                        yield return eEnergyUsage.HybridHpSlpBoiler;
+                        yield return eEnergyUsage.HybridCondensationBoilerElectricity;
+                    }
+                }
+
+                yield return eEnergyUsage.HybridHpBoilerSecondZone;
+                if ( !( features.IsDhwHidden ?? false ) )
+                    yield return eEnergyUsage.HybridHpSlpBoilerSecondZone;
+
+                if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
+                    yield return eEnergyUsage.Cool;
+            }
+            else if ( HpCascadeHelper.IsHpSystemForConsumptions( features ) )
+            {
+                yield return eEnergyUsage.HybridHpBoilerSecondZone;
+                if ( !( features.IsDhwHidden ?? false ) )
+                    yield return eEnergyUsage.HybridHpSlpBoilerSecondZone;
+
+                if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
+                    yield return eEnergyUsage.Cool;
+            }
+            else
+            {
+                yield return eEnergyUsage.HybridHpBoiler;
+                yield return eEnergyUsage.CondensationBoilerElectricity;
+
+                if ( !( features.IsDhwHidden ?? false ) )
+                {
+                    yield return eEnergyUsage.HybridHpSlpBoiler;
+                    yield return eEnergyUsage.HybridCondensationBoilerElectricity;
+                }
+            }
+        }
+
+        protected override void _OnEntityAddedOrUpdated(object sender, EventArgs<SQLite.Repos.IEntity> e)
+        {
+            // Only energy accounts for the current gateway trigger a refresh. Bursts of updates
+            // are merged through the suppressor.
+            var account = e.Value as EnergyAccount;
+            if ( account != null && account.GatewayId == AppState.@_.CurrentGatewayId )
+            {
+                m_dbEventSuppressor.NotifyEvent( Null.Instance, EventArgs.Empty );
+            }
+        }
+
+        /// <summary>
+        /// Currency view needs a tariff for each energy the plant uses. A hybrid plant needs both
+        /// tariffs, a heat-pump plant needs electricity, and any other plant needs gas.
+        /// </summary>
+        bool _CanSwitchToCurrencyView( PlantFeatures features, ConsumptionSettings settings)
+        {
+            if ( settings == null )
+                return false;
+
+            if (HpCascadeHelper.IsHybridSystemForConsumptions(features))
+            {
+                return settings.ElectricityCost.HasValue && settings.GasCost.HasValue;
+            }
+            if (HpCascadeHelper.IsHpSystemForConsumptions(features))
+            {
+                return  settings.ElectricityCost.HasValue;
+            }
+
+            return  settings.GasCost.HasValue;
+        }
+
+        Dictionary<eChartSeries , decimal> _TransformToCurrency( Dictionary<eChartSeries , decimal> dictionary, ConsumptionSettings settings)
+        {
+            var result = new Dictionary<eChartSeries , decimal>( dictionary.Count );
+            foreach (var kvp in dictionary)
+            {
+                // Only gas and consumed electricity are converted. For VmcElectricity no entries
+                // are added, so the result stays empty.
+                if (Energy == eEnergy.ConsumedGas)
+                {
+                    if ( settings == null )
+                    {
+                        result.Add(kvp.Key, decimal.Zero);
+                    }
+                    else
+                    {
+                        var sum = kvp.Value * (decimal)settings.GasCost.ValueOrDefault();
+                        result.Add(kvp.Key, sum);
+                    }
+                }
+                
+                if (Energy == eEnergy.ConsumedElectricity)
+                {
+                    if (settings == null)
+                    {
+                        result.Add(kvp.Key, decimal.Zero);
+                    }
+                    else
+                    {
+                        var sum = kvp.Value * (decimal)settings.ElectricityCost.ValueOrDefault();
+                        result.Add(kvp.Key, sum);
+                    }
+                }
+            }
+            return result;
+        }
+
+        void _Handle_DbEventSuppressor_Survived( object sender, SurvivedEventArgs<Null, EventArgs> e )
+        {
+            Refresh();
+        }
+
+        /// <summary>
+        /// Repeated database events within 500 ms collapse into one Refresh.
+        /// </summary>
+        readonly RepeatedEventSuppressor<Null, EventArgs> m_dbEventSuppressor = new RepeatedEventSuppressor<Null, EventArgs>( millisecondsSuppressionInterval: 500 );
+    }
+}

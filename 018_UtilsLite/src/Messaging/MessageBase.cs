@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace UtilsLite.Messaging
+{
+   [DataContract]
+   public abstract class MessageBase
+   {
+
+   }
+}
