@@ -235,7 +235,7 @@ namespace UtilsLite
                 ms_reverseMap = new Dictionary<string, T>(ms_allNamedValues.Count * 2, Comparer);
 
                 // The value set is built on first use; Contains, Values and Dump depend on it.
-                ms_set = new Lazy<HashSet<T>>(() => ms_allNamedValues.Select(x => x.First).ToHashSet());
+                ms_set = new Lazy<HashSet<T>>(() => EnumerableEx.ToHashSet(ms_allNamedValues.Select(x => x.First)));
             }
             else // Runtime static initializer
             {
@@ -252,9 +252,9 @@ namespace UtilsLite
 
                 ms_reverseMap = new Dictionary<string, T>(ms_allNamedValues.Count * 2, Comparer);
 
-                ms_set = new Lazy<HashSet<T>>(() => ms_allNamedValues.Select(x => x.First).ToHashSet());
+                ms_set = new Lazy<HashSet<T>>(() => EnumerableEx.ToHashSet(ms_allNamedValues.Select(x => x.First)));
 
-                var values = ms_set.Value.Select(x => Convert.ToInt64(x)).ToHashSet();
+                var values = EnumerableEx.ToHashSet(ms_set.Value.Select(x => Convert.ToInt64(x)));
                 var invalid = 0L;
                 if(values.Contains(invalid))
                 {

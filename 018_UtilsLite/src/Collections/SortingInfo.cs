@@ -26,7 +26,7 @@ namespace UtilsLite.Collections
                 .WithId("151019153655")
                     .IsNotNull(modelType)
                 .WithId("151019151415")
-                    .IsNotNullOrEmpty(propertyName, allowJustWhiteSpaces: true);
+                    .IsNotNullOrEmpty(propertyName, trim: false);
 
             m_modelType = modelType;
             m_propertyName = propertyName;

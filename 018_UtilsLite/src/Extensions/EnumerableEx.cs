@@ -492,7 +492,7 @@ namespace UtilsLite.Extensions
 		#endregion
 
 		#region PadRight
-		public static IEnumerable<T> PadRight<T>(this IEnumerable<T> self, int totalSize, T paddingItem)
+		public static IEnumerable<T> PadRight<T>(this IEnumerable<T> self, int totalSize, T paddingItem = default(T))
 		{
 			Check.That<PreCondition>().WithId("710102000500").IsNotNull(self);
 			Check.That<PreCondition>().WithId("710102000501").IsTrue(totalSize > 0);

@@ -61,7 +61,7 @@ namespace UtilsLite.Messaging
          Check.That<PreCondition>()
             .WithId("200225081206")
             .IsTrue(delay > 0);
-         await TaskEx.Delay(delay);
+         await System.Threading.Tasks.Task.Delay(delay);
          TryEnqueue(msg);
       }
 

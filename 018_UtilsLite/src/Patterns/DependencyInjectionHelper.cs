@@ -25,7 +25,7 @@ public static class DependencyInjectionHelper
 
 	#region DependencyInjectionHelper members
 
-	public static void InjectProperties<T>(T obj, IDependencyResolver resolver)
+	public static void InjectProperties<T>(this T obj, IDependencyResolver resolver)
 	{
 		Check.That<PreCondition>().WithId("710102000645").IsNotNull(obj).WithId("710102000646").IsNotNull(resolver);
 		// Uses the runtime type, so [Inject] properties declared on a derived class are included

@@ -9,7 +9,7 @@ namespace UtilsLite.Patterns.Mvvm
 {
     public class ObservableProperty<T> : DiagnosableObject,
         IObservableProperty,
-        IComputableProperty<T>
+        IComputableProperty<T>, IComputableProperty, IPulsable
     {
         private readonly SettableOnce<VwModel> m_viewModel =
             new SettableOnce<VwModel>();

@@ -1,0 +1,150 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+
+namespace UtilsLite.Extensions
+{
+    public static class StringEx
+    {
+        public static string EmptyIfNull(this string self)
+        {
+            return self ?? string.Empty;
+        }
+
+        /// <summary>
+        /// With trim, a string of only white space counts as blank.
+        /// </summary>
+        public static bool IsNullOrBlank(this string self, bool trim)
+        {
+            return trim ? string.IsNullOrWhiteSpace(self) : string.IsNullOrEmpty(self);
+        }
+
+        /// <summary>
+        /// Null, empty and white-space-only strings are blank.
+        /// </summary>
+        public static bool IsNullOrBlank(this string self)
+        {
+            return self.IsNullOrBlank(true);
+        }
+
+        public static bool CaseInsensitiveEquals(this string self, string other)
+        {
+            return string.Equals(self, other, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// string.Format with the current culture.
+        /// </summary>
+        public static string FormatMe(this string self, params object[] args)
+        {
+            return string.Format(CultureInfo.CurrentCulture, self, args);
+        }
+
+        public static string Capitalize(this string self)
+        {
+            if (string.IsNullOrEmpty(self))
+            {
+                return self;
+            }
+            return char.ToUpper(self[0], CultureInfo.CurrentCulture) + self.Substring(1);
+        }
+
+        /// <summary>
+        /// Puts a space before each capital letter that follows a lower-case letter or a digit, as
+        /// "EventAggregatorNotConstructed" gives "Event Aggregator Not Constructed".
+        /// </summary>
+        public static string SpaceCamelCases(this string self)
+        {
+            if (string.IsNullOrEmpty(self))
+            {
+                return self;
+            }
+            var sb = new StringBuilder(self.Length + 8);
+            for (var i = 0; i < self.Length; i++)
+            {
+                var c = self[i];
+                if (i > 0 && char.IsUpper(c) && (char.IsLower(self[i - 1]) || char.IsDigit(self[i - 1])))
+                {
+                    sb.Append(' ');
+                }
+                sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
+        public static string SurroundWith(this string self, eSurroundSimbol simbol)
+        {
+            switch (simbol)
+            {
+                case eSurroundSimbol.RoundBrackets: return "(" + self + ")";
+                case eSurroundSimbol.SquareBrackets: return "[" + self + "]";
+                case eSurroundSimbol.CurlyBrackets: return "{" + self + "}";
+                case eSurroundSimbol.DoubleQuote: return "\"" + self + "\"";
+                case eSurroundSimbol.Apostrophe: return "'" + self + "'";
+                default: throw new ArgumentOutOfRangeException(nameof(simbol));
+            }
+        }
+
+        /// <summary>
+        /// Converts the text, read in the invariant culture, to T. Enum names are matched without
+        /// regard to case; a number gives the enum value with that number.
+        /// </summary>
+        public static T ConvertTo<T>(this string self)
+        {
+            return (T)_ConvertTo(self, typeof(T));
+        }
+
+        public static bool TryConvertTo<T>(this string self, out T value)
+        {
+            try
+            {
+                value = self.ConvertTo<T>();
+                return true;
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException)
+            {
+                value = default(T);
+                return false;
+            }
+        }
+
+        private static object _ConvertTo(string text, Type type)
+        {
+            var underlying = Nullable.GetUnderlyingType(type);
+            if (underlying != null)
+            {
+                return string.IsNullOrWhiteSpace(text) ? null : _ConvertTo(text, underlying);
+            }
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, text.Trim(), true);
+            }
+            if (type == typeof(Guid))
+            {
+                return Guid.Parse(text);
+            }
+            if (type == typeof(TimeSpan))
+            {
+                return TimeSpan.Parse(text, CultureInfo.InvariantCulture);
+            }
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads pairs of hex digits, as "0a1B" gives { 0x0A, 0x1B }.
+        /// </summary>
+        public static byte[] FromHexString(this string self)
+        {
+            if (self == null) throw new ArgumentNullException(nameof(self));
+            if (self.Length % 2 != 0) throw new FormatException("Odd number of hex digits: " + self);
+
+            var bytes = new byte[self.Length / 2];
+            for (var i = 0; i < bytes.Length; i++)
+            {
+                bytes[i] = byte.Parse(self.Substring(i * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            }
+            return bytes;
+        }
+    }
+}
