@@ -61,6 +61,14 @@ namespace UtilsLite
             return m_isDefined ? m_value : otherwise();
         }
 
+        /// <summary>
+        /// A value converts to Some, a null reference to None.
+        /// </summary>
+        public static implicit operator Option<T>(T value)
+        {
+            return value == null ? None : Some(value);
+        }
+
         public override string ToString()
         {
             return m_isDefined ? "Some(" + m_value + ")" : "None";

@@ -6,7 +6,7 @@ namespace UtilsLite
     /// <summary>
     /// A closed interval: both bounds belong to the range.
     /// </summary>
-    public class Range<T> : IEquatable<Range<T>> where T : IComparable<T>
+    public class Range<T> : IEquatable<Range<T>>, IComparable<Range<T>> where T : IComparable<T>
     {
         public Range(T lowerBound, T upperBound)
         {
@@ -20,6 +20,26 @@ namespace UtilsLite
         public bool Contains(T value)
         {
             return LowerBound.CompareTo(value) <= 0 && UpperBound.CompareTo(value) >= 0;
+        }
+
+        /// <summary>
+        /// Whether the two ranges touch: the later one starts where the earlier one ends.
+        /// </summary>
+        public virtual bool IsContiguousWith(Range<T> other)
+        {
+            var first = CompareTo(other) <= 0 ? this : other;
+            var second = ReferenceEquals(first, this) ? other : this;
+            return first.UpperBound.CompareTo(second.LowerBound) == 0;
+        }
+
+        /// <summary>
+        /// Orders by lower bound, then by upper bound.
+        /// </summary>
+        public int CompareTo(Range<T> other)
+        {
+            if (ReferenceEquals(other, null)) return 1;
+            var diff = LowerBound.CompareTo(other.LowerBound);
+            return diff != 0 ? diff : UpperBound.CompareTo(other.UpperBound);
         }
 
         public bool Equals(Range<T> other)

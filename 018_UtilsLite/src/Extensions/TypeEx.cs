@@ -46,6 +46,11 @@ namespace UtilsLite.Extensions
             return self.GetInterfaces().Contains(typeof(TInterface));
         }
 
+        public static bool ImplementsInterface(this Type self, Type interfaceType)
+        {
+            return self.GetInterfaces().Contains(interfaceType);
+        }
+
         public static T CreateInstance<T>(this Type self)
         {
             return (T)Activator.CreateInstance(self);
