@@ -57,6 +57,14 @@ namespace UtilsLite.Diagnostics
             return condition ? this : _Fail("condition is false", msg);
         }
 
+        /// <summary>
+        /// The message is built only when the check fails.
+        /// </summary>
+        public CheckType IsTrue(bool condition, Func<string> msg)
+        {
+            return condition ? this : _Fail("condition is false", msg());
+        }
+
         public CheckType IsTrue<T>(T value, Func<T, bool> predicate)
         {
             return predicate(value) ? this : _Fail("predicate is false for " + value, null);

@@ -132,6 +132,16 @@ namespace UtilsLite.Extensions
         }
 
         /// <summary>
+        /// Reads "HH:mm" as a time of day; "24:00" gives a whole day.
+        /// </summary>
+        public static TimeSpan FromShortTimeString(this string self)
+        {
+            var parts = self.Trim().Split(':');
+            if (parts.Length != 2) throw new FormatException("Not a HH:mm time: " + self);
+            return new TimeSpan(int.Parse(parts[0], CultureInfo.InvariantCulture), int.Parse(parts[1], CultureInfo.InvariantCulture), 0);
+        }
+
+        /// <summary>
         /// Reads pairs of hex digits, as "0a1B" gives { 0x0A, 0x1B }.
         /// </summary>
         public static byte[] FromHexString(this string self)
