@@ -1,5 +1,3 @@
-using UtilsLite.Portable;
-
 namespace BrineNex.Common.TimeProg
 {
     /// <summary>

@@ -11,7 +11,7 @@ namespace BrineNex.Common.TimeProg
 	/// <summary>
 	/// Class to represent a daily-based plan.
 	/// </summary>
-	public class DailyPlan : ICloneable
+	public class DailyPlan : UtilsLite.ICloneable
 	{
 		// Constructors
 		public DailyPlan(int temperatureId = 0)
@@ -501,7 +501,7 @@ namespace BrineNex.Common.TimeProg
         // Data
         private readonly List<DaySlice> m_slices = new List<DaySlice>();
 
-	    object ICloneable.Clone()
+	    object UtilsLite.ICloneable.Clone()
 	    {
 	        return Clone();
 	    }

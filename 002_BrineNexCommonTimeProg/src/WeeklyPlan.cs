@@ -414,7 +414,7 @@ namespace BrineNex.Common.TimeProg {
                     // 07:59:59.
                     DateTime to = from.Add( slice.Duration.Subtract( TimeSpan.FromSeconds( 1 ) ) );
                     // The id counts up across all eight days in start order, beginning at 0.
-                    yield return Tuple.Create(Range.Create(from, to), slice, ++id );
+                    yield return Tuple.Create(UtilsLite.Range.Create(from, to), slice, ++id );
                 }
             }
         }

@@ -1,0 +1,7 @@
+namespace SQLite
+{
+    public interface ISQLiteConnectionFactory
+    {
+        ISQLiteConnection Create();
+    }
+}
