@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace BrineNex.Common.Communications.CloudMessages
+{
+    /// <summary>
+    /// Pushed when a plant's bus reports a blocking error.
+    /// </summary>
+    [DataContract]
+    public class BlockingErrorNotification : CloudMessage
+    {
+        [DataMember]
+        public string GatewayId { get; set; }
+
+        [DataMember]
+        public DateTime UtcTimestamp { get; set; }
+
+        [DataMember]
+        public int FaultIndex { get; set; }
+
+        [DataMember]
+        public int Multiplicity { get; set; }
+
+        [DataMember]
+        public string FaultCode { get; set; }
+
+        [DataMember]
+        public int Priority { get; set; }
+
+        [DataMember]
+        public string ErrorDescription { get; set; }
+
+        [DataMember]
+        public bool IsResettable { get; set; }
+    }
+}

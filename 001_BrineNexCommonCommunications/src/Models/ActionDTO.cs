@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace BrineNex.Common.Communications.Models
+{
+    [DataContract]
+    public class ActionDTO
+    {
+        [DataMember]
+        public eActionKindDTO Kind { get; set; }
+
+        [DataMember]
+        public DateTime UtcTimestamp { get; set; }
+    }
+}

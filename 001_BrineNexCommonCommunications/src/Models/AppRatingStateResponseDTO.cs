@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace BrineNex.Common.Communications.Models
+{
+    [DataContract]
+    public class AppRatingStateResponseDTO
+    {
+        [DataMember]
+        public eAppRatingTypeDTO AppRatingType { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace BrineNex.Common.Communications.Models
+{
+    [DataContract]
+    public class PushGeofencesResponseDTO
+    {
+    }
+}

@@ -1,0 +1,37 @@
+namespace BrineNex.Common.Communications.Models
+{
+    public enum eActionKindDTO
+    {
+        NONE = 0,
+        ON_OFF = 1,
+        WINTER_SUMMER = 2,
+        DHW_SET_TEMP = 3,
+        DHW_MODE = 4,
+        ZONE_ENABLE = 5,
+        MEASUREMENT_SYSTEM = 6,
+        VENT_FAN_SPEED = 7,
+        USER_SET_TEMP_HEATING = 8,
+        SLP_FUNCTION_STEP1 = 9,
+        HOLIDAY_SPAN_TEMP = 10,
+        HOLIDAY_SPAN_HOURS = 11,
+        HOLIDAY_SPAN_ENABLE = 12,
+        POD_SET_OP_MODE = 13,
+        POD_SET_EMERGENCY_TEMP = 14,
+        POD_SET_DELTA_TEMP = 15,
+        POD_SET_TIME_PROTECTION = 16,
+        POD_SET_T3_LIMIT = 17,
+        POD_SET_SLP_OP_MODE = 18,
+        POD_SET_DELTA_TEMP_ANTIPENDULUM = 19,
+        POD_SET_TIME_PROTECT_ANTIPENDULUM = 20,
+        POD_SET_DEFROSTING_START = 21,
+        POD_SET_DEFROSTING_STOP = 22,
+        POD_SET_EXCH_ADAPT_MIN_TIME = 23,
+        POD_SET_MAX_TIME_DEFROSTING = 24,
+        BOILER_OFF = 25,
+        BOILER_ON = 26,
+        HOLIDAY_ON = 27,
+        SEQUENCE_FINISHED = 28,
+        TEMP_CHANGED = 29,
+        USER_MODEL_CHANGED = 30,
+    }
+}

@@ -1,0 +1,7 @@
+namespace BrineNex.Common.Communications.Models
+{
+    public enum eAppRatingTypeDTO
+    {
+        ShouldAsk = 1,
+    }
+}

@@ -1,0 +1,35 @@
+namespace BrineNex.Common.Communications.Models
+{
+    public enum eEnergyUsageDTO
+    {
+        NONE = 0,
+        CH = 1,
+        CH2 = 2,
+        CH3 = 3,
+        CH4 = 4,
+        CH5 = 5,
+        CH6 = 6,
+        CH7 = 7,
+        CH8 = 8,
+        CH9 = 9,
+        CH10 = 10,
+        CH11 = 11,
+        CH12 = 12,
+        CH13 = 13,
+        CH14 = 14,
+        CH15 = 15,
+        CH16 = 16,
+        CH17 = 17,
+        CH18 = 18,
+        DHW = 19,
+        CR = 20,
+        CR2 = 21,
+        CR3 = 22,
+        CR4 = 23,
+        STD_BY = 24,
+        TOTAL = 25,
+        eCoolingUsage = 26,
+        eHeatUsage = 27,
+        eHotWaterUsage = 28,
+    }
+}

@@ -1,0 +1,11 @@
+namespace BrineNex.Common.Communications.Models
+{
+    public enum eGwLinkTypeDTO
+    {
+        NONE = 0,
+        PROTOCOL_STANDARD = 1,
+        PROTOCOL_RAS = 2,
+        PROTOCOL_COMPAT_RAS = 3,
+        Wifi = 4,
+    }
+}

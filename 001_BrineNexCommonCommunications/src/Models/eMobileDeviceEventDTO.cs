@@ -1,0 +1,9 @@
+namespace BrineNex.Common.Communications.Models
+{
+    public enum eMobileDeviceEventDTO
+    {
+        NONE = 0,
+        GEOFENCE = 1,
+        MobileDeviceCracked = 2,
+    }
+}
