@@ -5,6 +5,6 @@ namespace BrineNex.Common.Communications.Models
         OS_UNKNOWN = 0,
         OS_ANDROID = 1,
         OS_IOs = 2,
-        Android = 3,
+        Android = OS_ANDROID,
     }
 }
