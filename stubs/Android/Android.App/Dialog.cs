@@ -15,7 +15,7 @@ namespace Android.App
         public Dialog(Context context, int themeResId) : this(context) { }
         protected Dialog(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        internal AndroidX.Fragment.App.DialogFragment OwnerFragment;
+        internal Android.Support.V4.App.DialogFragment OwnerFragment;
         bool m_created;
 
         public Context Context { get; }

@@ -1,4 +1,5 @@
-// Stand-in for AndroidX.Fragment (not served here): a committed transaction runs the fragment's
+// Stand-in for AndroidX.Fragment and the older Android.Support.V4.App it replaced (not served
+// here; the AndroidX types derive from the older ones, so code naming either works): a committed transaction runs the fragment's
 // lifecycle up to its host's state; the host's lifecycle is passed on to its fragments.
 using System;
 using System.Collections.Generic;
@@ -10,14 +11,17 @@ using Android.Runtime;
 using Android.StandIn;
 using Android.Views;
 
-namespace AndroidX.Fragment.App
+namespace Android.Support.V4.App
 {
+    using View = Android.Views.View;
+
     public class FragmentActivity : Activity
     {
-        public FragmentActivity() { SupportFragmentManager = new FragmentManager(this, null); }
-        protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { SupportFragmentManager = new FragmentManager(this, null); }
+        public FragmentActivity() { m_manager = new AndroidX.Fragment.App.FragmentManager(this, null); }
+        protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { m_manager = new AndroidX.Fragment.App.FragmentManager(this, null); }
 
-        public virtual FragmentManager SupportFragmentManager { get; }
+        readonly AndroidX.Fragment.App.FragmentManager m_manager;
+        public virtual FragmentManager SupportFragmentManager => m_manager;
         internal readonly Dictionary<int, Fragment> FragmentRequests = new Dictionary<int, Fragment>();
 
         internal override void PerformCreate() { base.PerformCreate(); SupportFragmentManager.DispatchState(FragmentManager.ViewCreated); }
@@ -44,7 +48,7 @@ namespace AndroidX.Fragment.App
         internal int State;
         internal FragmentManager Manager;
         internal int ContainerId;
-        FragmentManager m_childManager;
+        AndroidX.Fragment.App.FragmentManager m_childManager;
 
         public virtual FragmentActivity Activity => Manager?.Host;
         public virtual Context Context => Activity;
@@ -70,7 +74,7 @@ namespace AndroidX.Fragment.App
         public virtual void SetTargetFragment(Fragment fragment, int requestCode) { TargetFragment = fragment; TargetRequestCode = requestCode; }
         public virtual FragmentManager FragmentManager => Manager;
         public virtual FragmentManager ParentFragmentManager => Manager;
-        public virtual FragmentManager ChildFragmentManager => m_childManager ??= new FragmentManager(Activity, this);
+        public virtual FragmentManager ChildFragmentManager => m_childManager ??= new AndroidX.Fragment.App.FragmentManager(Activity, this);
         public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.Instance;
         public virtual LayoutInflater LayoutInflater => new LayoutInflater(Context);
 
@@ -182,9 +186,9 @@ namespace AndroidX.Fragment.App
     {
         internal const int Gone = 0, Created = 1, ViewCreated = 2, Started = 3, Resumed = 4;
 
-        internal FragmentManager(FragmentActivity host, Fragment parent) { Host = host; ParentFragment = parent; m_state = parent?.State ?? Created; }
-        internal readonly FragmentActivity Host;
-        internal readonly Fragment ParentFragment;
+        protected internal FragmentManager(FragmentActivity host, Fragment parent) { Host = host; ParentFragment = parent; m_state = parent?.State ?? Created; }
+        protected internal readonly FragmentActivity Host;
+        protected internal readonly Fragment ParentFragment;
         readonly List<Fragment> m_added = new List<Fragment>();
         int m_state;
 
@@ -245,7 +249,7 @@ namespace AndroidX.Fragment.App
     {
         readonly FragmentManager m_manager;
         readonly List<Action> m_ops = new List<Action>();
-        internal FragmentTransaction(FragmentManager manager) { m_manager = manager; }
+        protected internal FragmentTransaction(FragmentManager manager) { m_manager = manager; }
 
         public virtual FragmentTransaction Add(int containerViewId, Fragment fragment) => Add(containerViewId, fragment, null);
         public virtual FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { m_ops.Add(() => m_manager.Add(fragment, containerViewId, tag)); return this; }
@@ -315,7 +319,7 @@ namespace AndroidX.Fragment.App
         }
     }
 
-    public abstract class FragmentPagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
+    public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter
     {
         public const int BehaviorSetUserVisibleHint = 0, BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager m_manager;
@@ -341,6 +345,57 @@ namespace AndroidX.Fragment.App
         protected FragmentStatePagerAdapter(FragmentManager fm) : base(fm) { }
         protected FragmentStatePagerAdapter(FragmentManager fm, int behavior) : base(fm, behavior) { }
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) => ((Fragment)obj).Manager?.BeginTransaction().Remove((Fragment)obj).Commit();
+    }
+}
+
+namespace AndroidX.Fragment.App
+{
+    public class FragmentActivity : Android.Support.V4.App.FragmentActivity
+    {
+        public FragmentActivity() { }
+        protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public override FragmentManager SupportFragmentManager => (FragmentManager)base.SupportFragmentManager;
+    }
+
+    public class Fragment : Android.Support.V4.App.Fragment
+    {
+        public Fragment() { }
+        protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public override FragmentManager FragmentManager => (FragmentManager)base.FragmentManager;
+        public override FragmentManager ParentFragmentManager => (FragmentManager)base.ParentFragmentManager;
+        public override FragmentManager ChildFragmentManager => (FragmentManager)base.ChildFragmentManager;
+    }
+
+    public class DialogFragment : Android.Support.V4.App.DialogFragment
+    {
+        public DialogFragment() { }
+        protected DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public override FragmentManager FragmentManager => (FragmentManager)base.FragmentManager;
+        public override FragmentManager ParentFragmentManager => (FragmentManager)base.ParentFragmentManager;
+        public override FragmentManager ChildFragmentManager => (FragmentManager)base.ChildFragmentManager;
+    }
+
+    public class FragmentManager : Android.Support.V4.App.FragmentManager
+    {
+        protected internal FragmentManager(Android.Support.V4.App.FragmentActivity host, Android.Support.V4.App.Fragment parent) : base(host, parent) { }
+        public override FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+    }
+
+    public class FragmentTransaction : Android.Support.V4.App.FragmentTransaction
+    {
+        protected internal FragmentTransaction(FragmentManager manager) : base(manager) { }
+    }
+
+    public abstract class FragmentPagerAdapter : Android.Support.V4.App.FragmentPagerAdapter
+    {
+        protected FragmentPagerAdapter(Android.Support.V4.App.FragmentManager fm) : base(fm) { }
+        protected FragmentPagerAdapter(Android.Support.V4.App.FragmentManager fm, int behavior) : base(fm, behavior) { }
+    }
+
+    public abstract class FragmentStatePagerAdapter : Android.Support.V4.App.FragmentStatePagerAdapter
+    {
+        protected FragmentStatePagerAdapter(Android.Support.V4.App.FragmentManager fm) : base(fm) { }
+        protected FragmentStatePagerAdapter(Android.Support.V4.App.FragmentManager fm, int behavior) : base(fm, behavior) { }
     }
 }
 

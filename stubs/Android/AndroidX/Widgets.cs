@@ -1,5 +1,5 @@
 // Stand-in for AndroidX widgets (ViewPager, RecyclerView, CardView, SwipeRefreshLayout,
-// DrawerLayout; not served here): a pager shows its current page and its neighbours, a recycler
+// DrawerLayout, and the older Android.Support.V4.View pager; not served here): a pager shows its current page and its neighbours, a recycler
 // view shows one bound holder per item.
 using System;
 using System.Collections.Generic;
@@ -9,8 +9,10 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-namespace AndroidX.ViewPager.Widget
+namespace Android.Support.V4.View
 {
+    using View = Android.Views.View;
+
     public abstract class PagerAdapter : Java.Lang.Object
     {
         public const int PositionUnchanged = -1, PositionNone = -2;
@@ -134,6 +136,18 @@ namespace AndroidX.ViewPager.Widget
             public PageScrollStateChangedEventArgs(int state) { State = state; }
             public int State { get; }
         }
+    }
+}
+
+namespace AndroidX.ViewPager.Widget
+{
+    public abstract class PagerAdapter : Android.Support.V4.View.PagerAdapter { }
+
+    public class ViewPager : Android.Support.V4.View.ViewPager
+    {
+        public ViewPager(Context context) : base(context) { }
+        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 }
 

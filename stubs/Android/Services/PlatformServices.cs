@@ -1,0 +1,298 @@
+// Stand-in for the platform services (Wi-Fi, connectivity, location; Mono.Android, not served
+// here): a phone with no network, no location fix and no permission granted.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Runtime;
+
+namespace Android.Net
+{
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public NetworkInfo ActiveNetworkInfo => null;
+        public Network ActiveNetwork => null;
+        public Network[] GetAllNetworks() => new Network[0];
+        public NetworkInfo GetNetworkInfo(Network network) => null;
+        public NetworkCapabilities GetNetworkCapabilities(Network network) => null;
+        public bool BindProcessToNetwork(Network network) => false;
+        public Network BoundNetworkForProcess => null;
+        public void RequestNetwork(NetworkRequest request, NetworkCallback networkCallback) { }
+        public void RequestNetwork(NetworkRequest request, NetworkCallback networkCallback, int timeoutMs) { }
+        public void UnregisterNetworkCallback(NetworkCallback networkCallback) { }
+        public void RegisterNetworkCallback(NetworkRequest request, NetworkCallback networkCallback) { }
+        public static bool SetProcessDefaultNetwork(Network network) => false;
+
+        public class NetworkCallback : Java.Lang.Object
+        {
+            public virtual void OnAvailable(Network network) { }
+            public virtual void OnLost(Network network) { }
+            public virtual void OnUnavailable() { }
+            public virtual void OnCapabilitiesChanged(Network network, NetworkCapabilities networkCapabilities) { }
+        }
+    }
+
+    public class Network : Java.Lang.Object
+    {
+        public Java.Net.URLConnection OpenConnection(Java.Net.URL url) => throw new Java.IO.IOException("No network here.");
+        public Javax.Net.SocketFactory SocketFactory => null;
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        public bool IsConnected => false;
+        public bool IsConnectedOrConnecting => false;
+        public bool IsAvailable => false;
+        public ConnectivityType Type => ConnectivityType.Wifi;
+        public string ExtraInfo => null;
+    }
+
+    public enum ConnectivityType { Mobile = 0, Wifi = 1, Ethernet = 9 }
+
+    public class NetworkCapabilities : Java.Lang.Object
+    {
+        public bool HasTransport(TransportType transportType) => false;
+        public bool HasCapability(NetCapability capability) => false;
+    }
+
+    public enum TransportType { Cellular = 0, Wifi = 1, Bluetooth = 2, Ethernet = 3 }
+    public enum NetCapability { Internet = 12, Validated = 16 }
+
+    public class NetworkRequest : Java.Lang.Object
+    {
+        public class Builder : Java.Lang.Object
+        {
+            public Builder AddTransportType(TransportType transportType) => this;
+            public Builder AddCapability(NetCapability capability) => this;
+            public Builder RemoveCapability(NetCapability capability) => this;
+            public Builder SetNetworkSpecifier(NetworkSpecifier networkSpecifier) => this;
+            public NetworkRequest Build() => new NetworkRequest();
+        }
+    }
+
+    public abstract class NetworkSpecifier : Java.Lang.Object { }
+}
+
+namespace Android.Net.Wifi
+{
+    public class WifiManager : Java.Lang.Object
+    {
+        public const string ScanResultsAvailableAction = "android.net.wifi.SCAN_RESULTS";
+        public const string NetworkStateChangedAction = "android.net.wifi.STATE_CHANGE";
+        public const string WifiStateChangedAction = "android.net.wifi.WIFI_STATE_CHANGED";
+        public const string ExtraResultsUpdated = "resultsUpdated";
+        public bool IsWifiEnabled => false;
+        public WifiState WifiState => WifiState.Disabled;
+        public bool SetWifiEnabled(bool enabled) => false;
+        public bool StartScan() => false;
+        public IList<ScanResult> ScanResults => new List<ScanResult>();
+        public WifiInfo ConnectionInfo => new WifiInfo();
+        public IList<WifiConfiguration> ConfiguredNetworks => new List<WifiConfiguration>();
+        public int AddNetwork(WifiConfiguration config) => -1;
+        public bool RemoveNetwork(int netId) => false;
+        public bool EnableNetwork(int netId, bool attemptConnect) => false;
+        public bool DisableNetwork(int netId) => false;
+        public bool Disconnect() => false;
+        public bool Reconnect() => false;
+        public bool SaveConfiguration() => false;
+        public DhcpInfo DhcpInfo => new DhcpInfo();
+        public static int CalculateSignalLevel(int rssi, int numLevels) => 0;
+    }
+
+    public enum WifiState { Disabling = 0, Disabled = 1, Enabling = 2, Enabled = 3, Unknown = 4 }
+
+    public class ScanResult : Java.Lang.Object
+    {
+        public string Ssid { get; set; }
+        public string Bssid { get; set; }
+        public string Capabilities { get; set; }
+        public int Level { get; set; }
+        public int Frequency { get; set; }
+    }
+
+    public class WifiInfo : Java.Lang.Object
+    {
+        public string SSID => "<unknown ssid>";
+        public string BSSID => null;
+        public int NetworkId => -1;
+        public int IpAddress => 0;
+        public int Rssi => -127;
+        public SupplicantState SupplicantState => SupplicantState.Disconnected;
+    }
+
+    public class SupplicantState : Java.Lang.Object
+    {
+        public static SupplicantState Disconnected { get; } = new SupplicantState();
+        public static SupplicantState Completed { get; } = new SupplicantState();
+    }
+
+    public class DhcpInfo : Java.Lang.Object
+    {
+        public int Gateway { get; set; }
+        public int IpAddress { get; set; }
+        public int ServerAddress { get; set; }
+    }
+
+    public class WifiConfiguration : Java.Lang.Object
+    {
+        public string Ssid { get; set; }
+        public string PreSharedKey { get; set; }
+        public int NetworkId { get; set; } = -1;
+        public bool HiddenSSID { get; set; }
+        public int Priority { get; set; }
+        public Java.Util.BitSet AllowedKeyManagement { get; } = new Java.Util.BitSet();
+        public Java.Util.BitSet AllowedProtocols { get; } = new Java.Util.BitSet();
+        public Java.Util.BitSet AllowedAuthAlgorithms { get; } = new Java.Util.BitSet();
+        public Java.Util.BitSet AllowedGroupCiphers { get; } = new Java.Util.BitSet();
+        public Java.Util.BitSet AllowedPairwiseCiphers { get; } = new Java.Util.BitSet();
+        public string[] WepKeys { get; } = new string[4];
+        public int WepTxKeyIndex { get; set; }
+        public static class KeyMgmt { public const int None = 0, WpaPsk = 1, WpaEap = 2; }
+    }
+
+    public class WifiNetworkSpecifier : Android.Net.NetworkSpecifier
+    {
+        public class Builder : Java.Lang.Object
+        {
+            public Builder SetSsid(string ssid) => this;
+            public Builder SetSsidPattern(Android.OS.PatternMatcher ssidPattern) => this;
+            public Builder SetWpa2Passphrase(string passphrase) => this;
+            public Builder SetIsHiddenSsid(bool isHiddenSsid) => this;
+            public WifiNetworkSpecifier Build() => new WifiNetworkSpecifier();
+        }
+    }
+}
+
+namespace Android.OS
+{
+    public class PatternMatcher : Java.Lang.Object
+    {
+        public PatternMatcher(string pattern, Pattern type) { }
+        public enum Pattern { Literal = 0, Prefix = 1, SimpleGlob = 2 }
+    }
+
+    public static class Environment
+    {
+        public const string DirectoryDownloads = "Download";
+        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-standin", "external"));
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(System.IO.Path.Combine(ExternalStorageDirectory.AbsolutePath, type ?? ""));
+        public static string ExternalStorageState => "unmounted";
+    }
+}
+
+namespace Android.Locations
+{
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public const string NetworkProvider = "network";
+        public const string PassiveProvider = "passive";
+        public Location GetLastKnownLocation(string provider) => null;
+        public bool IsProviderEnabled(string provider) => false;
+        public IList<string> GetProviders(bool enabledOnly) => new List<string>();
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { }
+        public void RemoveUpdates(ILocationListener listener) { }
+    }
+
+    public interface ILocationListener : IJavaObject
+    {
+        void OnLocationChanged(Location location);
+        void OnProviderDisabled(string provider);
+        void OnProviderEnabled(string provider);
+        void OnStatusChanged(string provider, Availability status, Android.OS.Bundle extras);
+    }
+
+    public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
+
+    public class Location : Java.Lang.Object
+    {
+        public Location(string provider) { Provider = provider; }
+        public string Provider { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public float Accuracy { get; set; }
+        public long Time { get; set; }
+        public bool HasAccuracy => Accuracy > 0;
+        public float DistanceTo(Location dest) => 0;
+    }
+
+    public class Address : Java.Lang.Object
+    {
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public string CountryCode { get; set; }
+        public string CountryName { get; set; }
+        public string Locality { get; set; }
+        public string PostalCode { get; set; }
+        public string Thoroughfare { get; set; }
+        public string AdminArea { get; set; }
+        public string GetAddressLine(int index) => null;
+    }
+
+    public class Geocoder : Java.Lang.Object
+    {
+        public Geocoder(Context context) { }
+        public Geocoder(Context context, Java.Util.Locale locale) { }
+        public static bool IsPresent => false;
+        public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults) => new List<Address>();
+        public IList<Address> GetFromLocationName(string locationName, int maxResults) => new List<Address>();
+        public System.Threading.Tasks.Task<IList<Address>> GetFromLocationAsync(double latitude, double longitude, int maxResults) => System.Threading.Tasks.Task.FromResult<IList<Address>>(new List<Address>());
+        public System.Threading.Tasks.Task<IList<Address>> GetFromLocationNameAsync(string locationName, int maxResults) => System.Threading.Tasks.Task.FromResult<IList<Address>>(new List<Address>());
+    }
+}
+
+namespace Java.Util
+{
+    public class BitSet : Java.Lang.Object
+    {
+        readonly HashSet<int> m_bits = new HashSet<int>();
+        public void Set(int bitIndex) => m_bits.Add(bitIndex);
+        public void Clear() => m_bits.Clear();
+        public bool Get(int bitIndex) => m_bits.Contains(bitIndex);
+    }
+}
+
+namespace Java.Net
+{
+    public class URL : Java.Lang.Object
+    {
+        public URL(string spec) { Spec = spec; }
+        public string Spec { get; }
+        public override string ToString() => Spec;
+        public URLConnection OpenConnection() => throw new Java.IO.IOException("No network here.");
+    }
+
+    public abstract class URLConnection : Java.Lang.Object
+    {
+        public virtual int ConnectTimeout { get; set; }
+        public virtual int ReadTimeout { get; set; }
+        public virtual bool DoOutput { get; set; }
+        public virtual bool DoInput { get; set; }
+        public virtual bool UseCaches { get; set; }
+        public virtual void SetRequestProperty(string key, string value) { }
+        public virtual void Connect() => throw new Java.IO.IOException("No network here.");
+        public virtual System.IO.Stream InputStream => throw new Java.IO.IOException("No network here.");
+        public virtual System.IO.Stream OutputStream => throw new Java.IO.IOException("No network here.");
+    }
+
+    public abstract class HttpURLConnection : URLConnection
+    {
+        public const int HttpOk = 200;
+        public virtual string RequestMethod { get; set; }
+        public virtual HttpStatus ResponseCode => throw new Java.IO.IOException("No network here.");
+        public virtual string ResponseMessage => null;
+        public virtual System.IO.Stream ErrorStream => null;
+        public virtual void Disconnect() { }
+        public virtual bool InstanceFollowRedirects { get; set; }
+    }
+
+    public enum HttpStatus { Ok = 200, BadRequest = 400, Unauthorized = 401, NotFound = 404, InternalError = 500 }
+
+    public class SocketTimeoutException : Java.IO.IOException { public SocketTimeoutException(string message) : base(message) { } }
+    public class UnknownHostException : Java.IO.IOException { public UnknownHostException(string message) : base(message) { } }
+    public class ConnectException : Java.IO.IOException { public ConnectException(string message) : base(message) { } }
+}
+
+namespace Javax.Net
+{
+    public abstract class SocketFactory : Java.Lang.Object { }
+}
