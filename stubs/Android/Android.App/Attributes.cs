@@ -13,6 +13,7 @@ namespace Android.App
         public string Theme { get; set; }
         public string Name { get; set; }
         public bool NoHistory { get; set; }
+        public bool Enabled { get; set; }
         public bool Exported { get; set; }
         public bool ExcludeFromRecents { get; set; }
         public bool AlwaysRetainTaskState { get; set; }
