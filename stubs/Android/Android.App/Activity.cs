@@ -58,12 +58,27 @@ namespace Android.App
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnLowMemory() { }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
+        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
+        public virtual View OnCreateView(string name, Context context, Android.Util.IAttributeSet attrs) => null;
+        protected virtual Dialog OnCreateDialog(int id) => null;
+        protected virtual void OnPrepareDialog(int id, Dialog dialog) { }
+        readonly System.Collections.Generic.Dictionary<int, Dialog> m_managedDialogs = new System.Collections.Generic.Dictionary<int, Dialog>();
+        public void ShowDialog(int id)
+        {
+            if (!m_managedDialogs.TryGetValue(id, out var dialog)) m_managedDialogs[id] = dialog = OnCreateDialog(id);
+            if (dialog == null) return;
+            OnPrepareDialog(id, dialog);
+            dialog.Show();
+        }
+        public void DismissDialog(int id) { if (m_managedDialogs.TryGetValue(id, out var d)) d?.Dismiss(); }
+        public virtual ActionBar ActionBar => m_actionBar ??= new ActionBar(this);
+        ActionBar m_actionBar;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
         public virtual bool DispatchTouchEvent(MotionEvent ev) => false;
 
         // Lifecycle steps run by ActivityHost.
-        internal virtual void PerformCreate() { OnCreate(null); OnPostCreate(null); }
+        internal virtual void PerformCreate() { Attach(Application.Context); OnCreate(null); OnPostCreate(null); }
         internal virtual void PerformStart() { Started = true; OnStart(); }
         internal void PerformRestart() { OnRestart(); PerformStart(); }
         internal virtual void PerformResume() { Resumed = true; OnResume(); OnPostResume(); }
@@ -114,6 +129,38 @@ namespace Android.App
         public virtual bool ShouldShowRequestPermissionRationale(string permission) => false;
         public virtual void Recreate() { }
         public virtual void InvalidateOptionsMenu() { }
+    }
+}
+
+namespace Android.App
+{
+    /// <summary>Keeps its title and custom view.</summary>
+    public class ActionBar : Java.Lang.Object
+    {
+        readonly Context m_context;
+        public ActionBar(Context context) { m_context = context; }
+        public virtual string Title { get; set; }
+        public virtual Java.Lang.ICharSequence TitleFormatted { get => new Java.Lang.String(Title); set => Title = value?.ToString(); }
+        public virtual string Subtitle { get; set; }
+        public virtual View CustomView { get; private set; }
+        public virtual bool IsShowing { get; private set; } = true;
+        public virtual float Elevation { get; set; }
+        public virtual void SetTitle(string title) => Title = title;
+        public virtual void SetTitle(int resId) => Title = m_context.Resources.GetString(resId);
+        public virtual void SetCustomView(View view) => CustomView = view;
+        public virtual void SetCustomView(int resId) => CustomView = new LayoutRoot(m_context, resId);
+        public virtual void SetDisplayShowCustomEnabled(bool showCustom) { }
+        public virtual void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
+        public virtual void SetDisplayShowTitleEnabled(bool showTitle) { }
+        public virtual void SetDisplayShowHomeEnabled(bool showHome) { }
+        public virtual void SetDisplayUseLogoEnabled(bool useLogo) { }
+        public virtual void SetHomeButtonEnabled(bool enabled) { }
+        public virtual void SetLogo(int resId) { }
+        public virtual void SetIcon(int resId) { }
+        public virtual void SetHomeAsUpIndicator(int resId) { }
+        public virtual void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { }
+        public virtual void Hide() => IsShowing = false;
+        public virtual void Show() => IsShowing = true;
     }
 }
 

@@ -42,10 +42,39 @@ namespace Android.App
 
     [Flags] public enum PendingIntentFlags { OneShot = 1073741824, NoCreate = 536870912, CancelCurrent = 268435456, UpdateCurrent = 134217728, Immutable = 67108864, Mutable = 33554432 }
 
-    public class Notification : Java.Lang.Object { }
+    public class Notification : Java.Lang.Object
+    {
+        public class Builder : Java.Lang.Object
+        {
+            public Builder(Context context) { }
+            public Builder(Context context, string channelId) { }
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetContentTitle(string title) => this;
+            public Builder SetContentText(string text) => this;
+            public Builder SetContentIntent(PendingIntent intent) => this;
+            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetStyle(Style style) => this;
+            public Builder SetSound(Android.Net.Uri sound) => this;
+            public Builder SetColor(int argb) => this;
+            public Builder SetChannelId(string channelId) => this;
+            public Builder SetPriority(int pri) => this;
+            public Builder SetLargeIcon(Android.Graphics.Bitmap b) => this;
+            public Builder SetColorized(bool colorize) => this;
+            public Notification Build() => new Notification();
+            public Notification Notification => Build();
+        }
+
+        public abstract class Style : Java.Lang.Object { }
+        public class BigTextStyle : Style
+        {
+            public BigTextStyle BigText(string text) => this;
+            public BigTextStyle SetBigContentTitle(string title) => this;
+        }
+    }
 
     public class NotificationManager : Java.Lang.Object
     {
+        public static NotificationManager FromContext(Context context) => new NotificationManager();
         public void Notify(int id, Notification notification) { }
         public void Notify(string tag, int id, Notification notification) { }
         public void Cancel(int id) { }

@@ -52,9 +52,12 @@ namespace Android.Content.Res
         public float FontScale { get; set; } = 1;
         public Android.Content.Res.Orientation Orientation { get; set; } = Android.Content.Res.Orientation.Portrait;
         public void SetLocale(Java.Util.Locale locale) => Locale = locale;
+        public UiMode UiMode { get; set; } = UiMode.TypeNormal | UiMode.NightNo;
+        public void SetToDefaults() { FontScale = 1; UiMode = UiMode.TypeNormal | UiMode.NightNo; }
     }
 
     public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
+    [Flags] public enum UiMode { TypeUndefined = 0, TypeNormal = 1, TypeMask = 15, NightUndefined = 0, NightNo = 16, NightYes = 32, NightMask = 48 }
 
     public class AssetManager : Java.Lang.Object
     {
@@ -102,7 +105,10 @@ namespace Android.Util
         public static int Wtf(string tag, string msg) => 0;
     }
 
-    public interface IAttributeSet : Android.Runtime.IJavaObject { }
+    public interface IAttributeSet : Android.Runtime.IJavaObject
+    {
+        int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue);
+    }
 }
 
 namespace Java.Util

@@ -46,6 +46,10 @@ namespace Android.Content
 
         public virtual void StartActivity(Intent intent) => ActivityHost.Start(intent, this, -1);
         public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
+        public virtual void StartActivities(Intent[] intents) { foreach (var i in intents) StartActivity(i); }
+        public virtual Context CreateConfigurationContext(Configuration overrideConfiguration) => new ContextWrapper(this);
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id);
+        public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id);
 
         /// <summary>No platform service is available here.</summary>
         public virtual Java.Lang.Object GetSystemService(string name) => null;
@@ -64,9 +68,12 @@ namespace Android.Content
     public class ContextWrapper : Context
     {
         public ContextWrapper() { }
-        public ContextWrapper(Context context) { BaseContext = context; }
+        public ContextWrapper(Context context) { m_base = context; }
         protected ContextWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
-        public virtual Context BaseContext { get; }
+        Context m_base;
+        public virtual Context BaseContext => m_base;
+        protected virtual void AttachBaseContext(Context @base) => m_base = @base;
+        internal void Attach(Context @base) => AttachBaseContext(@base);
     }
 
     public class ComponentName : Java.Lang.Object
@@ -99,6 +106,7 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionMain = "android.intent.action.MAIN";
+        public const string CategoryHome = "android.intent.category.HOME";
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string ActionLocaleChanged = "android.intent.action.LOCALE_CHANGED";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
@@ -136,6 +144,7 @@ namespace Android.Content
 
         public bool HasExtra(string name) => m_extras.ContainsKey(name);
         public Intent PutExtras(Bundle extras) { m_extras.PutAll(extras); return this; }
+        public Intent ReplaceExtras(Bundle extras) { m_extras.Clear(); if (extras != null) m_extras.PutAll(extras); return this; }
         public Intent PutExtras(Intent src) { m_extras.PutAll(src.m_extras); return this; }
         public void RemoveExtra(string name) => m_extras.Remove(name);
         public Intent PutExtra(string name, string value) { m_extras.PutString(name, value); return this; }

@@ -127,6 +127,12 @@ namespace Android.Text.Style
     public class ForegroundColorSpan : CharacterStyle { public ForegroundColorSpan(Android.Graphics.Color color) { } }
     public class StyleSpan : CharacterStyle { public StyleSpan(Android.Graphics.TypefaceStyle style) { } }
     public class UnderlineSpan : CharacterStyle { }
+    public class URLSpan : ClickableSpan
+    {
+        public URLSpan(string url) { URL = url; }
+        public string URL { get; }
+        public override void OnClick(Android.Views.View widget) { }
+    }
     public class RelativeSizeSpan : CharacterStyle { public RelativeSizeSpan(float proportion) { } }
     public abstract class ClickableSpan : CharacterStyle
     {

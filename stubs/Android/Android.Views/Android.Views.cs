@@ -70,6 +70,7 @@ namespace Android.Views
         public int X { get; set; }
         public int Y { get; set; }
         public int WindowAnimations { get; set; }
+        public int CopyFrom(WindowManagerLayoutParams o) { Gravity = o.Gravity; DimAmount = o.DimAmount; X = o.X; Y = o.Y; Width = o.Width; Height = o.Height; return 0; }
     }
 
     public interface IWindowManager : IJavaObject
@@ -94,16 +95,55 @@ namespace Android.Views
     {
         IMenuItem Add(int groupId, int itemId, int order, string title);
         IMenuItem FindItem(int id);
+        IMenuItem GetItem(int index);
+        int Size();
+        void SetGroupVisible(int group, bool visible);
+        void SetGroupCheckable(int group, bool checkable, bool exclusive);
         void Clear();
     }
 
     public interface IMenuItem : IJavaObject
     {
         int ItemId { get; }
+        int GroupId { get; }
         string TitleFormatted { get; }
+        bool IsVisible { get; }
+        bool IsEnabled { get; }
         IMenuItem SetVisible(bool visible);
         IMenuItem SetEnabled(bool enabled);
+        IMenuItem SetChecked(bool @checked);
+        IMenuItem SetTitle(string title);
     }
+
+    /// <summary>A menu keeping its items.</summary>
+    sealed class Menu : Java.Lang.Object, IMenu
+    {
+        readonly System.Collections.Generic.List<Item> m_items = new System.Collections.Generic.List<Item>();
+        public IMenuItem Add(int groupId, int itemId, int order, string title) { var i = new Item(groupId, itemId, title); m_items.Add(i); return i; }
+        public IMenuItem FindItem(int id) => m_items.Find(i => i.ItemId == id);
+        public IMenuItem GetItem(int index) => m_items[index];
+        public int Size() => m_items.Count;
+        public void SetGroupVisible(int group, bool visible) { foreach (var i in m_items) if (i.GroupId == group) i.SetVisible(visible); }
+        public void SetGroupCheckable(int group, bool checkable, bool exclusive) { }
+        public void Clear() => m_items.Clear();
+
+        sealed class Item : Java.Lang.Object, IMenuItem
+        {
+            public Item(int groupId, int itemId, string title) { GroupId = groupId; ItemId = itemId; TitleFormatted = title; }
+            public int ItemId { get; }
+            public int GroupId { get; }
+            public string TitleFormatted { get; private set; }
+            public bool IsChecked { get; private set; }
+            public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
+            public IMenuItem SetTitle(string title) { TitleFormatted = title; return this; }
+            public bool IsVisible { get; private set; } = true;
+            public bool IsEnabled { get; private set; } = true;
+            public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
+            public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
+        }
+    }
+
+    static class MenuFactory { public static IMenu Create() => new Menu(); }
 
     public class GestureDetector : Java.Lang.Object
     {
@@ -156,12 +196,42 @@ namespace Android.Views.Animations
     public class Animation : Java.Lang.Object
     {
         public long Duration { get; set; }
+        public long StartOffset { get; set; }
         public bool FillAfter { get; set; }
         public int RepeatCount { get; set; }
+        public RepeatMode RepeatMode { get; set; }
+        public IInterpolator Interpolator { get; set; }
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
+        public virtual void Cancel() { }
+        internal void Run()
+        {
+            AnimationStart?.Invoke(this, new AnimationStartEventArgs());
+            if (RepeatCount == 0) AnimationEnd?.Invoke(this, new AnimationEndEventArgs());
+        }
         public class AnimationEndEventArgs : EventArgs { }
         public class AnimationStartEventArgs : EventArgs { }
+    }
+
+    public enum RepeatMode { Restart = 1, Reverse = 2 }
+
+    public interface IInterpolator : Android.Animation.ITimeInterpolator { }
+
+    public class AccelerateInterpolator : Java.Lang.Object, IInterpolator
+    {
+        public AccelerateInterpolator() { }
+        public AccelerateInterpolator(float factor) { }
+        public float GetInterpolation(float input) => input * input;
+    }
+
+    public class AlphaAnimation : Animation
+    {
+        public AlphaAnimation(float fromAlpha, float toAlpha) { }
+    }
+
+    public class TranslateAnimation : Animation
+    {
+        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
     }
 
     public static class AnimationUtils

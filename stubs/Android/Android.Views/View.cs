@@ -142,8 +142,15 @@ namespace Android.Views
         public virtual bool GetGlobalVisibleRect(Rect r) => IsShown;
         public virtual void GetHitRect(Rect r) { }
         public virtual ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
-        public virtual void StartAnimation(Android.Views.Animations.Animation animation) { }
-        public virtual void ClearAnimation() { }
+        public virtual Android.Views.Animations.Animation Animation { get; set; }
+        /// <summary>Animations end at once (a repeating one never ends).</summary>
+        public virtual void StartAnimation(Android.Views.Animations.Animation animation)
+        {
+            Animation = animation;
+            UiThread.Post(() => animation.Run());
+        }
+        public virtual void ClearAnimation() => Animation = null;
+        public static View Inflate(Context context, int resource, ViewGroup root) => new LayoutInflater(context).Inflate(resource, root);
         public virtual void SetTag(int key, Java.Lang.Object tag) => (m_keyedTags ??= new Dictionary<int, Java.Lang.Object>())[key] = tag;
         public virtual Java.Lang.Object GetTag(int key) => m_keyedTags != null && m_keyedTags.TryGetValue(key, out var t) ? t : null;
         Dictionary<int, Java.Lang.Object> m_keyedTags;
@@ -332,6 +339,7 @@ namespace Android.Views
         public LayoutInflater(Context context) { Context = context; }
         public Context Context { get; }
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
+        public virtual LayoutInflater CloneInContext(Context newContext) => new LayoutInflater(newContext);
         public virtual View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
         public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
@@ -348,6 +356,9 @@ namespace Android.Views
         public event EventHandler<PreDrawEventArgs> PreDraw;
         public bool IsAlive => true;
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { }
+        public void AddOnScrollChangedListener(IOnScrollChangedListener listener) { }
+        public void RemoveOnScrollChangedListener(IOnScrollChangedListener listener) { }
+        public interface IOnScrollChangedListener : IJavaObject { void OnScrollChanged(); }
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { }
         public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) { }
         public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }

@@ -30,6 +30,7 @@ namespace Android.Widget
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
         protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public virtual Orientation Orientation { get; set; }
         public virtual float WeightSum { get; set; }
@@ -51,6 +52,7 @@ namespace Android.Widget
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual void SetGravity(GravityFlags gravity) { }
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
@@ -126,6 +128,7 @@ namespace Android.Widget
         public virtual Drawable ProgressDrawable { get; set; }
         public virtual Drawable IndeterminateDrawable { get; set; }
         public virtual Android.Content.Res.ColorStateList ProgressTintList { get; set; }
+        public virtual PorterDuff.Mode ProgressTintMode { get; set; }
         public virtual void SetProgress(int progress, bool animate) => Progress = progress;
         public virtual void IncrementProgressBy(int diff) => Progress += diff;
 
@@ -306,6 +309,7 @@ namespace Android.Widget
     public class PopupMenu : Java.Lang.Object
     {
         public PopupMenu(Context context, View anchor) { }
+        public virtual IMenu Menu { get; } = Android.Views.MenuFactory.Create();
         public virtual void Show() { }
         public virtual void Dismiss() { }
         public virtual void Inflate(int menuRes) { }
@@ -317,6 +321,13 @@ namespace Android.Widget
             public bool Handled { get; set; }
             public IMenuItem Item { get; }
         }
+    }
+
+    public class Toolbar : ViewGroup
+    {
+        public Toolbar(Context context) : base(context) { }
+        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public virtual string Title { get; set; }
     }
 
     public class PopupWindow : Java.Lang.Object

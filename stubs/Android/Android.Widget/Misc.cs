@@ -230,6 +230,20 @@ namespace Android.Text.Format
     {
         public static bool Is24HourFormat(Context context) => true;
     }
+
+    /// <summary>A local wall-clock time (month 0-based, offset from GMT in seconds).</summary>
+    public class Time : Java.Lang.Object
+    {
+        public int Year, Month, MonthDay, Hour, Minute, Second;
+        public long Gmtoff;
+        public void SetToNow()
+        {
+            var now = DateTimeOffset.Now;
+            Year = now.Year; Month = now.Month - 1; MonthDay = now.Day;
+            Hour = now.Hour; Minute = now.Minute; Second = now.Second;
+            Gmtoff = (long)now.Offset.TotalSeconds;
+        }
+    }
 }
 
 namespace Android.Annotation
@@ -241,8 +255,52 @@ namespace Android.Annotation
     public sealed class SuppressLintAttribute : Attribute { public SuppressLintAttribute(params string[] value) { } }
 }
 
+namespace Android
+{
+    public static class Manifest
+    {
+        public static class Permission
+        {
+            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
+            public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
+            public const string AccessBackgroundLocation = "android.permission.ACCESS_BACKGROUND_LOCATION";
+        }
+    }
+}
+
+namespace Android.Content
+{
+    public class ActivityNotFoundException : Java.Lang.RuntimeException { public ActivityNotFoundException(string message) : base(message) { } }
+}
+
+namespace Java.Lang
+{
+    public class InterruptedException : Exception { public InterruptedException() { } }
+    public class IndexOutOfBoundsException : RuntimeException { public IndexOutOfBoundsException() { } public IndexOutOfBoundsException(string message) : base(message) { } }
+}
+
+namespace Javax.Net.Ssl
+{
+    public class SSLException : Java.IO.IOException { public SSLException(string message) : base(message) { } }
+    public class SSLHandshakeException : SSLException { public SSLHandshakeException(string message) : base(message) { } }
+}
+
+namespace Java.IO
+{
+    public abstract class Reader : Java.Lang.Object { internal System.IO.TextReader Text; }
+    public class InputStreamReader : Reader { public InputStreamReader(System.IO.Stream stream) { Text = new System.IO.StreamReader(stream); } }
+    public class BufferedReader : Reader
+    {
+        public BufferedReader(Reader reader) { Text = reader.Text; }
+        public BufferedReader(Reader reader, int size) : this(reader) { }
+        public string ReadLine() => Text.ReadLine();
+        public void Close() => Text.Dispose();
+    }
+}
+
 namespace Java.Util.Concurrent
 {
+    public class ExecutionException : Java.Lang.Exception { public ExecutionException() { } }
     public class TimeoutException : Java.Lang.Exception { public TimeoutException() { } public TimeoutException(string message) : base(message) { } }
     public enum TimeUnit { Nanoseconds, Microseconds, Milliseconds, Seconds, Minutes, Hours, Days }
 }

@@ -74,6 +74,8 @@ namespace Android.Widget
         public virtual void SetMaxLines(int maxLines) => MaxLines = maxLines;
         public virtual void SetLines(int lines) { }
         public virtual void SetSingleLine(bool singleLine) { }
+        public virtual void SetSingleLine() { }
+        public virtual void SetMinWidth(int minPixels) { }
         public virtual void SetAllCaps(bool allCaps) { }
         public virtual void SetLineSpacing(float add, float mult) { }
         public virtual void SetIncludeFontPadding(bool includepad) { }

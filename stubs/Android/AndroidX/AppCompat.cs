@@ -10,15 +10,16 @@ namespace AndroidX.AppCompat.App
     {
         public AppCompatActivity() { }
         protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual ActionBar SupportActionBar => null;
+        public virtual ActionBar SupportActionBar => m_actionBar ??= new ActionBar(this);
+        ActionBar m_actionBar;
         public virtual void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { }
+        /// <summary>No parent activity is declared here.</summary>
+        public virtual bool OnSupportNavigateUp() => false;
     }
 
-    public abstract class ActionBar : Java.Lang.Object
+    public class ActionBar : Android.App.ActionBar
     {
-        public abstract void SetDisplayHomeAsUpEnabled(bool showHomeAsUp);
-        public abstract void Hide();
-        public abstract void Show();
+        public ActionBar(Context context) : base(context) { }
     }
 
     public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment

@@ -285,6 +285,7 @@ namespace Android.Support.V4.App
         public virtual bool ShowsDialog { get; set; } = true;
         public virtual int Theme { get; private set; }
         public virtual void SetStyle(int style, int theme) => Theme = theme;
+        public virtual void SetupDialog(Dialog dialog, int style) { }
 
         public virtual void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
         public virtual int Show(FragmentTransaction transaction, string tag) => transaction.Add(this, tag).Commit();
@@ -324,6 +325,7 @@ namespace Android.Support.V4.App
         public const int BehaviorSetUserVisibleHint = 0, BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager m_manager;
         protected FragmentPagerAdapter(FragmentManager fm) { m_manager = fm; }
+        protected FragmentPagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         protected FragmentPagerAdapter(FragmentManager fm, int behavior) { m_manager = fm; }
         public abstract Fragment GetItem(int position);
         public virtual long GetItemId(int position) => position;
@@ -344,6 +346,7 @@ namespace Android.Support.V4.App
     {
         protected FragmentStatePagerAdapter(FragmentManager fm) : base(fm) { }
         protected FragmentStatePagerAdapter(FragmentManager fm, int behavior) : base(fm, behavior) { }
+        protected FragmentStatePagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) => ((Fragment)obj).Manager?.BeginTransaction().Remove((Fragment)obj).Commit();
     }
 }
@@ -390,12 +393,14 @@ namespace AndroidX.Fragment.App
     {
         protected FragmentPagerAdapter(Android.Support.V4.App.FragmentManager fm) : base(fm) { }
         protected FragmentPagerAdapter(Android.Support.V4.App.FragmentManager fm, int behavior) : base(fm, behavior) { }
+        protected FragmentPagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public abstract class FragmentStatePagerAdapter : Android.Support.V4.App.FragmentStatePagerAdapter
     {
         protected FragmentStatePagerAdapter(Android.Support.V4.App.FragmentManager fm) : base(fm) { }
         protected FragmentStatePagerAdapter(Android.Support.V4.App.FragmentManager fm, int behavior) : base(fm, behavior) { }
+        protected FragmentStatePagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 }
 

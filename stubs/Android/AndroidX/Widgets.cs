@@ -15,6 +15,8 @@ namespace Android.Support.V4.View
 
     public abstract class PagerAdapter : Java.Lang.Object
     {
+        protected PagerAdapter() { }
+        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public const int PositionUnchanged = -1, PositionNone = -2;
         internal event Action Changed;
         public abstract int Count { get; }
@@ -141,7 +143,11 @@ namespace Android.Support.V4.View
 
 namespace AndroidX.ViewPager.Widget
 {
-    public abstract class PagerAdapter : Android.Support.V4.View.PagerAdapter { }
+    public abstract class PagerAdapter : Android.Support.V4.View.PagerAdapter
+    {
+        protected PagerAdapter() { }
+        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
 
     public class ViewPager : Android.Support.V4.View.ViewPager
     {
@@ -234,6 +240,14 @@ namespace AndroidX.RecyclerView.Widget
             public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState) { }
         }
     }
+
+    public abstract class SnapHelper : Java.Lang.Object
+    {
+        public virtual void AttachToRecyclerView(RecyclerView recyclerView) { }
+    }
+
+    public class LinearSnapHelper : SnapHelper { }
+    public class PagerSnapHelper : SnapHelper { }
 
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {

@@ -159,6 +159,8 @@ namespace MikePhil.Charting.Data
         public virtual float X { get; set; }
         public virtual float Y { get; set; }
         public virtual Java.Lang.Object Data { get; set; }
+        public float GetY() => Y;
+        public float GetX() => X;
     }
 
     public class BarEntry : Entry
@@ -217,6 +219,7 @@ namespace MikePhil.Charting.Data
         public IList<IDataSet> DataSets { get; }
         public virtual float XMax => DataSets.OfType<DataSet>().Select(d => d.XMax).DefaultIfEmpty(0).Max();
         public virtual int DataSetCount => DataSets.Count;
+        public virtual float YMax => DataSets.OfType<DataSet>().SelectMany(d => d.Values).Select(e => e.Y).DefaultIfEmpty(0).Max();
         public virtual void SetDrawValues(bool enabled) { }
         public virtual void SetValueTextColor(int color) { }
         public virtual void SetValueTextSize(float size) { }
@@ -328,16 +331,5 @@ namespace AndroidX.ConstraintLayout.Widget
     {
         public ConstraintLayout(Context context) : base(context) { }
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-}
-
-namespace Android.App
-{
-    public class TimeSetEventArgs : EventArgs
-    {
-        public TimeSetEventArgs(Android.Widget.TimePicker view, int hourOfDay, int minute) { TimePicker = view; HourOfDay = hourOfDay; Minute = minute; }
-        public Android.Widget.TimePicker TimePicker { get; }
-        public int HourOfDay { get; }
-        public int Minute { get; }
     }
 }

@@ -56,8 +56,9 @@ namespace Google.Android.Material.BottomSheet
 
     public class BottomSheetDialog : AndroidX.AppCompat.App.AppCompatDialog
     {
-        public BottomSheetDialog(Context context) : base(context) { }
-        public BottomSheetDialog(Context context, int theme) : base(context, theme) { }
+        public BottomSheetDialog(Context context) : base(context) { _Init(); }
+        public BottomSheetDialog(Context context, int theme) : base(context, theme) { _Init(); }
+        void _Init() => ContentRoot.LayoutParameters = new AndroidX.CoordinatorLayout.Widget.CoordinatorLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent) { Behavior = Behavior };
         public virtual BottomSheetBehavior Behavior { get; } = new BottomSheetBehavior();
     }
 
@@ -70,6 +71,21 @@ namespace Google.Android.Material.BottomSheet
         public virtual bool Hideable { get; set; }
         public virtual bool SkipCollapsed { get; set; }
         public virtual bool Draggable { get; set; } = true;
+        public virtual void SetPeekHeight(int peekHeight, bool animate) => PeekHeight = peekHeight;
+    }
+}
+
+namespace AndroidX.CoordinatorLayout.Widget
+{
+    public class CoordinatorLayout : ViewGroup
+    {
+        public CoordinatorLayout(Context context) : base(context) { }
+        public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public virtual Java.Lang.Object Behavior { get; set; }
+        }
     }
 }
 
@@ -125,6 +141,7 @@ namespace Google.Android.Material.Tabs
             public virtual Tab SetCustomView(View view) { CustomView = view; return this; }
             public virtual Tab SetCustomView(int layoutResId) { CustomView = new LayoutRoot(m_parent.Context, layoutResId); return this; }
             public virtual Tab SetIcon(int resId) => this;
+            public virtual Tab SetContentDescription(string contentDesc) => this;
             public virtual void Select() => m_parent.SelectTab(this);
         }
 

@@ -307,6 +307,7 @@ namespace Firebase.Analytics
         public void SetUserProperty(string name, string value) { }
         public void SetCurrentScreen(Activity activity, string screenName, string screenClassOverride) { }
         public void SetAnalyticsCollectionEnabled(bool enabled) { }
+        public void SetSessionTimeoutDuration(long milliseconds) { }
         public void SetDefaultEventParameters(Android.OS.Bundle parameters) { }
         public static class Event { public const string ScreenView = "screen_view", SelectContent = "select_content"; }
         public static class Param { public const string ScreenName = "screen_name", ScreenClass = "screen_class", ItemId = "item_id", ContentType = "content_type"; }

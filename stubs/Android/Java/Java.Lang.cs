@@ -12,6 +12,7 @@ namespace Java.Lang
         public void Dispose() { Dispose(true); }
         protected virtual void Dispose(bool disposing) { }
         public virtual Class Class => new Class(GetType());
+        public virtual bool Equals(Object obj) => base.Equals(obj);
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static implicit operator Object(int value) => new Integer(value);
         public static implicit operator Object(bool value) => new Boolean(value);
@@ -44,6 +45,8 @@ namespace Java.Lang
         public Integer(int value) { Value = value; }
         public int Value { get; }
         public int IntValue() => Value;
+        public static Integer ValueOf(int i) => new Integer(i);
+        public static explicit operator int(Integer i) => i.Value;
         public override string ToString() => Value.ToString();
     }
 
@@ -60,6 +63,9 @@ namespace Java.Lang
         public Boolean(bool value) { Value = value; }
         public bool Value { get; }
         public bool BooleanValue() => Value;
+        public static Boolean True { get; } = new Boolean(true);
+        public static Boolean False { get; } = new Boolean(false);
+        public static explicit operator bool(Boolean b) => b.Value;
         public override string ToString() => Value ? "true" : "false";
     }
 
@@ -105,6 +111,8 @@ namespace Java.Lang
 
     public static class JavaSystem
     {
+        /// <summary>No system property is set here.</summary>
+        public static string GetProperty(string name) => null;
         public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         public static long NanoTime() => System.Diagnostics.Stopwatch.GetTimestamp() * (1_000_000_000L / System.Diagnostics.Stopwatch.Frequency);
     }

@@ -80,6 +80,9 @@ namespace Android.Net.Wifi
         public const string NetworkStateChangedAction = "android.net.wifi.STATE_CHANGE";
         public const string WifiStateChangedAction = "android.net.wifi.WIFI_STATE_CHANGED";
         public const string ExtraResultsUpdated = "resultsUpdated";
+        public const string SupplicantStateChangedAction = "android.net.wifi.supplicant.STATE_CHANGE";
+        public const string SupplicantConnectionChangeAction = "android.net.wifi.supplicant.CONNECTION_CHANGE";
+        public const string NetworkIdsChangedAction = "android.net.wifi.NETWORK_IDS_CHANGED";
         public bool IsWifiEnabled => false;
         public WifiState WifiState => WifiState.Disabled;
         public bool SetWifiEnabled(bool enabled) => false;
@@ -113,6 +116,7 @@ namespace Android.Net.Wifi
     {
         public string SSID => "<unknown ssid>";
         public string BSSID => null;
+        public string MacAddress => "02:00:00:00:00:00";
         public int NetworkId => -1;
         public int IpAddress => 0;
         public int Rssi => -127;
@@ -255,7 +259,11 @@ namespace Java.Net
 {
     public class URL : Java.Lang.Object
     {
-        public URL(string spec) { Spec = spec; }
+        public URL(string spec)
+        {
+            if (!System.Uri.TryCreate(spec, System.UriKind.Absolute, out _)) throw new MalformedURLException(spec);
+            Spec = spec;
+        }
         public string Spec { get; }
         public override string ToString() => Spec;
         public URLConnection OpenConnection() => throw new Java.IO.IOException("No network here.");
@@ -287,6 +295,7 @@ namespace Java.Net
 
     public enum HttpStatus { Ok = 200, BadRequest = 400, Unauthorized = 401, NotFound = 404, InternalError = 500 }
 
+    public class MalformedURLException : Java.IO.IOException { public MalformedURLException(string message) : base(message) { } }
     public class SocketTimeoutException : Java.IO.IOException { public SocketTimeoutException(string message) : base(message) { } }
     public class UnknownHostException : Java.IO.IOException { public UnknownHostException(string message) : base(message) { } }
     public class ConnectException : Java.IO.IOException { public ConnectException(string message) : base(message) { } }
