@@ -142,7 +142,7 @@ namespace Android.App
         public virtual string Title { get; set; }
         public virtual Java.Lang.ICharSequence TitleFormatted { get => new Java.Lang.String(Title); set => Title = value?.ToString(); }
         public virtual string Subtitle { get; set; }
-        public virtual View CustomView { get; private set; }
+        public virtual View CustomView { get; set; }
         public virtual bool IsShowing { get; private set; } = true;
         public virtual float Elevation { get; set; }
         public virtual void SetTitle(string title) => Title = title;
@@ -150,10 +150,10 @@ namespace Android.App
         public virtual void SetCustomView(View view) => CustomView = view;
         public virtual void SetCustomView(int resId) => CustomView = new LayoutRoot(m_context, resId);
         public virtual void SetDisplayShowCustomEnabled(bool showCustom) { }
-        public virtual void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
+        public virtual void SetDisplayHomeAsUpEnabled(bool enable) { }
         public virtual void SetDisplayShowTitleEnabled(bool showTitle) { }
         public virtual void SetDisplayShowHomeEnabled(bool showHome) { }
-        public virtual void SetDisplayUseLogoEnabled(bool useLogo) { }
+        public virtual void SetDisplayUseLogoEnabled(bool enable) { }
         public virtual void SetHomeButtonEnabled(bool enabled) { }
         public virtual void SetLogo(int resId) { }
         public virtual void SetIcon(int resId) { }

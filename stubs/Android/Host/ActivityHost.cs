@@ -113,6 +113,7 @@ namespace Android.StandIn
             if (activity.Resumed) activity.PerformPause();
             if (activity.Started) activity.PerformStop();
             activity.PerformDestroy();
+            foreach (var d in Dialogs) if (d.Context == activity) d.Dismiss();
         }
     }
 }

@@ -17,13 +17,14 @@ namespace Android.StandIn
             var byKind = new Dictionary<string, Dictionary<int, string>>();
             Assembly appAssembly = Android.App.Application.Context?.GetType().Assembly;
             Type resource = appAssembly?.GetTypes().FirstOrDefault(t => t.Name == "Resource" && !t.IsNested);
-            foreach (Type kind in resource?.GetNestedTypes() ?? Type.EmptyTypes)
+            // The app's own ids first, then the platform's (android:id/content...).
+            foreach (Type kind in (resource?.GetNestedTypes() ?? Type.EmptyTypes).Concat(typeof(Android.Resource).GetNestedTypes()))
             {
-                var names = byKind[kind.Name] = new Dictionary<int, string>();
+                if (!byKind.TryGetValue(kind.Name, out var names)) byKind[kind.Name] = names = new Dictionary<int, string>();
                 foreach (PropertyInfo p in kind.GetProperties(BindingFlags.Public | BindingFlags.Static).Where(p => p.PropertyType == typeof(int)))
-                    names[(int)p.GetValue(null)] = p.Name;
+                    names.TryAdd((int)p.GetValue(null), p.Name);
                 foreach (FieldInfo f in kind.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
-                    names[(int)f.GetValue(null)] = f.Name;
+                    names.TryAdd((int)f.GetValue(null), f.Name);
             }
             return resource == null ? byKind : ms_byKind = byKind;
         }
