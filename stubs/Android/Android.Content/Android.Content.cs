@@ -51,8 +51,19 @@ namespace Android.Content
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id);
         public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id);
 
-        /// <summary>No platform service is available here.</summary>
-        public virtual Java.Lang.Object GetSystemService(string name) => null;
+        /// <summary>The platform services of a phone with Wi-Fi off, no network, no location fix.</summary>
+        public virtual Java.Lang.Object GetSystemService(string name) => name switch
+        {
+            WifiService => new Android.Net.Wifi.WifiManager(),
+            ConnectivityService => new Android.Net.ConnectivityManager(),
+            LocationService => new Android.Locations.LocationManager(),
+            InputMethodService => new Android.Views.InputMethods.InputMethodManager(),
+            NotificationService => new Android.App.NotificationManager(),
+            AlarmService => new Android.App.AlarmManager(),
+            DownloadService => new Android.App.DownloadManager(),
+            LayoutInflaterService => new Android.Views.LayoutInflater(this),
+            _ => null
+        };
 
         public virtual void SendBroadcast(Intent intent) => BroadcastHub.Send(this, intent);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { BroadcastHub.Register(receiver, filter); return null; }

@@ -33,6 +33,7 @@ namespace Android.Net
 
     public class Network : Java.Lang.Object
     {
+        public long NetworkHandle => 0;
         public Java.Net.URLConnection OpenConnection(Java.Net.URL url) => throw new Java.IO.IOException("No network here.");
         public Javax.Net.SocketFactory SocketFactory => null;
     }
