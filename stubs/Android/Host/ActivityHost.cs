@@ -78,7 +78,13 @@ namespace Android.StandIn
             activity.PerformStart();
             activity.PerformResume();
             if (below != null && below.Started && Current != below) below.PerformStop();
+            // A NoHistory activity leaves the stack once another comes on top of it.
+            if (below != null && Current != below && _NoHistory(below)) _Destroy(below);
         }
+
+        static bool _NoHistory(Activity a) =>
+            (a.Intent != null && (a.Intent.Flags & ActivityFlags.NoHistory) != 0) ||
+            (a.GetType().GetCustomAttributes(typeof(ActivityAttribute), true).FirstOrDefault() as ActivityAttribute)?.NoHistory == true;
 
         static Activity _Create(Type type)
         {
