@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Database;
 using Android.Runtime;
+using Android.StandIn;
 using Android.Util;
 using Android.Views;
 
@@ -125,14 +126,18 @@ namespace Android.Widget
             return true;
         }
 
-        /// <summary>Selects the item; a change raises ItemSelected.</summary>
+        /// <summary>Selects the item; a change raises ItemSelected on the UI thread, as the next layout does on a phone.</summary>
         public virtual void SetSelection(int position)
         {
             if (position == SelectedItemPosition) return;
             SelectedItemPosition = position;
-            var view = GetChildAt(position);
-            m_itemSelectedListener?.OnItemSelected(this, view, position, position);
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, position));
+            UiThread.Post(() =>
+            {
+                if (SelectedItemPosition != position) return;
+                var view = GetChildAt(position);
+                m_itemSelectedListener?.OnItemSelected(this, view, position, position);
+                ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, position));
+            });
         }
 
         /// <summary>The children are the adapter's item views.</summary>
