@@ -160,6 +160,15 @@ namespace Android.Views
         public bool PostDelayed(Action action, long delayMillis) => new Android.OS.Handler().PostDelayed(action, delayMillis);
         public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) => new Android.OS.Handler().PostDelayed(action, delayMillis);
 
+        /// <summary>Hands this view's state and handlers to the view made to stand in its place.</summary>
+        internal void CopyTo(View made)
+        {
+            made.Id = Id; made.Visibility = Visibility; made.Enabled = Enabled; made.Tag = Tag;
+            made.Alpha = Alpha; made.Background = Background; made.LayoutParameters = LayoutParameters;
+            made.ContentDescription = ContentDescription; made.m_clickListener = m_clickListener; made.m_touchListener = m_touchListener;
+            made.Click += Click; made.LongClick += LongClick; made.Touch += Touch; made.FocusChange += FocusChange; made.KeyPress += KeyPress;
+        }
+
         public View FindViewById(int id) => FindViewById<View>(id);
         public virtual T FindViewById<T>(int id) where T : View => Id == id ? this as T : null;
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
@@ -275,8 +284,7 @@ namespace Android.Views
             made.Id = id;
             if (found != null)
             {
-                made.Visibility = found.Visibility;
-                made.Enabled = found.Enabled;
+                found.CopyTo(made);
                 var parent = found.ParentGroup;
                 int index = parent.IndexOfChild(found);
                 parent.RemoveView(found);
