@@ -285,6 +285,8 @@ namespace Android.Views
             if (found != null)
             {
                 found.CopyTo(made);
+                if (found is ViewGroup oldGroup && made is ViewGroup newGroup)
+                    while (oldGroup.ChildCount > 0) newGroup.AddView(oldGroup.GetChildAt(0));
                 var parent = found.ParentGroup;
                 int index = parent.IndexOfChild(found);
                 parent.RemoveView(found);
