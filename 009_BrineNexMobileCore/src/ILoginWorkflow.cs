@@ -10,13 +10,12 @@ namespace BrineNex.Mobile.Core
 		/// Returns a workflow result rather than throwing; MultiPlant means CompleteLogin must
 		/// follow with the chosen gateway.
 		/// </summary>
-		Task<eLoginWorkflowResult> Login(string usr, string pwd,
-			bool rememberMe, eMobileOperatingSystemDTO operatingSystem, 
-			System.Version appVersion, string appId, CancellationToken cancellationToken);
+		Task<LoginWorkflowResult> Login(string userName, string password,
+			System.Version appVersion, string userAgent, CancellationToken cancellationToken);
 
 		/// <summary>
 		/// Finishes a login that stopped at MultiPlant, using the chosen gateway id.
 		/// </summary>
-		Task<eLoginWorkflowResult> CompleteLogin(string gatewayId, CancellationToken cancellationToken);
+		Task<LoginWorkflowResult> CompleteLogin(string gatewayId, CancellationToken cancellationToken);
 	}
 }

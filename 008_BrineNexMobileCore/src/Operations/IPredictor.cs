@@ -2,7 +2,7 @@ using BrineNex.Mobile.Entities;
 
 namespace BrineNex.Mobile.Core.Operations
 {
-	public interface IPredictor
+	public partial interface IPredictor
 	{
 		/// <summary>
 		/// Updates zoneData in place. Nothing is returned.

@@ -1,6 +1,8 @@
 namespace BrineNex.Mobile.Core.Operations
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
     using UtilsLite;
@@ -24,24 +26,19 @@ namespace BrineNex.Mobile.Core.Operations
         readonly IObjMapper m_objMapper;
 
 
-        [Inject]
-        public IAsyncOperationQueue OperationQueue { get; set; }
+        public readonly Injectable<IAsyncOperationQueue> OperationQueue = new Injectable<IAsyncOperationQueue>();
 
 
-        [Inject]
-        public IDatabase Database { get; set; }
+        public readonly Injectable<IDatabase> Database = new Injectable<IDatabase>();
 
 
-        [Inject]
-        public IAppSettings AppSettings { get; set; }
+        public readonly Injectable<IAppSettings> AppSettings = new Injectable<IAppSettings>();
 
 
-        [Inject]
-        public IClock Clock { get; set; }
+        public readonly Injectable<IClock> Clock = new Injectable<IClock>();
 
 
-        [Inject]
-        public IPredictor Predictor { get; set; }
+        public readonly Injectable<IPredictor> Predictor = new Injectable<IPredictor>();
 
 
         protected AsyncOperationBase(eOperationId id, AppStateSnapshot appState)
@@ -52,7 +49,7 @@ namespace BrineNex.Mobile.Core.Operations
 
             m_id = id;
             m_appState = appState;
-            m_objMapper = new ObjMapper();
+            m_objMapper = new Infrastructure.ObjMapper();
         }
 
         internal void Cancel()
@@ -78,6 +75,8 @@ namespace BrineNex.Mobile.Core.Operations
             {
                 // Result is set before the task is completed, so anyone awaiting Task sees it
                 // already filled in.
+                if (RunDelay > TimeSpan.Zero)
+                    await Task.Delay(RunDelay, m_cancellationTokenSource.Token);
                 var result = await _DoRunAsync();
                 Result = result;
 
@@ -122,17 +121,14 @@ namespace BrineNex.Mobile.Core.Operations
         {
         }
 
-        internal IObjMapper ObjMapper
-        {
-            get { return m_objMapper; }
-        }
+        internal readonly Injectable<ICoreObjMapper> ObjMapper = new Injectable<ICoreObjMapper>();
 
         internal AsyncOperationBase PreviousOperation { get; set; }
 
         /// <summary>
         /// Only the three synchronize operations count as synchronization.
         /// </summary>
-        internal bool PerformsSynchronization
+        public virtual bool PerformsSynchronization
         {
             get
             {
@@ -160,9 +156,11 @@ namespace BrineNex.Mobile.Core.Operations
         /// <summary>
         /// Only zone-level operations carry a target zone; all others report none.
         /// </summary>
-        public static bool HasTargetZone(eOperationId operationId)
+        public virtual bool HasTargetZone
         {
-            switch (operationId)
+            get
+            {
+            switch (m_id)
             {
                 case eOperationId.SetDeroga:
                 case eOperationId.SetChTemperature:
@@ -176,6 +174,33 @@ namespace BrineNex.Mobile.Core.Operations
             }
 
             return false;
+            }
+        }
+
+        /// <summary>
+        /// Pending operations with the given id for the same gateway are taken out of the queue
+        /// and returned, so the caller can merge them into the one it enqueues.
+        /// </summary>
+        protected IList<AsyncOperationBase> RemoveFromQueue(eOperationId id)
+        {
+            return OperationQueue._.RemoveWhere(x => !ReferenceEquals(x, this) && x.Id == id && x.TargetGateway == TargetGateway).ToList();
+        }
+
+        public TimeSpan RunDelay { get; set; }
+
+        public bool CancelRequested
+        {
+            get { return m_cancellationTokenSource.IsCancellationRequested; }
+        }
+
+        public virtual string DebugInfo
+        {
+            get { return string.Empty; }
+        }
+
+        public virtual string AnalitycsEventName
+        {
+            get { return m_id.ToString(); }
         }
 
         public IResultInfo<Null> Result { get; private set; }
@@ -213,7 +238,7 @@ namespace BrineNex.Mobile.Core.Operations
             {
                 // The zone comes from the snapshot taken at construction, not the current app
                 // state.
-                if (HasTargetZone(m_id))
+                if (HasTargetZone)
                     return m_appState.CurrentZoneNumber;
 
                 return null;

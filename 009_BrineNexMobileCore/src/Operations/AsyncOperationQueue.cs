@@ -17,6 +17,7 @@ namespace BrineNex.Mobile.Core.Operations
 	{
 		readonly List<AsyncOperationBase> m_operations = new List<AsyncOperationBase>();
 		readonly List<Tuple<AsyncOperationBase, DateTime>> m_deferredOperations = new List<Tuple<AsyncOperationBase, DateTime>>();
+		readonly List<AsyncOperationBase> m_failedTrackableOperations = new List<AsyncOperationBase>();
 		readonly ITimer m_timer = new TimerImpl(1000);
 		readonly IAsyncOperationRunner m_asyncOperationRunner;
 		readonly IClock m_clock;
@@ -107,6 +108,11 @@ namespace BrineNex.Mobile.Core.Operations
 				// operation waits until it returns.
 				if (operation.IsTrackable)
 				{
+					if (!operation.Cancelled && !operation.Result.Success)
+					{
+						lock (m_failedTrackableOperations)
+							m_failedTrackableOperations.Add(operation);
+					}
 					// Raise event that we have completed execution of an operation
 					LastCompletedOperation = operation;
 					if (OperationCompleted != null)
@@ -319,6 +325,43 @@ namespace BrineNex.Mobile.Core.Operations
 			return removedOperations;
 		}
 
+		/// <summary>
+		/// Takes out the latest waiting operation of the same kind for the same gateway and zone,
+		/// so only the newest of repeated changes is sent. The running one is never taken out.
+		/// </summary>
+		public bool TryRemoveLastOperationSameAs (AsyncOperationBase operation)
+		{
+			Check.That<PreCondition>().WithId("170905101512").IsNotNull(operation);
+
+			lock (m_operations)
+			{
+				var sameOp = m_operations.LastOrDefault(op => !ReferenceEquals(op, operation) &&
+				                                             !ReferenceEquals(op, m_currentOperation) &&
+				                                             op.IsCancellable &&
+				                                             op.GetType() == operation.GetType() &&
+				                                             op.TargetGateway == operation.TargetGateway &&
+				                                             op.TargetZone == operation.TargetZone);
+				if (sameOp == null)
+					return false;
+				sameOp.Cancel();
+				m_operations.Remove(sameOp);
+				_RaisePendingOperationsChangedAsync();
+				return true;
+			}
+		}
+
+		public IEnumerable<AsyncOperationBase> FailedTrackableOperations ()
+		{
+			lock (m_failedTrackableOperations)
+				return m_failedTrackableOperations.ToArray();
+		}
+
+		public void ClearFailedTrackableOperations ()
+		{
+			lock (m_failedTrackableOperations)
+				m_failedTrackableOperations.Clear();
+		}
+
 		public void Start ()
 		{
 			lock (m_operations)
@@ -326,6 +369,7 @@ namespace BrineNex.Mobile.Core.Operations
 				if (m_running)
 					return;
 				m_quit = false;
+				m_running = true;
 				// Setting m_quit back to false lets a stopped queue start again.
 				Task.Factory.StartNew(_Process, TaskCreationOptions.LongRunning);
 			}

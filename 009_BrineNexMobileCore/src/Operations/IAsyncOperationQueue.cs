@@ -32,6 +32,18 @@ namespace BrineNex.Mobile.Core.Operations
 		/// </summary>
 		IEnumerable<AsyncOperationBase> RemoveWhere(Func<AsyncOperationBase, bool> predicate);
 
+		/// <summary>
+		/// Drops the latest waiting operation of the same kind and target as the given one.
+		/// </summary>
+		bool TryRemoveLastOperationSameAs(AsyncOperationBase operation);
+
+		/// <summary>
+		/// Trackable operations that failed, oldest first, kept until cleared.
+		/// </summary>
+		IEnumerable<AsyncOperationBase> FailedTrackableOperations();
+
+		void ClearFailedTrackableOperations();
+
 		void Start();
 
 		void Stop();

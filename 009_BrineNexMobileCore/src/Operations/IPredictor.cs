@@ -9,7 +9,7 @@ namespace BrineNex.Mobile.Core.Operations
     /// <summary>
     /// Fills in the zone's DesiredRoomTemp locally, without waiting for the controller.
     /// </summary>
-    public interface IPredictor
+    public partial interface IPredictor
     {
         void Predict(ZoneData zoneData);
     }

@@ -1,0 +1,9 @@
+namespace BrineNex.Mobile.Core.Services
+{
+	/// <summary>
+	/// Marks the interfaces of the core services.
+	/// </summary>
+	public interface IService
+	{
+	}
+}
