@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Core
         /// <summary>
         /// Added and changed plants share this handler; any other entity type is ignored.
         /// </summary>
-        private void _Handle_Database_EntityChanged(object sender, EventArgs<IEntity> e)
+        private void _Handle_Database_EntityChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
         {
             var plant = e.Value as Plant;
             if (plant == null)

@@ -20,7 +20,11 @@ namespace BrineNex.Mobile.Core
 		public event EventHandler CurrentGatewayChanged;
 
 		public AppStateSnapshot TakeSnapshot ( ) {
-			return new AppStateSnapshot ( PlantEnvironment, AuthToken, AppOptions );
+			return TakeSnapshot ( CurrentZoneNumber );
+		}
+
+		public AppStateSnapshot TakeSnapshot ( int zone ) {
+			return new AppStateSnapshot ( CurrentGatewayId, zone, AuthToken, AppOptions, NotConnectedWithGateway, DemoMode );
 		}
 
 		public AuthToken AuthToken { 
@@ -56,11 +60,33 @@ namespace BrineNex.Mobile.Core
 		public String CurrentGatewayId {
 			get {
 				if ( m_plantEnvironment == null ) {
-					return String.Empty;
+					return m_currentGatewayId ?? String.Empty;
 				}
 				return m_plantEnvironment.CurrentGatewayId;
 			} 
+			set {
+				if ( value == CurrentGatewayId ) {
+					return;
+				}
+				m_plantEnvironment = null;
+				m_currentGatewayId = value;
+				CurrentGatewayChanged.InvokeIfNotNull ( this );
+			}
 		}
+
+		public bool HasCurrentGateway {
+			get { return !CurrentGatewayId.IsNullOrBlank ( ); }
+		}
+
+		public bool LoginWorkflowCompleted { get; set; }
+
+		public bool NotConnectedWithGateway { get; set; }
+
+		public bool PreHeatingStoppedWorking { get; set; }
+
+		public MaintenancePredictionState HasLowPressurePrediction { get; set; }
+
+		public PlannedMaintenance HasPlannedMaintenance { get; set; }
 
 		public Int32 CurrentZoneNumber {
 			get {
@@ -99,6 +125,7 @@ namespace BrineNex.Mobile.Core
 		public void Reset ( ) {
 			AuthToken = AuthToken.None;
 			m_plantEnvironment = null;
+			m_currentGatewayId = null;
 			WriteAccess = false;
 			AppOptions = AppOptions.None;
 		}
@@ -129,5 +156,6 @@ namespace BrineNex.Mobile.Core
 		IAppOptions m_appOptions;
 		string m_cloudRegistrationId;
 		PlantEnvironment m_plantEnvironment;
+		string m_currentGatewayId;
 	}
 }

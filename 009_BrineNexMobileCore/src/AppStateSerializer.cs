@@ -3,6 +3,7 @@ using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Cryptography;
 using BrineNex.Mobile.Entities.Repos;
+using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
@@ -149,6 +150,42 @@ namespace BrineNex.Mobile.Core
             public PlannedMaintenance HasPlannedMaintenance
             {
                 get { return PlannedMaintenance.Empty; }
+            }
+
+            public bool WriteAccess
+            {
+                get { return false; }
+            }
+
+            public int CurrentZoneNumber
+            {
+                get { return 0; }
+            }
+
+            public eGwSystemType CurrentSystemType
+            {
+                get { return EnumHelper<eGwSystemType>.Invalid; }
+            }
+
+            public bool IsGalileo
+            {
+                get { return false; }
+            }
+
+            public string CloudRegistrationId
+            {
+                get { return null; }
+            }
+
+            public event EventHandler WriteAccessChanged { add { } remove { } }
+
+            public event EventHandler CurrentZoneChanged { add { } remove { } }
+
+            public event EventHandler CurrentGatewayChanged { add { } remove { } }
+
+            public AppStateSnapshot TakeSnapshot()
+            {
+                return TakeSnapshot(0);
             }
 
             public AppStateSnapshot TakeSnapshot(int zone)

@@ -16,6 +16,8 @@ namespace BrineNex.Mobile.Core
         private readonly AuthToken m_authToken;
         private readonly IAppOptions m_appOptions;
         private readonly bool m_isGalileo;
+        private readonly bool m_notConnectedWithGateway;
+        private readonly bool m_demoMode;
 
         #region Contructors
 
@@ -33,7 +35,32 @@ namespace BrineNex.Mobile.Core
             m_appOptions = appOptions;
         }
 
+        public AppStateSnapshot(string currentGatewayId, int currentZoneNumber, AuthToken authToken, IAppOptions appOptions, bool notConnectedWithGateway, bool demoMode)
+        {
+            m_currentGatewayId = currentGatewayId;
+            m_currentZoneNumber = currentZoneNumber;
+            m_authToken = authToken;
+            m_appOptions = appOptions;
+            m_notConnectedWithGateway = notConnectedWithGateway;
+            m_demoMode = demoMode;
+        }
+
         #endregion
+
+        public bool HasCurrentGateway
+        {
+            get { return !string.IsNullOrWhiteSpace(m_currentGatewayId); }
+        }
+
+        public bool NotConnectedWithGateway
+        {
+            get { return m_notConnectedWithGateway; }
+        }
+
+        public bool DemoMode
+        {
+            get { return m_demoMode; }
+        }
 
         public IAppOptions AppOptions
         {

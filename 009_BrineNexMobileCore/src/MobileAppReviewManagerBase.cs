@@ -78,7 +78,7 @@ namespace BrineNex.Mobile.Core {
             }
         }
 
-        private void _Handle_Database_Changed(Object sender, EventArgs<IEntity> e) {
+        private void _Handle_Database_Changed(Object sender, EventArgs<SQLite.Repos.IEntity> e) {
             var be = e.Value as BusError;
             if(be != null) {
                 m_eventSuppressor.NotifyEvent(be.GatewayId, EventArgs.Empty);

@@ -103,7 +103,18 @@ namespace BrineNex.Mobile.Core
         /// <summary>
         /// Like the other properties, this reflects the current value each time it is read.
         /// </summary>
+        public AppStateSnapshot TakeSnapshot(int zone)
+        {
+            return m_appState.TakeSnapshot(zone);
+        }
+
         public string CurrentGatewayId { get { return m_appState.CurrentGatewayId; } }
+        public bool HasCurrentGateway { get { return m_appState.HasCurrentGateway; } }
+        public bool LoginWorkflowCompleted { get { return m_appState.LoginWorkflowCompleted; } }
+        public bool NotConnectedWithGateway { get { return m_appState.NotConnectedWithGateway; } }
+        public bool PreHeatingStoppedWorking { get { return m_appState.PreHeatingStoppedWorking; } }
+        public MaintenancePredictionState HasLowPressurePrediction { get { return m_appState.HasLowPressurePrediction; } }
+        public PlannedMaintenance HasPlannedMaintenance { get { return m_appState.HasPlannedMaintenance; } }
         public int CurrentZoneNumber { get { return m_appState.CurrentZoneNumber; } }
         
         #region private fields

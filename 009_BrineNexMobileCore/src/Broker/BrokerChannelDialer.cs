@@ -19,7 +19,7 @@ namespace BrineNex.Mobile.Core.Broker
     {
         private readonly IBrokerConnection m_connection;
         private readonly ReadOnlyAppState m_appState;        
-        private readonly ITimer m_reconnectTimer;
+        private readonly UtilsLite.Threading.ITimer m_reconnectTimer;
 
         private bool m_handlingTimeElapsedEvent;
 

@@ -18,7 +18,7 @@ namespace BrineNex.Mobile.Core.Operations
 		readonly List<AsyncOperationBase> m_operations = new List<AsyncOperationBase>();
 		readonly List<Tuple<AsyncOperationBase, DateTime>> m_deferredOperations = new List<Tuple<AsyncOperationBase, DateTime>>();
 		readonly List<AsyncOperationBase> m_failedTrackableOperations = new List<AsyncOperationBase>();
-		readonly ITimer m_timer = new TimerImpl(1000);
+		readonly UtilsLite.Threading.ITimer m_timer = new TimerImpl(1000);
 		readonly IAsyncOperationRunner m_asyncOperationRunner;
 		readonly IClock m_clock;
 		bool m_processing;
