@@ -43,5 +43,10 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies {
         protected override bool _DoCheckIfEspired( PlantData data, Plant plant, bool useBsd ) {
             return true;
         }
+    
+
+        protected override bool _DoCheckIfEspired( IEntity data, Plant plant ) {
+            return true;
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         public static readonly ICacheExpirationPolicy AlwaysExpired = new AlwaysExpiredCacheExpirationPolicy();
         public static readonly ICacheExpirationPolicy Default = new DefaultCacheExpirationPolicy();
         public static readonly ICacheExpirationPolicy Slow = new SlowCacheExpirationPolicy();
+        public static readonly ICacheExpirationPolicy Missing = new MissingCacheExpirationPolicy();
 
 
         protected abstract bool _DoCheckIfEspired(ZoneData data, Plant plant);
@@ -29,6 +30,10 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         protected abstract bool _DoCheckIfEspired(IEnumerable<Sequence> data, Plant plant);
         protected abstract bool _DoCheckIfEspired(IEnumerable<BlockingError> data, Plant plant);
         protected abstract bool _DoCheckIfEspired(PlantData data, Plant plant, bool useBsd);
+        /// <summary>
+        /// The rule for the other cached kinds, judged on their LastUpdate alone.
+        /// </summary>
+        protected abstract bool _DoCheckIfEspired(IEntity data, Plant plant);
 
 
         [Inject] public ReadOnlyAppState AppState { get; set; }
@@ -114,6 +119,76 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
 
             var plant = Database.Plants.Get(data.GatewayId);
             return _DoCheckIfEspired(data, plant);
+        }
+    
+
+        private bool _IsExpired(IEntity data, string gatewayId)
+        {
+            if (data == null)
+                return true;
+
+            var plant = Database.Plants.Get(gatewayId);
+            return _DoCheckIfEspired(data, plant);
+        }
+
+        public bool IsExpired(TimeProg data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(BsbPlantData data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(BsbZoneData data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(VmcSynoptic data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(PlantFeatures data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(DataItem data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(ConsumptionSettings data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(CatProfile data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(RemoteControl data)
+        {
+            return data == null || _IsExpired(data, data.GatewayId);
+        }
+
+        public bool IsExpired(IEnumerable<BusError> data)
+        {
+            return data.IsNullOrEmpty() || data.Any(item => _IsExpired(item, item.GatewayId));
+        }
+
+        public bool IsExpired(IEnumerable<BsbHoliday> data)
+        {
+            return data.IsNullOrEmpty() || data.Any(item => _IsExpired(item, item.GatewayId));
+        }
+
+        public bool IsExpired(IEnumerable<MenuItemInfo> data)
+        {
+            return data.IsNullOrEmpty() || data.Any(item => _IsExpired(item, item.GatewayId));
         }
     }
 }

@@ -117,5 +117,20 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
 
             return Clock.UtcNow.Subtract(data.LastUpdate) > timeSpan;
         }
+    
+
+        protected override bool _DoCheckIfEspired(IEntity data, Plant plant)
+        {
+            var quickCacheExpiration = AppState.AppOptions.QuickCacheExpiration;
+
+            var timeSpan = (quickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(5));
+
+            if (plant.LinkType == eGwLinkType.Gprs && AppState.CurrentGatewayId == plant.GatewayId)
+            {
+                timeSpan = TimeSpan.FromMinutes(1);
+            }
+
+            return Clock.UtcNow.Subtract(data.LastUpdate) > timeSpan;
+        }
     }
 }

@@ -17,5 +17,17 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
 		bool IsExpired(CO2Report data);
 		bool IsExpired(IEnumerable<TimeProg> data);
 		bool IsExpired(ZoneData data);
+		bool IsExpired(TimeProg data);
+		bool IsExpired(BsbPlantData data);
+		bool IsExpired(BsbZoneData data);
+		bool IsExpired(VmcSynoptic data);
+		bool IsExpired(PlantFeatures data);
+		bool IsExpired(DataItem data);
+		bool IsExpired(ConsumptionSettings data);
+		bool IsExpired(CatProfile data);
+		bool IsExpired(RemoteControl data);
+		bool IsExpired(IEnumerable<BusError> data);
+		bool IsExpired(IEnumerable<BsbHoliday> data);
+		bool IsExpired(IEnumerable<MenuItemInfo> data);
 	}
 }

@@ -91,5 +91,21 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         {
             return data == null;
         }
+    
+
+        public bool IsExpired(PlantData data, bool useBsd)
+        {
+            return data == null;
+        }
+
+        public bool IsExpired(IEnumerable<BlockingError> data)
+        {
+            return data.IsNullOrEmpty();
+        }
+
+        public bool IsExpired(IEnumerable<TimeProg> data)
+        {
+            return data.IsNullOrEmpty();
+        }
     }
 }

@@ -67,5 +67,12 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
             var diffLimit = AppState.AppOptions.QuickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(15);
             return Clock.UtcNow.Subtract(data.LastUpdate) > diffLimit;
         }
+    
+
+        protected override bool _DoCheckIfEspired(IEntity data, Plant plant)
+        {
+            var diffLimit = AppState.AppOptions.QuickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(15);
+            return Clock.UtcNow.Subtract(data.LastUpdate) > diffLimit;
+        }
     }
 }
