@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Core
                 if (features.IsDhwProgSupported.ValueOrDefault())
                 {
                     var timeprogDhwTask = new DataSynchronizationTaskAsyncOperation(appState, false,
-                    (x) => TimeProgService.Value.GetTimeProg(authToken, gatewayId, eProgId.DHW, CacheExpirationPolicy.Default, CancellationToken.None));
+                    (x) => TimeProgService.Value.GetTimeProg(authToken, gatewayId, eProgId.Dhw, CacheExpirationPolicy.Default, CancellationToken.None));
 
                     OperationQueue.Enqueue(timeprogDhwTask);
                     await timeprogDhwTask.Task;

@@ -117,7 +117,7 @@ namespace BrineNex.Mobile.Core
 			// A null IsDhwProgSupported counts as unsupported.
 			if (features.IsDhwProgSupported ?? false)
 			{
-				tprogIds.Add(eProgId.DHW);
+				tprogIds.Add(eProgId.Dhw);
 			}
 			if (features.BufferTimeProgAvailable)
 			{

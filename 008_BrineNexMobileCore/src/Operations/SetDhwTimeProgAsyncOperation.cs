@@ -21,7 +21,7 @@ namespace BrineNex.Mobile.Core.Operations
     {
         public readonly Injectable<ITimeProgProxy> TimeProgProxy = new Injectable<ITimeProgProxy>();
 
-        private const eProgId k_progId = eProgId.DHW;
+        private const eProgId k_progId = eProgId.Dhw;
         private readonly WeeklyPlan m_newWeeklyPlan;
 
         private TimeProg m_prevTimeProg;
