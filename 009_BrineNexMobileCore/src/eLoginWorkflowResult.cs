@@ -12,6 +12,10 @@ namespace BrineNex.Mobile.Core
 		NoPlants,
 		NoZones,
 		AppRequiresUpgrade,
-		MultiPlant
+		MultiPlant,
+		ShowGuide,
+		UserIsCat,
+		GatewayOffline,
+		GatewayOffline48h
 	}
 }
