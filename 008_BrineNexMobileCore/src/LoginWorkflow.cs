@@ -332,7 +332,7 @@ namespace BrineNex.Mobile.Core
 
 				// The plant's measurement system is set on the proxy base before any gateway call
 				// that follows.
-				ProxyBase.UsMeasurementSystem = currentPlant.MeasurementSystem == eMeasurementSystem.US;
+				ProxyBase.UsMeasurementSystem = currentPlant.MeasurementSystem == eMeasurementSystem.UsCustomary;
 
 				// Features are read with the Missing policy, so the cache is used unless
 				// FreshFeaturesOnLogin cleared it above.

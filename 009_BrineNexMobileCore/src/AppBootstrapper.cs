@@ -51,7 +51,7 @@ namespace BrineNex.Mobile.Core
             {
                 // Only the plant of the current gateway decides the unit system used by the
                 // proxies.
-                ProxyBase.UsMeasurementSystem = (plant.MeasurementSystem == eMeasurementSystem.US);
+                ProxyBase.UsMeasurementSystem = (plant.MeasurementSystem == eMeasurementSystem.UsCustomary);
             }
 
             eMeasurementSystem prev;

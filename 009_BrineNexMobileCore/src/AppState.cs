@@ -107,7 +107,7 @@ namespace BrineNex.Mobile.Core
 		}
 
 		public Boolean IsGalileo {
-			get { return CurrentSystemType == eGwSystemType.GAS || CurrentSystemType == eGwSystemType.HP; }
+			get { return CurrentSystemType == eGwSystemType.Galileo1 || CurrentSystemType == eGwSystemType.Galileo2; }
 		}
 		public Boolean DemoMode { get; set; }
 

@@ -77,7 +77,7 @@ namespace BrineNex.Mobile.Core
         /// </summary>
         public bool IsGalileo
         {
-            get { return m_currentSystemType == eGwSystemType.Galileo_OLD || m_currentSystemType == eGwSystemType.Galileo_NEW; }
+            get { return m_currentSystemType == eGwSystemType.Galileo1 || m_currentSystemType == eGwSystemType.Galileo2; }
         }
     }
 }

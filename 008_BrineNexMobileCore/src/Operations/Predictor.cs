@@ -38,7 +38,7 @@ namespace BrineNex.Mobile.Core.Operations
                 return;
             }
 
-            if (zoneData.Mode.Value == eZoneMode.Timed)
+            if (zoneData.Mode.Value == eZoneMode.TimeProg)
             {
                 // A derogation only applies while enabled and before its expiry, measured in plant
                 // local time rather than device time.
@@ -61,7 +61,7 @@ namespace BrineNex.Mobile.Core.Operations
 
                     // In a custom program a slice's temperature id of 0 means economy and any
                     // other id means comfort; other modes map the id through the plan's converter.
-                    if (plan.Mode == eTimeProgMode.CustomProg)
+                    if (plan.Mode == eTimeProgMode.ComfortOrReduced)
                     {
                         zoneData.DesiredRoomTemp = daySlice.TemperatureId == 0 ? zoneData.EconomyTemp.Value : zoneData.ComfortTemp.Value;
                     }

@@ -8,6 +8,6 @@ namespace BrineNex.Mobile.Core.Operations
 	public class SetCoolingAsyncOperation : SetPlantModeAsyncOperationBase
 	{
 		public SetCoolingAsyncOperation(AppStateSnapshot appState, Func<AppStateSnapshot, AsyncOperationBase> resyncOperationFactory = null)
-			: base(appState, Entities.ePlantMode.CoolingAndHeating, resyncOperationFactory) { }
+			: base(appState, Entities.ePlantMode.Cooling, resyncOperationFactory) { }
 	}
 }

@@ -6,6 +6,6 @@ namespace BrineNex.Mobile.Core.Operations
 	public class SetDhwAutomaticAsyncOperation : SetDhwModeAsyncOperationBase
 	{
 		public SetDhwAutomaticAsyncOperation(AppStateSnapshot appState)
-			: base(appState, Entities.eDhwMode.Automatic) { }
+			: base(appState, Entities.eDhwMode.TimeBased) { }
 	}
 }

@@ -6,6 +6,6 @@ namespace BrineNex.Mobile.Core.Operations
 	public class SetDhwManualAsyncOperation : SetDhwModeAsyncOperationBase
 	{
 		public SetDhwManualAsyncOperation(AppStateSnapshot appState)
-			: base(appState, Entities.eDhwMode.Manual) { }
+			: base(appState, Entities.eDhwMode.AlwaysActive) { }
 	}
 }

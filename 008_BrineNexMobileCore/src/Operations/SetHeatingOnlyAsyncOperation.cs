@@ -10,7 +10,7 @@ namespace BrineNex.Mobile.Core.Operations
     {
         public SetHeatingOnlyAsyncOperation(AppStateSnapshot appState,
             Func<AppStateSnapshot, AsyncOperationBase> resyncOperationFactory = null) :
-            base(appState, ePlantMode.WinterOnly, resyncOperationFactory)
+            base(appState, ePlantMode.HeatingOnly, resyncOperationFactory)
         {}
     }
 }

@@ -52,18 +52,17 @@ namespace BrineNex.Mobile.Core.Operations
         {
             switch (mode)
             {
+                case ePlantMode.Summer:
+                    return eOperationId.SetSummer;
+                case ePlantMode.Winter:
+                    return eOperationId.SetWinter;
+                case ePlantMode.HeatingOnly:
+                    return eOperationId.SetHeatingOnly;
+                case ePlantMode.Cooling:
+                case ePlantMode.CoolingOnly:
+                    return eOperationId.SetCooling;
                 case ePlantMode.Off:
-                    return eOperationId.SetPlantModeOff;
-                case ePlantMode.Auto:
-                    return eOperationId.SetPlantModeAuto;
-                case ePlantMode.Manual:
-                    return eOperationId.SetPlantModeManual;
-                case ePlantMode.Holiday:
-                    return eOperationId.SetPlantModeHoliday;
-                case ePlantMode.Blocked:
-                    return eOperationId.SetPlantModeBlocked;
-                case ePlantMode.Standby:
-                    return eOperationId.SetPlantModeStandby;
+                    return eOperationId.TurnOff;
                 default:
                     // A defined enum value with no mapping here still fails fast instead of
                     // producing a wrong operation id.
@@ -103,7 +102,7 @@ namespace BrineNex.Mobile.Core.Operations
 
             // Only Holiday and Blocked reset each zone's FireplaceUntil. Only then are zone
             // snapshots taken, so for other modes Undo restores nothing per zone.
-            if (m_newPlantMode == ePlantMode.Holiday || m_newPlantMode == ePlantMode.Blocked)
+            if (m_newPlantMode == ePlantMode.Off)
             {
                 var zoneDataSet = Database._.ZoneData.Where(m_appState.CurrentGatewayId);
                 // ToList makes the copies at once, before the Each calls below change the stored

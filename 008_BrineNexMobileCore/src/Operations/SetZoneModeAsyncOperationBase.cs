@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// </summary>
 		private static eOperationId _OperationId(eZoneMode zoneMode)
 		{
-			if (zoneMode == eZoneMode.Automatic)
+			if (zoneMode == eZoneMode.TimeProg)
 				return eOperationId.SetZoneAutoMode;
 
 			if (zoneMode == eZoneMode.Off)
@@ -86,7 +86,7 @@ namespace BrineNex.Mobile.Core.Operations
 				if(zoneData.Mode.AllowedOptions.Contains(eZoneMode.Manual))
 					m_newMode = eZoneMode.Manual;
 				else
-					m_newMode = eZoneMode.TimedManual;
+					m_newMode = eZoneMode.ManualNight;
 			}
 
 			zoneData.Mode.Value = m_newMode;

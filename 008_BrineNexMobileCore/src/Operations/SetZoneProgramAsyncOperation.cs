@@ -9,7 +9,7 @@ namespace BrineNex.Mobile.Core.Operations
 	/// </summary>
 	public class SetZoneProgramAsyncOperation : SetZoneModeAsyncOperationBase
 	{
-		public SetZoneProgramAsyncOperation(AppStateSnapshot appState) : base(appState, eZoneMode.Automatic)
+		public SetZoneProgramAsyncOperation(AppStateSnapshot appState) : base(appState, eZoneMode.TimeProg)
 		{
 		}
 	}

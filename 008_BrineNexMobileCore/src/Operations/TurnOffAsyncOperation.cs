@@ -17,7 +17,7 @@ namespace BrineNex.Mobile.Core.Operations
 	public class TurnOffAsyncOperation : SetPlantModeAsyncOperationBase
 	{
 		public TurnOffAsyncOperation(AppStateSnapshot appState, Func<AppStateSnapshot, AsyncOperationBase> resyncOperationFactory = null)
-			: base(appState, ePlantMode.StandBy, resyncOperationFactory)
+			: base(appState, ePlantMode.Off, resyncOperationFactory)
 		{ }
 	}
 }

@@ -13,7 +13,7 @@ namespace BrineNex.Mobile.Core.Operations
     public class SetZoneAutomaticAsyncOperation : SetZoneModeAsyncOperationBase
     {
         public SetZoneAutomaticAsyncOperation(IEnumerable<object> args)
-            : base(args.OfType<AppStateSnapshot>().FirstOrDefault(), eZoneMode.Automatic)
+            : base(args.OfType<AppStateSnapshot>().FirstOrDefault(), eZoneMode.TimeProg)
         {
         }
     }
