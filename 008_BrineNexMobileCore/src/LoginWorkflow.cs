@@ -491,7 +491,7 @@ namespace BrineNex.Mobile.Core
 
 		async Task _SignalGwCommunicationError(string gatewayId, AuthToken authToken)
 		{					
-			GwCommunicationErrorEvent.eError error = GwCommunicationErrorEvent.eError.CommunicationFailure;
+			GwCommunicationErrorEvent.eError error = GwCommunicationErrorEvent.eError.ServerError;
 			try
 			{
 				// The gateway info request gets its own 3000 ms timeout, independent of any login
@@ -500,7 +500,7 @@ namespace BrineNex.Mobile.Core
 				if( plant.Success && plant.Result.IsOnline == false ) {
 					// Only a gateway that reports it is offline changes the error from
 					// CommunicationFailure; the 48-hour flag picks between the two offline kinds.
-					error = plant.Result.IsOffline48H == true ? GwCommunicationErrorEvent.eError.OfflineMore48Hours : GwCommunicationErrorEvent.eError.NoInternetOnGw;
+					error = plant.Result.IsOffline48H == true ? GwCommunicationErrorEvent.eError.Offline48h : GwCommunicationErrorEvent.eError.Offline;
 				}
 			}
 			catch (Exception ex)

@@ -64,13 +64,13 @@ namespace BrineNex.Mobile.Core.Operations
 
             switch (ProgIdHelper.ToKind(m_progId))
             {
-                case eTimeProgKind.ZoneHeating:
+                case eTimeProgKind.Ch:
                     // The old values come from the snapshot, not the cache, because the cache
                     // already holds the new values by the time the queue runs this.
                     oldComfortTemp = (decimal)m_prevZoneData.ChComfortTemp.Value;
                     oldEconomyTemp = (decimal)m_prevZoneData.ChReducedTemp.Value;
                     break;
-                case eTimeProgKind.ZoneCooling:
+                case eTimeProgKind.Cool:
                     oldComfortTemp = (decimal)m_prevZoneData.CoolComfortTemp.Value;
                     oldEconomyTemp = (decimal)m_prevZoneData.CoolReducedTemp.Value;
                     break;
@@ -104,7 +104,7 @@ namespace BrineNex.Mobile.Core.Operations
                     // ValueOrDefault without an argument gives the type default when the program
                     // has no zone number.
                     var zoneNr = ProgIdHelper.Zone(m_progId).ValueOrDefault();
-                    var zoneIsCoolingProg = ProgIdHelper.ToKind(m_progId) == eTimeProgKind.ZoneCooling;
+                    var zoneIsCoolingProg = ProgIdHelper.ToKind(m_progId) == eTimeProgKind.Cool;
 
                     if (
                         !
@@ -126,7 +126,7 @@ namespace BrineNex.Mobile.Core.Operations
         {
             switch (ProgIdHelper.ToKind(m_progId))
             {
-                case eTimeProgKind.ZoneHeating:
+                case eTimeProgKind.Ch:
                 {
                     // Reads the zone from the app state's current zone number, not from the
                     // program id, so both are expected to refer to the same zone.
@@ -139,7 +139,7 @@ namespace BrineNex.Mobile.Core.Operations
                     Database.Instance.BsbZoneData.AddOrUpdate(zoneData);
                     break;
                 }
-                case eTimeProgKind.ZoneCooling:
+                case eTimeProgKind.Cool:
                 {
                     var zoneData = Database.Instance.BsbZoneData.Get(m_appState.CurrentGatewayId, m_appState.CurrentZoneNumber);
                     m_prevZoneData = zoneData.Clone();

@@ -79,8 +79,8 @@ namespace BrineNex.Mobile.Core.Operations
             // program.
             switch (m_progKind)
             {
-                case eTimeProgKind.ZoneCooling:
-                case eTimeProgKind.ZoneHeating:
+                case eTimeProgKind.Cool:
+                case eTimeProgKind.Ch:
                     {
                         // Anche il corrispondente programma di heat/cool va modificato.
                         var progId = ProgIdHelper.IsCoolingProg(m_progId)
@@ -112,8 +112,8 @@ namespace BrineNex.Mobile.Core.Operations
 
             switch (m_progKind)
             {
-                case eTimeProgKind.ZoneHeating:
-                case eTimeProgKind.ZoneCooling:
+                case eTimeProgKind.Ch:
+                case eTimeProgKind.Cool:
                     {
                         var data = Database.Instance.BsbZoneData.Get(m_appState.CurrentGatewayId, m_appState.CurrentZoneNumber);
                         m_prevZoneData = data.Clone();

@@ -118,7 +118,7 @@ namespace BrineNex.Mobile.Core.Services
             Database.Get().Plants.AddOrUpdate(currentPlant);
 
             MessageQueue.Get().TryEnqueue(new GwCommunicationErrorEvent(Clock.Get().UtcNow, GetType().GetSimpleName(), currentPlant.GatewayId,
-                                                                        GwCommunicationErrorEvent.eError.ForbiddenForUser));
+                                                                        GwCommunicationErrorEvent.eError.PlantNotExists));
           }
 
           var preference = Database.Get().Preferences.GetDefault();
@@ -140,7 +140,7 @@ namespace BrineNex.Mobile.Core.Services
                 {
                   GatewayId = gatewayId,
                   Timestamp = Clock.Get().UtcNow.AddSeconds(1),
-                  Event = eGeofenceEvent.Exited
+                  Event = eGeofenceEvent.Out
                 });
             }
           }
@@ -195,7 +195,7 @@ namespace BrineNex.Mobile.Core.Services
             Database.Get().Plants.AddOrUpdate(currentPlant);
 
             MessageQueue.Get().TryEnqueue(new GwCommunicationErrorEvent(Clock.Get().UtcNow, GetType().GetSimpleName(), currentPlant.GatewayId,
-                                                                        GwCommunicationErrorEvent.eError.ForbiddenForUser));
+                                                                        GwCommunicationErrorEvent.eError.PlantNotExists));
           }
 
           var preference = Database.Get().Preferences.GetDefault();
@@ -211,7 +211,7 @@ namespace BrineNex.Mobile.Core.Services
                 {
                   GatewayId = gatewayId,
                   Timestamp = Clock.Get().UtcNow.AddSeconds(1),
-                  Event = eGeofenceEvent.Exited
+                  Event = eGeofenceEvent.Out
                 });
             }
           }

@@ -36,8 +36,8 @@ namespace BrineNex.Mobile.Core.WiFiConfiguration
             m_config.Ssid.AddOption("Open Ssid #4");
             m_config.Ssid.AddOption("Wep Ssid #4");
             m_config.Ssid.AddOption("Wpa Ssid #4");
-            m_config.Dhcp.Options.Add(eWiFiDhcp.Disabled);
-            m_config.Dhcp.Options.Add(eWiFiDhcp.Enabled);
+            m_config.Dhcp.Options.Add(eWiFiDhcp.Off);
+            m_config.Dhcp.Options.Add(eWiFiDhcp.On);
             // AuthList is parallel to the SSID options by index, so both must keep the same count
             // and order for AuthFor and IsValid.
             m_config.AuthList.Add(eWiFiAuth.Open);

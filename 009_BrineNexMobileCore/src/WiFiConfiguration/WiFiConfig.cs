@@ -131,7 +131,7 @@ namespace BrineNex.Mobile.Core.WiFiConfiguration
         public bool IsValid()
         {
             // Fixed-IP settings matter only when DHCP is disabled.
-            if (Dhcp.Value == eWiFiDhcp.Disabled)
+            if (Dhcp.Value == eWiFiDhcp.Off)
             {
                 if (StaticIpConfig == null)
                     return false;
