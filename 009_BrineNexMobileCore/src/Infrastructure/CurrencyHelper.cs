@@ -12,12 +12,12 @@ namespace BrineNex.Mobile.Core.Infrastructure {
     /// </summary>
     public static class CurrencyHelper {
         static CurrencyHelper() {
-            _AddToMap("AR", eCurrency.ArgentineanPeso);
+            _AddToMap("AR", eCurrency.ArgentinePeso);
             _AddToMap("AT", eCurrency.Euro);
             _AddToMap("BY", eCurrency.BelarusianRuble);
             _AddToMap("BE", eCurrency.Euro);
-            _AddToMap("CN", eCurrency.ChineYuan);
-            _AddToMap("HR", eCurrency.Kuna);
+            _AddToMap("CN", eCurrency.ChineseYuan);
+            _AddToMap("HR", eCurrency.CroatianKuna);
             _AddToMap("CZ", eCurrency.CzechKoruna);
             _AddToMap("DK", eCurrency.DanishKrone);
             _AddToMap("FR", eCurrency.Euro);
@@ -28,47 +28,47 @@ namespace BrineNex.Mobile.Core.Infrastructure {
             _AddToMap("IR", eCurrency.IranianRial);
             _AddToMap("IE", eCurrency.Euro);
             _AddToMap("IT", eCurrency.Euro);
-            _AddToMap("KZ", eCurrency.Tenge);
+            _AddToMap("KZ", eCurrency.KazakhstaniTenge);
             _AddToMap("LI", eCurrency.SwissFranc);
             _AddToMap("LT", eCurrency.Euro);
-            _AddToMap("MO", eCurrency.Pataca);
+            _AddToMap("MO", eCurrency.MacanesePataca);
             _AddToMap("NL", eCurrency.Euro);
-            _AddToMap("PL", eCurrency.Zloty);
+            _AddToMap("PL", eCurrency.PolishZwoty);
             _AddToMap("PT", eCurrency.Euro);
-            _AddToMap("RO", eCurrency.Leu);
-            _AddToMap("RU", eCurrency.Rouble);
+            _AddToMap("RO", eCurrency.RomanianLeu);
+            _AddToMap("RU", eCurrency.RussianRuble);
             _AddToMap("ES", eCurrency.Euro);
             _AddToMap("CH", eCurrency.SwissFranc);
-            _AddToMap("TR", eCurrency.Lira);
-            _AddToMap("UA", eCurrency.Hryvnia);
+            _AddToMap("TR", eCurrency.TurkishLira);
+            _AddToMap("UA", eCurrency.UkrainianHryvnia);
             // A country can list several currencies; only the first one added is returned as the
             // default, so the order of these calls matters.
-            _AddToMap("UA", eCurrency.Rouble);
-            _AddToMap("GB", eCurrency.Sterling);
-            _AddToMap("US", eCurrency.UsDollar);
+            _AddToMap("UA", eCurrency.RussianRuble);
+            _AddToMap("GB", eCurrency.BritishPound);
+            _AddToMap("US", eCurrency.UnitedStatesDollar);
 
             // Every currency used above needs a symbol here, because the symbol lookup indexes the
             // map directly and has no fallback for a valid currency that is missing.
-            _AddToMap(eCurrency.ArgentineanPeso, "$");
+            _AddToMap(eCurrency.ArgentinePeso, "$");
             _AddToMap(eCurrency.Euro, "€");
             _AddToMap(eCurrency.BelarusianRuble, "Br");
-            _AddToMap(eCurrency.ChineYuan, "¥");
-            _AddToMap(eCurrency.Kuna, "kn");
+            _AddToMap(eCurrency.ChineseYuan, "¥");
+            _AddToMap(eCurrency.CroatianKuna, "kn");
             _AddToMap(eCurrency.CzechKoruna, "Kč");
             _AddToMap(eCurrency.DanishKrone, "kr");
             _AddToMap(eCurrency.HongKongDollar, "$");
             _AddToMap(eCurrency.HungarianForint, "Ft");
             _AddToMap(eCurrency.IranianRial, "﷼");
-            _AddToMap(eCurrency.Tenge, "₸");
+            _AddToMap(eCurrency.KazakhstaniTenge, "₸");
             _AddToMap(eCurrency.SwissFranc, "Fr");
-            _AddToMap(eCurrency.Pataca, "P");
-            _AddToMap(eCurrency.Zloty, "zł");
-            _AddToMap(eCurrency.Leu, "lei");
-            _AddToMap(eCurrency.Rouble, "₽");
-            _AddToMap(eCurrency.Lira, "₺");
-            _AddToMap(eCurrency.Hryvnia, "₴");
-            _AddToMap(eCurrency.Sterling, "£");
-            _AddToMap(eCurrency.UsDollar, "$");
+            _AddToMap(eCurrency.MacanesePataca, "P");
+            _AddToMap(eCurrency.PolishZwoty, "zł");
+            _AddToMap(eCurrency.RomanianLeu, "lei");
+            _AddToMap(eCurrency.RussianRuble, "₽");
+            _AddToMap(eCurrency.TurkishLira, "₺");
+            _AddToMap(eCurrency.UkrainianHryvnia, "₴");
+            _AddToMap(eCurrency.BritishPound, "£");
+            _AddToMap(eCurrency.UnitedStatesDollar, "$");
         }
 
         private static void _AddToMap(string countryCode, eCurrency currency) {

@@ -113,21 +113,21 @@ namespace BrineNex.Mobile.Core.Services
             foreach( var itemInfo in menuItemInfos)
                 switch( itemInfo.MenuItem)
                 {
-                    case eMenuItem.HpAdvBoostDhw:
+                    case eMenuItem.HpSystemBoostDhw:
                         // A stored value is read as true when it is non-zero, so 2 also means on.
                         result.HeatingPumpBoostDhw = itemInfo.Value != 0;
                         break;
 
-                    case eMenuItem.HpAdvQuiet:
+                    case eMenuItem.HpSystemQuiet:
                         result.HeatingPumpQuiet = itemInfo.Value != 0;
                         break;
 
-                    case eMenuItem.VmcAdvBoostVmc:
+                    case eMenuItem.VmcImmediateBoost:
                         if( vmcAdvSettings != null)
                             vmcAdvSettings.IsBoostVmcOn = itemInfo.Value != 0;
                         break;
 
-                    case eMenuItem.VmcAdvMode:
+                    case eMenuItem.VmcBoostMode:
                         if( vmcAdvSettings != null)
                             vmcAdvSettings.VmcBoostMode = itemInfo.Value != 0;
                         break;
@@ -147,8 +147,8 @@ namespace BrineNex.Mobile.Core.Services
             foreach( var itemInfo in menuItemInfos)
                 switch (itemInfo.MenuItem)
                 {
-                    case eMenuItem.HybridTankChargeMode:
-                    case eMenuItem.EvoHybridTankChargeMode:
+                    case eMenuItem.HybridSystemTankChargeMode:
+                    case eMenuItem.HybridSystemTankChargeModeEvo2:
                         // The enum cast is unchecked. A value or option key the enum does not
                         // define is kept as a raw number.
                         result.HybridTankChargeMode
@@ -157,15 +157,15 @@ namespace BrineNex.Mobile.Core.Services
 
                         break;
 
-                    case eMenuItem.HybridSystemMode:
+                    case eMenuItem.HybridSystemHybridMode:
                         result.HybridMode
                             = new OptionVariable<eHybridMode> ( (eHybridMode)itemInfo.Value
                                                               , itemInfo.Options.Select( x => (eHybridMode)x.Key));
 
                         break;
 
-                    case eMenuItem.HybridQuiet:
-                    case eMenuItem.EvoHybridQuiet:
+                    case eMenuItem.HybridSystemQuiet:
+                    case eMenuItem.HybridSystemQuietEvo2:
                         result.HybridQuiet = itemInfo.Value != 0;
                         break;
                 }
@@ -193,20 +193,20 @@ namespace BrineNex.Mobile.Core.Services
             {
                 switch( itemInfo.MenuItem)
                 {
-                    case eMenuItem.HpAdvBoostDhw:
+                    case eMenuItem.HpSystemBoostDhw:
                         itemInfo.Value = settings.HeatingPumpBoostDhw ? 1 : 0;
                         break;
 
-                    case eMenuItem.HpAdvQuiet:
+                    case eMenuItem.HpSystemQuiet:
                         itemInfo.Value = settings.HeatingPumpQuiet ? 1 : 0;
                         break;
 
-                    case eMenuItem.VmcAdvMode:
+                    case eMenuItem.VmcBoostMode:
                         if( vmcAdvSettings != null)
                             itemInfo.Value = vmcAdvSettings.VmcBoostMode ? 1 : 0;
                         break;
 
-                    case eMenuItem.VmcAdvBoostVmc:
+                    case eMenuItem.VmcImmediateBoost:
                         if( vmcAdvSettings != null)
                             itemInfo.Value = vmcAdvSettings.IsBoostVmcOn ? 1 : 0;
                         break;
@@ -232,19 +232,19 @@ namespace BrineNex.Mobile.Core.Services
             {
                 switch( itemInfo.MenuItem)
                 {
-                    case eMenuItem.HybridTankChargeMode:
-                    case eMenuItem.EvoHybridTankChargeMode:
+                    case eMenuItem.HybridSystemTankChargeMode:
+                    case eMenuItem.HybridSystemTankChargeModeEvo2:
                         // HybridTankChargeMode and HybridMode are read without a null check, so a
                         // caller must set both whenever the plant has those items.
                         itemInfo.Value = (decimal)settings.HybridTankChargeMode.Value;
                         break;
                       
-                    case eMenuItem.HybridSystemMode:
+                    case eMenuItem.HybridSystemHybridMode:
                         itemInfo.Value = (decimal)settings.HybridMode.Value;
                         break;
                       
-                    case eMenuItem.HybridQuiet:
-                    case eMenuItem.EvoHybridQuiet:
+                    case eMenuItem.HybridSystemQuiet:
+                    case eMenuItem.HybridSystemQuietEvo2:
                         itemInfo.Value = settings.HybridQuiet ? 1 : 0;
                         break;
                 }
@@ -267,22 +267,22 @@ namespace BrineNex.Mobile.Core.Services
 
             if( features.HasVmc)
             {
-                yield return eMenuItem.VmcAdvMode;
-                yield return eMenuItem.VmcAdvBoostVmc;
+                yield return eMenuItem.VmcBoostMode;
+                yield return eMenuItem.VmcImmediateBoost;
             }
 
             if( features.IsHpSystem)
             {
-                yield return eMenuItem.HpAdvBoostDhw;
-                yield return eMenuItem.HpAdvQuiet;
+                yield return eMenuItem.HpSystemBoostDhw;
+                yield return eMenuItem.HpSystemQuiet;
             }
 
             if( features.IsHybridSystem)
             {
                 // The hybrid items are already mapped to Evo2 here. The caller maps them again
                 // with the same flag.
-                yield return eMenuItem.HybridTankChargeMode.ToEvo2( features.IsEvo2);
-                yield return eMenuItem.HybridQuiet.ToEvo2( features.IsEvo2);
+                yield return eMenuItem.HybridSystemTankChargeMode.ToEvo2( features.IsEvo2);
+                yield return eMenuItem.HybridSystemQuiet.ToEvo2( features.IsEvo2);
             }
         }
 

@@ -118,7 +118,7 @@ namespace BrineNex.Mobile.Core.Services
           foreach (eEnergyAccountPeriod Period in EnumHelper<eEnergyAccountPeriod>.Values)
           {
             foreach (eEnergyUsage Usage in from x in EnumHelper<eEnergyUsage>.Values
-                                           where x != eEnergyUsage.eRemainUsage
+                                           where x != (eEnergyUsage)0
                                            select x)
             {
               var energyAccount = new EnergyAccount
@@ -253,15 +253,15 @@ namespace BrineNex.Mobile.Core.Services
       var kinds = new List<eSequenceKind>();
       if (producedKwh)
       {
-        kinds.Add(eSequenceKind.eSequenceKindProdKwh);
+        kinds.Add(eSequenceKind.Solar);
       }
       else
       {
-        kinds.Add(eSequenceKind.eSequenceKindHeatKwh);
-        kinds.Add(eSequenceKind.eSequenceKindHotWaterKwh);
+        kinds.Add(eSequenceKind.Ch);
+        kinds.Add(eSequenceKind.Dhw);
         if (coolingSupported)
         {
-          kinds.Add(eSequenceKind.eSequenceKindCoolingKwh);
+          kinds.Add(eSequenceKind.Cool);
         }
       }
       Sequence[] source = m_database.Sequences.Where(gatewayId, kinds).ToArray();
@@ -321,7 +321,7 @@ namespace BrineNex.Mobile.Core.Services
               int intervals;
               switch (sequence.Period)
               {
-                case eSequencePeriod.eSequencePeriodHour:
+                case eSequencePeriod.Last24Hours:
                   {
                     // The anchor is the plant's local time rounded to the hour and then moved down
                     // to an even hour, so 15:00 becomes 14:00 and the hourly axis always stays on
@@ -338,7 +338,7 @@ namespace BrineNex.Mobile.Core.Services
                     sequence.FirstXValue = value.AddHours(-(intervals*2));
                     break;
                   }
-                case eSequencePeriod.eSequencePeriodDay:
+                case eSequencePeriod.Last7Days:
                   {
                     // Daily series start one day per value before today's local midnight: with 7
                     // values and today at midnight, the first point lands 7 days earlier. Unlike
@@ -346,14 +346,14 @@ namespace BrineNex.Mobile.Core.Services
                     sequence.FirstXValue = dateTime.Date.AddDays(-sequence.YValues.Count);
                     break;
                   }
-                case eSequencePeriod.eSequencePeriodDay2:
+                case eSequencePeriod.Last30Days:
                   {
                     // Each value in this period covers two days, so 5 values put the first point
                     // 10 days before today's local midnight.
                     sequence.FirstXValue = dateTime.Date.AddDays(-(sequence.YValues.Count*2));
                     break;
                   }
-                case eSequencePeriod.eSequencePeriodMonth:
+                case eSequencePeriod.Last12Months:
                   {
                     // One month per value, counted back from today's local date; AddMonths clamps
                     // the day of month when the target month is shorter.
