@@ -107,7 +107,7 @@ namespace BrineNex.Mobile.Core
 			var tprogIds = new List<eProgId>();
 			foreach (var zoneNumber in zones.Select(x => x.ZoneNumber))
 			{
-				var progId = isCoolingMode ? eProgId.F7N_0_17 : eProgId.F1_0_17;
+				var progId = isCoolingMode ? eProgId.CoolZn1 : eProgId.ChZn1;
 				// The zone's program id is an offset from the first zone's id, so zone 1 maps to
 				// F1_0_17 (or F7N_0_17 when cooling), zone 2 to the next value, and so on; this
 				// relies on zone numbers starting at 1 and the enum values for zones being
@@ -121,13 +121,13 @@ namespace BrineNex.Mobile.Core
 			}
 			if (features.BufferTimeProgAvailable)
 			{
-				tprogIds.Add(eProgId.BUFFER);
+				tprogIds.Add(eProgId.Extra1);
 
 				// BUFFER_COOL is added only together with BUFFER, and only when the plant mode
 				// supports cooling.
 				if(PlantModeHelper.IsCoolingSupported(plantData.PlantMode))
 				{
-					tprogIds.Add(eProgId.BUFFER_COOL);
+					tprogIds.Add(eProgId.Extra2);
 				}
 			}
 

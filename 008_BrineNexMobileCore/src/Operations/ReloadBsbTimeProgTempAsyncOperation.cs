@@ -36,7 +36,7 @@ namespace BrineNex.Mobile.Core.Operations
 
             // Only the hot-water derogation program has no zone, so every other program id marks
             // the operation as targeting a zone.
-            var hasProgIdZones = m_progId != eProgId.DhwDeroga;
+            var hasProgIdZones = m_progId != eProgId.Dhw;
             m_hasTargetZone = hasProgIdZones;
         }
 
@@ -48,7 +48,7 @@ namespace BrineNex.Mobile.Core.Operations
         protected override async Task<IResultInfo<Null>> _DoRunAsync()
         {
             var token = m_cancellationTokenSource.Token;
-            if (m_progId == eProgId.DhwDeroga)
+            if (m_progId == eProgId.Dhw)
             {
                 // Zone number -1 is passed here because this program id has no zone.
                 var tryGetData = await PlantService.@_.GetHomeData(m_appState.AuthToken, m_appState.CurrentGatewayId, -1, 

@@ -69,7 +69,7 @@ namespace BrineNex.Mobile.Core.Operations
             {
                 // Started before the data-item call and awaited afterwards, so both requests run
                 // concurrently.
-                timeProgRequestTask = TimeProgService.Instance.GetTimeProg(m_appState.AuthToken, m_appState.CurrentGatewayId, eProgId.D4, m_policy, token);
+                timeProgRequestTask = TimeProgService.Instance.GetTimeProg(m_appState.AuthToken, m_appState.CurrentGatewayId, eProgId.Dhw, m_policy, token);
             }
 
             // The zone selector returns no zones, so only gateway-level items are requested.

@@ -99,7 +99,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// <summary>
 		/// The energy-saving program applies to no zone; every other program targets one.
 		/// </summary>
-		public override bool HasTargetZone { get { return m_progId != eProgId.EnergySaving; } }
+		public override bool HasTargetZone { get { return m_progId != eProgId.Dhw; } }
 		public override string AnalitycsEventName { get { return base.AnalitycsEventName + "_" + m_progId.AnalitycsEventSuffix(); } }
 
 		public Option<AsyncOperationBase> CreateResyncOperation()

@@ -93,7 +93,7 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			// Holiday, DryHeat and AntiLegionella programs are not tied to a zone; every other
 			// program is.
-			get { return !((m_progId == eProgId.Holiday) || (m_progId == eProgId.DryHeat) || (m_progId == eProgId.AntiLegionella)); }
+			get { return !((m_progId == eProgId.Extra) || (m_progId == eProgId.Extra1) || (m_progId == eProgId.Extra2)); }
 		}
 
 		public override string AnalitycsEventName
