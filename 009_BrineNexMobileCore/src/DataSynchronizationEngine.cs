@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Core
         /// Null while stopped or paused. At most one impl exists at a time, and it is guarded by
         /// m_locker.
         /// </summary>
-        private DataSynchronizationEngineImpl m_impl;
+        private IDataSynchronizationEngineLoop m_impl;
 
         private readonly object m_locker = new object();
         /// <summary>
@@ -86,9 +86,8 @@ namespace BrineNex.Mobile.Core
             {
                 m_impl.Dispose();
             }
-            m_impl = new DataSynchronizationEngineImpl(m_appState, m_plantService, m_zoneService,
-                                                   m_timeProgService, m_reportService, m_database, m_appEnvironment, m_operationQueue);
-            m_impl.Start();
+            m_impl = new DataSynchronizationEngineLoop();
+            m_impl.Run();
         }
 
         private void _Stop()
