@@ -15,7 +15,6 @@ using UtilsLite.Patterns;
 using UtilsLite.DesignByContract;
 using UtilsLite.Xml;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Core.Localization;
 
 namespace BrineNex.Mobile.Core.Operations
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
-using Microsoft.Runtime.CompilerServices;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.Runtime.CompilerServices;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;

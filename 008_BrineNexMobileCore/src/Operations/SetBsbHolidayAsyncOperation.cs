@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.Runtime.CompilerServices;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Infrastructure;

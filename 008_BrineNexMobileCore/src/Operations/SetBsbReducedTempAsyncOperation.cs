@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.Runtime.CompilerServices;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;

@@ -7,7 +7,6 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Core.Model;
 using SQLite.Repos;
 using UtilsLite.Diagnostics;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.Infrastructure.Common;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;

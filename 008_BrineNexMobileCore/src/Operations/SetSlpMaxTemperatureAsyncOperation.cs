@@ -9,7 +9,6 @@ using UtilsLite.Patterns;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 
-using Microsoft.Runtime.CompilerServices;
 
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Core.Services;

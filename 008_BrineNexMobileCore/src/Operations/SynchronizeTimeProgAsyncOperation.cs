@@ -15,7 +15,6 @@ using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Common.TimeProg;
 
-using Microsoft.Runtime.CompilerServices;
 
 namespace BrineNex.Mobile.Core.Operations
 {

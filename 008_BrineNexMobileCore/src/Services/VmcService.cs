@@ -3,7 +3,6 @@ using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
-using Microsoft.Runtime.CompilerServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,7 +10,6 @@ using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using System.Threading; 
-using BrineNex.Mobile.Core.Heating.Infrastructure;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;

@@ -3,8 +3,6 @@ namespace BrineNex.Mobile.Core.Infrastructure
     using UtilsLite;
     using UtilsLite.Diagnostics;
     using BrineNex.Mobile.Communications;
-    using BrineNex.Mobile.Core.Communications;
-    using BrineNex.Mobile.Core.Entities;
 
     public static class ResultInfoHelper
     {

@@ -12,7 +12,6 @@ namespace BrineNex.Mobile.Core.Operations
     using BrineNex.Mobile.Entities.Repos;
     using BrineNex.Mobile.Core.Configuration;
     using BrineNex.Mobile.Core.Infrastructure;
-    using BrineNex.Mobile.Core.Communications;
 
 
     /// <summary>

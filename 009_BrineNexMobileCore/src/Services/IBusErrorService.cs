@@ -7,7 +7,6 @@ using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Services.CachePolicies;
-using BrineNex.Mobile.Core.Services.Mapping;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Extensions;
 using UtilsLite;

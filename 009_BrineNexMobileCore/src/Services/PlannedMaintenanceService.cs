@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Communications.Proxies;
-using Microsoft.Runtime.CompilerServices;
 using System;
 using UtilsLite;
 using UtilsLite.Patterns;

@@ -1,7 +1,6 @@
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
-using Microsoft.Runtime.CompilerServices;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;

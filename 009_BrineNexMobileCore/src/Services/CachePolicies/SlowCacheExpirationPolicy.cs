@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Core.Services.AppPolicies;
 using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.Core.Services.CachePolicies
