@@ -8,7 +8,7 @@ namespace BrineNex.Mobile.Core.Operations
 	public class SetSlpDhwHcHpAsyncOperation : SetSlpDhwModeAsyncOperationBase
 	{
 		public SetSlpDhwHcHpAsyncOperation(AppStateSnapshot appState)
-			: base(appState, eSlpOperMode.HeatCoolHeatPump)
+			: base(appState, eSlpOperMode.HcHp)
 		{
 		}
 	}

@@ -46,15 +46,15 @@ namespace BrineNex.Mobile.Core.Operations
       {
         case eSlpOperMode.Comfort:
           return eOperationId.SetSlpComfortMode;
-        case eSlpOperMode.Reduced:
-          return eOperationId.SetSlpReducedMode;
-        case eSlpOperMode.Manual:
-          return eOperationId.SetSlpManualMode;
-        case eSlpOperMode.Timed:
-          return eOperationId.SetSlpProgramMode;
+        case eSlpOperMode.Green:
+          return eOperationId.SetSlpGreenMode;
+        case eSlpOperMode.Fast:
+          return eOperationId.SetSlpFastMode;
+        case eSlpOperMode.IMemory:
+          return eOperationId.SetSlpIMemoryMode;
 
-        case eSlpOperMode.Anti_Freeze:
-          return eOperationId.SetSlpAntiFreezeMode;
+        case eSlpOperMode.HcHp:
+          return eOperationId.SetSlpHcHpMode;
         default:
           throw new System.ArgumentOutOfRangeException("operMode");
       }

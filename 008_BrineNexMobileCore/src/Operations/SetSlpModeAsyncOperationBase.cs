@@ -35,9 +35,9 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			switch (operMode)
 			{
-				case eSlpManualOrProgram.serISP1_SLPMan: return eOperationId.SetSlpManual;
-				case eSlpManualOrProgram.serISP2_SLPProg: return eOperationId.SetSlpProgram;
-				case eSlpManualOrProgram.serISP2_SLPProg_Reduced: return eOperationId.SetSlpProgramReduced;
+				case eSlpManualOrProgram.Manual: return eOperationId.SetSlpManual;
+				case eSlpManualOrProgram.Program: return eOperationId.SetSlpProgram;
+				case eSlpManualOrProgram.Disabled: return eOperationId.SetSlpProgramReduced;
 				default: throw new ArgumentOutOfRangeException("operMode");
 			}
 		}
@@ -63,7 +63,7 @@ namespace BrineNex.Mobile.Core.Operations
 			progOrManualDataItem.Value = (int) m_newMode;
 			// Only plain program mode needs this: comfort must not sit below economy, so comfort
 			// is raised to economy. Example: comfort 18, economy 20 gives comfort 20.
-			if (m_newMode == eSlpManualOrProgram.serISP2_SLPProg && m_prevComfortTemp.Value < m_prevEconomyTemp.Value)
+			if (m_newMode == eSlpManualOrProgram.Program && m_prevComfortTemp.Value < m_prevEconomyTemp.Value)
 			{
 				comfortTempDataItem.Value = economyTempDataItem.Value;
 				// Stays zero unless comfort was raised; the run step uses a value above zero as

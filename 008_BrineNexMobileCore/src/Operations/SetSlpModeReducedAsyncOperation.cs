@@ -12,7 +12,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// Fixes the requested mode to the reduced program variant; all behaviour lives in the base
 		/// class.
 		/// </summary>
-		public SetSlpModeReducedAsyncOperation(AppStateSnapshot appState) : base(appState, eSlpManualOrProgram.serISP2_SLPProg_Reduced)
+		public SetSlpModeReducedAsyncOperation(AppStateSnapshot appState) : base(appState, eSlpManualOrProgram.Disabled)
 		{
 
 		}
