@@ -82,9 +82,9 @@ namespace BrineNex.Mobile.Core.Operations
                 if( m_isOff == true )
                 {
                     // Boost is preferred when the zone allows it; otherwise Manual is used.
-                    if( zoneData.Mode.AllowedOptions.Contains( eZoneMode.Boost ) )
+                    if( zoneData.Mode.AllowedOptions.Contains( eZoneMode.ManualNight ) )
                     {
-                        m_newMode                     = eZoneMode.Boost;
+                        m_newMode                     = eZoneMode.ManualNight;
                     }
                     else
                     {

@@ -28,16 +28,16 @@ namespace BrineNex.Mobile.Core.Operations
             // Only Comfort, Boost and Economy are accepted, matching the three operation ids
             // mapped below; any other mode would throw there anyway.
             Check.That<PreCondition>().WithId("180507104010").IsTrue(
-                newMode == eDhwMode.Comfort || newMode == eDhwMode.Boost || newMode == eDhwMode.Economy);
+                newMode == eDhwMode.AlwaysActive || newMode == eDhwMode.TimeBased || newMode == eDhwMode.Green);
 
             m_newMode = newMode;
         }
 
         private static eOperationId _OperationId(eDhwMode dhwMode) => dhwMode switch
         {
-            eDhwMode.Boost => eOperationId.SetDhwModeBoost,
-            eDhwMode.Comfort => eOperationId.SetDhwModeComfort,
-            eDhwMode.Economy => eOperationId.SetDhwModeEconomy,
+            eDhwMode.TimeBased => eOperationId.SetDhwModeBoost,
+            eDhwMode.AlwaysActive => eOperationId.SetDhwModeComfort,
+            eDhwMode.Green => eOperationId.SetDhwModeEconomy,
             _ => throw new ArgumentOutOfRangeException(nameof(dhwMode)),
         };
 

@@ -105,7 +105,7 @@ namespace BrineNex.Mobile.Core.Operations
             // Turning the pilot off leaves the zone mode unchanged. Only turning it on forces
             // Pilot mode.
             if (m_on)
-                zoneData.Mode.Value = eZoneMode.Pilot;
+                zoneData.Mode.Value = eZoneMode.TimeProg;
 
             Database._.ZoneData.AddOrUpdate(zoneData);            
         }

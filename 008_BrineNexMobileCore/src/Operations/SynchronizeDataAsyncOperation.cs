@@ -189,7 +189,7 @@ namespace BrineNex.Mobile.Core.Operations
 					// ----------------------------------------
 					// Hook [ZoneData:DEROGA END]
 
-					if (zoneData.Mode.Value == eZoneMode.Derogation && zoneData.Deroga != expectedZoneData.Deroga) {
+					if (zoneData.Mode.Value == eZoneMode.TimeProg && zoneData.Deroga != expectedZoneData.Deroga) {
 						string errMessage = $"\"ZoneData.Deroga\" is different from the expected value (GW_{m_appState.CurrentGatewayId}/Zone_{m_appState.CurrentZoneNumber})";
 						errMessage += _DumpActualAndExcpected (zoneData.Deroga, expectedZoneData.Deroga);
 						Logger.WriteWarning (errMessage);

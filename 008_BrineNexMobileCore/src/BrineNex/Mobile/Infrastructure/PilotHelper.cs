@@ -20,11 +20,11 @@ namespace BrineNex.Mobile.Infrastructure
             var plantMode = plantData.PlantMode.Value;
             // Cooling, Off and Simple plant modes always report the pilot as inactive, whatever
             // the zone flag says.
-            if (PlantModeHelper.IsCooling(plantMode) || plantMode == ePlantMode.Off || plantMode == ePlantMode.Simple)
+            if (PlantModeHelper.IsCooling(plantMode) || plantMode == ePlantMode.Off || plantMode == ePlantMode.Summer)
                 return false;
 
             // Only a zone in Winter mode can have an active pilot.
-            if (zoneData.Mode.Value != eZoneMode.Winter)
+            if (zoneData.Mode.Value != eZoneMode.TimeProg)
                 return false;
 
             return zoneData.PilotOn;
