@@ -461,7 +461,7 @@ namespace BrineNex.Mobile.Core.Services
                                        ItemId = EnumHelper<eDataItemId>.Parse(x.Item1),
                                        Zone = x.Item2,
                                        Culture = culture,
-                                       Kind = eDataItemKind.NotCachable,
+                                       Kind = eDataItemKind.Numeric,
                                        IsHidden = true
                                    })
                                    .Each(x => Database._.DataItems.AddOrUpdate(x));
@@ -622,8 +622,8 @@ namespace BrineNex.Mobile.Core.Services
             var homeSet = _HomeItems(features, zones).Select(x => x.Id).Distinct();
 
             // Plant information and plant configuration items are never requested here.
-            Func<eDataItemId, Boolean> isntPlantOrHome = item => item.Semantic() != eDataItemSemantic.PlantInformation &&
-                                                                 item.Semantic() != eDataItemSemantic.PlantConfiguration &&
+            Func<eDataItemId, Boolean> isntPlantOrHome = item => item.Semantic() != eDataItemSemantic.SlowChangingMeasure &&
+                                                                 item.Semantic() != eDataItemSemantic.Setting &&
                                                                  !homeSet.Contains(item); 
 
             // This always uses RequestableItems, even on BSB plants. _CreateGetRequest then
