@@ -58,119 +58,124 @@ namespace BrineNex.Mobile.Core.Infrastructure
             modules = modules ?? Collections.EmptyList<AutoMapperConfigModuleBase>.Instance;
 
 
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.Remote.RemotePlantDTO,
-                BrineNex.Mobile.Entities.Plant>()
-            .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.LastUsedTimeProg, opt => { opt.Ignore(); })
-            ;
+            // AutoMapper 8 takes every map in one configuration; the modules get it as their
+            // first argument.
+            global::AutoMapper.Mapper.Initialize(cfg =>
+            {
+                cfg.CreateMap<BrineNex.Common.Communications.Models.Remote.RemotePlantDTO,
+                    BrineNex.Mobile.Entities.Plant>()
+                .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.LastUsedTimeProg, opt => { opt.Ignore(); })
+                ;
 
 
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.LocationDTO, BrineNex.Mobile.Entities.Location>();
+                cfg.CreateMap<BrineNex.Common.Communications.Models.LocationDTO, BrineNex.Mobile.Entities.Location>();
 
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.Remote.PlantDataDTO,
-                BrineNex.Mobile.Entities.PlantData>()
-            .ForMember(dest => dest.FromBsd, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.HolidayUntil, opt => { opt.MapFrom(src => _MapNullableDateTime(src.HolidayUntil)); })
-            .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.DhwMode, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.PlantMode, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.HybridMode, opt => { opt.MapFrom(src => _ExtractHybridMode(src)); })
-            .ForMember(dest => dest.HybridTankChargeMode, opt => { opt.MapFrom(src => _ExtractHybridTankChargeMode(src)); });
-            ;
-
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.Remote.ZoneDataDTO,
-                BrineNex.Mobile.Entities.ZoneData>()
-            .ForMember(dest => dest.FromBsd, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
-            .ForMember(x => x.GatewayId, opt => { opt.Ignore(); })
-            .ForMember(x => x.ZoneNumber, opt => { opt.Ignore(); })
-            .ForMember(x => x.Key, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.Mode, opt => { opt.Ignore(); });
-            ;
+                cfg.CreateMap<BrineNex.Common.Communications.Models.Remote.PlantDataDTO,
+                    BrineNex.Mobile.Entities.PlantData>()
+                .ForMember(dest => dest.FromBsd, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.HolidayUntil, opt => { opt.MapFrom(src => _MapNullableDateTime(src.HolidayUntil)); })
+                .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.DhwMode, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.PlantMode, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.HybridMode, opt => { opt.MapFrom(src => _ExtractHybridMode(src)); })
+                .ForMember(dest => dest.HybridTankChargeMode, opt => { opt.MapFrom(src => _ExtractHybridTankChargeMode(src)); });
+                ;
 
 
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.Remote.DerogaDTO,
-                BrineNex.Mobile.Entities.Deroga>()
-            .ForMember(dest => dest.ExpiresOn, opt => { opt.MapFrom(src => src.ExpiresOn.ToKind(DateTimeKind.Unspecified)); });
-
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Mobile.Entities.Deroga,
-                BrineNex.Common.Communications.Models.Remote.DerogaDTO>()
-            .ForMember(dest => dest.ExpiresOn, opt => { opt.MapFrom(src => src.ExpiresOn.ToKind(DateTimeKind.Unspecified)); });
+                cfg.CreateMap<BrineNex.Common.Communications.Models.Remote.ZoneDataDTO,
+                    BrineNex.Mobile.Entities.ZoneData>()
+                .ForMember(dest => dest.FromBsd, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
+                .ForMember(x => x.GatewayId, opt => { opt.Ignore(); })
+                .ForMember(x => x.ZoneNumber, opt => { opt.Ignore(); })
+                .ForMember(x => x.Key, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.Mode, opt => { opt.Ignore(); });
+                ;
 
 
 
+                cfg.CreateMap<BrineNex.Common.Communications.Models.Remote.DerogaDTO,
+                    BrineNex.Mobile.Entities.Deroga>()
+                .ForMember(dest => dest.ExpiresOn, opt => { opt.MapFrom(src => src.ExpiresOn.ToKind(DateTimeKind.Unspecified)); });
 
 
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.BusErrorDTO,
-                BrineNex.Mobile.Entities.BlockingError>()
-            .ForMember(dest => dest.Key, opt => { opt.Ignore(); })
-            .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); });
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.NumericVariableDTO, BrineNex.Mobile.Entities.NumericVariable>();
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Mobile.Entities.NumericVariable, BrineNex.Common.Communications.Models.NumericVariableDTO>()
-                .ForMember(dest => dest.PrevValue, opt => { opt.Ignore(); })
-                .ForMember(dest => dest.Step, opt => { opt.Ignore(); })
-            ;
-
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Common.Communications.Models.CatProfileDTO, BrineNex.Mobile.Entities.CatProfile>()
-            .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); });
-
-
-            global::AutoMapper.Mapper.CreateMap<BrineNex.Mobile.Entities.CatProfile, BrineNex.Common.Communications.Models.CatProfileDTO>();
+                cfg.CreateMap<BrineNex.Mobile.Entities.Deroga,
+                    BrineNex.Common.Communications.Models.Remote.DerogaDTO>()
+                .ForMember(dest => dest.ExpiresOn, opt => { opt.MapFrom(src => src.ExpiresOn.ToKind(DateTimeKind.Unspecified)); });
 
 
 
-            // The module search runs before the enum maps are registered, but the modules
-            // themselves only run later, after every enum pair exists.
-            var configs = ModuleBase.Find<AutoMapperConfigModuleBase>(
-                typeof(SqlDatabase).Assembly);
-
-            // ReverseMap registers each enum pair in both directions, from transfer object to
-            // entity and back.
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eProgIdDTO,
-                    Mobile.Entities.eProgId>().ReverseMap();
 
 
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eSequenceKindDTO,
-                    Mobile.Entities.eSequenceKind>().ReverseMap();
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eSequencePeriodDTO,
-                    Mobile.Entities.eSequencePeriod>().ReverseMap();
+                cfg.CreateMap<BrineNex.Common.Communications.Models.BusErrorDTO,
+                    BrineNex.Mobile.Entities.BlockingError>()
+                .ForMember(dest => dest.Key, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); });
 
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eEnergyUsageDTO,
-                    Mobile.Entities.eEnergyUsage>().ReverseMap();
+                cfg.CreateMap<BrineNex.Common.Communications.Models.NumericVariableDTO, BrineNex.Mobile.Entities.NumericVariable>();
 
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eEnergyAccountPeriodDTO,
-                    Mobile.Entities.eEnergyAccountPeriod>().ReverseMap();
+                cfg.CreateMap<BrineNex.Mobile.Entities.NumericVariable, BrineNex.Common.Communications.Models.NumericVariableDTO>()
+                    .ForMember(dest => dest.PrevValue, opt => { opt.Ignore(); })
+                    .ForMember(dest => dest.Step, opt => { opt.Ignore(); })
+                ;
 
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eGwSystemTypeDTO,
-                    Mobile.Entities.eGwSystemType>().ReverseMap();
-            EnumMapper
-                .CreateMap<Common.Communications.Models.eGwLinkTypeDTO,
-                    Mobile.Entities.eGwLinkType>().ReverseMap();
 
-            EnumMapper
-                .CreateMap<BrineNex.Common.Communications.Models.eActionKindDTO,
-                    Mobile.Entities.eActionKind>().ReverseMap();
+                cfg.CreateMap<BrineNex.Common.Communications.Models.CatProfileDTO, BrineNex.Mobile.Entities.CatProfile>()
+                .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); });
+
+
+                cfg.CreateMap<BrineNex.Mobile.Entities.CatProfile, BrineNex.Common.Communications.Models.CatProfileDTO>();
+
+
+
+                // The module search runs before the enum maps are registered, but the modules
+                // themselves only run later, after every enum pair exists.
+                var configs = ModuleBase.Find<AutoMapperConfigModuleBase>(
+                    typeof(SqlDatabase).Assembly);
+
+                // ReverseMap registers each enum pair in both directions, from transfer object to
+                // entity and back.
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eProgIdDTO,
+                        Mobile.Entities.eProgId>().ReverseMap();
+
+
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eSequenceKindDTO,
+                        Mobile.Entities.eSequenceKind>().ReverseMap();
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eSequencePeriodDTO,
+                        Mobile.Entities.eSequencePeriod>().ReverseMap();
+
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eEnergyUsageDTO,
+                        Mobile.Entities.eEnergyUsage>().ReverseMap();
+
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eEnergyAccountPeriodDTO,
+                        Mobile.Entities.eEnergyAccountPeriod>().ReverseMap();
+
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eGwSystemTypeDTO,
+                        Mobile.Entities.eGwSystemType>().ReverseMap();
+                EnumMapper
+                    .CreateMap<Common.Communications.Models.eGwLinkTypeDTO,
+                        Mobile.Entities.eGwLinkType>().ReverseMap();
+
+                EnumMapper
+                    .CreateMap<BrineNex.Common.Communications.Models.eActionKindDTO,
+                        Mobile.Entities.eActionKind>().ReverseMap();
             
 
 
 
-            // Modules found in the SQLite repository assembly run first, then the caller's
-            // modules, so a caller module can add to or override maps made by the scanned ones.
-            // Both run after the built-in maps above and before validation.
-            foreach (var config in configs.Concat(modules))
-                config.Run();
+                // Modules found in the SQLite repository assembly run first, then the caller's
+                // modules, so a caller module can add to or override maps made by the scanned ones.
+                // Both run after the built-in maps above and before validation.
+                foreach (var config in configs.Concat(modules))
+                    config.Run(cfg);
+            });
 
             // Validation runs last, so maps added by modules are checked too. Any failure is
             // logged and then rethrown, which stops startup.
