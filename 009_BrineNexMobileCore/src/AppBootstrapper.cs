@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Core
         /// <summary>
         /// Added and changed plants share this handler; any other entity type is ignored.
         /// </summary>
-        private void _Handle_Database_EntityChanged(object sender, EventArgs<IEntity> e)
+        private void _Handle_Database_EntityChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
         {
             var plant = e.Value as Plant;
             if (plant == null)
@@ -51,7 +51,7 @@ namespace BrineNex.Mobile.Core
             {
                 // Only the plant of the current gateway decides the unit system used by the
                 // proxies.
-                ProxyBase.UsMeasurementSystem = (plant.MeasurementSystem == eMeasurementSystem.US);
+                ProxyBase.UsMeasurementSystem = (plant.MeasurementSystem == eMeasurementSystem.UsCustomary);
             }
 
             eMeasurementSystem prev;

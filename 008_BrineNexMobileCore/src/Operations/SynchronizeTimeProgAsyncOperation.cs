@@ -15,7 +15,6 @@ using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Common.TimeProg;
 
-using Microsoft.Runtime.CompilerServices;
 
 namespace BrineNex.Mobile.Core.Operations
 {
@@ -93,7 +92,7 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			// Holiday, DryHeat and AntiLegionella programs are not tied to a zone; every other
 			// program is.
-			get { return !((m_progId == eProgId.Holiday) || (m_progId == eProgId.DryHeat) || (m_progId == eProgId.AntiLegionella)); }
+			get { return !((m_progId == eProgId.Extra) || (m_progId == eProgId.Extra1) || (m_progId == eProgId.Extra2)); }
 		}
 
 		public override string AnalitycsEventName
