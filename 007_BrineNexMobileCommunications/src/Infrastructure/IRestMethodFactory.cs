@@ -9,7 +9,7 @@ namespace BrineNex.Mobile.Communications.Infrastructure
         /// Every callback is optional, and secure is passed on to the choice of base URL.
         /// </summary>
         IRestMethod<TResult> Create<TResult>(
-            string relativeUrl,
+            string uri,
             bool secure = false,
             Func<string,TResult> onSuccess = null,
             Func<TResult> onFailure = null,

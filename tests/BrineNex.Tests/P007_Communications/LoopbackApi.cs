@@ -67,9 +67,9 @@ namespace BrineNex.Tests.P007_Communications
         private readonly IProxySettings m_settings;
         public LoopbackRestMethodFactory(IProxySettings settings) => m_settings = settings;
 
-        public IRestMethod<TResult> Create<TResult>(string relativeUrl, bool secure = false, Func<string, TResult> onSuccess = null,
+        public IRestMethod<TResult> Create<TResult>(string uri, bool secure = false, Func<string, TResult> onSuccess = null,
             Func<TResult> onFailure = null, Func<HttpStatusCode, bool> isSuccess = null, bool httpClient = false)
-            => new Method<TResult>(new RestClient(m_settings.BaseUrl(secure)), relativeUrl);
+            => new Method<TResult>(new RestClient(m_settings.BaseUrl(secure)), uri);
 
         private class Method<TResult> : IRestMethod<TResult>
         {
