@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
+using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile.Communications
 {
@@ -111,6 +112,14 @@ namespace BrineNex.Mobile.Communications
 
             m_value = renewedVal;
             return true;
+        }
+
+        /// <summary>
+        /// The proxies pass their injectable renewal service; it is resolved here, on first use.
+        /// </summary>
+        public Task<bool> TryRenewAsync(LazyInjectable<IAuthTokenRenewalService> renewalService, CancellationToken cancellationToken)
+        {
+            return TryRenewAsync(renewalService.Value, cancellationToken);
         }
 
         public bool TryRenew(IAuthTokenRenewalService renewalService)

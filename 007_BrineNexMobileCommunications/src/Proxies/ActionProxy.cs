@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             // query string built above.
             var relativeUrl = "v2/remote/actions/{0}/mostRecent".FormatMe(gatewayId) + queryString;
 
-            IRestMethod<IList<ActionDTO>> method = ((IRestMethodFactory)this.Factory).Create<IList<ActionDTO>>(relativeUrl, isHttps:true);
+            IRestMethod<IList<ActionDTO>> method = ((IRestMethodFactory)this.Factory.Value).Create<IList<ActionDTO>>(relativeUrl, secure:true);
             return method.ExecuteGetAsync(authToken, cancellationToken);
         }
     }

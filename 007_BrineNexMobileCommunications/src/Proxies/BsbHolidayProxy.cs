@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BrineNex.Common.Communications;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
-using BrineNex.Mobile.Communications.Entities;
 using BrineNex.Mobile.Communications.Infrastructure;
 using BrineNex.Mobile.Entities;
 using UtilsLite;

@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Communications.Proxies
 			// Any status other than MethodNotAllowed, including errors, is passed through as is.
 			switch (response.StatusCode)
 			{
-				case ProxyStatusCode.MethodNotAllowed:
+				case System.Net.HttpStatusCode.MethodNotAllowed:
 					// If renewal fails, the original MethodNotAllowed result is returned
 					// unchanged; the same authToken instance is passed again, so the retry relies
 					// on TryRenewAsync updating that object.
@@ -66,7 +66,7 @@ namespace BrineNex.Mobile.Communications.Proxies
 
 			switch (response.StatusCode)
 			{
-				case ProxyStatusCode.MethodNotAllowed:
+				case System.Net.HttpStatusCode.MethodNotAllowed:
 					if (!await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
 						break;
 
@@ -90,7 +90,7 @@ namespace BrineNex.Mobile.Communications.Proxies
 
 			switch (response.StatusCode)
 			{
-				case ProxyStatusCode.MethodNotAllowed:
+				case System.Net.HttpStatusCode.MethodNotAllowed:
 					if (!await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
 						break;
 
@@ -112,7 +112,7 @@ namespace BrineNex.Mobile.Communications.Proxies
 
 			switch (response.StatusCode)
 			{
-				case ProxyStatusCode.MethodNotAllowed:
+				case System.Net.HttpStatusCode.MethodNotAllowed:
 					// Cancellation is shared by the first call, the renewal and the retry, so
 					// cancelling stops whichever step is running.
 					if (!await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))

@@ -4,7 +4,6 @@ using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
-using UtilsLite.Portable.System.Threading.Tasks;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {
@@ -31,7 +30,7 @@ namespace BrineNex.Mobile.Communications.Proxies
          var proxyResult = await m_zoneProxy.GetData(authToken, gatewayId, zoneNumber, cancellationToken);
          // Only an expired-token status triggers renewal; every other status, success or failure,
          // is returned unchanged after a single call.
-         if (proxyResult.StatusCode == eStatusCode.AuthTokenExpired)
+         if (proxyResult.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
          {
             // The same authToken instance is passed to the retry, so renewal is expected to update
             // it in place. If renewal fails, the original AuthTokenExpired result is returned.
@@ -48,7 +47,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                                                    eBsbZoneMode newMode, eBsbZoneMode oldMode, CancellationToken cancellationToken)
       {
          var proxyResult = await m_zoneProxy.SetMode(authToken, gatewayId, zoneNumber, isCooling, newMode, oldMode, cancellationToken);
-         if (proxyResult.StatusCode == eStatusCode.AuthTokenExpired)
+         if (proxyResult.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
          {
             // Retrying resends both the new and the old mode, so the second request carries
             // exactly what the first one did.
@@ -63,7 +62,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                                                             TemperaturesDTO newTemperatures,TemperaturesDTO oldTemperatures,CancellationToken cancellationToken)
       {
          var proxyResult = await m_zoneProxy.SetTemperatures(authToken, gatewayId, zoneNumber, isCooling, newTemperatures, oldTemperatures,cancellationToken);
-         if (proxyResult.StatusCode == eStatusCode.AuthTokenExpired)
+         if (proxyResult.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
          {
             var isTokenRenewed = await authToken.TryRenewAsync(RenewalService.Value, cancellationToken);
             if (isTokenRenewed)

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
-using BrineNex.Common.BusinessLogic;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Common.Infrastructure;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications.Infrastructure;
 using UtilsLite;
-using UtilsLite.Logic;
 using UtilsLite.Diagnostics;
 using BrineNex.Common.Communications.Models;
 using UtilsLite.Extensions;

@@ -4,11 +4,8 @@ using System.Threading.Tasks;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
-using BrineNex.Common.BusinessLogic;
 using BrineNex.Common.Communications;
 using BrineNex.Common.Communications.Models.Remote;
-using BrineNex.Common.Infrastructure;
-using UtilsLite.Containers.Async;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

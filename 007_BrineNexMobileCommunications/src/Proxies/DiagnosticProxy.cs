@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications.Infrastructure;
-using BrineNex.Mobile.Entities.Mapping;
 using UtilsLite.Diagnostics;
 using System;
 using System.Threading;

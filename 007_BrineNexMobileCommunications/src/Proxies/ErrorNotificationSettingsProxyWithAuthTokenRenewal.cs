@@ -25,7 +25,7 @@ namespace BrineNex.Mobile.Communications.Proxies
 
             // 405 is the status this wrapper treats as a rejected token; any other status, success
             // or failure, is returned unchanged.
-            if (result.StatusCode == 405)
+            if ((int)result.StatusCode == 405)
             {
                 // If renewal fails, the original 405 result is returned rather than retrying with
                 // the same token.
@@ -46,7 +46,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             ProxyResult<ErrorNotificationSettingsDTO> result = await m_errorNotificationSettingsProxy.SetErrorNotificationSettings(authToken,
                 gatewayId, pushNotification, emailNotification, cancellationToken);
 
-            if (result.StatusCode == 405)
+            if ((int)result.StatusCode == 405)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {

@@ -1,4 +1,5 @@
 using BrineNex.Mobile.Entities;
+using JetBrains.Annotations;
 using UtilsLite.Diagnostics;
 using BrineNex.Common.Communications.Models;
 using System.Collections.Generic;
@@ -43,7 +44,7 @@ namespace BrineNex.Mobile.Communications.Proxies
 
       // Only a TokenExpired status triggers renewal; any other failure, or success, is returned
       // unchanged from the first call.
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         // The same authToken instance is passed again, so the retry relies on TryRenewAsync having
         // updated that object in place. Renewal is attempted at most once per call: if it fails,
         // or the retried call also reports TokenExpired, that result goes back to the caller.
@@ -61,7 +62,7 @@ namespace BrineNex.Mobile.Communications.Proxies
     {
       var result = await m_geonameProxy.Admin1Divisions(authToken, countryCode, culture, cancellationToken);
 
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         // The cancellation token is shared by the first call, the renewal and the retry, so
         // cancelling at any point stops the whole sequence.
         if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
@@ -78,7 +79,7 @@ namespace BrineNex.Mobile.Communications.Proxies
     {
       var result = await m_geonameProxy.ChildDivisions(authToken, geonameId, culture, cancellationToken);
 
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
           result = await m_geonameProxy.ChildDivisions(authToken, geonameId, culture, cancellationToken);
       }
@@ -94,7 +95,7 @@ namespace BrineNex.Mobile.Communications.Proxies
     {
       var result = await m_geonameProxy.DescendantCities(authToken, geonameId, culture, cancellationToken);
 
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
           result = await m_geonameProxy.DescendantCities(authToken, geonameId, culture, cancellationToken);
       }
@@ -113,7 +114,7 @@ namespace BrineNex.Mobile.Communications.Proxies
       // adds no null check of its own.
       var result = await m_geonameProxy.Resolve(authToken, googleMapsData, culture, cancellationToken);
 
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         // Resolve reuses the same googleMapsData object for the retry, so anything the inner proxy
         // changes on it during the first call is visible to the second.
         if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
@@ -136,7 +137,7 @@ namespace BrineNex.Mobile.Communications.Proxies
       // class.
       var result = await m_geonameProxy.FromGpsCoords(authToken, latitude, longitude, culture, cancellationToken);
 
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
           result = await m_geonameProxy.FromGpsCoords(authToken, latitude, longitude, culture, cancellationToken);
       }
@@ -152,7 +153,7 @@ namespace BrineNex.Mobile.Communications.Proxies
     {
       var result = await m_geonameProxy.HierarchyFromGpsCoords(authToken, latitude, longitude, culture, cancellationToken);
 
-      if (result.StatusCode == HttpStatusCode.TokenExpired) {
+      if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed) {
         if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
           result = await m_geonameProxy.HierarchyFromGpsCoords(authToken, latitude, longitude, culture, cancellationToken);
       }

@@ -38,7 +38,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             // so callers cannot tell it from a real round trip.
             if (values.IsEmpty())
             {
-                return TaskEx.FromResult(new ProxyResult<Null>(isSucceeded: true, statusCode: 200, result: Null.Instance));
+                return TaskEx.FromResult(new ProxyResult<Null>(success: true, statusCode: 200, result: Null.Instance));
             }
             // Set sends the measurement-system flag as well, so the values in the body are read in
             // the same units that Get returned.

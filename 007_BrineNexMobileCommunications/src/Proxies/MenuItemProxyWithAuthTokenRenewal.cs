@@ -27,7 +27,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         {
             var result = await m_menuItemProxy.Get(authToken, gatewayId, menuItems, cultureInfo, cancellationToken);
             // Any status other than 405, success or failure, goes straight back to the caller.
-            if (result.StatusCode != 405)
+            if ((int)result.StatusCode != 405)
             {
                 return result;
             }
@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         public async Task<ProxyResult<Null>> Set(AuthToken authToken, string gatewayId, Dictionary<eMenuItemDTO, ChangeValueDTO<decimal>> values, CancellationToken cancellationToken)
         {
             var result = await m_menuItemProxy.Set(authToken, gatewayId, values, cancellationToken);
-            if (result.StatusCode != 405)
+            if ((int)result.StatusCode != 405)
             {
                 return result;
             }

@@ -7,7 +7,6 @@ using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 
 using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Communications.Proxies.Interfaces;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

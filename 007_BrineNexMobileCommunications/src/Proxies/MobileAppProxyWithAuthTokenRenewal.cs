@@ -41,7 +41,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             // The retry reuses the same authToken instance, so a repeat only helps if
             // TryRenewAsync renews that object in place; it runs at most once, and if renewal
             // reports failure the original AuthenticationTimeout result is returned.
-            if (result.StatusCode == eHttpStatusCode.AuthenticationTimeout && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
                 result = await m_mobileAppProxy.Register(authToken, registrationDTO, cancellationToken).ConfigureAwait(false);
             return result;
         }
@@ -49,7 +49,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         public async Task<ProxyResult<Null>> Unregister(AuthToken authToken, string registrationId, CancellationToken cancellationToken)
         {
             var result = await m_mobileAppProxy.Unregister(authToken, registrationId, cancellationToken).ConfigureAwait(false);
-            if (result.StatusCode == eHttpStatusCode.AuthenticationTimeout && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
                 result = await m_mobileAppProxy.Unregister(authToken, registrationId, cancellationToken).ConfigureAwait(false);
             return result;
         }
@@ -78,7 +78,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                 .ConfigureAwait(false);
             // A second AuthenticationTimeout after renewal is returned as is rather than renewed
             // again, which keeps a failing token from looping.
-            if (result.StatusCode == eHttpStatusCode.AuthenticationTimeout && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
             {
                 result = await m_mobileAppProxy.AppRatingState(
                     authToken, appVersion, brand, os, osVersion, deviceManufacturer, deviceModel, currentGatewayId, cancellationToken).ConfigureAwait(false);
@@ -91,7 +91,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result = await m_mobileAppProxy.AppRatingWorkflowRun(authToken, dto, cancellationToken).ConfigureAwait(false);
             // Cancellation is passed to the renewal too, so a cancelled token stops both the
             // renewal and the repeat call.
-            if (result.StatusCode == eHttpStatusCode.AuthenticationTimeout && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
                 result = await m_mobileAppProxy.AppRatingWorkflowRun(authToken, dto, cancellationToken).ConfigureAwait(false);
             return result;
         }
@@ -115,7 +115,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                 .ConfigureAwait(false);
             // The retry resends the same correlationId, like flag and review, so a server that
             // applied the first attempt before rejecting the token may see the feedback twice.
-            if (result.StatusCode == eHttpStatusCode.AuthenticationTimeout && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken).ConfigureAwait(false))
                 result = await m_mobileAppProxy.AppRatingSendSoftGating(
                     authToken, appVersion, brand, os, osVersion, deviceManufacturer, deviceModel, systemLanguage, correlationId, like, review, cancellationToken).ConfigureAwait(false);
             return result;

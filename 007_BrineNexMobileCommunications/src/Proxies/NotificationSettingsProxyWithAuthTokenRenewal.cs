@@ -24,7 +24,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result = await _notificationSettingsProxy.GetEngagementNotificationSettings(authToken, gatewayId, cancellationToken);
 
             // Only 405 counts as a rejected token. Every other status is passed through untouched.
-            if (result.StatusCode == 405)
+            if ((int)result.StatusCode == 405)
             {
                 if(await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         {
             var result = await _notificationSettingsProxy.PostEngagementNotificationSettings(authToken,gatewayId,isActive,cancellationToken);
 
-            if (result.StatusCode == 405)
+            if ((int)result.StatusCode == 405)
             {
                 // A failed renewal leaves the first 405 result as the return value.
                 if(await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))

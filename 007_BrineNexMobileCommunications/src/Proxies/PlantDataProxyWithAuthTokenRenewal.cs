@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
-using BrineNex.Common.Entities;
 using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
@@ -43,7 +42,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                         cancellationToken);
             // Only BadState triggers renewal; any other status, success or failure, is passed
             // straight back without a retry.
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 // Renewal mutates the same authToken instance, so the retry below passes the
                 // refreshed token without reassigning anything. If renewal fails, the original
@@ -71,7 +70,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetPlantMode(authToken, gatewayId, newMode, oldMode, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 // The same cancellation token governs the first call, the renewal and the retry,
                 // so cancelling during renewal stops the retry from being sent.
@@ -94,7 +93,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetHoliday(authToken, gatewayId, newExpiresOn, oldExpiresOn, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -116,7 +115,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.ResetHoliday(authToken, gatewayId, oldExpiresOn, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -137,7 +136,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetAutomaticThermoregulation(authToken, gatewayId, newValue, oldValue, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -159,7 +158,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetDhwTemp(authToken, gatewayId, newTemp, oldTemp, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -182,7 +181,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                 await
                     m_plantProxy.SetDhwTimeProgTemperatures(authToken, gatewayId, newTemperatures, oldTemperatures,
                         cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -201,7 +200,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetHybridSystemHybridMode(authToken, gatewayId, newMode, oldMode, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -219,7 +218,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetHybridSystemTankChargeMode(authToken, gatewayId, newMode, oldMode, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -238,7 +237,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetHybridSystemQuietMode(authToken, gatewayId, newValue, oldValue, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -257,7 +256,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetVmcBoost(authToken, gatewayId, newValue, oldValue, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -275,7 +274,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetDhwMode(authToken, gatewayId, newMode, oldMode, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -293,7 +292,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetHpSystemQuietMode(authToken, gatewayId, newValue, oldValue, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -311,7 +310,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.SetHpSystemBoostDhw(authToken, gatewayId, newValue, oldValue, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -332,7 +331,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result =
                 await
                     m_plantProxy.GetSystemState(authToken, gatewayId, cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -354,7 +353,7 @@ namespace BrineNex.Mobile.Communications.Proxies
                 await
                     m_plantProxy.SetPlantSettings(authToken, gatewayId, data,
                         cancellationToken);
-            if (result.StatusCode == eHttpStatusCode.BadState)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {

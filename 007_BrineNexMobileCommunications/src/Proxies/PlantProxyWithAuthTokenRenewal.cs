@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using UtilsLite.Diagnostics;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
-using BrineNex.Mobile.Entities.Tokens;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

@@ -6,7 +6,6 @@ using UtilsLite.Extensions;
 using UtilsLite.Web;
 
 using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Communications.Proxies.Interfaces;
 
 
 namespace BrineNex.Mobile.Communications.Proxies

@@ -25,7 +25,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         {
             var result = await m_remoteControlProxy.AcceptRequest(authToken, gatewayId, requestedOn, cancellationToken);
 
-            if (result.StatusCode == ResultCode.AuthTokenRenewalRequired)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 // If renewal fails, the original expired-token result is returned instead of
                 // retrying. The retry reuses the same authToken object, so it relies on
@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         {
             var result = await m_remoteControlProxy.RejectRequest(authToken, gatewayId, requestedOn, cancellationToken);
 
-            if (result.StatusCode == ResultCode.AuthTokenRenewalRequired)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {
@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         {
             var result = await m_remoteControlProxy.Get(authToken, gatewayId, cancellationToken);
 
-            if (result.StatusCode == ResultCode.AuthTokenRenewalRequired)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 if (await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 {

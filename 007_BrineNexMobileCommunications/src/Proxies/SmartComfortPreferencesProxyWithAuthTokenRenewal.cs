@@ -24,7 +24,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             // Renewal is tried only for AuthtokenMissingOrInvalid, and the call is repeated only
             // if TryRenewAsync reports success; otherwise the first result, including the auth
             // failure, is returned unchanged.
-            if (result.StatusCode == ProxyResult.eStatusCode.AuthtokenMissingOrInvalid && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 result = await m_smartComfortPreferencesProxy.GetNotificationPreferenceStatus(authToken, gatewayId, cancellationToken);
 
             return result;
@@ -38,7 +38,7 @@ namespace BrineNex.Mobile.Communications.Proxies
         {
             var result = m_smartComfortPreferencesProxy.SetNotificationPreferenceStatus(authToken, gatewayId, notifyOnDerogaGeofencing, notifyOnPrediction, cancellationToken);
             // Blocks on the renewal task through .Result because this method is not async.
-            if (result.StatusCode == ProxyResult.eStatusCode.AuthtokenMissingOrInvalid && authToken.TryRenewAsync(RenewalService.Value, cancellationToken).Result)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && authToken.TryRenewAsync(RenewalService.Value, cancellationToken).Result)
                 result = m_smartComfortPreferencesProxy.SetNotificationPreferenceStatus(authToken, gatewayId, notifyOnDerogaGeofencing, notifyOnPrediction, cancellationToken);
 
             return result;

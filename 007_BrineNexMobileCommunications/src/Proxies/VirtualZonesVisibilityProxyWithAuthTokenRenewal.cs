@@ -22,7 +22,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result = await _VirtualZonesVisibilityProxy.GetVisibilityStatus(authToken, gatewayId, cancellationToken);
             // The retry happens only after an auth failure and a renewal that reports success, so
             // there is never a second renewal attempt.
-            if (result.StatusCode == ProxyResult.eStatusCode.AuthtokenMissingOrInvalid && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && await authToken.TryRenewAsync(RenewalService.Value, cancellationToken))
                 result = await _VirtualZonesVisibilityProxy.GetVisibilityStatus(authToken, gatewayId, cancellationToken);
 
             return result;
@@ -33,7 +33,7 @@ namespace BrineNex.Mobile.Communications.Proxies
             var result = await _VirtualZonesVisibilityProxy.SetVisibilityStatus(authToken, gatewayId, dto, cancellationToken);
             // Unlike the awaited renewal in GetVisibilityStatus, this one is waited on
             // synchronously through .Result inside an async method.
-            if (result.StatusCode == ProxyResult.eStatusCode.AuthtokenMissingOrInvalid && authToken.TryRenewAsync(RenewalService.Value, cancellationToken).Result)
+            if (result.StatusCode == System.Net.HttpStatusCode.MethodNotAllowed && authToken.TryRenewAsync(RenewalService.Value, cancellationToken).Result)
                 result = await _VirtualZonesVisibilityProxy.SetVisibilityStatus(authToken, gatewayId, dto, cancellationToken);
 
             return result;
