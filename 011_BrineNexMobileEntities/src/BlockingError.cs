@@ -1,4 +1,5 @@
 using System;
+using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 

@@ -3,6 +3,7 @@ namespace BrineNex.Mobile.Entities
     using System;
 
     using UtilsLite;
+    using ICloneable = UtilsLite.ICloneable;
     using UtilsLite.Extensions;
 
     /// <summary>

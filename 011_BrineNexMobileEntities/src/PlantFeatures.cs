@@ -5,6 +5,7 @@ namespace BrineNex.Mobile.Entities
     using SQLite.Repos;
 
     using UtilsLite;
+    using ICloneable = UtilsLite.ICloneable;
     using UtilsLite.Diagnostics;
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SQLite.Repos;
 using BrineNex.Mobile.Entities;
 
 namespace BrineNex.Mobile.Entities.Repos

@@ -1,0 +1,3 @@
+// UtilsLite.ICloneable is the one the entities clone through (CloneMe); System.ICloneable, visible
+// here through "using System", is not meant.
+global using ICloneable = UtilsLite.ICloneable;

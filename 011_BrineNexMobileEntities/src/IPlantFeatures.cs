@@ -1,0 +1,9 @@
+namespace BrineNex.Mobile.Entities
+{
+    /// <summary>
+    /// Feature flags of a plant.
+    /// </summary>
+    public interface IPlantFeatures
+    {
+    }
+}
