@@ -109,7 +109,7 @@ namespace BrineNex.Mobile.Entities
       public static BusError Shim(string gatewayId)
       {
          // A blank or whitespace gateway is rejected, so a shim always carries a usable key.
-         Check.That<PreCondition>().WithId("191217095947").IsNotNullOrEmpty(gatewayId, doTrim: true);
+         Check.That<PreCondition>().WithId("191217095947").IsNotNullOrEmpty(gatewayId, trim: true);
          // int.MinValue in both FaultIndex and Multiplicity marks the shim. Real faults are not
          // expected to use these values, and IsShim relies on them.
          return new BusError

@@ -100,7 +100,7 @@ namespace BrineNex.Mobile.Entities
       public static eCountry        FromTwoLettersCode(string countryCode)
       {
          Check.That<PreCondition>()
-            .WithId("150319101546").IsNotNullOrEmpty(countryCode, doTrim: true);
+            .WithId("150319101546").IsNotNullOrEmpty(countryCode, trim: true);
          // The precondition checks trimmed emptiness, but the lookup uses the untrimmed string, so
          // " IT" throws KeyNotFoundException.
          return ms_map[countryCode];

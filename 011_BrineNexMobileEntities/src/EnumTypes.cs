@@ -948,7 +948,11 @@ namespace BrineNex.Mobile.Entities
     {
         Standard = 0,
         TimeProgExclusion,
-        ForcingHeatDemand
+        ForcingHeatDemand,
+        /// <summary>
+        /// The zone's heat request follows an offset on the flow temperature (the offset knob).
+        /// </summary>
+        OffsetTemp
     }
 
     public enum eVirtOperativeMode

@@ -12,7 +12,7 @@ namespace BrineNex.Mobile.Entities
 	public static class PlantModeHelper
 	{
 		/// <summary>
-		/// E.g. returns eProgId.COOLING_ZONE1 if current option is 'Cooling', or eProgId.ZONE1 otherwise.
+		/// E.g. returns eProgId.CoolZn1 if current option is 'Cooling', or eProgId.ChZn1 otherwise.
 		/// </summary>
 		/// <param name="self"></param>
 		/// <returns></returns>
@@ -25,7 +25,7 @@ namespace BrineNex.Mobile.Entities
 		}
 
 		/// <summary>
-		/// E.g. returns eProgId.COOLING_ZONE1 if current option is 'Cooling', or eProgId.ZONE1 otherwise.
+		/// E.g. returns eProgId.CoolZn1 if current option is 'Cooling', or eProgId.ChZn1 otherwise.
 		/// </summary>
 		/// <param name="self"></param>
 		/// <returns></returns>
@@ -35,8 +35,8 @@ namespace BrineNex.Mobile.Entities
 					.WithId("160922100053").IsTrue(EnumHelper<ePlantMode>.Contains(self))
 					.WithId("160606073851").IsTrue(zoneNum >= 1 && zoneNum <= 6);
 
-			eProgId firstProgIdForHeating = eProgId.ZONE1;
-			eProgId firstProgIdForCooling = eProgId.COOLING_ZONE1;
+			eProgId firstProgIdForHeating = eProgId.ChZn1;
+			eProgId firstProgIdForCooling = eProgId.CoolZn1;
 			eProgId firstProgId = IsCooling(self) ? firstProgIdForCooling : firstProgIdForHeating;
 			// Relies on the per-zone programmes having consecutive enum values, e.g. zone 3 in
 			// cooling mode gives COOLING_ZONE1 + 2.
@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Entities
 		}
 
 		/// <summary>
-		/// E.g. returns [ eProgId.COOLING_ZONE1, eProgId.ZONE1 ] if Cooling is supported by the plant hardware, or [ eProgId.ZONE1 ] otherwise.
+		/// E.g. returns [ eProgId.CoolZn1, eProgId.ChZn1 ] if Cooling is supported by the plant hardware, or [ eProgId.ChZn1 ] otherwise.
 		/// </summary>
 		/// <param name="zoneNum"></param>
 		/// <returns></returns>
@@ -61,17 +61,17 @@ namespace BrineNex.Mobile.Entities
 			List<eProgId> result = new List<eProgId>(2);
 			if (IsCooling(self))
 			{
-				result.Add((eProgId)((int)eProgId.COOLING_ZONE1 + (zoneNum - 1)));
-				result.Add((eProgId)((int)eProgId.ZONE1 + (zoneNum - 1)));
+				result.Add((eProgId)((int)eProgId.CoolZn1 + (zoneNum - 1)));
+				result.Add((eProgId)((int)eProgId.ChZn1 + (zoneNum - 1)));
 			}
 			else
 			{
-				result.Add((eProgId)((int)eProgId.ZONE1 + (zoneNum - 1)));
+				result.Add((eProgId)((int)eProgId.ChZn1 + (zoneNum - 1)));
 				// In cooling mode the heating programme is always added, but cooling is only
 				// offered outside cooling mode when AllowedOptions contains Cooling.
 				if (self.IsCoolingSupported())
 				{
-					result.Add((eProgId)((int)eProgId.COOLING_ZONE1 + (zoneNum - 1)));
+					result.Add((eProgId)((int)eProgId.CoolZn1 + (zoneNum - 1)));
 				}
 			}
 

@@ -6,6 +6,7 @@ namespace BrineNex.Mobile.Entities
     using SQLite.Repos;
 
     using UtilsLite;
+    using StringComparer = System.StringComparer;
     using UtilsLite.Diagnostics;
     using UtilsLite.Extensions;
 

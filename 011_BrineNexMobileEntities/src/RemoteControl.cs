@@ -103,10 +103,10 @@ namespace BrineNex.Mobile.Entities
 
             if(remaining.TotalSeconds < 60)
             {
-                return remaining.RoundToMinutes(1, eRoundMode.RoundUpUnlessZero);
+                return remaining.RoundToMinutes(1, eRoundMode.Ceiling);
             }
 
-            return remaining.RoundToMinutes(1, eRoundMode.RoundNearest);
+            return remaining.RoundToMinutes(1, eRoundMode.Nearest);
         }
 
         public void Validate()

@@ -64,11 +64,11 @@ namespace BrineNex.Mobile.Entities
 
                 // On/off to temperature: slices with id 1 become comfort, every other id becomes
                 // reduced.
-                if (destination.Mode == eTimeProgMode.OnOff && WeeklyPlan.Mode == eTimeProgMode.Absolute)
+                if (destination.Mode == eTimeProgMode.ComfortOrReduced && WeeklyPlan.Mode == eTimeProgMode.TempRange)
                 {
                     int comfort;
                     int reduced;
-                    if (measurementSystem == eMeasurementSystem.SI)
+                    if (measurementSystem == eMeasurementSystem.Metric)
                     {
                         reduced = destination.GetTemperatureId(k_reduced_si);
                         comfort = destination.GetTemperatureId(k_comfort_si);
@@ -90,12 +90,12 @@ namespace BrineNex.Mobile.Entities
                     foreach (var slice in slices)
                         dplDestination.Add(slice);
                 }
-                else if (destination.Mode == eTimeProgMode.Absolute && WeeklyPlan.Mode == eTimeProgMode.OnOff)
+                else if (destination.Mode == eTimeProgMode.TempRange && WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     var convert = dplScenario.WeeklyPlan.Convert;
 
                     decimal threshold;
-                    if (measurementSystem == eMeasurementSystem.SI)
+                    if (measurementSystem == eMeasurementSystem.Metric)
                         threshold = k_comfort_si;
                     else
                         threshold = k_comfort_us;

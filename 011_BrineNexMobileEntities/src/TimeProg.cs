@@ -77,7 +77,7 @@ namespace BrineNex.Mobile.Entities
         /// </summary>
         public eProgType ProgType
         {
-            get { return WeeklyPlan.PilotExtras == null ? eProgType.Base : WeeklyPlan.PilotExtras.ProgType; }
+            get { return WeeklyPlan.PilotExtras == null ? eProgType.Manual : WeeklyPlan.PilotExtras.ProgType; }
         }
 
         public bool HiddenOrTemporary { get { return Hidden || Temporary; } }
@@ -130,9 +130,9 @@ namespace BrineNex.Mobile.Entities
                     return ePilotLearningLevel.Medium;
                 if (prgExtras.QualityLevel == eQualityLevel.Low)
                     return ePilotLearningLevel.Low;
-                if (prgExtras.QualityLevel == eQualityLevel.Error || ProgType == eProgType.Base)
+                if (prgExtras.QualityLevel == eQualityLevel.Medium || ProgType == eProgType.Manual)
                     return ePilotLearningLevel.Medium;
-                if (prgExtras.QualityLevel == eQualityLevel.Useful)
+                if (prgExtras.QualityLevel == eQualityLevel.Good)
                     return prgExtras.PilotPeriodicity > 70 ? ePilotLearningLevel.Good : ePilotLearningLevel.Medium;
                 return ePilotLearningLevel.None;
             }

@@ -22,8 +22,8 @@ namespace BrineNex.Mobile.Entities
             // Heat and cool ids are laid out consecutively per zone, so zone 3 cooling maps to
             // Cool1 + 2.
             return (eProgId)((int)(progKind == eTimeProgKind.Cool
-                                    ? eProgId.Cool1
-                                    : eProgId.Heat1) + (zoneNum - 1));
+                                    ? eProgId.CoolZn1
+                                    : eProgId.ChZn1) + (zoneNum - 1));
         }
     }
 }

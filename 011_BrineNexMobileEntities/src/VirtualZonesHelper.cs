@@ -26,7 +26,7 @@ namespace BrineNex.Mobile.Entities
         public eDataItemId KnobDataItem(string gatewayId, int zoneNumber)
         {
             Check.That<PreCondition>()
-                 .WithId("191219093609").IsNotNullOrEmpty(gatewayId, allowWhitespaceString: true)
+                 .WithId("191219093609").IsNotNullOrEmpty(gatewayId, trim: false)
                  .WithId("191219093620").IsTrue(zoneNumber >= 1 && zoneNumber <= 3);
             // Reads the plant's local time first because the schedule lookup below depends on the
             // current time slot.
@@ -86,7 +86,7 @@ namespace BrineNex.Mobile.Entities
                         return eDataItemId.VirtComfortTemp;
                     }
                     // Zone n maps to Cool1 + n - 1, so zone 2 gives Cool2.
-                    progId = (eProgId)((int)eProgId.Cool1 - 1 + zoneNumber);
+                    progId = (eProgId)((int)eProgId.CoolZn1 - 1 + zoneNumber);
                     // A temperature id of 1 is the comfort slot; any other id selects the reduced
                     // knob.
                     return Database._.TimeProgs.GetOrDefault(gatewayId, progId).WeeklyPlan.CurrentTemperatureId(localTime) == 1 //comfort
@@ -108,7 +108,7 @@ namespace BrineNex.Mobile.Entities
                 {
                     return eDataItemId.VirtComfortTemp;
                 }
-                progId = (eProgId)((int)eProgId.Heat1 - 1 + zoneNumber);
+                progId = (eProgId)((int)eProgId.ChZn1 - 1 + zoneNumber);
                 return Database._.TimeProgs.GetOrDefault(gatewayId, progId).WeeklyPlan.CurrentTemperatureId(localTime) == 1 //comfort
                                 ? eDataItemId.VirtComfortTemp
                                 : eDataItemId.VirtReducedTemp;

@@ -77,9 +77,9 @@ namespace BrineNex.Mobile.Entities.Infrastructure
             }
             // Works on a clone so the caller's variable keeps its unrounded values.
             var res                         = self.Clone();
-            res.Value = res.Value.Approximate(res.Step);
-            res.Max = res.Max.Approximate(res.Step);
-            res.Min = res.Min.Approximate(res.Step);
+            res.Value = BusValueConverter.Approximate(res.Value, res.Step);
+            res.Max = BusValueConverter.Approximate(res.Max, res.Step);
+            res.Min = BusValueConverter.Approximate(res.Min, res.Step);
             return res;
         }
 
@@ -92,7 +92,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
 
             // Rounding is applied only for US customary units, where converted values would
             // otherwise fall between steps.
-            if (plant.MeasurementSystem!=eMeasurementSystem.UsCustomary)
+            if (plant.MeasurementSystem!=Entities.eMeasurementSystem.UsCustomary)
             {
                 return self;
             }

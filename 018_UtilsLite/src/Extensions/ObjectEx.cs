@@ -18,6 +18,16 @@ namespace UtilsLite.Extensions
             return (T)self.Clone();
         }
 
+        /// <summary>
+        /// func applied to self, or null when self is null.
+        /// </summary>
+        public static TResult IfNotNull<T, TResult>(this T self, Func<T, TResult> func)
+            where T : class
+            where TResult : class
+        {
+            return self == null ? null : func(self);
+        }
+
         public static bool Not(this bool self)
         {
             return !self;

@@ -41,6 +41,14 @@ namespace UtilsLite.Extensions
             return string.Format(CultureInfo.CurrentCulture, self, args);
         }
 
+        /// <summary>
+        /// string.Format with the invariant culture, e.g. for keys.
+        /// </summary>
+        public static string InvariantFormat(this string self, params object[] args)
+        {
+            return string.Format(CultureInfo.InvariantCulture, self, args);
+        }
+
         public static string Capitalize(this string self)
         {
             if (string.IsNullOrEmpty(self))
