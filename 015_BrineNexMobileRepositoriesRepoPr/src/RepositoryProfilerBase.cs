@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using SQLite.Repos;
+using UtilsLite;
 using UtilsLite.Diagnostics;
 
 #endregion

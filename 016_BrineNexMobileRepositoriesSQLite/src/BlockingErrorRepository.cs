@@ -10,7 +10,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 {
     internal class BlockingErrorRepository : RepositoryBase<BlockingError, BlockingErrorRecord>, IBlockingErrorRepository
     {
-        internal BlockingErrorRepository(SqlDatabase database, IObjMapper objMapper, IClock clock)
+        internal BlockingErrorRepository(SqlDatabase database, ISqlObjMapper objMapper, IClock clock)
             : base(database, objMapper, clock)
         {
         }

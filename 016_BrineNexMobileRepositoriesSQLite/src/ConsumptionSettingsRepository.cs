@@ -1,9 +1,6 @@
 using System.Linq.Expressions;
 
 using UtilsLite.Diagnostics;
-using UtilsLite.DataModel.SortedKeyLists;
-using UtilsLite.DataModel.ObjLinkage.Interfaces;
-using UtilsLite.DataModel.ObjLinkage.Extensions;
 
 using SQLite;
 

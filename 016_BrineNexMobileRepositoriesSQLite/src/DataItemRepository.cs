@@ -98,6 +98,18 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             }
         }
 
+        public IList<DataItem> Where(string gatewayId, IEnumerable<eDataItemId> items)
+        {
+            var itemIds = items.ToHashSet();
+
+            lock (m_database)
+            {
+                return _Connection.Query<DataItemRecord>().Where(rec => rec.GatewayId == gatewayId).ToArray()
+                        .Where(rec => itemIds.Contains(rec.ItemId))
+                        .Select(rec => _ToEntity(rec)).ToArray();
+            }
+        }
+
         /// <summary>
         /// Spans all gateways, so items from different plants with the same zone number are
         /// returned together.

@@ -3,14 +3,9 @@ using System.Linq.Expressions;
 using System.Collections.Generic;
 
 using UtilsLite.Diagnostics;
-using UtilsLite.DataModel.SortedKeyLists;
-using UtilsLite.DataModel.ObjLinkage.Interfaces;
-using UtilsLite.DataModel.ObjLinkage.Extensions;
 
 using SQLite;
 
-using BrineNex.Common.TimeProgs;
-using BrineNex.Common.TimeProgs.Models;
 
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Repositories.SQLiteDb.DbRecords;
@@ -67,6 +62,18 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 // Rows are materialised before mapping so the conversion to entities happens
                 // outside the SQL translation.
                 return _Connection.Query<MenuItemInfoRecord>().Where(rec => rec.GatewayId == gatewayId).ToArray()
+                        .Select(rec => _ToEntity(rec)).ToArray();
+            }
+        }
+
+        public IList<MenuItemInfo> Where(string gatewayId, IEnumerable<eMenuItem> menuItems)
+        {
+            var items = menuItems.ToHashSet();
+
+            lock (m_database)
+            {
+                return _Connection.Query<MenuItemInfoRecord>().Where(rec => rec.GatewayId == gatewayId).ToArray()
+                        .Where(rec => items.Contains(rec.MenuItem))
                         .Select(rec => _ToEntity(rec)).ToArray();
             }
         }

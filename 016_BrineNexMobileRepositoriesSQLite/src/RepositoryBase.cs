@@ -2,7 +2,6 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 {
     using SQLite.Repos;
     using UtilsLite;
-    using UtilsLite.Interfaces;
     using Repositories.SQLiteDb.Infrastructure;
 
     /// <summary>

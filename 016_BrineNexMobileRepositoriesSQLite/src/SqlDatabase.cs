@@ -35,6 +35,19 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
         private ITransaction                     m_currentTransaction;
 
         //---------------------------------------------------------------
+        public SqlDatabase()
+        {
+            ConnectionFactory = new Injectable<ISQLiteConnectionFactory>();
+            Clock             = new Injectable<IClock>();
+            SqlObjMapper      = new Injectable<ISqlObjMapper>();
+
+            m_connection = new Lazy<ISQLiteConnection>(() => ConnectionFactory.Value.Create());
+            m_registry   = new RepositoryRegistry().Register(_CreateRepos(SqlObjMapper.Value, Clock.Value));
+
+            CreateTables();
+        }
+
+        //---------------------------------------------------------------
         public static SettableOnce<IConcurrentMapFactory> MapFactory
         {
             // This exposes the registry's static setting. It is shared by every SqlDatabase and

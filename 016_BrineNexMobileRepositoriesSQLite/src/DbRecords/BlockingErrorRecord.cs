@@ -1,5 +1,6 @@
 using BrineNex.Mobile.Entities;
 using SQLite;
+using SQLite.Repos;
 
 namespace BrineNex.Mobile.Repositories.SQLiteDb.DbRecords {
     [Table("BlockingErrors")]

@@ -1,5 +1,6 @@
 using System;
 using SQLite;
+using SQLite.Repos;
 using BrineNex.Mobile.Entities;
 
 namespace BrineNex.Mobile.Repositories.SQLiteDb.DbRecords {
