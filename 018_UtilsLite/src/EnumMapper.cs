@@ -45,7 +45,7 @@ namespace UtilsLite
             return mapping;
         }
 
-        public static Mapper<TSource> Map<TSource>(TSource value)
+        public static Mapper<TSource> Map<TSource>(this TSource value)
             where TSource : struct, IComparable
         {
             return new Mapper<TSource>(value);

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
 using UtilsLite;
 using UtilsLite.Diagnostics;
-using UtilsLite.Extensions.Reflection;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

@@ -6,7 +6,6 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using BrineNex.Common.Communications.Models;
 using UtilsLite.Extensions;
-using UtilsLite.Extensions.Reflection;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
 using UtilsLite.Extensions;
-using UtilsLite.Extensions.Reflection;
 using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.Communications.Proxies

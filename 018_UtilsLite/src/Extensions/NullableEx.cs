@@ -9,5 +9,13 @@ namespace UtilsLite.Extensions
         {
             return self.GetValueOrDefault();
         }
+
+        /// <summary>
+        /// The value as a nullable that holds it.
+        /// </summary>
+        public static T? ToNullable<T>(this T self) where T : struct
+        {
+            return self;
+        }
     }
 }
