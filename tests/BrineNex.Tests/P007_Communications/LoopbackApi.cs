@@ -65,11 +65,16 @@ namespace BrineNex.Tests.P007_Communications
     public class LoopbackRestMethodFactory : IRestMethodFactory
     {
         private readonly IProxySettings m_settings;
-        public LoopbackRestMethodFactory(IProxySettings settings) => m_settings = settings;
+        private readonly IConnectivityChecker m_connectivity;
+        public LoopbackRestMethodFactory(IProxySettings settings, IConnectivityChecker connectivity)
+        {
+            m_settings = settings;
+            m_connectivity = connectivity;
+        }
 
         public IRestMethod<TResult> Create<TResult>(string uri, bool secure = false, Func<string, TResult> onSuccess = null,
             Func<TResult> onFailure = null, Func<HttpStatusCode, bool> isSuccess = null, bool httpClient = false)
-            => new Method<TResult>(new RestClient(m_settings.BaseUrl(secure)), uri);
+            => new RestMethodDecorator<TResult>(new Method<TResult>(new RestClient(m_settings.BaseUrl(secure)), uri), m_connectivity);
 
         private class Method<TResult> : IRestMethod<TResult>
         {
@@ -111,5 +116,12 @@ namespace BrineNex.Tests.P007_Communications
     public class UriHttpUtils : IHttpUtils
     {
         public string UrlEncode(string value) => Uri.EscapeDataString(value);
+    }
+
+    public class FixedConnectivity : IConnectivityChecker
+    {
+        public bool Online = true;
+        public bool IsInternetReachable() => Online;
+        public bool IsWiFiAndNetworkUnavailable() => !Online;
     }
 }
