@@ -4,6 +4,7 @@ using System.Linq;
 using BrineNex.Mobile.Entities;
 using SQLite.Repos;
 using UtilsLite;
+using ICloneable = UtilsLite.ICloneable;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;

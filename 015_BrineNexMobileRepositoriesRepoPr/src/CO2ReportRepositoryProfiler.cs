@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
+using UtilsLite.Diagnostics;
 
 #endregion
 

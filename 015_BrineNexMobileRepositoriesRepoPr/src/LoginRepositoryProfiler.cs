@@ -3,6 +3,7 @@
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
+using UtilsLite.Diagnostics;
 
 #endregion
 

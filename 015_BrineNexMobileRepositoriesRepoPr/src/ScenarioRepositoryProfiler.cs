@@ -5,6 +5,7 @@ using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
+using UtilsLite.Diagnostics;
 
 #endregion
 

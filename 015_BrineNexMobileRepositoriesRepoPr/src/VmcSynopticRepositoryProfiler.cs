@@ -1,6 +1,7 @@
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.Repositories.RepoProfiler
 {
