@@ -1,4 +1,3 @@
-using BrineNex.Common.Communication.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

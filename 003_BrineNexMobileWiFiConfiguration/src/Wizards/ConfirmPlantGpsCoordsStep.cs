@@ -1,4 +1,3 @@
-using BrineNex.Mobile.WiFiConfiguration.Dependencies;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;

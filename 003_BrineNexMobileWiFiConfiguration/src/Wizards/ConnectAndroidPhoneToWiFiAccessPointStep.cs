@@ -1,5 +1,3 @@
-using BrineNex.Common.Communication.Common;
-using BrineNex.Common.Communications.Portable;
 using System;
 using System.Threading.Tasks;
 using UtilsLite.Patterns;

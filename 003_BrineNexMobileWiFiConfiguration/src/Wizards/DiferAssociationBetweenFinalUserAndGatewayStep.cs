@@ -1,4 +1,3 @@
-using BrineNex.Common.Communication.Common;
 using UtilsLite;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;

@@ -1,10 +1,8 @@
-using BrineNex.Common.Communications.Adapters;
 using BrineNex.Common.Communications.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BrineNex.Mobile.WiFiConfigutation;
 using UtilsLite;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;

@@ -11,7 +11,6 @@ using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Text.Serialization;
 using UtilsLite.Wizards;
 using UtilsLite;
-using Microsoft.Runtime.CompilerServices;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {

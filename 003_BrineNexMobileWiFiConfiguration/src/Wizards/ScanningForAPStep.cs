@@ -42,7 +42,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
         {
             base.Stop(reason);
 
-            if (reason == eStopReason.NavigatesBack)
+            if (reason == eStopReason.Back)
             {
                 if (!Model.RestoreConnectionToSsidOnFinish.IsNullOrBlank(true))
                 {

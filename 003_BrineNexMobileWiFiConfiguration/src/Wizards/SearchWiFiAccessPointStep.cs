@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
         {
             base.Stop(reason);
 
-            if (reason != eStopReason.UserInterrupted)
+            if (reason != eStopReason.Abort)
                 return;
 
             if (!Model.RestoreConnectionToSsidOnFinish.IsNullOrBlank())

@@ -7,7 +7,6 @@ using UtilsLite.Patterns;
 using UtilsLite.Wizards;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
-using Microsoft.Runtime.CompilerServices;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {

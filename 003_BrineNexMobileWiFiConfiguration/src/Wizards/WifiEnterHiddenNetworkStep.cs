@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
-using BrineNex.Common.Communications.Portable;
 using UtilsLite;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;

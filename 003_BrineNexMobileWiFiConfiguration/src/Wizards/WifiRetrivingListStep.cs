@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications;
 using System.Collections.Generic;
-using BrineNex.Mobile.WiFiConfiguration.Constants;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
