@@ -54,7 +54,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 		}
 
         //-------------------------------------------------------------------
-        public static bool IsRemoteGwThermo(UtilsLite.Wizards.WizardContext context, bool useAndroidPieFallback)
+        public static bool IsRemoteGwThermo(this UtilsLite.Wizards.WizardContext context, bool useAndroidPieFallback)
         {
 			// Unlike IsNotRemoteGwThermo, this method may fall back to a heuristic instead of
 			// giving up when the SSID is unreadable.

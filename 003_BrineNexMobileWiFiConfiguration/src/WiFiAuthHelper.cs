@@ -14,7 +14,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 		/// <summary>
 		/// Returns a hidden Wi-Fi auth value for the requested normal Wi-Fi auth mode.
 		/// </summary>
-		public static eWiFiAuth4HiddenNetworks ToHidden(eWiFiAuth wiFiAuth, eWepAuth wepAuth)
+		public static eWiFiAuth4HiddenNetworks ToHidden(this eWiFiAuth wiFiAuth, eWepAuth wepAuth)
 			{
 			// Maps each normal auth mode to its hidden-network value; WEP splits in two depending
 			// on the WEP auth mode.

@@ -7,6 +7,7 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
+using ICloneable = UtilsLite.ICloneable;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 	{
@@ -227,7 +228,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 		public bool IsValid()
 			{
 			// IP settings are checked only when DHCP is off.
-			if (Dhcp.Value == eWiFiDhcp.Disable)
+			if (Dhcp.Value == eWiFiDhcp.Off)
 				{
 				if (IpConfig == null) return false;
 				if (!IpConfig.IsValid()) return false;

@@ -238,7 +238,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 				// WPA/WPA2-PSK and open WEP authentication.
 				step.Model.Dhcp.Value = true;
 				step.Model.PasswordMasked.Value = true;
-				step.Model.Auth.Value = eWiFiAuth.WpaWPA2PSK;
+				step.Model.Auth.Value = eWiFiAuth.MixedWpaWpa2;
 				step.Model.WepAuth.Value = eWepAuth.Open;
 				step.Model.GatewaySerial.Value = config.GatewaySerial;
 				step.Model.GatewayMacAddress.Value = Model.GatewayMacAddress;

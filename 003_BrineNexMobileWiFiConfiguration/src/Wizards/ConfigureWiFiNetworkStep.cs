@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using BrineNex.Mobile.WiFiConfiguration;
 using UtilsLite;
 using UtilsLite.Extensions;
+using UtilsLite.Patterns;
 using UtilsLite.Logging.Logging;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
@@ -86,7 +87,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
 	            new KeyValuePair<eWiFiAuth, string>(eWiFiAuth.Wep, TextProvider._.WepAuth),
 	            new KeyValuePair<eWiFiAuth, string>(eWiFiAuth.Wpa, TextProvider._.WpaAuth),
 	            new KeyValuePair<eWiFiAuth, string>(eWiFiAuth.Wpa2, TextProvider._.Wpa2Auth),
-	            new KeyValuePair<eWiFiAuth, string>(eWiFiAuth.MixedWpa, TextProvider._.MixedWpaWpa2Auth)
+	            new KeyValuePair<eWiFiAuth, string>(eWiFiAuth.MixedWpaWpa2, TextProvider._.MixedWpaWpa2Auth)
 	        };
 	    }
 
@@ -117,7 +118,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
             // Checked after field validation, because the serial comes from the cloned config and
             // not from a form field.
             if (GwSerialNumberValidator.IsValid(wifiConfig.GatewaySerial) == false) {
-				Model.UserMessage.Show(TextProvider._.GatewaySerialIsInvalid, UserMessage.eIcon.Failure);
+				Model.UserMessage.Show(TextProvider._.GatewaySerialIsInvalid, UserMessage.eIcon.Error);
 				return;
 			}
 			CancellationToken cancellationToken = CancellationToken;
@@ -125,7 +126,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
             // gateway. Acknowledging the message aborts the wizard.
             if (WizardContextHelper.IsAndroid(Wizard.Value.Context) && AccessPoint.IsNotRemoteGwThermo(_Context)) {
                 var um = new UserMessage(TextProvider._.DisconnectedFromRemoteGwThermoAccessPoint).
-                        WithIcon(UserMessage.eIcon.Failure).WithOkAction(() => Wizard.Value.Abort());
+                        WithIcon(UserMessage.eIcon.Error).WithOkAction(() => Wizard.Value.Abort());
                 Model.UserMessage.Value = um;
                 return;
             } 
@@ -229,7 +230,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
 			Model.Validate();
 			if (Model.AnyError()) {
 				var text = Model.Errors().Values.ToCommaSeparatedString("\r\n");
-				Model.UserMessage.Show(text, UserMessage.eIcon.Failure);
+				Model.UserMessage.Show(text, UserMessage.eIcon.Error);
 				return false;
 			}
             Model.UserMessage.Value = null;
@@ -335,7 +336,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
 					    break;
 				    case eWiFiAuth.Wpa:
 				    case eWiFiAuth.Wpa2:
-				    case eWiFiAuth.MixedWpa:
+				    case eWiFiAuth.MixedWpaWpa2:
 					    if (WiFiPassword.IsNullOrBlank()) {
 						    WiFiPassword.ErrorText.Value = TextProvider._.WiFiPasswordIsMandatory;
 					    } else if (WiFiConfig.IsWpaPasswordValid(WiFiPassword) == false) {

@@ -134,7 +134,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
 				// All error texts are joined one per line, so two failures such as an invalid
 				// serial and a missing nickname show as two lines in a single warning.
 				var generalErrDesc = Model.Errors().Values.ToCommaSeparatedString("\r\n");
-				ObservablePropertyHelper.Show(Model.UserMessage, generalErrDesc, UserMessage.eIcon.WARNING);
+				ObservablePropertyHelper.Show(Model.UserMessage, generalErrDesc, UserMessage.eIcon.Warning);
 				return false;
 			}
 			// Clearing the message on success removes any warning left from an earlier failed

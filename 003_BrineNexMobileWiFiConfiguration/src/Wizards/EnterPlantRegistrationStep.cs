@@ -11,6 +11,7 @@ using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Text.Serialization;
 using UtilsLite.Wizards;
 using UtilsLite;
+using JetBrains.Annotations;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
@@ -83,10 +84,10 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                             // With this fallback the camera gets bounds around the fixed default
                             // marker; when a position is known, the camera is left unchanged.
                             model.Camera.Value = new MapCameraBounds(
-                                neLatitude: 47.092,
-                                neLongitude: 18.7975999,
-                                swLatitude: 35.4897,
-                                swLongitude: 6.6267201
+                                neLat: 47.092,
+                                neLng: 18.7975999,
+                                swLat: 35.4897,
+                                swLng: 6.6267201
                             );
                         }
                         else
@@ -154,7 +155,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
             // Registration is not performed from this path; the next step only receives
             // mustPerformRegistration false.
-            var step = new GatewayRegistrationStep(mustPerformRegistration: false);
+            var step = new GatewayRegistrationStep(oldImplementation: false);
             _GoTo(step);
         }
 

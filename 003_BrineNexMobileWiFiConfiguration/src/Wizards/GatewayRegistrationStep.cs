@@ -102,7 +102,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 if (this.Model.State.Value == WizStepModelWithState.eState.Pending)
                 {
                     Model.State.Value = WizStepModelWithState.eState.Failure;
-                    UserMessage.New( TextProvider._.GatewayRegistrationFailed ).WithStyle( UserMessage.eStyle.Continue );
+                    Model.UserMessage.Value = UserMessage.New( TextProvider._.GatewayRegistrationFailed ).WithStyle( UserMessage.eStyle.Popup );
                 }
             }
 
@@ -255,7 +255,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                             if (this.Model.State.Value == WizStepModelWithState.eState.Pending)
                             {
                                 Model.State.Value = WizStepModelWithState.eState.Success;
-                                Model.UserMessage.Show(TextProvider._.GatewayRegisteredSuccessfully, UserMessage.eIcon.Done);
+                                Model.UserMessage.Show(TextProvider._.GatewayRegisteredSuccessfully, UserMessage.eIcon.Check);
                             }
                         }
 

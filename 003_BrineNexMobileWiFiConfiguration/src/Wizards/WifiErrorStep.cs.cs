@@ -41,5 +41,12 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards {
 
 			public bool IsConnectingError { get; set; }
 		}
+
+		/// <summary>
+		/// Numbers of the flow steps that can fail, as shown in "step N of 6".
+		/// </summary>
+		public static class eStep {
+			public const int SsidNotFound = 4;
+		}
 	}
 }

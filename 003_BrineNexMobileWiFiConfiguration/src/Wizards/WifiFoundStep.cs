@@ -169,8 +169,8 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 		    {
                 Logger.WriteInfo("Try downloading WiFi config file (attempt #{0})".FormatMe(i + 1));
                 var resultInfo = await WiFiConfigManager.Value.Download(url: WizardContextHelper.WiFiConfigReadUrl(_Context), 
-                                                                        tryCount: 3, 
-                                                                        timeoutPerTryInMs: 5000);
+                                                                        maxAttempts: 3, 
+                                                                        timeout: 5000);
 
                 if (resultInfo.Success)
                 {

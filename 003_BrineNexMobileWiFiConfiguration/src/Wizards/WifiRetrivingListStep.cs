@@ -63,7 +63,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                         if (AccessPoint.IsNotRemoteGwThermo(_Context))
                         {
                             Logger.WriteInfo("Disconnected from RemoteGwThermo AP");
-                            var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Stop).WithOkAction(()=> Wizard.Value.Abort());
+                            var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Error).WithOkAction(()=> Wizard.Value.Abort());
                             Model.UserMessage.Value = dialog;
                             break;
                         }
@@ -93,7 +93,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                             // can leave the gateway's AP while the download is running.
                             if (WizardContextHelper.IsAndroid(_Context) && !Model.FromManualConnectionStep && AccessPoint.IsNotRemoteGwThermo(_Context))
                             {
-                                var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Stop).WithOkAction(() => Wizard.Value.Abort());
+                                var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Error).WithOkAction(() => Wizard.Value.Abort());
                                 Model.UserMessage.Value = dialog;
                             }
                             else

@@ -4,6 +4,7 @@ using UtilsLite;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using JetBrains.Annotations;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
