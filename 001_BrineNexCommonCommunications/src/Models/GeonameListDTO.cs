@@ -11,5 +11,8 @@ namespace BrineNex.Common.Communications.Models
 
         [DataMember]
         public List<GeonameDTO> Options { get; set; }
+
+        [DataMember]
+        public List<GeonameDTO> Items { get; set; }
     }
 }
