@@ -6,13 +6,13 @@ namespace UtilsLite
     public static class EnumUtils
     {
         #region API
-        public static bool IsValid<TEnum> (TEnum value)
+        public static bool IsValid<TEnum> (this TEnum value)
             where TEnum : struct, IComparable
         {
             return EnumHelper<TEnum>.Contains (value);
         }
 
-        public static bool IsInvalid<TEnum> (TEnum value)
+        public static bool IsInvalid<TEnum> (this TEnum value)
             where TEnum : struct, IComparable
         {
             return !IsValid (value);

@@ -9,9 +9,9 @@ using BrineNex.Mobile.WiFiConfiguration;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Logging.Logging;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 using System.Collections.Generic;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards {

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
-using UtilsLite.Documents.Json.Serialization;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Text.Serialization;
 using UtilsLite.Wizards;
 using UtilsLite;
 using JetBrains.Annotations;
@@ -250,7 +248,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 // A blank country reports AddressIsMandatory, and the street is checked only when
                 // the country is set and supported, so at most one address error is shown at a
                 // time.
-                if (Country.Value.IsNullOrBlank(orWhiteSpace: true))
+                if (Country.Value.IsNullOrBlank(trim: true))
                 {
                     Country.ErrorText.Value = TextProvider.@_.AddressIsMandatory;
                 }
@@ -262,7 +260,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                     {
                         Country.ErrorText.Value = TextProvider.@_.CountryNotSupported;
                     }
-                    else if (Street.IsNullOrBlank(orWhiteSpace: true))
+                    else if (Street.IsNullOrBlank(trim: true))
                     {
                         Street.ErrorText.Value = TextProvider.@_.AddressIsMandatory;
                     }

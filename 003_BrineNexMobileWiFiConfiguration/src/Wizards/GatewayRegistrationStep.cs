@@ -7,6 +7,7 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {

@@ -1,6 +1,5 @@
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Patterns.Mvvm.Commands;
 using UtilsLite.Wizards;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards

@@ -3,10 +3,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Configurator;
-using UtilsLite.Patterns.Localization;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {

@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Configurator;
-using UtilsLite.Patterns.Localization;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
 

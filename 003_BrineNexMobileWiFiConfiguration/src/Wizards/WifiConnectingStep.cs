@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 

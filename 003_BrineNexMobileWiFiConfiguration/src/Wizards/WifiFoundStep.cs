@@ -7,6 +7,7 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 using System.Linq.Expressions;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
@@ -77,7 +78,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 }
 
                 // A blank password is accepted; a non-blank one must be ASCII only.
-                if(!WiFiPassword.IsNullOrBlank(emptyStringIsBlank: true) && !WiFiPassword.Value.IsAscii())
+                if(!WiFiPassword.IsNullOrBlank(trim: true) && !WiFiPassword.Value.IsAscii())
                 {
                     WiFiPassword.ErrorText.Value = TextProvider.Value.WiFiPasswordIsInvalid;
                 }
@@ -89,7 +90,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 {
                     if (!wifConfig.IpConfig.Address.IsValid)
                     {
-                        if (wifConfig.IpConfig.Address.AttemptedValue.IsNullOrBlank(emptyStringIsBlank: true))
+                        if (wifConfig.IpConfig.Address.AttemptedValue.IsNullOrBlank(trim: true))
                         {
                             Address.ErrorText.Value = TextProvider.Value.IpAddressIsMandatory;
                         }
@@ -101,7 +102,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
 					if(!wifConfig.IpConfig.NetworkMask.IsValid)
 					{
-						if (wifConfig.IpConfig.NetworkMask.AttemptedValue.IsNullOrBlank(emptyStringIsBlank: true))
+						if (wifConfig.IpConfig.NetworkMask.AttemptedValue.IsNullOrBlank(trim: true))
 						{
 							NetworkMask.ErrorText.Value = TextProvider.Value.NetworkMaskIsMandatory;
 						}
@@ -113,7 +114,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
 					if (!wifConfig.IpConfig.Gateway.IsValid)
 					{
-						if (wifConfig.IpConfig.Gateway.AttemptedValue.IsNullOrBlank(emptyStringIsBlank: true))
+						if (wifConfig.IpConfig.Gateway.AttemptedValue.IsNullOrBlank(trim: true))
 						{
 							Gateway.ErrorText.Value = TextProvider.Value.GatewayIsMandatory;
 						}
@@ -125,7 +126,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
 					if (!wifConfig.IpConfig.Dns.IsValid)
 					{
-						if (wifConfig.IpConfig.Dns.AttemptedValue.IsNullOrBlank(emptyStringIsBlank: true))
+						if (wifConfig.IpConfig.Dns.AttemptedValue.IsNullOrBlank(trim: true))
 						{
 							Dns.ErrorText.Value = TextProvider.Value.DnsIsMandatory;
 						}

@@ -39,5 +39,41 @@ namespace UtilsLite.Extensions
             }
             return (T)Convert.ChangeType(self, type, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The public properties of the object, one "Name: value" a line, the values of nested
+        /// objects indented below them down to maxDepth levels. Strings and values print as they are.
+        /// </summary>
+        public static string Dump(this object self, int maxDepth = 3)
+        {
+            var sb = new System.Text.StringBuilder();
+            _Dump(self, maxDepth, string.Empty, sb);
+            return sb.ToString();
+        }
+
+        private static void _Dump(object obj, int depth, string indent, System.Text.StringBuilder sb)
+        {
+            if (obj == null || obj is string || obj.GetType().IsPrimitive || obj is System.Enum || obj is System.ValueType || depth <= 0)
+            {
+                sb.AppendLine(indent + (obj ?? "null"));
+                return;
+            }
+            foreach (var prop in obj.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            {
+                if (prop.GetIndexParameters().Length > 0) continue;
+                object value;
+                try { value = prop.GetValue(obj); }
+                catch (System.Exception e) { value = e.GetType().Name; }
+                if (value == null || value is string || value.GetType().IsPrimitive || value is System.Enum || value is System.ValueType || depth <= 1)
+                {
+                    sb.AppendLine(indent + prop.Name + ": " + (value ?? "null"));
+                }
+                else
+                {
+                    sb.AppendLine(indent + prop.Name + ":");
+                    _Dump(value, depth - 1, indent + "  ", sb);
+                }
+            }
+        }
     }
 }

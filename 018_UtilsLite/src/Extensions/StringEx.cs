@@ -132,6 +132,32 @@ namespace UtilsLite.Extensions
         }
 
         /// <summary>
+        /// The text written count times in a row: "-".Repeat(3) gives "---".
+        /// </summary>
+        public static string Repeat(this string self, int count)
+        {
+            return string.Concat(Enumerable.Repeat(self, count));
+        }
+
+        /// <summary>
+        /// True when every character is 7-bit ASCII.
+        /// </summary>
+        public static bool IsAscii(this string self)
+        {
+            return self != null && self.All(c => c < 128);
+        }
+
+        /// <summary>
+        /// True for pairs of hex digits, as FromHexString reads them; with spaces, pairs may be
+        /// separated by single spaces ("0A 1B").
+        /// </summary>
+        public static bool IsValidHexString(this string self, bool withSpaces = false)
+        {
+            var text = withSpaces ? (self ?? string.Empty).Replace(" ", string.Empty) : self;
+            return !string.IsNullOrEmpty(text) && text.Length % 2 == 0 && text.All(Uri.IsHexDigit);
+        }
+
+        /// <summary>
         /// Reads pairs of hex digits, as "0a1B" gives { 0x0A, 0x1B }.
         /// </summary>
         public static byte[] FromHexString(this string self)
