@@ -164,11 +164,11 @@ namespace BrineNex.Tests.P003_WiFiConfiguration
             public Task<IResultInfo<int>> Register(GwRegistrationRequestDTO request, string appId, CancellationToken cancellationToken)
             {
                 Requests.Add(request);
-                return Task.FromResult<IResultInfo<int>>(new ResultInfo<int> { Success = true });
+                return Task.FromResult<IResultInfo<int>>(ResultInfo.Success(0));
             }
 
             public Task<ResultInfo<List<CountryDTO>>> Countries(CancellationToken cancellationToken) =>
-                Task.FromResult(new ResultInfo<List<CountryDTO>> { Success = true, Result = new List<CountryDTO> { new CountryDTO { Code = "IT" } } });
+                Task.FromResult(ResultInfo.Success(new List<CountryDTO> { new CountryDTO { Code = "IT" } }));
             public Task<ResultInfo<GeonameListDTO>> Admin1Divisions(string countryCode, CancellationToken cancellationToken) => null;
             public Task<ResultInfo<GeonameListDTO>> ChildDivisions(long geonameId, CancellationToken cancellationToken) => null;
             public Task<ResultInfo<GeonameListDTO>> DescendantCities(long geonameId, CancellationToken cancellationToken) => null;
