@@ -74,7 +74,11 @@ namespace BrineNex.Tests.P003_WiFiConfiguration
             wizard.Finished += (s, e) => finished = e.Value;
             wizard.Start();
 
-            ((AddProductStep)wizard.CurrentStep).Model.ConnectProduct.Execute();
+            var addProduct = (AddProductStep)wizard.CurrentStep;
+            addProduct.Model.ConnectProduct.Execute();
+            wizard.Back.Execute();
+            Assert.Same(addProduct, wizard.CurrentStep);
+            addProduct.Model.ConnectProduct.Execute();
             wizard.CurrentStep.Model.Next.Execute();
             wizard.CurrentStep.Model.Next.Execute();
             Assert.IsType<ScanningForApStep>(wizard.CurrentStep);
@@ -82,6 +86,8 @@ namespace BrineNex.Tests.P003_WiFiConfiguration
             var found = await _WaitFor<WifiFoundStep>(wizard);
             Assert.Equal(new[] { "home", "neighbour" }, found.Model.NetworkList.Value.Select(x => x.Ssid));
             Assert.Equal("home", found.Model.SelectedSSID.Value);
+            wizard.Back.Evaluate();
+            Assert.False(wizard.Back.Enabled.Value); // no way back once the gateway's networks are read
             found.Model.WiFiPassword.Value = "secret-password";
             found.Model.Next.Execute();
             var connecting = Assert.IsType<WifiConnectingStep>(wizard.CurrentStep);
