@@ -7,6 +7,7 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
@@ -102,7 +103,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 if (this.Model.State.Value == WizStepModelWithState.eState.Pending)
                 {
                     Model.State.Value = WizStepModelWithState.eState.Failure;
-                    UserMessage.New( TextProvider._.GatewayRegistrationFailed ).WithStyle( UserMessage.eStyle.Continue );
+                    Model.UserMessage.Value = UserMessage.New( TextProvider._.GatewayRegistrationFailed ).WithStyle( UserMessage.eStyle.Popup );
                 }
             }
 
@@ -255,7 +256,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                             if (this.Model.State.Value == WizStepModelWithState.eState.Pending)
                             {
                                 Model.State.Value = WizStepModelWithState.eState.Success;
-                                Model.UserMessage.Show(TextProvider._.GatewayRegisteredSuccessfully, UserMessage.eIcon.Done);
+                                Model.UserMessage.Show(TextProvider._.GatewayRegisteredSuccessfully, UserMessage.eIcon.Check);
                             }
                         }
 

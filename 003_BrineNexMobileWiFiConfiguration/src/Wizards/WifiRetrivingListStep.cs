@@ -3,12 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications;
 using System.Collections.Generic;
-using BrineNex.Mobile.WiFiConfiguration.Constants;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
@@ -64,7 +64,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                         if (AccessPoint.IsNotRemoteGwThermo(_Context))
                         {
                             Logger.WriteInfo("Disconnected from RemoteGwThermo AP");
-                            var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Stop).WithOkAction(()=> Wizard.Value.Abort());
+                            var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Error).WithOkAction(()=> Wizard.Value.Abort());
                             Model.UserMessage.Value = dialog;
                             break;
                         }
@@ -94,7 +94,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                             // can leave the gateway's AP while the download is running.
                             if (WizardContextHelper.IsAndroid(_Context) && !Model.FromManualConnectionStep && AccessPoint.IsNotRemoteGwThermo(_Context))
                             {
-                                var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Stop).WithOkAction(() => Wizard.Value.Abort());
+                                var dialog = new UserMessage(TextProvider.@_.DisconnectedFromRemoteGwThermoAccessPoint).WithIcon(UserMessage.eIcon.Error).WithOkAction(() => Wizard.Value.Abort());
                                 Model.UserMessage.Value = dialog;
                             }
                             else
