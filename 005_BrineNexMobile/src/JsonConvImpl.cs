@@ -276,62 +276,62 @@ namespace BrineNex.Mobile
                             reader.Read(); tokenType = reader.TokenType;
                             // Skipping here leaves the property at its default. The loop's next
                             // Read carries on with the following token.
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.FirstName = parser.ParsePrimitive<String>(reader);
                             break;
                         case "LastName":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.LastName = parser.ParsePrimitive<String>(reader);
                             break;
                         case "OldPassword":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.OldPassword = parser.ParsePrimitive<String>(reader);
                             break;
                         case "NewPassword":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.NewPassword = parser.ParsePrimitive<String>(reader);
                             break;
                         case "ConfirmPassword":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ConfirmPassword = parser.ParsePrimitive<String>(reader);
                             break;
                         case "Email":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Email = parser.ParsePrimitive<String>(reader);
                             break;
                         case "SecondaryEmail":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.SecondaryEmail = parser.ParsePrimitive<String>(reader);
                             break;
                         case "Role":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Role = parser.ParsePrimitive<String>(reader);
                             break;
                         case "Phone":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Phone = parser.ParsePrimitive<String>(reader);
                             break;
                         case "MobilePhone":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MobilePhone = parser.ParsePrimitive<String>(reader);
                             break;
                         case "CountryCode":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CountryCode = parser.ParsePrimitive<String>(reader);
                             break;
                         case "AcceptTermsAndCondsOfGdpr":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Written unconditionally by the serializer, so a round trip always
                             // carries this flag, even when it is false.
                             obj.AcceptTermsAndCondsOfGdpr = parser.ParsePrimitive<Boolean>(reader);
@@ -340,13 +340,13 @@ namespace BrineNex.Mobile
                             reader.Read(); tokenType = reader.TokenType;
                             // Same effect as the continue form used in the other cases. The last
                             // case of each switch is written as a guarded block instead.
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.AcceptCountrySpecificTermsAndConds = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
                         case "CountryBounds":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // The nested object is handed back to the registry, which dispatches
                             // to the GmapsCountryBounds parser. The reader must finish on that
                             // object's EndObject so this loop can go on with the next property.
@@ -465,49 +465,49 @@ namespace BrineNex.Mobile
                     {
                         case "gw":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.GatewayId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "timestamp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Parsed as a DateTime through the shared primitive parser. The
                             // property name suggests UTC, but no Kind conversion is applied here.
                             obj.UtcTimestamp = parser.ParsePrimitive<DateTime>(reader);
                             break;
                         case "fault":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.FaultIndex = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "mult":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Multiplicity = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "code":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.FaultCode = parser.ParsePrimitive<String>(reader);
                             break;
                         case "pri":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Priority = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "errDex":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ErrorDescription = parser.ParsePrimitive<String>(reader);
                             break;
                         case "res":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsResettable = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "blk":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.IsBlocking = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -568,22 +568,22 @@ namespace BrineNex.Mobile
                     {
                         case "code":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Code = parser.ParsePrimitive<String>(reader);
                             break;
                         case "name":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.DisplayName = parser.ParsePrimitive<String>(reader);
                             break;
                         case "cityEnabled":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.EnteringCityEnabled = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "addressEnabled":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.EnteringAddressEnabled = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -633,22 +633,22 @@ namespace BrineNex.Mobile
                     {
                         case "id":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Id = parser.ParsePrimitive<String>(reader);
                             break;
                         case "zone":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Zone = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "kind":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Kind = parser.ParsePrimitive<eDataItemKindDTO>(reader);
                             break;
                         case "options":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Builds the array from the current StartArray token, leaving the
                             // reader on the matching EndArray.
                             var valueOfOptions = parser.ParseArray<Int32>(reader);
@@ -656,7 +656,7 @@ namespace BrineNex.Mobile
                             break;
                         case "optTexts":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             var valueOfOptionTexts = parser.ParseArray<String>(reader);
                             obj.OptionTexts =  valueOfOptionTexts;
                             }
@@ -667,7 +667,7 @@ namespace BrineNex.Mobile
                             // JSON null.
                             var valueOfMin = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // .Value on a nullable with no value throws InvalidOperationException.
                             // A JSON null for min therefore ends the whole parse with an
                             // exception.
@@ -676,51 +676,51 @@ namespace BrineNex.Mobile
                         case "max":
                             var valueOfMax = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Max = valueOfMax.Value;
                             break;
                         case "step":
                             var valueOfStep = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Step = valueOfStep.Value;
                             break;
                         case "value":
                             var valueOfValue = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Value = valueOfValue.Value;
                             break;
                         case "decimals":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Decimals = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "readOnly":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsReadOnly = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "error":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsError = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "invalid":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsInvalid = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "expiresOn":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Parsed as a nullable DateTime, so a JSON null can leave ExpiresOn
                             // null, unlike the non-nullable date fields.
                             obj.ExpiresOn = parser.ParseNullablePrimitive<DateTime>(reader);
                             break;
                         case "unit":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.UnitLabel = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -822,12 +822,12 @@ namespace BrineNex.Mobile
                     {
                         case "id":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Id = parser.ParsePrimitive<String>(reader);
                             break;
                         case "zn":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Zone = parser.ParsePrimitive<Int32>(reader);
                             }
                             break;
@@ -866,12 +866,12 @@ namespace BrineNex.Mobile
                     {
                         case "isOnline":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsOnline = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "isOffline48H":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.IsOffline48H = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -911,7 +911,7 @@ namespace BrineNex.Mobile
                     {
                         case "country":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CountryCode = parser.ParsePrimitive<String>(reader);
                             break;
                         case "neLat":
@@ -919,37 +919,37 @@ namespace BrineNex.Mobile
                             // value's own token.
                             var valueOfNeLatitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.NeLatitude = valueOfNeLatitude.Value;
                             break;
                         case "neLng":
                             var valueOfNeLongitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.NeLongitude = valueOfNeLongitude.Value;
                             break;
                         case "swLat":
                             var valueOfSwLatitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.SwLatitude = valueOfSwLatitude.Value;
                             break;
                         case "swLng":
                             var valueOfSwLongitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.SwLongitude = valueOfSwLongitude.Value;
                             break;
                         case "markerLat":
                             var valueOfMarkerLatitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MarkerLatitude = valueOfMarkerLatitude.Value;
                             break;
                         case "markerLng":
                             var valueOfMarkerLongitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.MarkerLongitude = valueOfMarkerLongitude.Value;
                             }
                             break;
@@ -1004,65 +1004,65 @@ namespace BrineNex.Mobile
                     {
                         case "country":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CountryCode = parser.ParsePrimitive<String>(reader);
                             break;
                         case "addr":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Address = parser.ParsePrimitive<String>(reader);
                             break;
                         case "cityName":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CityName = parser.ParsePrimitive<String>(reader);
                             break;
                         case "city":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CityId = parser.ParsePrimitive<Int64>(reader);
                             break;
                         case "adm1Name":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Admin1Name = parser.ParsePrimitive<String>(reader);
                             break;
                         case "adm1":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Admin1Id = parser.ParsePrimitive<Int64>(reader);
                             break;
                         case "adm2Name":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Admin2Name = parser.ParsePrimitive<String>(reader);
                             break;
                         case "adm2":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Admin2Id = parser.ParsePrimitive<Int64>(reader);
                             break;
                         case "postalCode":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.PostalCode = parser.ParsePrimitive<String>(reader);
                             break;
                         case "lat":
                             var valueOfLatitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Latitude = valueOfLatitude.Value;
                             break;
                         case "lng":
                             var valueOfLongitude = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Longitude = valueOfLongitude.Value;
                             break;
                         case "radius":
                             var valueOfRadius = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Radius = valueOfRadius.Value;
                             }
                             break;
@@ -1142,22 +1142,22 @@ namespace BrineNex.Mobile
                     {
                         case "usr":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.UserName = parser.ParsePrimitive<String>(reader);
                             break;
                         case "pwd":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Password = parser.ParsePrimitive<String>(reader);
                             break;
                         case "imp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Impersonate = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "appInfo":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // Nested app info is parsed through the registry. If the value is an
                             // object, the reader ends on its EndObject.
                             obj.AppInfo = parser.Parse<MobileAppInfoDTO>(reader);
@@ -1165,7 +1165,7 @@ namespace BrineNex.Mobile
                             break;
                         case "notTrack":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.NotTrack = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -1223,12 +1223,12 @@ namespace BrineNex.Mobile
                     {
                         case "token":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AuthToken = parser.ParsePrimitive<String>(reader);
                             break;
                         case "act":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // The account object is parsed with the AccountDTO parser registered
                             // above, including its password fields if the sender filled them in.
                             obj.Account = parser.Parse<AccountDTO>(reader);
@@ -1236,7 +1236,7 @@ namespace BrineNex.Mobile
                             break;
                         case "incompatibleAppVersion":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.IncompatibleAppVersion = parser.ParseNullablePrimitive<Boolean>(reader);
                             }
                             break;
@@ -1288,17 +1288,17 @@ namespace BrineNex.Mobile
                     {
                         case "os":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.OperatingSystem = parser.ParsePrimitive<eMobileOperatingSystemDTO>(reader);
                             break;
                         case "appVer":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppVersion = parser.ParsePrimitive<String>(reader);
                             break;
                         case "appId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.AppId = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -1346,37 +1346,37 @@ namespace BrineNex.Mobile
                     {
                         case "appId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "ver":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppVersion = parser.ParsePrimitive<String>(reader);
                             break;
                         case "udid":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.DeviceUniqueId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "os":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.OperatingSystem = parser.ParsePrimitive<eMobileOperatingSystemDTO>(reader);
                             break;
                         case "regId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CloudRegistrationId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "lang":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.SystemLanguage = parser.ParsePrimitive<String>(reader);
                             break;
                         case "devApns":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // Nullable parse, so a JSON null is kept as null instead of becoming
                             // false.
                             obj.UseDevelopmentApns = parser.ParseNullablePrimitive<Boolean>(reader);
@@ -1446,37 +1446,37 @@ namespace BrineNex.Mobile
                     {
                         case "uniqueId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MobileDeviceId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "event":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Event = parser.ParsePrimitive<eMobileDeviceEventDTO>(reader);
                             break;
                         case "args":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.EventArgs = parser.ParsePrimitive<String>(reader);
                             break;
                         case "appId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "appVersion":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppVersion = parser.ParsePrimitive<String>(reader);
                             break;
                         case "os":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MobileOperatingSystem = parser.ParsePrimitive<eMobileOperatingSystemDTO>(reader);
                             break;
                         case "deviceInfo":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // The nested device info is parsed through the registry. It must end
                             // on its EndObject so the loop resumes with the sibling properties.
                             obj.MobileDeviceInfo = parser.Parse<MobileDeviceInfoDTO>(reader);
@@ -1484,7 +1484,7 @@ namespace BrineNex.Mobile
                             break;
                         case "userName":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.UserName = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -1550,17 +1550,17 @@ namespace BrineNex.Mobile
                     {
                         case "man":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Manufacturer = parser.ParsePrimitive<String>(reader);
                             break;
                         case "model":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Model = parser.ParsePrimitive<String>(reader);
                             break;
                         case "osVer":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.OperatingSystemVersion = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -1610,44 +1610,44 @@ namespace BrineNex.Mobile
                     {
                         case "TimeZoneOffsetAsSeconds":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // The offset is in seconds. For example, UTC+1 is 3600 and UTC-5 is
                             // -18000.
                             obj.TimeZoneOffsetAsSeconds = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "UserId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.UserId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "UserCountry":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.UserCountry = parser.ParsePrimitive<String>(reader);
                             break;
                         case "MobileOperatingSystem":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MobileOperatingSystem = parser.ParsePrimitive<eMobileOperatingSystemDTO>(reader);
                             break;
                         case "AppId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "AppVersion":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.AppVersion = parser.ParsePrimitive<String>(reader);
                             break;
                         case "MobileOperatingSystemVersion":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MobileOperatingSystemVersion = parser.ParsePrimitive<String>(reader);
                             break;
                         case "DeviceUuid":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.DeviceUuid = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -1717,12 +1717,12 @@ namespace BrineNex.Mobile
                     {
                         case "features":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Features = parser.Parse<RemotePlantFeaturesDTO>(reader);
                             break;
                         case "items":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // Each element is parsed as a DataItemDTO object. A null element in
                             // the array is handed to the registry as it stands.
                             var valueOfItems = parser.ParseArray<DataItemDTO>(reader);
@@ -1778,24 +1778,24 @@ namespace BrineNex.Mobile
                     {
                         case "useCache":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.UseCache = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "items":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             var valueOfItems = parser.ParseArray<DataItemIdentifierDTO>(reader);
                             obj.Items =  valueOfItems;
                             break;
                         case "features":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Features = parser.Parse<RemotePlantFeaturesDTO>(reader);
                             }
                             break;
                         case "culture":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Culture = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -1854,7 +1854,7 @@ namespace BrineNex.Mobile
                     {
                         case "umSys":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MeasurementSystem = parser.ParsePrimitive<eMeasurementSystemDTO>(reader);
                             break;
                         case "customLogExpiresOn":
@@ -1862,62 +1862,62 @@ namespace BrineNex.Mobile
                             // Checks reader.Value as well, so a JSON null leaves
                             // CustomLogExpiresOn at its default instead of reaching the DateTime
                             // parser.
-                            if (tokenType != JsonToken.ValueDone && reader.Value != null)
+                            if (tokenType != JsonToken.Null && reader.Value != null)
                             {
                             obj.CustomLogExpiresOn = parser.ParsePrimitive<DateTime>(reader);
                             }
                             break;
                         case "gwId":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.GatewayId = parser.ParsePrimitive<String>(reader);
                             break;
                         case "gwSerial":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.GatewaySerial = parser.ParsePrimitive<String>(reader);
                             break;
                         case "plantName":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Name = parser.ParsePrimitive<String>(reader);
                             break;
                         case "location":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Location = parser.Parse<LocationDTO>(reader);
                             }
                             break;
                         case "gwSysType":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.SystemType = parser.ParsePrimitive<eGwSystemTypeDTO>(reader);
                             break;
                         case "utcOffset":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // An Int32 offset. Its unit is not fixed by this code. It is always
                             // written, so 0 cannot be told apart from unset.
                             obj.UtcOffset = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "gwLink":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.LinkType = parser.ParsePrimitive<eGwLinkTypeDTO>(reader);
                             break;
                         case "gwFwVer":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.GatewayFwVersion = parser.ParsePrimitive<String>(reader);
                             break;
                         case "controlledByGuest":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.TeleControlledByGuest = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "mqttApiVersion":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.MqttApiVersion = parser.ParsePrimitive<Int32>(reader);
                             }
                             break;
@@ -1995,7 +1995,7 @@ namespace BrineNex.Mobile
                     {
                         case "zones":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // Zones are parsed through the registry as ZoneDTO objects, each with
                             // an optional nested virtual-zone info.
                             var valueOfZones = parser.ParseArray<ZoneDTO>(reader);
@@ -2004,144 +2004,144 @@ namespace BrineNex.Mobile
                             break;
                         case "solar":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasSolar = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "convBoiler":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasConventionalBoiler = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "commBoiler":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasCommercialBoiler = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hpSys":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsHpSystem = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hybridSys":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsHybridSystem = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "cascadeSys":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsCascadeSystem = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "dhwProgSupported":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Nullable parse, so for this flag "not reported" stays distinct from
                             // false.
                             obj.IsDhwProgSupported = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "virtualZones":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasVirtualZones = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hasVmc":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasVmc = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "extendedTimeProg":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasExtendedTimeProg = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hasBoiler":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasBoiler = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "pilotSupported":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsPilotSupported = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "isVmcR2":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsVmcR2 = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "isEvo2":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsEvo2 = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "dhwHidden":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsDhwHidden = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "dhwBoilerPresent":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsDhwBoilerPresent = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "dhwModeChangeable":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsDhwModeChangeable = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "hvInputOff":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsHvInputOff = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "autoThermoReg":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasAutomaticThermoregulation = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hasMetering":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasMetering = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "weatherProvider":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.WeatherProvider = parser.ParsePrimitive<eWeatherProviderDTO>(reader);
                             break;
                         case "hasFireplace":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasFireplace = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hasSlp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasSlp = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "hasEm20":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasEm20 = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hasTwoCoolingTemp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasTwoCoolingTemp = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "bmsActive":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.BmsActive = parser.ParseNullablePrimitive<Boolean>(reader);
                             break;
                         case "hpCascadeSys":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsHpCascadeSystem = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hpCascadeConfig":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Nullable Int32. Absent and null both leave HpCascadeConfig null, and
                             // the serializer then leaves the key out.
                             obj.HpCascadeConfig = parser.ParseNullablePrimitive<Int32>(reader);
@@ -2150,27 +2150,27 @@ namespace BrineNex.Mobile
                         // string, so the two ends match only as long as both keep it.
                         case "bufferTimeProgAvailable ":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.BufferTimeProgAvailable = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "distinctHeatCoolSetpoints":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasDistinctHeatCoolSetpoints = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "hasZoneNames":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasZoneNames = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "preHeatingSupported":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.PreHeatingSupported = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "zigbeeActive":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.ZigbeeActive = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -2308,7 +2308,7 @@ namespace BrineNex.Mobile
                     {
                         case "pilotZones":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             var valueOfPilotZones = parser.ParseArray<Int32>(reader);
                             obj.PilotZones =  valueOfPilotZones;
                             }
@@ -2355,7 +2355,7 @@ namespace BrineNex.Mobile
                     {
                         case "days":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // DayOfWeek runs from Sunday = 0 to Saturday = 6 in .NET. The form
                             // each element takes on the wire depends on how the writer renders an
                             // enum.
@@ -2364,7 +2364,7 @@ namespace BrineNex.Mobile
                             break;
                         case "slices":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             var valueOfSlices = parser.ParseArray<PackedDaySliceDTO>(reader);
                             obj.Slices =  valueOfSlices;
                             }
@@ -2423,7 +2423,7 @@ namespace BrineNex.Mobile
                     {
                         case "from":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // Minutes counted from the start of the day. With whole-day coverage
                             // the valid range would be 0 to 1439, but this code does not check the
                             // range.
@@ -2431,7 +2431,7 @@ namespace BrineNex.Mobile
                             break;
                         case "temp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.TemperatureId = parser.ParsePrimitive<Int32>(reader);
                             }
                             break;
@@ -2471,25 +2471,25 @@ namespace BrineNex.Mobile
                     {
                         case "plans":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             var valueOfDailyPlans = parser.ParseArray<PackedDailyPlanDTO>(reader);
                             obj.DailyPlans =  valueOfDailyPlans;
                             break;
                         case "allowedTemp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             var valueOfAllowedTemperatureIds = parser.ParseArray<Int32>(reader);
                             obj.AllowedTemperatureIds =  valueOfAllowedTemperatureIds;
                             break;
                         case "defaultTemp":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.DefaultTemperatureId = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "baseTemp":
                             var valueOfBaseTemp = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // A JSON null for baseTemp makes .Value throw and ends the whole
                             // parse.
                             obj.BaseTemp = valueOfBaseTemp.Value;
@@ -2497,24 +2497,24 @@ namespace BrineNex.Mobile
                         case "tick":
                             var valueOfTick = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Tick = valueOfTick.Value;
                             break;
                         case "maxSwitches":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // The upper limit on switches per day is carried as a number only.
                             // This method does not enforce it against the slice count.
                             obj.MaxDailySwitches = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "ext":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.IsExtended = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "pilot":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             // Pilot extras are optional. The serializer leaves them out when null,
                             // and the parser leaves them null when absent.
                             obj.PilotExtras = parser.Parse<PilotExtrasDTO>(reader);
@@ -2588,7 +2588,7 @@ namespace BrineNex.Mobile
                         case "comfT":
                             var valueOfComfortTemp = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // No .Value here, unlike the non-nullable decimal fields elsewhere, so
                             // a null value is accepted.
                             obj.ComfortTemp = valueOfComfortTemp;
@@ -2596,27 +2596,27 @@ namespace BrineNex.Mobile
                         case "reducT":
                             var valueOfReducedTemp = reader.ReadAsDecimal();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ReducedTemp = valueOfReducedTemp;
                             break;
                         case "progType":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ProgTypeAsText = parser.ParsePrimitive<String>(reader);
                             break;
                         case "quality":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.PilotQuality = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "period":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.PilotPeriodicity = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "hidden":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Hidden = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -2674,22 +2674,22 @@ namespace BrineNex.Mobile
                     {
                         case "heatReqMode":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HeatRequestMode = parser.ParsePrimitive<eVirtHeatRequestModeDTO>(reader);
                             break;
                         case "thermoregModeHeat":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ThermoregModeHeat = parser.ParsePrimitive<eVirtThermoregModeHeatDTO>(reader);
                             break;
                         case "thermoregModeCool":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ThermoregModeCool = parser.ParsePrimitive<eVirtThermoregModeCoolDTO>(reader);
                             break;
                         case "undef":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.IsUndefined = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -2733,33 +2733,33 @@ namespace BrineNex.Mobile
                     {
                         case "num":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Number = parser.ParsePrimitive<Int32>(reader);
                             break;
                         case "name":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.Name = parser.ParsePrimitive<String>(reader);
                             break;
                         case "virtInfo":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.VirtualInfo = parser.Parse<VirtualZoneInfoDTO>(reader);
                             }
                             break;
                         case "roomSens":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.HasRoomSensor = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "geofenceDeroga":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.GeofenceDerogaEnabled = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "isHidden":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.IsHidden = parser.ParsePrimitive<Boolean>(reader);
                             }
                             break;
@@ -2815,12 +2815,12 @@ namespace BrineNex.Mobile
                     {
                         case "expiresOn":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.ExpiresOn = parser.ParseNullablePrimitive<DateTime>(reader);
                             break;
                         case "requestedOn":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.RequestedOn = parser.ParseNullablePrimitive<DateTime>(reader);
                             }
                             break;
@@ -2867,14 +2867,14 @@ namespace BrineNex.Mobile
                         // Username is spelled with a lower-case n on the wire while the property
                         // is UserName. The serializer uses the same spelling.
                         reader.Read(); tokenType = reader.TokenType;
-                        if (tokenType != JsonToken.ValueDone) {
+                        if (tokenType != JsonToken.Null) {
                             obj.UserName = parser.ParsePrimitive<String>(reader);
                         }
                     }
                     if (propertyName == "Properties")
                     {
                         reader.Read(); tokenType = reader.TokenType;
-                        if (tokenType != JsonToken.ValueDone) {
+                        if (tokenType != JsonToken.Null) {
                             // Props is parsed through the registry, which resolves to the Props
                             // parser registered in RegisterAll.
                             obj.Properties = parser.Parse<Props>(reader);
@@ -2923,12 +2923,12 @@ namespace BrineNex.Mobile
                     {
                         case "CryptoPassword":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.CryptoPassword = parser.ParsePrimitive<String>(reader);
                             break;
                         case "DeviceUuid":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.DeviceUuid = parser.ParsePrimitive<String>(reader);
                             }
                             break;
@@ -2973,19 +2973,19 @@ namespace BrineNex.Mobile
                     {
                         case "RunOnce":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.RunOnce = parser.ParsePrimitive<Boolean>(reader);
                             break;
                         case "SerializableViewCenter":
                             reader.Read(); tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.SerializableViewCenter = parser.Parse<SerializablePointF>(reader);
                             }
                             break;
                         case "CenterOffsetAxeY":
                             var valueOfCenterOffsetAxeY = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // The double is narrowed to float. For example, 0.1 becomes
                             // 0.100000001490116 when widened back, and values beyond the float
                             // range become infinity.
@@ -2994,19 +2994,19 @@ namespace BrineNex.Mobile
                         case "MaxRadAvaible":
                             var valueOfMaxRadAvaible = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MaxRadAvaible = valueOfMaxRadAvaible.Value;
                             break;
                         case "MaxShadowRadAvaible":
                             var valueOfMaxShadowRadAvaible = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             obj.MaxShadowRadAvaible = valueOfMaxShadowRadAvaible.Value;
                             break;
                         case "HandlerRad":
                             var valueOfHandlerRad = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.HandlerRad = valueOfHandlerRad.Value;
                             }
                             break;
@@ -3059,7 +3059,7 @@ namespace BrineNex.Mobile
                         case "X":
                             var valueOfX = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType == JsonToken.ValueDone) continue;
+                            if (tokenType == JsonToken.Null) continue;
                             // The conversion to float is needed because ReadAsDouble returns a
                             // double, while X is a float.
                             obj.X = Convert.ToSingle(valueOfX.Value);
@@ -3067,7 +3067,7 @@ namespace BrineNex.Mobile
                         case "Y":
                             var valueOfY = reader.ReadAsDouble();
                             tokenType = reader.TokenType;
-                            if (tokenType != JsonToken.ValueDone) {
+                            if (tokenType != JsonToken.Null) {
                             obj.Y = Convert.ToSingle(valueOfY.Value);
                             }
                             break;

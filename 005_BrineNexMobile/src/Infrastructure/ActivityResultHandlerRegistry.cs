@@ -45,5 +45,21 @@ namespace BrineNex.Mobile.Infrastructure
                 return item;
             }
         }
+
+        /// <summary>
+        /// Hands the result to the handler of its request code, once: the handler then leaves the
+        /// registry. False when no handler waits for that code.
+        /// </summary>
+        public static bool TryHandle(int requestCode, Android.App.Result resultCode, Intent data, Android.App.Activity activity)
+        {
+            IActivityResultHandler handler;
+            lock (ms_handlerMap)
+            {
+                if (!ms_handlerMap.TryGetValue(requestCode, out handler)) return false;
+                ms_handlerMap.Remove(requestCode);
+            }
+            handler.Handle(resultCode, data, activity);
+            return true;
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace UtilsLite.Droid
+{
+    public interface IKeyboardVisibilityChangedListener
+    {
+        void OnKeyboardVisibilityChanged(bool visible);
+    }
+}
