@@ -19,6 +19,1111 @@ namespace BrineNex.Mobile
                     return 2131492953;
                 }
             }
+            public static int ActivityBsbDhw {
+                get {
+                    return 2131493500;
+                }
+            }
+            public static int ActivityCommunicationError {
+                get {
+                    return 2131493501;
+                }
+            }
+            public static int AppAlertDialogFragment {
+                get {
+                    return 2131493502;
+                }
+            }
+            public static int ApplauncherActivity {
+                get {
+                    return 2131493503;
+                }
+            }
+            public static int AskRuntimePermissions {
+                get {
+                    return 2131493504;
+                }
+            }
+            public static int AutoManuToolbarFragment {
+                get {
+                    return 2131493505;
+                }
+            }
+            public static int BsbSliderActivity {
+                get {
+                    return 2131493506;
+                }
+            }
+            public static int BsbTimeProgChangeTempLayout {
+                get {
+                    return 2131493507;
+                }
+            }
+            public static int CatProfileActivity {
+                get {
+                    return 2131493508;
+                }
+            }
+            public static int ChoosePlantView {
+                get {
+                    return 2131493509;
+                }
+            }
+            public static int ChooseWiFiNetwork {
+                get {
+                    return 2131493510;
+                }
+            }
+            public static int CommonSplash {
+                get {
+                    return 2131493511;
+                }
+            }
+            public static int ConsumptionDetails {
+                get {
+                    return 2131493512;
+                }
+            }
+            public static int ConsumptionDonutFragment {
+                get {
+                    return 2131493513;
+                }
+            }
+            public static int ConsumptionSettingsActivity {
+                get {
+                    return 2131493514;
+                }
+            }
+            public static int ContainerActivityLayout {
+                get {
+                    return 2131493515;
+                }
+            }
+            public static int CustomMessageActivity {
+                get {
+                    return 2131493516;
+                }
+            }
+            public static int Dashboard_ModeToolbar2 {
+                get {
+                    return 2131493517;
+                }
+            }
+            public static int Dashboard_OperationHistoryPage {
+                get {
+                    return 2131493518;
+                }
+            }
+            public static int Dashboard_PageIndicators {
+                get {
+                    return 2131493519;
+                }
+            }
+            public static int DayProgActivity {
+                get {
+                    return 2131493520;
+                }
+            }
+            public static int DerogaTempActivity {
+                get {
+                    return 2131493521;
+                }
+            }
+            public static int DerogaTimeActivity {
+                get {
+                    return 2131493522;
+                }
+            }
+            public static int DerogaTimeItem {
+                get {
+                    return 2131493523;
+                }
+            }
+            public static int DhwTempItem {
+                get {
+                    return 2131493524;
+                }
+            }
+            public static int DhwTempListFragment {
+                get {
+                    return 2131493525;
+                }
+            }
+            public static int DhwTempTuningActivity {
+                get {
+                    return 2131493526;
+                }
+            }
+            public static int DoubleTempIndicatorFragment {
+                get {
+                    return 2131493527;
+                }
+            }
+            public static int EditDayActivity {
+                get {
+                    return 2131493528;
+                }
+            }
+            public static int EditGeonamesLocationActivity {
+                get {
+                    return 2131493529;
+                }
+            }
+            public static int EditPlantView {
+                get {
+                    return 2131493530;
+                }
+            }
+            public static int EditUserProfileView {
+                get {
+                    return 2131493531;
+                }
+            }
+            public static int EditZoneView {
+                get {
+                    return 2131493532;
+                }
+            }
+            public static int EnergyTipsPageFragment {
+                get {
+                    return 2131493533;
+                }
+            }
+            public static int ErrorActivity {
+                get {
+                    return 2131493534;
+                }
+            }
+            public static int ErrorPageActivity {
+                get {
+                    return 2131493535;
+                }
+            }
+            public static int FragmentWizardEnterPlantGpsCoords {
+                get {
+                    return 2131493536;
+                }
+            }
+            public static int FragmentWizardEnterPlantRegistration {
+                get {
+                    return 2131493537;
+                }
+            }
+            public static int FragmentWizardNotInList {
+                get {
+                    return 2131493538;
+                }
+            }
+            public static int FragmentWizardSearchWifiPointWifi {
+                get {
+                    return 2131493539;
+                }
+            }
+            public static int Geofencing {
+                get {
+                    return 2131493540;
+                }
+            }
+            public static int GuideView {
+                get {
+                    return 2131493541;
+                }
+            }
+            public static int HomeZoneFragment {
+                get {
+                    return 2131493542;
+                }
+            }
+            public static int HowToPageView {
+                get {
+                    return 2131493543;
+                }
+            }
+            public static int HowToTextView {
+                get {
+                    return 2131493544;
+                }
+            }
+            public static int HowToView {
+                get {
+                    return 2131493545;
+                }
+            }
+            public static int InfoWithImageView {
+                get {
+                    return 2131493546;
+                }
+            }
+            public static int IotBsbHoliday {
+                get {
+                    return 2131493547;
+                }
+            }
+            public static int IotGuestRemover {
+                get {
+                    return 2131493548;
+                }
+            }
+            public static int IotGuestRemoverNoDrawer {
+                get {
+                    return 2131493549;
+                }
+            }
+            public static int ItemWithEditDelete {
+                get {
+                    return 2131493550;
+                }
+            }
+            public static int LayoutSwitch {
+                get {
+                    return 2131493551;
+                }
+            }
+            public static int LoadingActivity {
+                get {
+                    return 2131493552;
+                }
+            }
+            public static int MainBottomBarFragment {
+                get {
+                    return 2131493553;
+                }
+            }
+            public static int MainParent {
+                get {
+                    return 2131493554;
+                }
+            }
+            public static int MainTopBarFragmentDroid {
+                get {
+                    return 2131493555;
+                }
+            }
+            public static int ManualChTmpTune {
+                get {
+                    return 2131493556;
+                }
+            }
+            public static int MessageModalActivity {
+                get {
+                    return 2131493557;
+                }
+            }
+            public static int MyActionBarCustomView {
+                get {
+                    return 2131493558;
+                }
+            }
+            public static int NotBlockingErrorDialogFragment {
+                get {
+                    return 2131493559;
+                }
+            }
+            public static int NumericUpDownPopupLayout {
+                get {
+                    return 2131493560;
+                }
+            }
+            public static int OperativeModeActivity {
+                get {
+                    return 2131493561;
+                }
+            }
+            public static int PlantSettings {
+                get {
+                    return 2131493562;
+                }
+            }
+            public static int PreHeatingCommunicationErrorSettingsActivity {
+                get {
+                    return 2131493563;
+                }
+            }
+            public static int ProfileActivity {
+                get {
+                    return 2131493564;
+                }
+            }
+            public static int ProgTempTuning {
+                get {
+                    return 2131493565;
+                }
+            }
+            public static int RaldetraAdvancedSettingsActivityLayout {
+                get {
+                    return 2131493566;
+                }
+            }
+            public static int RaldetraDiagnosticsLineFragment {
+                get {
+                    return 2131493567;
+                }
+            }
+            public static int RaldetraSystemInfoLayout {
+                get {
+                    return 2131493568;
+                }
+            }
+            public static int RaldetraThermostatInfoActivity {
+                get {
+                    return 2131493569;
+                }
+            }
+            public static int ReportTemperatureDialog {
+                get {
+                    return 2131493570;
+                }
+            }
+            public static int ResetIMemory {
+                get {
+                    return 2131493571;
+                }
+            }
+            public static int SaveCacelLayout {
+                get {
+                    return 2131493572;
+                }
+            }
+            public static int SaveCancelTopBarFragment {
+                get {
+                    return 2131493573;
+                }
+            }
+            public static int SaveScenarioLayout {
+                get {
+                    return 2131493574;
+                }
+            }
+            public static int Scenario {
+                get {
+                    return 2131493575;
+                }
+            }
+            public static int ScenariosLayout {
+                get {
+                    return 2131493576;
+                }
+            }
+            public static int SettingAdvHybridActivity {
+                get {
+                    return 2131493577;
+                }
+            }
+            public static int SettingsActivity {
+                get {
+                    return 2131493578;
+                }
+            }
+            public static int SettingsAdvancedHp {
+                get {
+                    return 2131493579;
+                }
+            }
+            public static int SettingsSeekbar {
+                get {
+                    return 2131493580;
+                }
+            }
+            public static int SimpleList {
+                get {
+                    return 2131493581;
+                }
+            }
+            public static int SimpleListItem {
+                get {
+                    return 2131493582;
+                }
+            }
+            public static int SlpDhwActivityLytBound {
+                get {
+                    return 2131493583;
+                }
+            }
+            public static int SlpDhwOperativeModeView {
+                get {
+                    return 2131493584;
+                }
+            }
+            public static int SlpDhwmOperativeModeView {
+                get {
+                    return 2131493585;
+                }
+            }
+            public static int SmartFunctionsActivity {
+                get {
+                    return 2131493586;
+                }
+            }
+            public static int SpinnerTextItem {
+                get {
+                    return 2131493587;
+                }
+            }
+            public static int Support {
+                get {
+                    return 2131493588;
+                }
+            }
+            public static int TempIndicator {
+                get {
+                    return 2131493589;
+                }
+            }
+            public static int TimeListFragment {
+                get {
+                    return 2131493590;
+                }
+            }
+            public static int TimeListView {
+                get {
+                    return 2131493591;
+                }
+            }
+            public static int TimeProgActivity {
+                get {
+                    return 2131493592;
+                }
+            }
+            public static int TimeProgActivityNoMenu {
+                get {
+                    return 2131493593;
+                }
+            }
+            public static int TimeProgChangeTempActivity {
+                get {
+                    return 2131493594;
+                }
+            }
+            public static int Timebar {
+                get {
+                    return 2131493595;
+                }
+            }
+            public static int TimebarContainer {
+                get {
+                    return 2131493596;
+                }
+            }
+            public static int UserProfile_layout {
+                get {
+                    return 2131493597;
+                }
+            }
+            public static int WaitDialog {
+                get {
+                    return 2131493598;
+                }
+            }
+            public static int WebView {
+                get {
+                    return 2131493599;
+                }
+            }
+            public static int WelcomeActivity {
+                get {
+                    return 2131493600;
+                }
+            }
+            public static int WiFiConfigError_layout {
+                get {
+                    return 2131493601;
+                }
+            }
+            public static int WiFiConfig_Step1 {
+                get {
+                    return 2131493602;
+                }
+            }
+            public static int WiFiConfig_Step2 {
+                get {
+                    return 2131493603;
+                }
+            }
+            public static int WiFiConfig_Step3 {
+                get {
+                    return 2131493604;
+                }
+            }
+            public static int WiFiConfiguration_View_addProductStep {
+                get {
+                    return 2131493605;
+                }
+            }
+            public static int WiFiSpinnerDropdownItemView {
+                get {
+                    return 2131493606;
+                }
+            }
+            public static int ZoneListActivityLayout {
+                get {
+                    return 2131493607;
+                }
+            }
+            public static int a_consumption {
+                get {
+                    return 2131493608;
+                }
+            }
+            public static int act_comfort_reduced_dialog {
+                get {
+                    return 2131493609;
+                }
+            }
+            public static int act_comfort_reduced_dialog_no_drawer {
+                get {
+                    return 2131493610;
+                }
+            }
+            public static int act_scenario_preview {
+                get {
+                    return 2131493611;
+                }
+            }
+            public static int action_list {
+                get {
+                    return 2131493612;
+                }
+            }
+            public static int action_list_item {
+                get {
+                    return 2131493613;
+                }
+            }
+            public static int activity_BottomSheetBlickingError {
+                get {
+                    return 2131493614;
+                }
+            }
+            public static int activity_BsbHolidayList {
+                get {
+                    return 2131493615;
+                }
+            }
+            public static int activity_assistance {
+                get {
+                    return 2131493616;
+                }
+            }
+            public static int activity_assistance_without_drawer {
+                get {
+                    return 2131493617;
+                }
+            }
+            public static int activity_error_history {
+                get {
+                    return 2131493618;
+                }
+            }
+            public static int activity_guest {
+                get {
+                    return 2131493619;
+                }
+            }
+            public static int activity_guest_invite {
+                get {
+                    return 2131493620;
+                }
+            }
+            public static int activity_login {
+                get {
+                    return 2131493621;
+                }
+            }
+            public static int activity_privacy_user {
+                get {
+                    return 2131493622;
+                }
+            }
+            public static int activity_radio_buttons {
+                get {
+                    return 2131493623;
+                }
+            }
+            public static int activity_reset_statistics {
+                get {
+                    return 2131493624;
+                }
+            }
+            public static int address_selector_spinner_item {
+                get {
+                    return 2131493625;
+                }
+            }
+            public static int assistance_ask_gw_registration {
+                get {
+                    return 2131493626;
+                }
+            }
+            public static int bottom_sheet_activity_home_turn_zone_on {
+                get {
+                    return 2131493627;
+                }
+            }
+            public static int bsb_home_tutorial {
+                get {
+                    return 2131493628;
+                }
+            }
+            public static int bsb_home_zone_fragment_layout {
+                get {
+                    return 2131493629;
+                }
+            }
+            public static int bsb_plant_settings {
+                get {
+                    return 2131493630;
+                }
+            }
+            public static int cell_wifi_list_bottom_sheet {
+                get {
+                    return 2131493631;
+                }
+            }
+            public static int configure_wifi_network {
+                get {
+                    return 2131493632;
+                }
+            }
+            public static int confirm_association_between_final_user_and_gateway_step {
+                get {
+                    return 2131493633;
+                }
+            }
+            public static int connect_android_phone_to_wifi_access_point_step {
+                get {
+                    return 2131493634;
+                }
+            }
+            public static int consumption_details_tutorial {
+                get {
+                    return 2131493635;
+                }
+            }
+            public static int consumption_proactive_saving {
+                get {
+                    return 2131493636;
+                }
+            }
+            public static int consumption_tips_item_layout {
+                get {
+                    return 2131493637;
+                }
+            }
+            public static int consumption_tips_layout {
+                get {
+                    return 2131493638;
+                }
+            }
+            public static int custom_simple_spinner_item_big_text {
+                get {
+                    return 2131493639;
+                }
+            }
+            public static int custom_softgating_feedback {
+                get {
+                    return 2131493640;
+                }
+            }
+            public static int day_time_prog_tutorial {
+                get {
+                    return 2131493641;
+                }
+            }
+            public static int diffor_association_between_final_user_and_gateway_step {
+                get {
+                    return 2131493642;
+                }
+            }
+            public static int edit_location {
+                get {
+                    return 2131493643;
+                }
+            }
+            public static int enter_no_map_plant_registration {
+                get {
+                    return 2131493644;
+                }
+            }
+            public static int error_notification_settings_layout {
+                get {
+                    return 2131493645;
+                }
+            }
+            public static int frag_mode {
+                get {
+                    return 2131493646;
+                }
+            }
+            public static int frag_timeprog {
+                get {
+                    return 2131493647;
+                }
+            }
+            public static int fragment_bsb_home_turn_zone_on {
+                get {
+                    return 2131493648;
+                }
+            }
+            public static int fragment_confirm_dialog {
+                get {
+                    return 2131493649;
+                }
+            }
+            public static int fragment_date_dialog {
+                get {
+                    return 2131493650;
+                }
+            }
+            public static int fragment_deroga_dialog {
+                get {
+                    return 2131493651;
+                }
+            }
+            public static int fragment_deroga_geofencing {
+                get {
+                    return 2131493652;
+                }
+            }
+            public static int fragment_enter_serial_step {
+                get {
+                    return 2131493653;
+                }
+            }
+            public static int fragment_guest_item {
+                get {
+                    return 2131493654;
+                }
+            }
+            public static int fragment_homezone_no_room_sensor {
+                get {
+                    return 2131493655;
+                }
+            }
+            public static int fragment_operation_dialog {
+                get {
+                    return 2131493656;
+                }
+            }
+            public static int fragment_settings_radio_item {
+                get {
+                    return 2131493657;
+                }
+            }
+            public static int fragment_stacked_column_chart {
+                get {
+                    return 2131493658;
+                }
+            }
+            public static int fragment_start_scan_for_wifi {
+                get {
+                    return 2131493659;
+                }
+            }
+            public static int fragment_time_prog_item {
+                get {
+                    return 2131493660;
+                }
+            }
+            public static int fragment_wifiinstallation_instructions {
+                get {
+                    return 2131493661;
+                }
+            }
+            public static int fragment_wizard_registration_data {
+                get {
+                    return 2131493662;
+                }
+            }
+            public static int frg_wizard_wifi_found {
+                get {
+                    return 2131493663;
+                }
+            }
+            public static int frm_operation_history_item {
+                get {
+                    return 2131493664;
+                }
+            }
+            public static int frm_plant_list {
+                get {
+                    return 2131493665;
+                }
+            }
+            public static int geofwncingmonitoreddevicesactivity {
+                get {
+                    return 2131493666;
+                }
+            }
+            public static int home_tutorial {
+                get {
+                    return 2131493667;
+                }
+            }
+            public static int homepage {
+                get {
+                    return 2131493668;
+                }
+            }
+            public static int item_vmc_summary {
+                get {
+                    return 2131493669;
+                }
+            }
+            public static int item_with_arrow {
+                get {
+                    return 2131493670;
+                }
+            }
+            public static int item_zone_time_prog {
+                get {
+                    return 2131493671;
+                }
+            }
+            public static int layout_fragment_prog_save_as_scenario_dialog {
+                get {
+                    return 2131493672;
+                }
+            }
+            public static int layout_fragment_time_prog_copy_dialog {
+                get {
+                    return 2131493673;
+                }
+            }
+            public static int layout_item_copy_day {
+                get {
+                    return 2131493674;
+                }
+            }
+            public static int msg_panel {
+                get {
+                    return 2131493675;
+                }
+            }
+            public static int new_confirm_plant_gps_coords_step {
+                get {
+                    return 2131493676;
+                }
+            }
+            public static int ra_v2_activity_home {
+                get {
+                    return 2131493677;
+                }
+            }
+            public static int raldetra_diagnostics {
+                get {
+                    return 2131493678;
+                }
+            }
+            public static int remotecontrol_dialog {
+                get {
+                    return 2131493679;
+                }
+            }
+            public static int row_errors_history {
+                get {
+                    return 2131493680;
+                }
+            }
+            public static int rptConsumptionTrendActivity {
+                get {
+                    return 2131493681;
+                }
+            }
+            public static int scanning_for_ap_step_fragment_layout {
+                get {
+                    return 2131493682;
+                }
+            }
+            public static int screen_home_operative_mode_item {
+                get {
+                    return 2131493683;
+                }
+            }
+            public static int select_room {
+                get {
+                    return 2131493684;
+                }
+            }
+            public static int setholiday {
+                get {
+                    return 2131493685;
+                }
+            }
+            public static int simple_spinner_item {
+                get {
+                    return 2131493686;
+                }
+            }
+            public static int skaThermostatSendErrorMessage {
+                get {
+                    return 2131493687;
+                }
+            }
+            public static int skaThermostatSwitchSettings {
+                get {
+                    return 2131493688;
+                }
+            }
+            public static int skaThermostatTextSettingsEdit {
+                get {
+                    return 2131493689;
+                }
+            }
+            public static int slider_layout {
+                get {
+                    return 2131493690;
+                }
+            }
+            public static int slp_slider {
+                get {
+                    return 2131493691;
+                }
+            }
+            public static int smart_functionbasesettingactivity {
+                get {
+                    return 2131493692;
+                }
+            }
+            public static int smart_schedulingConfidencelevelactivity {
+                get {
+                    return 2131493693;
+                }
+            }
+            public static int spinner_custom_layout {
+                get {
+                    return 2131493694;
+                }
+            }
+            public static int spinner_entry_2 {
+                get {
+                    return 2131493695;
+                }
+            }
+            public static int spinner_plain {
+                get {
+                    return 2131493696;
+                }
+            }
+            public static int time_prog_summary_screen {
+                get {
+                    return 2131493697;
+                }
+            }
+            public static int time_prog_tutorial {
+                get {
+                    return 2131493698;
+                }
+            }
+            public static int tooltip {
+                get {
+                    return 2131493699;
+                }
+            }
+            public static int view_drawer_recyclerview {
+                get {
+                    return 2131493700;
+                }
+            }
+            public static int vmc {
+                get {
+                    return 2131493701;
+                }
+            }
+            public static int vmc_summary {
+                get {
+                    return 2131493702;
+                }
+            }
+            public static int vmc_weather_info {
+                get {
+                    return 2131493703;
+                }
+            }
+            public static int vw_item_plantzones {
+                get {
+                    return 2131493704;
+                }
+            }
+            public static int weekly_prog_item {
+                get {
+                    return 2131493705;
+                }
+            }
+            public static int widgets_bottomsheet_temperature {
+                get {
+                    return 2131493706;
+                }
+            }
+            public static int widgets_bottomsheet_temperature_item {
+                get {
+                    return 2131493707;
+                }
+            }
+            public static int wifi_retrieving_list_step_fragment_layout {
+                get {
+                    return 2131493708;
+                }
+            }
+            public static int wificfg_landing_page {
+                get {
+                    return 2131493709;
+                }
+            }
+            public static int wificfg_landing_page_cat {
+                get {
+                    return 2131493710;
+                }
+            }
+            public static int wiz_activity_pressure_prediction {
+                get {
+                    return 2131493711;
+                }
+            }
+            public static int wiz_completed_gateway_registration {
+                get {
+                    return 2131493712;
+                }
+            }
+            public static int wiz_enter_hidden_network_step {
+                get {
+                    return 2131493713;
+                }
+            }
+            public static int wiz_gateway_assitance {
+                get {
+                    return 2131493714;
+                }
+            }
+            public static int wiz_gateway_registration {
+                get {
+                    return 2131493715;
+                }
+            }
+            public static int wiz_pressureBBMS_view {
+                get {
+                    return 2131493716;
+                }
+            }
+            public static int wiz_wifi_connect_AP {
+                get {
+                    return 2131493717;
+                }
+            }
+            public static int wiz_wifi_connecting_step {
+                get {
+                    return 2131493718;
+                }
+            }
+            public static int wiz_wifi_error_screen {
+                get {
+                    return 2131493719;
+                }
+            }
+            public static int wiz_wifi_location_ssid {
+                get {
+                    return 2131493720;
+                }
+            }
         }
 
         public partial class String {
@@ -13695,1124 +14800,6 @@ namespace BrineNex.Mobile
             public static int lato_regular {
                 get {
                     return 2131361793;
-                }
-            }
-        }
-
-        public partial class Layout {
-            public static int ActivityBsbDhw {
-                get {
-                    return 2131493500;
-                }
-            }
-            public static int ActivityCommunicationError {
-                get {
-                    return 2131493501;
-                }
-            }
-            public static int AppAlertDialogFragment {
-                get {
-                    return 2131493502;
-                }
-            }
-            public static int ApplauncherActivity {
-                get {
-                    return 2131493503;
-                }
-            }
-            public static int AskRuntimePermissions {
-                get {
-                    return 2131493504;
-                }
-            }
-            public static int AutoManuToolbarFragment {
-                get {
-                    return 2131493505;
-                }
-            }
-            public static int BsbSliderActivity {
-                get {
-                    return 2131493506;
-                }
-            }
-            public static int BsbTimeProgChangeTempLayout {
-                get {
-                    return 2131493507;
-                }
-            }
-            public static int CatProfileActivity {
-                get {
-                    return 2131493508;
-                }
-            }
-            public static int ChoosePlantView {
-                get {
-                    return 2131493509;
-                }
-            }
-            public static int ChooseWiFiNetwork {
-                get {
-                    return 2131493510;
-                }
-            }
-            public static int CommonSplash {
-                get {
-                    return 2131493511;
-                }
-            }
-            public static int ConsumptionDetails {
-                get {
-                    return 2131493512;
-                }
-            }
-            public static int ConsumptionDonutFragment {
-                get {
-                    return 2131493513;
-                }
-            }
-            public static int ConsumptionSettingsActivity {
-                get {
-                    return 2131493514;
-                }
-            }
-            public static int ContainerActivityLayout {
-                get {
-                    return 2131493515;
-                }
-            }
-            public static int CustomMessageActivity {
-                get {
-                    return 2131493516;
-                }
-            }
-            public static int Dashboard_ModeToolbar2 {
-                get {
-                    return 2131493517;
-                }
-            }
-            public static int Dashboard_OperationHistoryPage {
-                get {
-                    return 2131493518;
-                }
-            }
-            public static int Dashboard_PageIndicators {
-                get {
-                    return 2131493519;
-                }
-            }
-            public static int DayProgActivity {
-                get {
-                    return 2131493520;
-                }
-            }
-            public static int DerogaTempActivity {
-                get {
-                    return 2131493521;
-                }
-            }
-            public static int DerogaTimeActivity {
-                get {
-                    return 2131493522;
-                }
-            }
-            public static int DerogaTimeItem {
-                get {
-                    return 2131493523;
-                }
-            }
-            public static int DhwTempItem {
-                get {
-                    return 2131493524;
-                }
-            }
-            public static int DhwTempListFragment {
-                get {
-                    return 2131493525;
-                }
-            }
-            public static int DhwTempTuningActivity {
-                get {
-                    return 2131493526;
-                }
-            }
-            public static int DoubleTempIndicatorFragment {
-                get {
-                    return 2131493527;
-                }
-            }
-            public static int EditDayActivity {
-                get {
-                    return 2131493528;
-                }
-            }
-            public static int EditGeonamesLocationActivity {
-                get {
-                    return 2131493529;
-                }
-            }
-            public static int EditPlantView {
-                get {
-                    return 2131493530;
-                }
-            }
-            public static int EditUserProfileView {
-                get {
-                    return 2131493531;
-                }
-            }
-            public static int EditZoneView {
-                get {
-                    return 2131493532;
-                }
-            }
-            public static int EnergyTipsPageFragment {
-                get {
-                    return 2131493533;
-                }
-            }
-            public static int ErrorActivity {
-                get {
-                    return 2131493534;
-                }
-            }
-            public static int ErrorPageActivity {
-                get {
-                    return 2131493535;
-                }
-            }
-            public static int FragmentWizardEnterPlantGpsCoords {
-                get {
-                    return 2131493536;
-                }
-            }
-            public static int FragmentWizardEnterPlantRegistration {
-                get {
-                    return 2131493537;
-                }
-            }
-            public static int FragmentWizardNotInList {
-                get {
-                    return 2131493538;
-                }
-            }
-            public static int FragmentWizardSearchWifiPointWifi {
-                get {
-                    return 2131493539;
-                }
-            }
-            public static int Geofencing {
-                get {
-                    return 2131493540;
-                }
-            }
-            public static int GuideView {
-                get {
-                    return 2131493541;
-                }
-            }
-            public static int HomeZoneFragment {
-                get {
-                    return 2131493542;
-                }
-            }
-            public static int HowToPageView {
-                get {
-                    return 2131493543;
-                }
-            }
-            public static int HowToTextView {
-                get {
-                    return 2131493544;
-                }
-            }
-            public static int HowToView {
-                get {
-                    return 2131493545;
-                }
-            }
-            public static int InfoWithImageView {
-                get {
-                    return 2131493546;
-                }
-            }
-            public static int IotBsbHoliday {
-                get {
-                    return 2131493547;
-                }
-            }
-            public static int IotGuestRemover {
-                get {
-                    return 2131493548;
-                }
-            }
-            public static int IotGuestRemoverNoDrawer {
-                get {
-                    return 2131493549;
-                }
-            }
-            public static int ItemWithEditDelete {
-                get {
-                    return 2131493550;
-                }
-            }
-            public static int LayoutSwitch {
-                get {
-                    return 2131493551;
-                }
-            }
-            public static int Layout_DhwInfo {
-                get {
-                    return 2131493552;
-                }
-            }
-            public static int ListItem_DhwMode {
-                get {
-                    return 2131493553;
-                }
-            }
-            public static int LoadingActivity {
-                get {
-                    return 2131493554;
-                }
-            }
-            public static int MainBottomBarFragment {
-                get {
-                    return 2131493555;
-                }
-            }
-            public static int MainParent {
-                get {
-                    return 2131493556;
-                }
-            }
-            public static int MainTopBarFragmentDroid {
-                get {
-                    return 2131493557;
-                }
-            }
-            public static int ManualChTmpTune {
-                get {
-                    return 2131493558;
-                }
-            }
-            public static int MessageModalActivity {
-                get {
-                    return 2131493559;
-                }
-            }
-            public static int MyActionBarCustomView {
-                get {
-                    return 2131493560;
-                }
-            }
-            public static int NotBlockingErrorDialogFragment {
-                get {
-                    return 2131493561;
-                }
-            }
-            public static int NumericUpDownPopupLayout {
-                get {
-                    return 2131493562;
-                }
-            }
-            public static int OperativeModeActivity {
-                get {
-                    return 2131493563;
-                }
-            }
-            public static int PlantSettings {
-                get {
-                    return 2131493564;
-                }
-            }
-            public static int PreHeatingCommunicationErrorSettingsActivity {
-                get {
-                    return 2131493565;
-                }
-            }
-            public static int ProfileActivity {
-                get {
-                    return 2131493566;
-                }
-            }
-            public static int ProgTempTuning {
-                get {
-                    return 2131493567;
-                }
-            }
-            public static int RaldetraAdvancedSettingsActivityLayout {
-                get {
-                    return 2131493568;
-                }
-            }
-            public static int RaldetraDiagnosticsLineFragment {
-                get {
-                    return 2131493569;
-                }
-            }
-            public static int RaldetraSystemInfoLayout {
-                get {
-                    return 2131493570;
-                }
-            }
-            public static int RaldetraThermostatInfoActivity {
-                get {
-                    return 2131493571;
-                }
-            }
-            public static int ReportTemperatureDialog {
-                get {
-                    return 2131493572;
-                }
-            }
-            public static int ResetIMemory {
-                get {
-                    return 2131493573;
-                }
-            }
-            public static int SaveCacelLayout {
-                get {
-                    return 2131493574;
-                }
-            }
-            public static int SaveCancelTopBarFragment {
-                get {
-                    return 2131493575;
-                }
-            }
-            public static int SaveScenarioLayout {
-                get {
-                    return 2131493576;
-                }
-            }
-            public static int Scenario {
-                get {
-                    return 2131493577;
-                }
-            }
-            public static int ScenariosLayout {
-                get {
-                    return 2131493578;
-                }
-            }
-            public static int SettingAdvHybridActivity {
-                get {
-                    return 2131493579;
-                }
-            }
-            public static int SettingsActivity {
-                get {
-                    return 2131493580;
-                }
-            }
-            public static int SettingsAdvancedHp {
-                get {
-                    return 2131493581;
-                }
-            }
-            public static int SettingsSeekbar {
-                get {
-                    return 2131493582;
-                }
-            }
-            public static int SimpleList {
-                get {
-                    return 2131493583;
-                }
-            }
-            public static int SimpleListItem {
-                get {
-                    return 2131493584;
-                }
-            }
-            public static int SlpDhwActivityLytBound {
-                get {
-                    return 2131493585;
-                }
-            }
-            public static int SlpDhwOperativeModeView {
-                get {
-                    return 2131493586;
-                }
-            }
-            public static int SlpDhwmOperativeModeView {
-                get {
-                    return 2131493587;
-                }
-            }
-            public static int SmartFunctionsActivity {
-                get {
-                    return 2131493588;
-                }
-            }
-            public static int SpinnerTextItem {
-                get {
-                    return 2131493589;
-                }
-            }
-            public static int Support {
-                get {
-                    return 2131493590;
-                }
-            }
-            public static int TempIndicator {
-                get {
-                    return 2131493591;
-                }
-            }
-            public static int TimeListFragment {
-                get {
-                    return 2131493592;
-                }
-            }
-            public static int TimeListView {
-                get {
-                    return 2131493593;
-                }
-            }
-            public static int TimeProgActivity {
-                get {
-                    return 2131493594;
-                }
-            }
-            public static int TimeProgActivityNoMenu {
-                get {
-                    return 2131493595;
-                }
-            }
-            public static int TimeProgChangeTempActivity {
-                get {
-                    return 2131493596;
-                }
-            }
-            public static int Timebar {
-                get {
-                    return 2131493597;
-                }
-            }
-            public static int TimebarContainer {
-                get {
-                    return 2131493598;
-                }
-            }
-            public static int UserProfile_layout {
-                get {
-                    return 2131493599;
-                }
-            }
-            public static int WaitDialog {
-                get {
-                    return 2131493600;
-                }
-            }
-            public static int WebView {
-                get {
-                    return 2131493601;
-                }
-            }
-            public static int WelcomeActivity {
-                get {
-                    return 2131493602;
-                }
-            }
-            public static int WiFiConfigError_layout {
-                get {
-                    return 2131493603;
-                }
-            }
-            public static int WiFiConfig_Step1 {
-                get {
-                    return 2131493604;
-                }
-            }
-            public static int WiFiConfig_Step2 {
-                get {
-                    return 2131493605;
-                }
-            }
-            public static int WiFiConfig_Step3 {
-                get {
-                    return 2131493606;
-                }
-            }
-            public static int WiFiConfiguration_View_addProductStep {
-                get {
-                    return 2131493607;
-                }
-            }
-            public static int WiFiSpinnerDropdownItemView {
-                get {
-                    return 2131493608;
-                }
-            }
-            public static int ZoneListActivityLayout {
-                get {
-                    return 2131493609;
-                }
-            }
-            public static int a_consumption {
-                get {
-                    return 2131493610;
-                }
-            }
-            public static int act_comfort_reduced_dialog {
-                get {
-                    return 2131493611;
-                }
-            }
-            public static int act_comfort_reduced_dialog_no_drawer {
-                get {
-                    return 2131493612;
-                }
-            }
-            public static int act_scenario_preview {
-                get {
-                    return 2131493613;
-                }
-            }
-            public static int action_list {
-                get {
-                    return 2131493614;
-                }
-            }
-            public static int action_list_item {
-                get {
-                    return 2131493615;
-                }
-            }
-            public static int activity_BottomSheetBlickingError {
-                get {
-                    return 2131493616;
-                }
-            }
-            public static int activity_BsbHolidayList {
-                get {
-                    return 2131493617;
-                }
-            }
-            public static int activity_assistance {
-                get {
-                    return 2131493618;
-                }
-            }
-            public static int activity_assistance_without_drawer {
-                get {
-                    return 2131493619;
-                }
-            }
-            public static int activity_error_history {
-                get {
-                    return 2131493620;
-                }
-            }
-            public static int activity_guest {
-                get {
-                    return 2131493621;
-                }
-            }
-            public static int activity_guest_invite {
-                get {
-                    return 2131493622;
-                }
-            }
-            public static int activity_login {
-                get {
-                    return 2131493623;
-                }
-            }
-            public static int activity_privacy_user {
-                get {
-                    return 2131493624;
-                }
-            }
-            public static int activity_radio_buttons {
-                get {
-                    return 2131493625;
-                }
-            }
-            public static int activity_reset_statistics {
-                get {
-                    return 2131493626;
-                }
-            }
-            public static int address_selector_spinner_item {
-                get {
-                    return 2131493627;
-                }
-            }
-            public static int assistance_ask_gw_registration {
-                get {
-                    return 2131493628;
-                }
-            }
-            public static int bottom_sheet_activity_home_turn_zone_on {
-                get {
-                    return 2131493629;
-                }
-            }
-            public static int bsb_home_tutorial {
-                get {
-                    return 2131493630;
-                }
-            }
-            public static int bsb_home_zone_fragment_layout {
-                get {
-                    return 2131493631;
-                }
-            }
-            public static int bsb_plant_settings {
-                get {
-                    return 2131493632;
-                }
-            }
-            public static int cell_wifi_list_bottom_sheet {
-                get {
-                    return 2131493633;
-                }
-            }
-            public static int configure_wifi_network {
-                get {
-                    return 2131493634;
-                }
-            }
-            public static int confirm_association_between_final_user_and_gateway_step {
-                get {
-                    return 2131493635;
-                }
-            }
-            public static int connect_android_phone_to_wifi_access_point_step {
-                get {
-                    return 2131493636;
-                }
-            }
-            public static int consumption_details_tutorial {
-                get {
-                    return 2131493637;
-                }
-            }
-            public static int consumption_proactive_saving {
-                get {
-                    return 2131493638;
-                }
-            }
-            public static int consumption_tips_item_layout {
-                get {
-                    return 2131493639;
-                }
-            }
-            public static int consumption_tips_layout {
-                get {
-                    return 2131493640;
-                }
-            }
-            public static int custom_simple_spinner_item_big_text {
-                get {
-                    return 2131493641;
-                }
-            }
-            public static int custom_softgating_feedback {
-                get {
-                    return 2131493642;
-                }
-            }
-            public static int day_time_prog_tutorial {
-                get {
-                    return 2131493643;
-                }
-            }
-            public static int diffor_association_between_final_user_and_gateway_step {
-                get {
-                    return 2131493644;
-                }
-            }
-            public static int edit_location {
-                get {
-                    return 2131493645;
-                }
-            }
-            public static int enter_no_map_plant_registration {
-                get {
-                    return 2131493646;
-                }
-            }
-            public static int error_notification_settings_layout {
-                get {
-                    return 2131493647;
-                }
-            }
-            public static int frag_mode {
-                get {
-                    return 2131493648;
-                }
-            }
-            public static int frag_timeprog {
-                get {
-                    return 2131493649;
-                }
-            }
-            public static int fragment_bsb_home_turn_zone_on {
-                get {
-                    return 2131493650;
-                }
-            }
-            public static int fragment_confirm_dialog {
-                get {
-                    return 2131493651;
-                }
-            }
-            public static int fragment_date_dialog {
-                get {
-                    return 2131493652;
-                }
-            }
-            public static int fragment_deroga_dialog {
-                get {
-                    return 2131493653;
-                }
-            }
-            public static int fragment_deroga_geofencing {
-                get {
-                    return 2131493654;
-                }
-            }
-            public static int fragment_enter_serial_step {
-                get {
-                    return 2131493655;
-                }
-            }
-            public static int fragment_guest_item {
-                get {
-                    return 2131493656;
-                }
-            }
-            public static int fragment_homezone_no_room_sensor {
-                get {
-                    return 2131493657;
-                }
-            }
-            public static int fragment_operation_dialog {
-                get {
-                    return 2131493658;
-                }
-            }
-            public static int fragment_settings_radio_item {
-                get {
-                    return 2131493659;
-                }
-            }
-            public static int fragment_stacked_column_chart {
-                get {
-                    return 2131493660;
-                }
-            }
-            public static int fragment_start_scan_for_wifi {
-                get {
-                    return 2131493661;
-                }
-            }
-            public static int fragment_time_prog_item {
-                get {
-                    return 2131493662;
-                }
-            }
-            public static int fragment_wifiinstallation_instructions {
-                get {
-                    return 2131493663;
-                }
-            }
-            public static int fragment_wizard_registration_data {
-                get {
-                    return 2131493664;
-                }
-            }
-            public static int frg_wizard_wifi_found {
-                get {
-                    return 2131493665;
-                }
-            }
-            public static int frm_operation_history_item {
-                get {
-                    return 2131493666;
-                }
-            }
-            public static int frm_plant_list {
-                get {
-                    return 2131493667;
-                }
-            }
-            public static int geofwncingmonitoreddevicesactivity {
-                get {
-                    return 2131493668;
-                }
-            }
-            public static int home_tutorial {
-                get {
-                    return 2131493669;
-                }
-            }
-            public static int homepage {
-                get {
-                    return 2131493670;
-                }
-            }
-            public static int item_vmc_summary {
-                get {
-                    return 2131493671;
-                }
-            }
-            public static int item_with_arrow {
-                get {
-                    return 2131493672;
-                }
-            }
-            public static int item_zone_time_prog {
-                get {
-                    return 2131493673;
-                }
-            }
-            public static int layout_fragment_prog_save_as_scenario_dialog {
-                get {
-                    return 2131493674;
-                }
-            }
-            public static int layout_fragment_time_prog_copy_dialog {
-                get {
-                    return 2131493675;
-                }
-            }
-            public static int layout_item_copy_day {
-                get {
-                    return 2131493676;
-                }
-            }
-            public static int msg_panel {
-                get {
-                    return 2131493677;
-                }
-            }
-            public static int new_confirm_plant_gps_coords_step {
-                get {
-                    return 2131493678;
-                }
-            }
-            public static int ra_v2_activity_home {
-                get {
-                    return 2131493679;
-                }
-            }
-            public static int raldetra_diagnostics {
-                get {
-                    return 2131493680;
-                }
-            }
-            public static int remotecontrol_dialog {
-                get {
-                    return 2131493681;
-                }
-            }
-            public static int row_errors_history {
-                get {
-                    return 2131493682;
-                }
-            }
-            public static int rptConsumptionTrendActivity {
-                get {
-                    return 2131493683;
-                }
-            }
-            public static int scanning_for_ap_step_fragment_layout {
-                get {
-                    return 2131493684;
-                }
-            }
-            public static int screen_home_operative_mode_item {
-                get {
-                    return 2131493685;
-                }
-            }
-            public static int select_room {
-                get {
-                    return 2131493686;
-                }
-            }
-            public static int setholiday {
-                get {
-                    return 2131493687;
-                }
-            }
-            public static int simple_spinner_item {
-                get {
-                    return 2131493688;
-                }
-            }
-            public static int skaThermostatSendErrorMessage {
-                get {
-                    return 2131493689;
-                }
-            }
-            public static int skaThermostatSwitchSettings {
-                get {
-                    return 2131493690;
-                }
-            }
-            public static int skaThermostatTextSettingsEdit {
-                get {
-                    return 2131493691;
-                }
-            }
-            public static int slider_layout {
-                get {
-                    return 2131493692;
-                }
-            }
-            public static int slp_slider {
-                get {
-                    return 2131493693;
-                }
-            }
-            public static int smart_functionbasesettingactivity {
-                get {
-                    return 2131493694;
-                }
-            }
-            public static int smart_schedulingConfidencelevelactivity {
-                get {
-                    return 2131493695;
-                }
-            }
-            public static int spinner_custom_layout {
-                get {
-                    return 2131493696;
-                }
-            }
-            public static int spinner_entry_2 {
-                get {
-                    return 2131493697;
-                }
-            }
-            public static int spinner_plain {
-                get {
-                    return 2131493698;
-                }
-            }
-            public static int time_prog_summary_screen {
-                get {
-                    return 2131493699;
-                }
-            }
-            public static int time_prog_tutorial {
-                get {
-                    return 2131493700;
-                }
-            }
-            public static int tooltip {
-                get {
-                    return 2131493701;
-                }
-            }
-            public static int view_drawer_recyclerview {
-                get {
-                    return 2131493702;
-                }
-            }
-            public static int vmc {
-                get {
-                    return 2131493703;
-                }
-            }
-            public static int vmc_summary {
-                get {
-                    return 2131493704;
-                }
-            }
-            public static int vmc_weather_info {
-                get {
-                    return 2131493705;
-                }
-            }
-            public static int vw_item_plantzones {
-                get {
-                    return 2131493706;
-                }
-            }
-            public static int weekly_prog_item {
-                get {
-                    return 2131493707;
-                }
-            }
-            public static int widgets_bottomsheet_temperature {
-                get {
-                    return 2131493708;
-                }
-            }
-            public static int widgets_bottomsheet_temperature_item {
-                get {
-                    return 2131493709;
-                }
-            }
-            public static int wifi_retrieving_list_step_fragment_layout {
-                get {
-                    return 2131493710;
-                }
-            }
-            public static int wificfg_landing_page {
-                get {
-                    return 2131493711;
-                }
-            }
-            public static int wificfg_landing_page_cat {
-                get {
-                    return 2131493712;
-                }
-            }
-            public static int wiz_activity_pressure_prediction {
-                get {
-                    return 2131493713;
-                }
-            }
-            public static int wiz_completed_gateway_registration {
-                get {
-                    return 2131493714;
-                }
-            }
-            public static int wiz_enter_hidden_network_step {
-                get {
-                    return 2131493715;
-                }
-            }
-            public static int wiz_gateway_assitance {
-                get {
-                    return 2131493716;
-                }
-            }
-            public static int wiz_gateway_registration {
-                get {
-                    return 2131493717;
-                }
-            }
-            public static int wiz_pressureBBMS_view {
-                get {
-                    return 2131493718;
-                }
-            }
-            public static int wiz_wifi_connect_AP {
-                get {
-                    return 2131493719;
-                }
-            }
-            public static int wiz_wifi_connecting_step {
-                get {
-                    return 2131493720;
-                }
-            }
-            public static int wiz_wifi_error_screen {
-                get {
-                    return 2131493721;
-                }
-            }
-            public static int wiz_wifi_location_ssid {
-                get {
-                    return 2131493722;
                 }
             }
         }

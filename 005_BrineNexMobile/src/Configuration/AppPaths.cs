@@ -52,7 +52,7 @@ namespace BrineNex.Mobile.Configuration
 		/// </summary>
 		public string LogsFolderPath
 		{
-			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Logs"); }
+			get { return Path.Combine(global::Android.App.Application.Context.FilesDir.AbsolutePath, "Logs"); }
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Configuration
 		/// </summary>
 		public string DbFolderPath
 		{
-			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Database"); }
+			get { return Path.Combine(global::Android.App.Application.Context.FilesDir.AbsolutePath, "Database"); }
 		}
 
 		/// <summary>
@@ -150,7 +150,7 @@ namespace BrineNex.Mobile.Configuration
 		/// </summary>
 		public string TmpFolderPath
 		{
-			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "~Tmp"); }
+			get { return Path.Combine(global::Android.App.Application.Context.FilesDir.AbsolutePath, "~Tmp"); }
 		}
 
 		#endregion

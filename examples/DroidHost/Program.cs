@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.StandIn;
+using Android.Views;
+using Android.Widget;
+using BrineNex.Mobile;
+
+namespace DroidHost
+{
+    /// <summary>
+    /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
+    /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
+    /// touches from standard input, one a line: click ID, type ID TEXT, check ID, back, views (ID
+    /// is the name in Resource.Id); ends at the end of input.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main()
+        {
+            UiThread.Attach();
+            var app = new MyApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            app.OnCreate();
+
+            var launch = new Intent(app, typeof(AppLauncherActivity));
+            launch.AddFlags(ActivityFlags.NewTask);
+            app.StartActivity(launch);
+            _Settle();
+
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 0) continue;
+                switch (parts[0])
+                {
+                    case "back":
+                        ActivityHost.Back();
+                        break;
+                    case "views":
+                        _PrintScreen();
+                        continue;
+                    case "click" when parts.Length >= 2:
+                        _OnView(parts[1], v => v.PerformClick());
+                        break;
+                    case "type" when parts.Length >= 2:
+                        _OnView(parts[1], v => ((TextView)v).Text = parts.Length > 2 ? parts[2] : string.Empty);
+                        break;
+                    case "check" when parts.Length >= 2:
+                        _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
+                        break;
+                    default:
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views");
+                        continue;
+                }
+                _Settle();
+            }
+        }
+
+        private static void _OnView(string idName, Action<View> touch)
+        {
+            var view = ViewTree.FindOnScreen(ResourceNames.IdOf(idName));
+            if (view == null)
+            {
+                Console.WriteLine($"no view {idName} on screen");
+                return;
+            }
+            UiThread.Run(() => touch(view));
+        }
+
+        /// <summary>
+        /// Runs the UI thread until it is idle, then prints the screen if another one came up,
+        /// and the toasts shown meanwhile.
+        /// </summary>
+        private static void _Settle()
+        {
+            UiThread.RunUntilIdle(TimeSpan.FromMilliseconds(500));
+            lock (Toast.Shown)
+            {
+                foreach (var text in Toast.Shown.Skip(ms_toasts)) Console.WriteLine($"[toast] {text}");
+                ms_toasts = Toast.Shown.Count;
+            }
+            var screen = (object)ActivityHost.Dialogs.LastOrDefault() ?? ActivityHost.Current;
+            if (screen == ms_shown) return;
+            ms_shown = screen;
+            _PrintScreen();
+        }
+
+        private static void _PrintScreen()
+        {
+            var dialog = ActivityHost.Dialogs.LastOrDefault();
+            var activity = ActivityHost.Current;
+            if (dialog == null && activity == null)
+            {
+                Console.WriteLine("== no activity");
+                return;
+            }
+            Console.WriteLine(dialog != null ? $"== dialog over {activity?.GetType().Name}" : $"== {activity.GetType().Name}");
+            foreach (var (depth, view) in ViewTree.Walk(dialog != null ? dialog.ContentRoot : activity.ContentRoot))
+            {
+                if (view.Id <= 0 && !(view is TextView)) continue;
+                var text = view is TextView t ? $" \"{t.Text}\"" : string.Empty;
+                var check = view is CompoundButton c ? (c.Checked ? " [x]" : " [ ]") : string.Empty;
+                var shown = view.Visibility == ViewStates.Visible ? string.Empty : $" ({view.Visibility})";
+                var name = view.Id > 0 ? ResourceNames.NameOf(view.Id, "Id") : "-";
+                Console.WriteLine($"{new string(' ', depth * 2)}{name} {view.GetType().Name}{text}{check}{shown}");
+            }
+        }
+
+        private static object ms_shown;
+        private static int ms_toasts;
+    }
+}
