@@ -734,6 +734,14 @@ namespace BrineNex.Mobile.Entities
         Hybrid
     }
 
+    /// <summary>
+    /// Heating zones, numbered from 1 as the zones are.
+    /// </summary>
+    public enum eHeatZone
+    {
+        Zone1 = 1
+    }
+
     [StoreAsText]
     public enum eHpCascadeConfig
     {

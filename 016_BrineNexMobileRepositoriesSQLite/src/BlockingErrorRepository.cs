@@ -1,4 +1,5 @@
 using System.Linq;
+using SQLite;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Repositories.SQLiteDb.DbRecords;

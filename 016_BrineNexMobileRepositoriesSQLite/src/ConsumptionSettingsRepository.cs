@@ -38,7 +38,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             {
                 settings = new ConsumptionSettings();
                 settings.Currency = eCurrency.Euro;
-                settings.GasEnergyUnit = eGasEnergyUnit.SmC;
+                settings.GasEnergyUnit = eGasEnergyUnit.Smc;
                 settings.GasType = eGasType.NaturalGas;
             }
             return settings;

@@ -6,7 +6,9 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
     using Entities.Repos;
     using Repositories.SQLiteDb.DbRecords;
     using Repositories.SQLiteDb.Infrastructure;
+    using SQLite;
     using UtilsLite;
+    using UtilsLite.Diagnostics;
     using UtilsLite.Patterns;
     using Entities.Cryptography;
 

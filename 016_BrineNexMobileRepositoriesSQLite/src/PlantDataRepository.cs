@@ -150,7 +150,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 Zone = 0,
                 ItemId = eDataItemId.HolidayStatus,
                 ExpiresOn = plantData.HolidayUntil,
-                Kind = eDataItemKind.ReadWrite,
+                Kind = eDataItemKind.Boolean,
                 Value = plantData.HolidayUntil.HasValue ? 1 : 0,
             };
         }
@@ -341,7 +341,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
         {
             var lastUpdate = DateTimeConverter.Default.TimeReference;
 
-            var measurementSystem = eMeasurementSystem.Metrics ;
+            var measurementSystem = eMeasurementSystem.Metric ;
 
             // With no items, LastUpdate stays at the converter's time reference and the
             // measurement system stays metric.
@@ -357,7 +357,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 // example two metric readings against one other give metric; on a tie the first
                 // group met wins.
                 var existingItemGroup = items
-                        .Where(x => x.Kind == eDataItemKind.ReadOnly)
+                        .Where(x => x.Kind == eDataItemKind.Numeric)
                         .GroupBy(x => x.MeasurementSystem)
                         .OrderByDescending(x => x.Count()) // the bigger group will be returned first
                         .FirstOrDefault();

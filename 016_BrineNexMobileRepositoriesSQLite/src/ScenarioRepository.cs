@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using SQLite;
 using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
@@ -166,7 +167,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 
                 #region like always on (for grid programming)
 
-                if (weeklyPlan.Mode == eTimeProgMode.Grid)
+                if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     var cloned = weeklyPlan.Clone();
                     // Distinct temperature ids of the Monday plans, sorted ascending. Each id's

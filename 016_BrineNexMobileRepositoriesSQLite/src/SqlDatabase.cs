@@ -62,7 +62,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             // include cache hits.
             yield return new PlantRepository(this, sqlObjMapper, clock).Cache().Profile();
             // This repository is profiled but not wrapped by Cache().
-            yield return new DataItemRepository(this, sqlObjMapper, clock).Profile(updateCacheImmediately: true);
+            yield return new DataItemRepository(this, sqlObjMapper, clock).Profile();
 
             yield return new PlantDataRepository(this).Cache().Profile();
             yield return new ZoneDataRepository(this).Cache().Profile();

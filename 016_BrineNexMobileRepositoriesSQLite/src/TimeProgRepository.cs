@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using SQLite;
 using System.Collections.Generic;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
@@ -175,7 +176,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
         /// </summary>
         private void _DefaultMinMax(eMeasurementSystem umSys, out decimal min, out decimal max)
         {
-            if (umSys == eMeasurementSystem.C)
+            if (umSys == eMeasurementSystem.Metric)
             {
                 min = 10.0m;
                 max = 30.0m;

@@ -4,6 +4,7 @@ using System.Linq;
 using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
 using BrineNex.Mobile.Entities;
+using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
@@ -51,7 +52,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 // Null items are skipped, and no row is written for them.
                 foreach (var itemsToBeSaved in _DataItems(entity).Where(x => x != null))
                 {
-                    var itemBeingSaved = dataItems.GetValueOrDefault(itemsToBeSaved.ItemId, Null.OfType<DataItem>());
+                    var itemBeingSaved = dataItems.GetValueOrDefault(itemsToBeSaved.ItemId, Null.OfType<DataItem>);
 
                     if (itemBeingSaved == null)
                     {
@@ -256,7 +257,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             {
                 GatewayId = gatewayId,
                 ZoneNumber = zoneNumber,
-                Mode = new OptionVariable<eZoneMode>(eZoneMode.Comfort, new[] {eZoneMode.Comfort})
+                Mode = new OptionVariable<eZoneMode>(eZoneMode.Manual, new[] {eZoneMode.Manual})
             };
 
             return newData;
@@ -346,7 +347,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 ItemId = eDataItemId.Fireplace,
                 ExpiresOn = zoneData.FireplaceUntil,
                 Value = zoneData.FireplaceUntil != null ? 1 : 0,
-                Kind = eDataItemKind.binary
+                Kind = eDataItemKind.Boolean
             };
         }
 
@@ -367,10 +368,10 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             {
                 Mode = dictionary.GetValueOrDefault(eDataItemId.ZoneMode, Null.OfType<DataItem>).ToOptionVariable<eZoneMode>(),
                 RoomTemp = 0,
-                VirtComfortTemp = dictionary.GetValueOrDefault(valueDataItemId, Null.OfType<DataItem>()).ToNumericVariable(),
-                ComfortTemp = dictionary.GetValueOrDefault(eDataItemId.ZoneComfortTemp, Null.OfType<DataItem>()).ToNumericVariable(),
-                EconomyTemp = dictionary.GetValueOrDefault(eDataItemId.ZoneEconomyTemp, Null.OfType<DataItem>()).ToNumericVariable(),
-                HeatRequest = dictionary.GetValueOrDefault(eDataItemId.HeatRequest, Null.OfType<DataItem>()).ToBoolean().ValueOrDefault(),
+                VirtComfortTemp = dictionary.GetValueOrDefault(valueDataItemId, Null.OfType<DataItem>).ToNumericVariable(),
+                ComfortTemp = dictionary.GetValueOrDefault(eDataItemId.ZoneComfortTemp, Null.OfType<DataItem>).ToNumericVariable(),
+                EconomyTemp = dictionary.GetValueOrDefault(eDataItemId.ZoneEconomyTemp, Null.OfType<DataItem>).ToNumericVariable(),
+                HeatRequest = dictionary.GetValueOrDefault(eDataItemId.HeatRequest, Null.OfType<DataItem>).ToBoolean().ValueOrDefault(),
                 PilotOn = false,
                 MeasurementSystem = measurementSystem,
                 Deroga = new Deroga(),
@@ -384,7 +385,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             // temperature. This mirrors the rule used when saving.
             if (valueDataItemId == eDataItemId.ZoneComfortTemp || valueDataItemId == eDataItemId.ZoneEconomyTemp)
             {
-                result.DesiredRoomTemp = dictionary.GetValueOrDefault(eDataItemId.DesiredRoomTemp, Null.OfType<DataItem>()).ToDouble().ValueOrDefault();
+                result.DesiredRoomTemp = dictionary.GetValueOrDefault(eDataItemId.DesiredRoomTemp, Null.OfType<DataItem>).ToDouble().ValueOrDefault();
             }
             else
             {
@@ -408,7 +409,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             // Picks the measurement system used by most analog rows. For example, 3 Metric and 1
             // Imperial gives Metric. On a tie the first group encountered wins, because
             // OrderByDescending is stable. With no analog rows it stays Metric.
-            var grp = items.Where(x => x.Kind == eDataItemKind.analog).GroupBy(x => x.MeasurementSystem).OrderByDescending(x => x.Count()).FirstOrDefault();
+            var grp = items.Where(x => x.Kind == eDataItemKind.Numeric).GroupBy(x => x.MeasurementSystem).OrderByDescending(x => x.Count()).FirstOrDefault();
             if (grp != null)
             {
                 measurementSystem = grp.Key;
@@ -432,12 +433,12 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             var result = new ZoneData
             {
                 Mode = dictionary.GetValueOrDefault(eDataItemId.ZoneMode, Null.OfType<DataItem>).ToOptionVariable<eZoneMode>(),
-                RoomTemp = dictionary.GetValueOrDefault(eDataItemId.RoomTemp, Null.OfType<DataItem>()).ToDouble().ValueOrDefault(),
-                DesiredRoomTemp = dictionary.GetValueOrDefault(eDataItemId.DesiredRoomTemp, Null.OfType<DataItem>()).ToDouble().ValueOrDefault(),
-                ComfortTemp = dictionary.GetValueOrDefault(eDataItemId.ComfortTemp, Null.OfType<DataItem>()).ToNumericVariable(),
-                EconomyTemp = dictionary.GetValueOrDefault(eDataItemId.EconomyTemp, Null.OfType<DataItem>()).ToNumericVariable(),
-                PilotOn = dictionary.GetValueOrDefault(eDataItemId.PilotOn, Null.OfType<DataItem>()).ToBoolean().ValueOrDefault(),
-                HeatRequest = dictionary.GetValueOrDefault(eDataItemId.HeatRequest, Null.OfType<DataItem>()).ToBoolean().ValueOrDefault(),
+                RoomTemp = dictionary.GetValueOrDefault(eDataItemId.RoomTemp, Null.OfType<DataItem>).ToDouble().ValueOrDefault(),
+                DesiredRoomTemp = dictionary.GetValueOrDefault(eDataItemId.DesiredRoomTemp, Null.OfType<DataItem>).ToDouble().ValueOrDefault(),
+                ComfortTemp = dictionary.GetValueOrDefault(eDataItemId.ComfortTemp, Null.OfType<DataItem>).ToNumericVariable(),
+                EconomyTemp = dictionary.GetValueOrDefault(eDataItemId.EconomyTemp, Null.OfType<DataItem>).ToNumericVariable(),
+                PilotOn = dictionary.GetValueOrDefault(eDataItemId.PilotOn, Null.OfType<DataItem>).ToBoolean().ValueOrDefault(),
+                HeatRequest = dictionary.GetValueOrDefault(eDataItemId.HeatRequest, Null.OfType<DataItem>).ToBoolean().ValueOrDefault(),
                 LastUpdate = timeRef,
                 MeasurementSystem = measurementSystem,
                 Deroga = new Deroga(),

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using SQLite;
 using System.Collections.Generic;
 using UtilsLite.Diagnostics;
 using BrineNex.Common.TimeProg;
@@ -38,10 +39,10 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 m_database.ZoneData.Remove(entity.GatewayId, entity.ZoneNumber);
 
                 //the time progs
-                m_database.TimeProgs.Remove(entity.GatewayId, eProgId.Ch1 + entity.ZoneNumber - (int)eHeatZone.Zone1);
+                m_database.TimeProgs.Remove(entity.GatewayId, eProgId.ChZn1 + entity.ZoneNumber - (int)eHeatZone.Zone1);
                 // Program ids are offset by the zone's distance from Zone1. Example: the zone two
                 // after Zone1 maps to Ch1 + 2 and Dhw1 + 2.
-                m_database.TimeProgs.Remove(entity.GatewayId, eProgId.Dhw1 + entity.ZoneNumber - (int)eHeatZone.Zone1);
+                m_database.TimeProgs.Remove(entity.GatewayId, eProgId.Dhw + entity.ZoneNumber - (int)eHeatZone.Zone1);
 
                 return ret;
             }

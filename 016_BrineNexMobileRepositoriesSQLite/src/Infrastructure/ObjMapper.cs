@@ -32,9 +32,9 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure {
 
                 // The text is split on ';' and parsed with the invariant culture, so "1.5;2" gives
                 // 1.5 and 2 whatever the device locale.
-                deviceHistory.YValues = sequenceRecord
-                    .YValuesAsCsv
+                deviceHistory.YValues = EnumerableEx
                     .FromCommaSeparatedString<decimal>(
+                        sequenceRecord.YValuesAsCsv,
                         ';',
                         s => decimal.Parse(s, CultureInfo.InvariantCulture)
                     )

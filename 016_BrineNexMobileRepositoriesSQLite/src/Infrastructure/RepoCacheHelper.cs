@@ -19,15 +19,15 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
         static readonly Dictionary<Type, Delegate> ms_factoryMap = new Dictionary<Type, Delegate>();
         static RepoCacheHelper()
         {
-            _Add(x => new PlantRepositoryCache(x));
-            _Add(x => new PlantDataRepositoryCache(x));
-            _Add(x => new ZoneRepositoryCache(x));
-            _Add(x => new ZoneDataRepositoryCache(x));
-            _Add(x => new BsbPlantDataRepositoryCache(x));
-            _Add(x => new BsbZoneDataRepositoryCache(x));
-            _Add(x => new TimeProgRepositoryCache(x));
-            _Add(x => new PlantFeaturesRepositoryCache(x));
-            _Add(x => new LoginRepositoryCache(x));
+            _Add<Plant>(x => new PlantRepositoryCache(x));
+            _Add<PlantData>(x => new PlantDataRepositoryCache(x));
+            _Add<Zone>(x => new ZoneRepositoryCache(x));
+            _Add<ZoneData>(x => new ZoneDataRepositoryCache(x));
+            _Add<BsbPlantData>(x => new BsbPlantDataRepositoryCache(x));
+            _Add<BsbZoneData>(x => new BsbZoneDataRepositoryCache(x));
+            _Add<TimeProg>(x => new TimeProgRepositoryCache(x));
+            _Add<PlantFeatures>(x => new PlantFeaturesRepositoryCache(x));
+            _Add<Login>(x => new LoginRepositoryCache(x));
         }
         static void _Add<TEntity>(Func<IRepository<TEntity>, IRepository<TEntity>> factory)
             where TEntity : class, IEntity, new()

@@ -6,6 +6,7 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Cryptography;
 using BrineNex.Mobile.Repositories.SQLiteDb.DbRecords;
 using UtilsLite;
+using StringComparer = System.StringComparer;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Serialization;
@@ -1405,7 +1406,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
             // 0.25]. A token that is not a number makes decimal.Parse throw, and nothing here
             // catches it.
             destination.YValues =
-                source.YValuesAsCsv.FromCommaSeparatedString(';', (s) => decimal.Parse(s, CultureInfo.InvariantCulture))
+                EnumerableEx.FromCommaSeparatedString(source.YValuesAsCsv, ';', (s) => decimal.Parse(s, CultureInfo.InvariantCulture))
                     .ToList();
         }
 
@@ -1454,7 +1455,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
         {
             // The same separator default as ToCommaSeparatedString on the save side must be used,
             // so no argument is passed on either side.
-            var plantIds = source.PlantsWithGeofencingAsCsv.FromCommaSeparatedString();
+            var plantIds = EnumerableEx.FromCommaSeparatedString<string>(source.PlantsWithGeofencingAsCsv);
             // Case-insensitive, so entries that differ only in case are kept once. Example: "P1"
             // and "p1" in the column give a set with one entry.
             destination.PlantsWithGeofencing = new HashSet<string>(StringComparer.OrdinalIgnoreCase);

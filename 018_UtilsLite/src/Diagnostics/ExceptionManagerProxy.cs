@@ -23,6 +23,18 @@ namespace UtilsLite.Diagnostics
             _Manage(exception, null);
         }
 
+        /// <summary>
+        /// As Manage, first writing to the log what was being done when the exception was caught.
+        /// </summary>
+        public void Manage(Exception exception, params string[] context)
+        {
+            if (context != null && context.Length > 0)
+            {
+                Logger.WriteDebug("{0}: {1}", m_catcherType.Name, string.Join(", ", context));
+            }
+            _Manage(exception, null);
+        }
+
         public void ManageWith<TPolicy>(Exception exception)
         {
             _Manage(exception, typeof(TPolicy));
