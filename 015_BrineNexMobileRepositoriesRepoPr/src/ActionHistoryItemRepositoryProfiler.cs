@@ -1,5 +1,6 @@
 #region
 
+using System;
 using System.Collections.Generic;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
@@ -62,6 +63,17 @@ namespace BrineNex.Mobile.Repositories.RepoProfiler
             {
                 return DecoratedObj.Where(gatewayId);
             }
+        }
+
+        public IDisposable BeginChanging()
+        {
+            return DecoratedObj.BeginChanging();
+        }
+
+        public event EventHandler Changed
+        {
+            add { DecoratedObj.Changed += value; }
+            remove { DecoratedObj.Changed -= value; }
         }
 
         #endregion

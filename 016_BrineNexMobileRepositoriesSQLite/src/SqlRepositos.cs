@@ -16,9 +16,57 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 {
     internal class ActionHistoryItemRepository : RepositoryBase<ActionHistoryItem, ActionHistoryRecord>, IActionHistoryItemRepository
     {
+        private readonly object m_changingSync = new object();
+        private int m_changingCount;
+        private bool m_changedMeanwhile;
+
         internal ActionHistoryItemRepository(SqlDatabase database, ISqlObjMapper objMapper, IClock clock)
             : base (database, objMapper, clock)
-        {}
+        {
+            database.EntityAdded += _Handle_Database_EntityEvent;
+            database.EntityChanged += _Handle_Database_EntityEvent;
+            database.EntityRemoved += _Handle_Database_EntityEvent;
+        }
+
+        public event EventHandler Changed;
+
+        public IDisposable BeginChanging()
+        {
+            return DisposableAction.Create(() => { lock (m_changingSync) m_changingCount++; }, _EndChanging);
+        }
+
+        private void _EndChanging()
+        {
+            bool raise;
+            lock (m_changingSync)
+            {
+                m_changingCount--;
+                raise = m_changingCount == 0 && m_changedMeanwhile;
+                if (raise)
+                    m_changedMeanwhile = false;
+            }
+            if (raise)
+                Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The database raises entity events after a transaction commits, so a rolled back change
+        /// raises nothing.
+        /// </summary>
+        private void _Handle_Database_EntityEvent(object sender, EventArgs<IEntity> e)
+        {
+            if (!(e.Value is ActionHistoryItem))
+                return;
+            lock (m_changingSync)
+            {
+                if (m_changingCount > 0)
+                {
+                    m_changedMeanwhile = true;
+                    return;
+                }
+            }
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
 
         public IList<ActionHistoryItem> Where(string gatewayId, int zoneNumber)
         {

@@ -1,4 +1,5 @@
 using SQLite.Repos;
+using System;
 using System.Collections.Generic;
 
 namespace BrineNex.Mobile.Entities.Repos
@@ -20,5 +21,14 @@ namespace BrineNex.Mobile.Entities.Repos
         /// <remarks>Entries from the global history are those entries with 
         /// <c>ActionHistoryItem.ZoneNumber = 0</c>.</remarks>
         IList<ActionHistoryItem> Where(string gatewayId);
+
+        /// <summary>
+        /// Until the returned object is disposed, Changed is held back; it is then raised once if
+        /// anything changed meanwhile.
+        /// </summary>
+        IDisposable BeginChanging();
+
+        /// <summary>Raised after action history items are added, changed or removed.</summary>
+        event EventHandler Changed;
     }
 }
