@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Entities.Cryptography;
+using BrineNex.Mobile.Repositories.RepoCache;
+using BrineNex.Mobile.Repositories.SQLiteDb;
+using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
+using Newtonsoft.Json;
+using SQLite;
+using SQLite.Repos;
+using UtilsLite;
+using UtilsLite.Collections;
+using UtilsLite.Patterns;
+using UtilsLite.Serialization;
+using Xunit;
+
+namespace BrineNex.Tests.P011_Repositories
+{
+    /// <summary>
+    /// The app's database (SqlDatabase) on a temp file, its repositories behind the cache, joined
+    /// through the dependency resolver as the app joins them.
+    /// </summary>
+    public class DatabaseTests : IDisposable
+    {
+        private static readonly Dictionary<Type, object> ms_services = new Dictionary<Type, object>();
+        private static readonly Doubles ms_doubles = new Doubles();
+
+        static DatabaseTests()
+        {
+            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
+            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
+            InjectableBase.DependencyResolver.TryInitialize(new Resolver());
+            ms_services[typeof(IClock)] = ms_doubles;
+            ms_services[typeof(ISQLiteConnectionFactory)] = ms_doubles;
+            ms_services[typeof(ICryptoProvider)] = ms_doubles;
+            ms_services[typeof(IJsonConverter)] = ms_doubles;
+            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
+        }
+
+        private readonly SqlDatabase m_db;
+
+        public DatabaseTests()
+        {
+            ms_doubles.Path = Path.Combine(Path.GetTempPath(), "p011-" + Guid.NewGuid() + ".db");
+            m_db = new SqlDatabase();
+        }
+
+        public void Dispose()
+        {
+            m_db.Dispose();
+            File.Delete(ms_doubles.Path);
+        }
+
+        private static Plant _Plant(string name = "Home") => new Plant
+        {
+            GatewayId = "GW1", GatewaySerial = "F0AD4E001122", Name = name, SystemType = eGwSystemType.Galevo, LinkType = eGwLinkType.WiFi, UtcOffset = 60,
+            Location = new Location { CountryCode = "IT", CityName = "Milano", Latitude = 45.46, Longitude = 9.19, Radius = 200 }
+        };
+
+        private static Zone _Zone(int number, bool isVirtual) => new Zone
+        {
+            GatewayId = "GW1", ZoneNumber = number, Name = "Zone " + number, IsVirtual = isVirtual,
+            VirtualInfo = new VirtualZoneInfo { HeatRequestMode = eVirtHeatRequestMode.ForcingHeatDemand }
+        };
+
+        [Fact]
+        public void PlantItsDataAndZonesAreReadBackFromTheFile()
+        {
+            m_db.Plants.AddOrUpdate(_Plant());
+            m_db.PlantFeatures.AddOrUpdate(new PlantFeatures { GatewayId = "GW1", HasBoiler = true });
+            m_db.Zones.AddOrUpdate(_Zone(1, false));
+            m_db.Zones.AddOrUpdate(_Zone(2, false));
+            m_db.PlantData.AddOrUpdate(new PlantData
+            {
+                GatewayId = "GW1", OutsideTemp = 7.5, AutomaticThermoregulation = true,
+                PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Winter, ePlantMode.Winter, ePlantMode.Summer),
+                DhwComfortTemp = new NumericVariable(35, 60, 48, 1)
+            });
+            m_db.ZoneData.AddOrUpdate(new ZoneData
+            {
+                GatewayId = "GW1", ZoneNumber = 1, RoomTemp = 20.5, DesiredRoomTemp = 21,
+                Mode = new OptionVariable<eZoneMode>(eZoneMode.TimeProg, eZoneMode.Off, eZoneMode.TimeProg),
+                ComfortTemp = new NumericVariable(10, 30, 21, 0.5)
+            });
+
+            using (var db = new SqlDatabase())
+            {
+                var plant = db.Plants.Get("GW1");
+                Assert.Equal("Home", plant.Name);
+                Assert.Equal("Milano", plant.Location.CityName);
+                Assert.Equal(new[] { "Zone 1", "Zone 2" }, db.Zones.Where("GW1").OrderBy(z => z.ZoneNumber).Select(z => z.Name));
+                var plantData = db.PlantData.Get("GW1");
+                Assert.Equal(7.5, plantData.OutsideTemp);
+                Assert.Equal(ePlantMode.Winter, plantData.PlantMode.Value);
+                Assert.Equal(48, plantData.DhwComfortTemp.Value);
+                var zoneData = db.ZoneData.Get("GW1", 1);
+                Assert.Equal(eZoneMode.TimeProg, zoneData.Mode.Value);
+                Assert.Equal(new[] { eZoneMode.Off, eZoneMode.TimeProg }, zoneData.Mode.AllowedOptions);
+                Assert.Equal(20.5, zoneData.RoomTemp);
+                Assert.Equal(21, zoneData.ComfortTemp.Value);
+                Assert.Null(db.ZoneData.TryGet("GW1", 2));
+            }
+        }
+
+        [Fact]
+        public void CacheHandsOutCopiesAndForgetsWhatIsSavedAgain()
+        {
+            m_db.Plants.AddOrUpdate(_Plant());
+            Assert.NotSame(m_db.Plants.Get("GW1"), m_db.Plants.Get("GW1"));
+
+            m_db.Plants.AddOrUpdate(_Plant("Cottage"));
+            Assert.Equal("Cottage", m_db.Plants.Get("GW1").Name);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ZoneTableKeepsVirtualInfoOnlyForVirtualRows(bool isVirtual)
+        {
+            m_db.Zones.AddOrUpdate(_Zone(3, isVirtual));
+
+            var zone = m_db.Zones.Get("GW1", 3);
+            Assert.Equal(isVirtual, zone.IsVirtual);
+            Assert.Equal(isVirtual, zone.VirtualInfo != null);
+            if (isVirtual)
+                Assert.Equal(eVirtHeatRequestMode.ForcingHeatDemand, zone.VirtualInfo.HeatRequestMode);
+        }
+
+        [Fact]
+        public void TransactionThatFailsLeavesNothingBehind()
+        {
+            var added = 0;
+            m_db.EntityAdded += (s, e) => added++;
+
+            Assert.Throws<TimeoutException>((Action)(() =>
+            {
+                using (m_db.BeginTransaction())
+                {
+                    m_db.Plants.AddOrUpdate(_Plant());
+                    m_db.Zones.AddOrUpdate(_Zone(1, false));
+                    throw new TimeoutException();
+                }
+            }));
+            Assert.Null(m_db.Plants.TryGet("GW1"));
+            Assert.Empty(m_db.Zones.Where("GW1"));
+            Assert.Equal(0, added);
+
+            using (var transaction = m_db.BeginTransaction())
+            {
+                m_db.Plants.AddOrUpdate(_Plant());
+                transaction.Commit();
+            }
+            Assert.NotNull(m_db.Plants.TryGet("GW1"));
+            Assert.Equal(1, added);
+        }
+
+        [Fact]
+        public void ActionHistoryRaisesChangedOnceForTheChangesOfABatch()
+        {
+            var changed = 0;
+            m_db.ActionHistory.Changed += (s, e) => changed++;
+
+            using (m_db.ActionHistory.BeginChanging())
+            {
+                m_db.ActionHistory.AddOrUpdate(new ActionHistoryItem { GatewayId = "GW1", ZoneNumber = 1, UtcTimestamp = new DateTime(2024, 1, 1), ActionKind = eActionKind.Holiday });
+                m_db.ActionHistory.AddOrUpdate(new ActionHistoryItem { GatewayId = "GW1", ZoneNumber = 1, UtcTimestamp = new DateTime(2024, 1, 2), ActionKind = eActionKind.EcoMode });
+                Assert.Equal(0, changed);
+            }
+            Assert.Equal(1, changed);
+            Assert.Equal(eActionKind.EcoMode, m_db.ActionHistory.Where("GW1", 1).First().ActionKind);
+        }
+
+        private class Resolver : IDependencyResolver
+        {
+            public object Resolve(Type type) => ms_services.TryGetValue(type, out var value) ? value : null;
+            public T Resolve<T>() => (T)Resolve(typeof(T));
+            public IEnumerable<T> ResolveMany<T>() => Enumerable.Empty<T>();
+        }
+
+        /// <summary>Clock, connection factory (on the test's file), a reversible cipher and JSON.</summary>
+        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter
+        {
+            public string Path;
+            public DateTime UtcNow => new DateTime(2024, 3, 1, 12, 0, 0, DateTimeKind.Utc);
+            public DateTime Now => UtcNow;
+            public ISQLiteConnection Create() => new SQLiteConn(Path);
+            public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
+            public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);
+            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
+            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
+            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
+        }
+    }
+}
