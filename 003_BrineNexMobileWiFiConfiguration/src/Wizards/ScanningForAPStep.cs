@@ -3,10 +3,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Configurator;
-using UtilsLite.Patterns.Localization;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
@@ -42,7 +41,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
         {
             base.Stop(reason);
 
-            if (reason == eStopReason.NavigatesBack)
+            if (reason == eStopReason.Back)
             {
                 if (!Model.RestoreConnectionToSsidOnFinish.IsNullOrBlank(true))
                 {
