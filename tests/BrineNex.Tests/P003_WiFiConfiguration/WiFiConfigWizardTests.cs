@@ -37,7 +37,7 @@ namespace BrineNex.Tests.P003_WiFiConfiguration
 
         static WiFiConfigWizardTests()
         {
-            InjectableBase.DependencyResolver.TryInitialize(new Resolver());
+            TestServices.Add(ms_services);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,7 +13,6 @@ using SQLite;
 using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Collections;
-using UtilsLite.Patterns;
 using UtilsLite.Serialization;
 using Xunit;
 
@@ -24,18 +24,18 @@ namespace BrineNex.Tests.P011_Repositories
     /// </summary>
     public class DatabaseTests : IDisposable
     {
-        private static readonly Dictionary<Type, object> ms_services = new Dictionary<Type, object>();
+        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
         private static readonly Doubles ms_doubles = new Doubles();
 
         static DatabaseTests()
         {
             RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
             RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            InjectableBase.DependencyResolver.TryInitialize(new Resolver());
             ms_services[typeof(IClock)] = ms_doubles;
             ms_services[typeof(ISQLiteConnectionFactory)] = ms_doubles;
             ms_services[typeof(ICryptoProvider)] = ms_doubles;
             ms_services[typeof(IJsonConverter)] = ms_doubles;
+            TestServices.Add(ms_services);
             ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
         }
 
@@ -172,19 +172,12 @@ namespace BrineNex.Tests.P011_Repositories
             Assert.Equal(eActionKind.EcoMode, m_db.ActionHistory.Where("GW1", 1).First().ActionKind);
         }
 
-        private class Resolver : IDependencyResolver
-        {
-            public object Resolve(Type type) => ms_services.TryGetValue(type, out var value) ? value : null;
-            public T Resolve<T>() => (T)Resolve(typeof(T));
-            public IEnumerable<T> ResolveMany<T>() => Enumerable.Empty<T>();
-        }
-
         /// <summary>Clock, connection factory (on the test's file), a reversible cipher and JSON.</summary>
         private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter
         {
             public string Path;
-            public DateTime UtcNow => new DateTime(2024, 3, 1, 12, 0, 0, DateTimeKind.Utc);
-            public DateTime Now => UtcNow;
+            public DateTime UtcNow => DateTime.UtcNow;
+            public DateTime Now => DateTime.Now;
             public ISQLiteConnection Create() => new SQLiteConn(Path);
             public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
             public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UtilsLite;
+using UtilsLite.Patterns;
+
+namespace BrineNex.Tests
+{
+    /// <summary>
+    /// InjectableBase.DependencyResolver can be set once per run, so the test classes share one
+    /// resolver: each adds the services it needs here, and a type is answered from the first set
+    /// that has it.
+    /// </summary>
+    public static class TestServices
+    {
+        private static readonly List<IDictionary<Type, object>> ms_sets = new List<IDictionary<Type, object>>();
+
+        public static void Add(IDictionary<Type, object> services)
+        {
+            lock (ms_sets)
+            {
+                ms_sets.Add(services);
+            }
+            InjectableBase.DependencyResolver.TryInitialize(new Resolver());
+        }
+
+        private class Resolver : IDependencyResolver
+        {
+            public object Resolve(Type type)
+            {
+                lock (ms_sets)
+                {
+                    foreach (var set in ms_sets)
+                    {
+                        if (set.TryGetValue(type, out var service))
+                            return service;
+                    }
+                }
+                return null;
+            }
+
+            public T Resolve<T>() => (T)Resolve(typeof(T));
+            public IEnumerable<T> ResolveMany<T>() => Enumerable.Empty<T>();
+        }
+    }
+}
