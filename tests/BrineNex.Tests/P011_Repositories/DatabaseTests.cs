@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Cryptography;
 using BrineNex.Mobile.Repositories.RepoCache;
@@ -85,8 +86,13 @@ namespace BrineNex.Tests.P011_Repositories
                 ComfortTemp = new NumericVariable(10, 30, 21, 0.5)
             });
 
+            var plan = new WeeklyPlan(new[] { 1, 2 }, 2);
+            plan[DayOfWeek.Monday].Add(new DaySlice(TimeSpan.FromHours(6), TimeSpan.FromHours(22), 1));
+            m_db.TimeProgs.AddOrUpdate(new TimeProg { GatewayId = "GW1", ProgId = eProgId.ChZn1, WeeklyPlan = plan });
+
             using (var db = new SqlDatabase())
             {
+                Assert.Equal(plan, db.TimeProgs.Get("GW1", eProgId.ChZn1).WeeklyPlan);
                 var plant = db.Plants.Get("GW1");
                 Assert.Equal("Home", plant.Name);
                 Assert.Equal("Milano", plant.Location.CityName);
