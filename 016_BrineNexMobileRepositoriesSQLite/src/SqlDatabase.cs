@@ -74,6 +74,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 
             yield return new LoginRepository(this, sqlObjMapper, clock).Profile();
             yield return new BusErrorRepository(this, sqlObjMapper, clock).Profile();
+            yield return new BlockingErrorRepository(this, sqlObjMapper, clock);
             yield return new SequenceRepository(this, sqlObjMapper, clock).Profile();
             yield return new CO2ReportRepository(this, sqlObjMapper, clock).Profile();
             yield return new EnergyAccountRepository(this, sqlObjMapper, clock).Profile();
@@ -151,6 +152,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
         public ITimeProgRepository       TimeProgs       { get { return this.Repository<ITimeProgRepository>();       } }
         public ILoginRepository          Logins          { get { return this.Repository<ILoginRepository>();          } }
         public IBusErrorRepository       BusErrors       { get { return this.Repository<IBusErrorRepository>();       } }
+        public IBlockingErrorRepository  BlockingErrors  { get { return this.Repository<IBlockingErrorRepository>();  } }
         public ICO2ReportRepository      CO2Reports      { get { return this.Repository<ICO2ReportRepository>();      } }
         public ISequenceRepository       Sequences       { get { return this.Repository<ISequenceRepository>();       } }
         public IEnergyAccountRepository  EnergyAccounts  { get { return this.Repository<IEnergyAccountRepository>();  } }

@@ -20,6 +20,7 @@ namespace BrineNex.Mobile.Entities.Repos
         ITimeProgRepository TimeProgs { get; }
         ILoginRepository Logins { get; }
         IBusErrorRepository BusErrors { get; }
+        IBlockingErrorRepository BlockingErrors { get; }
         ICO2ReportRepository CO2Reports { get; }
         ISequenceRepository Sequences { get; }
         IEnergyAccountRepository EnergyAccounts { get; }

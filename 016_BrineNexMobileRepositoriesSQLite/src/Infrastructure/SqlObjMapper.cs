@@ -51,6 +51,10 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
             _Register<BusError, BusErrorRecord>((src, dest) => m_impl.Map(src, dest));
             _Register<BusErrorRecord, BusError>((src, dest) => m_impl.Map(src, dest));
 
+            //BlockingError
+            _Register<BlockingError, BlockingErrorRecord>((src, dest) => m_impl.Map(src, dest));
+            _Register<BlockingErrorRecord, BlockingError>((src, dest) => m_impl.Map(src, dest));
+
             //Sequence
             _Register<SequenceRecord, Sequence>((src, dest) => m_impl.Map(src, dest));
             _Register<Sequence, SequenceRecord>((src, dest) => m_impl.Map(src, dest));

@@ -354,6 +354,44 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
 
         #endregion BusError
 
+        #region BlockingError
+
+        /// <summary>
+        /// The timestamp is stored as its ticks and read back as UTC.
+        /// </summary>
+        public BlockingError Map(BlockingErrorRecord source, BlockingError destination)
+        {
+            if (source == null) return null;
+
+            destination.GatewayId = source.GatewayId;
+            destination.UtcTimestamp = new DateTime(source.UtcTimestampAsInt64, DateTimeKind.Utc);
+            destination.FaultIndex = source.FaultIndex;
+            destination.Multiplicity = source.Multiplicity;
+            destination.FaultCode = source.FaultCode;
+            destination.Priority = source.Priority;
+            destination.ErrorDescription = source.ErrorDescription;
+            destination.LastUpdate = source.LastUpdate;
+            return destination;
+        }
+
+        public BlockingErrorRecord Map(BlockingError source, BlockingErrorRecord destination)
+        {
+            if (source == null) return null;
+
+            destination.Key = source.Key;
+            destination.GatewayId = source.GatewayId;
+            destination.UtcTimestampAsInt64 = source.UtcTimestamp.Ticks;
+            destination.FaultIndex = source.FaultIndex;
+            destination.Multiplicity = source.Multiplicity;
+            destination.FaultCode = source.FaultCode;
+            destination.Priority = source.Priority;
+            destination.ErrorDescription = source.ErrorDescription;
+            destination.LastUpdate = source.LastUpdate;
+            return destination;
+        }
+
+        #endregion BlockingError
+
         #region Sequence
 
         public Sequence Map(SequenceRecord source, Sequence destination)

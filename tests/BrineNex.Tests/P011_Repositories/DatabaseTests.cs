@@ -89,10 +89,15 @@ namespace BrineNex.Tests.P011_Repositories
             var plan = new WeeklyPlan(new[] { 1, 2 }, 2);
             plan[DayOfWeek.Monday].Add(new DaySlice(TimeSpan.FromHours(6), TimeSpan.FromHours(22), 1));
             m_db.TimeProgs.AddOrUpdate(new TimeProg { GatewayId = "GW1", ProgId = eProgId.ChZn1, WeeklyPlan = plan });
+            var fault = new DateTime(2024, 2, 3, 4, 5, 6, DateTimeKind.Utc);
+            m_db.BlockingErrors.AddOrUpdate(new BlockingError { GatewayId = "GW1", UtcTimestamp = fault, FaultCode = "E01", Priority = 1 });
 
             using (var db = new SqlDatabase())
             {
                 Assert.Equal(plan, db.TimeProgs.Get("GW1", eProgId.ChZn1).WeeklyPlan);
+                var error = db.BlockingErrors.Where("GW1").Single();
+                Assert.Equal("E01", error.FaultCode);
+                Assert.Equal(fault, error.UtcTimestamp);
                 var plant = db.Plants.Get("GW1");
                 Assert.Equal("Home", plant.Name);
                 Assert.Equal("Milano", plant.Location.CityName);
