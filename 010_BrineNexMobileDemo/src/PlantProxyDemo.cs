@@ -106,7 +106,7 @@ namespace BrineNex.Mobile.Demo {
 
                 // A single fixed boiler is returned for every gateway; gatewayId and culture are
                 // not used in demo mode.
-                list.Add(new BusDeviceInfoDTO() { Code = "code123", Occurrence = 0, Name = "Boiler", Serial = "sn123", Zone = 0 });
+                list.Add(new BusDeviceInfoDTO() { Code = "code123", InstanceNo = 0, Name = "Boiler", Serial = "sn123", Zone = 0 });
 
                 return new ProxyResult<List<BusDeviceInfoDTO>>(true, HttpStatusCode.OK, list);
             }

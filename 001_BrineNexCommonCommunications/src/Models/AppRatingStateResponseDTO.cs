@@ -7,5 +7,8 @@ namespace BrineNex.Common.Communications.Models
     {
         [DataMember]
         public eAppRatingTypeDTO AppRatingType { get; set; }
+
+        [DataMember]
+        public string CorrelationId { get; set; }
     }
 }

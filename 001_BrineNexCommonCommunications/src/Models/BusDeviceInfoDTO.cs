@@ -9,7 +9,7 @@ namespace BrineNex.Common.Communications.Models
         public int Zone { get; set; }
 
         [DataMember]
-        public int Occurrence { get; set; }
+        public int InstanceNo { get; set; }
 
         [DataMember]
         public string Name { get; set; }

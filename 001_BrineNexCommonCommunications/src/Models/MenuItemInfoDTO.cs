@@ -43,6 +43,9 @@ namespace BrineNex.Common.Communications.Models
         public string UnitLabel { get; set; }
 
         [DataMember]
+        public bool Error { get; set; }
+
+        [DataMember]
         public Dictionary<int, string> Options { get; set; }
     }
 }

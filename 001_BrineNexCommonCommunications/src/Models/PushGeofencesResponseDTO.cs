@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace BrineNex.Common.Communications.Models
@@ -5,5 +6,7 @@ namespace BrineNex.Common.Communications.Models
     [DataContract]
     public class PushGeofencesResponseDTO
     {
+        [DataMember]
+        public List<string> UnsubscribeList { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace BrineNex.Common.Communications.Models.Remote
@@ -40,5 +41,8 @@ namespace BrineNex.Common.Communications.Models.Remote
 
         [DataMember]
         public bool DhwStorageTempError { get; set; }
+
+        [DataMember]
+        public Dictionary<int, BsbZoneDataDTO> ZoneData { get; set; }
     }
 }
