@@ -7,7 +7,7 @@ namespace BrineNex.Common.Communications.CloudMessages
     /// Pushed when a plant's bus reports a blocking error.
     /// </summary>
     [DataContract]
-    public class BlockingErrorNotification : CloudMessage
+    public class BlockingErrorNotification : CloudMessage, UtilsLite.ICloneable
     {
         [DataMember]
         public string GatewayId { get; set; }
@@ -32,5 +32,13 @@ namespace BrineNex.Common.Communications.CloudMessages
 
         [DataMember]
         public bool IsResettable { get; set; }
+
+        /// <summary>
+        /// Every member is a value or a string, so a member-wise copy is a full copy.
+        /// </summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

@@ -1,9 +1,10 @@
 using System.Runtime.Serialization;
+using UtilsLite;
 
 namespace BrineNex.Common.Communications.Models
 {
     [DataContract]
-    public class CountryDTO
+    public class CountryDTO : ICloneable
     {
         [DataMember(Name = "code")]
         public string Code { get; set; }
@@ -16,5 +17,13 @@ namespace BrineNex.Common.Communications.Models
 
         [DataMember(Name = "addressEnabled")]
         public bool EnteringAddressEnabled { get; set; }
+
+        /// <summary>
+        /// Every member is a value or a string, so a member-wise copy is a full copy.
+        /// </summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }
