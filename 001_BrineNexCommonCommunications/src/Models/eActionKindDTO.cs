@@ -27,11 +27,11 @@ namespace BrineNex.Common.Communications.Models
         POD_SET_DEFROSTING_STOP = 22,
         POD_SET_EXCH_ADAPT_MIN_TIME = 23,
         POD_SET_MAX_TIME_DEFROSTING = 24,
-        BOILER_OFF = 25,
-        BOILER_ON = 26,
-        HOLIDAY_ON = 27,
-        SEQUENCE_FINISHED = 28,
-        TEMP_CHANGED = 29,
-        USER_MODEL_CHANGED = 30,
+        BOILER_OFF = ON_OFF,
+        BOILER_ON = WINTER_SUMMER,
+        HOLIDAY_ON = DHW_SET_TEMP,
+        USER_MODEL_CHANGED = DHW_MODE,
+        TEMP_CHANGED = ZONE_ENABLE,
+        SEQUENCE_FINISHED = MEASUREMENT_SYSTEM,
     }
 }

@@ -2,12 +2,12 @@ namespace BrineNex.Common.Communications.Models
 {
     public enum eBoilerVersionDTO
     {
-        INVALID = 0,
-        V1 = 1,
-        V2 = 2,
-        V2S = 3,
-        V2S_MINUS = 4,
-        V2S_NR = 5,
-        V3 = 6,
+        INVALID = -1,
+        V1 = 0,
+        V2 = 1,
+        V2S = 2,
+        V2S_MINUS = 3,
+        V2S_NR = 4,
+        V3 = 5,
     }
 }

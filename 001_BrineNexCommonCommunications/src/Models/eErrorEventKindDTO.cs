@@ -6,11 +6,11 @@ namespace BrineNex.Common.Communications.Models
         AUTO_RESET = 1,
         HARD_RESET = 2,
         SOFT_RESET = 3,
-        End = 4,
-        Major = 5,
-        Minor = 6,
-        Reset = 7,
-        Start = 8,
-        Warning = 9,
+        Start = AUTO_RESET,
+        End = HARD_RESET,
+        Reset = SOFT_RESET,
+        Major = AUTO_RESET,
+        Warning = HARD_RESET,
+        Minor = SOFT_RESET,
     }
 }

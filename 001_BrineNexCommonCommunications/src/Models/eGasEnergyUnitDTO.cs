@@ -2,14 +2,14 @@ namespace BrineNex.Common.Communications.Models
 {
     public enum eGasEnergyUnitDTO
     {
-        Undefined = 0,
-        M3 = 1,
-        ft3 = 2,
-        kWh = 3,
-        MJ = 4,
-        kcal = 5,
-        MBTU = 6,
-        kWhCalorific = 7,
-        MJCalorific = 8,
+        Undefined = -1,
+        M3 = 0,
+        ft3 = 1,
+        kWh = 2,
+        MJ = 3,
+        kcal = 4,
+        MBTU = 5,
+        kWhCalorific = 6,
+        MJCalorific = 7,
     }
 }

@@ -2,11 +2,11 @@ namespace BrineNex.Common.Communications.Models
 {
     public enum eGasTypeDTO
     {
-        Invalid = 0,
-        Liquid = 1,
-        Oil = 2,
-        Propane = 3,
-        Natural = 4,
-        Undefined = 5,
+        Invalid = -1,
+        Liquid = 0,
+        Oil = 1,
+        Propane = 2,
+        Natural = 3,
+        Undefined = 4,
     }
 }

@@ -6,6 +6,6 @@ namespace BrineNex.Common.Communications.Models
         PROTOCOL_STANDARD = 1,
         PROTOCOL_RAS = 2,
         PROTOCOL_COMPAT_RAS = 3,
-        Wifi = 4,
+        Wifi = PROTOCOL_STANDARD,
     }
 }

@@ -2,10 +2,10 @@ namespace BrineNex.Common.Communications.Models.Remote
 {
     public enum eBsbZoneModeDTO
     {
-        INVALID = 0,
-        CHRON = 1,
-        COMFORT = 2,
-        MANUAL = 3,
-        NIGHT = 4,
+        INVALID = -1,
+        CHRON = 0,
+        COMFORT = 1,
+        MANUAL = 2,
+        NIGHT = 3,
     }
 }
