@@ -28,8 +28,8 @@ namespace BrineNex.Common.Communications.Models
         CR4 = 23,
         STD_BY = 24,
         TOTAL = 25,
-        eCoolingUsage = 26,
-        eHeatUsage = 27,
-        eHotWaterUsage = 28,
+        eCoolingUsage = CR,
+        eHeatUsage = CH,
+        eHotWaterUsage = DHW,
     }
 }
