@@ -6,6 +6,7 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
@@ -37,7 +38,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
         {
             base.Stop(reason);
 
-            if (reason != eStopReason.UserInterrupted)
+            if (reason != eStopReason.Abort)
                 return;
 
             if (!Model.RestoreConnectionToSsidOnFinish.IsNullOrBlank())
