@@ -246,7 +246,7 @@ namespace UtilsLite.Diagnostics
     public enum eExceptionKind
     {
         Handled = 0,
-        Unhandled = 1,
+        UnhandledException = 1,
     }
 
     /// <summary>
@@ -273,6 +273,7 @@ namespace UtilsLite.Diagnostics
         Warning = 3,
         Error = 4,
         Throubleshooting = 5,
+        Critical = 6,
     }
 }
 

@@ -13,7 +13,14 @@ namespace UtilsLite.Diagnostics
             PolicyType = policyType;
         }
 
+        public ExceptionContext(Type catcherType, Type policyType, eExceptionKind exceptionKind)
+            : this(catcherType, policyType)
+        {
+            ExceptionKind = exceptionKind;
+        }
+
         public Type CatcherType { get; private set; }
+        public eExceptionKind ExceptionKind { get; private set; }
         public Type PolicyType { get; private set; }
     }
 }

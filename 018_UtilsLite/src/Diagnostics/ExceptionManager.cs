@@ -29,6 +29,7 @@ namespace UtilsLite.Diagnostics
 
         public static void NotifyUnhandledException(Exception exception)
         {
+            Logger.WriteException(new ExceptionInfo(exception), eExceptionKind.UnhandledException, null, typeof(ExceptionManager), new string[0]);
             var handler = UnhandledException;
             if (handler != null)
             {

@@ -9,7 +9,7 @@ namespace UtilsLite.Diagnostics
     /// </summary>
     public static class Logger
     {
-        private static readonly List<ILoggerImpl> ms_loggers = new List<ILoggerImpl>();
+        private static readonly List<Entry> ms_loggers = new List<Entry>();
 
         /// <summary>
         /// The culture the entries are formatted in; the current culture until set.
@@ -20,9 +20,34 @@ namespace UtilsLite.Diagnostics
 
         public static void AddLogger(ILoggerImpl logger)
         {
+            AddLogger(logger, null, (impl, context) => true, (impl, context) => true);
+        }
+
+        /// <summary>
+        /// A logger that gets only the entries and the exceptions its filters let through.
+        /// </summary>
+        public static void AddLogger(ILoggerImpl logger, string name,
+            Func<ILoggerImpl, LogEntryContext, bool> entryFilter,
+            Func<ILoggerImpl, ExceptionContext, bool> exceptionFilter)
+        {
             lock (ms_loggers)
             {
-                ms_loggers.Add(logger);
+                ms_loggers.Add(new Entry { Impl = logger, EntryFilter = entryFilter, ExceptionFilter = exceptionFilter });
+            }
+        }
+
+        /// <summary>
+        /// Hands the exception to each logger whose exception filter takes it.
+        /// </summary>
+        public static void WriteException(ExceptionInfo exception, eExceptionKind exceptionKind, Type policyType, Type catcherType, IEnumerable<string> extraInfos)
+        {
+            var context = new ExceptionContext(catcherType, policyType, exceptionKind);
+            foreach (var logger in _Loggers())
+            {
+                if (logger.ExceptionFilter(logger.Impl, context))
+                {
+                    logger.Impl.WriteException(exception, exceptionKind, policyType, catcherType, extraInfos);
+                }
             }
         }
 
@@ -48,16 +73,17 @@ namespace UtilsLite.Diagnostics
 
         private static void _Write(eLogEntryKind kind, string msg, object[] args)
         {
+            Write(kind, msg, args, null);
+        }
+
+        internal static void Write(eLogEntryKind kind, string msg, object[] args, Type writerType)
+        {
             // eLogEntryKind and eLoggingLevel share their numbers.
             if ((int)kind < (int)LoggingLevel)
             {
                 return;
             }
-            ILoggerImpl[] loggers;
-            lock (ms_loggers)
-            {
-                loggers = ms_loggers.ToArray();
-            }
+            var loggers = _Loggers();
             if (loggers.Length == 0)
             {
                 return;
@@ -65,11 +91,29 @@ namespace UtilsLite.Diagnostics
             var text = (args == null || args.Length == 0)
                 ? msg
                 : string.Format(Culture.Value ?? CultureInfo.CurrentCulture, msg, args);
-            var context = new LogEntryContext(kind, DateTime.UtcNow, null);
+            var context = new LogEntryContext(kind, DateTime.UtcNow, writerType);
             foreach (var logger in loggers)
             {
-                logger.WriteEntry(text, context);
+                if (logger.EntryFilter(logger.Impl, context))
+                {
+                    logger.Impl.WriteEntry(text, context);
+                }
             }
+        }
+
+        private static Entry[] _Loggers()
+        {
+            lock (ms_loggers)
+            {
+                return ms_loggers.ToArray();
+            }
+        }
+
+        private class Entry
+        {
+            public ILoggerImpl Impl;
+            public Func<ILoggerImpl, LogEntryContext, bool> EntryFilter;
+            public Func<ILoggerImpl, ExceptionContext, bool> ExceptionFilter;
         }
     }
 }
