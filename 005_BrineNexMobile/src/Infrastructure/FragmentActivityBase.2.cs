@@ -63,7 +63,7 @@ namespace BrineNex.Mobile.Infrastructure
             // and causes UI inconsistency.
             // ==========================================
             // https://code.google.com/p/android/issues/detail?id=180070
-            Configuration config = new Android.Content.Res.Configuration();
+            Android.Content.Res.Configuration config = new Android.Content.Res.Configuration();
             // All settings are reset to defaults and the font scale is fixed at 1. Layouts then
             // ignore the system font size.
             config.SetToDefaults(); // erases everything
@@ -418,7 +418,7 @@ namespace BrineNex.Mobile.Infrastructure
                     }
                 };
 
-            ActivityHelper.RunOnUiThreadIfRequired(this, doWork);
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, doWork);
         }
 
 
@@ -512,13 +512,13 @@ namespace BrineNex.Mobile.Infrastructure
                     return;
                 }
 
-                ActivityHelper.RunOnUiThreadIfRequired(this, _ShowOrHideBlockingErrorNotification);
+                UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, _ShowOrHideBlockingErrorNotification);
             }
         }
 
         private void _Handle_OperationQueue_TrackableOperationFailed(object sender, EventArgs<AsyncOperationBase> args)
         {
-            ActivityHelper.RunOnUiThreadIfRequired(
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(
                     this,
                     () => _ShowFailedOperationDialogFragment(args.Value));
         }
@@ -637,7 +637,7 @@ namespace BrineNex.Mobile.Infrastructure
                 return;
             }
 
-            ActivityHelper.MyStartActivityForResult(this, intent, onCompleted);
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, onCompleted);
         }
 
         /// <summary>
@@ -654,14 +654,14 @@ namespace BrineNex.Mobile.Infrastructure
         protected void _StartActivityForResult<TActivity>(Action<Result, Intent, Activity> action)
             where TActivity : Activity
         {
-            ActivityHelper.MyStartActivityForResult<TActivity>(this, action);
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult<TActivity>(this, action);
         }
 
         protected void _StartActivityForResult(
             Intent intent,
             Action<Result, Intent, Activity> action)
         {
-            ActivityHelper.MyStartActivityForResult(this, intent, action);
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, action);
         }
 
         protected virtual void _OnChannelStateChanged(bool connected)

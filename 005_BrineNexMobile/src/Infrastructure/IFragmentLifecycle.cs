@@ -5,7 +5,7 @@ namespace BrineNex.Mobile.Infrastructure
   /// </summary>
   public interface IFragmentLifecycle
   {
-    void OnStopFragment(bool swipeOccurred);
+    void OnStopFragment();
     void OnStartFragment(Android.OS.Bundle bundle, bool swipeOccurred);
   }
 }
