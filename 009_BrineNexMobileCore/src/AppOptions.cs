@@ -23,6 +23,9 @@ namespace BrineNex.Mobile.Core
         private bool m_notCommunicateWithBackendOverSsl;
         private bool m_notValidateSslCert;
         private bool m_developerMode;
+        private bool m_freshDataOnLogin;
+        private bool m_freshFeaturesOnLogin;
+        private bool m_disableBackgroundDataSync;
 
         /// <summary>
         /// Shared all-false instance, used where no options are supplied, for example by
@@ -80,6 +83,21 @@ namespace BrineNex.Mobile.Core
         public bool DeveloperMode
         {
             get { return m_developerMode; }
+        }
+
+        public bool FreshDataOnLogin
+        {
+            get { return m_freshDataOnLogin; }
+        }
+
+        public bool FreshFeaturesOnLogin
+        {
+            get { return m_freshFeaturesOnLogin; }
+        }
+
+        public bool DisableBackgroundDataSync
+        {
+            get { return m_disableBackgroundDataSync; }
         }
 
         #endregion
@@ -146,6 +164,9 @@ namespace BrineNex.Mobile.Core
                 instance.m_notCommunicateWithBackendOverSsl = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.NotCommunicateWithBackendOverSsl);
                 instance.m_notValidateSslCert = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.NotValidateSslCert);
                 instance.m_developerMode = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.DeveloperMode);
+                instance.m_freshDataOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshDataOnLogin);
+                instance.m_freshFeaturesOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshFeaturesOnLogin);
+                instance.m_disableBackgroundDataSync = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.DisableBackgroundDataSync);
             }
             return instance;
         }

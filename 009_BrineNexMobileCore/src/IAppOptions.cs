@@ -21,5 +21,11 @@ namespace BrineNex.Mobile.Core
 		bool NotValidateSslCert { get; }
 
 		bool DeveloperMode { get; }
+
+		bool FreshDataOnLogin { get; }
+
+		bool FreshFeaturesOnLogin { get; }
+
+		bool DisableBackgroundDataSync { get; }
 	}
 }

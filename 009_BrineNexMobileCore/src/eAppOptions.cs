@@ -19,6 +19,9 @@ namespace BrineNex.Mobile.Core
 		UseCdnAliasServerUrl = 0x40,
 		NotCommunicateWithBackendOverSsl = 0x80,
 		NotValidateSslCert = 0x100,
-		DeveloperMode = 0x200
+		DeveloperMode = 0x200,
+		FreshDataOnLogin = 0x400,
+		FreshFeaturesOnLogin = 0x800,
+		DisableBackgroundDataSync = 0x1000
 	}
 }

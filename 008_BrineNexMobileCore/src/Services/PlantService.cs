@@ -13,7 +13,6 @@ using UtilsLite.Communications;
 using UtilsLite.Messaging;
 using UtilsLite.Collections;
 
-using SQLite.Repos.Contracts.Mobile.Common;
 
 using BrineNex.Common.Communications.Dto;
 using BrineNex.Common.Communications.Models;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Broker;
 using BrineNex.Mobile.Core.Configuration;
+using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Threading;

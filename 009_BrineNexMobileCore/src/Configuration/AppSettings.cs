@@ -132,7 +132,7 @@ namespace BrineNex.Mobile.Core.Configuration
             get { return TimeSpan.FromMilliseconds(2000); }
         }
 
-        public bool SecureLogin
+        public virtual bool SecureLogin
         {
             get { return true; }
         }
@@ -190,6 +190,23 @@ namespace BrineNex.Mobile.Core.Configuration
         /// <summary>
         /// If NULL, build type (Debug/Release) will determine APNs to use
         /// </summary>
+        public virtual bool PilotEnabled
+        {
+            get { return false; }
+        }
+
+        public virtual bool ConsumptionsAsCurrencyEnabled
+        {
+            get { return false; }
+        }
+
+        public virtual bool GeofencingEnabled
+        {
+            get { return false; }
+        }
+
+        public virtual BrineNex.Mobile.Entities.eBrand Brand { get; set; }
+
         public virtual bool? UseDevelopmentApns
         {
             get

@@ -13,5 +13,10 @@ namespace BrineNex.Mobile.Core.Configuration
 		string GetDbFilePath(int version);
 
 		string TmpFolderPath { get; }
+
+		/// <summary>
+		/// Name of the performance events file of a phase; "*" gives the pattern of them all.
+		/// </summary>
+		string PerfEventsFileName(string phase);
 	}
 }

@@ -45,5 +45,9 @@ namespace BrineNex.Mobile.Core.Configuration
 		string WiFiConfigWriteUrl(IAppOptions options);
 
 		bool CustomMessagePushNotificationsEnabled { get; }
+
+		bool PilotEnabled { get; }
+
+		BrineNex.Mobile.Entities.eBrand Brand { get; }
 	}
 }

@@ -1,9 +1,14 @@
 using System.Globalization;
+using BrineNex.Common.Communications.Models;
 
 namespace BrineNex.Mobile.Core.Infrastructure
 {
 	public interface IAppEnvironment
 	{
 		CultureInfo SystemCulture { get; }
+
+		string SystemCultureName { get; }
+
+		eMobileOperatingSystemDTO OperatingSystem { get; }
 	}
 }

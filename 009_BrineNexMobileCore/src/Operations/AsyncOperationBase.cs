@@ -185,6 +185,15 @@ namespace BrineNex.Mobile.Core.Operations
             return OperationQueue._.RemoveWhere(x => !ReferenceEquals(x, this) && x.Id == id && x.TargetGateway == TargetGateway).ToList();
         }
 
+        /// <summary>
+        /// Text appended to a resync mismatch message, naming the value read back and the one
+        /// expected.
+        /// </summary>
+        protected static string _DumpActualAndExcpected<T>(T actual, T expected)
+        {
+            return " (actual: {0}, expected: {1})".FormatMe(actual, expected);
+        }
+
         public TimeSpan RunDelay { get; set; }
 
         public bool CancelRequested

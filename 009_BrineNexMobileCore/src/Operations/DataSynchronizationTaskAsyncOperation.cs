@@ -14,17 +14,19 @@ namespace BrineNex.Mobile.Core.Operations
     /// </summary>
     public class DataSynchronizationTaskAsyncOperation : AsyncOperationBase
     {
-        private readonly Func<Task> m_task;
+        private readonly Func<AsyncOperationBase, Task> m_task;
+        private readonly bool m_hasTargetZone;
 
 
-        public DataSynchronizationTaskAsyncOperation(AppStateSnapshot appState,
-                                                     Func<Task> task)
+        public DataSynchronizationTaskAsyncOperation(AppStateSnapshot appState, bool hasTargetZone,
+                                                     Func<AsyncOperationBase, Task> task)
             : base(eOperationId.DataSynchronizationTask, appState)
         {
             Check.That<PreCondition>()
                 .WithId("160504214108").IsNotNull(task);
 
             m_task = task;
+            m_hasTargetZone = hasTargetZone;
         }
         /// <summary>
         /// Any exception from the task propagates out of this method; only normal completion maps
@@ -32,7 +34,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// </summary>
         protected override async Task<IResultInfo<Null>> _DoRunAsync()
         {
-            await m_task();
+            await m_task(this);
             return ResultInfo.Success();
         }
         /// <summary>
@@ -41,6 +43,10 @@ namespace BrineNex.Mobile.Core.Operations
         public override bool IsCancellable
         {
             get { return false; }
+        }
+        public override bool HasTargetZone
+        {
+            get { return m_hasTargetZone; }
         }
         public override bool IsTrackable
         {
