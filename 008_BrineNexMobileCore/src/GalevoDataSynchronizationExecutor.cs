@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Core
 
 			// 1). Plant Features;
 			var oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-				async (x) => await this.PlantService.@_.Features(authToken, gatewayId));
+				async (x) => await this.PlantService.@_.Features(authToken, gatewayId, false, CacheExpirationPolicy.Default, CancellationToken.None));
 			this.OperationQueue.Enqueue(oper);
 			// Each step is awaited before the next is queued, so steps run one at a time in the
 			// order written.
@@ -71,7 +71,7 @@ namespace BrineNex.Mobile.Core
 			{
 				await this._ThrowTaskCanceledExceptionIfNeeded();
 				oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-					async (x) => await this.PlantService.@_.RemoteControl(authToken, gatewayId));
+					async (x) => await this.PlantService.@_.RemoteControl(authToken, gatewayId, CacheExpirationPolicy.Default, CancellationToken.None));
 				this.OperationQueue.Enqueue(oper);
 				await oper.Task;
 			}
@@ -81,7 +81,7 @@ namespace BrineNex.Mobile.Core
 			{
 				await this._ThrowTaskCanceledExceptionIfNeeded();
 				oper = new DataSynchronizationTaskAsyncOperation(appState, true,
-					async (x) => await this.DataItemService.@_.GetHomeItems(authToken, gatewayId, h => zoneObj.Enumerate(), CacheExpirationPolicy.Default, false, x));
+					async (x) => await this.DataItemService.@_.GetHomeItems(authToken, gatewayId, h => zoneObj.Enumerate(), CacheExpirationPolicy.Default, false, x, CancellationToken.None));
 				this.OperationQueue.Enqueue(oper);
 				await oper.Task;
 			}
@@ -90,12 +90,12 @@ namespace BrineNex.Mobile.Core
 			this.m_cancellationToken.ThrowIfCancellationRequested();
 			// Bus errors are fetched directly rather than through the operation queue, so this
 			// call is not serialized with the queued steps.
-			await this.ErrorService.@_.GetBusErrors(authToken, gatewayId, this.AppEnvironment.SystemCulture);
+			await this.ErrorService.@_.GetBusErrors(authToken, gatewayId, this.AppEnvironment.SystemCulture, CacheExpirationPolicy.Default, CancellationToken.None);
 
 			// 4). All but Home Data Items;
 			await this._ThrowTaskCanceledExceptionIfNeeded();
 			oper = new DataSynchronizationTaskAsyncOperation(appState, true,
-				async (x) => await this.DataItemService.@_.GetAllButHomeItems(authToken, gatewayId, CacheExpirationPolicy.Default, false, x));
+				async (x) => await this.DataItemService.@_.GetAllButHomeItems(authToken, gatewayId, CacheExpirationPolicy.Default, false, x, CancellationToken.None));
 			this.OperationQueue.Enqueue(oper);
 			await oper.Task;
 
@@ -103,7 +103,7 @@ namespace BrineNex.Mobile.Core
 			var plantData = this.Database.PlantData.Get(gatewayId);
 			// The plant mode read here, after the data-item steps have run, picks whether the
 			// heating or the cooling time programs are fetched for every zone.
-			var isCoolingMode = BrineNex.Mobile.Entities.Infrastructure.PlantModeHelper.IsCooling(plantData.PlantMode);
+			var isCoolingMode = BrineNex.Mobile.Entities.PlantModeHelper.IsCooling(plantData.PlantMode);
 			var tprogIds = new List<eProgId>();
 			foreach (var zoneNumber in zones.Select(x => x.ZoneNumber))
 			{
@@ -135,7 +135,7 @@ namespace BrineNex.Mobile.Core
 			{
 				await this._ThrowTaskCanceledExceptionIfNeeded();
 				oper = new DataSynchronizationTaskAsyncOperation(appState, true,
-					async (x) => await this.TimeProgService.@_.GetTimeProg(authToken, gatewayId, progId));
+					async (x) => await this.TimeProgService.@_.GetTimeProg(authToken, gatewayId, progId, CacheExpirationPolicy.Default, CancellationToken.None));
 				this.OperationQueue.Enqueue(oper);
 				await oper.Task;
 			}
@@ -143,18 +143,18 @@ namespace BrineNex.Mobile.Core
 			// 6). Consumption Settings;
 			await this._ThrowTaskCanceledExceptionIfNeeded();
 			oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-				async (x) => await this.PlantService.@_.GetConsumptionsSettings(authToken, gatewayId, CacheExpirationPolicy.Missing));
+				async (x) => await this.PlantService.@_.GetConsumptionsSettings(authToken, gatewayId, CacheExpirationPolicy.Missing, CancellationToken.None));
 			this.OperationQueue.Enqueue(oper);
 			await oper.Task;
 
 			// Cat;
-			await this.CatService.@_.GetProfile(authToken, appState.CurrentGatewayId);
+			await this.CatService.@_.GetProfile(authToken, appState.CurrentGatewayId, CancellationToken.None);
 
 			// 7). Synoptic;
 			if (features.HasVmc && features.IsVmcR2)
 			{
 				oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-					async (x) => await this.VmcService.@_.GetSynopticData(authToken, gatewayId));
+					async (x) => await this.VmcService.@_.GetSynopticData(authToken, gatewayId, CacheExpirationPolicy.Default, CancellationToken.None));
 				this.OperationQueue.Enqueue(oper);
 				await oper.Task;
 			}
@@ -164,13 +164,13 @@ namespace BrineNex.Mobile.Core
 			{
 				await this._ThrowTaskCanceledExceptionIfNeeded();
 				oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-					async (x) => await this.ReportService.@_.ConsKwhSequences(authToken, gatewayId));
+					async (x) => await this.ReportService.@_.ConsKwhSequences(authToken, gatewayId, CacheExpirationPolicy.Default, CancellationToken.None));
 				this.OperationQueue.Enqueue(oper);
 				await oper.Task;
 
 				await this._ThrowTaskCanceledExceptionIfNeeded();
 				oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-					async (x) => await this.ReportService.@_.EnergyAccount(authToken, gatewayId));
+					async (x) => await this.ReportService.@_.EnergyAccount(authToken, gatewayId, CacheExpirationPolicy.Default, CancellationToken.None));
 				this.OperationQueue.Enqueue(oper);
 				await oper.Task;
 
@@ -179,7 +179,7 @@ namespace BrineNex.Mobile.Core
 				{
 					await this._ThrowTaskCanceledExceptionIfNeeded();
 					oper = new DataSynchronizationTaskAsyncOperation(appState, false,
-						async (x) => await this.ReportService.@_.ProdKwhSequences(authToken, gatewayId));
+						async (x) => await this.ReportService.@_.ProdKwhSequences(authToken, gatewayId, CacheExpirationPolicy.Default, CancellationToken.None));
 					this.OperationQueue.Enqueue(oper);
 					await oper.Task;
 				}

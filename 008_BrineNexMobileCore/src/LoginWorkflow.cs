@@ -241,7 +241,7 @@ namespace BrineNex.Mobile.Core
 			if (!AppState._.DemoMode)
 			{
 				if (!ConnectivityChecker._.IsInternetReachable()) {
-					throw new InternetUnreachableException();
+					throw new Communications.InternetUnreachableException();
 				}
 			}
 			
@@ -269,7 +269,7 @@ namespace BrineNex.Mobile.Core
 			// background and never block or fail the login.
 			Task.Factory.StartNew(() =>
 			{
-				UtilsLite.Extensions.TaskHelper.FireAndForget( AppRatingSyncExecutor._.Execute(AppState.Value.TakeSnapshot()) );
+				UtilsLite.Extensions.TaskHelper.FireAndForget( AppRatingSyncExecutor._.Execute(AppState.Value.TakeSnapshot(), CancellationToken.None) );
 
 				Singleton<CountryCache>.Instance.EnsureReadyAsync();
 
@@ -372,7 +372,7 @@ namespace BrineNex.Mobile.Core
 						plantDataOp = new DelegateAsyncOperation<IResultInfo<Null>>(
 							snapshot, 
 							"GetHomeData",
-							op => PlantService._.GetHomeData(authToken, gatewayId, null, CacheExpirationPolicy.AlwaysExpired, synchronize: true, asyncOp: op, cancellationToken: token));
+							op => PlantService._.GetHomeData(authToken, gatewayId, null, CacheExpirationPolicy.AlwaysExpired, isFirstRoundTrip: true, requestingOperation: op, cancellationToken: token));
 
 						OperationQueue._.Enqueue(plantDataOp);
 

@@ -45,8 +45,8 @@ namespace BrineNex.Mobile.Core.Operations
             // Only the home data read decides success or failure of the reload.
             var tryGetData = await PlantService.@_.GetHomeData(m_appState.AuthToken, m_appState.CurrentGatewayId, m_appState.CurrentZoneNumber,
                 CacheExpirationPolicy.AlwaysExpired, // Forcing always reload since is a reload command
-                requestData: false, // Since this is a reload of the field data (operation from PullToRefresh action), request data is not true
-                operation: this, 
+                isFirstRoundTrip: false, // Since this is a reload of the field data (operation from PullToRefresh action), request data is not true
+                requestingOperation: this, 
                 cancellationToken: token);
             if (tryGetData.Success.IsFalse())
             {

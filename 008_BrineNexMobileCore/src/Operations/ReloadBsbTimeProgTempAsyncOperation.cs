@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using UtilsLite;
+using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using BrineNex.Mobile.Core.Services;
@@ -53,8 +54,8 @@ namespace BrineNex.Mobile.Core.Operations
                 // Zone number -1 is passed here because this program id has no zone.
                 var tryGetData = await PlantService.@_.GetHomeData(m_appState.AuthToken, m_appState.CurrentGatewayId, -1, 
                     m_policy,
-                    requestData: false, // Since this is a reload of the a zone data, request data is not true
-                    operation: this, 
+                    isFirstRoundTrip: false, // Since this is a reload of the a zone data, request data is not true
+                    requestingOperation: this, 
                     cancellationToken: token);
                 if (tryGetData.Success.IsFalse())
                 {

@@ -85,7 +85,7 @@ namespace BrineNex.Mobile.Core.Operations
         protected override async Task<IResultInfo<Null>> _DoRunAsync()
         {
             // No zone is targeted, so the zone selector always yields an empty list.
-            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
+            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => UtilsLite.Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
 
             if (!syncInfo.Success)
             {

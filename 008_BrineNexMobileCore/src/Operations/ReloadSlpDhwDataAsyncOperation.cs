@@ -85,7 +85,7 @@ namespace BrineNex.Mobile.Core.Operations
         {
             // Same call as the plant-settings reload: an empty zone list and this operation as the
             // context passed to the service.
-            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
+            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => UtilsLite.Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
 
             if (!syncInfo.Success)
             {

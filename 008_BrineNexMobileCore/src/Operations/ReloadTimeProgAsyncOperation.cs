@@ -65,7 +65,7 @@ namespace BrineNex.Mobile.Core.Operations
 				{
 					// A program without a zone yields the default value 0 here.
 					int zone = m_progId.Zone().ValueOrDefault();
-					getItemsRes2 = await ZoneService._.GetData( m_appState.AuthToken, m_appState.CurrentGatewayId, zone, m_policy, token );
+					getItemsRes2 = await ZoneService._.GetData( m_appState.AuthToken, m_appState.CurrentGatewayId, zone, m_policy, token, this );
 				}
 				
 				// A time program failure takes priority over an item failure in the message

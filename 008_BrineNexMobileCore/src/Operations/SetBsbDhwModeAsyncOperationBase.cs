@@ -112,7 +112,7 @@ namespace BrineNex.Mobile.Core.Operations
             // is fetched again.
             return new DelegateAsyncOperation<IResultInfo<Null>>(m_appState, "ReloadDhw",
                 x => PlantService.Value.GetHomeData(m_appState.AuthToken, m_appState.CurrentGatewayId, -1,
-                CachePolicies.CacheExpirationPolicy.AlwaysExpired, false, x, default(CancellationToken)),
+                Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, false, x, default(CancellationToken)),
                 false, false, false, false);
             }
 

@@ -41,24 +41,24 @@ namespace BrineNex.Mobile.Core.Operations
                 {
                 // The stored double is cast to decimal before comparing; if it equals the new
                 // value, the server is not called.
-                if (m_newValue == (decimal) m_prevZoneData.CoolReducedTemp)
+                if (m_newValue == (decimal) m_prevZoneData.CoolReducedTemp.Value)
                     return ResultInfo.Success();
 
                 prevTemps = new TemperaturesDTO
                     {
-                    Comfort = (decimal) m_prevZoneData.CoolComfortTemp,
-                    Economy = (decimal) m_prevZoneData.CoolReducedTemp
+                    Comfort = (decimal) m_prevZoneData.CoolComfortTemp.Value,
+                    Economy = (decimal) m_prevZoneData.CoolReducedTemp.Value
                     };
                 }
             else
                 {
-                if (m_newValue == (decimal) m_prevZoneData.ChReducedTemp)
+                if (m_newValue == (decimal) m_prevZoneData.ChReducedTemp.Value)
                     return ResultInfo.Success();
 
                 prevTemps = new TemperaturesDTO
                     {
-                    Comfort = (decimal) m_prevZoneData.ChComfortTemp,
-                    Economy = (decimal) m_prevZoneData.ChReducedTemp
+                    Comfort = (decimal) m_prevZoneData.ChComfortTemp.Value,
+                    Economy = (decimal) m_prevZoneData.ChReducedTemp.Value
                     };
                 }
 

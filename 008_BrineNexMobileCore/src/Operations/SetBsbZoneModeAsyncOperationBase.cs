@@ -42,9 +42,9 @@ namespace BrineNex.Mobile.Core.Operations
             switch (mode)
             {
                 case Off: return eOperationId.SetBsbZoneMode_Off;
-                case On: return eOperationId.SetBsbZoneMode_On;
+                case Comfort: return eOperationId.SetBsbZoneMode_On;
                 case Reduced: return eOperationId.SetBsbZoneMode_Reduced;
-                case Holiday: return eOperationId.SetBsbZoneMode_Holiday;
+                case Auto: return eOperationId.SetBsbZoneMode_Holiday;
                 default: throw new ArgumentOutOfRangeException(nameof(mode));
             }
         }
@@ -99,6 +99,6 @@ namespace BrineNex.Mobile.Core.Operations
         public override bool HasTargetZone => true;
         public bool CanResync => true;
 
-        public Option<AsyncOperationBase> CreateResyncOperation() => new BsbReloadHomeDataAsyncOperation(m_appState, cacheResults: true);
+        public Option<AsyncOperationBase> CreateResyncOperation() => new BsbReloadHomeDataAsyncOperation(m_appState, explicitlyRequestedByUser: true);
     }
 }

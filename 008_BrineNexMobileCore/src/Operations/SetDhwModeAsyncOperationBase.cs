@@ -59,7 +59,7 @@ namespace BrineNex.Mobile.Core.Operations
             ProxyResult result = await PlantDataProxy.@_.SetDhwMode(
                     m_appState.AuthToken, m_appState.CurrentGatewayId,
                     m_newMode, 
-                    prevMode: m_prevPlantData.DhwMode.Value, 
+                    oldMode: m_prevPlantData.DhwMode.Value, 
                     m_cancellationTokenSource.Token);
 
             return result.Success ? ResultInfo.Success() : ResultInfo.Failure();
@@ -149,7 +149,7 @@ namespace BrineNex.Mobile.Core.Operations
             // reusing cached values.
             var op = ReloadDhwDataAsyncOperation.Create(
                 m_appState, plantFeatures, 
-                CacheExpirationPolicy.AlwaysExpired, resetLast: true);
+                CacheExpirationPolicy.AlwaysExpired, explicitlyRequestedByUser: true);
 
             return op;
         }

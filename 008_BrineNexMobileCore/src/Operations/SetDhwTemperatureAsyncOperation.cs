@@ -220,7 +220,7 @@ namespace BrineNex.Mobile.Core.Operations
             // temperature was set.
             var op = ReloadDhwDataAsyncOperation.Create(
                 m_appState, plantFeatures,
-                CacheExpirationPolicy.AlwaysExpired, resetLast: true);
+                CacheExpirationPolicy.AlwaysExpired, explicitlyRequestedByUser: true);
 
             return op;
         }

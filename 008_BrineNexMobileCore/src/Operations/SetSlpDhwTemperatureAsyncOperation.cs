@@ -154,7 +154,7 @@ namespace BrineNex.Mobile.Core.Operations
       return ReloadSlpDhwDataAsyncOperation.Create(m_appState
         , plant
         , CacheExpirationPolicy.AlwaysExpired
-        , forceSlpReadingsToBeReloaded: true);
+        , explicitlyRequestedByUser: true);
     }
 
     public bool CanResync

@@ -69,9 +69,9 @@ namespace BrineNex.Mobile.Core.Operations
                                                              m_appState.CurrentGatewayId,
                                                              -1,
                                                              CacheExpirationPolicy.AlwaysExpired,
-                                                             syncErrorsToEntities: false,
-                                                             caller: this,
-                                                             token: cancellationToken);
+                                                             isFirstRoundTrip: false,
+                                                             requestingOperation: this,
+                                                             cancellationToken: cancellationToken);
             // The bus-error result is not checked, so only a failed home-data fetch fails the step
             // here.
             if (!getResult.Success)

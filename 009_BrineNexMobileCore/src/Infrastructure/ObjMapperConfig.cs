@@ -55,7 +55,7 @@ namespace BrineNex.Mobile.Core.Infrastructure
             IEnumerable<AutoMapperConfigModuleBase> modules = null)
         {
             // ReSharper disable once PossibleMultipleEnumeration
-            modules = modules ?? Collections.EmptyList<AutoMapperConfigModuleBase>.Instance;
+            modules = modules ?? UtilsLite.Collections.EmptyList<AutoMapperConfigModuleBase>.Instance;
 
 
             // AutoMapper 8 takes every map in one configuration; the modules get it as their
