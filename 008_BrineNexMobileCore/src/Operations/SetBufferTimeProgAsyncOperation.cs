@@ -31,7 +31,7 @@ namespace BrineNex.Mobile.Core.Operations
         {
             // timeProg is read for the ProgId test before the null check, so a null argument
             // throws there before the null check runs.
-            Check.That<PreCondition>().WithId("210305111354").IsTrue(timeProg.ProgId == Prog5_cooling || timeProg.ProgId == Prog6_heating)
+            Check.That<PreCondition>().WithId("210305111354").IsTrue(timeProg.ProgId == Extra2 || timeProg.ProgId == Extra1)
                                       .WithId("160415170631").IsNotNull(timeProg);
 
             // The plan is cloned so later edits by the caller do not change what is sent or

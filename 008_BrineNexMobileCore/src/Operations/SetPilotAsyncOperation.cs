@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Core.Operations
 
             var plan = timeProg.WeeklyPlan;
             if (m_on)
-                plan.PilotExtras = new PilotExtras {ProgType = PilotExtras.eProgType.Always};
+                plan.PilotExtras = new PilotExtras {ProgType = PilotExtras.eProgType.PilotGenerated};
             else
                 plan.PilotExtras = null;
 

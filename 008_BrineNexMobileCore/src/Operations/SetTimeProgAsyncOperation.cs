@@ -31,7 +31,7 @@ namespace BrineNex.Mobile.Core.Operations
 			// sends or caches.
 			m_newWeeklyPlan = timeProg.WeeklyPlan.Clone();
 			// The plan saved here is always marked weekly, whatever type it carried before.
-			if (m_newWeeklyPlan.PilotExtras != null) m_newWeeklyPlan.PilotExtras.ProgType = PilotExtras.eProgType.Weekly;
+			if (m_newWeeklyPlan.PilotExtras != null) m_newWeeklyPlan.PilotExtras.ProgType = PilotExtras.eProgType.Manual;
 			m_progId = timeProg.ProgId;
 		}
 
