@@ -35,7 +35,7 @@ namespace BrineNex.Mobile.Core.Services
 
 		public ZoneService()
 		{
-            if (AppSettings.Brand == eBrand.Talnodor) { ZoneProxy.Brand.TryInitialize(AppSettings.Brand.ToString()); }
+            if (AppSettings._.Brand == eBrand.Talnodor) { ZoneProxy._.Brand.TryInitialize(AppSettings._.Brand.ToString()); }
 
         }
 		#endregion
@@ -43,7 +43,7 @@ namespace BrineNex.Mobile.Core.Services
 		#region Properties
 		internal ICoreObjMapper ObjMapper
 		{
-			get { return CoreObjMapper; }
+			get { return CoreObjMapper._; }
 		}
 
 		#endregion
@@ -61,7 +61,7 @@ namespace BrineNex.Mobile.Core.Services
 				.WithId("710201000903").IsNotNullOrEmpty(gatewayId, true)
 				.WithId("710201000904").IsTrue(zoneNumber >= 1 && zoneNumber <= 6)
 				.WithId("160415102446").IsNotNull(policy);
-			var zoneData = Database.ZoneData.TryGet(gatewayId, zoneNumber);
+			var zoneData = Database._.ZoneData.TryGet(gatewayId, zoneNumber);
 
 			// A still-valid cached record ends the call here, so the remote proxy is never
 			// contacted and nothing is logged.
@@ -70,13 +70,13 @@ namespace BrineNex.Mobile.Core.Services
 			using (CodePerformanceLogger.Create(
 				"ZoneService.GetHomeData zoneNumber:{0}".FormatMe(zoneNumber)))
 			{
-				var result = await ZoneProxy.Brand.GetData(authToken, gatewayId, zoneNumber, cancellationToken);
+				var result = await ZoneProxy._.GetData(authToken, gatewayId, zoneNumber, cancellationToken);
 
 				if (!result.Success) return ResultInfo.Failure(result.FailureReason());
 
 				if (result.Result != null)
 				{
-					var newZoneData = ObjMapper.Map<ZoneData>(result.Result, new ZoneData());
+					var newZoneData = ObjMapper.Map(result.Result, new ZoneData());
 					// The mapped object is stamped with the request's gateway and zone so the
 					// stored row is keyed by what was asked for, not by what the response carries.
 					newZoneData.GatewayId = gatewayId;
@@ -85,10 +85,10 @@ namespace BrineNex.Mobile.Core.Services
 					// The store write is skipped when the requesting operation was cancelled, so a
 					// late response cannot overwrite data the caller no longer wants.
 					if(AsyncOperationHelper.CancelNotRequested(requestingOperation))
-						Database.ZoneData.AddOrUpdate(newZoneData);
+						Database._.ZoneData.AddOrUpdate(newZoneData);
 				}
 				else if (AsyncOperationHelper.CancelNotRequested(requestingOperation))
-                    Database.ZoneData.Remove(gatewayId, zoneNumber);
+                    Database._.ZoneData.Remove(gatewayId, zoneNumber);
 
 				return ResultInfo.Success();
 			}
@@ -103,15 +103,15 @@ namespace BrineNex.Mobile.Core.Services
 				.WithId("710201000921").IsNotNullOrEmpty(gatewayId, true)
 				.WithId("710201000922").IsTrue(zoneNumber >= 1 && zoneNumber <= 6);
 
-			var result = await ZoneProxy.Brand.RenameZone(authToken, gatewayId, zoneNumber, zoneName, cancellationToken);
+			var result = await ZoneProxy._.RenameZone(authToken, gatewayId, zoneNumber, zoneName, cancellationToken);
 
 			if (!result.Success) return ResultInfo.Failure(result.FailureReason());
 
 			// The local zone row is changed only after the remote rename succeeds, so a failed
 			// call leaves the stored name untouched.
-			var zoneData = Database.Zones.Get(gatewayId, zoneNumber);
+			var zoneData = Database._.Zones.Get(gatewayId, zoneNumber);
 			zoneData.Name = zoneName;
-			Database.Zones.AddOrUpdate(zoneData);
+			Database._.Zones.AddOrUpdate(zoneData);
 			return ResultInfo.Success();
 		}
 
@@ -124,23 +124,23 @@ namespace BrineNex.Mobile.Core.Services
 				.WithId("181012152730").IsTrue(zoneNumber >= 1 && zoneNumber <= 6)
 				;
 
-			var result = await ZoneProxy.Brand.EnableOrDisableGeofenceDeroga(authToken, gatewayId, zoneNumber, enabled, cancellationToken);
+			var result = await ZoneProxy._.EnableOrDisableGeofenceDeroga(authToken, gatewayId, zoneNumber, enabled, cancellationToken);
 
 			if (!result.Success) return ResultInfo.Failure(result.FailureReason());
 
-			var zone = Database.Zones.Get(gatewayId, zoneNumber);
+			var zone = Database._.Zones.Get(gatewayId, zoneNumber);
 			zone.GeofenceDerogaEnabled = enabled;
-			Database.Zones.AddOrUpdate(zone);
+			Database._.Zones.AddOrUpdate(zone);
 
 			// The count is taken after the local update above, so it already reflects the new
 			// state of this zone.
-			var numOfEnabledGeofenceDerogaZones = Database.Zones.Where(gatewayId).Where(
+			var numOfEnabledGeofenceDerogaZones = Database._.Zones.Where(gatewayId).Where(
 				x => x.GeofenceDerogaEnabled).Count();
 
 			// Geofencing is unsubscribed for the gateway only once no zone on it has the override
 			// enabled; turning one zone off while others stay on keeps the subscription.
 			if (numOfEnabledGeofenceDerogaZones == 0)
-				GeofencingService.Brand.Unsubscribe(gatewayId);
+				GeofencingService._.Unsubscribe(gatewayId);
 			
 			return ResultInfo.Success();
 		}
@@ -149,7 +149,7 @@ namespace BrineNex.Mobile.Core.Services
 		{
 			try
 			{
-				var result = await ZoneProxy.Brand.NameOptions(authToken, gatewayId, cultureInfo, cancellationToken);
+				var result = await ZoneProxy._.NameOptions(authToken, gatewayId, cultureInfo, cancellationToken);
 				if (result.Success)
 				{
 					// The raw result is kept, which may be null, while callers always get a
@@ -168,25 +168,25 @@ namespace BrineNex.Mobile.Core.Services
 
 		public async Task<IResultInfo<Null>> GetIsHidden(AuthToken authToken, string gatewayId,CancellationToken cancellationToken)
 		{
-			var plantFeatures = Database.PlantFeatures.Get(gatewayId);
+			var plantFeatures = Database._.PlantFeatures.Get(gatewayId);
 
 			// Gateways without virtual zones report success without any remote call, and no zone
 			// row is changed.
 			if (!plantFeatures.HasVirtualZones) return ResultInfo.Success();
 
 			var result = await
-				new Injectable<IVirtualZonesVisibilityProxy>().Brand.GetVisibilityStatus(authToken,
+				new Injectable<IVirtualZonesVisibilityProxy>()._.GetVisibilityStatus(authToken,
 					gatewayId, cancellationToken);
 
 			if (!result.Success) return ResultInfo.Failure(result.FailureReason());
 
 			foreach (var item in result.Result)
 			{
-				var zoneData = Database.Zones.Get(gatewayId, item.Key);
+				var zoneData = Database._.Zones.Get(gatewayId, item.Key);
 				// The remote status reports visibility, so it is inverted to get the hidden flag;
 				// true from the server means shown.
 				zoneData.IsHidden = !item.Value;
-				Database.Zones.AddOrUpdate(zoneData);
+				Database._.Zones.AddOrUpdate(zoneData);
 			}
 
 			return ResultInfo.Success();
@@ -200,14 +200,14 @@ namespace BrineNex.Mobile.Core.Services
 			// in.
 			virtualZonesVisibilityDTO.Add(zoneNumber,!isHidden);
 
-			var result = await new Injectable<IVirtualZonesVisibilityProxy>().Brand.SetVisibilityStatus(authToken,
+			var result = await new Injectable<IVirtualZonesVisibilityProxy>()._.SetVisibilityStatus(authToken,
 						gatewayId, virtualZonesVisibilityDTO, cancellationToken);
 			 
 			if (!result.Success) return ResultInfo.Failure(result.FailureReason());
 
-			var zoneData = Database.Zones.Get(gatewayId,zoneNumber); 
+			var zoneData = Database._.Zones.Get(gatewayId,zoneNumber); 
 			zoneData.IsHidden = isHidden;
-			Database.Zones.AddOrUpdate(zoneData);
+			Database._.Zones.AddOrUpdate(zoneData);
 			return ResultInfo.Success();
 		}
 
