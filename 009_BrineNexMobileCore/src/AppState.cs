@@ -127,7 +127,7 @@ namespace BrineNex.Mobile.Core
 			m_plantEnvironment = null;
 			m_currentGatewayId = null;
 			WriteAccess = false;
-			AppOptions = AppOptions.None;
+			AppOptions = Core.AppOptions.None;
 		}
 
 		public IAppOptions AppOptions {

@@ -50,7 +50,7 @@ namespace BrineNex.Mobile.Core.Services
                         {
                             // The prediction's UTC timestamp is kept so the state says when the
                             // low pressure was detected.
-                            return ResultInfo.Success( new MaintenancePredictionState( bFillingNeeded: true, _utcOccurredOn: lowPressureModel.UtcTimestamp ) );
+                            return ResultInfo.Success( new MaintenancePredictionState( isLowPressurePrediction: true, timeStamp: lowPressureModel.UtcTimestamp ) );
                         }
                         else
                         {

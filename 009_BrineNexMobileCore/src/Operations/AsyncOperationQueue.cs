@@ -150,7 +150,7 @@ namespace BrineNex.Mobile.Core.Operations
 
 			try
 			{
-				AsyncOperationBase[] operations;
+				Tuple<AsyncOperationBase, DateTime>[] operations;
 
 				m_handlingTimerElapsed = true;
 
