@@ -97,14 +97,14 @@ namespace BrineNex.Mobile.Core.Services
       {
         return ResultInfo.Success(source);
       }
-      ProxyResult<Dictionary<eEnergyAccountPeriodDTO, IList<EnergiesByUsageDTO>>> result =
+      ProxyResult<Dictionary<eEnergyAccountPeriodDTO, List<EnergiesByUsageDTO>>> result =
         await m_reportProxy.EnergyAccount(authToken, gatewayId, cancellationToken).ConfigureAwait(false);
       if (!result.Success)
       {
         return ResultInfo.Failure<IList<EnergyAccount>>(result.StatusCode.ToFailureReason());
       }
       var energyAccounts = new List<EnergyAccount>();
-      using (ITransaction transaction = m_database.BeginTransaction())
+      using (var transaction = m_database.BeginTransaction())
       {
         // The old rows for this gateway are removed inside the transaction. If the write fails,
         // the cached accounts are kept.
@@ -182,7 +182,7 @@ namespace BrineNex.Mobile.Core.Services
         return
           ResultInfo.Failure<CO2Report>(result.StatusCode.ToFailureReason());
       }
-      using (ITransaction transaction = m_database.BeginTransaction())
+      using (var transaction = m_database.BeginTransaction())
       {
         var report = new CO2Report
                      {
@@ -216,7 +216,7 @@ namespace BrineNex.Mobile.Core.Services
       }
       // Sequences, energy accounts and the CO2 report for the gateway are cleared together. Either
       // all of them are removed or none are.
-      using (ITransaction transaction = m_database.BeginTransaction())
+      using (var transaction = m_database.BeginTransaction())
       {
         IList<Sequence> sequences = m_database.Sequences.Where(gatewayId);
         sequences.Each(x => ((IRepository<Sequence>) m_database.Sequences).Remove(x));
@@ -274,7 +274,7 @@ namespace BrineNex.Mobile.Core.Services
       IResultInfo<IList<Sequence>> result;
       using (CodePerformanceLogger.Create("ReportService._GetSequences"))
       {
-        ProxyResult<IList<SequenceDTO>> proxyResult;
+        ProxyResult<List<SequenceDTO>> proxyResult;
         if (producedKwh)
         {
           proxyResult =
@@ -294,7 +294,7 @@ namespace BrineNex.Mobile.Core.Services
           }
           proxyResult =
             await
-              m_reportProxy.ConsKwhSequences(authToken, gatewayId, consumptionUsages, cancellationToken)
+              m_reportProxy.ConsKwhSequences(authToken, gatewayId, consumptionUsages, new ReportProxyContext { HasSlp = m_database.PlantFeatures.TryGet(gatewayId)?.HasSlp == true }, cancellationToken)
                 .ConfigureAwait(false);
         }
         // On a server failure the cache is left as it was and the failure reason is passed back to
@@ -303,7 +303,7 @@ namespace BrineNex.Mobile.Core.Services
         {
           return ResultInfo.Failure<IList<Sequence>>(proxyResult.StatusCode.ToFailureReason());
         }
-        using (ITransaction transaction = m_database.BeginTransaction())
+        using (var transaction = m_database.BeginTransaction())
         {
           var sequences = new List<Sequence>();
           // When the server does send series, the existing rows are not removed first. Each one is
@@ -388,7 +388,7 @@ namespace BrineNex.Mobile.Core.Services
                                                    FirstXValue = m_clock.UtcNow.Date,
                                                    Kind = kind,
                                                    Period = period,
-                                                   YValues = Collections.EmptyList<decimal>.Instance
+                                                   YValues = UtilsLite.Collections.EmptyList<decimal>.Instance
                                                  });
               }
             }
