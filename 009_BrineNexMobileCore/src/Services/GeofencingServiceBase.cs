@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Core.Services
             // Cached device list lives for one minute, measured by the injected clock, so a stale
             // list is refetched at most a minute after it was stored.
             this.m_cache = new Expirable<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>(
-                    timeToLive: System.TimeSpan.FromMinutes(1.0), 
+                    expiresAfter: System.TimeSpan.FromMinutes(1.0), 
                     clock: this.Clock._);
         }
 
@@ -57,7 +57,7 @@ namespace BrineNex.Mobile.Core.Services
 
                 return new ProxyResult<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>(
                     success: true,
-                    httpResponseCode: 200,
+                    statusCode: 200,
                     result: clonedResult);
             }
             else
