@@ -15,7 +15,7 @@ namespace UtilsLite
             return new ResultInfo<TResult>(true, result);
         }
 
-        public static ResultInfo<Null> Failure(string failureId)
+        public static ResultInfo<Null> Failure(string failureId = null)
         {
             return new ResultInfo<Null>(false, Null.Instance, failureId);
         }

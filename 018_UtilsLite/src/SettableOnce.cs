@@ -61,6 +61,16 @@ namespace UtilsLite
             get { return Value; }
         }
 
+        public T Instance
+        {
+            get { return Value; }
+        }
+
+        public T Get()
+        {
+            return Value;
+        }
+
         /// <summary>
         /// Returns false, and leaves the value unchanged, when it was already set.
         /// </summary>

@@ -9,5 +9,20 @@ namespace UtilsLite.Extensions
         {
             return self.GetValueOrDefault();
         }
+
+        public static T ValueOrDefault<T>(this T? self, T defaultValue) where T : struct
+        {
+            return self.GetValueOrDefault(defaultValue);
+        }
+
+        /// <summary>
+        /// Converts the value with the invariant culture; null stays null.
+        /// </summary>
+        public static TTo? TryConvertInvariant<TFrom, TTo>(this TFrom? self) where TFrom : struct where TTo : struct
+        {
+            if (!self.HasValue)
+                return null;
+            return (TTo)System.Convert.ChangeType(self.Value, typeof(TTo), System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -4,6 +4,14 @@ namespace UtilsLite.Extensions
 {
     public static class TimeSpanEx
     {
+        /// <summary>
+        /// Hours and minutes, e.g. "07:30".
+        /// </summary>
+        public static string ToShortTimeString(this TimeSpan self)
+        {
+            return self.ToString(@"hh\:mm");
+        }
+
         public static TimeSpan RoundToHours(this TimeSpan self)
         {
             return TimeSpan.FromHours(Math.Round(self.TotalHours, MidpointRounding.AwayFromZero));
