@@ -83,10 +83,10 @@ namespace BrineNex.Mobile.Core
 				AppState._.AppOptions = AppOptions.FromUser(usr);
 
 				{
-					var flags = new Conditionals.Flags();
+					var flags = new UtilsLite.Conditionals.Flags();
 					if (flags.Release)
 					{
-						UtilsLite.Diagnostics.Logger.LoggingLevel = AppState._.AppOptions.DebugLoggingEnabled ? eLoggingLevel.Fine : eLoggingLevel.Error;
+						UtilsLite.Diagnostics.Logger.LoggingLevel = AppState._.AppOptions.DebugLoggingEnabled ? eLoggingLevel.Debug : eLoggingLevel.Error;
 						CodePerformanceLogger.Enabled = AppState._.AppOptions.DebugLoggingEnabled;
 					}
 				}
@@ -212,7 +212,7 @@ namespace BrineNex.Mobile.Core
 			Check.That<PreCondition>().WithId("200212082938").IsNotNullOrEmpty(plants);
 
 			Plant p = plants.First();
-			if (plants.Count() > 1 && !lastUsedPlantId.IsNullOrBlank(seedIsBlank: true))
+			if (plants.Count() > 1 && !lastUsedPlantId.IsNullOrBlank(true))
 			{
 				Plant p2 = plants.FirstOrDefault(x => x.GatewayId == lastUsedPlantId);
 

@@ -26,7 +26,7 @@ namespace BrineNex.Mobile.Core
         public DataSynchronizationEngineLoop()
         {
             m_cancellationToken = m_cancellationTokenSource.Token;
-            this.InjectProperties();
+            this.InjectProperties(InjectableBase.DependencyResolver.Value);
         }
 
         public void Run()

@@ -6,6 +6,7 @@ namespace BrineNex.Mobile.Core
 	using System.Threading;
 	using System.Threading.Tasks;
 	using UtilsLite;
+	using UtilsLite.Diagnostics;
 	using UtilsLite.Extensions;
 	using UtilsLite.Patterns;
 	using BrineNex.Mobile.Communications;
@@ -141,7 +142,7 @@ namespace BrineNex.Mobile.Core
 						MobileDeviceId = GeofenceSyncronizationExecutorSettings.@_.UniqueDeviceId,
 						GatewayId = geofence.GatewayId,
 						Timestamp = DateTimeConverter.Default.ToInt64(geofence.Timestamp),
-						Event = EnumMapper.Map<eGeofenceEvent>(geofence.Event).To<eGeofenceEventDTO>(throwNotFound: false),
+						Event = EnumMapper.Map<eGeofenceEvent>(geofence.Event).To<eGeofenceEventDTO>(false),
 						MobileDeviceInfo = new MobileDeviceInfoDTO()
 						{
 							Manufacturer = MobileDeviceInfo.@_.Manufacturer,

@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Core
 			// the next run for the same user.
 			if (m_loggedUser != appState.AuthToken.UserName)
 			{
-				var brand = EnumMapper.Map<eBrand>(AppSettings.@_.Brand).To<eBrandDTO>(throwNotFound: false);
+				var brand = EnumMapper.Map<eBrand>(AppSettings.@_.Brand).To<eBrandDTO>(false);
 				var deviceInfo = MobileDeviceInfo.Value;
 				var appInfo = AppInfo.Value;
 

@@ -34,7 +34,7 @@ namespace BrineNex.Mobile.Core.Operations
 		public ReloadTimeProgAsyncOperation( AppStateSnapshot appState, eProgId progId, ICacheExpirationPolicy policy, bool explicitlyRequestedByUser = true )
 			: base( eOperationId.ReloadTimeProgAsyncOperation, appState )
 		{
-			Check.That().WithId( "160526114922" ).IsNotNull( policy )
+			Check.That<PreCondition>().WithId( "160526114922" ).IsNotNull( policy )
 				      .WithId( "160920133827" ).IsTrue( EnumHelper<eProgId>.Contains( progId ) );
 
 			m_policy = policy;

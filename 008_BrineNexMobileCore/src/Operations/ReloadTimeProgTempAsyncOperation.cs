@@ -33,7 +33,7 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 				// A null or empty list, or any item outside ms_allowedItems, fails the checks.
 				// items is checked before the policy.
-				Check.That().WithId( "191231144049" ).IsNotNullOrEmpty( items )
+				Check.That<PreCondition>().WithId( "191231144049" ).IsNotNullOrEmpty( items )
 					      .WithId( "191231144245" ).IsTrue( items.All( x => ms_allowedItems.Contains( x ) ) )
 					      .WithId( "191231142145" ).IsNotNull( policy );
 			

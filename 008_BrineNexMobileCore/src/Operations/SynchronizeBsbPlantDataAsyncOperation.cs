@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UtilsLite;
+using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
 using UtilsLite.Extensions;
 using BrineNex.Mobile.Entities;

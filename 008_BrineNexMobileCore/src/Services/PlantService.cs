@@ -229,7 +229,7 @@ namespace BrineNex.Mobile.Core.Services
       Check.That<PreCondition>().WithId("191001120505").IsNotNull(authToken)
                                 .WithId("191001120508").IsTrue(authToken.Authenticated)
                                 .WithId("191001122805").IsNotNull(policy)
-                                .WithId("191001120527").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true);
+                                .WithId("191001120527").IsNotNullOrEmpty(gatewayId, true);
 
       // a) Try DB
       var features = Database.Get().PlantFeatures.TryGet(gatewayId);
@@ -436,7 +436,7 @@ namespace BrineNex.Mobile.Core.Services
       Check.That<PreCondition>().WithId("200713120423").IsNotNull(authToken)
                                 .WithId("200713120427").IsTrue(authToken.Authenticated)
                                 .WithId("200713120430").IsNotNull(policy)
-                                .WithId("200713120433").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true);
+                                .WithId("200713120433").IsNotNullOrEmpty(gatewayId, true);
 
       var remoteControl = Database.Get().RemoteControls.TryGet(gatewayId);
       if (!policy.IsExpired(remoteControl))
@@ -624,7 +624,7 @@ namespace BrineNex.Mobile.Core.Services
     /// </summary>
     void _UpdateZoneRepository(string gatewayId, RemotePlantFeaturesDTO featuresDTO)
     {
-      Check.That<PreCondition>().WithId("191001121127").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true)
+      Check.That<PreCondition>().WithId("191001121127").IsNotNullOrEmpty(gatewayId, true)
                                 .WithId("191001121115").IsNotNull(featuresDTO);
 
 
@@ -678,7 +678,7 @@ namespace BrineNex.Mobile.Core.Services
 
     void _UpdateZoneDataRepository(string gatewayId, RemotePlantFeaturesDTO featuresDTO)
     {
-      Check.That<PreCondition>().WithId("191001121633").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true)
+      Check.That<PreCondition>().WithId("191001121633").IsNotNullOrEmpty(gatewayId, true)
                                 .WithId("161102152437").IsNotNull(featuresDTO);
 
       // Zone data whose number is not among the server's zones is deleted; an empty or null zone
@@ -699,7 +699,7 @@ namespace BrineNex.Mobile.Core.Services
 
     void _UpdateBsbHolidayRepository(string gatewayId, RemotePlantFeaturesDTO featuresDTO)
     {
-      Check.That<PreCondition>().WithId("191001121546").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true)
+      Check.That<PreCondition>().WithId("191001121546").IsNotNullOrEmpty(gatewayId, true)
                                 .WithId("161102152437").IsNotNull(featuresDTO);
 
       // Holidays follow the same rule: those for zone numbers no longer reported are removed.

@@ -93,7 +93,7 @@ namespace BrineNex.Mobile.Core.Operations
 
                 // The exception is logged and stored and the task faults; it is not rethrown to
                 // the caller of RunAsync.
-                ExceptionManager.Manage(exception, new string[0]);
+                ExceptionManager.Manage(exception);
                 
                 Result = ResultInfo.Failure();
                 m_completionSource.SetException(exception);

@@ -64,7 +64,7 @@ namespace BrineNex.Mobile.Core.Services
             {
                 // A cache hit returns at once as a synthetic 200 without touching the worker pool;
                 // only misses run through a pool session.
-                var session = this.WorkerPool._.BeginSession<ProxyResult<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>>();
+                var session = this.WorkerPool._.BeginSession<ProxyResult<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>>(false);
 
                 await session.RunFunc(
                     async () =>
