@@ -1,3 +1,5 @@
+using UtilsLite.Collections;
+
 namespace UtilsLite
 {
     /// <summary>
