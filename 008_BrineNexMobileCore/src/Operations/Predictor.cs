@@ -1,5 +1,4 @@
 using BrineNex.Common.TimeProg;
-using BrineNex.Common.UnitOfMeasures.Temperature;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;

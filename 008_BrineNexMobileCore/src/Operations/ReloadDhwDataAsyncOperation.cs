@@ -9,11 +9,7 @@ using UtilsLite.Net;
 using UtilsLite.Diagnostics;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
-using UtilsLite.Net.Communications;
 using UtilsLite.Patterns;
-using UtilsLite.DesignByContract;
-using UtilsLite.Xml;
 using BrineNex.Mobile.Entities;
 
 namespace BrineNex.Mobile.Core.Operations

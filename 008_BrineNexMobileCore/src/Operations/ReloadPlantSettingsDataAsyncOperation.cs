@@ -8,7 +8,6 @@ using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile.Core.Operations

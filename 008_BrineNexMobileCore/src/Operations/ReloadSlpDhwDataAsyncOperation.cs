@@ -7,7 +7,6 @@ using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 using UtilsLite.Threading;
 using eOperationId = BrineNex.Mobile.Core.eOperationId;

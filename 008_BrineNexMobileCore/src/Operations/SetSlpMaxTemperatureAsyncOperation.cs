@@ -13,7 +13,6 @@ using UtilsLite.Extensions;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
-using BrineNex.Mobile.Entities.Repos.Extensions;
 
 namespace BrineNex.Mobile.Core.Operations
 {

@@ -7,10 +7,8 @@ using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Commands;
 
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Repos.Extensions;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Common.TimeProg;

@@ -9,12 +9,10 @@ using UtilsLite;
 using UtilsLite.Patterns;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Communications;
 using UtilsLite.Messaging;
 using UtilsLite.Collections;
 
 
-using BrineNex.Common.Communications.Dto;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
 

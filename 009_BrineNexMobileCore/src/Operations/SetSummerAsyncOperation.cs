@@ -5,7 +5,6 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 
 

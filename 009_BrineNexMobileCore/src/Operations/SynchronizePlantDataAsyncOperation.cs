@@ -10,7 +10,6 @@ using BrineNex.Mobile.Entities.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 
 

@@ -8,7 +8,6 @@ using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Extensions;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;

@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Communications.Proxies.Geofencing;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Communications;
 using UtilsLite.Diagnostics;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
-using UtilsLite.Net.ApiConsumption;
 using UtilsLite;
 
 namespace BrineNex.Mobile.Core.Services {

@@ -2,7 +2,6 @@ using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using System.Threading;
 using System.Threading.Tasks;
-using BrineNex.Mobile.Communications.Proxies.PlannedMaintenance;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using BrineNex.Mobile.Communications;

@@ -33,7 +33,7 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         /// <summary>
         /// The rule for the other cached kinds, judged on their LastUpdate alone.
         /// </summary>
-        protected abstract bool _DoCheckIfEspired(IEntity data, Plant plant);
+        protected abstract bool _DoCheckIfEspired(SQLite.Repos.IEntity data, Plant plant);
 
 
         [Inject] public ReadOnlyAppState AppState { get; set; }
@@ -122,7 +122,7 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         }
     
 
-        private bool _IsExpired(IEntity data, string gatewayId)
+        private bool _IsExpired(SQLite.Repos.IEntity data, string gatewayId)
         {
             if (data == null)
                 return true;

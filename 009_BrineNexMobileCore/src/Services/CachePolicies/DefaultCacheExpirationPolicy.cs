@@ -119,7 +119,7 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         }
     
 
-        protected override bool _DoCheckIfEspired(IEntity data, Plant plant)
+        protected override bool _DoCheckIfEspired(SQLite.Repos.IEntity data, Plant plant)
         {
             var quickCacheExpiration = AppState.AppOptions.QuickCacheExpiration;
 

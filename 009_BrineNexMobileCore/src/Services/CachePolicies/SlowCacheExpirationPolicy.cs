@@ -68,7 +68,7 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         }
     
 
-        protected override bool _DoCheckIfEspired(IEntity data, Plant plant)
+        protected override bool _DoCheckIfEspired(SQLite.Repos.IEntity data, Plant plant)
         {
             var diffLimit = AppState.AppOptions.QuickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(15);
             return Clock.UtcNow.Subtract(data.LastUpdate) > diffLimit;
