@@ -1,4 +1,5 @@
 using System.Linq;
+using SQLite;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Repositories.SQLiteDb.DbRecords;
@@ -10,7 +11,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 {
     internal class BlockingErrorRepository : RepositoryBase<BlockingError, BlockingErrorRecord>, IBlockingErrorRepository
     {
-        internal BlockingErrorRepository(SqlDatabase database, IObjMapper objMapper, IClock clock)
+        internal BlockingErrorRepository(SqlDatabase database, ISqlObjMapper objMapper, IClock clock)
             : base(database, objMapper, clock)
         {
         }

@@ -1,9 +1,6 @@
 using System.Linq.Expressions;
 
 using UtilsLite.Diagnostics;
-using UtilsLite.DataModel.SortedKeyLists;
-using UtilsLite.DataModel.ObjLinkage.Interfaces;
-using UtilsLite.DataModel.ObjLinkage.Extensions;
 
 using SQLite;
 
@@ -41,7 +38,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             {
                 settings = new ConsumptionSettings();
                 settings.Currency = eCurrency.Euro;
-                settings.GasEnergyUnit = eGasEnergyUnit.SmC;
+                settings.GasEnergyUnit = eGasEnergyUnit.Smc;
                 settings.GasType = eGasType.NaturalGas;
             }
             return settings;

@@ -35,6 +35,19 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
         private ITransaction                     m_currentTransaction;
 
         //---------------------------------------------------------------
+        public SqlDatabase()
+        {
+            ConnectionFactory = new Injectable<ISQLiteConnectionFactory>();
+            Clock             = new Injectable<IClock>();
+            SqlObjMapper      = new Injectable<ISqlObjMapper>();
+
+            m_connection = new Lazy<ISQLiteConnection>(() => ConnectionFactory.Value.Create());
+            m_registry   = new RepositoryRegistry().Register(_CreateRepos(SqlObjMapper.Value, Clock.Value));
+
+            CreateTables();
+        }
+
+        //---------------------------------------------------------------
         public static SettableOnce<IConcurrentMapFactory> MapFactory
         {
             // This exposes the registry's static setting. It is shared by every SqlDatabase and
@@ -49,7 +62,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             // include cache hits.
             yield return new PlantRepository(this, sqlObjMapper, clock).Cache().Profile();
             // This repository is profiled but not wrapped by Cache().
-            yield return new DataItemRepository(this, sqlObjMapper, clock).Profile(updateCacheImmediately: true);
+            yield return new DataItemRepository(this, sqlObjMapper, clock).Profile();
 
             yield return new PlantDataRepository(this).Cache().Profile();
             yield return new ZoneDataRepository(this).Cache().Profile();
@@ -61,6 +74,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
 
             yield return new LoginRepository(this, sqlObjMapper, clock).Profile();
             yield return new BusErrorRepository(this, sqlObjMapper, clock).Profile();
+            yield return new BlockingErrorRepository(this, sqlObjMapper, clock);
             yield return new SequenceRepository(this, sqlObjMapper, clock).Profile();
             yield return new CO2ReportRepository(this, sqlObjMapper, clock).Profile();
             yield return new EnergyAccountRepository(this, sqlObjMapper, clock).Profile();
@@ -138,6 +152,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
         public ITimeProgRepository       TimeProgs       { get { return this.Repository<ITimeProgRepository>();       } }
         public ILoginRepository          Logins          { get { return this.Repository<ILoginRepository>();          } }
         public IBusErrorRepository       BusErrors       { get { return this.Repository<IBusErrorRepository>();       } }
+        public IBlockingErrorRepository  BlockingErrors  { get { return this.Repository<IBlockingErrorRepository>();  } }
         public ICO2ReportRepository      CO2Reports      { get { return this.Repository<ICO2ReportRepository>();      } }
         public ISequenceRepository       Sequences       { get { return this.Repository<ISequenceRepository>();       } }
         public IEnergyAccountRepository  EnergyAccounts  { get { return this.Repository<IEnergyAccountRepository>();  } }

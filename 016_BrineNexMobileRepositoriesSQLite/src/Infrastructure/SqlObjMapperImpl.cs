@@ -6,6 +6,7 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Cryptography;
 using BrineNex.Mobile.Repositories.SQLiteDb.DbRecords;
 using UtilsLite;
+using StringComparer = System.StringComparer;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Serialization;
@@ -352,6 +353,44 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
         }
 
         #endregion BusError
+
+        #region BlockingError
+
+        /// <summary>
+        /// The timestamp is stored as its ticks and read back as UTC.
+        /// </summary>
+        public BlockingError Map(BlockingErrorRecord source, BlockingError destination)
+        {
+            if (source == null) return null;
+
+            destination.GatewayId = source.GatewayId;
+            destination.UtcTimestamp = new DateTime(source.UtcTimestampAsInt64, DateTimeKind.Utc);
+            destination.FaultIndex = source.FaultIndex;
+            destination.Multiplicity = source.Multiplicity;
+            destination.FaultCode = source.FaultCode;
+            destination.Priority = source.Priority;
+            destination.ErrorDescription = source.ErrorDescription;
+            destination.LastUpdate = source.LastUpdate;
+            return destination;
+        }
+
+        public BlockingErrorRecord Map(BlockingError source, BlockingErrorRecord destination)
+        {
+            if (source == null) return null;
+
+            destination.Key = source.Key;
+            destination.GatewayId = source.GatewayId;
+            destination.UtcTimestampAsInt64 = source.UtcTimestamp.Ticks;
+            destination.FaultIndex = source.FaultIndex;
+            destination.Multiplicity = source.Multiplicity;
+            destination.FaultCode = source.FaultCode;
+            destination.Priority = source.Priority;
+            destination.ErrorDescription = source.ErrorDescription;
+            destination.LastUpdate = source.LastUpdate;
+            return destination;
+        }
+
+        #endregion BlockingError
 
         #region Sequence
 
@@ -1405,7 +1444,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
             // 0.25]. A token that is not a number makes decimal.Parse throw, and nothing here
             // catches it.
             destination.YValues =
-                source.YValuesAsCsv.FromCommaSeparatedString(';', (s) => decimal.Parse(s, CultureInfo.InvariantCulture))
+                EnumerableEx.FromCommaSeparatedString(source.YValuesAsCsv, ';', (s) => decimal.Parse(s, CultureInfo.InvariantCulture))
                     .ToList();
         }
 
@@ -1454,7 +1493,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure
         {
             // The same separator default as ToCommaSeparatedString on the save side must be used,
             // so no argument is passed on either side.
-            var plantIds = source.PlantsWithGeofencingAsCsv.FromCommaSeparatedString();
+            var plantIds = EnumerableEx.FromCommaSeparatedString<string>(source.PlantsWithGeofencingAsCsv);
             // Case-insensitive, so entries that differ only in case are kept once. Example: "P1"
             // and "p1" in the column give a set with one entry.
             destination.PlantsWithGeofencing = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
