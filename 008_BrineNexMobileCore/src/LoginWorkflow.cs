@@ -396,7 +396,7 @@ namespace BrineNex.Mobile.Core
 								{
 									var result = plantDataResult.IsBusAccessError() ? LoginWorkflowResult.BusAccessError(currentPlant) : LoginWorkflowResult.ServerError(currentPlant, "Failure reading PlantData");
 
-									return result.WithInnerFailureReason(plantDataResult.FailureReason);
+									return result.WithInnerFailureReason(plantDataResult.FailureId);
 								}
 							}
 

@@ -11,5 +11,11 @@ namespace BrineNex.Common.Communications.Models
 
         [DataMember]
         public DateTime UtcTimestamp { get; set; }
+
+        /// <summary>
+        /// The zone the action was made on.
+        /// </summary>
+        [DataMember]
+        public int Zone { get; set; }
     }
 }

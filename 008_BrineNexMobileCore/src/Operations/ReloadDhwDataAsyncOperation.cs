@@ -143,7 +143,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Every item _DataItems can yield must appear here, or the constructor's precondition
         /// fails.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
         private static IEnumerable<eDataItemId> _AllowedItems()
         {
             yield return eDataItemId.Dhw;

@@ -28,7 +28,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Built once per type so each constructor call checks membership with a set lookup instead
         /// of rerunning the iterator.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
 
         private static IEnumerable<eDataItemId> _AllowedItems()
         {

@@ -30,7 +30,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Built once from the same iterator that Create passes in full, so Create always requests
         /// every id and passes its own allowed-ids check.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _DataItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_DataItems());
 
         private static IEnumerable<eDataItemId> _DataItems()
         {

@@ -53,7 +53,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// This static field is declared after the constructor, but it is initialized before any
 		/// instance exists, so the constructor's check can always read it.
 		/// </summary>
-		private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+		private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
 		
 		private static IEnumerable<eDataItemId> _AllowedItems()
 		{

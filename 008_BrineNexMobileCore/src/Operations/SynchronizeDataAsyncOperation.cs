@@ -35,7 +35,7 @@ namespace BrineNex.Mobile.Core.Operations
 			Check
 				.That<PreCondition> ()
 				.WithId ("191003105203").IsNotNullOrEmpty (dataItems);
-			HashSet<eDataItemId> slpSet = DataItemHelper.SlpDataItems (false).ToHashSet ();
+			HashSet<eDataItemId> slpSet = Enumerable.ToHashSet (DataItemHelper.SlpDataItems (false));
 			// When only SLP items are requested, the run is delayed by 3000 (versus the default),
 			// giving the gateway time before the values are read back.
 			if (dataItems.All (x => slpSet.Contains (x))) {
@@ -43,7 +43,7 @@ namespace BrineNex.Mobile.Core.Operations
 			} else {
 				this.WithDefaultRunDelay ();
 			}
-			m_dataItemIds = dataItems.ToHashSet ();
+			m_dataItemIds = Enumerable.ToHashSet (dataItems);
 			// This constructor only ever checks the current zone; merged operations use the
 			// private constructor to carry a wider zone set.
 			m_zoneSet.Add (appState.CurrentZoneNumber);
@@ -57,7 +57,7 @@ namespace BrineNex.Mobile.Core.Operations
 				.WithId ("191003105203").IsNotNullOrEmpty (dataItems)
 				.WithId ("191003112920").IsNotNull (zones);
 			this.WithDefaultRunDelay ();
-			m_dataItemIds = dataItems.ToHashSet ();
+			m_dataItemIds = Enumerable.ToHashSet (dataItems);
 			m_zoneSet.AddRange (zones);
 		}
 

@@ -344,7 +344,7 @@ namespace BrineNex.Mobile.Core.Services
 
                 if (itemAsEnum.HasZone())
                 {
-                    var dataItem = localItemsMap.GetValueOrDefault(Tuple.Create(itemAsEnum, item.Zone), new DataItem
+                    var dataItem = DictionaryEx.GetValueOrDefault(localItemsMap, Tuple.Create(itemAsEnum, item.Zone), new DataItem
                     {
                         GatewayId = gatewayId,
                         Zone = item.Zone,
@@ -359,7 +359,7 @@ namespace BrineNex.Mobile.Core.Services
                 {
                     // Plant-level items are stored under zone 0, so the lookup uses 0 whatever
                     // zone the identifier carries.
-                    var dataItem = localItemsMap.GetValueOrDefault(Tuple.Create(itemAsEnum, 0), new DataItem
+                    var dataItem = DictionaryEx.GetValueOrDefault(localItemsMap, Tuple.Create(itemAsEnum, 0), new DataItem
                     {
                         GatewayId = gatewayId,
                         Zone = 0,
@@ -434,7 +434,7 @@ namespace BrineNex.Mobile.Core.Services
             if (dataItems.IsEmpty())
                 return;
 
-            var itemsNotPresent = request.Items.Select(x => Tuple.Create(x.Id, x.Zone)).ToHashSet();
+            var itemsNotPresent = Enumerable.ToHashSet(request.Items.Select(x => Tuple.Create(x.Id, x.Zone)));
 
             using (var transaction = Database._.BeginTransaction())
             {

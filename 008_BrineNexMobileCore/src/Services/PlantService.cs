@@ -144,7 +144,7 @@ namespace BrineNex.Mobile.Core.Services
         }
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         // Returned after the commit, so callers see exactly what was persisted.
         return ResultInfo.Success(plants);
@@ -215,7 +215,7 @@ namespace BrineNex.Mobile.Core.Services
         }
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         return ResultInfo.Success(operationResult);
       }
@@ -259,7 +259,7 @@ namespace BrineNex.Mobile.Core.Services
         _UpdateBsbHolidayRepository(gatewayId, featuresDTO);
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         return ResultInfo.Success(features);
       }
@@ -351,7 +351,7 @@ namespace BrineNex.Mobile.Core.Services
         historyItems.Each(x => Database.Get().ActionHistory.AddOrUpdate(x));
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         return ResultInfo.Success(historyItems);
       }
@@ -373,11 +373,11 @@ namespace BrineNex.Mobile.Core.Services
       Database.Get().ConsumptionSettings.AddOrUpdate(new ConsumptionSettings
                                                         {
                                                           GatewayId          = gatewayId,
-                                                          Currency           = consumptionsSettings.Currency,
+                                                          Currency           = EnumMapper.Map(consumptionsSettings.Currency).To<eCurrency>(),
                                                           GasCost            = consumptionsSettings.GasCost,
                                                           ElectricityCost    = consumptionsSettings.ElectricityCost,
-                                                          GasType            = consumptionsSettings.GasType,
-                                                          GasEnergyUnit      = consumptionsSettings.GasEnergyUnit
+                                                          GasType            = EnumMapper.Map(consumptionsSettings.GasType).To<eGasType>(),
+                                                          GasEnergyUnit      = EnumMapper.Map(consumptionsSettings.GasEnergyUnit).To<BrineNex.Common.UnitOfMeasures.eGasEnergyUnit>()
                                                         });
 
       return ResultInfo.Success();
@@ -681,7 +681,7 @@ namespace BrineNex.Mobile.Core.Services
 
       // Zone data whose number is not among the server's zones is deleted; an empty or null zone
       // list deletes all zone data for the gateway.
-      var zoneNumbers = featuresDTO.Zones.EmptyIfNull().Select(x => x.Number).ToHashSet();
+      var zoneNumbers = Enumerable.ToHashSet(featuresDTO.Zones.EmptyIfNull().Select(x => x.Number));
 
       var existingStandardZoneData = Database.Get().ZoneData.Where(gatewayId);
       var existingBsbZonesData     = Database.Get().BsbZoneData.Where(gatewayId);
@@ -701,7 +701,7 @@ namespace BrineNex.Mobile.Core.Services
                                 .WithId("161102152437").IsNotNull(featuresDTO);
 
       // Holidays follow the same rule: those for zone numbers no longer reported are removed.
-      var zoneNumbers = featuresDTO.Zones.EmptyIfNull().Select(x => x.Number).ToHashSet();
+      var zoneNumbers = Enumerable.ToHashSet(featuresDTO.Zones.EmptyIfNull().Select(x => x.Number));
 
       Database.Get().BsbHolidays.Where(gatewayId)
                       .Where(h => !zoneNumbers.Contains(h.ZoneNumber))

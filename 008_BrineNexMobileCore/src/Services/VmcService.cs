@@ -103,7 +103,7 @@ namespace BrineNex.Mobile.Core.Services
       if (policy.IsExpired(entity) == false)
         return ResultInfo.Success(entity);
 
-      var set = Database._.Zones.Where(gatewayId).Select(x => x.ZoneNumber).ToHashSet();
+      var set = Enumerable.ToHashSet(Database._.Zones.Where(gatewayId).Select(x => x.ZoneNumber));
       var items = _Items().ToList();
       // Energy source items are only requested for zone numbers that exist for this gateway. For
       // example, with zones {1, 3} the request drops zones 2, 4, 5 and 6 and keeps all the sensor

@@ -95,7 +95,7 @@ namespace BrineNex.Mobile.Core.Infrastructure {
         /// codes all yield None.
         /// </summary>
         public static Option<eCurrency> GetDefaultCurrency(string countryCode) {
-            var candidate = ms_currencyByCountryMap.GetValueOrDefault(countryCode ?? "XX", Null.OfType<List<eCurrency>>());
+            var candidate = DictionaryEx.GetValueOrDefault(ms_currencyByCountryMap, countryCode ?? "XX", Null.OfType<List<eCurrency>>());
             if (candidate.IsNullOrEmpty()) {
                 return Option<eCurrency>.None;
             }

@@ -26,7 +26,7 @@ namespace BrineNex.Mobile.Core.Infrastructure
             if (self.Success)
                 return false;
 
-            return self.FailureReason == k_busAccessError;
+            return self.FailureId == k_busAccessError;
         }
 
     }
