@@ -83,10 +83,10 @@ namespace BrineNex.Mobile.Core
 				AppState._.AppOptions = AppOptions.FromUser(usr);
 
 				{
-					var flags = new Conditionals.Flags();
+					var flags = new UtilsLite.Conditionals.Flags();
 					if (flags.Release)
 					{
-						UtilsLite.Diagnostics.Logger.LoggingLevel = AppState._.AppOptions.DebugLoggingEnabled ? eLoggingLevel.Fine : eLoggingLevel.Error;
+						UtilsLite.Diagnostics.Logger.LoggingLevel = AppState._.AppOptions.DebugLoggingEnabled ? eLoggingLevel.Debug : eLoggingLevel.Error;
 						CodePerformanceLogger.Enabled = AppState._.AppOptions.DebugLoggingEnabled;
 					}
 				}
@@ -212,7 +212,7 @@ namespace BrineNex.Mobile.Core
 			Check.That<PreCondition>().WithId("200212082938").IsNotNullOrEmpty(plants);
 
 			Plant p = plants.First();
-			if (plants.Count() > 1 && !lastUsedPlantId.IsNullOrBlank(seedIsBlank: true))
+			if (plants.Count() > 1 && !lastUsedPlantId.IsNullOrBlank(true))
 			{
 				Plant p2 = plants.FirstOrDefault(x => x.GatewayId == lastUsedPlantId);
 
@@ -241,7 +241,7 @@ namespace BrineNex.Mobile.Core
 			if (!AppState._.DemoMode)
 			{
 				if (!ConnectivityChecker._.IsInternetReachable()) {
-					throw new InternetUnreachableException();
+					throw new Communications.InternetUnreachableException();
 				}
 			}
 			
@@ -269,7 +269,7 @@ namespace BrineNex.Mobile.Core
 			// background and never block or fail the login.
 			Task.Factory.StartNew(() =>
 			{
-				UtilsLite.Extensions.TaskHelper.FireAndForget( AppRatingSyncExecutor._.Execute(AppState.Value.TakeSnapshot()) );
+				UtilsLite.Extensions.TaskHelper.FireAndForget( AppRatingSyncExecutor._.Execute(AppState.Value.TakeSnapshot(), CancellationToken.None) );
 
 				Singleton<CountryCache>.Instance.EnsureReadyAsync();
 
@@ -372,7 +372,7 @@ namespace BrineNex.Mobile.Core
 						plantDataOp = new DelegateAsyncOperation<IResultInfo<Null>>(
 							snapshot, 
 							"GetHomeData",
-							op => PlantService._.GetHomeData(authToken, gatewayId, null, CacheExpirationPolicy.AlwaysExpired, synchronize: true, asyncOp: op, cancellationToken: token));
+							op => PlantService._.GetHomeData(authToken, gatewayId, null, CacheExpirationPolicy.AlwaysExpired, isFirstRoundTrip: true, requestingOperation: op, cancellationToken: token));
 
 						OperationQueue._.Enqueue(plantDataOp);
 
@@ -396,7 +396,7 @@ namespace BrineNex.Mobile.Core
 								{
 									var result = plantDataResult.IsBusAccessError() ? LoginWorkflowResult.BusAccessError(currentPlant) : LoginWorkflowResult.ServerError(currentPlant, "Failure reading PlantData");
 
-									return result.WithInnerFailureReason(plantDataResult.FailureReason);
+									return result.WithInnerFailureReason(plantDataResult.FailureId);
 								}
 							}
 

@@ -9,11 +9,7 @@ using UtilsLite.Net;
 using UtilsLite.Diagnostics;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
-using UtilsLite.Net.Communications;
 using UtilsLite.Patterns;
-using UtilsLite.DesignByContract;
-using UtilsLite.Xml;
 using BrineNex.Mobile.Entities;
 
 namespace BrineNex.Mobile.Core.Operations
@@ -147,7 +143,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Every item _DataItems can yield must appear here, or the constructor's precondition
         /// fails.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
         private static IEnumerable<eDataItemId> _AllowedItems()
         {
             yield return eDataItemId.Dhw;

@@ -7,7 +7,6 @@ using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 using UtilsLite.Threading;
 using eOperationId = BrineNex.Mobile.Core.eOperationId;
@@ -31,7 +30,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Built once from the same iterator that Create passes in full, so Create always requests
         /// every id and passes its own allowed-ids check.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _DataItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_DataItems());
 
         private static IEnumerable<eDataItemId> _DataItems()
         {
@@ -85,7 +84,7 @@ namespace BrineNex.Mobile.Core.Operations
         {
             // Same call as the plant-settings reload: an empty zone list and this operation as the
             // context passed to the service.
-            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
+            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => UtilsLite.Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
 
             if (!syncInfo.Success)
             {
