@@ -2,7 +2,6 @@ using System;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Presentation.Infrastructure;
-using BrineNex.Mobile.Presentation.Infrastructure.Services;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;

@@ -13,7 +13,6 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.Resources;
 using BrineNex.Mobile.Presentation.Tutorials;
 using SQLite.Repos;
 using UtilsLite;

@@ -1,32 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UtilsLite.Diagnostics.Logging;
 using UtilsLite.Patterns.Mvvm;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
 using System.Collections;
-using UtilsLite.Enumerators;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.DependencyInjection;
 using SQLite.Repos;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
-using UtilsLite.Patterns.Serialization;
-using BrineNex.Mobile.Entities.DataliasingUI;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Presentation.Infrastructure;
-using BrineNex.Mobile.Presentation.Presentation.Heating;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Core.Heating.Infrastructure;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Entities.TimeProgrammers;
 using UtilsLite.Collections;
 
 

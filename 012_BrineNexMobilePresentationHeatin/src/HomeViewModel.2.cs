@@ -4,24 +4,16 @@ using System.Linq;
 using System.Linq.Expressions;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Heating.Strategies;
-using BrineNex.Mobile.Core.RangeStrategies;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Presentation.InternalServices;
-using BrineNex.Mobile.Presentation.Portable;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.Portable.Navigation;
-using BrineNex.Mobile.Presentation.Portable.Resx;
 using BrineNex.Mobile.Presentation.Tutorials;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 
-using A = BrineNex.Mobile.Presentation.Predicates;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Mobile.Core.Heating;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

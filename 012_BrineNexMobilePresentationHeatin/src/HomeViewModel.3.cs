@@ -1,22 +1,9 @@
 using BrineNex.Common.Communications;
 using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Mobile.Communications.Dtos;
-using BrineNex.Mobile.Core.Core.Translations;
-using BrineNex.Mobile.Core.Heating;
-using BrineNex.Mobile.Domain.Syvono;
-using BrineNex.Mobile.Domain.Notifications;
-using BrineNex.Mobile.Interface;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.ModelBrowser;
-using BrineNex.Mobile.Presentation.Notifications;
-using BrineNex.Mobile.Presentation.Settings;
 using BrineNex.Mobile.Presentation.Tutorials;
-using BrineNex.Mobile.Presentation.Utilities;
-using Cirrious.CrossCore;
-using Cirrious.MvvmCross.ViewModels;
 using UtilsLite;
-using UtilsLite.ExtensionMethods;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

@@ -1,19 +1,11 @@
-using UtilsLite.Logger;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Net;
 using UtilsLite;
-using UtilsLite.DateAndTime;
 using UtilsLite.Extensions;
 
-using BrineNex.Common.Navigation;
-using BrineNex.Common.Diagnostics;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
-using BrineNex.Mobile.Core.Heating.Infrastructure;
-using BrineNex.Mobile.Core.Heating;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.BsmCmdWrappers;
-using BrineNex.Mobile.Resources.Strings;
 using BrineNex.Mobile.Communications.Infrastructure;
 
 namespace BrineNex.Mobile.Presentation.Heating

@@ -1,22 +1,13 @@
 using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Common.Utilities.Helpers;
-using BrineNex.LowPressurePrediction;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Helpers;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.Messaging;
-using BrineNex.Mobile.Core.Networking;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Entities.Networking;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Presentation.Demo;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
-using SQLite.Net;
-using SQLiteNetExtensions.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,8 +16,6 @@ using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Globalization;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Funq;
-using UtilsLite.Patterns.MessageBus;
 using UtilsLite.Patterns.Mvvm;
 
 namespace BrineNex.Mobile.Presentation.Heating

@@ -9,7 +9,6 @@ using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Presentation.Common.Dialogs;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using SQLite.Repos;
@@ -18,7 +17,6 @@ using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Patterns.Tracing;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

@@ -1,26 +1,15 @@
 using BrineNex.Common.Communications;
 using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Mobile.Core.AnalyticsService;
-using BrineNex.Mobile.Core.CardsArrangementService;
-using BrineNex.Mobile.Core.Heating.Commands;
-using BrineNex.Mobile.Core.Heating.Cost;
 using BrineNex.Mobile.Core.Operations;
-using BrineNex.Mobile.Core.StartupManager;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Extensions;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.Services;
 using BrineNex.Mobile.Presentation.Tutorials;
 using SQLite.Repos;
 using System;
 using UtilsLite;
 using UtilsLite.Patterns.Mvvm;
-using BrineNex.Mobile.Core.Heating;
-using BrineNex.Mobile.Presentation.Public;
-using BrineNex.Mobile.Core.Heating.Error;
-using BrineNex.Mobile.Core.Commands.ChronoProg.Fireplace;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

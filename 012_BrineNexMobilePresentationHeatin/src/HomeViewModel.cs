@@ -1,19 +1,9 @@
-using BrineNex.Common.Factory;
 using UtilsLite;
 using UtilsLite.Patterns.Mvvm;
-using BrineNex.Common.Translations;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Mobile.Common.Extensions;
-using BrineNex.Mobile.Communications.Portable.Services;
-using BrineNex.Mobile.Core.Heating.Controller;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.Translations;
-using BrineNex.Mobile.Services;
-using BrineNex.Mobile.Services.SystemConversions;
 using System;
-using BrineNex.Common.Serializers;
-using BrineNex.Mobile.FrontEnd.Portable.WebService.HvacService;
 using BrineNex.Mobile.Presentation.Tutorials;
 
 namespace BrineNex.Mobile.Presentation.Heating
@@ -51,7 +41,6 @@ namespace BrineNex.Mobile.Presentation.Heating
         const double k_defaultMinMetricVirt = -14.0;
         const double k_defaultMaxMetricVirt = 14.0;
 
-        public Range<decimal> Range { get; }
         /// <summary>
         /// This is the default increment for next-step and previous-step, and for snapping knob
         /// values. Every default range bound above is a multiple of 0.5, so stepping from a bound

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Heating.Selections;
 using BrineNex.Mobile.Core.Operations;
 using UtilsLite;
 using UtilsLite.Diagnostics;

@@ -18,7 +18,6 @@ namespace BrineNex.Mobile.Presentation.Heating
     using System.Threading.Tasks;
     using UtilsLite;
     using UtilsLite.Collections;
-    using UtilsLite.Diagnostic;
     using UtilsLite.Extensions;
     using UtilsLite.Patterns;
     using UtilsLite.Patterns.Mvvm;

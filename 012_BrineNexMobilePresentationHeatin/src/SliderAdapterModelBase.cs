@@ -2,11 +2,7 @@ using System;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite;
 using BrineNex.Common.TimeProg;
-using BrineNex.Mobile.Core.Heating.Entities;
-using BrineNex.Mobile.Core.Heating.Services;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Presentation.Heating.Common;
-using BrineNex.Mobile.Presentation.Heating.Dialogs;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

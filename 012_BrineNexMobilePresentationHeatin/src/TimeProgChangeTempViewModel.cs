@@ -8,7 +8,6 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using BrineNex.Mobile.Entities;
-using Microsoft.Threading.Tasks;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Entities.Infrastructure;

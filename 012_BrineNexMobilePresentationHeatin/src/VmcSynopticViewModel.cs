@@ -10,7 +10,6 @@ using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Messenging;
 using UtilsLite.Patterns.Mvvm;
 
 namespace BrineNex.Mobile.Presentation.Heating

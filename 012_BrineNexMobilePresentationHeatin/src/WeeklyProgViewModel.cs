@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
 using BrineNex.Common.TimeProg;
+using JetBrains.Annotations;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
 using BrineNex.Mobile.Core.Operations;

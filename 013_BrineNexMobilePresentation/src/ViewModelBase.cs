@@ -1,3 +1,4 @@
+using UtilsLite;
 using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.Presentation

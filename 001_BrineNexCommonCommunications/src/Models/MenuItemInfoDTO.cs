@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace BrineNex.Common.Communications.Models
 {
     [DataContract]
-    public class MenuItemInfoDTO
+    public class MenuItemInfoDTO : IMenuItemMeta
     {
         [DataMember]
         public eMenuItemDTO Id { get; set; }

@@ -11,7 +11,6 @@ using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Presentation.Portable;
 using SQLite.Repos;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;

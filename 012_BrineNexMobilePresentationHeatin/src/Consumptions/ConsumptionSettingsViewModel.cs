@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Model.Entities;
 using UtilsLite;
 using BrineNex.Common.UnitOfMeasures;
 using System.Linq.Expressions;

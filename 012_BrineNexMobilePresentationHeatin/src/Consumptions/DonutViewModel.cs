@@ -443,6 +443,6 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         /// <summary>
         /// Repeated database events within 500 ms collapse into one Refresh.
         /// </summary>
-        readonly RepeatedEventSuppressor<Null, EventArgs> m_dbEventSuppressor = new RepeatedEventSuppressor<Null, EventArgs>( millisecondsSuppressionInterval: 500 );
+        readonly RepeatedEventSuppressor<Null, EventArgs> m_dbEventSuppressor = new RepeatedEventSuppressor<Null, EventArgs>( millisecondsPeriod: 500 );
     }
 }

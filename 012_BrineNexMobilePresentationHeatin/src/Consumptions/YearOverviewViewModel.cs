@@ -3,11 +3,9 @@ using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Heating.Communications;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Shared;
 using SQLite.Repos;
 using UtilsLite.Patterns.Mvvm;
 

@@ -1,4 +1,3 @@
-using BrineNex.Mobile.Presentation.Core.Interfaces;
 
 namespace BrineNex.Mobile.Presentation.Heating.Infrastructure
 {

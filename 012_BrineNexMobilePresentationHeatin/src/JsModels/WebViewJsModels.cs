@@ -6,12 +6,10 @@ using System.Runtime.Serialization;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Extensions;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Heating;
 using UtilsLite;
-using UtilsLite.Attributes;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
@@ -19,7 +17,7 @@ using UtilsLite.Patterns;
 namespace BrineNex.Mobile.Presentation.Heating.JsModels
 {
     [DataContract]
-    public class DailyPlanOptionsJsModel : ICloneable
+    public class DailyPlanOptionsJsModel : UtilsLite.ICloneable
     {
         /// <summary>
         /// Returns the heating colour scale, hottest band first. The outer bands reach ±1000 so
@@ -206,7 +204,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
     }
 
     [DataContract]
-    public class DailySliceJsModel : ICloneable
+    public class DailySliceJsModel : UtilsLite.ICloneable
     {
         /// <summary>
         /// This is the slice start time as a formatted string, not a time value.

@@ -1,5 +1,4 @@
 using UtilsLite.Extensions;
-using BrineNex.Mobile.Core.Heating.Geonames;
 
 namespace BrineNex.Mobile.Presentation.Geonames
 {

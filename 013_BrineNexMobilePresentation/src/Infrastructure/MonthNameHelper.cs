@@ -3,7 +3,6 @@ using UtilsLite;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Text;
 using BrineNex.Mobile.Core.Infrastructure;
 
 

@@ -7,7 +7,6 @@ using UtilsLite;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Infrastructure;
 using BrineNex.Mobile.Communications.Proxies;
-using BrineNex.Mobile.Core.Constants;
 using BrineNex.Mobile.Core.Infrastructure;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
@@ -46,7 +45,7 @@ namespace BrineNex.Mobile.Presentation.Places
 			m_locker = new object();
 			// Input changes are debounced for 700, so a request is only sent once the user pauses
 			// typing.
-			m_eventSuppressor = new RepeatedEventSuppressor<Null, EventArgs<string>>(debounceTime: 700);
+			m_eventSuppressor = new RepeatedEventSuppressor<Null, EventArgs<string>>(millisecondsPeriod: 700);
 
 			this.Command(x => x.Clear)
 				.DependsOn(x => x.Input)

@@ -94,7 +94,7 @@ namespace JetBrains.Annotations
 	/// Indicates that value is never allowed to be null
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Delegate, AllowMultiple = false, Inherited = true)]
-	public sealed class NotNullAttribute : Attribute
+	internal sealed class NotNullAttribute : Attribute
 	{
 		public NotNullAttribute()
 		{
