@@ -14,6 +14,7 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Common.UnitOfMeasures;
+using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

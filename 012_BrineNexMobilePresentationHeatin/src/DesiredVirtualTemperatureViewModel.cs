@@ -11,6 +11,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     using UtilsLite;
     using UtilsLite.Patterns;
     using UtilsLite.Patterns.Mvvm;
+    using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 
     /// <summary>
     /// Lets the user edit a virtual zone's desired temperature or its ambient offset, depending on

@@ -5,6 +5,7 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using System;
 using BrineNex.Mobile.Presentation.Tutorials;
+using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {

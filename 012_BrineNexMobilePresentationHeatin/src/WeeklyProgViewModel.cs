@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using BrineNex.Common.TimeProg;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
 using BrineNex.Mobile.Core.Operations;
