@@ -92,7 +92,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             
             // These ranges from app settings are only placeholders until _Refresh replaces them
             // with the plant's own limits.
-            var tempRange = AppSettings._.DhwTempRange(eMeasurementSystem.Celsius);
+            var tempRange = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
             var tempRangeDecimal = new Range<Decimal>(((Decimal) tempRange.LowerBound), ((Decimal) tempRange.UpperBound));
 
             ComfortTempRange.Value = tempRangeDecimal;
@@ -179,7 +179,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private void _SaveTemp(Object[] obj)
         {
-            var operation = new SetBsbTemperatureAsyncOperation(AppState._.TakeSnapshot(), eProgId.DhwProg,
+            var operation = new SetBsbTemperatureAsyncOperation(AppState._.TakeSnapshot(), eProgId.Dhw,
                 ComfortTemp.Value, ReducedTemp.Value);
 
             // Dirty flags are cleared only on success, so a failed save keeps the user's values
@@ -200,7 +200,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             var gatewayId = features.GatewayId;
             var plant = Database._.Plants.Get(gatewayId);
 
-            MeasurementSystem.Value = eMeasurementSystem.Celsius;
+            MeasurementSystem.Value = eMeasurementSystem.Metric;
 
             var bsbPlantData = Database._.BsbPlantData.Get(gatewayId);
 
@@ -297,9 +297,9 @@ namespace BrineNex.Mobile.Presentation.Heating
 
                 var datePlant = plant.LocalTime(Clock._);
 
-                var dhwTimeProg = Database._.TimeProgs.GetOrDefault(features.GatewayId, eProgId.DhwProg).WeeklyPlan;
+                var dhwTimeProg = Database._.TimeProgs.GetOrDefault(features.GatewayId, eProgId.Dhw).WeeklyPlan;
 
-                if (dhwTimeProg.Mode == eTimeProgMode.Reduced)
+                if (dhwTimeProg.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     // In Reduced program mode the schedule gives only a temperature id. Id 0
                     // selects the reduced setpoint and any other id the comfort setpoint.
@@ -333,7 +333,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // comfort 35–65 and reduced 10–40 give 10–65, and with app limits 20–60 that becomes
             // 20–60.
             var range = ComfortTempRange.Value.Union(ReducedTempRange.Value);
-            var appSettings = AppSettings._.DhwTempRange(eMeasurementSystem.Celsius);
+            var appSettings = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
 
             return range.IntersectOrEmpty(new Range<Decimal>((Decimal) appSettings.LowerBound,
                 (Decimal) appSettings.UpperBound));
@@ -351,7 +351,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // limits 30–65 and comfort 55 give 30–55.
             return new Range<Decimal>(
                 arg.ReducedTempRange.Value.IntersectOrEmpty(
-                    AppSettings._.DhwTempRange(eMeasurementSystem.Celsius).ToDecimal()).LowerBound,
+                    AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal()).LowerBound,
                 arg.ComfortTemp.Value);
         }
 
@@ -362,7 +362,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 return Range<Decimal>.Empty;
             }
             var range = arg.ComfortTempRange.Value;
-            range = range.IntersectOrEmpty(AppSettings._.DhwTempRange(eMeasurementSystem.Celsius).ToDecimal());
+            range = range.IntersectOrEmpty(AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal());
             // The comfort setpoint may not go below the current reduced setpoint. For example,
             // range 40–65 and reduced 45 give 45–65. Together with the reduced range this keeps
             // reduced ≤ comfort.

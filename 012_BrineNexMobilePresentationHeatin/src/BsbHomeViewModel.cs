@@ -575,7 +575,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The plant mode is always set to Auto here. The FanHeating and FanCooling icons
             // require Heating, Winter, Cooling or CoolingFixed, so after a refresh the icon can
             // only be Flame or None.
-            PlantMode.Value = ePlantMode.Auto;
+            PlantMode.Value = ePlantMode.Summer;
             HasBoiler.Value = features.HasBoiler;
             CascadeSys.Value = features.IsCascadeSystem;
             HybridSys.Value = features.IsHybridSystem;
@@ -946,12 +946,12 @@ namespace BrineNex.Mobile.Presentation.Heating
                 return FanFlameIconEnum.Flame;
             }
 
-            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.Heating || arg.PlantMode == ePlantMode.Winter) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
+            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.HeatingOnly || arg.PlantMode == ePlantMode.Winter) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
             {
                 return FanFlameIconEnum.FanHeating;
             }
 
-            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.Cooling || arg.PlantMode == ePlantMode.CoolingFixed) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
+            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.Cooling || arg.PlantMode == ePlantMode.CoolingOnly) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
             {
                 return FanFlameIconEnum.FanCooling;
             }
@@ -1053,7 +1053,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             IsHoliday.Value = false;
             IsHeatingPumpOn.Value = false;
             IsFlameOn.Value = false;
-            PlantMode.Value = ePlantMode.Auto;
+            PlantMode.Value = ePlantMode.Summer;
             HasBoiler.Value = false;
             CascadeSys.Value = false;
             HybridSys.Value = false;

@@ -130,7 +130,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 			
 			bool requestUpdate;
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				// The hot-water program reads plant-wide data; every other program reads the data
 				// of its own zone.
@@ -184,7 +184,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		protected override void _OnEntityAddedOrUpdated(object sender, EventArgs<IEntity> e)
 		{
 			// Suppress repeated calls to _Refresh
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				var plantData = e.Value as BsbPlantData;
 				if(plantData != null && plantData.GatewayId == AppState._.CurrentGatewayId)
@@ -193,7 +193,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				}
 			}
 
-			if(m_progId != eProgId.DhwTimeProg)
+			if(m_progId != eProgId.Dhw)
 			{
 				var zoneData = e.Value as BsbZoneData;
 				if(zoneData != null
@@ -293,7 +293,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		
 		private void _Refresh(Plant plant)
 		{
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				var progData = Database._.BsbPlantData.Get(plant.GatewayId);
 				
@@ -455,7 +455,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 
 			Range<double> sysRange;
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				sysRange = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
 			}

@@ -35,7 +35,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         protected override void _RefreshGalevo(Plant plant, TimeProg timeProg, eRefreshReason reason)
         {
             // Only the two buffer programs are accepted here, matching the constructor check.
-            Check.That<PreCondition>().WithId("191019174714").IsNotNull(timeProg).WithId("210304103716").IsTrue(ProgId == eProgId.TP3_BUFFER1 || ProgId == eProgId.TP4_BUFFER2).WithId("191019181148").IsTrue(EnumUtils.IsValid(reason));
+            Check.That<PreCondition>().WithId("191019174714").IsNotNull(timeProg).WithId("210304103716").IsTrue(ProgId == eProgId.Extra1 || ProgId == eProgId.Extra2).WithId("191019181148").IsTrue(EnumUtils.IsValid(reason));
 
             // While the user has unsaved edits, only a comfort/reduced temperature change is
             // applied, so a refresh never overwrites edited bars; that path only recolours the
@@ -49,11 +49,11 @@ namespace BrineNex.Mobile.Presentation.Heating
             HasReducedTemp = plantFeatures.HasEm20 || plantFeatures.IsHpCascadeSystem;
             CanSwitchTimeProg.Value = Entities.Infrastructure.PlantModeHelper.IsCoolingSupported(plantData.PlantMode);
             IsCooling.Value = ProgIdHelper.IsCoolingProg(this.ProgId);
-            IsComfortOrReducedMode.Value = timeProg.WeeklyPlan.Mode == eTimeProgMode.HalfHourlyOnOff;
+            IsComfortOrReducedMode.Value = timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced;
             global::BrineNex.Common.TimeProg.WeeklyPlan plan = timeProg.WeeklyPlan;
-            CanChangeTemperatures.Value = plan.Mode == eTimeProgMode.HalfHourlyOnOff;
+            CanChangeTemperatures.Value = plan.Mode == eTimeProgMode.ComfortOrReduced;
 
-            if (plan.Mode == eTimeProgMode.HalfHourlyOnOff)
+            if (plan.Mode == eTimeProgMode.ComfortOrReduced)
             {
                 // Heating programs read the yellow/green temperature pair, all other programs the
                 // pink/celeste pair.

@@ -147,7 +147,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 eDataItemId eDataCritical = cooling ? eDataItemId.ZC_DesiredRuleCritTempC : eDataItemId.ZC_DesiredRuleCritTempH;
                 double lowerLimit;
                 double upperLimit;
-                if (MeasurementSystem.Value == eMeasurementSystem.Metric_1deg)
+                if (MeasurementSystem.Value == eMeasurementSystem.Metric)
                 {
                     lowerLimit = k_defaultMinMetricNoAutoThermo;
                     upperLimit = k_defaultMaxMetricNoAutoThermo;
@@ -183,7 +183,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 eDataItemId eDataCriticalOffset = cooling ? eDataItemId.ZC_DesiredRuleCritTempCOffs : eDataItemId.ZC_DesiredRuleCritTempHOffs;
                 double lowerLimit;
                 double upperLimit;
-                if (MeasurementSystem.Value == eMeasurementSystem.Metric_1deg)
+                if (MeasurementSystem.Value == eMeasurementSystem.Metric)
                 {
                     lowerLimit = k_defaultMinMetricVirt;
                     upperLimit = k_defaultMaxMetricVirt;

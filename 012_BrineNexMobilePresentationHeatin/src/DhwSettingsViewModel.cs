@@ -285,15 +285,15 @@ namespace BrineNex.Mobile.Presentation.Heating
             // and leaves DhwMode dirty.
             switch ((eDhwMode)DhwMode.Value)
             {
-                case eDhwMode.eProgrammed:
+                case eDhwMode.TimeBased:
                     OperationQueue._.Enqueue(new SetDhwAutomaticAsyncOperation(appState), OnComplete);
                     break;
 
-                case eDhwMode.eManual:
+                case eDhwMode.AlwaysActive:
                     OperationQueue._.Enqueue(new SetDhwManualAsyncOperation(appState), OnComplete);
                     break;
 
-                case eDhwMode.eGreen:
+                case eDhwMode.Green:
                     OperationQueue._.Enqueue(new SetDhwGreenAsyncOperation(appState), OnComplete);
                     break;
             }
@@ -335,9 +335,9 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             // Without DHW program support, only the manual setpoint exists, so it is sent whatever
             // the selected mode.
-            if (DhwMode.Value == (int)eDhwMode.eManual || !features.IsDhwProgSupported.ValueOrDefault())
+            if (DhwMode.Value == (int)eDhwMode.AlwaysActive || !features.IsDhwProgSupported.ValueOrDefault())
             {
-                var opManual = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.eManual, Manual.Value);
+                var opManual = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.Manual, Manual.Value);
 
                 // The dirty flag is cleared on completion without checking success, unlike the
                 // mode, boost and tank charge saves.
@@ -348,7 +348,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 return;
             }
 
-            var opAutomatic = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.eAutomatic, Comfort.Value, Reduced.Value);
+            var opAutomatic = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.TimeProg, Comfort.Value, Reduced.Value);
 
             OperationQueue._.Enqueue(opAutomatic, op =>
             {
@@ -436,20 +436,20 @@ namespace BrineNex.Mobile.Presentation.Heating
                 // through to the defaults: manual enabled, automatic and reduced disabled.
                 switch (dhwMode)
                 {
-                    case eDhwMode.eProgrammed:
+                    case eDhwMode.TimeBased:
 
                         manualModeEnabled = false;
                         automaticModeEnabled = true;
                         reducedEnabled = true;
                         break;
 
-                    case eDhwMode.eEco:
+                    case eDhwMode.HcHp:
 
                         manualModeEnabled = false;
                         automaticModeEnabled = true;
                         break;
 
-                    case eDhwMode.eOff:
+                    case eDhwMode.Disabled:
 
                         manualModeEnabled = false;
                         automaticModeEnabled = true;
@@ -465,14 +465,14 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
                         break;
 
-                    case eDhwMode.eManual:
+                    case eDhwMode.AlwaysActive:
                     case eDhwMode.eInvalid:
                         break;
                 }
 
                 // Display slider that matches device's mode setting
 
-                var isManual = dhwMode == eDhwMode.eManual || dhwMode == eDhwMode.eGreen || dhwMode == eDhwMode.eInvalid || EnumUtils.IsInvalid(dhwMode);
+                var isManual = dhwMode == eDhwMode.AlwaysActive || dhwMode == eDhwMode.Green || dhwMode == eDhwMode.eInvalid || EnumUtils.IsInvalid(dhwMode);
 
                 Manual.IsVisible.Value = isManual;
                 Comfort.IsVisible.Value = !isManual && automaticModeEnabled;
@@ -536,8 +536,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                         // AccordionMode.
                         DhwModeOptions.Value = new CompareableList<int, string>(
                             options.Where(x => x.Key != (int)eDhwMode.eInvalid)
-                                    .Where(x => x.Key != (int)eDhwMode.eEco)
-                                    .Where(x => x.Key != (int)eDhwMode.eOff));
+                                    .Where(x => x.Key != (int)eDhwMode.HcHp)
+                                    .Where(x => x.Key != (int)eDhwMode.Disabled));
 
                         // A pending user mode choice is kept until SaveMode succeeds or the dirty
                         // flags are reset.
@@ -635,12 +635,12 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
 
             // we update MWD state on this VM when the value is likely to change: when the mode is set to weekly plan
-            if (DhwMode.Value == (int)eDhwMode.eProgrammed)
+            if (DhwMode.Value == (int)eDhwMode.TimeBased)
             {
                 var dh = plant.LocalTime(Clock._);
-                var weeklyPlan = Database._.TimeProgs.GetOrDefault(features.GatewayId, eProgId.eDhw).WeeklyPlan;
+                var weeklyPlan = Database._.TimeProgs.GetOrDefault(features.GatewayId, eProgId.Dhw).WeeklyPlan;
 
-                if (weeklyPlan.Mode == eTimeProgMode.eOneDay)
+                if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     // In one-day mode the plan only reports a temperature id, so id 0 maps to the
                     // Reduced setpoint and any other id to Comfort.

@@ -265,18 +265,18 @@ namespace BrineNex.Mobile.Presentation.Heating
                     return FanFlameIconEnum.Flame;
 
                 // Fan Heating
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Heating || arg.PlantMode.Value == ePlantMode.HeatingAndCooling) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.HeatingOnly || arg.PlantMode.Value == ePlantMode.Winter) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanHeating;
 
                 // Fan Cooling
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingAndHeating) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingOnly) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanCooling;
             }
             // Hybrid
             else
             {
                 // Fan Heating
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Heating || arg.PlantMode.Value == ePlantMode.HeatingAndCooling) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.HeatingOnly || arg.PlantMode.Value == ePlantMode.Winter) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanHeating;
 
                 // Flame icon
@@ -284,7 +284,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     return FanFlameIconEnum.Flame;
 
                 // Fan Cooling
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingAndHeating) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingOnly) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanCooling;
             }
 

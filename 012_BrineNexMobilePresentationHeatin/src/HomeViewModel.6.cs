@@ -188,7 +188,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       UnitLabel.Value = MeasurementSystem.Value == eMeasurementSystem.Metric ? "°C" : "°F";
 
       IsOn.Value = plantData.PlantMode.Value != ePlantMode.Off;
-      IsSummer.Value = plantData.PlantMode.Value == ePlantMode.SummerSeasonAlwaysOn;
+      IsSummer.Value = plantData.PlantMode.Value == ePlantMode.Summer;
       // The holiday flag counts only while the plant is on. A missing end date falls back to the
       // converter's time reference, which compares as date only against today.
       IsHoliday.Value = IsOn.Value
@@ -199,8 +199,8 @@ namespace BrineNex.Mobile.Presentation.Heating
       bool pilotActive = zoneData.PilotActive;
       // && binds tighter than ||. The zone counts as programmed when it is timed and either has no
       // pilot, or the plant is in Time mode and the zone is not in fireplace mode.
-      IsZoneProgram.Value = zoneData.Mode.Value == eZoneMode.Timed && pilotActive == false
-                            || zoneData.Mode.Value == eZoneMode.Timed
+      IsZoneProgram.Value = zoneData.Mode.Value == eZoneMode.TimeProg && pilotActive == false
+                            || zoneData.Mode.Value == eZoneMode.TimeProg
                             && plantData.PlantMode.Value == ePlantMode.Time
                             && IsZoneFireplace.Value == false;
 
@@ -276,13 +276,13 @@ namespace BrineNex.Mobile.Presentation.Heating
       {
         switch (plantData.PlantMode.Value)
         {
-          case ePlantMode.WinterSeasonAlwaysOn:
+          case ePlantMode.Winter:
             OperativeMode.Value = eOperMode.Winter;
             break;
-          case ePlantMode.SummerSeasonAlwaysOn:
+          case ePlantMode.Summer:
             OperativeMode.Value = eOperMode.Summer;
             break;
-          case ePlantMode.Heating:
+          case ePlantMode.HeatingOnly:
             OperativeMode.Value = eOperMode.Heating;
             break;
           case ePlantMode.Off:
@@ -384,7 +384,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         }
         if (supportDhwCtl)
         {
-          if (weeklyPlan.Mode == eTimeProgMode.TemperatureDifferentiated)
+          if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
           {
             if (features.HasDistinctHeatCoolSetpoints == true)
             {

@@ -40,7 +40,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         if (!snap.HasCurrentGateway)
           return Clock.Value.UtcNow.ToKind(DateTimeKind.Unspecified);
         else
-          return Database.Value.Plants.Get(snap.CurrentGatewayId).LocalTime(Clock.Value).RoundToMinutes(15, eRoundMode.Up).AddHours(3);
+          return Database.Value.Plants.Get(snap.CurrentGatewayId).LocalTime(Clock.Value).RoundToMinutes(15, eRoundMode.Ceiling).AddHours(3);
       }
     }
 
@@ -138,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
       // A DHW program takes priority over the zone and cooling mapping.
       if (dhwProgSupported == true)
-        return eProgId.ACSProg;
+        return eProgId.Dhw;
 
       // Zone programs are identified by the zone number cast to the program id.
       eProgId progId = (eProgId)zoneNumber;

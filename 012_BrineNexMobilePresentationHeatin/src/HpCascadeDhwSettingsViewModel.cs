@@ -33,7 +33,7 @@ public class HpCascadeDhwSettingsViewModel
     // and the manual value is not sent, even when the manual field is also visible.
     if(_ProgramTempVisible(config,mode))
       {
-      var op = new SetDhwTemperatureAsyncOperation(snap,SetDhwTemperatureAsyncOperation.eTempKind.Program,Comfort.Value,Reduced.Value);
+      var op = new SetDhwTemperatureAsyncOperation(snap,SetDhwTemperatureAsyncOperation.eTempKind.TimeProg,Comfort.Value,Reduced.Value);
       
       // The dirty flags are cleared only from the queue's callback, not right away, so the fields
       // keep showing as edited until the operation is handled.
@@ -101,7 +101,7 @@ public class HpCascadeDhwSettingsViewModel
           // them. A plant already in one of them still reports it, and its label still comes from
           // the full option list.
           DhwModeOptions.Value = new CompareableList<int,string>(from x in options
-                                                            where x.Key != 0 && x.Key != (int)eDhwMode.HPOnlyAutoDhw && x.Key != (int)eDhwMode.TwoHpDhw
+                                                            where x.Key != 0 && x.Key != (int)eDhwMode.HcHp && x.Key != (int)eDhwMode.HcHp40
                                                             select x);
 
           var val = (int) item.Value;
@@ -181,9 +181,9 @@ public class HpCascadeDhwSettingsViewModel
     if(HpCascadeHelper.HasTimeProgTemperatures(config) && _ProgramTempVisible(config,mode))
       {
       var localTime = plant.LocalTime(Clock.Value);
-      WeeklyPlan plan = Database.Value.TimeProgs.GetOrDefault(feats.GatewayId,eProgId.DhwSchedule).WeeklyPlan;
+      WeeklyPlan plan = Database.Value.TimeProgs.GetOrDefault(feats.GatewayId,eProgId.Dhw).WeeklyPlan;
 
-      if(plan.Mode == eTimeProgMode.ComfortReduced)
+      if(plan.Mode == eTimeProgMode.ComfortOrReduced)
         AccordionTemp.Value = plan.CurrentTemperatureId(localTime) == 0 ? Reduced.Value : Comfort.Value;
       else
         AccordionTemp.Value = plan.CurrentTemperature(localTime);
@@ -205,7 +205,7 @@ public class HpCascadeDhwSettingsViewModel
 
   private static bool _ComfortVisible (eHpCascadeConfig config, eDhwMode mode)
     {
-    var value = mode == eDhwMode.Economy || mode == eDhwMode.HPOnlyAutoDhw || mode == eDhwMode.TwoHpDhw;
+    var value = mode == eDhwMode.TimeBased || mode == eDhwMode.HcHp || mode == eDhwMode.HcHp40;
 
     value = value && HpCascadeHelper.HasTimeProgTemperatures(config);
 
@@ -214,7 +214,7 @@ public class HpCascadeDhwSettingsViewModel
 
   private static bool _ReducedVisible (eHpCascadeConfig config, eDhwMode mode)
     {
-    var value = mode == eDhwMode.Economy;
+    var value = mode == eDhwMode.TimeBased;
 
     value = value && HpCascadeHelper.HasTimeProgTemperatures(config);
 
@@ -225,13 +225,13 @@ public class HpCascadeDhwSettingsViewModel
     {
     // An invalid mode still shows the manual set point, so the screen always has an editable value
     // when the configuration has set points.
-    var value = mode == eDhwMode.HPOnlyManualDhw || mode == eDhwMode.HPOnlyManualNoStorageDhw || mode == eDhwMode.Timer || EnumUtils.IsInvalid(mode);
+    var value = mode == eDhwMode.AlwaysActive || mode == eDhwMode.Green || mode == eDhwMode.Disabled || EnumUtils.IsInvalid(mode);
 
     value = value && HpCascadeHelper.HasTemperatureSetPoints(config);
 
     // Economy overrides the mode and set-point checks above: manual shows in Economy only for the
     // AerWater configuration, even though Economy also shows comfort and reduced.
-    if(mode == eDhwMode.Economy)
+    if(mode == eDhwMode.TimeBased)
       value = config == eHpCascadeConfig.AerWater;
 
     return value;

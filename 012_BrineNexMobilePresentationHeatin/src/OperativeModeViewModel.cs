@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
          var localTime = PlantLocalTime();
 
-         IsOn.Value = plantData.PlantMode.Value != ePlantMode.PlantModeOff;
+         IsOn.Value = plantData.PlantMode.Value != ePlantMode.Off;
          // A missing holiday date falls back to the converter's time reference before being
          // compared with the plant's local date, so IsHoliday needs both a plant that is on and a
          // date of today or later.
@@ -108,16 +108,16 @@ namespace BrineNex.Mobile.Presentation.Heating
          {
             switch(plantData.PlantMode.Value)
             {
-               case ePlantMode.WinterMode:
+               case ePlantMode.Winter:
                   Mode.Value = eOperMode.Winter;
                   break;
-               case ePlantMode.SummerMode:
+               case ePlantMode.Summer:
                   Mode.Value = eOperMode.Summer;
                   break;
-               case ePlantMode.HeatOnly:
+               case ePlantMode.HeatingOnly:
                   Mode.Value = eOperMode.Heating;
                   break;
-               case ePlantMode.PlantModeOff:
+               case ePlantMode.Off:
                   Mode.Value = eOperMode.Off;
                   break;
                default:
@@ -166,7 +166,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                case eOperMode.Cooling:
                   // Cooling picks its operation from the plant's allowed modes: plants that allow
                   // HeatAndCool get the cooling operation, all others the cooling-only one.
-                  if(Database._.PlantData.Get(AppState._.CurrentGatewayId).PlantMode.AllowedOptions.Contains(ePlantMode.HeatAndCool))
+                  if(Database._.PlantData.Get(AppState._.CurrentGatewayId).PlantMode.AllowedOptions.Contains(ePlantMode.Cooling))
                   {
                      operation = new SetCoolingAsyncOperation(AppState._.TakeSnapshot());
                   }
@@ -233,7 +233,7 @@ namespace BrineNex.Mobile.Presentation.Heating
          yield return eOperMode.Winter;
          yield return eOperMode.Summer;
          if(plantData.PlantMode.IsCoolingSupported()) yield return eOperMode.Cooling;
-         if(plantData.PlantMode.AllowedOptions.Contains(ePlantMode.HeatOnly)) yield return eOperMode.Heating;
+         if(plantData.PlantMode.AllowedOptions.Contains(ePlantMode.HeatingOnly)) yield return eOperMode.Heating;
          yield return eOperMode.Off;
          // Holiday is offered only while IsOn is true, and IsOn holds the value from the last
          // refresh.

@@ -304,7 +304,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 this.UserMessage.Show(
                     this.PlantSettingsTextProvider._.MsgAttemptedOperationWithReducedControl,
                     this.PlantSettingsTextProvider._.AttemptedOperationWithReducedControlNotification,
-                    UserMessage.eIcon.Warning);
+                    UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning);
             }
 
             // The equality check comes after the warning, so the warning also appears when the

@@ -304,11 +304,11 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 if (m_lastChangedIsComfort)
                 {
-                    ObservablePropertyHelper.Show(UserMessage, TextProvider.Value.MsgComfortTempMustBeHigherThanReducedTemp, UserMessage.eIcon.Error, UserMessage.eStyle.Ok);
+                    ObservablePropertyHelper.Show(UserMessage, TextProvider.Value.MsgComfortTempMustBeHigherThanReducedTemp, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
                 }
                 else
                 {
-                    ObservablePropertyHelper.Show(UserMessage, TextProvider.Value.MsgReducedTempMustBeLowerThanComfortTemp, UserMessage.eIcon.Error, UserMessage.eStyle.Ok);
+                    ObservablePropertyHelper.Show(UserMessage, TextProvider.Value.MsgReducedTempMustBeLowerThanComfortTemp, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
                 }
                 return;
             }
@@ -332,8 +332,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 // Done is only set once the user acknowledges the message. The save below is
                 // queued whether or not the message was shown.
                 var confirm = new UserMessage(txt)
-                    .WithIcon(UserMessage.eIcon.Error)
-                    .WithStyle(UserMessage.eStyle.Ok)
+                    .WithIcon(UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error)
+                    .WithStyle(UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup)
                     .WithOkAction(() => Done.Value = true);
 
                 UserMessage.Value = confirm;

@@ -56,9 +56,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
                 // A function that is enabled but whose zone is not on its time program counts as
                 // NotActive, not Running. For example, pre-heating on while the zone is in any
                 // other mode shows NotActive.
-                if (ZoneMode == eZoneMode.Time_Program && eh)
+                if (ZoneMode == eZoneMode.TimeProg && eh)
                     PreHeatingState.Value = eSmartFunctionState.Running;
-                else if (ZoneMode != eZoneMode.Time_Program && eh)
+                else if (ZoneMode != eZoneMode.TimeProg && eh)
                     PreHeatingState.Value = eSmartFunctionState.NotActive;
                 else
                     PreHeatingState.Value = eSmartFunctionState.Off;
@@ -73,9 +73,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
                 if (m_pilotOn == null)
                     return;
 
-                if (m_pilotOn.ValueAsBoolean() && ZoneMode == eZoneMode.Time_Program)
+                if (m_pilotOn.ValueAsBoolean() && ZoneMode == eZoneMode.TimeProg)
                     SmartSchedulingState.Value = eSmartFunctionState.Running;
-                else if (m_pilotOn.ValueAsBoolean() && ZoneMode != eZoneMode.Time_Program)
+                else if (m_pilotOn.ValueAsBoolean() && ZoneMode != eZoneMode.TimeProg)
                     SmartSchedulingState.Value = eSmartFunctionState.NotActive;
                 else
                     SmartSchedulingState.Value = eSmartFunctionState.Off;
@@ -204,9 +204,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
         /// </summary>
         public async Task ChangeZoneModeToTimeProgAsync()
         {
-            if (ZoneMode.Value != eZoneMode.Time_Program)
+            if (ZoneMode.Value != eZoneMode.TimeProg)
             {
-                var uv = SetDataItem.New(m_zoneMode, (int)eZoneMode.Time_Program);
+                var uv = SetDataItem.New(m_zoneMode, (int)eZoneMode.TimeProg);
 
                 await DataItemService._.SetItems(AppState._.AuthToken, AppState._.CurrentGatewayId, new List<SetDataItem> { uv }, System.Threading.CancellationToken.None);
             }

@@ -134,7 +134,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         protected virtual void _RefreshGalevo(PlantFeatures features, Plant plant)
         {
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 var plantData = Database.@_.PlantData.Get(plant.GatewayId);
 
@@ -235,7 +235,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // the ids this view displays.
             if (!(e.Value is DataItem item)) { return; }
 
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 switch (item.ItemId)
                 {
@@ -319,7 +319,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             // These ids must match the ones watched in _OnEntityAddedOrUpdated, or reloads and
             // expiry checks drift from what triggers a refresh.
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 yield return eDataItemId.DhwTimeProgComfortTemp;
                 yield return eDataItemId.DhwTimeProgEconomyTemp;
@@ -369,7 +369,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             var firstAppStateSnapshot = AppState.@_.TakeSnapshot(m_zone);
 
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 OperationQueue.@_.Enqueue(
                     new SetDhwTemperatureAsyncOperation(

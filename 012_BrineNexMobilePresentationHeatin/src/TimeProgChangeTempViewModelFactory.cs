@@ -17,22 +17,22 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             switch (progId)
             {
-                case eProgId.ProgOne:
-                case eProgId.ProgTwo:
-                case eProgId.ProgThree:
-                case eProgId.ProgFour:
-                case eProgId.ProgFive:
-                case eProgId.ProgSix:
-                case eProgId.ProgSeven:
-                case eProgId.ProgLegio:
-                case eProgId.ProgLegio2:
-                case eProgId.ProgLegio3:
-                case eProgId.ProgFracProg1:
-                case eProgId.ProgFracProg2:
-                case eProgId.ProgTAR:
+                case eProgId.ChZn1:
+                case eProgId.ChZn2:
+                case eProgId.ChZn3:
+                case eProgId.ChZn4:
+                case eProgId.ChZn5:
+                case eProgId.ChZn6:
+                case eProgId.Dhw:
+                case eProgId.CoolZn1:
+                case eProgId.CoolZn2:
+                case eProgId.CoolZn3:
+                case eProgId.CoolZn4:
+                case eProgId.CoolZn5:
+                case eProgId.CoolZn6:
                     return new TimeProgChangeTempViewModel(progId);
-                case eProgId.ProgBufferComfort:
-                case eProgId.ProgBufferECO:
+                case eProgId.Extra1:
+                case eProgId.Extra2:
                     return new BufferTimeProgChangeTempViewModel(progId);
                 default:
                     throw new ArgumentOutOfRangeException("progId");

@@ -62,7 +62,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var plant = Database.Value.Plants.Get(gatewayId);
 			if (plant.IsBsb)
 			{
-				if (ProgId == eProgId.DhwTimeProg)
+				if (ProgId == eProgId.Dhw)
 				{
 					var entity = Database.Value.BsbPlantData.TryGet(gatewayId);
 					// On BSB plants only the age of the plant or zone data decides, replacing the
@@ -79,7 +79,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			{
 				var itemIds = new System.Collections.Generic.List<eDataItemId>();
 
-				if (ProgId == eProgId.DhwTimeProg)
+				if (ProgId == eProgId.Dhw)
 				{
 					var hasSlp = Database.Value.PlantFeatures.Get(gatewayId).HasSlp.ValueOrDefault();
 					if (hasSlp)
@@ -194,7 +194,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			{
 				// Changes to temperatures and pre-heating are grouped together; the refresh they
 				// cause only keeps effect in two-state mode.
-				if (ProgId == eProgId.DhwTimeProg)
+				if (ProgId == eProgId.Dhw)
 				{
 					var hasSlp = Database.Value.PlantFeatures.Get(currentGatewayId).HasSlp.ValueOrDefault();
 					if (hasSlp)
@@ -257,7 +257,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var timeProg = Database.Value.TimeProgs.GetOrDefault(gatewayId, ProgId);
 
 			// @formatter:off
-			if (timeProg.WeeklyPlan.Mode == eTimeProgMode.TwoState)
+			if (timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
 			{
 				// In continuous mode the temperatures come from the plan itself, so a setpoint
 				// change needs no redraw.
@@ -344,7 +344,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			// To avoid flickering, we want to apply changes made by the user not to 
 			// get undone by refresh process - at least until timeprog did not change
 
-			IsComfortOrReducedMode.Value = timeProg.WeeklyPlan.Mode == eTimeProgMode.TwoState;
+			IsComfortOrReducedMode.Value = timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced;
 
 			// The flag is set even if a refresh throws, and then cleared when the block is
 			// disposed.
@@ -402,7 +402,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			BsbZoneData zdata = null;
 
 			// @formatter:off
-			if (ProgId == eProgId.DhwTimeProg)
+			if (ProgId == eProgId.Dhw)
 			{
 				IsCooling.Value = false;
 				IsReadOnly.Value = plantData.IsDhwProgReadOnly;
@@ -431,10 +431,10 @@ namespace BrineNex.Mobile.Presentation.Heating
 			// @formatter:on
 
 			var weeklyPlan = timeProg.WeeklyPlan;
-			if (weeklyPlan.Mode == eTimeProgMode.TwoState)
+			if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
 			{
 				// @formatter:off
-				if (ProgId == eProgId.DhwTimeProg)
+				if (ProgId == eProgId.Dhw)
 				{
 					ComfortTemp.Value = Convert.ToDecimal(plantData.DhwComfortTemp.Value);
 					ReducedTemp.Value = Convert.ToDecimal(plantData.DhwReducedTemp.Value);
@@ -538,7 +538,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			// @formatter:off
 			HasReducedTemp = _HasReducedTemp(features);
 
-			if (ProgId != eProgId.DhwTimeProg)
+			if (ProgId != eProgId.Dhw)
 			{
 				var zoneData = Database.Value.ZoneData.TryGet(gatewayId, m_zone);
 				if (zoneData != null)
@@ -561,7 +561,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 						{
 							// The data item replaces the zone flag, but counts only when the zone
 							// mode is manual with pilot.
-							PilotOn.Value = pilotDataItem.ValueAsBoolean() && zoneData.Mode.Value == eZoneMode.ManualWithPilot;
+							PilotOn.Value = pilotDataItem.ValueAsBoolean() && zoneData.Mode.Value == eZoneMode.TimeProg;
 						}
 
 						var showSmartCard = _ShowSmartCard(plantData.PlantMode.Value, zoneData.Mode.Value, isHoliday);
@@ -571,7 +571,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				}
 			}
 
-			if (ProgId == eProgId.DhwTimeProg)
+			if (ProgId == eProgId.Dhw)
 			{
 				CanSwitchTimeProg.Value = false;
 				IsCooling.Value = false;
@@ -584,7 +584,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var weeklyPlan = timeProg.WeeklyPlan;
 
 			if (features.HasVirtualZones 
-				&& ProgId != eProgId.DhwTimeProg)
+				&& ProgId != eProgId.Dhw)
 			{
 				var dataItemId = VirtualZonesHelper.Value.KnobDataItem(AppState.Value.CurrentGatewayId, m_zone);
 				// Zones with virtual zones can change temperatures only when the knob uses one of
@@ -592,14 +592,14 @@ namespace BrineNex.Mobile.Presentation.Heating
 				CanChangeTemperatures.Value = dataItemId == eDataItemId.Param_EP3_ZoneVirtualThermostat1SetPoint
 					|| dataItemId == eDataItemId.Param_EP3_ZoneVirtualThermostat2SetPoint;
 
-				if (weeklyPlan.Mode == eTimeProgMode.Continuous)
+				if (weeklyPlan.Mode == eTimeProgMode.TempRange)
 				{
 					CanChangeTemperatures.Value = false;
 				}
 			}
 			else
 			{
-				CanChangeTemperatures.Value = weeklyPlan.Mode == eTimeProgMode.TwoState;
+				CanChangeTemperatures.Value = weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced;
 			}
 
 			if (ProgIdHelper.IsBufferProg(ProgId))
@@ -608,10 +608,10 @@ namespace BrineNex.Mobile.Presentation.Heating
 				CanChangeTemperatures.Value = true;
 			}
 
-			if (weeklyPlan.Mode == eTimeProgMode.TwoState)
+			if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
 			{
 				// @formatter:off
-				if (ProgId == eProgId.DhwTimeProg)
+				if (ProgId == eProgId.Dhw)
 				{
 					if (features.HasSlp.ValueOrDefault())
 					{

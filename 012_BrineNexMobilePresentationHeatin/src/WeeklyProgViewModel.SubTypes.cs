@@ -256,7 +256,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     .WithId("191019171327")
                     .IsNotNull(dailyPlan)
                     .WithId("191019172843")
-                    .IsTrue(dailyPlan.WeeklyPlan.Mode == eTimeProgMode.TwoState)
+                    .IsTrue(dailyPlan.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                     .WithId("191019171531")
                     .IsTrue(dailyPlan.Slices.All(x => x.TemperatureId == 0 || x.TemperatureId == 1));
 
@@ -314,7 +314,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     .WithId("191019171327")
                     .IsNotNull(dailyPlan)
                     .WithId("191019172918")
-                    .IsTrue(dailyPlan.WeeklyPlan.Mode == eTimeProgMode.Continuous)
+                    .IsTrue(dailyPlan.WeeklyPlan.Mode == eTimeProgMode.TempRange)
                     .WithId("191020060727")
                     .IsTrue(EnumUtils.IsValid(measurementSystem));
 
@@ -380,7 +380,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     // half a minute; 0.33334 of a day gives 480 minutes.
                     var to = from.Add(_Duration(quota));
 
-                    if (weeklyPlan.Mode == eTimeProgMode.TwoState)
+                    if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                     {
                         dailyPlan.Add(from, to, quota.IsComfort ? 1 : 0);
                     }

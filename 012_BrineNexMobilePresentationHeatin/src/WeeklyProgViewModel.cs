@@ -138,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 			// Pilot wire applies only to zone programs shown live, never to the hot-water program
 			// or to a preview.
-			if (!isScenarioPreview && progId != eProgId.DhwTimeProg)
+			if (!isScenarioPreview && progId != eProgId.Dhw)
             {
                 var features = Database.Value.PlantFeatures.Get(gatewayId);
 
@@ -715,7 +715,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				var op = new SetBsbTimeProgAsyncOperation(appState, timeProg);
 				OperationQueue.Value.Enqueue(op);
 			}
-			else if (ProgId == eProgId.DhwTimeProg)
+			else if (ProgId == eProgId.Dhw)
 			{
 				var op = new SetDhwTimeProgAsyncOperation(appState, timeProg);
 				OperationQueue.Value.Enqueue(op);
@@ -774,7 +774,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			// --------------------------------------------------------------------------------
 			// code
 			// --------------------------------------------------------------------------------
-			if (timeProg.WeeklyPlan.Mode == eTimeProgMode.TwoState)
+			if (timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
 			{
 				// In two-state mode the timebar uses the current comfort and reduced temperatures;
 				// continuous mode takes temperatures from the plan itself.
@@ -792,7 +792,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		private void _SwitchToHeating([NotNull] [ItemCanBeNull] Object[] obj)
 		{
 			// @formatter:off
-			if (ProgId.ToKind() == eTimeProgKind.Heating)
+			if (ProgId.ToKind() == eTimeProgKind.Ch)
 			{
 				return;
 			}
@@ -815,7 +815,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		private void _SwitchToCooling([NotNull] [ItemCanBeNull] Object[] obj)
 		{
 			// @formatter:off
-			if (ProgId.ToKind() == eTimeProgKind.Cooling)
+			if (ProgId.ToKind() == eTimeProgKind.Cool)
 			{
 				return;
 			}

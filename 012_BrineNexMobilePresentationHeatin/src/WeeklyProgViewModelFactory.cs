@@ -17,22 +17,22 @@ namespace BrineNex.Mobile.Presentation.Heating
     {
       switch (progId)
       {
-        case eProgId.Zone1RIS:
-        case eProgId.Zone2RIS:
-        case eProgId.ZoneRipCh:
-        case eProgId.ZoneRipR:
-        case eProgId.WaterInlet:
-        case eProgId.SlpHeatup:
-        case eProgId.ChCentral:
-        case eProgId.Zone1:
-        case eProgId.Zone2:
-        case eProgId.Zone3:
-        case eProgId.Zone4:
-        case eProgId.Zone5:
-        case eProgId.Zone6:
+        case eProgId.ChZn1:
+        case eProgId.ChZn2:
+        case eProgId.ChZn3:
+        case eProgId.ChZn4:
+        case eProgId.ChZn5:
+        case eProgId.ChZn6:
+        case eProgId.Dhw:
+        case eProgId.CoolZn1:
+        case eProgId.CoolZn2:
+        case eProgId.CoolZn3:
+        case eProgId.CoolZn4:
+        case eProgId.CoolZn5:
+        case eProgId.CoolZn6:
           return new WeeklyProgViewModel(progId, false);
-        case eProgId.Buffer1:
-        case eProgId.Buffer2:
+        case eProgId.Extra1:
+        case eProgId.Extra2:
           return new BufferWeeklyProgViewModel(progId, false);
         // Any id not listed above throws, so a new program id must be added here and in
         // CreateScenarioPreview.
@@ -48,22 +48,22 @@ namespace BrineNex.Mobile.Presentation.Heating
     {
       switch (progId)
       {
-        case eProgId.Zone1RIS:
-        case eProgId.Zone2RIS:
-        case eProgId.ZoneRipCh:
-        case eProgId.ZoneRipR:
-        case eProgId.WaterInlet:
-        case eProgId.SlpHeatup:
-        case eProgId.ChCentral:
-        case eProgId.Zone1:
-        case eProgId.Zone2:
-        case eProgId.Zone3:
-        case eProgId.Zone4:
-        case eProgId.Zone5:
-        case eProgId.Zone6:
+        case eProgId.ChZn1:
+        case eProgId.ChZn2:
+        case eProgId.ChZn3:
+        case eProgId.ChZn4:
+        case eProgId.ChZn5:
+        case eProgId.ChZn6:
+        case eProgId.Dhw:
+        case eProgId.CoolZn1:
+        case eProgId.CoolZn2:
+        case eProgId.CoolZn3:
+        case eProgId.CoolZn4:
+        case eProgId.CoolZn5:
+        case eProgId.CoolZn6:
           return new WeeklyProgViewModel(progId, true);
-        case eProgId.Buffer1:
-        case eProgId.Buffer2:
+        case eProgId.Extra1:
+        case eProgId.Extra2:
           return new BufferWeeklyProgViewModel(progId, true);
         default:
           throw new ArgumentOutOfRangeException("progId");

@@ -351,10 +351,10 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         case eZoneMode.Manual:
         // Antifreeze is shown as Manual.
-        case eZoneMode.Antifreez:
+        case eZoneMode.ManualNight:
           return eMode.Manual;
 
-        case eZoneMode.Timed:
+        case eZoneMode.TimeProg:
           if (pilotOn)
           {
             return eMode.Smart;
@@ -371,9 +371,9 @@ namespace BrineNex.Mobile.Presentation.Heating
     {
       switch (mode)
       {
-        case eDhwMode.Off:
+        case eDhwMode.Disabled:
           return eMode.Off;
-        case eDhwMode.Timed:
+        case eDhwMode.TimeBased:
           return eMode.Program;
         default:
           return eMode.Manual;
@@ -399,7 +399,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     {
       switch (mode)
       {
-        case eSlpManualOrProgram.Off:
+        case eSlpManualOrProgram.Disabled:
           return eMode.Off;
         case eSlpManualOrProgram.Program:
           return eMode.Program;

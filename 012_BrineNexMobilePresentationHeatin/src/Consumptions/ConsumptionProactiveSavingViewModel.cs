@@ -98,13 +98,13 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
       UnitOfMeasure.Value = m_plant.MeasurementSystem;
 
-      CorF = UnitOfMeasure.Value == eMeasurementSystem.International ? "°C" : "°F";
+      CorF = UnitOfMeasure.Value == eMeasurementSystem.Metric ? "°C" : "°F";
       // Thresholds are given in the plant's unit: 10/20/18 °C map to 50/68/64 °F. The 10 is a
       // difference added to the hot-water recommendation, so in Fahrenheit it becomes 50 rather
       // than 18.
-      Celsius10 = UnitOfMeasure == eMeasurementSystem.International ? 10 : 50;
-      Celsius20 = UnitOfMeasure == eMeasurementSystem.International ? 20 : 68;
-      Celsius18 = UnitOfMeasure == eMeasurementSystem.International ? 18 : 64;
+      Celsius10 = UnitOfMeasure == eMeasurementSystem.Metric ? 10 : 50;
+      Celsius20 = UnitOfMeasure == eMeasurementSystem.Metric ? 20 : 68;
+      Celsius18 = UnitOfMeasure == eMeasurementSystem.Metric ? 18 : 64;
 
       // The recommendation is computed once, on the first refresh with a zero value, and kept
       // afterwards unless reset to zero.
@@ -183,7 +183,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
       {
         // First throws if any zone has no ZoneData; every zone must be in Time mode for the state
         // to hold.
-        isProg = isProg && zoneData.First(x => x.ZoneNumber == zone.ZoneNumber).Mode.Value == eZoneMode.Time;
+        isProg = isProg && zoneData.First(x => x.ZoneNumber == zone.ZoneNumber).Mode.Value == eZoneMode.TimeProg;
       }
 
       ProgState.Value = isProg;
@@ -236,16 +236,16 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
       switch (m_plant.Location.CountryCode)
       {
         case "DE":
-          return m_plant.MeasurementSystem == eMeasurementSystem.International ? 60 : 140;
+          return m_plant.MeasurementSystem == eMeasurementSystem.Metric ? 60 : 140;
 
         case "DK":
-          return m_plant.MeasurementSystem == eMeasurementSystem.International ? 50 : 120;
+          return m_plant.MeasurementSystem == eMeasurementSystem.Metric ? 50 : 120;
 
         case "NL":
-          return m_plant.MeasurementSystem == eMeasurementSystem.International ? 55 : 130;
+          return m_plant.MeasurementSystem == eMeasurementSystem.Metric ? 55 : 130;
 
         default:
-          return m_plant.MeasurementSystem == eMeasurementSystem.International ? 48 : 118;
+          return m_plant.MeasurementSystem == eMeasurementSystem.Metric ? 48 : 118;
       }
     }
 
@@ -441,7 +441,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         // null keeps the current setting.
         if (ProgState.Value || comfortTemp > DhwRecommendedTemp.Value + Celsius10 || economyTemp > DhwRecommendedTemp.Value)
         {
-          var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.TimeProgCombo, newComfortTemp ?? comfortTemp, newEconomyTemp ?? economyTemp);
+          var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.TimeProg, newComfortTemp ?? comfortTemp, newEconomyTemp ?? economyTemp);
 
           OperationQueue._.Enqueue(op);
 
@@ -455,7 +455,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         if (ProgState.Value || cachedLogic > DhwRecommendedTemp.Value)
         {
           {
-            var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.Dhw, newDhwTemp ?? cachedLogic);
+            var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.Manual, newDhwTemp ?? cachedLogic);
 
             OperationQueue._.Enqueue(op);
 

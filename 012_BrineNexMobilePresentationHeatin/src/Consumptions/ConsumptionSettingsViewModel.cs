@@ -282,7 +282,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 // Only units that the converter for the current gas type can reach from
                 // kilowatt-hours are offered as options.
                 var options = EnumHelper<eGasEnergyUnit>.Values.
-                                Where(x => converter.CanConvert(eGasEnergyUnit.KiloWattHour, x)).
+                                Where(x => converter.CanConvert(eGasEnergyUnit.kWh, x)).
                                 ToArray().
                                 ToDictionary(x =>
                                {
@@ -327,9 +327,9 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             var lastLogin = Database._.Logins.TryGetMostRecent();
             return new ConsumptionSettings
             {
-                Currency = lastLogin.CountryCode.GetDefaultCurrency().GetOrElse(eCurrency.EUR),
-                GasType = eGasType.Natural,
-                GasEnergyUnit = eGasEnergyUnit.SquareMetre,
+                Currency = lastLogin.CountryCode.GetDefaultCurrency().GetOrElse(eCurrency.Euro),
+                GasType = eGasType.NaturalGas,
+                GasEnergyUnit = eGasEnergyUnit.m3,
                 GatewayId = gatewayId,
                 LastUpdate = Clock._.Now
             };

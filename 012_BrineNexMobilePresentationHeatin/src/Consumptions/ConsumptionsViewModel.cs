@@ -133,21 +133,21 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 // pump plants list electricity only. Any other plant lists gas.
                 if (HpCascadeHelper.IsHybridSystemForConsumptions(features))
                 {
-                    list.Add(eEnergy.Electricity);
+                    list.Add(eEnergy.ConsumedElectricity);
                     if (features.HasBoiler)
-                        list.Add(eEnergy.Gas);
+                        list.Add(eEnergy.ConsumedGas);
                 }
                 else if (HpCascadeHelper.IsHpSystemForConsumptions(features))
-                    list.Add(eEnergy.Electricity);
+                    list.Add(eEnergy.ConsumedElectricity);
                 else
-                    list.Add(eEnergy.Gas);
+                    list.Add(eEnergy.ConsumedGas);
 
                 if (features.HasSolar)
-                    list.Add(eEnergy.Solar);
+                    list.Add(eEnergy.ProducedSolar);
 
                 // Ventilation appears only for a VMC that is also R2.
                 if (features.HasVmc && features.IsVmcR2)
-                    list.Add(eEnergy.Ventilation);
+                    list.Add(eEnergy.VmcElectricity);
 
                 Energies.Value = list;
             }

@@ -71,28 +71,28 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             // This period block replaces the feature-based usage set for LastMonths. For the
             // current period it only adds the ventilation filter. So the feature checks above
             // decide the usages only for the current period.
-            if ( period == eEnergyAccountPeriod.LastMonths )
+            if ( period == eEnergyAccountPeriod.LastMonth )
             {
                 if ( Energy == eEnergy.VmcElectricity )
                 {
-                    set = new HashSet<eEnergyUsage> { eEnergyUsage.VmcOperation, eEnergyUsage.VmcElectricity }; // (vmc R2) 
+                    set = new HashSet<eEnergyUsage> { eEnergyUsage.CoolVmcElec, eEnergyUsage.ChVmcElec }; // (vmc R2) 
                 }
                 else
                 {
-                    set = new HashSet<eEnergyUsage> { eEnergyUsage.Ch, eEnergyUsage.Cool, eEnergyUsage.Dhw };
+                    set = new HashSet<eEnergyUsage> { eEnergyUsage.Ch, eEnergyUsage.Cooling, eEnergyUsage.Dhw };
                 }
             }
             else
             {
                 if ( Energy == eEnergy.VmcElectricity )
                 {
-                    set = new HashSet<eEnergyUsage> { eEnergyUsage.VmcOperation, eEnergyUsage.VmcElectricity };
+                    set = new HashSet<eEnergyUsage> { eEnergyUsage.CoolVmcElec, eEnergyUsage.ChVmcElec };
                 }
                 else
                 {
                     // Ventilation usages are removed so they never enter the gas or electricity
                     // donut. They are shown only when Energy is VmcElectricity.
-                    var vmcSet = new HashSet<eEnergyUsage> { eEnergyUsage.VmcOperation, eEnergyUsage.VmcElectricity };
+                    var vmcSet = new HashSet<eEnergyUsage> { eEnergyUsage.CoolVmcElec, eEnergyUsage.ChVmcElec };
                     set = set.Where( x => !vmcSet.Contains( x ) ).ToHashSet();
                 }
             }
@@ -110,7 +110,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     // On API version 8 and later, boiler electricity comes only from the two
                     // dedicated boiler-electricity usages. Those usages map to no series, so they
                     // never reach the donut.
-                    if ( account.Usage == eEnergyUsage.CondensationBoilerElectricity || account.Usage == eEnergyUsage.HybridCondensationBoilerElectricity )
+                    if ( account.Usage == eEnergyUsage.ChBoilerElec || account.Usage == eEnergyUsage.DhwBoilerElec )
                     {
                         boilerElectricity += account.Electric;
                         isBoilerVisible = true;
@@ -205,10 +205,10 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
             if ( plant.MqttApiVersion >= 8 )
             {
-                yield return new KeyValuePair<eEnergyAccountPeriod, string>( eEnergyAccountPeriod.Current, MonthNameHelper.LocalizedAbbrMonthName( currentMonth ) );
+                yield return new KeyValuePair<eEnergyAccountPeriod, string>( eEnergyAccountPeriod.CurrentMonth, MonthNameHelper.LocalizedAbbrMonthName( currentMonth ) );
             }
 
-            yield return new KeyValuePair<eEnergyAccountPeriod, string>(eEnergyAccountPeriod.LastMonths, MonthNameHelper.LocalizedAbbrMonthName( lastMonth ));
+            yield return new KeyValuePair<eEnergyAccountPeriod, string>(eEnergyAccountPeriod.LastMonth, MonthNameHelper.LocalizedAbbrMonthName( lastMonth ));
         }
 
         /// <summary>
@@ -221,38 +221,38 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             switch ( usage )
             {
                 case eEnergyUsage.Ch:
-                case eEnergyUsage.HybridHp:
-                case eEnergyUsage.HybridHpElectricHeater:
-                case eEnergyUsage.HybridHpBoiler:
-                case eEnergyUsage.HybridHpElectricHeaterSecondZone:
-                case eEnergyUsage.HybridHpBoilerSecondZone:
+                case eEnergyUsage.ChHeatingPumpElec:
+                case eEnergyUsage.ChResistorElec:
+                case eEnergyUsage.ChBoilerGas:
+                case eEnergyUsage.ChHpResAggr:
+                case eEnergyUsage.ChHpGas:
                     return eChartSeries.Ch;
-                case eEnergyUsage.HybridHpSlp:
+                case eEnergyUsage.DhwHeatingPumpElec:
                 case eEnergyUsage.Dhw:
-                case eEnergyUsage.HybridHpSlpElectricHeater:
-                case eEnergyUsage.HybridHpSlpBoiler:
-                case eEnergyUsage.HybridHpSlpElectricHeaterSecondZone:
-                case eEnergyUsage.HybridHpSlpBoilerSecondZone:
+                case eEnergyUsage.DhwResistorElec:
+                case eEnergyUsage.DhwBoilerGas:
+                case eEnergyUsage.DhwHpResAggr:
+                case eEnergyUsage.DhwHpGas:
                     return eChartSeries.Dhw;
-                case eEnergyUsage.Cool:
+                case eEnergyUsage.Cooling:
                     return eChartSeries.Cool;
-                case eEnergyUsage.BoilerHp:
-                case eEnergyUsage.BoilerMicrohp:
-                case eEnergyUsage.BoilerMicrohpSlp:
-                case eEnergyUsage.BoilerCh:
-                case eEnergyUsage.BoilerSlpMini:
-                case eEnergyUsage.BoilerSlp:
-                case eEnergyUsage.BoilerSlpAbitare:
-                case eEnergyUsage.BoilerChMini:
+                case eEnergyUsage.ProdChHeatingPump:
+                case eEnergyUsage.ProdDhwHeatingPump:
+                case eEnergyUsage.ProdCoolHeatingPump:
+                case eEnergyUsage.ProdChBoiler:
+                case eEnergyUsage.ProdChResitor:
+                case eEnergyUsage.ProdDhwBoiler:
+                case eEnergyUsage.ProdDhwResistor:
+                case eEnergyUsage.ProdSolar:
                     return EnumHelper<eChartSeries>.Invalid; //  Disable filtering by Product (Hp/Ch/etc) on Activity screen
-                case eEnergyUsage.VmcElectricity:
+                case eEnergyUsage.ChVmcElec:
                     // Ventilation usages reuse the Ch and Cool slices so the ventilation donut has
                     // two segments.
                     return eChartSeries.Ch;
-                case eEnergyUsage.VmcOperation:
+                case eEnergyUsage.CoolVmcElec:
                     return eChartSeries.Cool;
-                case eEnergyUsage.CondensationBoilerElectricity:
-                case eEnergyUsage.HybridCondensationBoilerElectricity:
+                case eEnergyUsage.ChBoilerElec:
+                case eEnergyUsage.DhwBoilerElec:
                     return EnumHelper<eChartSeries>.Invalid;
                 default:
                     throw new ArgumentOutOfRangeException( nameof( usage ) );
@@ -269,23 +269,23 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             {
                 if ( features.HasBoiler )
                 {
-                    yield return eEnergyUsage.HybridHpBoiler;
+                    yield return eEnergyUsage.ChBoilerGas;
 
                     if ( !( features.IsDhwHidden ?? false ) )
-                        yield return eEnergyUsage.HybridHpSlpBoiler;
+                        yield return eEnergyUsage.DhwBoilerGas;
                 }
 
-                yield return eEnergyUsage.HybridHpElectricHeater;
-                yield return eEnergyUsage.HybridHp;
+                yield return eEnergyUsage.ChResistorElec;
+                yield return eEnergyUsage.ChHeatingPumpElec;
 
                 if ( !( features.IsDhwHidden ?? false ) )
                 {
-                    yield return eEnergyUsage.HybridHpSlp;
-                    yield return eEnergyUsage.HybridHpSlpElectricHeater;
+                    yield return eEnergyUsage.DhwHeatingPumpElec;
+                    yield return eEnergyUsage.DhwResistorElec;
                 }
 
                 if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
-                    yield return eEnergyUsage.Cool;
+                    yield return eEnergyUsage.Cooling;
             }
             else if ( features.IsHpSystem )
             {
@@ -295,7 +295,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     yield return eEnergyUsage.Dhw;
 
                 if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
-                    yield return eEnergyUsage.Cool;
+                    yield return eEnergyUsage.Cooling;
             }
             else
             {
@@ -307,8 +307,8 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
             if ( features.HasVmc && features.IsVmcR2 )
             {
-                yield return eEnergyUsage.VmcElectricity;
-                yield return eEnergyUsage.VmcOperation;
+                yield return eEnergyUsage.ChVmcElec;
+                yield return eEnergyUsage.CoolVmcElec;
             }
         }
 
@@ -320,49 +320,49 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         {
             if ( features.HasSlp.ValueOrDefault() )
             {
-                yield return eEnergyUsage.HybridHpSlp;
-                yield return eEnergyUsage.HybridHpSlpElectricHeater;
+                yield return eEnergyUsage.DhwHeatingPumpElec;
+                yield return eEnergyUsage.DhwResistorElec;
             }
 
             if ( HpCascadeHelper.IsHybridSystemForConsumptions( features ) )
             {
                 if ( features.HasBoiler )
                 {
-                    yield return eEnergyUsage.HybridHpBoiler;
-                    yield return eEnergyUsage.CondensationBoilerElectricity;
+                    yield return eEnergyUsage.ChBoilerGas;
+                    yield return eEnergyUsage.ChBoilerElec;
 
                     if ( !( features.IsDhwHidden ?? false ) )
                     {
-                        yield return eEnergyUsage.HybridHpSlpBoiler;
-                        yield return eEnergyUsage.HybridCondensationBoilerElectricity;
+                        yield return eEnergyUsage.DhwBoilerGas;
+                        yield return eEnergyUsage.DhwBoilerElec;
                     }
                 }
 
-                yield return eEnergyUsage.HybridHpBoilerSecondZone;
+                yield return eEnergyUsage.ChHpGas;
                 if ( !( features.IsDhwHidden ?? false ) )
-                    yield return eEnergyUsage.HybridHpSlpBoilerSecondZone;
+                    yield return eEnergyUsage.DhwHpGas;
 
                 if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
-                    yield return eEnergyUsage.Cool;
+                    yield return eEnergyUsage.Cooling;
             }
             else if ( HpCascadeHelper.IsHpSystemForConsumptions( features ) )
             {
-                yield return eEnergyUsage.HybridHpBoilerSecondZone;
+                yield return eEnergyUsage.ChHpGas;
                 if ( !( features.IsDhwHidden ?? false ) )
-                    yield return eEnergyUsage.HybridHpSlpBoilerSecondZone;
+                    yield return eEnergyUsage.DhwHpGas;
 
                 if (DataItemService.@_.IsCoolingSupported(features.GatewayId))
-                    yield return eEnergyUsage.Cool;
+                    yield return eEnergyUsage.Cooling;
             }
             else
             {
-                yield return eEnergyUsage.HybridHpBoiler;
-                yield return eEnergyUsage.CondensationBoilerElectricity;
+                yield return eEnergyUsage.ChBoilerGas;
+                yield return eEnergyUsage.ChBoilerElec;
 
                 if ( !( features.IsDhwHidden ?? false ) )
                 {
-                    yield return eEnergyUsage.HybridHpSlpBoiler;
-                    yield return eEnergyUsage.HybridCondensationBoilerElectricity;
+                    yield return eEnergyUsage.DhwBoilerGas;
+                    yield return eEnergyUsage.DhwBoilerElec;
                 }
             }
         }

@@ -118,15 +118,15 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
             if (m_period == eChartPeriod.Year)
             {
-                period = eSequencePeriod.Month;
+                period = eSequencePeriod.Last12Months;
             }
             else if (m_period == eChartPeriod.Month)
             {
-                period = eSequencePeriod.Week;
+                period = eSequencePeriod.Last30Days;
             }
             else
             {
-                period = eSequencePeriod.Hour;
+                period = eSequencePeriod.Last24Hours;
             }
 
             IList<Sequence> sequences;
@@ -137,7 +137,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             {
                 // Sample data is generated with the plant's features, so the tutorial shows the
                 // same series the real chart would show.
-                sequences = SequencesFillers.Value.OrderBy(x => x.ExecOrder).SelectMany(x => x.CreateSequences(feats, 1)).Where(x => x.GatewayId == gatewayId).Where(x => x.Period == eSequencePeriod.Month).ToList();
+                sequences = SequencesFillers.Value.OrderBy(x => x.ExecOrder).SelectMany(x => x.CreateSequences(feats, 1)).Where(x => x.GatewayId == gatewayId).Where(x => x.Period == eSequencePeriod.Last12Months).ToList();
             }
             else
             {
@@ -181,14 +181,14 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     // Converts the sequences in place to cost before the maximum is computed, so
                     // the axis maximum is in currency. The temperature sequence (kind Unknown) is
                     // left in its own unit.
-                    _TransformToCurrency(items.Where(x => x.Kind != eSequenceKind.Unknown), gatewayId);
+                    _TransformToCurrency(items.Where(x => x.Kind != eSequenceKind.RoomTemp), gatewayId);
                 }
 
                 var valueListByKind = items.ToDictionary(s => s.Kind, s => s.HistoricValuesOrFictitious(plant.MqttApiVersion).ToList());
 
                 // The maximum excludes the temperature sequence, because temperature is drawn on
                 // the right axis, not stacked.
-                decimal localMaxY = _CalculateMax(items.Where(x => x.Kind != eSequenceKind.Unknown));
+                decimal localMaxY = _CalculateMax(items.Where(x => x.Kind != eSequenceKind.RoomTemp));
 
                 if (ViewMode.Value == eViewMode.Currency)
                 {
@@ -203,7 +203,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     maxY = MeteringDataHelper.RoundKwh(localMaxY);
                 }
 
-                var tempSeq = items.FirstOrDefault(x => x.Kind == eSequenceKind.Unknown);
+                var tempSeq = items.FirstOrDefault(x => x.Kind == eSequenceKind.RoomTemp);
 
                 if (tempSeq is not null && tempSeq.YValues.Any())
                 {
@@ -422,14 +422,14 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         {
             switch (m_seqPeriod)
             {
-                case eSequencePeriod.Hour:
+                case eSequencePeriod.Last24Hours:
                     return item.Hour.ToString("00");
-                case eSequencePeriod.Day:
+                case eSequencePeriod.Last7Days:
                     DayOfWeek dayOfWeek = item.DayOfWeek;
                     return AppEnvironment.Value.SystemCulture.OneLetterDayOfWeek(dayOfWeek);
-                case eSequencePeriod.Week:
+                case eSequencePeriod.Last30Days:
                     return item.Day.ToString();
-                case eSequencePeriod.Month:
+                case eSequencePeriod.Last12Months:
                     return _ShortMonthName(item);
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -456,26 +456,26 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
             switch (seqPeriod)
             {
-                case eSequencePeriod.Hour:
+                case eSequencePeriod.Last24Hours:
                     minutesSpan = TimeSpan.FromHours(2);
                     break;
-                case eSequencePeriod.Day:
+                case eSequencePeriod.Last7Days:
                     minutesSpan = TimeSpan.FromDays(1);
                     break;
-                case eSequencePeriod.Week:
+                case eSequencePeriod.Last30Days:
                     // Older gateways (API below 8) deliver month-view points two days apart, newer
                     // ones one day apart. The padding step must match, or the zero points fall
                     // between real columns.
                     minutesSpan = mqttApiVersion < 8 ? TimeSpan.FromDays(2) : TimeSpan.FromDays(1);
                     break;
-                case eSequencePeriod.Month:
+                case eSequencePeriod.Last12Months:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
 
             // AddMonths is used instead of a fixed span because months differ in length.
-            if (seqPeriod == eSequencePeriod.Month)
+            if (seqPeriod == eSequencePeriod.Last12Months)
             {
                 while (true)
                 {
@@ -677,12 +677,12 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         {
             if (m_energy != eEnergy.ProducedSolar)
             {
-                yield return eSequenceKind.Unknown;
+                yield return eSequenceKind.RoomTemp;
             }
 
             if (features.HasSlp.ValueOrDefault())
             {
-                yield return eSequenceKind.Waste;
+                yield return eSequenceKind.DhwResistorElec;
             }
 
             if (features.IsHybridSystem)
@@ -693,10 +693,10 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     case eEnergy.ConsumedElectricity:
                         if (!features.IsDhwHidden.ValueOrDefault())
                         {
-                            yield return eSequenceKind.DhwIdea;
+                            yield return eSequenceKind.DhwHeatingPumpElec;
                         }
 
-                        yield return eSequenceKind.HeatingIdea;
+                        yield return eSequenceKind.ChHeatingPumpElec;
 
                         // Domestic hot water is dropped only when it is hidden and no DHW boiler
                         // is present.
@@ -725,7 +725,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 switch (m_energy)
                 {
                     case eEnergy.ConsumedElectricity:
-                        yield return eSequenceKind.Heating;
+                        yield return eSequenceKind.Ch;
 
                         if (features.IsDhwHidden.ValueOrDefault() && !features.IsDhwBoilerPresent.ValueOrDefault())
                         {
@@ -747,7 +747,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
                         if (features.HasVmc)
                         {
-                            yield return eSequenceKind.Vmc;
+                            yield return eSequenceKind.ChVmcElec;
                         }
 
                         break;
@@ -760,7 +760,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 switch (m_energy)
                 {
                     case eEnergy.ConsumedGas:
-                        yield return eSequenceKind.Heating;
+                        yield return eSequenceKind.Ch;
 
                         if (features.IsDhwHidden.ValueOrDefault())
                         {
@@ -774,7 +774,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
                         if (_IsCoolingSupported(features.GatewayId))
                         {
-                            yield return eSequenceKind.Cooling;
+                            yield return eSequenceKind.Cool;
                         }
 
                         break;
@@ -796,12 +796,12 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         {
             if (m_energy != eEnergy.ProducedSolar)
             {
-                yield return eSequenceKind.Unknown;
+                yield return eSequenceKind.RoomTemp;
             }
 
             if (features.HasSlp.ValueOrDefault())
             {
-                yield return eSequenceKind.Waste;
+                yield return eSequenceKind.DhwResistorElec;
             }
 
             if (HpCascadeHelper.IsHybridSystemForConsumptions(features))
@@ -811,21 +811,21 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     case eEnergy.ConsumedGas:
                         if (!features.IsDhwHidden.ValueOrDefault())
                         {
-                            yield return eSequenceKind.WinterConsumption;
+                            yield return eSequenceKind.ChBoilerGas;
                         }
 
-                        yield return eSequenceKind.HeatingIdea;
+                        yield return eSequenceKind.ChHeatingPumpElec;
 
                         if (features.IsDhwHidden.ValueOrDefault() && !features.IsDhwBoilerPresent.ValueOrDefault())
                         {
                             break;
                         }
 
-                        yield return eSequenceKind.DhwConsumption;
+                        yield return eSequenceKind.Dhw;
 
                         break;
                     case eEnergy.ConsumedElectricity:
-                        yield return eSequenceKind.ConsumptionsHp;
+                        yield return eSequenceKind.ChHpResAggr;
                         break;
                     case eEnergy.ProducedSolar:
 
@@ -844,8 +844,8 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 switch (m_energy)
                 {
                     case eEnergy.ConsumedElectricity:
-                        yield return eSequenceKind.ConsumptionsHp;
-                        yield return eSequenceKind.DhwConsumption;
+                        yield return eSequenceKind.ChHpResAggr;
+                        yield return eSequenceKind.Dhw;
                         break;
                     case eEnergy.ProducedSolar:
 
@@ -859,7 +859,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
                         if (features.HasVmc)
                         {
-                            yield return eSequenceKind.Vmc;
+                            yield return eSequenceKind.ChVmcElec;
                         }
 
                         break;
@@ -872,21 +872,21 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 switch (m_energy)
                 {
                     case eEnergy.ConsumedGas:
-                        yield return eSequenceKind.HeatingConsumption;
+                        yield return eSequenceKind.Ch;
 
                         if (features.IsDhwHidden.ValueOrDefault())
                         {
                             break;
                         }
 
-                        yield return eSequenceKind.DhwConsumption;
+                        yield return eSequenceKind.Dhw;
 
                         break;
                     case eEnergy.ConsumedElectricity:
 
                         if (_IsCoolingSupported(features.GatewayId))
                         {
-                            yield return eSequenceKind.Cooling;
+                            yield return eSequenceKind.Cool;
                         }
 
                         break;

@@ -43,20 +43,20 @@ namespace BrineNex.Mobile.Presentation.Heating.Infrastructure
 	    public static decimal RoundGasEnergyUnit(decimal valueInKwh, eGasEnergyUnit unit, IEnergyConverter converter)
 		{
 			var value = Convert.ToDouble(valueInKwh);
-			var valueConverted = converter.Convert(eGasEnergyUnit.KWH, unit, value);
+			var valueConverted = converter.Convert(eGasEnergyUnit.kWh, unit, value);
 
 			// Every listed unit currently uses the same rounding; an unlisted enum value throws.
 			switch (unit)
 			{
-				case eGasEnergyUnit.KWH:
+				case eGasEnergyUnit.kWh:
 					return (decimal)_RoundKwh(valueConverted);
-				case eGasEnergyUnit.M3:
-				case eGasEnergyUnit.L:
-				case eGasEnergyUnit.CUFT:
-				case eGasEnergyUnit.KG:
-				case eGasEnergyUnit.LB:
-				case eGasEnergyUnit.T:
-				case eGasEnergyUnit.T100:
+				case eGasEnergyUnit.m3:
+				case eGasEnergyUnit.Liter:
+				case eGasEnergyUnit.Smc:
+				case eGasEnergyUnit.GigaJoule:
+				case eGasEnergyUnit.Gallons:
+				case eGasEnergyUnit.Therm:
+				case eGasEnergyUnit.MegaBtu:
 					return (decimal)_RoundKwh(valueConverted);
 				default:
 					throw new ArgumentOutOfRangeException(nameof(unit));
@@ -69,7 +69,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Infrastructure
         public static decimal KwhToGasEnergyUnit(double valueInKwh, eGasEnergyUnit unit, IEnergyConverter converter)
         {
             var value = valueInKwh;
-            return (decimal)converter.Convert( eGasEnergyUnit.KWH, unit, value );
+            return (decimal)converter.Convert( eGasEnergyUnit.kWh, unit, value );
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         /// </summary>
         public static IEnumerable<ColorByTempItemModel> HeatingColors(eMeasurementSystem umSys)
         {
-            if (umSys == eMeasurementSystem.Si)
+            if (umSys == eMeasurementSystem.Metric)
             {
                 yield return new ColorByTempItemModel(29, 1000, "#B3565A");
                 yield return new ColorByTempItemModel(27, 29, "#BC6456");
@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         /// </summary>
         public static IEnumerable<ColorByTempItemModel> CoolingColors(eMeasurementSystem umSys)
         {
-            if (umSys == eMeasurementSystem.Si)
+            if (umSys == eMeasurementSystem.Metric)
             {
                 yield return new ColorByTempItemModel(-1000, 13, "#3660F6");
                 yield return new ColorByTempItemModel(13, 15, "#5971DE");
@@ -397,7 +397,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
 
             // SummerPostilion is checked before the cooling test, so it keeps its own colours even
             // if ProgIdHelper also counts it as cooling.
-            if (timeProg.ProgId == eProgId.SummerPostilion)
+            if (timeProg.ProgId == eProgId.Extra)
             {
                 result.ComfortColor = "#021c96";
                 result.ReducedColor = "#90caf9";
@@ -422,7 +422,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         /// </summary>
         private static decimal _ComfortThreshold(TimeProg timeProg)
         {
-            if (timeProg.MeasurementSystem == eMeasurementSystem.Us)
+            if (timeProg.MeasurementSystem == eMeasurementSystem.UsCustomary)
             {
                 if (ProgIdHelper.IsHeatingProg(timeProg.ProgId))
                 {
@@ -476,7 +476,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         private bool _BsbHasReducedTemp(Plant plant)
         {
             // SummerPostilion reads its value from plant-level data, not zone data.
-            if (ProgId == eProgId.SummerPostilion)
+            if (ProgId == eProgId.Extra)
             {
                 var data = Database.@_.BsbPlantData.TryGet(plant.GatewayId);
                 if (data == null)

@@ -92,7 +92,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
 
             // Green mode is not a separate setting. It is true exactly when the hot water mode is
             // Comfort.
-            this.Compute(x => x.GreenMode).DependsOn(x => x.DhwMode).Apply(x => x.DhwMode.Value == (int)eDhwMode.Comfort);
+            this.Compute(x => x.GreenMode).DependsOn(x => x.DhwMode).Apply(x => x.DhwMode.Value == (int)eDhwMode.Green);
             this.Compute(x => x.DhwModeOptions).DependsOn(x => x.DhwModeMeta).Apply(_DhwModeOptionsWithoutGreen);
 
             // This starts at Invalid so that DhwMode and GreenMode stay hidden until a loaded
@@ -104,7 +104,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
             {
                 // The mode picker is shown only for a real, non-Comfort mode. Comfort is shown
                 // through the GreenMode toggle instead.
-                DhwMode.IsVisible.Value = DhwMode != (int)eDhwMode.Comfort && DhwMode != (int) EnumHelper<eDhwMode>.Invalid;
+                DhwMode.IsVisible.Value = DhwMode != (int)eDhwMode.Green && DhwMode != (int) EnumHelper<eDhwMode>.Invalid;
                 GreenMode.IsVisible.Value = _GreenModeIsVisible(this);
 
                 eMenuItemDTO dhwSetTempPersisterKey;
@@ -113,16 +113,16 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
                 // server. The reverse map finds the menu item bound to DhwSetTemp, and the info
                 // map supplies its stored value, so an unsaved edit is dropped. If either lookup
                 // fails, the current value is kept.
-                if (DhwMode.Value == (int) eDhwMode.Day && m_reverseMap.TryGetValue(DhwSetTemp, out dhwSetTempPersisterKey) && m_infoMap.TryGetValue(dhwSetTempPersisterKey, out info))
+                if (DhwMode.Value == (int) eDhwMode.AlwaysActive && m_reverseMap.TryGetValue(DhwSetTemp, out dhwSetTempPersisterKey) && m_infoMap.TryGetValue(dhwSetTempPersisterKey, out info))
                     DhwSetTemp.Value = info.Value;
             };
         }
 
         private static IEnumerable<eDhwMode> _EcludedDwhMode()
         {
-            yield return eDhwMode.Comfort;
-            yield return eDhwMode.Eco;
-            yield return eDhwMode.Off;
+            yield return eDhwMode.Green;
+            yield return eDhwMode.TimeBased;
+            yield return eDhwMode.Disabled;
         }
 
         private static IEnumerable<KeyValuePair<int, String>> _DhwModeOptionsWithoutGreen(RaldetraBoilerSettingsViewModel arg)
@@ -138,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
         {
             // Green mode is offered only when the device lists Comfort among its options and a
             // mode has been loaded.
-            return arg.DhwModeMeta.Value.Options != null && (arg.DhwModeMeta.Value.Options.ContainsKey((int)eDhwMode.Comfort) && arg.DhwMode != (int)EnumHelper<eDhwMode>.Invalid);
+            return arg.DhwModeMeta.Value.Options != null && (arg.DhwModeMeta.Value.Options.ContainsKey((int)eDhwMode.Green) && arg.DhwMode != (int)EnumHelper<eDhwMode>.Invalid);
         }
 
         private string _MaxChAdjustableFormatted(RaldetraBoilerSettingsViewModel arg)

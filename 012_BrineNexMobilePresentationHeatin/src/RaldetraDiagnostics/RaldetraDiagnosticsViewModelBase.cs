@@ -153,8 +153,8 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
                     LoadError.Value = true;
 
                     UserMessage.Show(TextProvider.@_.ServerError,
-                                     UserMessage.eIcon.ERROR, 
-                                     UserMessage.eStyle.OK);
+                                     UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error, 
+                                     UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
 
                     State.Value = eState.Error;
                     return;
@@ -229,8 +229,8 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
             catch (InternetUnreachableException)
             {
                 UserMessage.Show(TextProvider.@_.InternetUnreachableError,
-                                 UserMessage.eIcon.ERROR,
-                                 UserMessage.eStyle.OK);
+                                 UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error,
+                                 UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
 
                 State.Value = eState.Error;
             }
@@ -241,8 +241,8 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
                 LoadError.Value = true;
 
                 UserMessage.Show(TextProvider.@_.UnexpectedErrorOccurred,
-                                 UserMessage.eIcon.ERROR, 
-                                 UserMessage.eStyle.OK);
+                                 UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error, 
+                                 UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
 
                 State.Value = eState.Error;
             }

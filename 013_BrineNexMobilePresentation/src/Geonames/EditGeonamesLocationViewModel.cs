@@ -3,6 +3,7 @@ namespace BrineNex.Mobile.Presentation.Geonames
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Threading;
     using System.Threading.Tasks;
     using BrineNex.Common.Communications.Models;
     using BrineNex.Mobile.Communications;
@@ -305,9 +306,9 @@ namespace BrineNex.Mobile.Presentation.Geonames
                     }
                 }
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
-                UserMessage.Show(TextProvider._.InternetUnreachableError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                UserMessage.Show(TextProvider._.InternetUnreachableError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
             }
             catch (TaskCanceledException)
             {
@@ -323,7 +324,7 @@ namespace BrineNex.Mobile.Presentation.Geonames
 
         private async Task _LoadCountries(object[] args)
         {
-            var csrCountries = await CountryCache.Instance.Countries();
+            var csrCountries = await CountryCache._.Countries(CancellationToken.None);
 
             CountryList.Value = 
                 csrCountries
@@ -349,7 +350,8 @@ namespace BrineNex.Mobile.Presentation.Geonames
                     .Admin1Divisions(
                         csrAuthToken,
                         Country.Value.Code,
-                        csrSystemCulture);
+                        csrSystemCulture,
+                        CancellationToken.None);
 
                 if (csrProxyResult.Success)
                 {
@@ -369,12 +371,12 @@ namespace BrineNex.Mobile.Presentation.Geonames
                 }
                 else
                 {
-                    UserMessage.Show(TextProvider._.ServerError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                    UserMessage.Show(TextProvider._.ServerError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
                 }
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
-                UserMessage.Show(TextProvider._.InternetUnreachableError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                UserMessage.Show(TextProvider._.InternetUnreachableError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
             }
             catch (TaskCanceledException)
             {
@@ -398,8 +400,9 @@ namespace BrineNex.Mobile.Presentation.Geonames
                     await GeonameProxy._
                     .ChildDivisions(
                         authToken: csrAuthToken,
-                        parentId: Admin1.Value.Id,
-                        culture: csrSystemCulture);
+                        geonameId: Admin1.Value.Id,
+                        culture: csrSystemCulture,
+                        cancellationToken: CancellationToken.None);
 
                 if (csrProxyResult.Success)
                 {
@@ -417,12 +420,12 @@ namespace BrineNex.Mobile.Presentation.Geonames
                 }
                 else
                 {
-                    UserMessage.Show(TextProvider._.ServerError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                    UserMessage.Show(TextProvider._.ServerError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
                 }
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
-                UserMessage.Show(TextProvider._.InternetUnreachableError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                UserMessage.Show(TextProvider._.InternetUnreachableError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
             }
             catch (TaskCanceledException)
             {
@@ -446,8 +449,9 @@ namespace BrineNex.Mobile.Presentation.Geonames
                     await GeonameProxy._
                     .DescendantCities(
                         authToken: csrAuthToken,
-                        parentId: Admin2.Value.Id,
-                        culture: csrSystemCulture);
+                        geonameId: Admin2.Value.Id,
+                        culture: csrSystemCulture,
+                        cancellationToken: CancellationToken.None);
 
                 if (csrProxyResult.Success)
                 {
@@ -468,12 +472,12 @@ namespace BrineNex.Mobile.Presentation.Geonames
                 }
                 else
                 {
-                    UserMessage.Show(TextProvider._.ServerError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                    UserMessage.Show(TextProvider._.ServerError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
                 }
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
-                UserMessage.Show(TextProvider._.InternetUnreachableError, UserMessage.eIcon.Warning, UserMessage.eStyle.RaiseToUser);
+                UserMessage.Show(TextProvider._.InternetUnreachableError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning, UtilsLite.Patterns.Mvvm.UserMessage.eStyle.Popup);
             }
             catch (TaskCanceledException)
             {
@@ -495,7 +499,7 @@ namespace BrineNex.Mobile.Presentation.Geonames
                 // The messages are joined with line breaks, one per line, despite the variable
                 // name.
                 var csrCommaSeparatedErrors = Errors().Values.ToCommaSeparatedString("\r\n");
-                UserMessage.Show(csrCommaSeparatedErrors, UserMessage.eIcon.Error);
+                UserMessage.Show(csrCommaSeparatedErrors, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Error);
                 return;
             }
 
@@ -537,10 +541,10 @@ namespace BrineNex.Mobile.Presentation.Geonames
                 // user can retry.
                 if (!csrSetLocationResult.Success)
                 {
-                    UserMessage.Show(TextProvider._.ServerError, UserMessage.eIcon.Warning);
+                    UserMessage.Show(TextProvider._.ServerError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning);
                 }
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 UserMessage.Show(TextProvider._.InternetUnreachableError);
             }
@@ -552,7 +556,7 @@ namespace BrineNex.Mobile.Presentation.Geonames
             {
                 ExceptionManager.Manage(ex);
 
-                UserMessage.Show(TextProvider._.ServerError, UserMessage.eIcon.Warning);
+                UserMessage.Show(TextProvider._.ServerError, UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning);
             }
             finally
             {

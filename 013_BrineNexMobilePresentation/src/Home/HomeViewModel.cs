@@ -219,7 +219,7 @@ namespace BrineNex.Mobile.Presentation.Home
 
             // Galileo systems never show the outside temperature; others show it only when the
             // reading falls inside the configured range.
-            OutsideTemperatureVisible = gateway.SystemType != eGwSystemType.GalileoSystem &&
+            OutsideTemperatureVisible = gateway.SystemType != eGwSystemType.Galileo1 &&
                                         m_appSettings.OutsideTempRange.Contains(plant.OutsideTemp);
             OutsideTemperature = plant.OutsideTemp;
 
@@ -231,8 +231,8 @@ namespace BrineNex.Mobile.Presentation.Home
             // in Deroga mode, no holiday is set and the derogation itself is enabled.
             bool derogaEnabled = ((plantMode == ePlantMode.Winter ||
                                    plantMode == ePlantMode.Cooling ||
-                                   plantMode == ePlantMode.AlwaysOn) &&
-                                  zoneData.Mode.Value == eZoneMode.Deroga) &&
+                                   plantMode == ePlantMode.HeatingOnly) &&
+                                  zoneData.Mode.Value == eZoneMode.TimeProg) &&
                                  !plant.HolidayEnabled &&
                                  zoneData.Deroga.Enabled;
 
@@ -240,7 +240,7 @@ namespace BrineNex.Mobile.Presentation.Home
 
             // The zone's Deroga mode maps to the Automatic button and every other mode to Manual;
             // the Off and Deroga buttons are chosen further down.
-            ZoneMode = zoneData.Mode.Value == eZoneMode.Deroga
+            ZoneMode = zoneData.Mode.Value == eZoneMode.TimeProg
                 ? eZoneModeBtnGroupValue.Automatic
                 : eZoneModeBtnGroupValue.Manual;
 
@@ -303,7 +303,7 @@ namespace BrineNex.Mobile.Presentation.Home
             {
                 // Heating or cooling is editable in Winter, AlwaysOn and Cooling; hot water in
                 // Winter, Summer and Cooling.
-                ChOrCoolingSectionEnabled = plantMode == ePlantMode.Winter || plantMode == ePlantMode.AlwaysOn || plantMode==ePlantMode.Cooling;
+                ChOrCoolingSectionEnabled = plantMode == ePlantMode.Winter || plantMode == ePlantMode.HeatingOnly || plantMode==ePlantMode.Cooling;
                 DhwSectionEnabled = plantMode == ePlantMode.Winter || plantMode == ePlantMode.Summer || plantMode==ePlantMode.Cooling;
             }
 
@@ -311,7 +311,7 @@ namespace BrineNex.Mobile.Presentation.Home
             // The DHW time program is honoured only on heat-pump or hybrid systems.
             if (gateway.IsHpSystem || gateway.IsHybridSystem)
             {
-                dhwNightModeEnabled = plant.DhwMode.Value == eDhwMode.TimeProgram;
+                dhwNightModeEnabled = plant.DhwMode.Value == eDhwMode.TimeBased;
             }
 
             if (dhwNightModeEnabled)
@@ -399,10 +399,10 @@ namespace BrineNex.Mobile.Presentation.Home
             CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetWinter]).Enabled = plant.HolidayEnabled || plantMode != ePlantMode.Winter;
             CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetSummer]).Enabled = plant.HolidayEnabled || plantMode != ePlantMode.Summer;
             CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetCooling]).Enabled = plant.HolidayEnabled || plantMode != ePlantMode.Cooling;
-            CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetHeatingOnly]).Enabled = plant.HolidayEnabled || plantMode != ePlantMode.AlwaysOn;
+            CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetHeatingOnly]).Enabled = plant.HolidayEnabled || plantMode != ePlantMode.HeatingOnly;
             CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.TurnOff]).Enabled = plant.HolidayEnabled || plantMode != ePlantMode.Off;
 
-            CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetDeroga]).Enabled = zoneData.Mode.Value == eZoneMode.Deroga && ChOrCoolingSectionEnabled;
+            CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.SetDeroga]).Enabled = zoneData.Mode.Value == eZoneMode.TimeProg && ChOrCoolingSectionEnabled;
             CommandHelper.Cast<HomeCommand2>(Commands[eHomeCmdId.ToggleAutomaticThermoregulation]).Enabled = ChOrCoolingSectionEnabled;
             // The DHW target cannot be set while a storage reading is shown or while the time
             // program drives the target.

@@ -15,13 +15,7 @@ namespace BrineNex.Mobile.Presentation.Infrastructure
 		{
 			EnumMapper
 				.CreateMap<eHomeCmdId, eOperationId>()
-				.Ignore(eOperationId.IfgGenieRegulation)
-				.Ignore(eOperationId.IfgGenieMng)
-				.Ignore(eOperationId.IfgVetoSet)
-				.Ignore(eOperationId.IfgQueryRoomModeSt)
-				.Ignore(eOperationId.IfgControlMng)
-				.Ignore(eOperationId.CommandText)
-				.Ignore(eOperationId.IfgTempCtrlTimeProg);
+				.IgnoreAllMissingMappings();
 		}
 
 		#endregion Protected Methods

@@ -110,7 +110,7 @@ namespace BrineNex.Mobile.Presentation.Places
 
 				SelectedPlace.Value = place;
 			}
-			catch (InternetUnreachableException)
+			catch (Communications.InternetUnreachableException)
 			{
 				_IncrementInternetUnreachableCount();
 			}
@@ -140,7 +140,7 @@ namespace BrineNex.Mobile.Presentation.Places
 		async void _Handle_EventSuppressor_Survived(object sender, SurvivedEventArgs<Null, EventArgs<string>> e)
 		{
 			try { await _FetchItems(e.Evt.Value); }
-			catch (InternetUnreachableException)
+			catch (Communications.InternetUnreachableException)
 			{
 				_IncrementInternetUnreachableCount();
 			}

@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Presentation.Reports
             m_clock = clock;
 
             // A new chart always opens on the year view.
-            CurrentPeriod = eSequencePeriod.LastYear;
+            CurrentPeriod = eSequencePeriod.Last12Months;
 
             // Register all commands.
             Commands.Register(_CreateSetCurrentPeriodCommand());
@@ -110,10 +110,10 @@ namespace BrineNex.Mobile.Presentation.Reports
 
                     if (PlantModeHelper.IsCoolingSupported(palntData.PlantMode))
                     {
-                        return sequences.Where(s => s.Kind == eSequenceKind.Username || s.Kind == eSequenceKind.Tapwater || s.Kind == eSequenceKind.Coolin);
+                        return sequences.Where(s => s.Kind == eSequenceKind.Ch || s.Kind == eSequenceKind.Dhw || s.Kind == eSequenceKind.Cool);
                     }
 
-                    return sequences.Where(s => s.Kind == eSequenceKind.Username || s.Kind == eSequenceKind.Tapwater);
+                    return sequences.Where(s => s.Kind == eSequenceKind.Ch || s.Kind == eSequenceKind.Dhw);
 
                 case eChartKind.Solar:
                     return sequences.Where(s => s.Kind == eSequenceKind.Solar);
@@ -122,13 +122,13 @@ namespace BrineNex.Mobile.Presentation.Reports
 
                     if (PlantModeHelper.IsCoolingSupported(m_database.PlantData.Get(m_appState.CurrentGatewayId).PlantMode))
                     {
-                        return sequences.Where(s => s.Kind == eSequenceKind.Heating || s.Kind == eSequenceKind.Bottom || s.Kind == eSequenceKind.Coolin);
+                        return sequences.Where(s => s.Kind == eSequenceKind.ChHeatingPumpElec || s.Kind == eSequenceKind.DhwHeatingPumpElec || s.Kind == eSequenceKind.Cool);
                     }
 
-                    return sequences.Where(s => s.Kind == eSequenceKind.Heating || s.Kind == eSequenceKind.Bottom);
+                    return sequences.Where(s => s.Kind == eSequenceKind.ChHeatingPumpElec || s.Kind == eSequenceKind.DhwHeatingPumpElec);
 
                 case eChartKind.HybridGas:
-                    return sequences.Where(s => s.Kind == eSequenceKind.Gas || s.Kind == eSequenceKind.Bottomgas);
+                    return sequences.Where(s => s.Kind == eSequenceKind.ChBoilerGas || s.Kind == eSequenceKind.DhwBoilerGas);
 
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -155,7 +155,7 @@ namespace BrineNex.Mobile.Presentation.Reports
                 DateTime now = plant.LocalTime(m_clock);
                 switch (CurrentPeriod)
                 {
-                    case eSequencePeriod.LastDay:
+                    case eSequencePeriod.Last24Hours:
                         now = now.RoundToHours();
 
                         // der erste Balken auf dem Schirm muss gerade Stunde anzeigen
@@ -169,15 +169,15 @@ namespace BrineNex.Mobile.Presentation.Reports
                         minXValue = now.AddHours(-22);
                         break;
 
-                    case eSequencePeriod.LastWeek:
+                    case eSequencePeriod.Last7Days:
                         minXValue = now.AddDays(-7);
                         break;
 
-                    case eSequencePeriod.LastMonth:
+                    case eSequencePeriod.Last30Days:
                         minXValue = now.AddDays(-30);
                         break;
 
-                    case eSequencePeriod.LastYear:
+                    case eSequencePeriod.Last12Months:
                         minXValue = now.AddMonths(-12);
                         break;
 
@@ -190,22 +190,22 @@ namespace BrineNex.Mobile.Presentation.Reports
                 IsEmpty = false;
                 switch (CurrentPeriod)
                 {
-                    case eSequencePeriod.LastDay:
+                    case eSequencePeriod.Last24Hours:
                         // The start is shifted by the bars that already have data. For example,
                         // with 3 two-hour values it is FirstXValue minus 18 hours.
                         minXValue = maxRows.FirstXValue.AddHours(-24 + maxRows.YValues.Count*2);
                         break;
 
-                    case eSequencePeriod.LastWeek:
+                    case eSequencePeriod.Last7Days:
                         minXValue = maxRows.FirstXValue.AddDays(-7 + maxRows.YValues.Count);
                         break;
 
-                    case eSequencePeriod.LastMonth:
+                    case eSequencePeriod.Last30Days:
                         // Month bars cover two days each, so 15 values fill the 30-day range.
                         minXValue = maxRows.FirstXValue.AddDays(-30 + maxRows.YValues.Count*2);
                         break;
 
-                    case eSequencePeriod.LastYear:
+                    case eSequencePeriod.Last12Months:
                         minXValue = maxRows.FirstXValue.AddMonths(-12 + maxRows.YValues.Count);
                         break;
 
@@ -221,7 +221,7 @@ namespace BrineNex.Mobile.Presentation.Reports
 
             switch (CurrentPeriod)
             {
-                case eSequencePeriod.LastDay:
+                case eSequencePeriod.Last24Hours:
                     LeftLabel = minXValue.Hour.ToString("00");
                     // The right label sits 22 hours after the left one, for example 08 and 06.
                     minXValue = minXValue.AddHours(22);
@@ -230,7 +230,7 @@ namespace BrineNex.Mobile.Presentation.Reports
                     xLabels.Add(RightLabel);
                     break;
 
-                case eSequencePeriod.LastWeek:
+                case eSequencePeriod.Last7Days:
                     for (int i = 0; i < 7; i++)
                     {
                         // Chinese uses the third character of the full day name; other languages
@@ -246,7 +246,7 @@ namespace BrineNex.Mobile.Presentation.Reports
                     RightLabel = null;
                     break;
 
-                case eSequencePeriod.LastMonth:
+                case eSequencePeriod.Last30Days:
                     LeftLabel = _AbbrMonth(minXValue);
                     xLabels.Add(minXValue.Day.ToString());
                     // 29 days after the start marks the last of the 30 days shown.
@@ -255,7 +255,7 @@ namespace BrineNex.Mobile.Presentation.Reports
                     RightLabel = _AbbrMonth(minXValue);
                     break;
 
-                case eSequencePeriod.LastYear:
+                case eSequencePeriod.Last12Months:
                     LeftLabel = _AbbrYear(minXValue);
                     xLabels.Add(_AbbrMonth(minXValue));
 
@@ -283,19 +283,19 @@ namespace BrineNex.Mobile.Presentation.Reports
                 int columns;
                 switch (CurrentPeriod)
                 {
-                    case eSequencePeriod.LastDay:
+                    case eSequencePeriod.Last24Hours:
                         columns = 12;
                         break;
 
-                    case eSequencePeriod.LastWeek:
+                    case eSequencePeriod.Last7Days:
                         columns = 7;
                         break;
 
-                    case eSequencePeriod.LastMonth:
+                    case eSequencePeriod.Last30Days:
                         columns = 15;
                         break;
 
-                    case eSequencePeriod.LastYear:
+                    case eSequencePeriod.Last12Months:
                         columns = 12;
                         break;
 
@@ -424,10 +424,10 @@ namespace BrineNex.Mobile.Presentation.Reports
         private readonly IClock m_clock;
         private readonly List <eSequencePeriod> m_periods = new List <eSequencePeriod>
         {
-            eSequencePeriod.LastDay,
-            eSequencePeriod.LastWeek,
-            eSequencePeriod.LastMonth,
-            eSequencePeriod.LastYear
+            eSequencePeriod.Last24Hours,
+            eSequencePeriod.Last7Days,
+            eSequencePeriod.Last30Days,
+            eSequencePeriod.Last12Months
         };
 
         private static readonly IDictionary <eSequenceKind, IList <decimal>> ms_emptyYValues = new Dictionary <eSequenceKind, IList <decimal>>
