@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             VirtualOperativeMode.Value = VirtualZonesHelper.Value.EvalueateOperativeMode(operativeModeDataItemId);
             switch (VirtualOperativeMode.Value)
             {
-                case eVirtOperativeMode.DesiredVirtualTemperature:
+                case eVirtOperativeMode.FlowTemp:
                     {
                         // Outside metric, the defaults are converted to US units with the
                         // converter's flag and a rounding of 0.5 rather than used as raw Celsius
@@ -120,7 +120,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     break;
                 // Same as the desired-temperature case, but the default bounds are a symmetric
                 // offset of 14 either side of zero instead of 20 to 100.
-                case eVirtOperativeMode.OffsetAmbientAutoThermo:
+                case eVirtOperativeMode.OffsetTemp:
                     {
                         double retMinVal = MeasurementSystem.Value == eMeasurementSystem.Metric ? k_defaultMinMetricVirt : TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricVirt, true, 0.5);
                         double retMaxVal = MeasurementSystem.Value == eMeasurementSystem.Metric ? k_defaultMaxMetricVirt : TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricVirt, true, 0.5);
@@ -151,12 +151,12 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             switch (VirtualOperativeMode.Value)
             {
-                case eVirtOperativeMode.DesiredVirtualTemperature:
+                case eVirtOperativeMode.FlowTemp:
                     // Cancellation is not supported, so the call runs until the service completes
                     // or throws.
                     await DataItemService._.SetItems(AppState._.AuthToken, AppState._.CurrentGatewayId, new List<SetDataItem> { SetDataItem.New(knobDataItem, value) }, CancellationToken.None);
                     break;
-                case eVirtOperativeMode.OffsetAmbientAutoThermo:
+                case eVirtOperativeMode.OffsetTemp:
                     await DataItemService._.SetItems(AppState._.AuthToken, AppState._.CurrentGatewayId, new List<SetDataItem> { SetDataItem.New(knobOffsetDataItem, value) }, CancellationToken.None);
                     break;
             }

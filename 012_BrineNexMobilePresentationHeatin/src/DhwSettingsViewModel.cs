@@ -466,13 +466,13 @@ namespace BrineNex.Mobile.Presentation.Heating
                         break;
 
                     case eDhwMode.AlwaysActive:
-                    case eDhwMode.eInvalid:
+                    default:
                         break;
                 }
 
                 // Display slider that matches device's mode setting
 
-                var isManual = dhwMode == eDhwMode.AlwaysActive || dhwMode == eDhwMode.Green || dhwMode == eDhwMode.eInvalid || EnumUtils.IsInvalid(dhwMode);
+                var isManual = dhwMode == eDhwMode.AlwaysActive || dhwMode == eDhwMode.Green || dhwMode == EnumHelper<eDhwMode>.Invalid || EnumUtils.IsInvalid(dhwMode);
 
                 Manual.IsVisible.Value = isManual;
                 Comfort.IsVisible.Value = !isManual && automaticModeEnabled;
@@ -535,7 +535,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         // are removed from the selectable options but can still be shown through
                         // AccordionMode.
                         DhwModeOptions.Value = new CompareableList<int, string>(
-                            options.Where(x => x.Key != (int)eDhwMode.eInvalid)
+                            options.Where(x => x.Key != (int)EnumHelper<eDhwMode>.Invalid)
                                     .Where(x => x.Key != (int)eDhwMode.HcHp)
                                     .Where(x => x.Key != (int)eDhwMode.Disabled));
 

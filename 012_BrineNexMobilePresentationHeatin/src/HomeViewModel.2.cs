@@ -146,7 +146,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // Weather counts only when the enum value is defined and is not None.
             VwModelHelper.Compute(this, m => m.IsWeatherVisible)
                 .DependsOn(m => m.Weather)
-                .Apply(m => m.Weather.Value.IsValid() && m.Weather != eWeather.None)
+                .Apply(m => m.Weather.Value.IsValid() && m.Weather != eWeather.Unavailable)
                 .Evaluate();
 
 	        VwModelHelper.Compute(this, m => m.IsZoneFireplace.IsVisible)

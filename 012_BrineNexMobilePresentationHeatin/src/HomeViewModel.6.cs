@@ -120,7 +120,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       // other mode, RangeTemp, StepTemp and the knob state keep their previous values.
       switch (eVirtOperativeMode)
       {
-        case eVirtOperativeMode.AutoThermoNoDeltaTFloor:
+        case eVirtOperativeMode.FlowTemp:
           {
             double num3 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMinMetricNoAutoThermo : TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricNoAutoThermo, true, 0.5);
             double num4 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMaxMetricNoAutoThermo : TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricNoAutoThermo, true, 0.5);
@@ -138,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
           }
           break;
-        case eVirtOperativeMode.VirtualZonesNoDeltaT:
+        case eVirtOperativeMode.OffsetTemp:
           {
             double num5 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMinMetricVirt : TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricVirt, true, 0.5);
             double num6 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMaxMetricVirt : TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricVirt, true, 0.5);
@@ -154,12 +154,11 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
           }
           break;
-        case eVirtOperativeMode.ManualNamb2:
-        case eVirtOperativeMode.AutoThermoClassic:
+        case eVirtOperativeMode.Temp:
           // Under BMS the dial shows text only, so the user cannot turn the knob.
           HomeKnobHandlerState.Value = features.BmsActive == true ?
             KnobHandlerState.Text :
-            KnobHandlerState.Knob;
+            KnobHandlerState.Arrow;
           double num1 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMinMetric : TemperatureValueConverter.ToUsCustomary(k_defaultMinMetric, true, 0.5);
           double num2 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMaxMetric : TemperatureValueConverter.ToUsCustomary(k_defaultMaxMetric, true, 0.5);
           // Without a defined comfort temperature, the app defaults are used with a fixed step of
@@ -229,12 +228,12 @@ namespace BrineNex.Mobile.Presentation.Heating
           if (plant.MqttApiVersion >= 8)
           {
             accounts = accounts
-              .Where(x => x.Period == eEnergyAccountPeriod.Weekly || x.Period == eEnergyAccountPeriod.Monthly);
+              .Where(x => x.Period == eEnergyAccountPeriod.CurrentMonth || x.Period == eEnergyAccountPeriod.LastMonth);
           }
           else
           {
             accounts = accounts
-              .Where(x => x.Period == eEnergyAccountPeriod.Monthly);
+              .Where(x => x.Period == eEnergyAccountPeriod.LastMonth);
           }
           bool result = accounts.Any(x => x.Electric > 0 || x.Gas > 0);
           if (result == true)
@@ -358,7 +357,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       }
       else
       {
-        Weather.Value = eWeather.None;
+        Weather.Value = eWeather.Unavailable;
       }
       // The outside temperature is rounded to a whole number. Convert.ToInt32 uses banker's
       // rounding, so 2.5 becomes 2.

@@ -232,7 +232,7 @@ public class HpCascadeDhwSettingsViewModel
     // Economy overrides the mode and set-point checks above: manual shows in Economy only for the
     // AerWater configuration, even though Economy also shows comfort and reduced.
     if(mode == eDhwMode.TimeBased)
-      value = config == eHpCascadeConfig.AerWater;
+      value = config == eHpCascadeConfig.TimeProgSimple;
 
     return value;
     }

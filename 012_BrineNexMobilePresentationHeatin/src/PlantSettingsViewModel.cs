@@ -451,7 +451,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         state = eSingleStateCard.Flame;
                         break;
                     case eDataItemId.TS_STATE_VMC_BL:
-                        this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Unknown);
+                        this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Off);
                         this.VmcState.IsVisible.Value = true;
                         break;
 
@@ -571,7 +571,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     FirstVirtFlowOffZoneOpMode.Value = this.VirtualZonesHelper._.EvalueateOperativeMode(virtualZoneOpMode);
                     switch (FirstVirtFlowOffZoneOpMode.Value)
                     {
-                        case eVirtOperativeMode.PointTemperature:
+                        case eVirtOperativeMode.FlowTemp:
                             {
                                 var tempDataItem = this.Database._.DataItems.TryGet(gatewayId, zoneNumber, virtualZoneOpMode);
                                 Debug.Assert(tempDataItem != null);
@@ -593,7 +593,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                             }
                             break;
 
-                        case eVirtOperativeMode.WwSimulation:
+                        case eVirtOperativeMode.Temp:
                             {
                                 var tempDataItem = this.Database._.DataItems.TryGet(gatewayId, zoneNumber, virtualZoneOpMode);                                
                                 if (tempDataItem != null)

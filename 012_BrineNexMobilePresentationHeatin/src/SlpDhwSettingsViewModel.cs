@@ -220,7 +220,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // Mode values outside the enum throw before anything is queued.
             switch ((eSlpManualOrProgram)SlpModeProgramOrManual.Value)
             {
-                case eSlpManualOrProgram.Reduced:
+                case eSlpManualOrProgram.Disabled:
                     OperationQueue.Value.Enqueue(new SetSlpModeReducedAsyncOperation(appState), OnCompleted);
                     break;
                 case eSlpManualOrProgram.Program:
