@@ -324,7 +324,7 @@ namespace BrineNex.Mobile.Presentation.Geonames
 
         private async Task _LoadCountries(object[] args)
         {
-            var csrCountries = await CountryCache._.Countries(CancellationToken.None);
+            var csrCountries = await CountryCache.Instance.Countries(CancellationToken.None);
 
             CountryList.Value = 
                 csrCountries
