@@ -5,62 +5,44 @@ using System.Threading;
 namespace UtilsLite
 {
     /// <summary>
-    /// Collapses a burst of events with the same key into one: each NotifyEvent restarts the key's
-    /// period, and only when the period passes with no newer event for that key is Survived raised,
-    /// once, with the last event given.
+    /// Collapses a burst of events of one key into one: Survived is raised, on a timer thread,
+    /// once the key has had no new event for the given milliseconds, with the last event's args.
     /// </summary>
-    public class RepeatedEventSuppressor<TKey, TEvt>
+    public class RepeatedEventSuppressor<TKey, TArgs>
     {
-        private readonly object m_sync = new object();
-        private readonly int m_millisecondsPeriod;
-        private readonly Dictionary<TKey, Pending> m_pending = new Dictionary<TKey, Pending>();
+        private readonly int m_millisecs;
+        private readonly Dictionary<TKey, Tuple<Timer, TArgs>> m_pending = new Dictionary<TKey, Tuple<Timer, TArgs>>();
 
-        public RepeatedEventSuppressor(int millisecondsPeriod)
+        public RepeatedEventSuppressor(int millisecs)
         {
-            m_millisecondsPeriod = millisecondsPeriod;
+            m_millisecs = millisecs;
         }
 
-        public event EventHandler<SurvivedEventArgs<TKey, TEvt>> Survived;
+        public event EventHandler<SurvivedEventArgs<TKey, TArgs>> Survived;
 
-        public void NotifyEvent(TKey key, TEvt evt)
+        public void NotifyEvent(TKey key, TArgs args)
         {
-            lock (m_sync)
+            lock (m_pending)
             {
-                Pending pending;
-                if (!m_pending.TryGetValue(key, out pending))
-                {
-                    pending = new Pending();
-                    m_pending.Add(key, pending);
-                    pending.Timer = new Timer(_ => _OnPeriodElapsed(key, pending), null, Timeout.Infinite, Timeout.Infinite);
-                }
-                pending.Evt = evt;
-                pending.Timer.Change(m_millisecondsPeriod, Timeout.Infinite);
+                Tuple<Timer, TArgs> pending;
+                if (m_pending.TryGetValue(key, out pending))
+                    pending.Item1.Dispose();
+                var timer = new Timer(_ => _Elapsed(key), null, m_millisecs, Timeout.Infinite);
+                m_pending[key] = Tuple.Create(timer, args);
             }
         }
 
-        private void _OnPeriodElapsed(TKey key, Pending pending)
+        private void _Elapsed(TKey key)
         {
-            TEvt evt;
-            lock (m_sync)
+            Tuple<Timer, TArgs> pending;
+            lock (m_pending)
             {
-                // A newer NotifyEvent may have restarted or replaced this key's period meanwhile.
-                Pending current;
-                if (!m_pending.TryGetValue(key, out current) || !ReferenceEquals(current, pending))
+                if (!m_pending.TryGetValue(key, out pending))
                     return;
                 m_pending.Remove(key);
-                evt = pending.Evt;
-                pending.Timer.Dispose();
             }
-
-            var handler = Survived;
-            if (handler != null)
-                handler(this, new SurvivedEventArgs<TKey, TEvt>(key, evt));
-        }
-
-        private sealed class Pending
-        {
-            public Timer Timer;
-            public TEvt Evt;
+            pending.Item1.Dispose();
+            Survived?.Invoke(this, new SurvivedEventArgs<TKey, TArgs>(key, pending.Item2));
         }
     }
 }

@@ -3,18 +3,18 @@ using System;
 namespace UtilsLite
 {
     /// <summary>
-    /// The event that survived a RepeatedEventSuppressor period, with the key it was given under.
+    /// The last event of a key that no newer event replaced within the quiet time.
     /// </summary>
-    public class SurvivedEventArgs<TKey, TEvt> : EventArgs
+    public class SurvivedEventArgs<TKey, TArgs> : EventArgs
     {
-        public SurvivedEventArgs(TKey key, TEvt evt)
+        public SurvivedEventArgs(TKey key, TArgs args)
         {
             Key = key;
-            Evt = evt;
+            Args = args;
         }
 
         public TKey Key { get; private set; }
 
-        public TEvt Evt { get; private set; }
+        public TArgs Args { get; private set; }
     }
 }
