@@ -601,7 +601,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
-            var dataItems = PlantFeaturesHelper.BsbRequestableItems(features).ToHashSet();
+            var dataItems = Enumerable.ToHashSet(PlantFeaturesHelper.BsbRequestableItems(features));
 
             // Keeps the fixed list order but drops items the plant's features cannot request.
             return fn().Where(x => dataItems.Contains(x));
@@ -1011,7 +1011,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             // The value goes to the setpoint of the current fixed mode only. In Program or Off
             // nothing is queued, but the dirty flag is still cleared.
-            var valToSend = e.Evt.Value;
+            var valToSend = e.Args.Value;
 
             if (IsZoneComfort.Value)
             {

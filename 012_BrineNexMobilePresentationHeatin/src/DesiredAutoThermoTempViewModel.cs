@@ -103,12 +103,12 @@ namespace BrineNex.Mobile.Presentation.Heating
         protected override void _DoInitObservables()
         {
             base._DoInitObservables();
-            this._AddObservable(x => x.Zone, (self, val) => self.Zone = val, "Zone");
-            this._AddObservable(x => x.IsAutomaticThermoregulation, (self, val) => self.IsAutomaticThermoregulation = val, "IsAutomaticThermoregulation");
-            this._AddObservable(x => x.MeasurementSystem, (self, val) => self.MeasurementSystem = val, "MeasurementSystem");
-            this._AddObservable(x => x.RangeTemp, (self, val) => self.RangeTemp = val, "RangeTemp");
-            this._AddObservable(x => x.StepTemp, (self, val) => self.StepTemp = val, "StepTemp");
-            this._AddObservable(x => x.Temperature, (self, val) => self.Temperature = val, "Temperature");
+            this._AddObservable(this, x => x.Zone, (self, val) => self.Zone = val, "Zone");
+            this._AddObservable(this, x => x.IsAutomaticThermoregulation, (self, val) => self.IsAutomaticThermoregulation = val, "IsAutomaticThermoregulation");
+            this._AddObservable(this, x => x.MeasurementSystem, (self, val) => self.MeasurementSystem = val, "MeasurementSystem");
+            this._AddObservable(this, x => x.RangeTemp, (self, val) => self.RangeTemp = val, "RangeTemp");
+            this._AddObservable(this, x => x.StepTemp, (self, val) => self.StepTemp = val, "StepTemp");
+            this._AddObservable(this, x => x.Temperature, (self, val) => self.Temperature = val, "Temperature");
         }
 
         /// <summary>
@@ -155,8 +155,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 else
                 {
                     // The limits are converted as deltas with factor 0.5.
-                    lowerLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricNoAutoThermo, isDelta: true, factor: 0.5);
-                    upperLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricNoAutoThermo, isDelta: true, factor: 0.5);
+                    lowerLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricNoAutoThermo, true, 0.5);
+                    upperLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricNoAutoThermo, true, 0.5);
                 }
                 this.knobDataItem = this.Database._.DataItems.TryGet(this._GatewayId, this._ZoneNumber, eDataCritical);
                 if (null != this.knobDataItem)
@@ -190,8 +190,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 }
                 else
                 {
-                    lowerLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricVirt, isDelta: true, factor: 0.5);
-                    upperLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricVirt, isDelta: true, factor: 0.5);
+                    lowerLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricVirt, true, 0.5);
+                    upperLimit = TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricVirt, true, 0.5);
                 }
 
                 // If this item is missing, step, range and temperature keep their previous values.
@@ -257,7 +257,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
             // A set, so each candidate is checked in constant time.
-            var requestableItems = PlantFeaturesHelper.RequestableItems(features).ToHashSet();
+            var requestableItems = Enumerable.ToHashSet(PlantFeaturesHelper.RequestableItems(features));
             return _CandidateDataItems().Where(x => requestableItems.Contains(x));
         }
 

@@ -544,7 +544,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         if (!DhwMode.IsDirty)
                         {
                             DhwMode.Value = (int)dataItem.Value;
-                            DhwMode.ResetDirty(silent: false);
+                            DhwMode.ResetDirty(withoutPulse: false);
                         }
                         DhwMode.IsVisible.Value = true;
 
@@ -569,7 +569,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
 
                         Manual.Value = dataItem.Value;
-                        Manual.ResetDirty(silent: false);
+                        Manual.ResetDirty(withoutPulse: false);
 
                         continue;
 
@@ -587,7 +587,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
 
                         Comfort.Value = dataItem.Value;
-                        Comfort.ResetDirty(silent: false);
+                        Comfort.ResetDirty(withoutPulse: false);
 
                         continue;
 
@@ -605,7 +605,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
 
                         Reduced.Value = dataItem.Value;
-                        Reduced.ResetDirty(silent: false);
+                        Reduced.ResetDirty(withoutPulse: false);
 
                         continue;
 

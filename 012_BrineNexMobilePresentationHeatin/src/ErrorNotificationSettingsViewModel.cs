@@ -83,14 +83,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
 				var cts = new System.Threading.CancellationTokenSource();
 				// The token cancels the request after ten seconds; the cancellation lands in the
 				// catch below, which clears both toggles.
-				cts.WithTimeout(TimeSpan.FromSeconds(10));
+				cts.WithTimeout((int)TimeSpan.FromSeconds(10).TotalMilliseconds);
 				var preferences =
 					await errorNotificationSettingsProxy._.GetErrorNotificationSettings(AppState._.AuthToken, AppState._.CurrentGatewayId, cts.Token);
 				if (preferences.Success) {
 					// A missing flag reads as off (false).
-					_initPushValue = preferences.Result.NotifyErrorsByPush.GetValueOrDefault();
+					_initPushValue = preferences.Result.NotifyErrorsByPush;
 					PushButtonSwitch.Value = _initPushValue;
-					_initEmailValue = preferences.Result.NotifyErrorsByEmail.GetValueOrDefault();
+					_initEmailValue = preferences.Result.NotifyErrorsByEmail;
 					EmailButtonSwitch.Value = _initEmailValue;
 				}
 				else {
@@ -114,7 +114,7 @@ namespace BrineNex.Mobile.Presentation.Heating {
 
 			try {
 				var cts = new System.Threading.CancellationTokenSource();
-				cts.WithTimeout(TimeSpan.FromSeconds(10));
+				cts.WithTimeout((int)TimeSpan.FromSeconds(10).TotalMilliseconds);
 				var result = 
 					await errorNotificationSettingsProxy._.SetErrorNotificationSettings(
 						AppState._.AuthToken, 
@@ -125,8 +125,8 @@ namespace BrineNex.Mobile.Presentation.Heating {
 				if(result.Success) {
 					// When the service sends no echo, the toggles keep what the user chose.
 					if (result.Result != null) {
-						PushButtonSwitch.Value = result.Result.NotifyErrorsByPush.GetValueOrDefault();
-						EmailButtonSwitch.Value = result.Result.NotifyErrorsByEmail.GetValueOrDefault();
+						PushButtonSwitch.Value = result.Result.NotifyErrorsByPush;
+						EmailButtonSwitch.Value = result.Result.NotifyErrorsByEmail;
 					}
 
 					return true;
@@ -146,7 +146,7 @@ namespace BrineNex.Mobile.Presentation.Heating {
 
 			try {
 				var cts = new System.Threading.CancellationTokenSource();
-				cts.WithTimeout(TimeSpan.FromSeconds(10));
+				cts.WithTimeout((int)TimeSpan.FromSeconds(10).TotalMilliseconds);
 
 				await notificationSettingsProxy._.PostEngagementNotificationSettings(
 						AppState._.AuthToken,
@@ -166,7 +166,7 @@ namespace BrineNex.Mobile.Presentation.Heating {
 		public async Task RefreshEnergyTips() {
 			try {
 				var cts = new System.Threading.CancellationTokenSource();
-				cts.WithTimeout(TimeSpan.FromSeconds(10));
+				cts.WithTimeout((int)TimeSpan.FromSeconds(10).TotalMilliseconds);
 				var preferences = await notificationSettingsProxy._.GetEngagementNotificationSettings(AppState._.AuthToken, AppState._.CurrentGatewayId, cts.Token);
 				if (preferences.Success && preferences.Result != null) {
 					 // A missing flag from the service shows as on here, but any failed request

@@ -31,8 +31,8 @@ namespace BrineNex.Mobile.Presentation.Heating
 	    /// Database and knob events go through these suppressors with a 500 ms period, and only
 	    /// what they report through Survived reaches the handlers below.
 	    /// </summary>
-	    private readonly RepeatedEventSuppressor<Null, EventArgs>		    	m_dbEventSuppressor		   = new RepeatedEventSuppressor<Null, EventArgs>(millisecondsPeriod: 500);
-        private readonly RepeatedEventSuppressor<Null, EventArgs<decimal>>   	m_knobEventSuppressor	= new RepeatedEventSuppressor<Null, EventArgs<decimal>>(millisecondsPeriod: 500);
+	    private readonly RepeatedEventSuppressor<Null, EventArgs>		    	m_dbEventSuppressor		   = new RepeatedEventSuppressor<Null, EventArgs>(millisecs: 500);
+        private readonly RepeatedEventSuppressor<Null, EventArgs<decimal>>   	m_knobEventSuppressor	= new RepeatedEventSuppressor<Null, EventArgs<decimal>>(millisecs: 500);
 
 	    #endregion
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UtilsLite;
+using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
@@ -31,7 +32,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             if (!snapshot.HasCurrentGateway)
                 return;
 
-            var roundedTemp = e.Evt.Value;
+            var roundedTemp = e.Args.Value;
             var plantFeatures = Database.@_.PlantFeatures.Get(snapshot.CurrentGatewayId);
 
             if (plantFeatures.HasVirtualZones)
@@ -89,7 +90,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                                     .AnyHomeItemExpired(
                                         gatewayId: snapshot.CurrentGatewayId,
                                         zonesFilter: ze => ze.Where(z => z.ZoneNumber == m_zoneNum),
-                                        cachePolicy: CachePolicies.CacheExpirationPolicy.Slow);
+                                        cachePolicy: Core.Services.CachePolicies.CacheExpirationPolicy.Slow);
 
                 // Writing isExpired, not true, also clears a loading flag left set while the data
                 // is still fresh.

@@ -348,7 +348,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         ZoneDerogaTemperature.Value = zoneData.Deroga.Temperature;
 
         CultureInfo culture = AppEnvironment.Value.SystemCulture;
-        string textome = zoneData.Deroga.ExpiresOn.TimeOfDay.ToShortTimeString(culture);
+        string textome = zoneData.Deroga.ExpiresOn.TimeOfDay.ToShortTimeString();
         ZoneDerogaUntilAsText.Value = textome;
       }
       if (features.WeatherProvider != eWeatherProvider.None)

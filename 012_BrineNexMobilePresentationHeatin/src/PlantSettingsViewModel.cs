@@ -13,6 +13,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     using SQLite.Repos;
     using System;
     using System.Collections.Generic;
+    using System.Diagnostics;
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;

@@ -103,7 +103,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The expiry check covers only this program's items and, for zones, only this zone.
             var isExpired = DataItemService.@_.AnyItemExpired(currentGatewayId, _Items(features),
                 zones => zones.Where(x => x.ZoneNumber == m_zone),
-                CachePolicies.CacheExpirationPolicy.Slow);
+                Core.Services.CachePolicies.CacheExpirationPolicy.Slow);
 
             // IsLoading must be set before Reload runs: _Reload reads it to tell a background load
             // from a user reload.
@@ -297,12 +297,12 @@ namespace BrineNex.Mobile.Presentation.Heating
             AsyncOperationBase reloadOperation;
             if (Database.@_.Plants.Get(AppState.@_.CurrentGatewayId).IsBsb)
             {
-                reloadOperation = new ReloadBsbTimeProgTempAsyncOperation(appStateSnapshot, CachePolicies.CacheExpirationPolicy.AlwaysExpired, m_progId, !IsLoading);
+                reloadOperation = new ReloadBsbTimeProgTempAsyncOperation(appStateSnapshot, Core.Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, m_progId, !IsLoading);
             }
             else
             {
                 var features = Database.@_.PlantFeatures.Get(appStateSnapshot.CurrentGatewayId);
-                reloadOperation = new ReloadTimeProgTempAsyncOperation(appStateSnapshot, CachePolicies.CacheExpirationPolicy.AlwaysExpired, _Items(features), !IsLoading);
+                reloadOperation = new ReloadTimeProgTempAsyncOperation(appStateSnapshot, Core.Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, _Items(features), !IsLoading);
             }
 
             OperationQueue.@_.Enqueue(reloadOperation);

@@ -105,12 +105,12 @@ namespace BrineNex.Mobile.Presentation.Heating
                 ResetDirty();
                 // The snapshot is taken for this zone before the reload is queued, so the
                 // operation works on the state as it was at the request.
-                AppStateSnapshot snapshot = AppState.CurrentValue.TakeSnapshot(m_zoneNumer);
+                AppStateSnapshot snapshot = AppState.Value.TakeSnapshot(m_zoneNumer);
                 
                 Reload.Running.Value = !IsLoading;
 
                 var operation = new ReloadVmcSynopticDataAsyncOperation(snapshot);
-                OperationQueue.CurrentValue.Enqueue(operation);
+                OperationQueue.Value.Enqueue(operation);
                 await _Await(operation);
 
                 // Both flags are cleared only after the queued operation finishes, so the view
@@ -210,10 +210,10 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         public override void Refresh()
         {
-            AppStateSnapshot snapshot = AppState.CurrentValue.TakeSnapshot(m_zoneNumer);
+            AppStateSnapshot snapshot = AppState.Value.TakeSnapshot(m_zoneNumer);
             // If no synoptic is stored for the gateway, an empty one is used. All temperatures
             // then show "ERR", and COV and humidity show "-".
-            VmcSynoptic synoptic = Database.CurrentValue.VmcSynoptics.TryGet(snapshot.CurrentGatewayId) ?? new VmcSynoptic{GatewayId = snapshot.CurrentGatewayId};
+            VmcSynoptic synoptic = Database.Value.VmcSynoptics.TryGet(snapshot.CurrentGatewayId) ?? new VmcSynoptic{GatewayId = snapshot.CurrentGatewayId};
             _Refresh(synoptic );
         }
 
@@ -269,7 +269,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             // The plant data is read for AppState's current gateway, not for the gateway of the
             // synoptic passed in.
-            PlantData plantData = Database.CurrentValue.PlantData.Get(AppState.CurrentValue.CurrentGatewayId);
+            PlantData plantData = Database.Value.PlantData.Get(AppState.Value.CurrentGatewayId);
             IsCooling.Value = PlantModeHelper.IsCooling(plantData.PlantMode);
 
 

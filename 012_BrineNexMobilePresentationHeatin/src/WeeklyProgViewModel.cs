@@ -585,14 +585,14 @@ namespace BrineNex.Mobile.Presentation.Heating
 				var fromJsTemp = jsTemperatures[i - 1];
 				var toJsTemp = jsTemperatures[i];
 
-				var fromAsTimespan = fromJsTemp.From.FromShortTimeString(italianCulture);
+				var fromAsTimespan = fromJsTemp.From.FromShortTimeString();
 				// 24:00 cannot be parsed as a time of day, so the end of the day is set to 24
 				// hours directly.
 				var toAsTimespan = TimeSpan.FromHours(24);
 
 				if (toJsTemp != zeroSlice)
 				{
-					toAsTimespan = toJsTemp.From.FromShortTimeString(italianCulture);
+					toAsTimespan = toJsTemp.From.FromShortTimeString();
 				}
 
 				var temperatureId = weeklyPlan.Convert.ToId(fromJsTemp.Temp);

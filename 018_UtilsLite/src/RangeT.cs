@@ -73,6 +73,32 @@ namespace UtilsLite
         }
 
         /// <summary>
+        /// The values both ranges hold; Empty when they do not overlap.
+        /// </summary>
+        public Range<T> IntersectOrEmpty(Range<T> other)
+        {
+            return Intersect(other) ?? Empty;
+        }
+
+        /// <summary>
+        /// The smallest range that holds both ranges.
+        /// </summary>
+        public Range<T> Union(Range<T> other)
+        {
+            if (m_isEmpty)
+            {
+                return other;
+            }
+            if (other.m_isEmpty)
+            {
+                return this;
+            }
+            var lower = LowerBound.CompareTo(other.LowerBound) <= 0 ? LowerBound : other.LowerBound;
+            var upper = UpperBound.CompareTo(other.UpperBound) >= 0 ? UpperBound : other.UpperBound;
+            return new Range<T>(lower, upper);
+        }
+
+        /// <summary>
         /// Whether the two ranges touch: the later one starts where the earlier one ends.
         /// </summary>
         public virtual bool IsContiguousWith(Range<T> other)

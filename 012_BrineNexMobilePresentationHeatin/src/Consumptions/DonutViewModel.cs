@@ -62,10 +62,10 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
             var accounts = Database.@_.EnergyAccounts.Where(gatewayId, period);
 
-            var set = _Usages( features ).ToHashSet();
+            var set = Enumerable.ToHashSet(_Usages( features ));
             if ( plant.MqttApiVersion >= 8 )
             {
-                set = set.Concat( _UsagesApi8( features ) ).ToHashSet();
+                set = Enumerable.ToHashSet(set.Concat( _UsagesApi8( features ) ));
             }
 
             // This period block replaces the feature-based usage set for LastMonths. For the
@@ -93,7 +93,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     // Ventilation usages are removed so they never enter the gas or electricity
                     // donut. They are shown only when Energy is VmcElectricity.
                     var vmcSet = new HashSet<eEnergyUsage> { eEnergyUsage.CoolVmcElec, eEnergyUsage.ChVmcElec };
-                    set = set.Where( x => !vmcSet.Contains( x ) ).ToHashSet();
+                    set = Enumerable.ToHashSet(set.Where( x => !vmcSet.Contains( x ) ));
                 }
             }
 
@@ -443,6 +443,6 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         /// <summary>
         /// Repeated database events within 500 ms collapse into one Refresh.
         /// </summary>
-        readonly RepeatedEventSuppressor<Null, EventArgs> m_dbEventSuppressor = new RepeatedEventSuppressor<Null, EventArgs>( millisecondsPeriod: 500 );
+        readonly RepeatedEventSuppressor<Null, EventArgs> m_dbEventSuppressor = new RepeatedEventSuppressor<Null, EventArgs>( millisecs: 500 );
     }
 }

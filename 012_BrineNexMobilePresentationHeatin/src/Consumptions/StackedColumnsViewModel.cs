@@ -147,8 +147,8 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             // Gateways on MQTT API 8 or later report a different set of sequence kinds, so the
             // kind filter differs by version.
             HashSet<eSequenceKind> kinds = plant.MqttApiVersion >= 8
-                ? _SequenceKindsApi8(feats).ToHashSet()
-                : _SequenceKinds(feats).ToHashSet();
+                ? Enumerable.ToHashSet(_SequenceKindsApi8(feats))
+                : Enumerable.ToHashSet(_SequenceKinds(feats));
 
             Sequence[] items = sequences.Where(x => kinds.Contains(x.Kind)).ToArray();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
+using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Entities;
@@ -289,13 +290,13 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
             // its start time, so a slice ends where the next one begins.
             foreach (var slice in weeklyPlan[dayOfWeek].Slices)
             {
-                var from = slice.LowerBound.ToShortTimeString(italianCulture);
+                var from = slice.LowerBound.ToShortTimeString();
 
                 decimal temp;
 
                 // In SwitchingTemp mode the stored id is sent to the chart as the value itself. In
                 // other modes it is mapped to a real temperature through the plan's converter.
-                if (weeklyPlan.Mode == eTimeProgMode.SwitchingTemp)
+                if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     temp = slice.TemperatureId;
                 }
@@ -321,7 +322,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
 
             if (now.DayOfWeek == dayOfWeek)
             {
-                plan.Now = now.TimeOfDay.ToShortTimeString(italianCulture);
+                plan.Now = now.TimeOfDay.ToShortTimeString();
             }
 
             return plan;

@@ -130,7 +130,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
             // Comfort, Eco and Off are removed from the picker choices. Comfort is reached through
             // GreenMode instead. If the meta or its options are null, this returns null rather
             // than an empty list.
-            var excluded = _EcludedDwhMode().Select(x => (int)x).ToHashSet();
+            var excluded = Enumerable.ToHashSet(_EcludedDwhMode().Select(x => (int)x));
             return arg.DhwModeMeta?.Value.Options?.Where(x => !excluded.Contains(x.Key)).ToArray();
         }
 

@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Presentation.Places
 			m_locker = new object();
 			// Input changes are debounced for 700, so a request is only sent once the user pauses
 			// typing.
-			m_eventSuppressor = new RepeatedEventSuppressor<Null, EventArgs<string>>(millisecondsPeriod: 700);
+			m_eventSuppressor = new RepeatedEventSuppressor<Null, EventArgs<string>>(millisecs: 700);
 
 			this.Command(x => x.Clear)
 				.DependsOn(x => x.Input)
@@ -139,7 +139,7 @@ namespace BrineNex.Mobile.Presentation.Places
 
 		async void _Handle_EventSuppressor_Survived(object sender, SurvivedEventArgs<Null, EventArgs<string>> e)
 		{
-			try { await _FetchItems(e.Evt.Value); }
+			try { await _FetchItems(e.Args.Value); }
 			catch (Communications.InternetUnreachableException)
 			{
 				_IncrementInternetUnreachableCount();

@@ -135,6 +135,8 @@ namespace UtilsLite.Patterns.Mvvm
             }
         }
 
+        public void ResetDirty() { ResetDirty(false); }
+
         /// <summary>
         /// Without a pulse, each derived flag is cleared by hand because no triggers fire. With a
         /// pulse, clearing ErrorText is enough, since Error and ErrorAndDirty recompute from it.
