@@ -117,6 +117,14 @@ namespace UtilsLite.Patterns.Mvvm
             return source != null ? source.Value : default(T);
         }
 
+        /// <summary>
+        /// The value, as the short name that injectables and settable values also give it.
+        /// </summary>
+        public T _
+        {
+            get { return Value; }
+        }
+
         #region IObservableProperty implementation
 
         public event EventHandler Changed;
