@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The remote request runs only when signed in with a gateway selected, and is not
             // awaited, so the local reload below shows stored data at once.
             if (authToken.Authenticated && !gatewayId.IsNullOrBlank())
-                PlantService.@_.GetMostRecentActions(authToken, gatewayId).FireAndForget();
+                PlantService.@_.GetMostRecentActions(authToken, gatewayId, null, 10, System.Threading.CancellationToken.None).FireAndForget();
 
             _Refresh ();
             }

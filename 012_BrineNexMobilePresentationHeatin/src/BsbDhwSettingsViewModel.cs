@@ -92,7 +92,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             
             // These ranges from app settings are only placeholders until _Refresh replaces them
             // with the plant's own limits.
-            var tempRange = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
+            var tempRange = AppSettings._.DhwTempRange;
             var tempRangeDecimal = new Range<Decimal>(((Decimal) tempRange.LowerBound), ((Decimal) tempRange.UpperBound));
 
             ComfortTempRange.Value = tempRangeDecimal;
@@ -137,7 +137,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             
             var operation = new DelegateAsyncOperation<IResultInfo<Null>>(appState, "ReloadDhw",
                 op => PlantService._.GetHomeData(appState.AuthToken, appState.CurrentGatewayId,
-                    new Int32?(-1), CacheExpirationPolicy.AlwaysExpired, false, op));
+                    new Int32?(-1), CacheExpirationPolicy.AlwaysExpired, false, op, System.Threading.CancellationToken.None));
 
             OperationQueue._.Enqueue(operation);
 
@@ -333,7 +333,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // comfort 35–65 and reduced 10–40 give 10–65, and with app limits 20–60 that becomes
             // 20–60.
             var range = ComfortTempRange.Value.Union(ReducedTempRange.Value);
-            var appSettings = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
+            var appSettings = AppSettings._.DhwTempRange;
 
             return range.IntersectOrEmpty(new Range<Decimal>((Decimal) appSettings.LowerBound,
                 (Decimal) appSettings.UpperBound));
@@ -351,7 +351,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // limits 30–65 and comfort 55 give 30–55.
             return new Range<Decimal>(
                 arg.ReducedTempRange.Value.IntersectOrEmpty(
-                    AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal()).LowerBound,
+                    AppSettings._.DhwTempRange.ToDecimal()).LowerBound,
                 arg.ComfortTemp.Value);
         }
 
@@ -362,7 +362,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 return Range<Decimal>.Empty;
             }
             var range = arg.ComfortTempRange.Value;
-            range = range.IntersectOrEmpty(AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal());
+            range = range.IntersectOrEmpty(AppSettings._.DhwTempRange.ToDecimal());
             // The comfort setpoint may not go below the current reduced setpoint. For example,
             // range 40–65 and reduced 45 give 45–65. Together with the reduced range this keeps
             // reduced ≤ comfort.

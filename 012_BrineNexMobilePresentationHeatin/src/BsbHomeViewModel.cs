@@ -542,7 +542,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // exactly equals the recommended metric comfort temperature.
             if (!IsCoolingActive && !IsHoliday)
             {
-                isEco = DesiredTemp.Value == (decimal) AppSettings.Value.RecommendedComfortTemp(eMeasurementSystem.Metric);
+                isEco = DesiredTemp.Value == (decimal) AppSettings.Value.RecommendedComfortTemp;
             }
 
             IsEco.Value = isEco;

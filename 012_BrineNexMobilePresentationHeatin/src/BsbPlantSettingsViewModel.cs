@@ -111,7 +111,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // first 12 characters equal the current name is not saved. A null name is saved as
             // empty.
             await _SaveImpl(this.SavePlantName, obj.EmptyIfNull().Left(12), this.PlantName.Value, (token, gw, newVal, oldVal) =>
-                PlantService._.RenamePlant(token, gw, newVal));
+                PlantService._.RenamePlant(token, gw, newVal, System.Threading.CancellationToken.None));
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 command.Cancel();
                 return;
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }

@@ -56,7 +56,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 
 		public BsbTimeProgChangeTempViewModel(eProgId progId)
-			: base(carefulMessageBoxLevel: false)
+			: base(isShared: false)
 		{
 			// Only defined eProgId values are accepted; the zone and every range below are derived
 			// from it.
@@ -116,7 +116,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 
 			var currentGatewaId = AppState._.CurrentGatewayId;
-			if(currentGatewaId.IsNullOrBlank(isConsideredWhitespace: true))
+			if(currentGatewaId.IsNullOrBlank(trim: true))
 			{
 				return;
 			}
@@ -222,13 +222,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var reducedRange = arg.ReducedRange._;
 			if(m_progId.IsDhwProg())
 			{
-				var range = AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.DhwTempRange.ToDecimal();
 
 				reducedRange = reducedRange.IntersectOrEmpty(range);
 			}
 			else
 			{
-				var range = AppSettings._.ChTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.ChTempRange.ToDecimal();
 				
 				reducedRange = reducedRange.IntersectOrEmpty(range);
 			}
@@ -262,13 +262,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var comfortRange = arg.ComfortRange._;
 			if(m_progId.IsDhwProg())
 			{
-				var range = AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.DhwTempRange.ToDecimal();
 
 				comfortRange = comfortRange.IntersectOrEmpty(range);
 			}
 			else
 			{
-				var range = AppSettings._.ChTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.ChTempRange.ToDecimal();
 
 				comfortRange = comfortRange.IntersectOrEmpty(range);
 			}
@@ -299,7 +299,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				
 				Reduced.IsVisible.Value = true;
 
-				var range = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
+				var range = AppSettings._.DhwTempRange;
 				
 				// The plant's own ranges are clipped to the app's configured range, giving an
 				// empty range if they do not overlap.
@@ -333,7 +333,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				var reduced = isCooling ? data.CoolReducedTemp : data.ChReducedTemp;
 
 
-				var range = AppSettings._.ChTempRange(eMeasurementSystem.Metric);
+				var range = AppSettings._.ChTempRange;
 				
 				var comfortRange = comfort.Range().IntersectOrEmpty(range);
 				ComfortRange.Value = comfortRange.ToDecimal();
@@ -457,11 +457,11 @@ namespace BrineNex.Mobile.Presentation.Heating
 			Range<double> sysRange;
 			if(m_progId == eProgId.Dhw)
 			{
-				sysRange = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
+				sysRange = AppSettings._.DhwTempRange;
 			}
 			else
 			{
-				sysRange = AppSettings._.ChTempRange(eMeasurementSystem.Metric);
+				sysRange = AppSettings._.ChTempRange;
 			}
 
 			// The system range is cast to decimal here, in place of ToDecimal as used elsewhere.

@@ -91,7 +91,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         /// Refresh is not run here, since autoRefresh is false.
         /// </summary>
         public DesiredAutoThermoTempViewModel(string gatewayId, int zoneNumber)
-            : base(autoRefresh: false)
+            : base(isShared: false)
         {
             _GatewayId = gatewayId;
             _ZoneNumber = zoneNumber;

@@ -49,7 +49,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         private DataItem knobOffsetDataItem;
 
         public DesiredVirtualTemperatureViewModel(string gatewayId, int zoneNumber)
-            : base(willWatchEntityGroup: false)
+            : base(isShared: false)
         {
             _GatewayId = gatewayId;
             _ZoneNumber = zoneNumber;

@@ -140,7 +140,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             MeasurementSystem = Database._.Plants.Get(AppState._.CurrentGatewayId).MeasurementSystem;
 
-            var appRange = AppSettings._.DhwTempRange(MeasurementSystem);
+            var appRange = AppSettings._.DhwTempRange;
             // This is the outer bound for all three sliders; each device-reported range is later
             // intersected with it.
             m_dhwTempRange = new Range<decimal>((decimal)appRange.LowerBound, (decimal)appRange.UpperBound);
@@ -211,7 +211,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             var features = Database._.PlantFeatures.Get(appState.CurrentGatewayId);
             // AlwaysExpired forces a fetch from the device, whatever the cache holds. The plant
             // time program is never reloaded from this screen.
-            var operation = new ReloadDhwDataAsyncOperation(appState, CacheExpirationPolicy.AlwaysExpired, _DataItems(features), hasDhwTimeProg: features.IsDhwProgSupported.ValueOrDefault(), hasPlantTimeProg: false);
+            var operation = new ReloadDhwDataAsyncOperation(appState, CacheExpirationPolicy.AlwaysExpired, _DataItems(features), requestDhwTimeProg: features.IsDhwProgSupported.ValueOrDefault());
 
             OperationQueue._.Enqueue(operation);
 
@@ -238,9 +238,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 {
                     // Backgound thread
 
-                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate());
-                },
-                removeOnComplete: false, onCompleteOnMainThread: true, removeOnFailure: true), op =>
+                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None);
+                }), op =>
                 {
                     // Main thread
 
@@ -264,9 +263,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 {
                     // Backgound thread
 
-                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate());
-                },
-                removeOnComplete: false, onCompleteOnMainThread: true, removeOnFailure: true), op =>
+                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None);
+                }), op =>
                 {
                     // Main thread
 
@@ -337,7 +335,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // the selected mode.
             if (DhwMode.Value == (int)eDhwMode.AlwaysActive || !features.IsDhwProgSupported.ValueOrDefault())
             {
-                var opManual = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.Manual, Manual.Value);
+                var opManual = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.Manual, Manual.Value, null);
 
                 // The dirty flag is cleared on completion without checking success, unlike the
                 // mode, boost and tank charge saves.

@@ -10,6 +10,7 @@ using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using UtilsLite;
 using UtilsLite.Diagnostics;
+using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 

@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 // Virtual-zone plants take the temperature through their own operation. The reload
                 // runs after the default delay.
-                OperationQueue.@_.Enqueue(new SetVirtChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, fromUser: true)).WithDefaultRunDelay());
+                OperationQueue.@_.Enqueue(new SetVirtChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true)).WithDefaultRunDelay());
             }
             else if (IsZoneProgram.Value || IsZoneProgramSmart.Value)
             {
@@ -50,7 +50,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     IsZoneDeroga.Value
                     ? ZoneDerogaUntil.Value.ValueOrDefault()
                     : Database.@_.Plants.Get(snapshot.CurrentGatewayId).LocalTime(Clock.@_).RoundToMinutes(15, eRoundMode.Floor).AddHours(3);
-                var derogaValue = new Deroga(enabled: true, temperature: roundedTemp, expirationDate: expirationDate);
+                var derogaValue = new Deroga(enabled: true, temperature: roundedTemp, expiresOn: expirationDate);
 
                 // With an override already running, the new temperature is sent at once. Otherwise
                 // it is only proposed, and the user has to confirm it before anything is sent.
@@ -65,7 +65,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
             else
             {
-                OperationQueue.@_.Enqueue(new SetChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, fromUser: true)).WithDefaultRunDelay());
+                OperationQueue.@_.Enqueue(new SetChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true)).WithDefaultRunDelay());
             }
 
             // The knob counts as clean once the change has been queued or proposed. With no
@@ -89,8 +89,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                                     .@_
                                     .AnyHomeItemExpired(
                                         gatewayId: snapshot.CurrentGatewayId,
-                                        zonesFilter: ze => ze.Where(z => z.ZoneNumber == m_zoneNum),
-                                        cachePolicy: Core.Services.CachePolicies.CacheExpirationPolicy.Slow);
+                                        zoneFilter: ze => ze.Where(z => z.ZoneNumber == m_zoneNum),
+                                        policy: Core.Services.CachePolicies.CacheExpirationPolicy.Slow);
 
                 // Writing isExpired, not true, also clears a loading flag left set while the data
                 // is still fresh.
@@ -320,28 +320,28 @@ namespace BrineNex.Mobile.Presentation.Heating
             switch (value)
             {
                 case eOperMode.Winter:
-                    op = new SetWinterAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
+                    op = new SetWinterAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
                     break;
                 case eOperMode.Summer:
-                    op = new SetSummerAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
+                    op = new SetSummerAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
                     break;
                 case eOperMode.Cooling:
                     // If the plant mode allows plain Cooling, the Cooling operation is used.
                     // Otherwise the cooling-only variant is used.
                     if (Database.@_.PlantData.Get(AppState.@_.CurrentGatewayId).PlantMode.AllowedOptions.Contains(ePlantMode.Cooling))
                     {
-                        op = new SetCoolingAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
+                        op = new SetCoolingAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
                     }
                     else
                     {
-                        op = new SetCoolingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
+                        op = new SetCoolingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
                     }
                     break;
                 case eOperMode.Heating:
-                    op = new SetHeatingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
+                    op = new SetHeatingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
                     break;
                 case eOperMode.Off:
-                    op = new TurnOffAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
+                    op = new TurnOffAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
                     break;
                 default:
                     // Any other mode value throws here, before anything is queued.
@@ -356,7 +356,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // Picking the holiday end date already in effect sends nothing.
             if (HolidayUntilAsDate.Value.ValueOrDefault() != value)
             {
-                OperationQueue.@_.Enqueue(new SetHolidayAsyncOperation(appStateSnapshot: AppState.@_.TakeSnapshot(m_zoneNum), expirationDate: value));
+                OperationQueue.@_.Enqueue(new SetHolidayAsyncOperation(appState: AppState.@_.TakeSnapshot(m_zoneNum), expiresOn: value));
             }
         }
 

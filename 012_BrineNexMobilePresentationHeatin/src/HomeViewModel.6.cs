@@ -17,6 +17,7 @@ using UtilsLite.Extensions;
 using UtilsLite.Globalization;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
+using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {
@@ -317,7 +318,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
           // Eco means the desired value exactly equals the recommended comfort temperature. This
           // only applies in Winter or Heating mode and never during a holiday.
-          isEco = DesiredTemp.Value == (decimal)AppSettings.Value.RecommendedComfortTemp(MeasurementSystem.Value);
+          isEco = DesiredTemp.Value == (decimal)AppSettings.Value.RecommendedComfortTemp;
         }
       }
       IsEco.Value = isEco;

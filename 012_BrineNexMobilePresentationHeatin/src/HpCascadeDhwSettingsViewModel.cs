@@ -41,7 +41,7 @@ public class HpCascadeDhwSettingsViewModel
       }
     else if(_ManualVisible(config,mode))
       {
-      var op = new SetDhwTemperatureAsyncOperation(snap,SetDhwTemperatureAsyncOperation.eTempKind.Manual,Manual.Value);
+      var op = new SetDhwTemperatureAsyncOperation(snap,SetDhwTemperatureAsyncOperation.eTempKind.Manual,Manual.Value, null);
 
       OperationQueue.Value.Enqueue(op,_ => Manual.IsDirty.Value = false);
       }
@@ -82,7 +82,7 @@ public class HpCascadeDhwSettingsViewModel
 
     var ids = _DataItems(feats);
     var dataItems = Database.Value.DataItems.Where(feats.GatewayId,ids);
-    var limits = AppSettings.Value.DhwTempRange(MeasurementSystem).ToDecimal();
+    var limits = AppSettings.Value.DhwTempRange.ToDecimal();
 
     foreach(var item in dataItems)
       {

@@ -231,7 +231,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             AppStateSnapshot appState = this.AppState._.TakeSnapshot();
             
-            Debug.Assert(appState.CurrentGatewayId.IsNotNullOrBlank());
+            Debug.Assert(!appState.CurrentGatewayId.IsNullOrBlank());
 
             PlantFeatures features = this.Database._.PlantFeatures.Get(appState.CurrentGatewayId);
             Debug.Assert(features != null);
@@ -280,7 +280,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 command.Cancel();
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }
@@ -342,7 +342,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 command.Cancel();
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }

@@ -166,7 +166,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // cleared when the device accepts the value.
             var dataItem = Database.Value.DataItems.Get(appState.CurrentGatewayId, 0, eDataItemId.SlpAntiLegionellaCycleFlag);
             var newItem = SetDataItem.New(dataItem, IsAntilegionellaOn.Value ? 1 : 0);
-            OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(appState, "SlpSaveAntilegionella", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate()), false, true, true, true),
+            OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(appState, "SlpSaveAntilegionella", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None), false, true, true, true),
                 op =>
                 {
                     if (op.Result.Success)
@@ -180,7 +180,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             var appState = AppState.Value.TakeSnapshot();
             var dataItem = Database.Value.DataItems.Get(appState.CurrentGatewayId, 0, eDataItemId.SlpBoost60MinFlag);
             var newItem = SetDataItem.New(dataItem, IsBoost.Value ? 1 : 0);
-            OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(appState, "SlpSaveBoost", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate()), false, true, true, true),
+            OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(appState, "SlpSaveBoost", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None), false, true, true, true),
                op =>
                {
                    if (op.Result.Success)
@@ -496,7 +496,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         // The usable comfort range is the device range narrowed by the configured
                         // DHW range and then by the current min and max limits. An empty
                         // intersection gives an empty range, never an exception.
-                        ActualComfortTempRange.Value = item.Range().IntersectOrEmpty(m_slpDhwTempRange).IntersectOrEmpty(Range.Create(min, max));
+                        ActualComfortTempRange.Value = item.Range().IntersectOrEmpty(m_slpDhwTempRange).IntersectOrEmpty(UtilsLite.Range.Create(min, max));
                         ComfortTemp.IsVisible.Value = true;
                         ComfortTemp.Label.Value = item.UnitLabel;
                         break;

@@ -127,14 +127,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
             try
             {
                 var cancellation = new CancellationTokenSource();
-                cancellation.WithTimeout(TimeSpan.FromSeconds(5));
+                cancellation.WithTimeout((int)TimeSpan.FromSeconds(5).TotalMilliseconds);
 
                 var ar = await SmartComfortPreferencesProxy
                     ._.GetNotificationPreferenceStatus(AppState._.AuthToken, AppState._.CurrentGatewayId, cancellation.Token);
                 if (ar.Success)
                 {
-                    NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing.GetValueOrDefault();
-                    NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction.GetValueOrDefault();
+                    NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing;
+                    NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction;
                 }
             }
             catch (Exception)
@@ -223,14 +223,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
             try
             {
                 var cancellation = new CancellationTokenSource();
-                cancellation.WithTimeout(TimeSpan.FromSeconds(5));
+                cancellation.WithTimeout((int)TimeSpan.FromSeconds(5).TotalMilliseconds);
 
                 var ar = SmartComfortPreferencesProxy._.SetNotificationPreferenceStatus(AppState._.AuthToken, AppState._.CurrentGatewayId, value, NotifyOnPrediction.Value, cancellation.Token);
                 if (ar.Success)
                 {
                     if (ar.Result != null) {
-                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing.GetValueOrDefault();
-                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction.GetValueOrDefault();
+                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing;
+                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction;
                     }
                     else {
                         NotifyOnDerogaGeofencing.Value = value;
@@ -252,14 +252,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
             try
             {
                 var cancellation = new CancellationTokenSource();
-                cancellation.WithTimeout(TimeSpan.FromSeconds(5));
+                cancellation.WithTimeout((int)TimeSpan.FromSeconds(5).TotalMilliseconds);
 
                 var ar = SmartComfortPreferencesProxy._.SetNotificationPreferenceStatus(AppState._.AuthToken, AppState._.CurrentGatewayId, NotifyOnDerogaGeofencing.Value, value, cancellation.Token);
                 if (ar.Success)
                 {
                     if (ar.Result != null) {
-                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing.GetValueOrDefault();
-                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction.GetValueOrDefault();
+                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing;
+                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction;
                     }
                     else {
                         NotifyOnPrediction.Value = value;

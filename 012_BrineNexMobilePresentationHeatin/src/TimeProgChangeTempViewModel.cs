@@ -140,7 +140,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
                 Reduced.IsVisible.Value = true;
 
-                var range = AppSettings.@_.DhwTempRange(plant.MeasurementSystem);
+                var range = AppSettings.@_.DhwTempRange;
                 // The device range is narrowed to the app's DHW range for the plant's measurement
                 // system. The result is empty if the two do not overlap.
                 ComfortRange.Value = NumericVariableHelper.Range(plantData.DhwTimeProgComfortTemp).IntersectOrEmpty(range).ToDecimal();
@@ -162,7 +162,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             else
             {
                 var zoneData = Database.@_.ZoneData.Get(plant.GatewayId, m_zone);
-                var chTempRange = AppSettings.@_.ChTempRange(plant.MeasurementSystem);
+                var chTempRange = AppSettings.@_.ChTempRange;
 
                 // Separate cooling setpoints exist only when the plant reports distinct heat/cool
                 // setpoints and this is a cooling program. Such programs read raw data items, not

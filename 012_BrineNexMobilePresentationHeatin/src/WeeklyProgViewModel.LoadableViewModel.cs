@@ -445,7 +445,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 					// Zone setpoints are limited to the heating range in metric units, for cooling
 					// as well as heating.
-					var range = AppSettings.Value.ChTempRange(eMeasurementSystem.Metric);
+					var range = AppSettings.Value.ChTempRange;
 
 					if (ProgIdHelper.IsCoolingProg(ProgId))
 					{

@@ -877,7 +877,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 			OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(
 				appState,
-				"SlpTogglePreHeating", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate()),
+				"SlpTogglePreHeating", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None),
 				false, true, true, true),
 				op =>
 				{

@@ -455,7 +455,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         if (ProgState.Value || cachedLogic > DhwRecommendedTemp.Value)
         {
           {
-            var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.Manual, newDhwTemp ?? cachedLogic);
+            var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.Manual, newDhwTemp ?? cachedLogic, null);
 
             OperationQueue._.Enqueue(op);
 

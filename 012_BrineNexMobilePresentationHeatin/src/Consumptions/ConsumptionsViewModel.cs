@@ -227,7 +227,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     {
                         await _FetchData(authToken, features);
                     },
-                    saveChanges: false
+                    false, false, false
                 )
             );
         }

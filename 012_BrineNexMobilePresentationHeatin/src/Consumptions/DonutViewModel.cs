@@ -33,7 +33,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         public eEnergy Energy { get; }
 
         public DonutViewModel( eEnergy energy )
-            : base( isSettingsPage: false ) 
+            : base(isShared: false) 
         {
             Check.That<PreCondition>().WithId( "191121135437" ).IsTrue( EnumUtils.IsValid( energy ) );
             Energy = energy;

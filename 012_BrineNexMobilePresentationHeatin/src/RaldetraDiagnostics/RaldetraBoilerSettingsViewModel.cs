@@ -340,7 +340,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
 
         protected override void _DoEnsureLoaded(AppStateSnapshot appState)
         {
-            Check.That().WithId("171018144659").IsNotNull(appState);
+            Check.That<PreCondition>().WithId("171018144659").IsNotNull(appState);
 
             // A load for this screen that is already queued is not queued again. This avoids
             // parallel loads overwriting each other.
@@ -367,7 +367,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
                 }
             };
 
-            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraBoilerSettings", x => _LoadMenuItemsTask(appState, onCompleted));
+            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraBoilerSettings", x => _LoadMenuItemsTask(appState, onCompleted), false, false, false);
             OperationQueue.@_.Enqueue(operation);
             // Cancelling the token removes the operation from the queue if it has not run yet.
             m_cancellationTokenSource.Token.Register(() => OperationQueue.@_.RemoveWhere(op => op == operation));

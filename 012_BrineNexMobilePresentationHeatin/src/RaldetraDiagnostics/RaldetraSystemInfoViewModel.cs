@@ -114,7 +114,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics {
             }
 
             // The tag must match the string checked by the guard at the top of this method.
-            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraSystemInfoMenuItems", x => _LoadMenuItemsTask(appState, _OnCompleted));
+            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraSystemInfoMenuItems", x => _LoadMenuItemsTask(appState, _OnCompleted), false, false, false);
             OperationQueue.@_.Enqueue(operation);
             // Cancelling the token drops this exact operation from the queue if it has not run
             // yet.

@@ -75,7 +75,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics {
             }
  
             // The tag must match the guard string above.
-            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraThermostatInfo", x => _LoadMenuItemsTask(appState, _OnCompleted));
+            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraThermostatInfo", x => _LoadMenuItemsTask(appState, _OnCompleted), false, false, false);
             OperationQueue.@_.Enqueue(operation);
             m_cancellationTokenSource.Token.Register(() => {
                 OperationQueue.@_.RemoveWhere(op => ReferenceEquals(op, operation));

@@ -13,6 +13,14 @@ namespace UtilsLite.Extensions
         }
 
         /// <summary>
+        /// The first length characters, or the whole string when it is shorter.
+        /// </summary>
+        public static string Left(this string self, int length)
+        {
+            return self.Length <= length ? self : self.Substring(0, length);
+        }
+
+        /// <summary>
         /// With trim, a string of only white space counts as blank.
         /// </summary>
         public static bool IsNullOrBlank(this string self, bool trim)
