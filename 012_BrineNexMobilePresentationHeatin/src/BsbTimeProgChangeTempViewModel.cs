@@ -56,7 +56,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 
 		public BsbTimeProgChangeTempViewModel(eProgId progId)
-			: base(carefulMessageBoxLevel: false)
+			: base(isShared: false)
 		{
 			// Only defined eProgId values are accepted; the zone and every range below are derived
 			// from it.
@@ -116,7 +116,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 
 			var currentGatewaId = AppState._.CurrentGatewayId;
-			if(currentGatewaId.IsNullOrBlank(isConsideredWhitespace: true))
+			if(currentGatewaId.IsNullOrBlank(trim: true))
 			{
 				return;
 			}
@@ -130,7 +130,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 			
 			bool requestUpdate;
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				// The hot-water program reads plant-wide data; every other program reads the data
 				// of its own zone.
@@ -184,7 +184,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		protected override void _OnEntityAddedOrUpdated(object sender, EventArgs<IEntity> e)
 		{
 			// Suppress repeated calls to _Refresh
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				var plantData = e.Value as BsbPlantData;
 				if(plantData != null && plantData.GatewayId == AppState._.CurrentGatewayId)
@@ -193,7 +193,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				}
 			}
 
-			if(m_progId != eProgId.DhwTimeProg)
+			if(m_progId != eProgId.Dhw)
 			{
 				var zoneData = e.Value as BsbZoneData;
 				if(zoneData != null
@@ -222,13 +222,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var reducedRange = arg.ReducedRange._;
 			if(m_progId.IsDhwProg())
 			{
-				var range = AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.DhwTempRange.ToDecimal();
 
 				reducedRange = reducedRange.IntersectOrEmpty(range);
 			}
 			else
 			{
-				var range = AppSettings._.ChTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.ChTempRange.ToDecimal();
 				
 				reducedRange = reducedRange.IntersectOrEmpty(range);
 			}
@@ -262,13 +262,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var comfortRange = arg.ComfortRange._;
 			if(m_progId.IsDhwProg())
 			{
-				var range = AppSettings._.DhwTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.DhwTempRange.ToDecimal();
 
 				comfortRange = comfortRange.IntersectOrEmpty(range);
 			}
 			else
 			{
-				var range = AppSettings._.ChTempRange(eMeasurementSystem.Metric).ToDecimal();
+				var range = AppSettings._.ChTempRange.ToDecimal();
 
 				comfortRange = comfortRange.IntersectOrEmpty(range);
 			}
@@ -293,13 +293,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 		
 		private void _Refresh(Plant plant)
 		{
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
 				var progData = Database._.BsbPlantData.Get(plant.GatewayId);
 				
 				Reduced.IsVisible.Value = true;
 
-				var range = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
+				var range = AppSettings._.DhwTempRange;
 				
 				// The plant's own ranges are clipped to the app's configured range, giving an
 				// empty range if they do not overlap.
@@ -333,7 +333,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				var reduced = isCooling ? data.CoolReducedTemp : data.ChReducedTemp;
 
 
-				var range = AppSettings._.ChTempRange(eMeasurementSystem.Metric);
+				var range = AppSettings._.ChTempRange;
 				
 				var comfortRange = comfort.Range().IntersectOrEmpty(range);
 				ComfortRange.Value = comfortRange.ToDecimal();
@@ -455,13 +455,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 
 			Range<double> sysRange;
-			if(m_progId == eProgId.DhwTimeProg)
+			if(m_progId == eProgId.Dhw)
 			{
-				sysRange = AppSettings._.DhwTempRange(eMeasurementSystem.Metric);
+				sysRange = AppSettings._.DhwTempRange;
 			}
 			else
 			{
-				sysRange = AppSettings._.ChTempRange(eMeasurementSystem.Metric);
+				sysRange = AppSettings._.ChTempRange;
 			}
 
 			// The system range is cast to decimal here, in place of ToDecimal as used elsewhere.

@@ -1,22 +1,13 @@
 using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Common.Utilities.Helpers;
-using BrineNex.LowPressurePrediction;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Helpers;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.Messaging;
-using BrineNex.Mobile.Core.Networking;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Entities.Networking;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Presentation.Demo;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
-using SQLite.Net;
-using SQLiteNetExtensions.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,9 +16,8 @@ using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Globalization;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Funq;
-using UtilsLite.Patterns.MessageBus;
 using UtilsLite.Patterns.Mvvm;
+using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {
@@ -131,7 +121,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       // other mode, RangeTemp, StepTemp and the knob state keep their previous values.
       switch (eVirtOperativeMode)
       {
-        case eVirtOperativeMode.AutoThermoNoDeltaTFloor:
+        case eVirtOperativeMode.FlowTemp:
           {
             double num3 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMinMetricNoAutoThermo : TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricNoAutoThermo, true, 0.5);
             double num4 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMaxMetricNoAutoThermo : TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricNoAutoThermo, true, 0.5);
@@ -149,7 +139,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
           }
           break;
-        case eVirtOperativeMode.VirtualZonesNoDeltaT:
+        case eVirtOperativeMode.OffsetTemp:
           {
             double num5 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMinMetricVirt : TempOffsetValueConverter.ToUsCustomary(k_defaultMinMetricVirt, true, 0.5);
             double num6 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMaxMetricVirt : TempOffsetValueConverter.ToUsCustomary(k_defaultMaxMetricVirt, true, 0.5);
@@ -165,12 +155,11 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
           }
           break;
-        case eVirtOperativeMode.ManualNamb2:
-        case eVirtOperativeMode.AutoThermoClassic:
+        case eVirtOperativeMode.Temp:
           // Under BMS the dial shows text only, so the user cannot turn the knob.
           HomeKnobHandlerState.Value = features.BmsActive == true ?
             KnobHandlerState.Text :
-            KnobHandlerState.Knob;
+            KnobHandlerState.Arrow;
           double num1 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMinMetric : TemperatureValueConverter.ToUsCustomary(k_defaultMinMetric, true, 0.5);
           double num2 = (MeasurementSystem.Value == eMeasurementSystem.Metric) ? k_defaultMaxMetric : TemperatureValueConverter.ToUsCustomary(k_defaultMaxMetric, true, 0.5);
           // Without a defined comfort temperature, the app defaults are used with a fixed step of
@@ -199,7 +188,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       UnitLabel.Value = MeasurementSystem.Value == eMeasurementSystem.Metric ? "°C" : "°F";
 
       IsOn.Value = plantData.PlantMode.Value != ePlantMode.Off;
-      IsSummer.Value = plantData.PlantMode.Value == ePlantMode.SummerSeasonAlwaysOn;
+      IsSummer.Value = plantData.PlantMode.Value == ePlantMode.Summer;
       // The holiday flag counts only while the plant is on. A missing end date falls back to the
       // converter's time reference, which compares as date only against today.
       IsHoliday.Value = IsOn.Value
@@ -210,8 +199,8 @@ namespace BrineNex.Mobile.Presentation.Heating
       bool pilotActive = zoneData.PilotActive;
       // && binds tighter than ||. The zone counts as programmed when it is timed and either has no
       // pilot, or the plant is in Time mode and the zone is not in fireplace mode.
-      IsZoneProgram.Value = zoneData.Mode.Value == eZoneMode.Timed && pilotActive == false
-                            || zoneData.Mode.Value == eZoneMode.Timed
+      IsZoneProgram.Value = zoneData.Mode.Value == eZoneMode.TimeProg && pilotActive == false
+                            || zoneData.Mode.Value == eZoneMode.TimeProg
                             && plantData.PlantMode.Value == ePlantMode.Time
                             && IsZoneFireplace.Value == false;
 
@@ -240,12 +229,12 @@ namespace BrineNex.Mobile.Presentation.Heating
           if (plant.MqttApiVersion >= 8)
           {
             accounts = accounts
-              .Where(x => x.Period == eEnergyAccountPeriod.Weekly || x.Period == eEnergyAccountPeriod.Monthly);
+              .Where(x => x.Period == eEnergyAccountPeriod.CurrentMonth || x.Period == eEnergyAccountPeriod.LastMonth);
           }
           else
           {
             accounts = accounts
-              .Where(x => x.Period == eEnergyAccountPeriod.Monthly);
+              .Where(x => x.Period == eEnergyAccountPeriod.LastMonth);
           }
           bool result = accounts.Any(x => x.Electric > 0 || x.Gas > 0);
           if (result == true)
@@ -287,13 +276,13 @@ namespace BrineNex.Mobile.Presentation.Heating
       {
         switch (plantData.PlantMode.Value)
         {
-          case ePlantMode.WinterSeasonAlwaysOn:
+          case ePlantMode.Winter:
             OperativeMode.Value = eOperMode.Winter;
             break;
-          case ePlantMode.SummerSeasonAlwaysOn:
+          case ePlantMode.Summer:
             OperativeMode.Value = eOperMode.Summer;
             break;
-          case ePlantMode.Heating:
+          case ePlantMode.HeatingOnly:
             OperativeMode.Value = eOperMode.Heating;
             break;
           case ePlantMode.Off:
@@ -329,7 +318,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
           // Eco means the desired value exactly equals the recommended comfort temperature. This
           // only applies in Winter or Heating mode and never during a holiday.
-          isEco = DesiredTemp.Value == (decimal)AppSettings.Value.RecommendedComfortTemp(MeasurementSystem.Value);
+          isEco = DesiredTemp.Value == (decimal)AppSettings.Value.RecommendedComfortTemp;
         }
       }
       IsEco.Value = isEco;
@@ -360,7 +349,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         ZoneDerogaTemperature.Value = zoneData.Deroga.Temperature;
 
         CultureInfo culture = AppEnvironment.Value.SystemCulture;
-        string textome = zoneData.Deroga.ExpiresOn.TimeOfDay.ToShortTimeString(culture);
+        string textome = zoneData.Deroga.ExpiresOn.TimeOfDay.ToShortTimeString();
         ZoneDerogaUntilAsText.Value = textome;
       }
       if (features.WeatherProvider != eWeatherProvider.None)
@@ -369,7 +358,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       }
       else
       {
-        Weather.Value = eWeather.None;
+        Weather.Value = eWeather.Unavailable;
       }
       // The outside temperature is rounded to a whole number. Convert.ToInt32 uses banker's
       // rounding, so 2.5 becomes 2.
@@ -395,7 +384,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         }
         if (supportDhwCtl)
         {
-          if (weeklyPlan.Mode == eTimeProgMode.TemperatureDifferentiated)
+          if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
           {
             if (features.HasDistinctHeatCoolSetpoints == true)
             {

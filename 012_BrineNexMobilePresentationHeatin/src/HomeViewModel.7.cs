@@ -9,7 +9,6 @@ using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Presentation.Common.Dialogs;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using SQLite.Repos;
@@ -18,7 +17,6 @@ using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Patterns.Tracing;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {
@@ -42,7 +40,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         if (!snap.HasCurrentGateway)
           return Clock.Value.UtcNow.ToKind(DateTimeKind.Unspecified);
         else
-          return Database.Value.Plants.Get(snap.CurrentGatewayId).LocalTime(Clock.Value).RoundToMinutes(15, eRoundMode.Up).AddHours(3);
+          return Database.Value.Plants.Get(snap.CurrentGatewayId).LocalTime(Clock.Value).RoundToMinutes(15, eRoundMode.Ceiling).AddHours(3);
       }
     }
 
@@ -140,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
       // A DHW program takes priority over the zone and cooling mapping.
       if (dhwProgSupported == true)
-        return eProgId.ACSProg;
+        return eProgId.Dhw;
 
       // Zone programs are identified by the zone number cast to the program id.
       eProgId progId = (eProgId)zoneNumber;
@@ -166,7 +164,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
     {
       // Only home items the plant's features make requestable are kept, in _HomeItems order.
-      HashSet<eDataItemId> set = PlantFeaturesHelper.RequestableItems(features).ToHashSet();
+      HashSet<eDataItemId> set = Enumerable.ToHashSet(PlantFeaturesHelper.RequestableItems(features));
       bool filter(eDataItemId x)
       {
         return set.Contains(x);

@@ -13,12 +13,12 @@ namespace BrineNex.Mobile.Presentation.Heating
     using SQLite.Repos;
     using System;
     using System.Collections.Generic;
+    using System.Diagnostics;
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
     using UtilsLite;
     using UtilsLite.Collections;
-    using UtilsLite.Diagnostic;
     using UtilsLite.Extensions;
     using UtilsLite.Patterns;
     using UtilsLite.Patterns.Mvvm;
@@ -231,7 +231,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             AppStateSnapshot appState = this.AppState._.TakeSnapshot();
             
-            Debug.Assert(appState.CurrentGatewayId.IsNotNullOrBlank());
+            Debug.Assert(!appState.CurrentGatewayId.IsNullOrBlank());
 
             PlantFeatures features = this.Database._.PlantFeatures.Get(appState.CurrentGatewayId);
             Debug.Assert(features != null);
@@ -280,7 +280,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 command.Cancel();
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }
@@ -305,7 +305,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 this.UserMessage.Show(
                     this.PlantSettingsTextProvider._.MsgAttemptedOperationWithReducedControl,
                     this.PlantSettingsTextProvider._.AttemptedOperationWithReducedControlNotification,
-                    UserMessage.eIcon.Warning);
+                    UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning);
             }
 
             // The equality check comes after the warning, so the warning also appears when the
@@ -342,7 +342,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 command.Cancel();
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }
@@ -452,7 +452,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         state = eSingleStateCard.Flame;
                         break;
                     case eDataItemId.TS_STATE_VMC_BL:
-                        this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Unknown);
+                        this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Off);
                         this.VmcState.IsVisible.Value = true;
                         break;
 
@@ -572,7 +572,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     FirstVirtFlowOffZoneOpMode.Value = this.VirtualZonesHelper._.EvalueateOperativeMode(virtualZoneOpMode);
                     switch (FirstVirtFlowOffZoneOpMode.Value)
                     {
-                        case eVirtOperativeMode.PointTemperature:
+                        case eVirtOperativeMode.FlowTemp:
                             {
                                 var tempDataItem = this.Database._.DataItems.TryGet(gatewayId, zoneNumber, virtualZoneOpMode);
                                 Debug.Assert(tempDataItem != null);
@@ -594,7 +594,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                             }
                             break;
 
-                        case eVirtOperativeMode.WwSimulation:
+                        case eVirtOperativeMode.Temp:
                             {
                                 var tempDataItem = this.Database._.DataItems.TryGet(gatewayId, zoneNumber, virtualZoneOpMode);                                
                                 if (tempDataItem != null)
