@@ -1115,7 +1115,7 @@ namespace BrineNex.Mobile
 
             container.Register<Core.IDemoBootstrapper, Demo.DemoBootstrapper>(
                 initInstance: ctx =>
-                    new Demo.DemoBootstrapper(),
+                    new Demo.DebugDemoBootstrapper(),
                 reuse: eReuse.Singleton
             );
 

@@ -9,6 +9,8 @@ namespace BrineNex.Mobile.Core
 		/// </summary>
 		IEnumerable<int> ZoneNumbersFor(string gatewayId);
 
+		IEnumerable<IDemoPlant> DemoPlants { get; }
+
 		IEnumerable<string> DemoUsers { get; }
 
 		bool IsDemoUser(string usr);

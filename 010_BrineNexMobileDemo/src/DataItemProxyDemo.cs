@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications;
-using BrineNex.Mobile.Communications.API;
-using BrineNex.Mobile.Communications.Models.Remote.Messages;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Demo.Infrastructure;
 using BrineNex.Mobile.Entities;
@@ -18,7 +16,6 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Net;
 using UtilsLite.Patterns;
-using UtilsLite.Text;
 
 #endregion
 

@@ -72,6 +72,45 @@ namespace BrineNex.Mobile.Demo
             }
         }
 
+        protected override void _PopulateDatabase(IDemoPlant demoPlant)
+        {
+            var plant = _AddPlant(demoPlant);
+            var features = _AddPlantFeatures(demoPlant);
+            var plantData = _AddPlantData(demoPlant, demoPlant.DhwDisabled ? _DhwModeAlwaysActive() : _DhwModeProgrammable());
+            foreach (var zoneNumber in demoPlant.ZoneNumbers)
+            {
+                _AddZoneItems(demoPlant, zoneNumber);
+                _AddHeatingTimeProg(demoPlant, zoneNumber);
+                if (PlantModeHelper.IsCoolingSupported(demoPlant.PlantMode))
+                    _AddCoolingTimeProg(demoPlant, zoneNumber);
+            }
+            if (!demoPlant.DhwDisabled)
+                _AddDhwTimeProgs(demoPlant);
+            if (demoPlant.IsHyBrid)
+                _DataItemsForHybrid(demoPlant, features);
+            else if (demoPlant.HasBoiler)
+                _DataItemsForConventionalBoiler(demoPlant);
+            if (demoPlant.IsHp)
+                _DataItemsForHp(demoPlant);
+            if (demoPlant.IsHpCascade)
+                _DataItemsForHpCascade(demoPlant, features, plantData);
+            if (demoPlant.HasBuffer)
+            {
+                _DataItemsForBuffer(demoPlant);
+                _AddBufferTimeProg(demoPlant);
+            }
+            if (demoPlant.HasSlp)
+                _PopulateDatabaseForSlp(plant);
+            foreach (var menuItemInfo in _LoadMenuItemInfo(demoPlant.GatewayId))
+                Database._.MenuItemInfos.AddOrUpdate(menuItemInfo);
+            _EnergyStatistics(demoPlant, plant);
+            foreach (var energyAccount in demoPlant.IsHyBrid ? _CreateHybridEnergyAccount(1d, plant) : _CreateEnergyAccount(1d, plant))
+                Database._.EnergyAccounts.AddOrUpdate(energyAccount);
+            _AddConsumptionSettings(demoPlant);
+            _AddCatProfiles(demoPlant);
+            _AddOtherDataItems(demoPlant);
+        }
+
         private Plant _AddPlant(IDemoPlant demoPlant)
         {
             var item = new Plant

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using BrineNex.Common.Communications.Infrastructure;
 using BrineNex.Common.TimeProg;
 using BrineNex.Common.UnitOfMeasures;
 using BrineNex.Mobile.Core;
@@ -23,7 +22,7 @@ using eMeasurementSystem = BrineNex.Mobile.Entities.eMeasurementSystem;
 
 namespace BrineNex.Mobile.Demo
 {
-    public partial class DemoBootstrapper : IDemoBootstrapper
+    public abstract partial class DemoBootstrapper : IDemoBootstrapper
     {
         #region Fields
 
@@ -120,6 +119,8 @@ namespace BrineNex.Mobile.Demo
         #endregion
 
         #region Methods
+
+        protected abstract void _PopulateDatabase(IDemoPlant demoPlant);
 
         protected virtual WeeklyPlan _CreateEmptyWeeklyPlan(eProgId progId, bool isExtendedTimeProg = false)
         {

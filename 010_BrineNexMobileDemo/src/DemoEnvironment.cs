@@ -29,6 +29,11 @@ namespace BrineNex.Mobile.Demo
 			}
 		}
 
+		public IEnumerable<int> ZoneNumbersFor(string gatewayId)
+		{
+			return DemoPlants.Where(x => x.GatewayId == gatewayId).SelectMany(x => x.ZoneNumbers);
+		}
+
 		public const int ProxyDelay = 100;
 		private const string k_errorUser = "err@demo.com";
 

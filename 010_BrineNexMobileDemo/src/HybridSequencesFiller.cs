@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrineNex.Mobile.Entities;
-using UtilsLite.Conversions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 

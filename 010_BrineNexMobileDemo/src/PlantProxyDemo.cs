@@ -10,13 +10,12 @@ using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Common.UnitOfMeasures;
 using BrineNex.Mobile.Communications.Proxies;
-using BrineNex.Mobile.Core.Globals;
+using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Demo.Infrastructure;
 using BrineNex.Mobile.Entities;
 
 using UtilsLite;
 using UtilsLite.Diagnostics;
-using UtilsLite.Net.Http;
 
 using Plant = BrineNex.Mobile.Entities.Plant;
 

@@ -39,7 +39,11 @@ namespace BrineNex.Mobile.Demo
 		{
 			_DoPopulateDatabase(plant, fillPercentage);
 		}
-		protected abstract void _DoPopulateDatabase(Plant plant, double fillPercentage);
+		protected virtual void _DoPopulateDatabase(Plant plant, double fillPercentage)
+		{
+			foreach (var sequence in CreateSequences(Database.Value.PlantFeatures.Get(plant.GatewayId), fillPercentage))
+				Database.Value.Sequences.AddOrUpdate(sequence);
+		}
 
 		/// <summary>
 		/// Default ordering value of 10; subclasses may override it.

@@ -1,7 +1,6 @@
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Common.Communications.Models.Remote.TimeProg;
-using BrineNex.Common.Enumerations;
 using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Core.Infrastructure;
