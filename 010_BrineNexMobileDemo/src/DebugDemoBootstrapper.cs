@@ -30,12 +30,12 @@ namespace BrineNex.Mobile.Demo
             const decimal setpoint = 30m;
             switch (progId)
             {
-                case eProgId.Time1:
-                case eProgId.Time2:
-                case eProgId.Time3:
-                case eProgId.Time4:
-                case eProgId.Time5:
-                case eProgId.Time6:
+                case eProgId.ChZn1:
+                case eProgId.ChZn2:
+                case eProgId.ChZn3:
+                case eProgId.ChZn4:
+                case eProgId.ChZn5:
+                case eProgId.ChZn6:
                 {
                     // Only heating (Time1 to Time6) and cooling (CoolingTime1 to CoolingTime6)
                     // programs ever get an extended plan, capped at 12 switches per day; the other
@@ -43,15 +43,15 @@ namespace BrineNex.Mobile.Demo
                     if (isExtended) return new WeeklyPlan(10m, 30m, 0.5m) { IsExtended = true, MaxDailySwitches = 12 };
                     return new WeeklyPlan(new[] { 0, 1 }) { IsExtended = false };
                 }
-                case eProgId.DhwTime:
+                case eProgId.Dhw:
                     return new WeeklyPlan(new[] { 0, 1 }) { IsExtended = false };
 
-                case eProgId.CoolingTime1:
-                case eProgId.CoolingTime2:
-                case eProgId.CoolingTime3:
-                case eProgId.CoolingTime4:
-                case eProgId.CoolingTime5:
-                case eProgId.CoolingTime6:
+                case eProgId.CoolZn1:
+                case eProgId.CoolZn2:
+                case eProgId.CoolZn3:
+                case eProgId.CoolZn4:
+                case eProgId.CoolZn5:
+                case eProgId.CoolZn6:
                 {
                     // The cooling variant passes the 30 setpoint as an extra fourth argument,
                     // which is what distinguishes it from the heating plan built in the same way.
@@ -59,10 +59,10 @@ namespace BrineNex.Mobile.Demo
                     return new WeeklyPlan(new[] { 0, 1 }) { IsExtended = false };
                 }
 
-                case eProgId.BufferTimeProgTime:
+                case eProgId.Extra1:
                     return new WeeklyPlan(new[] { 0, 1 }) { IsExtended = false };
 
-                case eProgId.BufferTimeProgCooling:
+                case eProgId.Extra2:
                     return new WeeklyPlan(new[] { 0, 1 }) { IsExtended = false };
 
                 default:
@@ -119,7 +119,7 @@ namespace BrineNex.Mobile.Demo
                 GatewaySerial = demoPlant.GatewaySerial,
                 Name = _GetPlantName(demoPlant),
                 SystemType = demoPlant.GwSystemType,
-                LinkType = eGwLinkType.MQTT,
+                LinkType = eGwLinkType.WiFi,
                 UtcOffset = (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalMinutes,
                 Location = demoPlant.Location,
                 MeasurementSystem = m_measurementSystem,
@@ -173,7 +173,7 @@ namespace BrineNex.Mobile.Demo
                 HasAutomaticThermoregulation = false,
                 IsDhwHidden = false,
                 IsDhwModeChangeable = true,
-                WeatherProvider = eWeatherProvider.Syvono,
+                WeatherProvider = eWeatherProvider.None,
                 HasFireplace = false,
                 HasSlp = demoPlant.HasSlp,
                 BmsActive = null,
@@ -199,10 +199,10 @@ namespace BrineNex.Mobile.Demo
 
         private void _DataItemsForHybrid(IDemoPlant demoPlant, PlantFeatures features)
         {
-            Database._.DataItems.AddOrUpdate(DataItem.CreateEnum(demoPlant.GatewayId, 0, eDataItemId.HybridTankChargeMode, eHybridTankChargeMode.HotWater, null, EnumHelper<eHybridTankChargeMode>.Values.ToDictionary(x => (int)x, x => DemoTextProvider._.TextForHybridTankChargeMode((int)x))));
+            Database._.DataItems.AddOrUpdate(DataItem.CreateEnum(demoPlant.GatewayId, 0, eDataItemId.HybridTankChargeMode, eHybridTankChargeMode.Standard, null, EnumHelper<eHybridTankChargeMode>.Values.ToDictionary(x => (int)x, x => DemoTextProvider._.TextForHybridTankChargeMode((int)x))));
             Database._.DataItems.AddOrUpdate(DataItem.CreateBoolean(demoPlant.GatewayId, 0, eDataItemId.FastPartialVacation, false));
             Database._.DataItems.AddOrUpdate(DataItem.CreateBoolean(demoPlant.GatewayId, 0, eDataItemId.SlowPartialVacation, false));
-            Database._.DataItems.AddOrUpdate(DataItem.CreateEnum(demoPlant.GatewayId, 0, eDataItemId.HybridMode, eHybridMode.Comfort, null, EnumHelper<eHybridMode>.Values.ToDictionary(x => (int)x, x => DemoTextProvider._.TextForHybridModeOption((int)x))));
+            Database._.DataItems.AddOrUpdate(DataItem.CreateEnum(demoPlant.GatewayId, 0, eDataItemId.HybridMode, eHybridMode.Auto, null, EnumHelper<eHybridMode>.Values.ToDictionary(x => (int)x, x => DemoTextProvider._.TextForHybridModeOption((int)x))));
 
             // The conventional-boiler item is written only when the hybrid plant also has a
             // boiler; HasBoiler mirrors IsHyBrid in _AddPlantFeatures.
@@ -273,9 +273,9 @@ namespace BrineNex.Mobile.Demo
 
         private static OptionVariable<eDhwMode> _DhwModeProgrammable()
         {
-            return new OptionVariable<eDhwMode>(eDhwMode.Programmable, new[]
+            return new OptionVariable<eDhwMode>(eDhwMode.TimeBased, new[]
             {
-                eDhwMode.Programmable, eDhwMode.AlwaysActive, eDhwMode.PartialVacation,
+                eDhwMode.TimeBased, eDhwMode.AlwaysActive, eDhwMode.Disabled,
             });
         }
 
@@ -301,22 +301,22 @@ namespace BrineNex.Mobile.Demo
             switch (zoneNumber)
             {
                 case 1:
-                    progId = cooling ? eProgId.CoolingTime1 : eProgId.Time1;
+                    progId = cooling ? eProgId.CoolZn1 : eProgId.ChZn1;
                     break;
                 case 2:
-                    progId = cooling ? eProgId.CoolingTime2 : eProgId.Time2;
+                    progId = cooling ? eProgId.CoolZn2 : eProgId.ChZn2;
                     break;
                 case 3:
-                    progId = cooling ? eProgId.CoolingTime3 : eProgId.Time3;
+                    progId = cooling ? eProgId.CoolZn3 : eProgId.ChZn3;
                     break;
                 case 4:
-                    progId = cooling ? eProgId.CoolingTime4 : eProgId.Time4;
+                    progId = cooling ? eProgId.CoolZn4 : eProgId.ChZn4;
                     break;
                 case 5:
-                    progId = cooling ? eProgId.CoolingTime5 : eProgId.Time5;
+                    progId = cooling ? eProgId.CoolZn5 : eProgId.ChZn5;
                     break;
                 case 6:
-                    progId = cooling ? eProgId.CoolingTime6 : eProgId.Time6;
+                    progId = cooling ? eProgId.CoolZn6 : eProgId.ChZn6;
                     break;
                 default:
                     // Zone numbers outside 1 to 6 throw, so a demo plant with more zones or a
@@ -343,16 +343,16 @@ namespace BrineNex.Mobile.Demo
 
         private void _AddDhwTimeProgs(IDemoPlant demoPlant)
         {
-            _AddTimeProg(demoPlant, eProgId.DhwTime);
+            _AddTimeProg(demoPlant, eProgId.Dhw);
         }
 
         private void _AddBufferTimeProg(IDemoPlant demoPlant)
         {
-            _AddTimeProg(demoPlant, eProgId.BufferTimeProgTime);
+            _AddTimeProg(demoPlant, eProgId.Extra1);
 
             if (PlantModeHelper.IsCoolingSupported(demoPlant.PlantMode))
             {
-                _AddTimeProg(demoPlant, eProgId.BufferTimeProgCooling);
+                _AddTimeProg(demoPlant, eProgId.Extra2);
             }
         }
 
@@ -371,8 +371,8 @@ namespace BrineNex.Mobile.Demo
                 EconomyTemp = new NumericVariable(10, 30, 18, 0.5),
                 Deroga = new Deroga(false, 0, Clock._.Now.Date),
                 Mode = new OptionVariable<eZoneMode>(
-                    eZoneMode.RoomThermostat,
-                    new[] { eZoneMode.Off, eZoneMode.Weather, eZoneMode.RoomThermostat }),
+                    eZoneMode.Manual,
+                    new[] { eZoneMode.Off, eZoneMode.TimeProg, eZoneMode.Manual }),
                 RoomTemp = 19,
                 DesiredRoomTemp = 20.5,
             }));

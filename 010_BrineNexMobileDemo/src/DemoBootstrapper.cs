@@ -53,7 +53,7 @@ namespace BrineNex.Mobile.Demo
                     break;
                 case eBrand.Galrira:
                 case eBrand.Cyleren:
-                    m_measurementSystem = eMeasurementSystem.Imperial;
+                    m_measurementSystem = eMeasurementSystem.UsCustomary;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -130,7 +130,7 @@ namespace BrineNex.Mobile.Demo
             isExtendedTimeProg &= AppSettings.@_.Brand == eBrand.Raldetra;
             
             // Domestic hot water (switches-only)
-            if (progId == eProgId.DHW)
+            if (progId == eProgId.Dhw)
                 return new WeeklyPlan(new[] {0, 1}, 0, decimal.Zero, decimal.Zero)
                        {
                            IsExtended = false
@@ -197,7 +197,7 @@ namespace BrineNex.Mobile.Demo
             var slpProgramOrManual = DataItem.CreateEnum(plant.GatewayId, 0, eDataItemId.SlpProgramOrManual, eSlpManualOrProgram.Program);
             Database.@_.DataItems.AddOrUpdate(slpProgramOrManual);
 
-            var slpOperMode = DataItem.CreateEnum(plant.GatewayId, 0, eDataItemId.SlpOperMode, eSlpOperMode.Normal);
+            var slpOperMode = DataItem.CreateEnum(plant.GatewayId, 0, eDataItemId.SlpOperMode, eSlpOperMode.Comfort);
             Database.@_.DataItems.AddOrUpdate(slpOperMode);
 
             var solarPump = DataItem.CreateBoolean(plant.GatewayId, 0, eDataItemId.SolarPump, false);
@@ -228,13 +228,13 @@ namespace BrineNex.Mobile.Demo
         protected IEnumerable<MenuItemInfo> _LoadMenuItemInfo(string gatewayId)
         {
             var eMenuItems = new List<eMenuItem> {
-                eMenuItem.DhwSetPoint,
-                eMenuItem.DhwComfortTemperature,
+                eMenuItem.DhwSetTemp,
+                eMenuItem.DhwSetTemp4Tech,
                 eMenuItem.SolInput,
-                eMenuItem.TimeProgramHeatTemperature,
-                eMenuItem.HybridTankChargeDelay,
-                eMenuItem.TimeProgram,
-                eMenuItem.HybridMode,
+                eMenuItem.MaxChAdjustable,
+                eMenuItem.HybridSystemTankChargeMode,
+                eMenuItem.HybridSystemTankChargeModeEvo2,
+                eMenuItem.HybridSystemHybridMode,
                 eMenuItem.CoolSetpointTemperature,
                 eMenuItem.CoolSwitchDifferential,
                 eMenuItem.CoolingTimeProgramSwitches,
@@ -256,15 +256,15 @@ namespace BrineNex.Mobile.Demo
                 // Menu items without a case here keep the default values of MenuItemInfo.
                 switch (menuItem)
                 {
-                    case eMenuItem.DhwComfortTemperature:
-                    case eMenuItem.DhwSetPoint:
-                    case eMenuItem.TimeProgramHeatTemperature:
+                    case eMenuItem.DhwSetTemp4Tech:
+                    case eMenuItem.DhwSetTemp:
+                    case eMenuItem.MaxChAdjustable:
                     case eMenuItem.SolInput:
                     case eMenuItem.CoolSwitchDifferential:
                     case eMenuItem.CoolSetpointTemperature:
                         item.Value = 0;
                         break;
-                    case eMenuItem.HybridTankChargeDelay:
+                    case eMenuItem.HybridSystemTankChargeMode:
                         item.IsEnum = true;
                         item.Value = 0;
 
@@ -273,7 +273,7 @@ namespace BrineNex.Mobile.Demo
                         item.Options = EnumHelper<eHybridTankChargeMode>.NamedValues.ToDictionary(x => (int) x.First,
                                                                                                   y => y.Second);
                         break;
-                    case eMenuItem.TimeProgram:
+                    case eMenuItem.HybridSystemTankChargeModeEvo2:
                         item.IsEnum = true;
                         item.Value = 0;
 
@@ -282,7 +282,7 @@ namespace BrineNex.Mobile.Demo
                                                                                                   y => y.Second);
                         break;
 
-                    case eMenuItem.HybridMode:
+                    case eMenuItem.HybridSystemHybridMode:
                         item.IsEnum = true;
                         item.Value = 0;
 
@@ -391,7 +391,7 @@ namespace BrineNex.Mobile.Demo
                     Electric = features.UseElectricity() ? (int) (fillPercentage * count * 100) : 0,
                     Gas = features.UseGas() ? (int) (fillPercentage * count * 100) : 0,
                     Period = period,
-                    Usage = eEnergyUsage.Heating
+                    Usage = eEnergyUsage.Ch
                 };
                 yield return new EnergyAccount {
                     GatewayId = plant.GatewayId,
@@ -405,7 +405,7 @@ namespace BrineNex.Mobile.Demo
                     Electric = features.UseElectricity() ? (int) (fillPercentage * count * 100) : 0,
                     Gas = features.UseGas() ? (int) (fillPercentage * count * 100) : 0,
                     Period = period,
-                    Usage = eEnergyUsage.DomesticHotWater
+                    Usage = eEnergyUsage.Dhw
                 };
             }
         }
@@ -427,21 +427,21 @@ namespace BrineNex.Mobile.Demo
                     Electric = features.UseElectricity() ? (int) (fillPercentage * count * 100) : 0,
                     Gas = features.UseGas() ? (int) (fillPercentage * count * 100) : 0,
                     Period = period,
-                    Usage = eEnergyUsage.OutsideAir
+                    Usage = eEnergyUsage.ChVmcElec
                 };
                 yield return new EnergyAccount {
                     GatewayId = plant.GatewayId,
                     Electric = features.UseElectricity() ? (int) (fillPercentage * count * 100) : 0,
                     Gas = features.UseGas() ? (int) (fillPercentage * count * 100) : 0,
                     Period = period,
-                    Usage = eEnergyUsage.HeatPump
+                    Usage = eEnergyUsage.ChHeatingPumpElec
                 };
                 yield return new EnergyAccount {
                     GatewayId = plant.GatewayId,
                     Electric = features.UseElectricity() ? (int) (fillPercentage * count * 100) : 0,
                     Gas = features.UseGas() ? (int) (fillPercentage * count * 100) : 0,
                     Period = period,
-                    Usage = eEnergyUsage.ExtractAir
+                    Usage = eEnergyUsage.CoolVmcElec
                 };
                 // Hot water is never given a gas figure in the hybrid set, whatever the features
                 // report.
@@ -450,7 +450,7 @@ namespace BrineNex.Mobile.Demo
                     Electric = features.UseElectricity() ? (int) (fillPercentage * count * 100) : 0,
                     Gas = 0,
                     Period = period,
-                    Usage = eEnergyUsage.DomesticHotWater
+                    Usage = eEnergyUsage.Dhw
                 };
             }
         }

@@ -164,7 +164,7 @@ namespace BrineNex.Mobile.Demo
             var gw = new DemoPlant();
             gw.GatewayId = "GALEVO";
             gw.GatewaySerial = "SN123";
-            gw.GwSystemType = eGwSystemType.Audax;
+            gw.GwSystemType = eGwSystemType.Galevo;
             gw.DhwDisabled = false;
             gw.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
                 ePlantMode.Winter, ePlantMode.Off, ePlantMode.Summer);
@@ -191,10 +191,10 @@ namespace BrineNex.Mobile.Demo
             var x = new DemoPlant();
             x.GatewayId = "HEATING_PUMP";
             x.GatewaySerial = "SN345";
-            x.GwSystemType = eGwSystemType.Audax;
+            x.GwSystemType = eGwSystemType.Galevo;
             x.DhwDisabled = false;
             x.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
-                EnumHelper<ePlantMode>.Values.Where(z => z != ePlantMode.Auto));
+                EnumHelper<ePlantMode>.Values);
             x.IsHyBrid = false;
             x.IsHp = true;
             x.HasSolar = false;
@@ -208,10 +208,10 @@ namespace BrineNex.Mobile.Demo
             var x = new DemoPlant();
             x.GatewayId = "HYBRID";
             x.GatewaySerial = "SN567";
-            x.GwSystemType = eGwSystemType.Audax;
+            x.GwSystemType = eGwSystemType.Galevo;
             x.DhwDisabled = false;
             x.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
-                EnumHelper<ePlantMode>.Values.Where(z => z != ePlantMode.Auto));
+                EnumHelper<ePlantMode>.Values);
             x.IsHyBrid = true;
             x.IsHp = false;
             x.HasSolar = true;
@@ -230,10 +230,10 @@ namespace BrineNex.Mobile.Demo
             var x = new DemoPlant();
             x.GatewayId = "HEATING_PUMP_NO_DHW";
             x.GatewaySerial = "SN456";
-            x.GwSystemType = eGwSystemType.Audax;
+            x.GwSystemType = eGwSystemType.Galevo;
             x.DhwDisabled = true;
             x.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
-                EnumHelper<ePlantMode>.Values.Where(z => z != ePlantMode.Auto));
+                EnumHelper<ePlantMode>.Values);
             x.IsHyBrid = false;
             x.IsHp = true;
             x.HasSolar = true;
@@ -250,7 +250,7 @@ namespace BrineNex.Mobile.Demo
             var gw = new DemoPlant();
             gw.GatewayId = "GALILEO";
             gw.GatewaySerial = "SN234";
-            gw.GwSystemType = eGwSystemType.Andromeda;
+            gw.GwSystemType = eGwSystemType.Galileo2;
             gw.DhwDisabled = false;
             gw.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
                 ePlantMode.Summer, ePlantMode.Off, ePlantMode.Winter);
@@ -273,10 +273,10 @@ namespace BrineNex.Mobile.Demo
             // Serial SN567 is also used by Hybrid, so the serial does not tell these two plants
             // apart; GatewayId does.
             x.GatewaySerial = "SN567";
-            x.GwSystemType = eGwSystemType.Audax;
+            x.GwSystemType = eGwSystemType.Galevo;
             x.DhwDisabled = false;
             x.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
-                EnumHelper<ePlantMode>.Values.Where(z => z != ePlantMode.Auto));
+                EnumHelper<ePlantMode>.Values);
             x.IsHyBrid = false;
             x.IsHp = false;
             x.HasSolar = false;
@@ -311,10 +311,10 @@ namespace BrineNex.Mobile.Demo
             var x = new DemoPlant();
             x.GatewayId = "HPCASCADE";
             x.GatewaySerial = "SN5678";
-            x.GwSystemType = eGwSystemType.Audax;
+            x.GwSystemType = eGwSystemType.Galevo;
             x.DhwDisabled = false;
             x.PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Summer,
-                EnumHelper<ePlantMode>.Values.Where(z => z != ePlantMode.Auto));
+                EnumHelper<ePlantMode>.Values);
             x.IsHyBrid = false;
             x.IsHp = false;
             x.HasSolar = false;

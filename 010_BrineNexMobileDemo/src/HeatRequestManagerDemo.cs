@@ -34,13 +34,13 @@ namespace BrineNex.Mobile.Demo
 			if (plantData.HolidayEnabled)
 				return false;
 			// 2- check that plant is OFF
-			if (plantMode == ePlantMode.Off || plantMode == ePlantMode.SimpleOff)
+			if (plantMode == ePlantMode.Off || plantMode == ePlantMode.Off)
 				return false;
 			// 3- check that zone is not OFF
 			if (zoneMode == eZoneMode.Off)
 				return false;
 
-			if (zoneMode == eZoneMode.Deroga)
+			if (zoneMode == eZoneMode.TimeProg)
 			{
 				// 5- check deroga
 				var deroga = zoneData.Deroga;
@@ -54,7 +54,7 @@ namespace BrineNex.Mobile.Demo
 				else // Timed Deroga
 				{
 					var currentDaySlice = plan[Clock._.Now.DayOfWeek].SliceContaining(Clock._.Now.TimeOfDay);
-					if (plan.Mode == eTimeProgMode.OnOff)
+					if (plan.Mode == eTimeProgMode.ComfortOrReduced)
 					{
 						// In OnOff plans the slice id is not a temperature: id 0 picks economy,
 						// any other id picks comfort.

@@ -68,12 +68,12 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.7M).ToList();
 
 			var sequence = new Sequence{
-				Period = eSequencePeriod.Month,
+				Period = eSequencePeriod.Last12Months,
 				YValues = values.UnrollCircularQueue(mseqBeg.Month - 1)
 							 .Take(currMonthSeqLen)
 							 .ToList(),
 				FirstXValue = mseqBeg,
-				Kind = eSequenceKind.EnergyTUAConsumption,
+				Kind = eSequenceKind.ChHeatingPumpElec,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -88,12 +88,12 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.7M).ToList();
 
 			sequence = new Sequence{
-				Period = eSequencePeriod.Month,
+				Period = eSequencePeriod.Last12Months,
 				YValues = values.UnrollCircularQueue(mseqBeg.Month - 1)
 							 .Take(currMonthSeqLen)
 							 .ToList(),
 				FirstXValue = mseqBeg,
-				Kind = eSequenceKind.GasTUAConsumption,
+				Kind = eSequenceKind.DhwHeatingPumpElec,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -111,11 +111,11 @@ namespace BrineNex.Mobile.Demo
 
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Day,
+				Period = eSequencePeriod.Last30Days,
 				YValues = values.GetRange(0, (int)(15 * fillPercentage))
 			};
             sequence.FirstXValue = Clock._.Now.Date.AddDays(-(int)(30 * fillPercentage));
-			sequence.Kind = eSequenceKind.EnergyTUAConsumption;
+			sequence.Kind = eSequenceKind.ChHeatingPumpElec;
 			sequence.GatewayId = gatewayId;
 			yield return sequence;
 			#endregion DaySequence
@@ -123,7 +123,7 @@ namespace BrineNex.Mobile.Demo
 			#region DayGasSequence
             sequence = new Sequence
             {
-                Period = eSequencePeriod.Day
+                Period = eSequencePeriod.Last30Days
             };
             // Here `values` still holds the 0.7-scaled day table. The extra 0.8 factor gives 0.56
             // of the raw value, for example 106 becomes 59.36.
@@ -131,7 +131,7 @@ namespace BrineNex.Mobile.Demo
                  .Select(x => x * 0.8M)
                  .ToArray();
             sequence.FirstXValue = Clock._.Now.Date.AddDays(-(int)(30 * fillPercentage));
-            sequence.Kind = eSequenceKind.GasTUAConsumption;
+            sequence.Kind = eSequenceKind.DhwHeatingPumpElec;
             sequence.GatewayId = gatewayId;
             yield return sequence;
 			#endregion DayGasSequence
@@ -150,11 +150,11 @@ namespace BrineNex.Mobile.Demo
 
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Week,
+				Period = eSequencePeriod.Last7Days,
 				YValues = values.UnrollCircularQueue(m_mapper.MappedValue(wseqBeg.DayOfWeek))
 				 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = wseqBeg,
-				Kind = eSequenceKind.EnergyTUAConsumption,
+				Kind = eSequenceKind.ChHeatingPumpElec,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -166,12 +166,12 @@ namespace BrineNex.Mobile.Demo
 			// lines up day by day with the electric week. It is that series scaled by 0.8.
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Week,
+				Period = eSequencePeriod.Last7Days,
 				YValues = values.UnrollCircularQueue(m_mapper.MappedValue(wseqBeg.DayOfWeek))
 				 .Select(x => x * 0.8M)
 				 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = wseqBeg,
-				Kind = eSequenceKind.GasTUAConsumption,
+				Kind = eSequenceKind.DhwHeatingPumpElec,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -194,11 +194,11 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.7M).ToList();
 			sequence = new Sequence()
 			{
-				Period = eSequencePeriod.Hour,
+				Period = eSequencePeriod.Last24Hours,
 				YValues = values.UnrollCircularQueue(hseqBeg.Hour / 2)
 							 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = hseqBeg,
-				Kind = eSequenceKind.EnergyTUAConsumption,
+				Kind = eSequenceKind.ChHeatingPumpElec,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -215,11 +215,11 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.7M).ToList();
 			sequence = new Sequence()
 			{
-				Period = eSequencePeriod.Hour,
+				Period = eSequencePeriod.Last24Hours,
 				YValues = values.UnrollCircularQueue(hseqBeg.Hour / 2)
 							 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = hseqBeg,
-				Kind = eSequenceKind.GasTUAConsumption,
+				Kind = eSequenceKind.DhwHeatingPumpElec,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -252,12 +252,12 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.3M).ToList();
 
 			var sequence = new Sequence{
-				Period = eSequencePeriod.Month,
+				Period = eSequencePeriod.Last12Months,
 				YValues = values.UnrollCircularQueue(mseqBeg.Month - 1)
 							 .Take(currMonthSeqLen)
 							 .ToList(),
 				FirstXValue = mseqBeg,
-				Kind = eSequenceKind.EnergyGasConsumption,
+				Kind = eSequenceKind.ChBoilerGas,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -272,12 +272,12 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.3M).ToList();
             
 			sequence = new Sequence{
-				Period = eSequencePeriod.Month,
+				Period = eSequencePeriod.Last12Months,
 				YValues = values.UnrollCircularQueue(mseqBeg.Month - 1)
 							 .Take(currMonthSeqLen)
 							 .ToList(),
 				FirstXValue = mseqBeg,
-				Kind = eSequenceKind.EnergyCSUConsumption,
+				Kind = eSequenceKind.DhwBoilerGas,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -293,11 +293,11 @@ namespace BrineNex.Mobile.Demo
 
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Day,
+				Period = eSequencePeriod.Last30Days,
 				YValues = values.GetRange(0, (int)(15 * fillPercentage))
 			};
             sequence.FirstXValue = Clock._.Now.Date.AddDays(-(int)(30 * fillPercentage));
-			sequence.Kind = eSequenceKind.EnergyGasConsumption;
+			sequence.Kind = eSequenceKind.ChBoilerGas;
 			sequence.GatewayId = gatewayId;
 			yield return sequence;
 			#endregion DaySequence
@@ -305,7 +305,7 @@ namespace BrineNex.Mobile.Demo
 			#region DayGasSequence
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Day
+				Period = eSequencePeriod.Last30Days
 			};
             // `values` here is the 0.3-scaled day table, so this series comes to 0.24 of the raw
             // numbers.
@@ -313,7 +313,7 @@ namespace BrineNex.Mobile.Demo
                  .Select(x => x * 0.8M)
                  .ToArray();
             sequence.FirstXValue = Clock._.Now.Date.AddDays(-(int)(30 * fillPercentage));
-            sequence.Kind = eSequenceKind.EnergyCSUConsumption;
+            sequence.Kind = eSequenceKind.DhwBoilerGas;
             sequence.GatewayId = gatewayId;
             yield return sequence;
 			#endregion DayGasSequence
@@ -330,11 +330,11 @@ namespace BrineNex.Mobile.Demo
 
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Week,
+				Period = eSequencePeriod.Last7Days,
 				YValues = values.UnrollCircularQueue(m_mapper.MappedValue(wseqBeg.DayOfWeek))
 				 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = wseqBeg,
-				Kind = eSequenceKind.EnergyGasConsumption,
+				Kind = eSequenceKind.ChBoilerGas,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -344,12 +344,12 @@ namespace BrineNex.Mobile.Demo
 			#region WeekGasSequence
 			sequence = new Sequence
 			{
-				Period = eSequencePeriod.Week,
+				Period = eSequencePeriod.Last7Days,
 				YValues = values.UnrollCircularQueue(m_mapper.MappedValue(wseqBeg.DayOfWeek))
 				 .Select(x => x * 0.8M)
 				 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = wseqBeg,
-				Kind = eSequenceKind.EnergyCSUConsumption,
+				Kind = eSequenceKind.DhwBoilerGas,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -370,11 +370,11 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.3M).ToList();
 			sequence = new Sequence()
 			{
-				Period = eSequencePeriod.Hour,
+				Period = eSequencePeriod.Last24Hours,
 				YValues = values.UnrollCircularQueue(hseqBeg.Hour / 2)
 							 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = hseqBeg,
-				Kind = eSequenceKind.EnergyGasConsumption,
+				Kind = eSequenceKind.ChBoilerGas,
 				GatewayId = gatewayId
 			};
 			yield return sequence;
@@ -391,11 +391,11 @@ namespace BrineNex.Mobile.Demo
 			values = values.Select(x => x * 0.3M).ToList();
 			sequence = new Sequence()
 				{
-					Period = eSequencePeriod.Hour,
+					Period = eSequencePeriod.Last24Hours,
 				YValues = values.UnrollCircularQueue(hseqBeg.Hour / 2)
 							 .Take(currMonthSeqLen).ToList(),
 				FirstXValue = hseqBeg,
-				Kind = eSequenceKind.EnergyCSUConsumption,
+				Kind = eSequenceKind.DhwBoilerGas,
 				GatewayId = gatewayId
 			};
 			yield return sequence;

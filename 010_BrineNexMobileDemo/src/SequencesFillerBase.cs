@@ -79,9 +79,9 @@ namespace BrineNex.Mobile.Demo
 			Kwh.AddRange(Kwh);
 			// Month-1 turns firstDate's month into a 0-based index, so January data starts at
 			// index 0 whatever the start month is.
-			yield return new Sequence(){ Period=eSequencePeriod.Year, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhDhw, GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Year, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhHeat, GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Year, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhCool, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last12Months, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Dhw, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last12Months, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Ch, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last12Months, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Cool, GatewayId=gatewayId };
 
 
 			// The electric year pattern reuses the start date of the thermal series, so all kinds
@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Demo
 			Kwh = new List<decimal>(24){ 1517.6m, 1344, 169.4m, 168, 216, 172.5m, 70, 20, 40, 60, 80, 70 };
 			
 			Kwh.AddRange(Kwh);
-			yield return new Sequence(){ Period=eSequencePeriod.Year, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhElectric, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last12Months, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ChHeatingPumpElec, GatewayId=gatewayId };
 
 
 
@@ -102,11 +102,11 @@ namespace BrineNex.Mobile.Demo
 			// calendar.
 			firstDate     = Clock.Value.Now.Date.AddDays(-numMonthsBack);
 
-			yield return new Sequence(){ Period=eSequencePeriod.Month, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhDhw,      GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Month, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhHeat,     GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Month, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhCool,     GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=firstDate, Kind=eSequenceKind.Dhw,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=firstDate, Kind=eSequenceKind.Ch,     GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=firstDate, Kind=eSequenceKind.Cool,     GatewayId=gatewayId };
 			// Electric consumption is shown at 80% of the other kinds for the same days.
-			yield return new Sequence(){ Period=eSequencePeriod.Month, YValues=Kwh.GetRange(0, numMonthsBack).Select(x=>x*0.8m).ToArray(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhElectric, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, numMonthsBack).Select(x=>x*0.8m).ToArray(), FirstXValue=firstDate, Kind=eSequenceKind.ChHeatingPumpElec, GatewayId=gatewayId };
 			
 
 			Kwh = new List<decimal>(7){ 48, 161, 64, 81, 113, 97, 129};
@@ -117,11 +117,11 @@ namespace BrineNex.Mobile.Demo
 
 			// The mapper is based on Monday, so the start index follows the weekday of firstDate.
 			// That way each weekday always gets the same value of the 7-day pattern.
-			yield return new Sequence(){ Period=eSequencePeriod.Week, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhDhw,      GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Week, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhHeat,     GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Week, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhCool,     GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last7Days, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Dhw,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last7Days, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Ch,     GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last7Days, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Cool,     GatewayId=gatewayId };
 			var data = Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).Select(x=>x*0.8m).ToList();
-			yield return new Sequence(){ Period=eSequencePeriod.Week, YValues=data,   FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhElectric, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last7Days, YValues=data,   FirstXValue=firstDate, Kind=eSequenceKind.ChHeatingPumpElec, GatewayId=gatewayId };
 
 
 			numMonthsBack = (int) (24 * fillPercentage);
@@ -135,15 +135,15 @@ namespace BrineNex.Mobile.Demo
 			Kwh.AddRange(Kwh);
 			// firstDate's hour is always even after _RoundHours, so Hour/2 gives a bucket index
 			// from 0 to 11 into the 12-value daily pattern. For example, 14:00 gives index 7.
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhDhw,      GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhHeat,     GatewayId=gatewayId };
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhCool,     GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Dhw,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Ch,     GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Cool,     GatewayId=gatewayId };
 
 
 			Kwh = new List<decimal>(24){ 0, 0, 0, 2, 0, 1, 1, 0, 0, 2, 0, 0 };
 
 			Kwh.AddRange(Kwh);
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ConsKwhElectric, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ChHeatingPumpElec, GatewayId=gatewayId };
 
 
 			// Temperature shares the time axis of the day consumption series, so its points line
@@ -151,7 +151,7 @@ namespace BrineNex.Mobile.Demo
 			var tempC = new List<decimal>(24){ 20, 21, 22, 21, 20, 19, 18, 19, 22, 23, 24, 25 };
 
 			tempC.AddRange(tempC);
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=tempC.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Temperature,   GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=tempC.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.RoomTemp,   GatewayId=gatewayId };
 		}
 
 
@@ -166,20 +166,20 @@ namespace BrineNex.Mobile.Demo
 			var firstDate     = Clock.Value.Now.Date.AddMonths(-numMonthsBack);
 			
 			// Production uses the same month alignment as consumption.
-			yield return new Sequence(){ Period=eSequencePeriod.Year, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ProdKwh, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last12Months, YValues=Kwh.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Solar, GatewayId=gatewayId };
 
 
 			Kwh = new List<decimal>(60){ 10.5M, 10.5M, 3.5M, 3.5M, 9, 9, 8.5M, 8.5M, 12.5M, 12.5M, 8.5M, 8, 5, 2.5M, 2.5M, 1, 1, 12, 12, 12, 12, 9, 9, 10, 10, 5, 5, 10, 10, 12, 12, };
 
 			Kwh.AddRange(Kwh);
 			numMonthsBack = (int) (60 * fillPercentage);
-			yield return new Sequence(){ Period=eSequencePeriod.Month, YValues=Kwh.GetRange(0, (int)(15*fillPercentage)), FirstXValue=Clock.Value.Now.Date.AddDays(-numMonthsBack), Kind=eSequenceKind.ProdKwh, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, (int)(15*fillPercentage)), FirstXValue=Clock.Value.Now.Date.AddDays(-numMonthsBack), Kind=eSequenceKind.Solar, GatewayId=gatewayId };
 
 			Kwh = new List<decimal>(7){ 9, 8, 2, 8, 8, 8, 6};
 			numMonthsBack     = (int) (7 * fillPercentage);
 			firstDate         = Clock.Value.Now.Date.AddDays(-numMonthsBack);
 
-			yield return new Sequence(){ Period=eSequencePeriod.Week, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ProdKwh, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last7Days, YValues=Kwh.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Solar, GatewayId=gatewayId };
 
 
 			numMonthsBack = (int) (24 * fillPercentage);
@@ -187,7 +187,7 @@ namespace BrineNex.Mobile.Demo
 
 			Kwh = new List<decimal>(24){ 0, 0, 0, 2, 8, 18, 22, 15, 6, 2, 0, 0 };
 			Kwh.AddRange(Kwh);
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.ProdKwh, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=Kwh.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Solar, GatewayId=gatewayId };
 		}
 
 
@@ -201,7 +201,7 @@ namespace BrineNex.Mobile.Demo
 			// Cooling is zero outside the summer months of the pattern.
 			var  kwhs    = new List<decimal>(24){ 0, 0, 0, 0, 0, 80, 150, 178, 80, 0, 0, 0};
 			kwhs.AddRange(kwhs);
-			yield return new Sequence(){ Period=eSequencePeriod.Year, YValues=kwhs.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.CoolingKwh,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last12Months, YValues=kwhs.UnrollCircularQueue(firstDate.Month-1).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Cool,      GatewayId=gatewayId };
 
 
 
@@ -211,13 +211,13 @@ namespace BrineNex.Mobile.Demo
 			numMonthsBack = (int) (60 * fillPercentage);
 			firstDate     = Clock.Value.Now.Date.AddDays(-numMonthsBack);
 
-			yield return new Sequence(){ Period=eSequencePeriod.Month, YValues=kwhs.GetRange(0, numMonthsBack),   FirstXValue=firstDate, Kind=eSequenceKind.CoolingKwh,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=kwhs.GetRange(0, numMonthsBack),   FirstXValue=firstDate, Kind=eSequenceKind.Cool,      GatewayId=gatewayId };
 
 			kwhs = new List<decimal>(7){ 18, 41, 34, 21, 53, 37, 29};
 			numMonthsBack = (int) (7 * fillPercentage);
 			firstDate     = Clock.Value.Now.Date.AddDays(-numMonthsBack);
 
-			yield return new Sequence(){ Period=eSequencePeriod.Week, YValues=kwhs.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.CoolingKwh,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last7Days, YValues=kwhs.UnrollCircularQueue(m_mapper.MappedValue(firstDate.DayOfWeek)).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Cool,      GatewayId=gatewayId };
 
 
 			numMonthsBack = (int) (24 * fillPercentage);
@@ -227,7 +227,7 @@ namespace BrineNex.Mobile.Demo
 
 			kwhs = new List<decimal>(24){ 0, 0, 0, 0, 0, 1.5m, 2.7m, 3, 2.1m, 0.7m, 0, 0 };
 			kwhs.AddRange(kwhs);
-			yield return new Sequence(){ Period=eSequencePeriod.Day, YValues=kwhs.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.CoolingKwh,      GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last24Hours, YValues=kwhs.UnrollCircularQueue(firstDate.Hour/2).Take(numMonthsBack).ToList(), FirstXValue=firstDate, Kind=eSequenceKind.Cool,      GatewayId=gatewayId };
 		}
 
 

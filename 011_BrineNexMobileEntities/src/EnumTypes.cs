@@ -829,7 +829,11 @@ namespace BrineNex.Mobile.Entities
         AntilegionellaTemp,
         AntilegionellaFreq,
         MaxChAdjustable,
-        DhwSetTemp4Tech
+        DhwSetTemp4Tech,
+        SolInput,
+        CoolSetpointTemperature,
+        CoolSwitchDifferential,
+        CoolingTimeProgramSwitches
     }
 
     public enum ePilotLearningLevel
@@ -874,6 +878,14 @@ namespace BrineNex.Mobile.Entities
         Extra2
     }
 
+    public enum eBufferControlMode
+    {
+        Off = 0,
+        Timed,
+        Comfort,
+        HybridConfort
+    }
+
     [StoreAsText]
     public enum eSequenceKind
     {
@@ -902,6 +914,14 @@ namespace BrineNex.Mobile.Entities
         DhwHpGas,
         ChHpResAggr,
         DhwHpResAggr,
+        Operative,
+        Weekend,
+        OutliersRedFirst,
+        OutliersRedSecond,
+        OutdoorTempAvg,
+        OutdoorTempAvgForPeak,
+        HdwRuntime,
+        HdwRuntimeForPeak,
     }
 
     [StoreAsText]
