@@ -57,9 +57,9 @@ namespace BrineNex.Mobile.Demo
             // zoneNum and take are ignored here: all six actions are always returned with status
             // 200.
             return new ProxyResult<IList<Common.Communications.Models.ActionDTO>>(
-                succeeded: true,
+                success: true,
                 statusCode: 200,
-                response: actions);
+                result: actions);
         }
     }
 }

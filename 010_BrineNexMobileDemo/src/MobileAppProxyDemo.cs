@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Demo
 
 			// In demo mode the version always counts as accepted, whatever operating system,
 			// version or id is passed.
-			return new ProxyResult<bool>( isSuccess: true, statusCode: 200, result: true );
+			return new ProxyResult<bool>( success: true, statusCode: 200, result: true );
 		}
 
         public async Task<ProxyResult<Null>> Register(
@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Demo
 
             // Registration is never sent anywhere in demo mode. The arguments, including the
             // token, are ignored.
-            return new ProxyResult<Null>( isSuccess: true, statusCode: 200, result: Null.Instance );
+            return new ProxyResult<Null>( success: true, statusCode: 200, result: Null.Instance );
         }
 
         public async Task<ProxyResult<Null>> Unregister(
@@ -73,7 +73,7 @@ namespace BrineNex.Mobile.Demo
 
             await TaskEx.Delay( 100, cancellationToken );
 
-            return new ProxyResult<Null>( isSuccess: true, statusCode: 200, result: Null.Instance );
+            return new ProxyResult<Null>( success: true, statusCode: 200, result: Null.Instance );
         }
 
         public async Task<ProxyResult<MobileDebugPropertiesDTO>> MobileDebugProperties( CancellationToken cancellationToken )
@@ -87,7 +87,7 @@ namespace BrineNex.Mobile.Demo
             // values.
             var mdp = new MobileDebugPropertiesDTO();
 
-            return new ProxyResult<MobileDebugPropertiesDTO>( isSuccess: true, statusCode: 200, result: mdp );
+            return new ProxyResult<MobileDebugPropertiesDTO>( success: true, statusCode: 200, result: mdp );
         }
 
         public async Task<ProxyResult<AppRatingStateResponseDTO>> AppRatingState(
@@ -111,7 +111,7 @@ namespace BrineNex.Mobile.Demo
             // Unlike the other demo branches, there is no delay here, so the rating state comes
             // back as soon as the caller awaits it. The method has no await on this path and
             // completes synchronously.
-            return new ProxyResult<AppRatingStateResponseDTO>( isSuccess: true, statusCode: 200,
+            return new ProxyResult<AppRatingStateResponseDTO>( success: true, statusCode: 200,
                 result: new AppRatingStateResponseDTO
                 {
                     AppRatingType = eAppRatingTypeDTO.ShouldAsk
@@ -131,7 +131,7 @@ namespace BrineNex.Mobile.Demo
             }
 
             // The demo answer returns without a pause, as the rating-state answer does.
-            return new ProxyResult<Null>( isSuccess: true, statusCode: 200, result: Null.Instance );
+            return new ProxyResult<Null>( success: true, statusCode: 200, result: Null.Instance );
         }
 
 
@@ -159,7 +159,7 @@ namespace BrineNex.Mobile.Demo
 
             await TaskEx.Delay( 100, cancellationToken );
 
-            return new ProxyResult<Null>( isSuccess: true, statusCode: 200, result: Null.Instance );
+            return new ProxyResult<Null>( success: true, statusCode: 200, result: Null.Instance );
         }
     }
 }

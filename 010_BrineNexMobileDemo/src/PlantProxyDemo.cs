@@ -29,7 +29,7 @@ namespace BrineNex.Mobile.Demo {
         readonly IPlantProxy m_plantProxy;
 
         /// <summary>
-        /// The wrapped proxy is required even in demo mode, because AppState.DemoMode is read on
+        /// The wrapped proxy is required even in demo mode, because AppState._.DemoMode is read on
         /// every call and can switch the forwarding path back on.
         /// </summary>
         public PlantProxyDemo(IPlantProxy plantProxy) {
@@ -39,11 +39,11 @@ namespace BrineNex.Mobile.Demo {
         }
 
         internal IDemoObjMapper ObjMapper {
-            get { return DemoObjMapper; }
+            get { return DemoObjMapper._; }
         }
 
         public async Task<ProxyResult<IList<RemoteLitePlantDTO>>> AllMy(AuthToken authToken, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 // The delay observes the cancellation token, so a cancelled call ends with a
                 // cancelled task before any database read or result.
                 await TaskEx.Delay(100, cancellationToken);
@@ -52,13 +52,13 @@ namespace BrineNex.Mobile.Demo {
                 // plant, and an empty table yields an empty array with a success result.
                 List<RemoteLitePlantDTO> res = new List<RemoteLitePlantDTO>(1);
 
-                foreach(Plant plant in Database.Plants.All()) {
+                foreach(Plant plant in Database._.Plants.All()) {
                     res.Add(new RemoteLitePlantDTO {
                         GatewayId = plant.GatewayId,
                         GatewaySerial = plant.GatewaySerial,
                         Location = ObjMapper.Map(plant.Location, new LocationDTO()),
                         Name = plant.Name,
-                        SystemType = plant.SystemType,
+                        SystemType = EnumMapper.Map(plant.SystemType).To<eGwSystemTypeDTO>(false),
                         LinkType = eGwLinkTypeDTO.Wifi,
                         UtcOffset = (int) TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalMinutes,
                         MeasurementSystem = EnumMapper.Map(plant.MeasurementSystem).To<eMeasurementSystemDTO>(false),
@@ -77,7 +77,7 @@ namespace BrineNex.Mobile.Demo {
         /// stored values rather than the ones just sent.
         /// </summary>
         public async Task<ProxyResult<Null>> RenamePlant(AuthToken authToken, string gatewayId, string plantName, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null);
@@ -88,7 +88,7 @@ namespace BrineNex.Mobile.Demo {
 
         // Demo
         public async Task<ProxyResult<Null>> SetLocation(AuthToken authToken, string gatewayId, LocationDTO location, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null);
@@ -99,7 +99,7 @@ namespace BrineNex.Mobile.Demo {
 
         public async Task<ProxyResult<List<BusDeviceInfoDTO>>> BusDevices(AuthToken authToken, string gatewayId, System.Globalization.CultureInfo culture,
             CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
                 var list = new List<BusDeviceInfoDTO>();
 
@@ -115,7 +115,7 @@ namespace BrineNex.Mobile.Demo {
 
         // Demo
         public async Task<ProxyResult<Null>> SetConsumptionsSettings(AuthToken authToken, string gatewayId, ConsumptionsSettingsDTO consumptionSettings, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null);
@@ -126,13 +126,13 @@ namespace BrineNex.Mobile.Demo {
 
         // Demo
         public async Task<ProxyResult<ConsumptionsSettingsDTO>> GetConsumptionsSettings(AuthToken authToken, string gatewayId, RemotePlantFeaturesDTO features, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 // The settings row is read by gateway id without a fallback; unlike Features,
                 // which uses GetOrDefault, nothing here handles a missing row before its fields
                 // are read.
-                ConsumptionSettings consumptionSettings = Database.ConsumptionSettings.Get(gatewayId);
+                ConsumptionSettings consumptionSettings = Database._.ConsumptionSettings.Get(gatewayId);
 
                 var consumptionSettingsDTO = new ConsumptionsSettingsDTO {
                     Currency = EnumMapper.Map(consumptionSettings.Currency).To<eCurrencyDTO>(false),
@@ -150,7 +150,7 @@ namespace BrineNex.Mobile.Demo {
 
         // Demo
         public async Task<ProxyResult<GatewayInfoDTO>> GatewayInfo(AuthToken authToken, string gatewayId, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 // Only IsOnline is set, so demo gateways always look online and the other fields
@@ -167,7 +167,7 @@ namespace BrineNex.Mobile.Demo {
 
         // Demo
         public async Task<ProxyResult<Null>> SetMeasurementSystem(AuthToken authToken, string gatewayId, eMeasurementSystemDTO measurementSystem, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
@@ -177,7 +177,7 @@ namespace BrineNex.Mobile.Demo {
         }
 
         public async Task<ProxyResult<Null>> SetGmapsLocation(AuthToken authToken, string gatewayId, GoogleMapsDataDTO GoogleMapsData, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
@@ -187,7 +187,7 @@ namespace BrineNex.Mobile.Demo {
         }
 
         public async Task<ProxyResult<Null>> RenamePlantEtc(AuthToken authToken, string gatewayId, RenamePlantEtcDTO renamePlantEtcDTO, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
@@ -200,17 +200,17 @@ namespace BrineNex.Mobile.Demo {
         /// In demo mode eagerMode has no effect; the answer always includes the zones.
         /// </summary>
         public async Task<ProxyResult<RemotePlantFeaturesDTO>> Features(AuthToken authToken, string gatewayId, bool eagerMode, CancellationToken cancellationToken) {
-            if (AppState.DemoMode) {
+            if (AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 // GetOrDefault lets a gateway with no stored features still produce a features
                 // object, which the zone list is then attached to.
-                PlantFeatures plantFeatures = Database.PlantFeatures.GetOrDefault(gatewayId);
-                RemotePlantFeaturesDTO featuresDTO = DemoObjMapper.Map(plantFeatures, new RemotePlantFeaturesDTO());
-                IList<Zone> zones = Database.Zones.Where(gatewayId);
+                PlantFeatures plantFeatures = Database._.PlantFeatures.GetOrDefault(gatewayId);
+                RemotePlantFeaturesDTO featuresDTO = DemoObjMapper._.Map(plantFeatures, new RemotePlantFeaturesDTO());
+                IList<Zone> zones = Database._.Zones.Where(gatewayId);
                 // The zones replace whatever the mapper put in Zones, so the result holds exactly
                 // the zones stored for this gateway, possibly none.
-                featuresDTO.Zones = zones.Select(x => DemoObjMapper.Map(x, new ZoneDTO())).ToList();
+                featuresDTO.Zones = zones.Select(x => DemoObjMapper._.Map(x, new ZoneDTO())).ToList();
 
                 return new ProxyResult<RemotePlantFeaturesDTO>(true, HttpStatusCode.OK, featuresDTO); // Just to test
             }
@@ -220,7 +220,7 @@ namespace BrineNex.Mobile.Demo {
 
         // Demo
         public async Task<ProxyResult<Null>> Reset(AuthToken authToken, string gatewayId, eGwResetTypeDTO type, CancellationToken cancellationToken) {
-            if(AppState.DemoMode) {
+            if(AppState._.DemoMode) {
                 await TaskEx.Delay(100, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test

@@ -28,7 +28,7 @@ namespace BrineNex.Mobile.Demo
             {
                 // Unlike the notification demo, no delay is added here, so the demo answer
                 // completes synchronously.
-                var result = new ProxyResult<PlannedMaintenanceDto>(true, 200, new PlannedMaintenanceDto() { Code = PlannedMaintenanceDto.PlannedMaintenanceDtoValueType.Default});
+                var result = new ProxyResult<PlannedMaintenanceDto>(true, 200, new PlannedMaintenanceDto() { Code = (int)ePlannedMaintenance.Ok});
                 return result;
             }
             var status = await _oAuth2Proxy.StatusAsync(token, cancellationToken);

@@ -1,4 +1,5 @@
 using System;
+using StatusCode = System.Net.HttpStatusCode;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
