@@ -40,7 +40,7 @@ namespace BrineNex.Tests
             }
 
             public T Resolve<T>() => (T)Resolve(typeof(T));
-            public IEnumerable<T> ResolveMany<T>() => Enumerable.Empty<T>();
+            public IEnumerable<T> ResolveMany<T>() => Resolve(typeof(IEnumerable<T>)) as IEnumerable<T> ?? Enumerable.Empty<T>();
         }
     }
 }
