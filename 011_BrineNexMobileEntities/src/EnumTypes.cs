@@ -50,6 +50,51 @@ namespace BrineNex.Mobile.Entities
     }
 
     /// <summary>
+    /// NONE to STAR have the numbers of eBrandDTO; the other names are the brand builds the code
+    /// tells apart, Syvono, Rentavia and Velvoro being the same brands as SYVONO, RENTAVIA and VELVORO.
+    /// </summary>
+    public enum eBrand
+    {
+        NONE = 0,
+        MIVIREL,
+        SYVONO,
+        RENTAVIA,
+        VELVORO,
+        MELDAREX,
+        STAR,
+        Syvono = SYVONO,
+        Rentavia = RENTAVIA,
+        Velvoro = VELVORO,
+        Raldetra = 7,
+        Galrira,
+        Cyleren,
+        Galevo,
+        Cooling1,
+        Cooling2,
+        Nice,
+        Talnodor,
+        OSA4,
+        Blow,
+        Dravilio,
+        Zentalio,
+        Alnolor,
+        Bsb,
+        EcodesignDhw,
+        EcodesignHp,
+        IductPortal,
+        KariEvrimex,
+        LorvefenCalor,
+        Melsavik,
+        Norrorio,
+        ObvalioAzureSyvono,
+        Pelvonix,
+        Seltafen,
+        SyvonoOringhiWaterFilters,
+        DIRECT,
+        FENSAVIA
+    }
+
+    /// <summary>
     /// BSB hot water operating mode, in the gateway's numbering (0 off, 1 on, 2 eco).
     /// </summary>
     public enum eBsbDhwMode
@@ -72,6 +117,14 @@ namespace BrineNex.Mobile.Entities
         Comfort,
         Auto = Program,
         VacationMode = Program
+    }
+
+    public enum eBufferControlMode
+    {
+        Off = 0,
+        Timed,
+        Comfort,
+        HybridConfort
     }
 
     /// <summary>
@@ -887,14 +940,6 @@ namespace BrineNex.Mobile.Entities
         CoolZn6,
         Extra1,
         Extra2
-    }
-
-    public enum eBufferControlMode
-    {
-        Off = 0,
-        Timed,
-        Comfort,
-        HybridConfort
     }
 
     [StoreAsText]
