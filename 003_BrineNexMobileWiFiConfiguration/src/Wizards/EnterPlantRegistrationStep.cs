@@ -4,14 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models;
-using UtilsLite.Documents.Json.Serialization;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Text.Serialization;
 using UtilsLite.Wizards;
 using UtilsLite;
-using Microsoft.Runtime.CompilerServices;
+using JetBrains.Annotations;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
@@ -84,10 +82,10 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                             // With this fallback the camera gets bounds around the fixed default
                             // marker; when a position is known, the camera is left unchanged.
                             model.Camera.Value = new MapCameraBounds(
-                                neLatitude: 47.092,
-                                neLongitude: 18.7975999,
-                                swLatitude: 35.4897,
-                                swLongitude: 6.6267201
+                                neLat: 47.092,
+                                neLng: 18.7975999,
+                                swLat: 35.4897,
+                                swLng: 6.6267201
                             );
                         }
                         else
@@ -155,7 +153,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
             // Registration is not performed from this path; the next step only receives
             // mustPerformRegistration false.
-            var step = new GatewayRegistrationStep(mustPerformRegistration: false);
+            var step = new GatewayRegistrationStep(oldImplementation: false);
             _GoTo(step);
         }
 
@@ -250,7 +248,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 // A blank country reports AddressIsMandatory, and the street is checked only when
                 // the country is set and supported, so at most one address error is shown at a
                 // time.
-                if (Country.Value.IsNullOrBlank(orWhiteSpace: true))
+                if (Country.Value.IsNullOrBlank(trim: true))
                 {
                     Country.ErrorText.Value = TextProvider.@_.AddressIsMandatory;
                 }
@@ -262,7 +260,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                     {
                         Country.ErrorText.Value = TextProvider.@_.CountryNotSupported;
                     }
-                    else if (Street.IsNullOrBlank(orWhiteSpace: true))
+                    else if (Street.IsNullOrBlank(trim: true))
                     {
                         Street.ErrorText.Value = TextProvider.@_.AddressIsMandatory;
                     }

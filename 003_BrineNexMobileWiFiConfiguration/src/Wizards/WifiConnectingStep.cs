@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 using UtilsLite.Wizards;
+using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
-using Microsoft.Runtime.CompilerServices;
 
 namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 {
