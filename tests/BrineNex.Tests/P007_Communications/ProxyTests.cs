@@ -7,6 +7,7 @@ using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
+using UtilsLite.Patterns;
 using Xunit;
 
 namespace BrineNex.Tests.P007_Communications
@@ -26,6 +27,8 @@ namespace BrineNex.Tests.P007_Communications
 
         static ProxyTests()
         {
+            // As MyApplication does: nothing is resolved before first use, so the values given below stand.
+            InjectableBase.EarlyLoadingDisabled.TryInitialize(true);
             ProxyWithAuthTokenRenewalBase.RenewalService.TryInitialize(ms_renewal);
         }
 
