@@ -14,7 +14,7 @@ namespace BrineNex.Mobile.WiFiConfiguration{
 	/// Separate numbering for hidden networks, where WEP open and WEP shared are distinct values
 	/// and not a sub-mode.
 	/// </summary>
-	public enum eWiFiAuth4HiddenNetworks : byte { Open=0, WepOpen=1, WepShared=2, Wpa=3, Wpa2=4, MixedWpaWpa2=5 }
+	public enum eWiFiAuth4HiddenNetworks : byte { Open=0, WepOpen=1, WepShared=2, Wpa=3, Wpa2=4, MixedWpaWpa2=5, AD_HOC = 6, INFRASTRUCTURE = 7, INVALID = 8, WEP = 9, }
 
 	/// <summary>
 	/// Explicit numeric ids; keep existing values unchanged and append new countries at the end.

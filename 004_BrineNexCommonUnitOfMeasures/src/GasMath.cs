@@ -19,7 +19,26 @@ namespace BrineNex.Common.UnitOfMeasures
 		Smc,
 		m3,
 		Liter,
-		Gallons
+		Gallons,
+		Calory = 8,
+		FT3 = 9,
+		Joules = 10,
+		KCAL = 11,
+		KWH_CALORIFIC = 12,
+		Kcal = 13,
+		KiloJoule = 14,
+		KiloWatt = 15,
+		KiloWattHour = 16,
+		Kilowatts = 17,
+		LITERS = 18,
+		MJ = 19,
+		MJ_CALORIFIC = 20,
+		MegaJoule = 21,
+		MegaWatt = 22,
+		MegaWattHour = 23,
+		UNKNOWN = 24,
+		WATER = 25,
+		mBTU = 26,
 	}
 
 	public enum eGasGenre
@@ -28,7 +47,12 @@ namespace BrineNex.Common.UnitOfMeasures
 		Gpl,
 		AirPropaned,
 		Gpo,
-		Propane
+		Propane,
+		Invalid = 5,
+		Liquid = 6,
+		Natural = 7,
+		Oil = 8,
+		Undefined = 9,
 	}
 
 	////////////////////////////////////////////////////////

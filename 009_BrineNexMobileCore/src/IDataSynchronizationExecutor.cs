@@ -9,6 +9,9 @@ namespace BrineNex.Mobile.Core {
 		High,
 		Medium,
 		Low,
+		INVALID = 3,
+		MAX = 4,
+		NORMAL = 5,
 	}
 
 	public interface IDataSynchronizationExecutor {

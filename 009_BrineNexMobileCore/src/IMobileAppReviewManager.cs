@@ -12,7 +12,21 @@ namespace BrineNex.Mobile.Core {
         StopFromPlantSettings,
         StopFromEditDay,
         AsyncOperation,
-        AppLoaded
+        AppLoaded,
+        IneffectiveVisitCompleted = 7,
+        OperativeModeCardManualModeCompleted = 8,
+        PlantSettingsWorkflowCompleted = 9,
+        PushOnHomeActivity = 10,
+        REVIEW_EVENT_ACK = 11,
+        REVIEW_EVENT_AN = 12,
+        REVIEW_EVENT_AR = 13,
+        REVIEW_EVENT_AS = 14,
+        REVIEW_EVENT_IN = 15,
+        REVIEW_EVENT_L1 = 16,
+        REVIEW_EVENT_NOKNOW = 17,
+        REVIEW_EVENT_NONE = 18,
+        SlpEditDayActivityEditFinished = 19,
+        TimeProgrammingCopyTemperatureCompleted = 20,
     }
 
     public interface IMobileAppReviewManager {

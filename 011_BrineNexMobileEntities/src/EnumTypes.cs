@@ -47,6 +47,31 @@ namespace BrineNex.Mobile.Entities
         EditGatewayName,
         Login,
         Logout,
+        DHW_MODE = 36,
+        DHW_SET_TEMP = 37,
+        HOLIDAY_SPAN_ENABLE = 38,
+        HOLIDAY_SPAN_HOURS = 39,
+        HOLIDAY_SPAN_TEMP = 40,
+        MEASUREMENT_SYSTEM = 41,
+        NONE = 42,
+        ON_OFF = 43,
+        POD_SET_DEFROSTING_START = 44,
+        POD_SET_DEFROSTING_STOP = 45,
+        POD_SET_DELTA_TEMP = 46,
+        POD_SET_DELTA_TEMP_ANTIPENDULUM = 47,
+        POD_SET_EMERGENCY_TEMP = 48,
+        POD_SET_EXCH_ADAPT_MIN_TIME = 49,
+        POD_SET_MAX_TIME_DEFROSTING = 50,
+        POD_SET_OP_MODE = 51,
+        POD_SET_SLP_OP_MODE = 52,
+        POD_SET_T3_LIMIT = 53,
+        POD_SET_TIME_PROTECTION = 54,
+        POD_SET_TIME_PROTECT_ANTIPENDULUM = 55,
+        SLP_FUNCTION_STEP1 = 56,
+        USER_SET_TEMP_HEATING = 57,
+        VENT_FAN_SPEED = 58,
+        WINTER_SUMMER = 59,
+        ZONE_ENABLE = 60,
     }
 
     /// <summary>
@@ -101,7 +126,10 @@ namespace BrineNex.Mobile.Entities
     {
         Off = 0,
         On,
-        Eco
+        Eco,
+        COMFORT = 3,
+        INVALID = 4,
+        SENTRY = 5,
     }
 
     /// <summary>
@@ -116,7 +144,16 @@ namespace BrineNex.Mobile.Entities
         Reduced,
         Comfort,
         Auto = Program,
-        VacationMode = Program
+        VacationMode = Program,
+        BsbAuto = 6,
+        BsbComfort = 7,
+        BsbReduced = 8,
+        BsbTurnZoneOff = 9,
+        CHRON = 10,
+        INVALID = 11,
+        MANUAL = 12,
+        Manual = 13,
+        NIGHT = 14,
     }
 
     public enum eBufferControlMode
@@ -124,7 +161,11 @@ namespace BrineNex.Mobile.Entities
         Off = 0,
         Timed,
         Comfort,
-        HybridConfort
+        HybridConfort,
+        Invalid = 4,
+        NotActive = 5,
+        Value1 = 6,
+        Value2 = 7,
     }
 
     /// <summary>
@@ -210,6 +251,45 @@ namespace BrineNex.Mobile.Entities
         UkrainianHryvnia,
         BritishPound,
         UnitedStatesDollar,
+        ARS = 21,
+        AUD = 22,
+        AustralianDollar = 23,
+        BRL = 24,
+        Bitcoin = 25,
+        CNY = 26,
+        CZK = 27,
+        CanadianDollar = 28,
+        CzechCrown = 29,
+        DKK = 30,
+        Dollar = 31,
+        EUR = 32,
+        EmiratDirham = 33,
+        GBP = 34,
+        HKD = 35,
+        HUF = 36,
+        Hungaryfont = 37,
+        INR = 38,
+        IndianRupee = 39,
+        JPY = 40,
+        JapaneseYen = 41,
+        Korea = 42,
+        NOK = 43,
+        NZD = 44,
+        NewTaiwanDollar = 45,
+        NorwegianCrown = 46,
+        Others = 47,
+        PLN = 48,
+        PolishZloty = 49,
+        RUB = 50,
+        SEK = 51,
+        SaudiRiyal = 52,
+        SingaporeDollar = 53,
+        SriLankaSingaporeDollar = 54,
+        SwedishCrown = 55,
+        TRY = 56,
+        USD = 57,
+        Unknown = 58,
+        YuanRenminbi = 59,
     }
 
     /// <summary>
@@ -621,6 +701,75 @@ namespace BrineNex.Mobile.Entities
         PilotOn = IsZonePilotOn,
         Deroga = ZoneDeroga,
         Fireplace = ZoneFireplace,
+        APPLICATION_STATUS = 400,
+        BOILER_VERSION = 401,
+        CH_MEASURED_GAS_VALVE = 402,
+        CH_MEAS_FLOW_TEMP = 403,
+        CH_RECOVERY_FUNCTION_STATUS = 404,
+        CH_RETURN_SET = 405,
+        CH_RETURN_TEMP = 406,
+        CH_SET_TEMP = 407,
+        CH_TIME_PROGRAM_MODE = 408,
+        CH_WATER_PRESSURE = 409,
+        CURRENT_WIFI_MODE = 410,
+        DHW_ECO_CONFORT_FUNCTION = 411,
+        DHW_ECO_MAX_PRODUCTION_SET = 412,
+        DHW_ECO_RECOVERY_FUNCTION = 413,
+        DHW_FLOW = 414,
+        DHW_MEASURED_GAS_VALVE = 415,
+        DHW_MEAS_FLOW_TEMP = 416,
+        DHW_SET_TEMP = 417,
+        DHW_TIME_PROGRAM_MODE = 418,
+        DHW_TIME_PROGRAM_STATE = 419,
+        DWH_COMFORT_FUNCTION = 420,
+        ENABLE_CH_VS_OTH = 421,
+        HEAT_COOL_MODE = 422,
+        HP_CASCADE_CONFIG = 423,
+        HP_SILENT_MODE_1 = 424,
+        HP_SILENT_MODE_2 = 425,
+        HP_SILENT_MODE_3 = 426,
+        HYBRID_HM_OVERRIDE = 427,
+        HYBRID_OPERATIVE_MODE = 428,
+        HYBRID_OPERATIVE_MODE_PS = 429,
+        HYBRID_PS_OVERRIDE = 430,
+        OPERATIVE_MODE_CH = 431,
+        PLUS_ENABLE = 432,
+        POD_PUT_ON_PROT_TIME = 433,
+        POD_PUT_SELECT_EMERGENCY_TEMP = 434,
+        POD_PUT_SET_DELTA_TEMP = 435,
+        POD_PUT_T3_LIMIT = 436,
+        POD_SELECT_ANTIPENDULUM_DELTA_TEMP = 437,
+        POD_SELECT_ANTIPENDULUM_PROT_TIME = 438,
+        POD_SELECT_DEFROSTING_START = 439,
+        POD_SELECT_DEFROSTING_STOP = 440,
+        POD_SELECT_DESIRED_OPERATIVE_MODE = 441,
+        POD_SELECT_EXCH_ADAPT_MIN_TIME = 442,
+        POD_SELECT_MAX_DEFR_TIME = 443,
+        POD_SELECT_SLP_OPERATIVE_MODE = 444,
+        RAS_ZONE_1_CHRONO_TEMP = 445,
+        RAS_ZONE_1_COMFORT_TEMP = 446,
+        RAS_ZONE_1_MAN_TEMP = 447,
+        RAS_ZONE_1_MODE = 448,
+        RAS_ZONE_1_NIGHT_TEMP = 449,
+        RAS_ZONE_2_CHRONO_TEMP = 450,
+        RAS_ZONE_2_COMFORT_TEMP = 451,
+        RAS_ZONE_2_MAN_TEMP = 452,
+        RAS_ZONE_2_MODE = 453,
+        RAS_ZONE_2_NIGHT_TEMP = 454,
+        START_DEFROSTING = 455,
+        SUMMERWINTER_SELECTION = 456,
+        THERMOREGMODE_COOL = 457,
+        THERMOREGMODE_HEAT = 458,
+        THERMOREG_ZONE_MODE = 459,
+        WATER_PRESSURE_EU = 460,
+        ZONE_1_TEMP_MA_SET = 461,
+        ZONE_2_TEMP_MA_SET = 462,
+        ZONE_BAL_MODE_CH_ZN_1 = 463,
+        ZONE_BAL_MODE_CH_ZN_2 = 464,
+        ZONE_BAL_MODE_CH_ZN_3 = 465,
+        ZONE_ENABLE_CHZONE_2 = 466,
+        ZONE_ENABLE_CHZONE_3 = 467,
+        ZONE_TEMP_REQUEST = 468,
     }
 
     /// <summary>
@@ -631,7 +780,11 @@ namespace BrineNex.Mobile.Entities
     {
         Numeric = 1,
         Enum,
-        Boolean
+        Boolean,
+        COMFORT = 4,
+        ECO = 5,
+        NONE = 6,
+        SENTRY = 7,
     }
 
     /// <summary>
@@ -642,7 +795,12 @@ namespace BrineNex.Mobile.Entities
         Setpoint = 1,
         SlowChangingMeasure,
         SecondaryMeasure,
-        Setting
+        Setting,
+        DURATION = 5,
+        NORMAL = 6,
+        OTHER = 7,
+        PARTY_TIME = 8,
+        TIME_STAMP = 9,
     }
 
     /// <summary>
@@ -657,7 +815,14 @@ namespace BrineNex.Mobile.Entities
         AlwaysActive,
         HcHp,
         HcHp40,
-        Green
+        Green,
+        AUTO = 6,
+        BOOST = 7,
+        COMFORT = 8,
+        ECO = 9,
+        HYBRID = 10,
+        INVALID = 11,
+        SENTRY = 12,
     }
 
     [StoreAsText]
@@ -673,7 +838,12 @@ namespace BrineNex.Mobile.Entities
         LastButOneMonth,
         LastButTwoMonth,
         LastButThreeMonth,
-        CurrentMonth
+        CurrentMonth,
+        LAST_13_MONTHLY_PERIODS = 6,
+        LAST_3_YEARS = 7,
+        LAST_YEAR = 8,
+        NONE = 9,
+        TOTAL = 10,
     }
 
     public enum eEnergyKind : byte
@@ -687,7 +857,13 @@ namespace BrineNex.Mobile.Entities
         Gas,
         Electricity,
         Solar,
-        VmcElectricity
+        VmcElectricity,
+        CH = 5,
+        CH2 = 6,
+        CR = 7,
+        CR2 = 8,
+        DHW = 9,
+        DHW2 = 10,
     }
 
     [StoreAsText]
@@ -723,6 +899,30 @@ namespace BrineNex.Mobile.Entities
         DhwHpGas,
         ChHpResAggr,
         DhwHpResAggr,
+        CH10 = 26,
+        CH11 = 27,
+        CH12 = 28,
+        CH13 = 29,
+        CH14 = 30,
+        CH15 = 31,
+        CH16 = 32,
+        CH17 = 33,
+        CH18 = 34,
+        CH2 = 35,
+        CH3 = 36,
+        CH4 = 37,
+        CH5 = 38,
+        CH6 = 39,
+        CH7 = 40,
+        CH8 = 41,
+        CH9 = 42,
+        CR = 43,
+        CR2 = 44,
+        CR3 = 45,
+        CR4 = 46,
+        NONE = 47,
+        STD_BY = 48,
+        TOTAL = 49,
     }
 
     [StoreAsText]
@@ -735,7 +935,17 @@ namespace BrineNex.Mobile.Entities
         Gpl = 1,
         AirPropaned = 2,
         Gpo = 3,
-        Propane = 4
+        Propane = 4,
+        BUTANE_PROPANE_MIX = 5,
+        Invalid = 6,
+        LNG_13_4_MJ_SM3 = 7,
+        LNG_15_0_MJ_SM3 = 8,
+        Liquid = 9,
+        NATURAL_GAS_I = 10,
+        NATURAL_GAS_II = 11,
+        Natural = 12,
+        Oil = 13,
+        Undefined = 14,
     }
 
     /// <summary>
@@ -751,7 +961,21 @@ namespace BrineNex.Mobile.Entities
         Disagree,
         In,
         Out,
-        Dwell
+        Dwell,
+        AWAY = 8,
+        Accepted = 9,
+        AppPermissionAccepted = 10,
+        AppPermissionRefused = 11,
+        DEVICE_COMMUNITY_ENTER = 12,
+        DEVICE_COMMUNITY_EXIT = 13,
+        DEVICE_COMMUNITY_TOGETHER = 14,
+        Enter = 15,
+        Exit = 16,
+        LIKELY_AWAY = 17,
+        LIKELY_HOME = 18,
+        NONE = 19,
+        Refused = 20,
+        SET_MANUAL = 21,
     }
 
     [StoreAsText]
@@ -759,7 +983,11 @@ namespace BrineNex.Mobile.Entities
     {
         WiFi = 1,
         Gprs,
-        Ethernet
+        Ethernet,
+        DNS_MQTT = 4,
+        LAN_TCP = 5,
+        NONE = 6,
+        URL_WEBSOCKET = 7,
     }
 
     [StoreAsText]
@@ -767,7 +995,11 @@ namespace BrineNex.Mobile.Entities
     {
         Osgi = 1,
         Embedded,
-        Rem3
+        Rem3,
+        UNKNOWN = 4,
+        V1_ESP8266 = 5,
+        V1_NET_MF = 6,
+        WinLAN = 7,
     }
 
     [StoreAsText]
@@ -777,7 +1009,13 @@ namespace BrineNex.Mobile.Entities
         Galileo2,
         Galevo,
         Velis,
-        Bsb
+        Bsb,
+        HYBRID = 6,
+        UNKNOWN = 7,
+        WATER_HEATER = 8,
+        WInLAN = 9,
+        WInLAN_HTP = 10,
+        WInLAN_NOT_HTP = 11,
     }
 
     /// <summary>
@@ -787,7 +1025,10 @@ namespace BrineNex.Mobile.Entities
     {
         Boiler = 1,
         HeatingPump,
-        Hybrid
+        Hybrid,
+        Cooling = 4,
+        Heating = 5,
+        Unknown = 6,
     }
 
     /// <summary>
@@ -811,7 +1052,16 @@ namespace BrineNex.Mobile.Entities
         BoilerKombi,
         BoilerKombiWithProgram,
         TimeProgFullWithMultipleTypeTank,
-        TimeProgFullWithKombiTank
+        TimeProgFullWithKombiTank,
+        ACTIVE_MST = 8,
+        ACTIVE_STN1_G = 9,
+        ACTIVE_STN1_W = 10,
+        ACTIVE_STN2_G = 11,
+        ACTIVE_STN2_W = 12,
+        ACTIVE_STN3_W = 13,
+        ACTIVE_STN_W = 14,
+        INVALID = 15,
+        NOT_ACTIVE = 16,
     }
 
     [StoreAsText]
@@ -822,7 +1072,14 @@ namespace BrineNex.Mobile.Entities
         Compact,
         Flex,
         WaterHeater,
-        Light
+        Light,
+        Tubes2 = 6,
+        Tubes3 = 7,
+        Tubes4 = 8,
+        Tubes_UF_T1 = 9,
+        Tubes_UF_T2_UF = 10,
+        Two_Tubes_UF = 11,
+        Unknown = 12,
     }
 
     /// <summary>
@@ -832,7 +1089,15 @@ namespace BrineNex.Mobile.Entities
     {
         Auto = 0,
         OnlyBoiler,
-        OnlyHp
+        OnlyHp,
+        CH_HP_BOILER = 3,
+        CH_NO_HP_BOILER = 4,
+        Confort = 5,
+        DHW_HP_CH_BOILER = 6,
+        Economic = 7,
+        Green = 8,
+        HP_AND_BOILER = 9,
+        INVALID = 10,
     }
 
     [StoreAsText]
@@ -840,14 +1105,25 @@ namespace BrineNex.Mobile.Entities
     {
         None = 0,
         Combi,
-        Tank
+        Tank,
+        Tubes2 = 3,
+        Tubes3 = 4,
+        Tubes4 = 5,
+        Unknown = 6,
     }
 
     public enum eHybridTankChargeMode
     {
         Standard = 0,
         OnlyHp,
-        Fast
+        Fast,
+        BOILER = 3,
+        BestConsumption = 4,
+        BestPerformance = 5,
+        Comfort = 6,
+        HP = 7,
+        HP_T2_BOILER_T3 = 8,
+        INVALID = 9,
     }
 
     /// <summary>
@@ -897,7 +1173,32 @@ namespace BrineNex.Mobile.Entities
         SolInput,
         CoolSetpointTemperature,
         CoolSwitchDifferential,
-        CoolingTimeProgramSwitches
+        CoolingTimeProgramSwitches,
+        BACKGROUND = 29,
+        BACKGROUND_AWAY = 30,
+        BACKGROUND_DMO = 31,
+        BACKGROUND_HOT = 32,
+        BACKGROUND_NORMAL = 33,
+        BACKGROUND_SUMMER = 34,
+        BACKGROUND_SWITCHED_OFF = 35,
+        COMMON = 36,
+        CUSTOM1 = 37,
+        CUSTOM2 = 38,
+        CUSTOM3 = 39,
+        D7DAYS = 40,
+        DHW = 41,
+        DIRECT_ZONE = 42,
+        GENERAL = 43,
+        HOLIDAY = 44,
+        HYBRID = 45,
+        KEYS = 46,
+        MAIN_SETTINGS = 47,
+        MANUAL = 48,
+        NOT_USED = 49,
+        OFF = 50,
+        SENSORS = 51,
+        SUMMER = 52,
+        TODAY = 53,
     }
 
     public enum ePilotLearningLevel
@@ -905,7 +1206,24 @@ namespace BrineNex.Mobile.Entities
         None = 0,
         Low,
         Medium,
-        Good
+        Good,
+        Acceptable = 4,
+        Available = 5,
+        BALANCED = 6,
+        COMFORT = 7,
+        Comfort = 8,
+        Economy = 9,
+        Fixed = 10,
+        HighLearningPercentage = 11,
+        INVALID = 12,
+        LowLearningPercentage = 13,
+        Manual = 14,
+        MediumLearningPercentage = 15,
+        NOT_ACTIVE = 16,
+        NotAvailable = 17,
+        Off = 18,
+        QUICK = 19,
+        ZeroLearningPercentage = 20,
     }
 
     [StoreAsText]
@@ -916,7 +1234,16 @@ namespace BrineNex.Mobile.Entities
         HeatingOnly,
         Cooling,
         CoolingOnly,
-        Off
+        Off,
+        Automatic = 6,
+        DHW = 7,
+        Heating = 8,
+        Holiday = 9,
+        INVALID = 10,
+        Invalid = 11,
+        Mid = 12,
+        OFF_ECO_FROST = 13,
+        PARTY = 14,
     }
 
     [StoreAsText]
@@ -939,7 +1266,42 @@ namespace BrineNex.Mobile.Entities
         CoolZn5,
         CoolZn6,
         Extra1,
-        Extra2
+        Extra2,
+        Buffer = 17,
+        BufferFri = 18,
+        BufferMon = 19,
+        BufferSat = 20,
+        BufferThu = 21,
+        BufferTue = 22,
+        BufferWed = 23,
+        Confort = 24,
+        CoolingSchedule3 = 25,
+        Fri = 26,
+        Mon = 27,
+        NONE = 28,
+        OnlyCool = 29,
+        OnlyHeat = 30,
+        Pool = 31,
+        SLP_DHW_ANTILEG_CYC_ST = 32,
+        SLP_DHW_ANTILEG_EN = 33,
+        SLP_DHW_MODE = 34,
+        SLP_DHW_POST_CIRC = 35,
+        SLP_DHW_PRIORITY_EN = 36,
+        SLP_DHW_TEMP = 37,
+        SLP_ECO_TEMP = 38,
+        SLP_FROST_TEMP = 39,
+        SLP_HM_ST_HYS = 40,
+        SLP_HM_ST_HYS_HC = 41,
+        SLP_MODE = 42,
+        SLP_T2_SET_UNF_START = 43,
+        SLP_T2_SET_UNF_STOP = 44,
+        SLP_V_FAN_SPEED = 45,
+        SLP_V_IN_T = 46,
+        SLP_ZONE_MODE = 47,
+        Sat = 48,
+        Thu = 49,
+        Tue = 50,
+        Wed = 51,
     }
 
     [StoreAsText]
@@ -978,6 +1340,24 @@ namespace BrineNex.Mobile.Entities
         OutdoorTempAvgForPeak,
         HdwRuntime,
         HdwRuntimeForPeak,
+        ALL = 27,
+        CH2 = 28,
+        CH3 = 29,
+        CR = 30,
+        CR2 = 31,
+        ControlledBy = 32,
+        DHW2 = 33,
+        DIRECTZONE = 34,
+        ECO = 35,
+        FROST = 36,
+        HOLIDAY = 37,
+        HOMEADDRESS = 38,
+        HYBRID = 39,
+        NONE = 40,
+        OPERATIVE_MODE = 41,
+        STD_BY = 42,
+        USER_SWITCH = 43,
+        ZoneEnabled = 44,
     }
 
     [StoreAsText]
@@ -986,14 +1366,25 @@ namespace BrineNex.Mobile.Entities
         Last24Hours = 1,
         Last7Days,
         Last30Days,
-        Last12Months
+        Last12Months,
+        TENDAYS = 5,
+        THISMONTH = 6,
+        THISWEEK = 7,
+        THISYEAR = 8,
+        TOTAL = 9,
+        day = 10,
+        last24h = 11,
+        month = 12,
+        year = 13,
     }
 
     public enum eSlpManualOrProgram
     {
         Disabled = 0,
         Program,
-        Manual
+        Manual,
+        INVALID = 3,
+        NONE = 4,
     }
 
     /// <summary>
@@ -1006,7 +1397,16 @@ namespace BrineNex.Mobile.Entities
         Comfort,
         Fast,
         IMemory,
-        HcHp
+        HcHp,
+        Economy = 5,
+        INVALID = 6,
+        MANUAL_COOLING = 7,
+        MANUAL_HEATING = 8,
+        OTHER_MANUAL = 9,
+        PROGRAM = 10,
+        SERVICE = 11,
+        Schedule = 12,
+        Timer = 13,
     }
 
     /// <summary>
@@ -1016,7 +1416,13 @@ namespace BrineNex.Mobile.Entities
     {
         Ch = 1,
         Cool,
-        Dhw
+        Dhw,
+        CustomWeek = 4,
+        Standard = 5,
+        Summer = 6,
+        Unknown = 7,
+        WeekEnd = 8,
+        Winter = 9,
     }
     
     [StoreAsText]
@@ -1028,7 +1434,11 @@ namespace BrineNex.Mobile.Entities
         /// <summary>
         /// The zone's heat request follows an offset on the flow temperature (the offset knob).
         /// </summary>
-        OffsetTemp
+        OffsetTemp,
+        DISABLED = 4,
+        NONE = 5,
+        islandMode = 6,
+        packageCommon = 7,
     }
 
     public enum eVirtOperativeMode
@@ -1036,7 +1446,16 @@ namespace BrineNex.Mobile.Entities
         Undefined = 0,
         FlowTemp,
         OffsetTemp,
-        Temp
+        Temp,
+        AUTO = 4,
+        BusinessHours = 5,
+        FlowOffsetTemperature = 6,
+        FlowTemperature = 7,
+        INVALID = 8,
+        MANUAL_COOLING = 9,
+        MANUAL_HEATING = 10,
+        OFF = 11,
+        TemperatureOffset = 12,
     }
 
     [StoreAsText]
@@ -1044,7 +1463,11 @@ namespace BrineNex.Mobile.Entities
     {
         OnOffThermostat = 0,
         FixFlowTemp,
-        OutdoorTempOnly
+        OutdoorTempOnly,
+        NONE = 3,
+        OFF = 4,
+        ON_NOT_TSET = 5,
+        ON_TSET = 6,
     }
 
     [StoreAsText]
@@ -1054,7 +1477,13 @@ namespace BrineNex.Mobile.Entities
         BasicThermoreg,
         RoomTempOnly,
         OutdoorTempOnly,
-        RoomAndOutdoorTemp
+        RoomAndOutdoorTemp,
+        NONE = 5,
+        OFF = 6,
+        ON_NOT_TSET = 7,
+        ON_TSET_WITH_9TEMP = 8,
+        ON_TSET_WITH_CELSIUS = 9,
+        ON_TSET_WITH_FAHRENHEIT = 10,
     }
 
     public enum eVmcState
@@ -1062,7 +1491,15 @@ namespace BrineNex.Mobile.Entities
         Off = 0,
         On,
         Dehumidifier,
-        ExtraVentilation
+        ExtraVentilation,
+        Auto = 4,
+        INVALID = 5,
+        Max = 6,
+        Min = 7,
+        OFF_READY = 8,
+        ON_AUTO_1 = 9,
+        ON_AUTO_2 = 10,
+        ON_QUICK = 11,
     }
 
     [StoreAsText]
@@ -1093,7 +1530,41 @@ namespace BrineNex.Mobile.Entities
         RainstormByNight,
         SnowByNight,
         FogByNight,
-        WindyByNight
+        WindyByNight,
+        AlternatingCloudsAndSun = 137,
+        Clean = 138,
+        FAIR = 139,
+        FOGGY = 140,
+        INVALID = 141,
+        MostlyClear = 142,
+        MostlyCloudRain = 143,
+        MostlyCloudy = 144,
+        MostlySunnyClouds = 145,
+        MostlySunnyCloudy = 146,
+        Overcast = 147,
+        PartCloudNight = 148,
+        PartCloudy = 149,
+        PartlyCloudy = 150,
+        PartlySunny = 151,
+        PartlySunnyCloudy = 152,
+        Rain = 153,
+        SANDSTORM = 154,
+        SNOWY = 155,
+        SUNNY = 156,
+        Sun = 157,
+        THUNDERSTORM = 158,
+        ThickClouds = 159,
+        Undercast = 160,
+        WINDSTORM = 161,
+        WINTER_CLOUDY = 162,
+        WINTER_FAIR = 163,
+        WINTER_FOGGY = 164,
+        WINTER_RAINSTORM = 165,
+        WINTER_SANDSTORM = 166,
+        WINTER_SNOWY = 167,
+        WINTER_SUNNY = 168,
+        WINTER_THUNDERSTORM = 169,
+        WINTER_WINDSTORM = 170,
     }
 
     [StoreAsText]
@@ -1101,7 +1572,13 @@ namespace BrineNex.Mobile.Entities
     {
         None = 0,
         OpenWeatherMap,
-        WeatherUnderground
+        WeatherUnderground,
+        ACCUWEATHER = 3,
+        Aside = 4,
+        BeSide = 5,
+        JOFRIEL = 6,
+        SYVONO = 7,
+        Syvono = 8,
     }
 
     [StoreAsText]
@@ -1109,7 +1586,11 @@ namespace BrineNex.Mobile.Entities
     {
         Standard = 0,
         VmcOnly,
-        VmcAndBoost
+        VmcAndBoost,
+        Boiler = 3,
+        Both = 4,
+        HeatPump = 5,
+        Unknown = 6,
     }
 
     /// <summary>
@@ -1121,7 +1602,15 @@ namespace BrineNex.Mobile.Entities
         Off = 0,
         ManualNight,
         Manual,
-        TimeProg
+        TimeProg,
+        Antifreeze = 4,
+        Automatic = 5,
+        CHRONO = 6,
+        COMFORT = 7,
+        Holiday = 8,
+        Invalid = 9,
+        NIGHT = 10,
+        Program = 11,
     }
     #endregion GeneralPurpose
 }

@@ -45,7 +45,17 @@ namespace BrineNex.Mobile.Presentation.Heating
             On,
             WithDeroga,
             Smart,
-            SmartWithDeroga
+            SmartWithDeroga,
+            All = 5,
+            AllDisabled = 6,
+            AtLeastOne = 7,
+            AtLeastOneDisabled = 8,
+            Deroga = 9,
+            Holiday = 10,
+            No = 11,
+            NoPrograOrgDelta = 12,
+            NoProgram = 13,
+            Regular = 14,
         }
 
         /// <summary>

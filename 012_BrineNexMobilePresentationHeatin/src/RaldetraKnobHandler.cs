@@ -13,11 +13,20 @@ namespace BrineNex.Mobile.Presentation.Heating {
         None,
         Flame,
         FanHeating,
-        FanCooling
+        FanCooling,
+        Cooling = 4,
+        Fan = 5,
+        FanIcon = 6,
+        FlameHeating = 7,
+        FlameIcon = 8,
+        HeatingCoolingIcon = 9,
+        Hidden = 10,
+        HotWater = 11,
+        OffButton = 12,
     }
 
     /// <summary>
     /// What the knob handler shows in its centre.
     /// </summary>
-    public enum KnobHandlerState { None, Arrow, Text, OffsetText }
+    public enum KnobHandlerState { None, Arrow, Text, OffsetText, Center = 4, Disabled = 5, Squared = 6, }
 }

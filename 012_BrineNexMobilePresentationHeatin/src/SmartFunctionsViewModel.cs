@@ -322,7 +322,10 @@ namespace BrineNex.Mobile.Presentation.Heating {
         {
             Off,
             NotActive,
-            Running
+            Running,
+            Active = 3,
+            Disabled = 4,
+            Enabled = 5,
         };
     }
 }

@@ -148,6 +148,7 @@ namespace UtilsLite
         Nearest = 0,
         Floor = 1,
         Ceiling = 2,
+        Truncate = 3,
     }
 }
 
@@ -303,7 +304,8 @@ namespace UtilsLite.Extensions
         SquareBrackets,
         CurlyBrackets,
         DoubleQuote,
-        Apostrophe
+        Apostrophe,
+        QUOTES = 5,
     }
 }
 
@@ -446,7 +448,8 @@ namespace UtilsLite.Patterns
     public enum eReuse : byte
     {
         None = 0,
-        Singleton = 1
+        Singleton = 1,
+        Transient = 2,
     }
 }
 

@@ -29,7 +29,17 @@ namespace BrineNex.Mobile.Presentation.Home
         SetZoneAutomatic = 10,
         ResetHoliday = 11,
         SetCooling = 12,
-        SetHeatingOnly = 13
+        SetHeatingOnly = 13,
+        ChangeAutomaticFunction = 14,
+        ChangeChOrCoolingTemperature = 15,
+        ChangeDhwTemperature = 16,
+        ChangeHoliday = 17,
+        ChangePlantModeToAutomatic = 18,
+        ChangePlantModeToMid = 19,
+        ChangePlantModeToOFF = 20,
+        ChangePlantModeToSummer = 21,
+        ChangePlantModeToWinter = 22,
+        DisableHoliday = 23,
     }
 
     /// <summary>
@@ -41,7 +51,12 @@ namespace BrineNex.Mobile.Presentation.Home
         Automatic = 1,
         Manual,
         Deroga,
-        Off
+        Off,
+        Auto = 5,
+        Derogation = 6,
+        None = 7,
+        Timeprog = 8,
+        Turning = 9,
     }
 
     public interface IHomeViewModel : IViewModel<eHomeCmdId>

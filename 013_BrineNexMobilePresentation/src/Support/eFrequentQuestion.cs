@@ -9,6 +9,22 @@ namespace BrineNex.Mobile.Presentation.Support
         Question2 = 2,
         Question3 = 3,
         Question4 = 4,
-        Question5 = 5
+        Question5 = 5,
+        AccensioneLucePilotaInstabile = 6,
+        BRICK_ICON = 7,
+        Boiler = 8,
+        COMMANDS = 9,
+        General = 10,
+        HeatPump = 11,
+        Heating = 12,
+        Maintenance = 13,
+        NO_PROGRAM = 14,
+        NonFunzionaIlRiscaldamento = 15,
+        OFFSET = 16,
+        RiscaldamentoMoltoLento = 17,
+        ScaldaAcquaUnPo = 18,
+        ScaldaPocoAcquaSodo = 19,
+        Settings = 20,
+        T_E = 21,
     }
 }

@@ -341,7 +341,7 @@ namespace UtilsLite.Patterns.Mvvm {
     /// <summary>
     /// Check starts at 1, so default(eIcon) is not a valid icon.
     /// </summary>
-    public enum eIcon { Check = 1, Info, Warning, Error, }
-    public enum eStyle { Popup = 0, Toast, ToastWithLongDuration, Embedded, }
+    public enum eIcon { Check = 1, Info, Warning, Error, InfoMenu = 5, }
+    public enum eStyle { Popup = 0, Toast, ToastWithLongDuration, Embedded, AskYesNoQuestion = 4, ShowMessage = 5, }
   }
 }
