@@ -146,13 +146,13 @@ namespace BrineNex.Mobile
                     // different namespaces would therefore collide.
                     MessageTypeRegistry.RegisterAssembly(
                         assembly: typeof(Common.Communications.Broker.BrokerMessage).Assembly,
-                        typeNameSelector: (type) => type.GetSimpleName(),
-                        condition: (type) => type.IsSubclassOf(typeof(Common.Communications.Broker.BrokerMessage))
+                        headerProvider: (type) => type.GetSimpleName(),
+                        predicate: (type) => type.IsSubclassOf(typeof(Common.Communications.Broker.BrokerMessage))
                     );
                     MessageTypeRegistry.RegisterAssembly(
                         assembly: typeof(Common.Communications.CloudMessages.CloudMessage).Assembly,
-                        typeNameSelector: (type) => type.FullName,
-                        condition: (type) => type.IsSubclassOf(typeof(Common.Communications.CloudMessages.CloudMessage))
+                        headerProvider: (type) => type.FullName,
+                        predicate: (type) => type.IsSubclassOf(typeof(Common.Communications.CloudMessages.CloudMessage))
                     );
                 }, TaskCreationOptions.LongRunning));
             }
@@ -754,11 +754,11 @@ namespace BrineNex.Mobile
             // This is transient, so each resolve returns a new runner.
             container.Register<Core.Operations.IAsyncOperationRunner, Core.Operations.AsyncOperationRunner>(
                 initInstance: ctx => new Core.Operations.AsyncOperationRunner(),
-                reuse: eReuse.Transient
+                reuse: eReuse.None
              );
             container.RegisterSelf<Presentation.Places.PlacesSearchViewModel>(
                 initInstance: (ctx) => new Presentation.Places.PlacesSearchViewModel(),
-                reuse: eReuse.Transient
+                reuse: eReuse.None
             );
 
             // The Android ID is read through the ContentResolver each time the delegate runs, not
@@ -766,7 +766,7 @@ namespace BrineNex.Mobile
             container.Register<Core.Operations.IGeofenceSyncronizationExecutorSettings, Infrastructure.GeofenceSyncronizationExecutorSettings>(
                 initInstance: ctx => new Infrastructure.GeofenceSyncronizationExecutorSettings(
                     readDeviceId: () => Settings.Secure.GetString(Android.App.Application.Context.ContentResolver, Settings.Secure.AndroidId)),
-                reuse: eReuse.Transient);
+                reuse: eReuse.None);
 
             container.Register<UtilsLite.IO.IFileSystem, UtilsLite.IO.FileSystem>(
                 initInstance: ctx => new UtilsLite.IO.FileSystem(),
@@ -814,8 +814,8 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Bridge.Communications.HttpUtils(),
                 reuse: eReuse.Singleton);
 
-            container.Register<IClock, JavaClock>(
-                initInstance: ctx => new JavaClock(),
+            container.Register<IClock, Infrastructure.JavaClock>(
+                initInstance: ctx => new Infrastructure.JavaClock(),
                 reuse: eReuse.Singleton);
 
             container.Register<Common.UnitOfMeasures.IEnergyConverterRepository, Common.UnitOfMeasures.EnergyConverterRepository>(
@@ -826,7 +826,7 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Infrastructure.X509CertificateValidatorDroid(),
                 reuse: eReuse.Singleton);
 
-            container.Register<WiFiConfiguration.ITextEncodingProvider, Bridge.TextEncodingProvider>(
+            container.Register<Core.ITextEncodingProvider, Bridge.TextEncodingProvider>(
                 initInstance: ctx => new Bridge.TextEncodingProvider(),
                 reuse: eReuse.Singleton);
             container.Register<WiFiConfiguration.IWiFiConfigParser, Bridge.WiFiConfiguration.WiFiConfigParser>(
@@ -1286,7 +1286,7 @@ namespace BrineNex.Mobile
         private readonly Core.AppState m_appState = new Core.AppState();
 
         private readonly Bridge.Cryptography.SecureStore m_secureStore =
-            new Bridge.Cryptography.SecureStore(AppId, useLocalWorkaroundToAndroidKeyStoreBug: true);
+            new Bridge.Cryptography.SecureStore(AppId, isAndroid: true);
 
         private readonly object m_locker = new object();
 

@@ -14,6 +14,7 @@ namespace BrineNex.Mobile.Core
     public class AppOptions : IAppOptions
     {
         private bool m_useTestBackend;
+        private bool m_resetMigrationFlag;
         private bool m_useAlternativeFtpSetup;
         private bool m_quickCacheExpiration;
         private bool m_sendErrorReportEnabled;
@@ -100,6 +101,11 @@ namespace BrineNex.Mobile.Core
             get { return m_disableBackgroundDataSync; }
         }
 
+        public bool ResetMigrationFlag
+        {
+            get { return m_resetMigrationFlag; }
+        }
+
         #endregion
 
         /// <summary>
@@ -167,6 +173,7 @@ namespace BrineNex.Mobile.Core
                 instance.m_freshDataOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshDataOnLogin);
                 instance.m_freshFeaturesOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshFeaturesOnLogin);
                 instance.m_disableBackgroundDataSync = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.DisableBackgroundDataSync);
+                instance.m_resetMigrationFlag = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.ResetMigrationFlag);
             }
             return instance;
         }

@@ -19,6 +19,11 @@ namespace BrineNex.Mobile.Core
 
 		public event EventHandler CurrentGatewayChanged;
 
+		/// <summary>
+		/// Raised when a value kept between starts changes (token, gateway, demo mode, options).
+		/// </summary>
+		public event EventHandler Changed;
+
 		public AppStateSnapshot TakeSnapshot ( ) {
 			return TakeSnapshot ( CurrentZoneNumber );
 		}
@@ -34,6 +39,7 @@ namespace BrineNex.Mobile.Core
 			set {
 				Check.That<PreCondition> ( ).WithId ( "710201000619" ).IsNotNull ( value ); 
 				m_authToken = value;
+				Changed.InvokeIfNotNull ( this );
 			}
 		}
 
@@ -50,6 +56,7 @@ namespace BrineNex.Mobile.Core
 
 				if ( gatewayChanged ) {
 					CurrentGatewayChanged.InvokeIfNotNull(this);
+					Changed.InvokeIfNotNull ( this );
 				}
 				else if ( zoneChanged ) {
 					CurrentZoneChanged.InvokeIfNotNull ( this );
@@ -71,6 +78,7 @@ namespace BrineNex.Mobile.Core
 				m_plantEnvironment = null;
 				m_currentGatewayId = value;
 				CurrentGatewayChanged.InvokeIfNotNull ( this );
+				Changed.InvokeIfNotNull ( this );
 			}
 		}
 
@@ -109,7 +117,7 @@ namespace BrineNex.Mobile.Core
 		public Boolean IsGalileo {
 			get { return CurrentSystemType == eGwSystemType.Galileo1 || CurrentSystemType == eGwSystemType.Galileo2; }
 		}
-		public Boolean DemoMode { get; set; }
+		public Boolean DemoMode { get { return m_demoMode; } set { m_demoMode = value; Changed.InvokeIfNotNull ( this ); } }
 
 		public Boolean WriteAccess {
 			get { return m_writeAccess; }
@@ -135,6 +143,7 @@ namespace BrineNex.Mobile.Core
 			set {
 				Check.That<PreCondition> ( ).WithId ( "150210172026" ).IsNotNull ( value );
 				m_appOptions = value;
+				Changed.InvokeIfNotNull ( this );
 			}
 		}
 
@@ -153,6 +162,7 @@ namespace BrineNex.Mobile.Core
 		AuthToken m_authToken;
 
 		bool m_writeAccess;
+		bool m_demoMode;
 		IAppOptions m_appOptions;
 		string m_cloudRegistrationId;
 		PlantEnvironment m_plantEnvironment;

@@ -27,5 +27,10 @@ namespace BrineNex.Mobile.Core
 		bool FreshFeaturesOnLogin { get; }
 
 		bool DisableBackgroundDataSync { get; }
+
+		/// <summary>
+		/// The secure store is migrated again on the next start.
+		/// </summary>
+		bool ResetMigrationFlag { get; }
 	}
 }

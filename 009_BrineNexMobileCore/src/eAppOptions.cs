@@ -40,5 +40,6 @@ namespace BrineNex.Mobile.Core
 		Portrait = 134217728,
 		RememberEtaCredentials = 268435456,
 		ShowAlerts = 536870912,
+		ResetMigrationFlag = 0x40000000,
 	}
 }

@@ -448,8 +448,7 @@ namespace UtilsLite.Patterns
     public enum eReuse : byte
     {
         None = 0,
-        Singleton = 1,
-        Transient = 2,
+        Singleton = 1
     }
 }
 

@@ -18,5 +18,16 @@ namespace BrineNex.Mobile.Core.Configuration
 		/// Name of the performance events file of a phase; "*" gives the pattern of them all.
 		/// </summary>
 		string PerfEventsFileName(string phase);
+
+		string PerfEventsFilePath(string phase);
+
+		string UnhandledExceptionsLogFilePath { get; }
+
+		string UnhandledExceptionsFlagFilePath { get; }
+
+		/// <summary>
+		/// The file the app state is kept in between starts.
+		/// </summary>
+		string AppStateFilePath { get; }
 	}
 }

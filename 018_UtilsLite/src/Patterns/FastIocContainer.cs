@@ -26,7 +26,7 @@ namespace UtilsLite.Patterns
 			}
 		}
 
-		public FastIocContainer Register<T, TImpl>(Func<IDependencyResolver, TImpl> factory, eReuse reuse = eReuse.None)
+		public FastIocContainer Register<T, TImpl>(Func<IDependencyResolver, TImpl> initInstance, eReuse reuse = eReuse.None)
 			where TImpl : class, T
 		{
 			_CheckNotFrozen();
@@ -34,14 +34,14 @@ namespace UtilsLite.Patterns
 			// Resolve for T then reports multiple registrations. Each entry gets this container,
 			// so factories resolve their own dependencies from it.
 			m_dictionary.GetValueOrAdd(typeof(T), () => new List<Entry>())
-				.Add(new Entry(factory, reuse, this));
+				.Add(new Entry(initInstance, reuse, this));
 			return this;
 		}
 
-		public FastIocContainer RegisterSelf<T>(Func<IDependencyResolver, T> factory, eReuse reuse = eReuse.None)
+		public FastIocContainer RegisterSelf<T>(Func<IDependencyResolver, T> initInstance, eReuse reuse = eReuse.None)
 			where T : class
 		{
-			Register<T, T>(factory, reuse);
+			Register<T, T>(initInstance, reuse);
 			return this;
 		}
 
