@@ -353,7 +353,7 @@ namespace BrineNex.Mobile
             // returns "S", the value is "S/api".
             container.Register<Communications.Proxies.IProxySettings, Communications.ProxySettings>(
                 initInstance: (ctx) => new Communications.ProxySettings(
-                    baseUrlReader: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/api"
+                    baseUrlGetter: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/api"
                 ),
                 reuse: eReuse.Singleton
             );
@@ -362,7 +362,7 @@ namespace BrineNex.Mobile
             // appended: "S/broker".
             container.Register<Communications.Broker.IBrokerConnectionSettings, Communications.Broker.BrokerConnectionSettings>(
                 initInstance: (ctx) => new Communications.Broker.BrokerConnectionSettings(
-                    baseUrlReader: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/broker"
+                    brokerUrlGetter: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/broker"
                 ),
                 reuse: eReuse.Singleton
             );
@@ -627,23 +627,23 @@ namespace BrineNex.Mobile
             );
 
             container.Register<Core.IDataSynchronizationEngine, Core.DataSynchronizationEngine>(
-                initInstance: ctx => new Core.DataSynchronizationEngine(),
+                initInstance: ctx => new Core.DataSynchronizationEngine(ctx.Resolve<Core.ReadOnlyAppState>(), ctx.Resolve<Core.Services.IPlantService>(), ctx.Resolve<Core.Services.IZoneService>(), ctx.Resolve<Core.Services.ITimeProgService>(), ctx.Resolve<Core.Services.IReportService>(), ctx.Resolve<Entities.Repos.IDatabase>(), ctx.Resolve<Core.IAppForegroundStateManager>(), ctx.Resolve<Core.Infrastructure.IAppEnvironment>(), ctx.Resolve<Core.Operations.IAsyncOperationQueue>()),
                 reuse: eReuse.Singleton);
             
             // Several executors are registered under one interface. Whatever collects them
             // receives each one together with its priority.
             container.Register<Core.IDataSynchronizationExecutor, Core.BsbDataSynchronizationExecutor>(
-                initInstance: ctx => new Core.BsbDataSynchronizationExecutor(Core.eExecutorPriority.P0),
+                initInstance: ctx => new Core.BsbDataSynchronizationExecutor(Core.eExecutorPriority.High),
                 reuse: eReuse.Singleton);
 
             container.Register<Core.IDataSynchronizationExecutor, Core.GalevoDataSynchronizationExecutor>(
-                initInstance: ctx => new Core.GalevoDataSynchronizationExecutor(Core.eExecutorPriority.P0),
+                initInstance: ctx => new Core.GalevoDataSynchronizationExecutor(Core.eExecutorPriority.High),
                 reuse: eReuse.Singleton);
 
             // The concrete type is registered first, and the interface registration resolves it.
             // This way both lookups return the same singleton instead of two executors.
             container.RegisterSelf<Core.GeofenceSynchronizationExecutor>(
-                initInstance: ctx => new Core.GeofenceSynchronizationExecutor(Core.eExecutorPriority.P1),
+                initInstance: ctx => new Core.GeofenceSynchronizationExecutor(Core.eExecutorPriority.Medium),
                 reuse: eReuse.Singleton);
 
             container.Register<Core.IDataSynchronizationExecutor, Core.GeofenceSynchronizationExecutor>(
@@ -652,7 +652,7 @@ namespace BrineNex.Mobile
             
             container.RegisterSelf<Core.MobileAppRatingTask>(
                 initInstance: ctx => new Core.MobileAppRatingTask(
-                    mobileOperatingSystem: Common.Communications.Models.eMobileOperatingSystemDTO.Android
+                    operatingSystem: Common.Communications.Models.eMobileOperatingSystemDTO.Android
                 ),
                 reuse: eReuse.Singleton);
 
@@ -661,7 +661,7 @@ namespace BrineNex.Mobile
             if (PerfEvents.Enabled)
             {
                 container.Register<Core.IDataSynchronizationExecutor, Core.PerfEventsSynchronizationExecutor>(
-                    initInstance: ctx => new Core.PerfEventsSynchronizationExecutor(Core.eExecutorPriority.P1),
+                    initInstance: ctx => new Core.PerfEventsSynchronizationExecutor(Core.eExecutorPriority.Medium),
                     reuse: eReuse.Singleton);
             }
 
@@ -697,7 +697,7 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.ICatService, Core.Services.CatService>(
-                initInstance: (ctx) => new Core.Services.CatService(),
+                initInstance: (ctx) => new Core.Services.CatService(ctx.Resolve<Communications.Proxies.ICatProxy>(), ctx.Resolve<Entities.Repos.IDatabase>(), ctx.Resolve<Core.Configuration.IAppSettings>(), ctx.Resolve<IClock>()),
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.ITimeProgService, Core.Services.TimeProgService>(
@@ -709,7 +709,7 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.IReportService, Core.Services.ReportService>(
-                initInstance: (ctx) => new Core.Services.ReportService(),
+                initInstance: (ctx) => new Core.Services.ReportService(ctx.Resolve<Communications.Proxies.IReportProxy>(), ctx.Resolve<Entities.Repos.IDatabase>(), ctx.Resolve<Core.Configuration.IAppSettings>(), ctx.Resolve<IClock>(), ctx.Resolve<Core.ReadOnlyAppState>()),
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.IVmcService, Core.Services.VmcService>(
@@ -765,7 +765,7 @@ namespace BrineNex.Mobile
             // once at registration.
             container.Register<Core.Operations.IGeofenceSyncronizationExecutorSettings, Infrastructure.GeofenceSyncronizationExecutorSettings>(
                 initInstance: ctx => new Infrastructure.GeofenceSyncronizationExecutorSettings(
-                    readDeviceId: () => Settings.Secure.GetString(Android.App.Application.Context.ContentResolver, Settings.Secure.AndroidId)),
+                    uniqueDeviceIdGetter: () => Settings.Secure.GetString(Android.App.Application.Context.ContentResolver, Settings.Secure.AndroidId)),
                 reuse: eReuse.None);
 
             container.Register<UtilsLite.IO.IFileSystem, UtilsLite.IO.FileSystem>(
@@ -798,7 +798,7 @@ namespace BrineNex.Mobile
 
 
             container.Register<Core.Broker.IBrokerChannel, Core.Broker.BrokerChannel>(
-                initInstance: ctx => new Core.Broker.BrokerChannel(),
+                initInstance: ctx => new Core.Broker.BrokerChannel(ctx.Resolve<Communications.Broker.IBrokerConnection>(), ctx.Resolve<Core.AppState>(), ctx.Resolve<Core.Configuration.IAppSettings>()),
                 reuse: eReuse.Singleton);
 
             container.Register<Core.Broker.IBrokerChannelDialer, Core.Broker.BrokerChannelDialerFake>(
@@ -861,7 +861,7 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton);
 
             container.Register<Core.Operations.IAsyncOperationQueue, Core.Operations.AsyncOperationQueue>(
-                initInstance: ctx => new Core.Operations.AsyncOperationQueue(),
+                initInstance: ctx => new Core.Operations.AsyncOperationQueue(ctx.Resolve<Core.Operations.IAsyncOperationRunner>(), ctx.Resolve<IClock>()),
                 reuse: eReuse.Singleton);
 
             container.Register<Repositories.SQLiteDb.Infrastructure.ISqlObjMapper, Repositories.SQLiteDb.Infrastructure.SqlObjMapper>(
@@ -1238,10 +1238,10 @@ namespace BrineNex.Mobile
             Infrastructure.NotificationHelper.Notify(
                 Android.App.Application.Context, int.MinValue + notificationOffset,
                 appContext.Resources.GetString(Resource.String.notifyFailedOperationText),
-                tickerText: null,
-                iconResourceId: Resource.Drawable.warning_black,
-                largeIconResourceId: Resource.Drawable.logo_calvidex_44_padded_background,
-                startActivityWhenNotificationIsTouched: startLauncherIntent);
+                description: null,
+                smallIconId: Resource.Drawable.warning_black,
+                largeIconId: Resource.Drawable.logo_calvidex_44_padded_background,
+                notificationIntent: startLauncherIntent);
         }
 
         private void _Handle_AsyncOperationQueue_PendingOperationsChanged(object sender, EventArgs e)

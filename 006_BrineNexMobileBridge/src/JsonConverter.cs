@@ -1,7 +1,7 @@
 using System;
 using JsonGen;
 using Newtonsoft.Json;
-using UtilsLite;
+using UtilsLite.Serialization;
 
 namespace BrineNex.Mobile.Bridge
 {

@@ -2,29 +2,28 @@ using System;
 using Android.OS;
 using UtilsLite.Patterns;
 
-namespace UtilsLite.Droid
+namespace UtilsLite.Droid.RestorableState
 {
     /// <summary>
     /// The serializer that writes restorable states into a bundle as text.
     /// </summary>
-    public static class RestorableState
+    public interface ISerializer
     {
-        public interface ISerializer
-        {
-            string SerializeObject(object obj);
+        string SerializeObject(object obj);
 
-            object DeserializeObject(string value, Type type);
-        }
-
-        public static readonly LazyInjectable<ISerializer> Serializer = new LazyInjectable<ISerializer>();
+        object DeserializeObject(string value, Type type);
     }
+}
 
+namespace UtilsLite.Droid
+{
     /// <summary>
     /// A screen's state that survives its re-creation: saved into the bundle under the key and
     /// loaded back from it; a fresh start (no bundle, or nothing under the key) gives a new state.
     /// </summary>
     public class RestorableState<TState> where TState : class, new()
     {
+        private static readonly LazyInjectable<RestorableState.ISerializer> ms_serializer = new LazyInjectable<RestorableState.ISerializer>();
         private readonly string m_key;
 
         public RestorableState(string key)
@@ -39,13 +38,13 @@ namespace UtilsLite.Droid
             var text = bundle?.GetString(m_key);
             if (text != null)
             {
-                Value = (TState)RestorableState.Serializer._.DeserializeObject(text, typeof(TState));
+                Value = (TState)ms_serializer._.DeserializeObject(text, typeof(TState));
             }
         }
 
         public void Save(Bundle bundle)
         {
-            bundle.PutString(m_key, RestorableState.Serializer._.SerializeObject(Value));
+            bundle.PutString(m_key, ms_serializer._.SerializeObject(Value));
         }
     }
 }

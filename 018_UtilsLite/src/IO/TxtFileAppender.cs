@@ -6,7 +6,7 @@ namespace UtilsLite.IO
     /// Appends lines to a text file that rolls over past a size: the full file moves to ".1", the
     /// older ones one number up, and the oldest beyond the files to keep goes.
     /// </summary>
-    public class TxtFileAppender
+    public class TxtFileAppender : ITxtFileAppender
     {
         private readonly string m_path;
         private readonly object m_sync = new object();
@@ -33,7 +33,7 @@ namespace UtilsLite.IO
             return this;
         }
 
-        public void AppendLine(string line)
+        public void WriteLine(string line)
         {
             lock (m_sync)
             {
@@ -44,6 +44,33 @@ namespace UtilsLite.IO
                 }
                 File.AppendAllText(m_path, line + "\n");
             }
+        }
+
+        public void WriteLine()
+        {
+            WriteLine(string.Empty);
+        }
+
+        /// <summary>
+        /// Each line is written through at once; nothing waits in a buffer.
+        /// </summary>
+        public void Flush()
+        {
+        }
+
+        /// <summary>
+        /// The next line starts a new file: the current one rolls over now.
+        /// </summary>
+        public void ForceNewFileCreation()
+        {
+            lock (m_sync)
+            {
+                if (File.Exists(m_path)) _Roll();
+            }
+        }
+
+        public void Dispose()
+        {
         }
 
         private void _Roll()
