@@ -906,7 +906,7 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Infrastructure.MobileDeviceInfo(
                     manufacturer: ms_manufacturer,
                     model: ms_model,
-                    operatingSystem: ms_sdkVersion.ToString()
+                    operatingSystemVersion: ms_sdkVersion.ToString()
                 ),
                 reuse: eReuse.Singleton
             );

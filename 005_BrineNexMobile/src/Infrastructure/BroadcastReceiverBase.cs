@@ -22,7 +22,7 @@ namespace BrineNex.Mobile.Infrastructure
         protected BroadcastReceiverBase()
         {
             // Properties are injected before the proxies are built.
-            this.InjectProperties();
+            this.InjectProperties(InjectableBase.DependencyResolver.Value);
 
             m_logger = new LoggerProxy(this);
             m_exceptionManager = new ExceptionManagerProxy(GetType());

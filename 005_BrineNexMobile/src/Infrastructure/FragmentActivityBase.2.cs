@@ -107,15 +107,15 @@ namespace BrineNex.Mobile.Infrastructure
                     break;
 
                 case eMessageWhat.ShowCommunicationError:
-                    if (!AppState.Content.HasCurrentGateway)
+                    if (!AppState.Value.HasCurrentGateway)
                     {
                         break;
                     }
 
-                    var gatewayId = AppState.Content.CurrentGatewayId;
+                    var gatewayId = AppState.Value.CurrentGatewayId;
                     // This may be null if the plant is not in the database. The error screen is
                     // still started.
-                    var gatewaySerial = Database.Content.Plants.TryGet(gatewayId)?.GatewaySerial;
+                    var gatewaySerial = Database.Value.Plants.TryGet(gatewayId)?.GatewaySerial;
 
                     switch ((GwCommunicationErrorEvent.eError)msg.Arg1)
                     {
@@ -147,22 +147,22 @@ namespace BrineNex.Mobile.Infrastructure
             base.OnStop();
 
             // unsubscribe:
-            MessageQueue.Content
+            MessageQueue.Value
                 .Mailbox(GetType().GetSimpleName())
                 .Do(x => { x.MessageReceived -= _Handle_Mailbox_MessageReceived; });
 
             // This unsubscribes from the same shared "_" mailbox that OnStart subscribes to,
             // keeping the handlers balanced.
-            BlockingErrorMessageQueue.Content
+            BlockingErrorMessageQueue.Value
                 .Mailbox("_")
                 .Do(x => { x.MessageReceived -= _Handle_BlockingErrorMailbox_MessageReceived; });
 
-            var appDatabase = Database.Content;
+            var appDatabase = Database.Value;
             appDatabase.EntityAdded -= _Handle_Database_Changed;
             appDatabase.EntityChanged -= _Handle_Database_Changed;
             appDatabase.EntityRemoved -= _Handle_Database_Changed;
 
-            OperationQueue.Content.TrackableOperationFailed -= _Handle_OperationQueue_TrackableOperationFailed;
+            OperationQueue.Value.TrackableOperationFailed -= _Handle_OperationQueue_TrackableOperationFailed;
 
             // This pairs with NotifyStarted in OnStart, so the manager tracks which activity is
             // visible.
@@ -175,7 +175,7 @@ namespace BrineNex.Mobile.Infrastructure
                         m_blockingErrorEvent.GatewayId,
                         m_blockingErrorEvent.ErrorCode,
                         m_blockingErrorEvent.ErrorDescription,
-                        Clock.Content.UtcNow,
+                        Clock.Value.UtcNow,
                         GetType().GetSimpleName());
 
                 // The field is cleared before the event is posted again, so a later stop cannot
@@ -185,7 +185,7 @@ namespace BrineNex.Mobile.Infrastructure
                 // A blocking error held back by a loading or modal screen is posted again when
                 // that screen stops. It carries the current time and this screen's name, so
                 // whichever screen starts next can show it.
-                BlockingErrorMessageQueue.Content.TryEnqueue(common);
+                BlockingErrorMessageQueue.Value.TryEnqueue(common);
             }
         }
 
@@ -198,7 +198,7 @@ namespace BrineNex.Mobile.Infrastructure
             if (!_IgnoreOperationFailed)
             {
                 var operationFailed =
-                    OperationQueue.Content
+                    OperationQueue.Value
                         .FailedTrackableOperations()
                         .FirstOrDefault();
 
@@ -208,14 +208,14 @@ namespace BrineNex.Mobile.Infrastructure
                 }
             }
 
-            MobileAppReviewManager.Content.OnStart(this);
+            MobileAppReviewManager.Value.OnStart(this);
         }
 
         protected override void OnPause()
         {
             base.OnPause();
 
-            MobileAppReviewManager.Content.OnStop(this);
+            MobileAppReviewManager.Value.OnStop(this);
         }
 
         protected override void OnStart()
@@ -227,11 +227,11 @@ namespace BrineNex.Mobile.Infrastructure
                 using (PerfEvents.AddScope("____FragmentActivityBase.OnStart.MessageQueues"))
                 {
                     // Each activity type has its own mailbox, named after its simple class name.
-                    MessageQueue.Content
+                    MessageQueue.Value
                         .Mailbox(GetType().GetSimpleName())
                         .Do(x => { x.MessageReceived += _Handle_Mailbox_MessageReceived; });
 
-                    BlockingErrorMessageQueue.Content
+                    BlockingErrorMessageQueue.Value
                         .Mailbox("_")
                         .Do(x => { x.MessageReceived += _Handle_BlockingErrorMailbox_MessageReceived; });
                 }
@@ -240,7 +240,7 @@ namespace BrineNex.Mobile.Infrastructure
                 {
                     if (!_IgnoreOperationFailed)
                     {
-                        OperationQueue.Content.TrackableOperationFailed += _Handle_OperationQueue_TrackableOperationFailed;
+                        OperationQueue.Value.TrackableOperationFailed += _Handle_OperationQueue_TrackableOperationFailed;
                     }
                 }
 
@@ -249,7 +249,7 @@ namespace BrineNex.Mobile.Infrastructure
                     if (_CheckBlockingErrorsOnStart)
                     {
                         _ShowOrHideBlockingErrorNotification();
-                        var appDatabase = Database.Content;
+                        var appDatabase = Database.Value;
                         appDatabase.EntityAdded += _Handle_Database_Changed;
                         appDatabase.EntityChanged += _Handle_Database_Changed;
                         appDatabase.EntityRemoved += _Handle_Database_Changed;
@@ -262,11 +262,11 @@ namespace BrineNex.Mobile.Infrastructure
                     // screen that disables it stops the engine.
                     if (_DataSynchronizationEnabled)
                     {
-                        DataSynchronizationEngine.Content.Start();
+                        DataSynchronizationEngine.Value.Start();
                     }
                     else
                     {
-                        DataSynchronizationEngine.Content.Stop();
+                        DataSynchronizationEngine.Value.Stop();
                     }
                 }
 
@@ -310,7 +310,7 @@ namespace BrineNex.Mobile.Infrastructure
                 }
                 if (this is TimeProgramming.EditDayActivity)
                 {
-                    var preferences = Database.Content.Preferences.GetDefault();
+                    var preferences = Database.Value.Preferences.GetDefault();
                     // Show tutorial for only one times then set this flag to true
                     if (!preferences.NeverShowEditDayTutorial)
                     {
@@ -318,14 +318,14 @@ namespace BrineNex.Mobile.Infrastructure
                         // automatically only once, even if starting it fails.
                         preferences.NeverShowEditDayTutorial = true;
 
-                        Database.Content.Preferences.AddOrUpdate(preferences);
+                        Database.Value.Preferences.AddOrUpdate(preferences);
 
                         _StartTutorial();
                     }
                 }
                 if (this is TimeProgramming.TimeProgActivity)
                 {
-                    var preferences = Database.Content.Preferences.GetDefault();
+                    var preferences = Database.Value.Preferences.GetDefault();
                     // Show tutorial for only one times then set this flag to true
                     if (!preferences.NeverShowTimeProgTutorial)
                     {
@@ -333,14 +333,14 @@ namespace BrineNex.Mobile.Infrastructure
                         // automatically only once.
                         preferences.NeverShowTimeProgTutorial = true;
 
-                        Database.Content.Preferences.AddOrUpdate(preferences);
+                        Database.Value.Preferences.AddOrUpdate(preferences);
 
                         _StartTutorial();
                     }
                 }
                 if (this is Reports.ConsumptionDetailsActivity)
                 {
-                    var preferences = Database.Content.Preferences.GetDefault();
+                    var preferences = Database.Value.Preferences.GetDefault();
                     // Show tutorial for only one times then set this flag to true
                     if (!preferences.NeverShowConsumptionDetailsTutorial)
                     {
@@ -348,7 +348,7 @@ namespace BrineNex.Mobile.Infrastructure
                         // automatically only once.
                         preferences.NeverShowConsumptionDetailsTutorial = true;
 
-                        Database.Content.Preferences.AddOrUpdate(preferences);
+                        Database.Value.Preferences.AddOrUpdate(preferences);
 
                         _StartTutorial();
                     }
@@ -506,8 +506,8 @@ namespace BrineNex.Mobile.Infrastructure
             {
                 // Only the activity currently in front reacts to a bus error. Screens in the
                 // background ignore the database change.
-                if (ActivityManager.Content.CurrentActivity == null ||
-                    ActivityManager.Content.CurrentActivity != this)
+                if (ActivityManager.Value.CurrentActivity == null ||
+                    ActivityManager.Value.CurrentActivity != this)
                 {
                     return;
                 }
@@ -526,7 +526,7 @@ namespace BrineNex.Mobile.Infrastructure
         protected virtual void _ShowOrHideBlockingErrorNotification()
         {
             // Without a current gateway there are no errors to look up, so nothing is posted.
-            if (AppState.Content.CurrentGatewayId.IsNullOrBlank())
+            if (AppState.Value.CurrentGatewayId.IsNullOrBlank())
             {
                 return;
             }
@@ -539,8 +539,8 @@ namespace BrineNex.Mobile.Infrastructure
             // Only the first blocking error for the current gateway is posted. If there are none,
             // nothing happens, and a notification already shown is not hidden here.
             var foundBlockingError =
-                Database.Content.BusErrors
-                    .Where(AppState.Content.CurrentGatewayId)
+                Database.Value.BusErrors
+                    .Where(AppState.Value.CurrentGatewayId)
                     .FirstOrDefault(x => x.IsBlocking);
 
             if (foundBlockingError != null)
@@ -550,10 +550,10 @@ namespace BrineNex.Mobile.Infrastructure
                         foundBlockingError.GatewayId,
                         foundBlockingError.FaultCode,
                         foundBlockingError.ErrorDescription,
-                        Clock.Content.UtcNow,
+                        Clock.Value.UtcNow,
                         GetType().GetSimpleName());
 
-                BlockingErrorMessageQueue.Content.TryEnqueue(common);
+                BlockingErrorMessageQueue.Value.TryEnqueue(common);
             }
         }
 
@@ -580,7 +580,7 @@ namespace BrineNex.Mobile.Infrastructure
             if (this is HomeActivity)
             {
                 // This comparison with true treats a null IsBsb as not BSB.
-                if (Database.Content.Plants.Get(AppState.Content.CurrentGatewayId).IsBsb == true)
+                if (Database.Value.Plants.Get(AppState.Value.CurrentGatewayId).IsBsb == true)
                 {
                     _StartTutorial<Tutorials.BsbHomeTutorialActivity>(dictionary);
                 }
@@ -735,7 +735,7 @@ namespace BrineNex.Mobile.Infrastructure
         /// <summary>
         /// Returns a default SQLite Database.
         /// </summary>
-        IDatabase IDatabaseProvider.Database => Database.Content;
+        IDatabase IDatabaseProvider.Database => Database.Value;
 
         #endregion
 
@@ -828,13 +828,13 @@ namespace BrineNex.Mobile.Infrastructure
                     return true;
                 }
 
-                if (AppState.Content.AuthToken.Authenticated)
+                if (AppState.Value.AuthToken.Authenticated)
                 {
                     return false;
                 }
 
                 // this cares about the case when the app starts first time and the user has logged with "Remember me" enabled.
-                var login = Database.Content.Logins.TryGetMostRecent();
+                var login = Database.Value.Logins.TryGetMostRecent();
                 if (login != null && login.RememberMe())
                 {
                     return false;

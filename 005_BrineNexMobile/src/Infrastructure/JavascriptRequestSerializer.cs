@@ -1,7 +1,7 @@
 using System;
 using JsonGen;
 using Newtonsoft.Json;
-using UtilsLite.Droid.JavascriptRequest;
+using static UtilsLite.Droid.JavascriptRequest;
 
 namespace BrineNex.Mobile.Infrastructure
 {

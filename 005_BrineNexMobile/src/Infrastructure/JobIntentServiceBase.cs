@@ -30,7 +30,7 @@ namespace BrineNex.Mobile.Infrastructure
         {
             // Properties are injected before the proxies are built, so injectables are ready for
             // subclasses' work.
-            this.InjectProperties();
+            this.InjectProperties(InjectableBase.DependencyResolver.Value);
             m_logger = new LoggerProxy(this);
             m_exceptionManager = new ExceptionManagerProxy(GetType());
         }

@@ -40,7 +40,7 @@ namespace BrineNex.Mobile.Infrastructure
         // ReSharper restore InconsistentNaming
 
         public static void Notify(Context context, int notificationId,
-            String title, string description, int smallIconId, int largeIconId,
+            string title, string description, int smallIconId, int largeIconId,
             Intent notificationIntent)
         {
             // Check parameters

@@ -115,7 +115,7 @@ namespace BrineNex.Mobile.Infrastructure {
 			m_state.Load(savedInstanceState);
 			// Without authentication the process was restarted by the system; the splash layout is
 			// shown and RootView is left unset.
-			if(!AppState.AuthToken.Authenticated) {
+			if(!AppState.Value.AuthToken.Authenticated) {
 				Logger.WriteWarning("App was killed by Android");
 				return inflater.Inflate(Resource.Layout.CommonSplash, container, false);
 			}

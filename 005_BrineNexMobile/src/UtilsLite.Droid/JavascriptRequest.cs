@@ -3,45 +3,43 @@ using System.Threading.Tasks;
 using Android.Webkit;
 using UtilsLite.Patterns;
 
-namespace UtilsLite.Droid.JavascriptRequest
-{
-    public enum eVerb
-    {
-        Execute,
-        Set,
-        Post
-    }
-
-    /// <summary>
-    /// Writes the argument and reads the answer of a call into a page.
-    /// </summary>
-    public interface ISerializer
-    {
-        string SerializeObject(object obj);
-
-        object DeserializeObject(string value, Type type);
-    }
-
-    /// <summary>
-    /// The answer of a call that reports whether it succeeded, with its data.
-    /// </summary>
-    public class Response<T>
-    {
-        public bool Success { get; set; }
-
-        public T Data { get; set; }
-    }
-}
-
 namespace UtilsLite.Droid
 {
     /// <summary>
     /// A call into the page shown by a web view: the verb's function of the page is called with the
     /// request's name and the argument as JSON, and its JSON answer is read back.
     /// </summary>
+    public static class JavascriptRequest
+    {
+        public enum eVerb
+        {
+            Execute,
+            Set,
+            Post
+        }
+
+        public interface ISerializer
+        {
+            string SerializeObject(object obj);
+
+            object DeserializeObject(string value, Type type);
+        }
+
+        /// <summary>
+        /// The answer of a call that gives no data back but whether it succeeded.
+        /// </summary>
+        public class Response<T>
+        {
+            public bool Success { get; set; }
+
+            public T Data { get; set; }
+        }
+
+        public static readonly LazyInjectable<ISerializer> Serializer = new LazyInjectable<ISerializer>();
+    }
+
     public class JavascriptRequest<TResult>
     {
-        private static readonly LazyInjectable<JavascriptRequest.ISerializer> ms_serializer = new LazyInjectable<JavascriptRequest.ISerializer>();
         private readonly JavascriptRequest.eVerb m_verb;
         private readonly string m_name;
 
@@ -56,7 +54,7 @@ namespace UtilsLite.Droid
         /// </summary>
         public Task<TResult> Execute(WebView webView, object argument)
         {
-            var serializer = ms_serializer._;
+            var serializer = JavascriptRequest.Serializer._;
             var script = $"{m_verb.ToString().ToLowerInvariant()}('{m_name}', {serializer.SerializeObject(argument) ?? "null"})";
             var completion = new TaskCompletionSource<TResult>();
             webView.EvaluateJavascript(script, new ValueCallback(value =>

@@ -2,28 +2,29 @@ using System;
 using Android.OS;
 using UtilsLite.Patterns;
 
-namespace UtilsLite.Droid.RestorableState
+namespace UtilsLite.Droid
 {
     /// <summary>
     /// The serializer that writes restorable states into a bundle as text.
     /// </summary>
-    public interface ISerializer
+    public static class RestorableState
     {
-        string SerializeObject(object obj);
+        public interface ISerializer
+        {
+            string SerializeObject(object obj);
 
-        object DeserializeObject(string value, Type type);
+            object DeserializeObject(string value, Type type);
+        }
+
+        public static readonly LazyInjectable<ISerializer> Serializer = new LazyInjectable<ISerializer>();
     }
-}
 
-namespace UtilsLite.Droid
-{
     /// <summary>
     /// A screen's state that survives its re-creation: saved into the bundle under the key and
     /// loaded back from it; a fresh start (no bundle, or nothing under the key) gives a new state.
     /// </summary>
     public class RestorableState<TState> where TState : class, new()
     {
-        private static readonly LazyInjectable<RestorableState.ISerializer> ms_serializer = new LazyInjectable<RestorableState.ISerializer>();
         private readonly string m_key;
 
         public RestorableState(string key)
@@ -38,13 +39,13 @@ namespace UtilsLite.Droid
             var text = bundle?.GetString(m_key);
             if (text != null)
             {
-                Value = (TState)ms_serializer._.DeserializeObject(text, typeof(TState));
+                Value = (TState)RestorableState.Serializer._.DeserializeObject(text, typeof(TState));
             }
         }
 
         public void Save(Bundle bundle)
         {
-            bundle.PutString(m_key, ms_serializer._.SerializeObject(Value));
+            bundle.PutString(m_key, RestorableState.Serializer._.SerializeObject(Value));
         }
     }
 }

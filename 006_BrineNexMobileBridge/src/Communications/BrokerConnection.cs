@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BrineNex.Common.Communications.Broker;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Broker;
-using BrineNex.Mobile.LogicalResources;
 using JetBrains.Annotations;
 using Microsoft.AspNet.SignalR.Client;
 using Microsoft.AspNet.SignalR.Client.Http;
@@ -129,7 +128,7 @@ namespace BrineNex.Mobile.Bridge.Communications
 
         // Create anew connection.
         var _connection =
-            new Connection(Settings[_ => _.BrokerUrl])
+            new Connection(Settings.Value.BrokerUrl)
             {
                 Headers =
             {
@@ -196,7 +195,7 @@ namespace BrineNex.Mobile.Bridge.Communications
     private void _Handle_Connection_Received([NotNull] string data)
     {
       // Parse message.
-        var _message = MessageParser[_ => _.TryParse(data, _DeserializeObject)];
+        var _message = MessageParser.Value.TryParse(data, _DeserializeObject);
         // Unparseable data is logged and dropped; no event is raised.
         if (_message == null)
         {

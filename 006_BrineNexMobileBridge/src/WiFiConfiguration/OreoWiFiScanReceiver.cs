@@ -18,7 +18,7 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration
         {
             // The receiver is built by the platform or with new, so injected members must be
             // filled here.
-            this.InjectProperties();
+            this.InjectProperties(InjectableBase.DependencyResolver.Value);
         }
 
         public override void OnReceive(Context context, Intent intent)

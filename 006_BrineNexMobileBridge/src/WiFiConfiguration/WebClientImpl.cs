@@ -52,7 +52,7 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration
             builder.AppendLine("Received content:");
             builder.AppendLine();
             builder.AppendLine(text);
-            this.Logger.WriteInfo(builder.ToString());
+            Logger.WriteInfo(builder.ToString());
 
             return content;
         }
