@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Content;
-using UtilsLite.Validations;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using BrineNex.Mobile.Core;

@@ -20,7 +20,6 @@ using BrineNex.Mobile.WiFiConfiguration;
 using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;

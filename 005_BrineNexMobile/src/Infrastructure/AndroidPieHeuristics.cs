@@ -6,8 +6,6 @@ using UtilsLite.Patterns;
 using BrineNex.Mobile.WiFiConfiguration;
 using UtilsLite.Diagnostics;
 using BrineNex.Mobile.Bridge.WiFiConfiguration;
-using UtilsLite.Patterns.Injectable;
-using BrineNex.Mobile.WiFiConfiguration.IoC;
 using Android.App;
 using Android.Locations;
 using Android.Net.Wifi;

@@ -1,11 +1,9 @@
 using Android.Content;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Injectable;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Core;
 using UtilsLite;
-using BrineNex.Mobile.Core.Extensions;
 using System;
 
 namespace BrineNex.Mobile.Infrastructure

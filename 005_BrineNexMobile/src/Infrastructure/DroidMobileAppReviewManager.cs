@@ -4,7 +4,6 @@ using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Diagnostics;
 using BrineNex.Mobile.Entities;
 using Com.Google.Android.Play.Core.Review;
 using UtilsLite;

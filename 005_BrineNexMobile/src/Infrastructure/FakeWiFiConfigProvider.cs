@@ -1,6 +1,4 @@
-using Java.Math;
 using UtilsLite.Diagnostics;
-using BrineNex.Mobile.WiFiConfiguration.IoC;
 using BrineNex.Mobile.WiFiConfiguration;
 using Android.Content;
 using Android.OS;

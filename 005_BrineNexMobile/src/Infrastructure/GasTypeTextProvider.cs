@@ -3,7 +3,6 @@ using Android.Content;
 using BrineNex.Common.UnitOfMeasures;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Presentation.Heating.Consumptions;
-using BrineNex.Mobile.Presentation.Heating.Entities.Beans.Consumption;
 using ArgumentOutOfRangeException = System.ArgumentOutOfRangeException;
 using UtilsLite;
 

@@ -4,9 +4,7 @@ using Android.Content;
 using Android.Widget;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
-using UtilsLite.ValueObjects;
 using BrineNex.Mobile.Presentation.Styles;
-using UtilsLite.Droid.DateTimeUtils;
 
 namespace BrineNex.Mobile.Infrastructure
 {

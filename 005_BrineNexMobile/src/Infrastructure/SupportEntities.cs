@@ -7,11 +7,8 @@ using Android.OS;
 using Android.Support.V4.App;
 using Android.Support.V7.App;
 using Android.Views;
-using BrineNex.Mobile.Presentation.Colors;
 using BrineNex.Mobile.Presentation.Styles;
-using BrineNex.Mobile.Views;
 using UtilsLite;
-using UtilsLite.Diagnostics.LogUtils;
 
 namespace BrineNex.Mobile.Infrastructure
 {
