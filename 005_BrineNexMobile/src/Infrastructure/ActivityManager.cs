@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Content;
+using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using BrineNex.Mobile.Core;
@@ -12,6 +13,7 @@ using BrineNex.Mobile.Core.WiFiConfiguration;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.WiFiConfiguration;
+using IWiFiManager = BrineNex.Mobile.WiFiConfiguration.IWiFiManager;
 
 
 namespace BrineNex.Mobile.Infrastructure

@@ -1,5 +1,6 @@
 using Android.Net;
 using System;
+using UtilsLite;
 using UtilsLite.Droid;
 using UtilsLite.Droid.RuntimePermissions;
 using UtilsLite.Patterns;

@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Gms.Common;
+using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
 

@@ -117,7 +117,7 @@ namespace BrineNex.Mobile.Infrastructure
                 {
                     // Don't await this, since it has its own
                     // and internally protects against potential race conditions
-                    new RemoteGwThermoSsidProbingService().ProbeAsync().FireAndForget();
+                    new RemoteGwThermoSsidProbingService().ProbeAsync(CancellationToken.None).FireAndForget();
                 }
             }
 

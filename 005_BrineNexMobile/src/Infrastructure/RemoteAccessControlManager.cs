@@ -27,12 +27,12 @@ namespace BrineNex.Mobile.Infrastructure
         {
             // Passed to the wait message so dismissing it can cancel the service call.
             var cancellationTokenSource = new CancellationTokenSource();
-            using (MessageBox.X.ShowWait(context, cancellationTokenSource, Android.App.Application.Context.Resources.GetString(Resource.String.RejectingRemoteControlRequest)))
+            using (MessageBox.Value.ShowWait(context, cancellationTokenSource, Android.App.Application.Context.Resources.GetString(Resource.String.RejectingRemoteControlRequest)))
             {
                 try
                 {
                     if (remoteControl.RequestedOn.HasValue)
-                        return await PlantService.X.RejectRemoteControlRequest(AppState.X.AuthToken,
+                        return await PlantService.Value.RejectRemoteControlRequest(AppState.Value.AuthToken,
                             remoteControl.GatewayId,
                             remoteControl.RequestedOn.Value,
                             cancellationTokenSource.Token);
@@ -53,12 +53,12 @@ namespace BrineNex.Mobile.Infrastructure
             RemoteControl remoteControl)
         {
             var cancellationTokenSource = new CancellationTokenSource();
-            using (MessageBox.X.ShowWait(context, cancellationTokenSource, Android.App.Application.Context.Resources.GetString(Resource.String.AcceptingRemoteControlRequest)))
+            using (MessageBox.Value.ShowWait(context, cancellationTokenSource, Android.App.Application.Context.Resources.GetString(Resource.String.AcceptingRemoteControlRequest)))
             {
                 try
                 {
                     if (remoteControl.RequestedOn.HasValue)
-                        return await PlantService.X.AcceptRemoteControlRequest(AppState.X.AuthToken,
+                        return await PlantService.Value.AcceptRemoteControlRequest(AppState.Value.AuthToken,
                             remoteControl.GatewayId,
                             remoteControl.RequestedOn.Value,
                             cancellationTokenSource.Token);

@@ -41,7 +41,7 @@ namespace BrineNex.Mobile.Infrastructure
 
         private async Task<bool> _Process(CancellationToken token)
         {
-            var url = AppSettings.X.WiFiConfigReadUrl(AppOptions.None);
+            var url = AppSettings.Value.WiFiConfigReadUrl(AppOptions.None);
 
             // Up to 5 attempts, each a single download with a 5000 ms timeout, so about 25 s at
             // most before giving up.
@@ -49,12 +49,12 @@ namespace BrineNex.Mobile.Infrastructure
             {
                 // Stops once the app leaves the foreground so the setup screen is not started from
                 // the background.
-                if (!AppForegroundStateManager.X.IsForegroundApp) return false;
+                if (!AppForegroundStateManager.Value.IsForegroundApp) return false;
                 if (token.IsCancellationRequested) return false;
 
                 var attemptNo = i + 1;
                 Logger.WriteInfo($"Running attempt {attemptNo}...");
-                if ((await WiFiConfigManager.X.Download(url, 1, 5000)).Success)
+                if ((await WiFiConfigManager.Value.Download(url, 1, 5000)).Success)
                 {
                     // Checked again because cancellation can arrive during the download.
                     if (token.IsCancellationRequested) return false;

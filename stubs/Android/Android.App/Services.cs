@@ -60,6 +60,7 @@ namespace Android.App
             public Builder SetPriority(int pri) => this;
             public Builder SetLargeIcon(Android.Graphics.Bitmap b) => this;
             public Builder SetColorized(bool colorize) => this;
+            public Builder SetWhen(long when) => this;
             public Notification Build() => new Notification();
             public Notification Notification => Build();
         }
@@ -202,5 +203,10 @@ namespace AndroidX.Core.View
     public static class ViewCompat
     {
         public static void SetElevation(Android.Views.View view, float elevation) => view.Elevation = elevation;
+    }
+
+    public static class GravityCompat
+    {
+        public const int Start = 8388611, End = 8388613;
     }
 }

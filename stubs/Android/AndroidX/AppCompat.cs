@@ -56,6 +56,13 @@ namespace AndroidX.AppCompat.App
 
 namespace AndroidX.AppCompat.Widget
 {
+    /// <summary>Drawables as the app's resources give them (blank placeholders here).</summary>
+    public class AppCompatDrawableManager : Java.Lang.Object
+    {
+        public static AppCompatDrawableManager Get() => new AppCompatDrawableManager();
+        public Android.Graphics.Drawables.Drawable GetDrawable(Context context, int resId) => context.GetDrawable(resId);
+    }
+
     public class SwitchCompat : Android.Widget.CompoundButton
     {
         public SwitchCompat(Context context) : base(context) { }

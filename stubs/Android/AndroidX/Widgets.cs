@@ -320,6 +320,7 @@ namespace AndroidX.DrawerLayout.Widget
         public virtual void OpenDrawer(int gravity) { m_open.Add(gravity); DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(null)); }
         public virtual void OpenDrawer(View drawerView) { m_open.Add(drawerView.Id); DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawerView)); }
         public virtual void CloseDrawer(int gravity) { m_open.Remove(gravity); DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(null)); }
+        public virtual void CloseDrawer(int gravity, bool animate) => CloseDrawer(gravity);
         public virtual void CloseDrawer(View drawerView) { m_open.Remove(drawerView.Id); DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawerView)); }
         public virtual void CloseDrawers() { m_open.Clear(); }
         public virtual bool IsDrawerOpen(int drawerGravity) => m_open.Contains(drawerGravity);

@@ -397,4 +397,11 @@ namespace Xamarin.Auth
         public string Username { get; set; }
         public Dictionary<string, string> Properties { get; } = new Dictionary<string, string>();
     }
+
+    /// <summary>The older account store: a phone here has none, so it holds no accounts.</summary>
+    public class AccountStore
+    {
+        public static AccountStore Create() => new AccountStore();
+        public IEnumerable<Account> FindAccountsForService(string serviceId) => new List<Account>();
+    }
 }

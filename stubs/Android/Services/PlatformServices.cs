@@ -137,6 +137,8 @@ namespace Android.Net.Wifi
         public int ServerAddress { get; set; }
     }
 
+    public enum KeyManagementType { None = 0, WpaPsk = 1, WpaEap = 2, IEEE8021X = 3 }
+
     public class WifiConfiguration : Java.Lang.Object
     {
         public string Ssid { get; set; }
