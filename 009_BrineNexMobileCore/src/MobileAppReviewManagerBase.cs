@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
@@ -43,9 +44,9 @@ namespace BrineNex.Mobile.Core {
             m_eventSuppressor.Survived += _EventSuppressorOnSurvived;
             // Any added, changed or removed entity goes through the handler, which ignores
             // everything except bus errors.
-            Database._.Datastore.EntityAdded += _Handle_Database_Changed;
-            Database._.Datastore.EntityChanged += _Handle_Database_Changed;
-            Database._.Datastore.EntityRemoved += _Handle_Database_Changed;
+            Database._.EntityAdded += _Handle_Database_Changed;
+            Database._.EntityChanged += _Handle_Database_Changed;
+            Database._.EntityRemoved += _Handle_Database_Changed;
         }
 
         protected eAppReviewEvents m_event;

@@ -34,6 +34,11 @@ namespace System.Threading.Tasks
             return Task.Run(action);
         }
 
+        public static Task Run(Action action, CancellationToken cancellationToken)
+        {
+            return Task.Run(action, cancellationToken);
+        }
+
         public static Task<TResult> Run<TResult>(Func<Task<TResult>> function)
         {
             return Task.Run(function);

@@ -53,7 +53,20 @@ namespace BrineNex.Mobile.Core.Services
             // Every call requires an authenticated token, not only a non-null one.
             Check.That<PreCondition>().WithId("710201000744").IsTrue(authToken.Authenticated);
 
-            var result = await m_catProxy.GetMyProfiles(authToken, cancellationToken);
+            // The proxy serves one gateway's profile at a time, so the user's profiles are the
+            // profiles of the plants stored for the user.
+            var result = new ProxyResult<List<CatProfileDTO>>(true, 200, new List<CatProfileDTO>());
+            foreach (var plant in m_database.Plants.All())
+            {
+                var profileResult = await m_catProxy.GetProfile(authToken, plant.GatewayId, cancellationToken);
+                if (!profileResult.Success)
+                {
+                    result = new ProxyResult<List<CatProfileDTO>>(false, profileResult.StatusCode, null);
+                    break;
+                }
+                if (profileResult.Result != null)
+                    result.Result.Add(profileResult.Result);
+            }
 
             if (!result.Success)
             {

@@ -11,6 +11,7 @@ using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
+using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
@@ -136,7 +137,7 @@ namespace BrineNex.Mobile.Core.Services
         }
         else
         {
-          foreach (KeyValuePair<eEnergyAccountPeriodDTO, IList<EnergiesByUsageDTO>> item in result.Result)
+          foreach (KeyValuePair<eEnergyAccountPeriodDTO, List<EnergiesByUsageDTO>> item in result.Result)
           {
             foreach (EnergiesByUsageDTO itm in item.Value)
             {

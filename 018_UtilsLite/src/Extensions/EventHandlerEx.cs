@@ -18,5 +18,14 @@ namespace UtilsLite.Extensions
             if (self != null)
                 self(sender, args);
         }
+
+        /// <summary>
+        /// Wraps the value in EventArgs for handlers of EventArgs of T.
+        /// </summary>
+        public static void InvokeIfNotNull<T>(this EventHandler<EventArgs<T>> self, object sender, T value)
+        {
+            if (self != null)
+                self(sender, new EventArgs<T>(value));
+        }
     }
 }
