@@ -22,10 +22,18 @@ namespace BrineNex.Mobile.Entities
             DhwComfortTemp = new NumericVariable();
             DhwTimeProgComfortTemp = new NumericVariable();
             DhwTimeProgEconomyTemp = new NumericVariable();
+            HybridMode = new OptionVariable<eHybridMode>();
+            HybridTankChargeMode = new OptionVariable<eHybridTankChargeMode>();
         }
         public string GatewayId { get; set; }
         public OptionVariable<ePlantMode> PlantMode { get; set; }
         public OptionVariable<eDhwMode> DhwMode { get; set; }
+        public OptionVariable<eHybridMode> HybridMode { get; set; }
+        public OptionVariable<eHybridTankChargeMode> HybridTankChargeMode { get; set; }
+        /// <summary>
+        /// True when the data was read from the BSD cache of the server rather than the plant.
+        /// </summary>
+        public bool FromBsd { get; set; }
         public NumericVariable DhwComfortTemp { get; set; }
         public double? OutsideTemp { get; set; }
         public bool AutomaticThermoregulation { get; set; }
@@ -76,6 +84,9 @@ namespace BrineNex.Mobile.Entities
                 DhwTimeProgEconomyTemp = DhwTimeProgEconomyTemp.Clone(),
                 DhwStorageTemperature = DhwStorageTemperature,
                 DhwMode = DhwMode.Clone(),
+                HybridMode = HybridMode.Clone(),
+                HybridTankChargeMode = HybridTankChargeMode.Clone(),
+                FromBsd = FromBsd,
                 OutsideTemp = OutsideTemp,
                 HolidayUntil = HolidayUntil,
                 LastUpdate = LastUpdate,

@@ -92,6 +92,11 @@ namespace BrineNex.Mobile.Entities {
 
 		public DateTime? FireplaceUntil { get; set; }
 
+		/// <summary>
+		/// True when the data was read from the BSD cache of the server rather than the plant.
+		/// </summary>
+		public bool FromBsd { get; set; }
+
 		public bool PilotOn { get; set; }
 		public bool HeatRequest { get; set; }
 
@@ -130,6 +135,7 @@ namespace BrineNex.Mobile.Entities {
 				LastUpdate = LastUpdate,
 				MeasurementSystem = MeasurementSystem,
 				HeatRequest = HeatRequest,
+				FromBsd = FromBsd,
 			};
 		}
 

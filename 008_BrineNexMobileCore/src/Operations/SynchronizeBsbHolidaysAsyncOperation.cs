@@ -95,7 +95,7 @@ namespace BrineNex.Mobile.Core.Operations
                     // An index missing from the local rows yields null here, and HaveSameValues
                     // then decides the outcome; with equal counts, an index that is missing or
                     // duplicated shows up as a mismatch this way.
-                    var actual_item = DictionaryEx.GetValueOrDefault(actual, expected.Index, null);
+                    var actual_item = DictionaryEx.GetValueOrDefault(actual, expected.Index, (BsbHoliday) null);
 
                     // Different?
                     if (!BsbHoliday.HaveSameValues(expected, actual_item))

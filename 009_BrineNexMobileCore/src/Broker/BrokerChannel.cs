@@ -5,6 +5,7 @@ using BrineNex.Mobile.Communications.Broker;
 using BrineNex.Mobile.Core.Configuration;
 using UtilsLite;
 using UtilsLite.Diagnostics;
+using UtilsLite.Extensions;
 using UtilsLite.Messaging;
 
 namespace BrineNex.Mobile.Core.Broker
