@@ -74,10 +74,9 @@ namespace BrineNex.Mobile.Core.Services
 
             // BSB plants request from a separate set of items. Home items outside the plant's set
             // are ignored, so they never count as expired.
-            var validItems =
+            var validItems = Enumerable.ToHashSet(
                 (plant.IsBsb ? feats.BsbRequestableItems()
-                             : feats.RequestableItems())
-                .ToHashSet();
+                             : feats.RequestableItems()));
 
             var homeItems = _HomeItems(feats, zoneFilter(zones))
                             .Where(x => validItems.Contains(x.Id));
@@ -492,8 +491,8 @@ namespace BrineNex.Mobile.Core.Services
             featsDTO.Zones = zoneObjs.Select(x => CoreObjMapper._.Map(x, new ZoneDTO())).ToList();
 
             var plant = Database._.Plants.Get(features.GatewayId);
-            var validItems = plant.IsBsb ? features.BsbRequestableItems().ToHashSet()
-                                         : features.RequestableItems().ToHashSet();
+            var validItems = plant.IsBsb ? Enumerable.ToHashSet(features.BsbRequestableItems())
+                                         : Enumerable.ToHashSet(features.RequestableItems());
             // Items are first narrowed to those the plant can request, BSB or not. They are then
             // narrowed to those the policy finds expired, so fresh items are never sent.
             items = items.Where(x => validItems.Contains(x.Id));
