@@ -23,6 +23,7 @@ namespace BrineNex.Tests.P011_Repositories
     /// The app's database (SqlDatabase) on a temp file, its repositories behind the cache, joined
     /// through the dependency resolver as the app joins them.
     /// </summary>
+    [Collection("SqlDatabase")]
     public class DatabaseTests : IDisposable
     {
         private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
