@@ -1058,5 +1058,33 @@ namespace BrineNex.Mobile.Entities
         Manual,
         TimeProg
     }
+
+    /// <summary>
+    /// The brand the app is built for; the first members follow eBrandDTO.
+    /// </summary>
+    public enum eBrand
+    {
+        NONE = 0,
+        MIVIREL,
+        SYVONO,
+        RENTAVIA,
+        VELVORO,
+        MELDAREX,
+        STAR,
+        Nice,
+        Talnodor,
+        OSA4
+    }
+
+    /// <summary>
+    /// How the app asks the user for a review: not at all, through the store's own dialog, or
+    /// through the app's soft gating first.
+    /// </summary>
+    public enum eAppRatingType
+    {
+        None = 0,
+        NativeReview,
+        SoftGatingReview
+    }
     #endregion GeneralPurpose
 }
