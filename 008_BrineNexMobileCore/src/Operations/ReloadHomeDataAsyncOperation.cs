@@ -32,10 +32,10 @@ namespace BrineNex.Mobile.Core.Operations
         /// </summary>
         private readonly HashSet<int> m_zones = new HashSet<int>();
 
-        public ReloadHomeDataAsyncOperation(AppStateSnapshot appState, bool explicitlyRequestedByUser = true)
+        public ReloadHomeDataAsyncOperation(AppStateSnapshot appState, bool fromUser = true)
             : base(eOperationId.ReloadHomeData, appState)
         {
-            m_explicitlyRequestedByUser = explicitlyRequestedByUser;
+            m_explicitlyRequestedByUser = fromUser;
 
             m_zones.Add(appState.CurrentZoneNumber);
         }

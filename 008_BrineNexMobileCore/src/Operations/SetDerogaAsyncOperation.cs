@@ -106,7 +106,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// </summary>
 		public UtilsLite.Option<AsyncOperationBase> CreateResyncOperation()
 		{
-			return new ReloadHomeDataAsyncOperation( m_appState, explicitlyRequestedByUser: true);
+			return new ReloadHomeDataAsyncOperation( m_appState, fromUser: true);
 		}
 	}
 }

@@ -150,7 +150,7 @@ namespace BrineNex.Mobile.Core.Operations
 		public Option<AsyncOperationBase> CreateResyncOperation()
 		{
 			// Resync always reloads all home data in refresh mode.
-			return new ReloadHomeDataAsyncOperation(m_appState, explicitlyRequestedByUser: true);
+			return new ReloadHomeDataAsyncOperation(m_appState, fromUser: true);
 		}
 
 		public bool CanResync
