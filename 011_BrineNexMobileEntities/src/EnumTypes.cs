@@ -1614,23 +1614,6 @@ namespace BrineNex.Mobile.Entities
     }
 
     /// <summary>
-    /// The brand the app is built for; the first members follow eBrandDTO.
-    /// </summary>
-    public enum eBrand
-    {
-        NONE = 0,
-        MIVIREL,
-        SYVONO,
-        RENTAVIA,
-        VELVORO,
-        MELDAREX,
-        STAR,
-        Nice,
-        Talnodor,
-        OSA4
-    }
-
-    /// <summary>
     /// How the app asks the user for a review: not at all, through the store's own dialog, or
     /// through the app's soft gating first.
     /// </summary>
@@ -1639,6 +1622,20 @@ namespace BrineNex.Mobile.Entities
         None = 0,
         NativeReview,
         SoftGatingReview
+    }
+
+    /// <summary>
+    /// The boiler's firmware generation, with the numbers of eBoilerVersionDTO.
+    /// </summary>
+    public enum eBoilerVersion
+    {
+        INVALID = -1,
+        V1 = 0,
+        V2 = 1,
+        V2S = 2,
+        V2S_MINUS = 3,
+        V2S_NR = 4,
+        V3 = 5,
     }
     #endregion GeneralPurpose
 }

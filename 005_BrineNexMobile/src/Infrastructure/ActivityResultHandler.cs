@@ -25,6 +25,14 @@ namespace BrineNex.Mobile.Infrastructure
             m_inputIntent = inputIntent;
         }
 
+        /// <summary>
+        /// A handler with a request code of its own and no input intent.
+        /// </summary>
+        public ActivityResultHandler(Action<Result, Intent, Activity> action)
+            : this(RequestCodeGen.Next(), action, null)
+        {
+        }
+
         public int RequestCode
         {
             get { return m_requestCode; }

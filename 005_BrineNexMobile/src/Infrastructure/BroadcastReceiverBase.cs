@@ -4,6 +4,7 @@ using Android.Runtime;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Threading;
+using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile.Infrastructure
 {

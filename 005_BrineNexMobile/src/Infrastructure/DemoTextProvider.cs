@@ -126,9 +126,9 @@ namespace BrineNex.Mobile.Infrastructure
             var eValue = (eHybridMode)value;
             switch (eValue)
             {
-                case eHybridMode.ONLY_HP:
+                case eHybridMode.OnlyHp:
                     return m_context.Resources.GetString(Resource.String.HyB_rBtnHPOnly);
-                case eHybridMode.ONLY_BOILER:
+                case eHybridMode.OnlyBoiler:
                     return m_context.Resources.GetString(Resource.String.HyB_rBtnBoilerOnly);
                 case eHybridMode.HP_AND_BOILER:
                     return m_context.Resources.GetString(Resource.String.HyB_rBtnHPAndBoiler);

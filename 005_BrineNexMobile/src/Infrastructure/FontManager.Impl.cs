@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Android.App;
 using Android.Graphics;
@@ -25,6 +26,10 @@ namespace BrineNex.Mobile.Infrastructure
 				ms_current = value;
 			}
 		}
+
+		public static void SetTypeface(Android.Widget.TextView view) => Current.SetTypeface(view);
+
+		public static void SetTypefaceRecursive(Android.Views.View view) => Current.SetTypefaceRecursive(view);
 	}
 
 	public class FontManagerImpl : IFontManager
@@ -44,6 +49,19 @@ namespace BrineNex.Mobile.Infrastructure
 				default:
 					// Only the regular and bold font types are supported.
 					throw new ArgumentOutOfRangeException(nameof(font), font, null);
+			}
+		}
+
+		public void SetTypeface(Android.Widget.TextView view)
+		{
+			view.Typeface = GetTypeface(view.Typeface == Typeface.DefaultBold ? eFontTypes.Bold : eFontTypes.Regular);
+		}
+
+		public void SetTypefaceRecursive(Android.Views.View view)
+		{
+			foreach (var textView in UtilsLite.Droid.ViewHelper.Descendants(view).OfType<Android.Widget.TextView>())
+			{
+				SetTypeface(textView);
 			}
 		}
 

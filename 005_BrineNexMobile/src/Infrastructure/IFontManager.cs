@@ -8,6 +8,16 @@ namespace BrineNex.Mobile.Infrastructure
   public interface IFontManager
   {
     Typeface GetTypeface(eFontTypes font);
+
+    /// <summary>
+    /// Gives the view the app's font, bold where its text was bold.
+    /// </summary>
+    void SetTypeface(Android.Widget.TextView view);
+
+    /// <summary>
+    /// SetTypeface on every text view at or below the view.
+    /// </summary>
+    void SetTypefaceRecursive(Android.Views.View view);
   }
 
   public enum eFontTypes

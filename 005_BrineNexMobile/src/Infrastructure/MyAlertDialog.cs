@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using Android.App;
 using Android.Content;
 using Android.OS;

@@ -1,5 +1,6 @@
 using System;
 using Android.Net;
+using Uri = Android.Net.Uri;
 
 namespace BrineNex.Mobile.Infrastructure
 {

@@ -29,7 +29,7 @@ namespace BrineNex.Mobile.Infrastructure
         public TemperatureBottomSheetFragment(NumericVariable numeric, eMeasurementSystem unitOfMeasure): base()
         {
             _numeric = numeric;
-            _CorF = unitOfMeasure == eMeasurementSystem.CELSIUS ? "°C" : "°F";
+            _CorF = unitOfMeasure == eMeasurementSystem.Metric ? "°C" : "°F";
         }
 
         public override void SetupDialog(Dialog dialog, int style)

@@ -57,6 +57,8 @@ namespace UtilsLite.Droid
 
         public bool SendMessageDelayed(int what, long delayMillis) => SendMessageDelayed(ObtainMessage(what), delayMillis);
 
+        public bool SendMessage(int what) => SendMessage(ObtainMessage(what));
+
         public override void HandleMessage(Message msg)
         {
             lock (m_sync)

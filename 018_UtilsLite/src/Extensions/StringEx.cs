@@ -7,6 +7,14 @@ namespace UtilsLite.Extensions
 {
     public static class StringEx
     {
+        /// <summary>
+        /// The text's bytes in the encoding, as a stream to read from the start.
+        /// </summary>
+        public static System.IO.Stream ToStream(this string self, Encoding encoding)
+        {
+            return new System.IO.MemoryStream(encoding.GetBytes(self));
+        }
+
         public static string EmptyIfNull(this string self)
         {
             return self ?? string.Empty;

@@ -12,6 +12,14 @@ namespace UtilsLite.Extensions
             return self.ToString(@"hh\:mm");
         }
 
+        /// <summary>
+        /// The time of day in the culture's short time pattern, e.g. "7:30 PM" in en-US.
+        /// </summary>
+        public static string ToShortTimeString(this TimeSpan self, System.Globalization.CultureInfo culture)
+        {
+            return DateTime.Today.Add(self).ToString(culture.DateTimeFormat.ShortTimePattern, culture);
+        }
+
         public static TimeSpan RoundToHours(this TimeSpan self)
         {
             return TimeSpan.FromHours(Math.Round(self.TotalHours, MidpointRounding.AwayFromZero));
