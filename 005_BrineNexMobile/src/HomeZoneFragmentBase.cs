@@ -502,7 +502,7 @@ namespace BrineNex.Mobile
 
         private void BtnVirtZoneNoTempLearnMore_Click(object sender, EventArgs e)
         {
-            var servicePortalLink = AppSettings.Value.ServicePortal(AppState.Value.AppOptions, AppState.Value.CurrentGatewayId);
+            var servicePortalLink = AppSettings.Value.ManagePlantUrl(AppState.Value.AppOptions, AppState.Value.CurrentGatewayId);
             WebViewActivity.StartMe(base.Context, servicePortalLink);
         }
 

@@ -15,6 +15,7 @@ namespace BrineNex.Mobile.Core
     {
         private bool m_useTestBackend;
         private bool m_resetMigrationFlag;
+        private bool m_forceGooglePlayServicesUnavailable;
         private bool m_useAlternativeFtpSetup;
         private bool m_quickCacheExpiration;
         private bool m_sendErrorReportEnabled;
@@ -106,6 +107,11 @@ namespace BrineNex.Mobile.Core
             get { return m_resetMigrationFlag; }
         }
 
+        public bool ForceGooglePlayServicesUnavailable
+        {
+            get { return m_forceGooglePlayServicesUnavailable; }
+        }
+
         #endregion
 
         /// <summary>
@@ -174,6 +180,7 @@ namespace BrineNex.Mobile.Core
                 instance.m_freshFeaturesOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshFeaturesOnLogin);
                 instance.m_disableBackgroundDataSync = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.DisableBackgroundDataSync);
                 instance.m_resetMigrationFlag = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.ResetMigrationFlag);
+                instance.m_forceGooglePlayServicesUnavailable = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.ForceGooglePlayServicesUnavailable);
             }
             return instance;
         }

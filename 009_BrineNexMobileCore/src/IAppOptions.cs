@@ -32,5 +32,10 @@ namespace BrineNex.Mobile.Core
 		/// The secure store is migrated again on the next start.
 		/// </summary>
 		bool ResetMigrationFlag { get; }
+
+		/// <summary>
+		/// The app behaves as on a phone without Google Play services.
+		/// </summary>
+		bool ForceGooglePlayServicesUnavailable { get; }
 	}
 }

@@ -23,7 +23,7 @@ namespace BrineNex.Mobile.Core
 		FreshDataOnLogin = 0x400,
 		FreshFeaturesOnLogin = 0x800,
 		DisableBackgroundDataSync = 0x1000,
-		ALL = 0x3FFFFFFF,
+		ALL = ~0,
 		AppMinimizeAlert = 16384,
 		AskForRate = 32768,
 		CustomerAlreadyRated = 65536,
@@ -41,5 +41,6 @@ namespace BrineNex.Mobile.Core
 		RememberEtaCredentials = 268435456,
 		ShowAlerts = 536870912,
 		ResetMigrationFlag = 0x40000000,
+		ForceGooglePlayServicesUnavailable = unchecked((int)0x80000000),
 	}
 }

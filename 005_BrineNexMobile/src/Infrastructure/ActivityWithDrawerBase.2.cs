@@ -613,7 +613,7 @@ namespace BrineNex.Mobile.Infrastructure
 
         void _Handle_Dicover_Click(object sender, EventArgs e)
         {
-            string url = AppSettings.@_.ServicePortal(AppState.@_.AppOptions, AppState.@_.CurrentGatewayId);
+            string url = AppSettings.@_.ManagePlantUrl(AppState.@_.AppOptions, AppState.@_.CurrentGatewayId);
 
             _StartActivity<WebViewActivity>(() => WebViewActivity.StartMe(this, url));
         }

@@ -205,7 +205,7 @@ namespace BrineNex.Mobile.Infrastructure
 
                 case "discover_syvono":
                     return (() => {
-                        string url = appSettings.ServicePortal(appState.AppOptions, appState.CurrentGatewayId);
+                        string url = appSettings.ManagePlantUrl(appState.AppOptions, appState.CurrentGatewayId);
                         WebViewActivity.StartMeWithGatewayAsRoot(activity, url, appState.CurrentGatewayId, homeIntent);
                     }, true);
 

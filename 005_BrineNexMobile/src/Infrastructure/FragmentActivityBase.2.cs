@@ -122,7 +122,7 @@ namespace BrineNex.Mobile.Infrastructure
                         case GwCommunicationErrorEvent.eError.Offline:
                             CommunicationErrorActivity.StartMe(this, gatewayId, gatewaySerial, CommunicationErrorActivity.eErrorType.Offline);
                             break;
-                        case GwCommunicationErrorEvent.eError.Offline48H:
+                        case GwCommunicationErrorEvent.eError.Offline48h:
                             CommunicationErrorActivity.StartMe(this, gatewayId, gatewaySerial, CommunicationErrorActivity.eErrorType.Offline48H);
                             break;
                         case GwCommunicationErrorEvent.eError.PlantNotExists:

@@ -10,5 +10,12 @@ namespace BrineNex.Mobile.Core.Infrastructure
 		string SystemCultureName { get; }
 
 		eMobileOperatingSystemDTO OperatingSystem { get; }
+
+		bool IsDarkMode { get; }
+
+		/// <summary>
+		/// Reads the system's dark mode setting again.
+		/// </summary>
+		void EvaluateDarkMode();
 	}
 }

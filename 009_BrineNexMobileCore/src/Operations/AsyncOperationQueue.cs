@@ -112,6 +112,7 @@ namespace BrineNex.Mobile.Core.Operations
 					{
 						lock (m_failedTrackableOperations)
 							m_failedTrackableOperations.Add(operation);
+						TrackableOperationFailed?.Invoke(this, new EventArgs<AsyncOperationBase>(operation));
 					}
 					// Raise event that we have completed execution of an operation
 					LastCompletedOperation = operation;
@@ -232,6 +233,11 @@ namespace BrineNex.Mobile.Core.Operations
 		public AsyncOperationBase LastCompletedOperation { get; private set; }
 
 		public event EventHandler<EventArgs<AsyncOperationBase>> OperationCompleted;
+
+		/// <summary>
+		/// Raised when a trackable operation fails, before OperationCompleted.
+		/// </summary>
+		public event EventHandler<EventArgs<AsyncOperationBase>> TrackableOperationFailed;
 
 		public void Enqueue (AsyncOperationBase operation)
 		{

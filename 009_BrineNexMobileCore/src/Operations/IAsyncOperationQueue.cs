@@ -18,6 +18,8 @@ namespace BrineNex.Mobile.Core.Operations
 
 		event EventHandler<EventArgs<AsyncOperationBase>> OperationCompleted;
 
+		event EventHandler<EventArgs<AsyncOperationBase>> TrackableOperationFailed;
+
 		void Enqueue(AsyncOperationBase operation);
 
 		/// <summary>
