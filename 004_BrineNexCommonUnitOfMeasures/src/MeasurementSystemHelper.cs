@@ -9,7 +9,9 @@ namespace BrineNex.Common.UnitOfMeasures
 	public enum eMeasurementSystem : byte
 	{
 		Metric = 0,
-		UsCustomary = 1
+		UsCustomary = 1,
+		IMP = 2,
+		UNKNOWN = 3,
 	}
 
 	////////////////////////////////////////////////////////

@@ -923,9 +923,9 @@ namespace BrineNex.Mobile
             // display strings for the same unit.
             EnumHelper.Register(typeof(BrineNex.Common.UnitOfMeasures.eGasEnergyUnit), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.M3,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.m3,
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.FT3,
-            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KWH,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.kWh,
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MJ,
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KCAL,
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.mBTU,
@@ -942,7 +942,7 @@ namespace BrineNex.Mobile
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.UnitOfMeasures.eGasGenre.Invalid));
             EnumHelper.Register(typeof(BrineNex.Common.UnitOfMeasures.eMeasurementSystem), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.METRIC,
+            	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.Metric,
             	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.IMP
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.UnitOfMeasures.eMeasurementSystem.UNKNOWN));
             // This is the only registration whose first argument is true. It is also the only one
@@ -951,7 +951,7 @@ namespace BrineNex.Mobile
             // members are listed here.
             EnumHelper.Register(typeof(BrineNex.Mobile.Core.eAppOptions), new EnumHelper.TypeInfo(true, new List<object>
             {
-            	BrineNex.Mobile.Core.eAppOptions.NONE,
+            	BrineNex.Mobile.Core.eAppOptions.None,
             	BrineNex.Mobile.Core.eAppOptions.ShowAlerts,
             	BrineNex.Mobile.Core.eAppOptions.Portrait,
             	BrineNex.Mobile.Core.eAppOptions.PinEnabled,
@@ -982,7 +982,7 @@ namespace BrineNex.Mobile
             EnumHelper.Register(typeof(BrineNex.Mobile.Core.eExecutorPriority), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Core.eExecutorPriority.NORMAL,
-            	BrineNex.Mobile.Core.eExecutorPriority.HIGH,
+            	BrineNex.Mobile.Core.eExecutorPriority.High,
             	BrineNex.Mobile.Core.eExecutorPriority.MAX
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Core.eExecutorPriority.INVALID));
             // WRONG_APPTYPE, an actual result code, is the held-back value rather than a NONE
@@ -1121,13 +1121,13 @@ namespace BrineNex.Mobile
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eBsbDhwMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eBsbDhwMode.COMFORT,
-            	BrineNex.Mobile.Entities.eBsbDhwMode.ECO,
+            	BrineNex.Mobile.Entities.eBsbDhwMode.Eco,
             	BrineNex.Mobile.Entities.eBsbDhwMode.SENTRY
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eBsbDhwMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eBsbZoneMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eBsbZoneMode.CHRON,
-            	BrineNex.Mobile.Entities.eBsbZoneMode.COMFORT,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.Comfort,
             	BrineNex.Mobile.Entities.eBsbZoneMode.MANUAL,
             	BrineNex.Mobile.Entities.eBsbZoneMode.NIGHT
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eBsbZoneMode.INVALID));
@@ -1141,48 +1141,48 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.Entities.eCountry.ALBANIA,
             	BrineNex.Mobile.Entities.eCountry.AUSTRALIA,
-            	BrineNex.Mobile.Entities.eCountry.AUSTRIA,
-            	BrineNex.Mobile.Entities.eCountry.BELGIUM,
-            	BrineNex.Mobile.Entities.eCountry.BULGARIA,
+            	BrineNex.Mobile.Entities.eCountry.Austria,
+            	BrineNex.Mobile.Entities.eCountry.Belgium,
+            	BrineNex.Mobile.Entities.eCountry.Bulgaria,
             	BrineNex.Mobile.Entities.eCountry.BOSNIA_HERZEGOVINA,
-            	BrineNex.Mobile.Entities.eCountry.CROATIA,
-            	BrineNex.Mobile.Entities.eCountry.CYPRUS,
+            	BrineNex.Mobile.Entities.eCountry.Croatia,
+            	BrineNex.Mobile.Entities.eCountry.Cyprus,
             	BrineNex.Mobile.Entities.eCountry.CZECH,
-            	BrineNex.Mobile.Entities.eCountry.DENMARK,
-            	BrineNex.Mobile.Entities.eCountry.ESTONIA,
+            	BrineNex.Mobile.Entities.eCountry.Denmark,
+            	BrineNex.Mobile.Entities.eCountry.Estonia,
             	BrineNex.Mobile.Entities.eCountry.FIJI,
             	BrineNex.Mobile.Entities.eCountry.FINLAND,
-            	BrineNex.Mobile.Entities.eCountry.FRANCE,
-            	BrineNex.Mobile.Entities.eCountry.GERMANY,
-            	BrineNex.Mobile.Entities.eCountry.GREECE,
+            	BrineNex.Mobile.Entities.eCountry.France,
+            	BrineNex.Mobile.Entities.eCountry.Germany,
+            	BrineNex.Mobile.Entities.eCountry.Greece,
             	BrineNex.Mobile.Entities.eCountry.HOLLAND,
-            	BrineNex.Mobile.Entities.eCountry.HONG_KONG,
-            	BrineNex.Mobile.Entities.eCountry.HUNGARY,
-            	BrineNex.Mobile.Entities.eCountry.INDIA,
-            	BrineNex.Mobile.Entities.eCountry.INDONESIA,
-            	BrineNex.Mobile.Entities.eCountry.ITALY,
+            	BrineNex.Mobile.Entities.eCountry.HongKong,
+            	BrineNex.Mobile.Entities.eCountry.Hungary,
+            	BrineNex.Mobile.Entities.eCountry.India,
+            	BrineNex.Mobile.Entities.eCountry.Indonesia,
+            	BrineNex.Mobile.Entities.eCountry.Italy,
             	BrineNex.Mobile.Entities.eCountry.KOSOVO,
-            	BrineNex.Mobile.Entities.eCountry.LATVIA,
-            	BrineNex.Mobile.Entities.eCountry.LITHUANIA,
+            	BrineNex.Mobile.Entities.eCountry.Latvia,
+            	BrineNex.Mobile.Entities.eCountry.Lithuania,
             	BrineNex.Mobile.Entities.eCountry.MACEDONIA,
             	BrineNex.Mobile.Entities.eCountry.MAURITIUS,
             	BrineNex.Mobile.Entities.eCountry.MONTENEGRO,
             	BrineNex.Mobile.Entities.eCountry.NEW_ZEALAND,
             	BrineNex.Mobile.Entities.eCountry.NORWAY,
-            	BrineNex.Mobile.Entities.eCountry.POLAND,
-            	BrineNex.Mobile.Entities.eCountry.PORTUGAL,
+            	BrineNex.Mobile.Entities.eCountry.Poland,
+            	BrineNex.Mobile.Entities.eCountry.Portugal,
             	BrineNex.Mobile.Entities.eCountry.REPUBLIC_OF_IRELAND,
-            	BrineNex.Mobile.Entities.eCountry.ROMANIA,
-            	BrineNex.Mobile.Entities.eCountry.RUSSIA,
-            	BrineNex.Mobile.Entities.eCountry.SERBIA,
-            	BrineNex.Mobile.Entities.eCountry.SINGAPORE,
-            	BrineNex.Mobile.Entities.eCountry.SLOVAKIA,
-            	BrineNex.Mobile.Entities.eCountry.SLOVENIA,
+            	BrineNex.Mobile.Entities.eCountry.Romania,
+            	BrineNex.Mobile.Entities.eCountry.Russia,
+            	BrineNex.Mobile.Entities.eCountry.Serbia,
+            	BrineNex.Mobile.Entities.eCountry.Singapore,
+            	BrineNex.Mobile.Entities.eCountry.Slovakia,
+            	BrineNex.Mobile.Entities.eCountry.Slovenia,
             	BrineNex.Mobile.Entities.eCountry.SOUTH_AFRICA,
-            	BrineNex.Mobile.Entities.eCountry.SPAIN,
+            	BrineNex.Mobile.Entities.eCountry.Spain,
             	BrineNex.Mobile.Entities.eCountry.SWEDEN,
-            	BrineNex.Mobile.Entities.eCountry.SWITZERLAND,
-            	BrineNex.Mobile.Entities.eCountry.UKRAINE,
+            	BrineNex.Mobile.Entities.eCountry.Switzerland,
+            	BrineNex.Mobile.Entities.eCountry.Ukraine,
             	BrineNex.Mobile.Entities.eCountry.UNITED_KINGDOM
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eCountry.UNKNOWN));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eCurrency), new EnumHelper.TypeInfo(false, new List<object>
@@ -1226,7 +1226,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eDataItemId.DHW_FLOW,
             	BrineNex.Mobile.Entities.eDataItemId.DHW_MEASURED_GAS_VALVE,
             	BrineNex.Mobile.Entities.eDataItemId.DHW_MEAS_FLOW_TEMP,
-            	BrineNex.Mobile.Entities.eDataItemId.DHW_MODE,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwMode,
             	BrineNex.Mobile.Entities.eDataItemId.DHW_SET_TEMP,
             	BrineNex.Mobile.Entities.eDataItemId.DHW_TIME_PROGRAM_MODE,
             	BrineNex.Mobile.Entities.eDataItemId.DHW_TIME_PROGRAM_STATE,
@@ -1242,7 +1242,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eDataItemId.HYBRID_OPERATIVE_MODE_PS,
             	BrineNex.Mobile.Entities.eDataItemId.HYBRID_PS_OVERRIDE,
             	BrineNex.Mobile.Entities.eDataItemId.OPERATIVE_MODE_CH,
-            	BrineNex.Mobile.Entities.eDataItemId.OUTSIDE_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.OutsideTemp,
             	BrineNex.Mobile.Entities.eDataItemId.PLUS_ENABLE,
             	BrineNex.Mobile.Entities.eDataItemId.RAS_ZONE_1_CHRONO_TEMP,
             	BrineNex.Mobile.Entities.eDataItemId.RAS_ZONE_1_COMFORT_TEMP,
@@ -1307,7 +1307,7 @@ namespace BrineNex.Mobile
             // TOTAL is listed here and NONE is held back, the reverse of the DTO registration.
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eEnergyAccountPeriod), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_MONTH,
+            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LastMonth,
             	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_YEAR,
             	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_13_MONTHLY_PERIODS,
             	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_3_YEARS,
@@ -1325,7 +1325,7 @@ namespace BrineNex.Mobile
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eEnergyKind.CH2));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eEnergyUsage), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.Entities.eEnergyUsage.CH,
+            	BrineNex.Mobile.Entities.eEnergyUsage.Ch,
             	BrineNex.Mobile.Entities.eEnergyUsage.CH2,
             	BrineNex.Mobile.Entities.eEnergyUsage.CH3,
             	BrineNex.Mobile.Entities.eEnergyUsage.CH4,
@@ -1343,7 +1343,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eEnergyUsage.CH16,
             	BrineNex.Mobile.Entities.eEnergyUsage.CH17,
             	BrineNex.Mobile.Entities.eEnergyUsage.CH18,
-            	BrineNex.Mobile.Entities.eEnergyUsage.DHW,
+            	BrineNex.Mobile.Entities.eEnergyUsage.Dhw,
             	BrineNex.Mobile.Entities.eEnergyUsage.CR,
             	BrineNex.Mobile.Entities.eEnergyUsage.CR2,
             	BrineNex.Mobile.Entities.eEnergyUsage.CR3,
@@ -1435,7 +1435,7 @@ namespace BrineNex.Mobile
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHybridTankChargeMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eMeasurementSystem), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.Entities.eMeasurementSystem.METRIC,
+            	BrineNex.Mobile.Entities.eMeasurementSystem.Metric,
             	BrineNex.Mobile.Entities.eMeasurementSystem.IMPERIAL
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eMeasurementSystem.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eMenuItem), new EnumHelper.TypeInfo(false, new List<object>
@@ -1476,10 +1476,10 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.Entities.ePlantMode.DHW,
             	BrineNex.Mobile.Entities.ePlantMode.OFF_ECO_FROST,
-            	BrineNex.Mobile.Entities.ePlantMode.OFF,
+            	BrineNex.Mobile.Entities.ePlantMode.Off,
             	BrineNex.Mobile.Entities.ePlantMode.PARTY,
-            	BrineNex.Mobile.Entities.ePlantMode.SUMMER,
-            	BrineNex.Mobile.Entities.ePlantMode.WINTER
+            	BrineNex.Mobile.Entities.ePlantMode.Summer,
+            	BrineNex.Mobile.Entities.ePlantMode.Winter
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.ePlantMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eProgId), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1504,11 +1504,11 @@ namespace BrineNex.Mobile
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSequenceKind), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eSequenceKind.ALL,
-            	BrineNex.Mobile.Entities.eSequenceKind.CH,
+            	BrineNex.Mobile.Entities.eSequenceKind.Ch,
             	BrineNex.Mobile.Entities.eSequenceKind.CH2,
             	BrineNex.Mobile.Entities.eSequenceKind.CH3,
             	BrineNex.Mobile.Entities.eSequenceKind.CR,
-            	BrineNex.Mobile.Entities.eSequenceKind.DHW,
+            	BrineNex.Mobile.Entities.eSequenceKind.Dhw,
             	BrineNex.Mobile.Entities.eSequenceKind.ECO,
             	BrineNex.Mobile.Entities.eSequenceKind.FROST,
             	BrineNex.Mobile.Entities.eSequenceKind.CR2,
@@ -1533,8 +1533,8 @@ namespace BrineNex.Mobile
             // NONE is a listed value in this enum; INVALID is the held-back one.
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSlpManualOrProgram), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.Entities.eSlpManualOrProgram.MANUAL,
-            	BrineNex.Mobile.Entities.eSlpManualOrProgram.PROGRAM,
+            	BrineNex.Mobile.Entities.eSlpManualOrProgram.Manual,
+            	BrineNex.Mobile.Entities.eSlpManualOrProgram.Program,
             	BrineNex.Mobile.Entities.eSlpManualOrProgram.NONE
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eSlpManualOrProgram.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSlpOperMode), new EnumHelper.TypeInfo(false, new List<object>
@@ -1590,13 +1590,13 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eAppRatingType.ANALYTICS_ID,
             	BrineNex.Mobile.Entities.eAppRatingType.APP_RATING,
             	BrineNex.Mobile.Entities.eAppRatingType.APP_RATING_EU
-            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eAppRatingType.NONE));
+            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eAppRatingType.None));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eWeather), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.Entities.eWeather.CLOUDY,
+            	BrineNex.Mobile.Entities.eWeather.Cloudy,
             	BrineNex.Mobile.Entities.eWeather.FAIR,
             	BrineNex.Mobile.Entities.eWeather.FOGGY,
-            	BrineNex.Mobile.Entities.eWeather.RAINSTORM,
+            	BrineNex.Mobile.Entities.eWeather.Rainstorm,
             	BrineNex.Mobile.Entities.eWeather.SANDSTORM,
             	BrineNex.Mobile.Entities.eWeather.SNOWY,
             	BrineNex.Mobile.Entities.eWeather.SUNNY,
@@ -1617,7 +1617,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eWeatherProvider.SYVONO,
             	BrineNex.Mobile.Entities.eWeatherProvider.ACCUWEATHER,
             	BrineNex.Mobile.Entities.eWeatherProvider.JOFRIEL
-            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eWeatherProvider.NONE));
+            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eWeatherProvider.None));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eZoneEnergySource), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eZoneEnergySource.Boiler,
@@ -1626,7 +1626,7 @@ namespace BrineNex.Mobile
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eZoneEnergySource.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eZoneMode), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.Entities.eZoneMode.OFF,
+            	BrineNex.Mobile.Entities.eZoneMode.Off,
             	BrineNex.Mobile.Entities.eZoneMode.CHRONO,
             	BrineNex.Mobile.Entities.eZoneMode.NIGHT,
             	BrineNex.Mobile.Entities.eZoneMode.COMFORT
@@ -1718,63 +1718,63 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.WiFiConfiguration.eCountry.ALBANIA,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.AUSTRALIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.AUSTRIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.BELGIUM,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.BULGARIA,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Austria,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Belgium,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Bulgaria,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.BOSNIA_HERZEGOVINA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.CROATIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.CYPRUS,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Croatia,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Cyprus,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.CZECH,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.DENMARK,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.ESTONIA,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Denmark,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Estonia,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.FIJI,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.FINLAND,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.FRANCE,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.GERMANY,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.GREECE,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.France,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Germany,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Greece,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.HOLLAND,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.HONG_KONG,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.HUNGARY,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.INDIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.INDONESIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.ITALY,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.HongKong,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Hungary,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.India,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Indonesia,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Italy,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.KOSOVO,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.LATVIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.LITHUANIA,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Latvia,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Lithuania,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.MACEDONIA,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.MAURITIUS,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.MONTENEGRO,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.NEW_ZEALAND,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.NORWAY,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.POLAND,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.PORTUGAL,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Poland,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Portugal,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.REPUBLIC_OF_IRELAND,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.ROMANIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.RUSSIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.SERBIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.SINGAPORE,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.SLOVAKIA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.SLOVENIA,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Romania,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Russia,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Serbia,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Singapore,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Slovakia,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Slovenia,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.SOUTH_AFRICA,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.SPAIN,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Spain,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.SWEDEN,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.SWITZERLAND,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.UKRAINE,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Switzerland,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Ukraine,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.UNITED_KINGDOM
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eCountry.UNKNOWN));
             // Only OPEN and SHARED are listed; INVALID is held back.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWepAuth), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.WiFiConfiguration.eWepAuth.OPEN,
+            	BrineNex.Mobile.WiFiConfiguration.eWepAuth.Open,
             	BrineNex.Mobile.WiFiConfiguration.eWepAuth.SHARED
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWepAuth.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWiFiAuth), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.OPEN,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Open,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.SHARED,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.AUTOMATIC,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.WPA,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.WPA2
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa2
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.INVALID));
             // Mode values (INFRASTRUCTURE, AD_HOC) and security values share one enum and one
             // list.
@@ -1782,10 +1782,10 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.INFRASTRUCTURE,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.AD_HOC,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.OPEN,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Open,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.WEP,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.WPA,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.WPA2
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Wpa,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Wpa2
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.INVALID));
             // A two-state list; INVALID is held back, so it is not among the registered values.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp), new EnumHelper.TypeInfo(false, new List<object>

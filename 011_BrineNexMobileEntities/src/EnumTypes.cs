@@ -219,6 +219,24 @@ namespace BrineNex.Mobile.Entities
         Singapore = 43,
         Indonesia = 44,
         Slovenia = 45,
+        ALBANIA = 46,
+        AUSTRALIA = 47,
+        BOSNIA_HERZEGOVINA = 48,
+        CZECH = 49,
+        FIJI = 50,
+        FINLAND = 51,
+        HOLLAND = 52,
+        KOSOVO = 53,
+        MACEDONIA = 54,
+        MAURITIUS = 55,
+        MONTENEGRO = 56,
+        NEW_ZEALAND = 57,
+        NORWAY = 58,
+        REPUBLIC_OF_IRELAND = 59,
+        SOUTH_AFRICA = 60,
+        SWEDEN = 61,
+        UNITED_KINGDOM = 62,
+        UNKNOWN = 63,
     }
 
     /// <summary>
@@ -1133,7 +1151,9 @@ namespace BrineNex.Mobile.Entities
     public enum eMeasurementSystem : byte
     {
         Metric = 0,
-        UsCustomary
+        UsCustomary,
+        IMPERIAL = 2,
+        INVALID = 3,
     }
     
     /// <summary>
@@ -1621,7 +1641,10 @@ namespace BrineNex.Mobile.Entities
     {
         None = 0,
         NativeReview,
-        SoftGatingReview
+        SoftGatingReview,
+        ANALYTICS_ID = 3,
+        APP_RATING = 4,
+        APP_RATING_EU = 5,
     }
 
     /// <summary>
