@@ -299,6 +299,25 @@ namespace BrineNex.Mobile.Infrastructure
 
         private static readonly ExceptionManagerProxy ms_exceptionManager = new ExceptionManagerProxy(typeof(SystemMessageBox));
 
+        public IDisposable ShowWait(Context context, CancellationTokenSource cancellationTokenSource, string msg = null)
+        {
+            return _ShowWait(context, new CancellableAdpter(cancellationTokenSource), msg);
+        }
+
+        public IDisposable ShowWait(Context context, IMvvmCommand command, string msg = null)
+        {
+            return _ShowWait(context, new MvvmCommandCancellableAdpter(command), msg);
+        }
+
+        /// <summary>
+        /// The wait dialog stays until the handle is disposed; back cancels the work it waits for.
+        /// </summary>
+        private static IDisposable _ShowWait(Context context, WaitDialog.ICancellable cancellable, string msg)
+        {
+            var dialog = WaitDialog.Create(context, cancellable, msg);
+            return UtilsLite.DisposableAction.Create(dialog.Show, dialog.Dismiss);
+        }
+
         public class CancellableAdpter : WaitDialog.ICancellable
         {
             public CancellableAdpter(CancellationTokenSource cancellationTokenSource)
