@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UtilsLite;
+using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
 using UtilsLite.Extensions;
 using BrineNex.Mobile.Entities;
@@ -94,7 +95,7 @@ namespace BrineNex.Mobile.Core.Operations
                     // An index missing from the local rows yields null here, and HaveSameValues
                     // then decides the outcome; with equal counts, an index that is missing or
                     // duplicated shows up as a mismatch this way.
-                    var actual_item = actual.GetValueOrDefault(expected.Index, null);
+                    var actual_item = DictionaryEx.GetValueOrDefault(actual, expected.Index, null);
 
                     // Different?
                     if (!BsbHoliday.HaveSameValues(expected, actual_item))

@@ -9,13 +9,10 @@ using UtilsLite;
 using UtilsLite.Patterns;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Communications;
 using UtilsLite.Messaging;
 using UtilsLite.Collections;
 
-using SQLite.Repos.Contracts.Mobile.Common;
 
-using BrineNex.Common.Communications.Dto;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Common.Communications.Models.Remote;
 
@@ -147,7 +144,7 @@ namespace BrineNex.Mobile.Core.Services
         }
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         // Returned after the commit, so callers see exactly what was persisted.
         return ResultInfo.Success(plants);
@@ -218,7 +215,7 @@ namespace BrineNex.Mobile.Core.Services
         }
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         return ResultInfo.Success(operationResult);
       }
@@ -230,7 +227,7 @@ namespace BrineNex.Mobile.Core.Services
       Check.That<PreCondition>().WithId("191001120505").IsNotNull(authToken)
                                 .WithId("191001120508").IsTrue(authToken.Authenticated)
                                 .WithId("191001122805").IsNotNull(policy)
-                                .WithId("191001120527").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true);
+                                .WithId("191001120527").IsNotNullOrEmpty(gatewayId, true);
 
       // a) Try DB
       var features = Database.Get().PlantFeatures.TryGet(gatewayId);
@@ -262,7 +259,7 @@ namespace BrineNex.Mobile.Core.Services
         _UpdateBsbHolidayRepository(gatewayId, featuresDTO);
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         return ResultInfo.Success(features);
       }
@@ -354,7 +351,7 @@ namespace BrineNex.Mobile.Core.Services
         historyItems.Each(x => Database.Get().ActionHistory.AddOrUpdate(x));
 
         // Commit entire transaction
-        Database.Get().Commit();
+        Database.Get().CurrentTransaction.Commit();
 
         return ResultInfo.Success(historyItems);
       }
@@ -376,11 +373,11 @@ namespace BrineNex.Mobile.Core.Services
       Database.Get().ConsumptionSettings.AddOrUpdate(new ConsumptionSettings
                                                         {
                                                           GatewayId          = gatewayId,
-                                                          Currency           = consumptionsSettings.Currency,
+                                                          Currency           = EnumMapper.Map(consumptionsSettings.Currency).To<eCurrency>(),
                                                           GasCost            = consumptionsSettings.GasCost,
                                                           ElectricityCost    = consumptionsSettings.ElectricityCost,
-                                                          GasType            = consumptionsSettings.GasType,
-                                                          GasEnergyUnit      = consumptionsSettings.GasEnergyUnit
+                                                          GasType            = EnumMapper.Map(consumptionsSettings.GasType).To<eGasType>(),
+                                                          GasEnergyUnit      = EnumMapper.Map(consumptionsSettings.GasEnergyUnit).To<BrineNex.Common.UnitOfMeasures.eGasEnergyUnit>()
                                                         });
 
       return ResultInfo.Success();
@@ -437,7 +434,7 @@ namespace BrineNex.Mobile.Core.Services
       Check.That<PreCondition>().WithId("200713120423").IsNotNull(authToken)
                                 .WithId("200713120427").IsTrue(authToken.Authenticated)
                                 .WithId("200713120430").IsNotNull(policy)
-                                .WithId("200713120433").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true);
+                                .WithId("200713120433").IsNotNullOrEmpty(gatewayId, true);
 
       var remoteControl = Database.Get().RemoteControls.TryGet(gatewayId);
       if (!policy.IsExpired(remoteControl))
@@ -625,7 +622,7 @@ namespace BrineNex.Mobile.Core.Services
     /// </summary>
     void _UpdateZoneRepository(string gatewayId, RemotePlantFeaturesDTO featuresDTO)
     {
-      Check.That<PreCondition>().WithId("191001121127").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true)
+      Check.That<PreCondition>().WithId("191001121127").IsNotNullOrEmpty(gatewayId, true)
                                 .WithId("191001121115").IsNotNull(featuresDTO);
 
 
@@ -679,12 +676,12 @@ namespace BrineNex.Mobile.Core.Services
 
     void _UpdateZoneDataRepository(string gatewayId, RemotePlantFeaturesDTO featuresDTO)
     {
-      Check.That<PreCondition>().WithId("191001121633").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true)
+      Check.That<PreCondition>().WithId("191001121633").IsNotNullOrEmpty(gatewayId, true)
                                 .WithId("161102152437").IsNotNull(featuresDTO);
 
       // Zone data whose number is not among the server's zones is deleted; an empty or null zone
       // list deletes all zone data for the gateway.
-      var zoneNumbers = featuresDTO.Zones.EmptyIfNull().Select(x => x.Number).ToHashSet();
+      var zoneNumbers = Enumerable.ToHashSet(featuresDTO.Zones.EmptyIfNull().Select(x => x.Number));
 
       var existingStandardZoneData = Database.Get().ZoneData.Where(gatewayId);
       var existingBsbZonesData     = Database.Get().BsbZoneData.Where(gatewayId);
@@ -700,11 +697,11 @@ namespace BrineNex.Mobile.Core.Services
 
     void _UpdateBsbHolidayRepository(string gatewayId, RemotePlantFeaturesDTO featuresDTO)
     {
-      Check.That<PreCondition>().WithId("191001121546").IsNotNullOrEmpty(gatewayId, crashIfNotTrue: true)
+      Check.That<PreCondition>().WithId("191001121546").IsNotNullOrEmpty(gatewayId, true)
                                 .WithId("161102152437").IsNotNull(featuresDTO);
 
       // Holidays follow the same rule: those for zone numbers no longer reported are removed.
-      var zoneNumbers = featuresDTO.Zones.EmptyIfNull().Select(x => x.Number).ToHashSet();
+      var zoneNumbers = Enumerable.ToHashSet(featuresDTO.Zones.EmptyIfNull().Select(x => x.Number));
 
       Database.Get().BsbHolidays.Where(gatewayId)
                       .Where(h => !zoneNumbers.Contains(h.ZoneNumber))

@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
+using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Extensions;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Heating;
 using UtilsLite;
-using UtilsLite.Attributes;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
@@ -19,7 +18,7 @@ using UtilsLite.Patterns;
 namespace BrineNex.Mobile.Presentation.Heating.JsModels
 {
     [DataContract]
-    public class DailyPlanOptionsJsModel : ICloneable
+    public class DailyPlanOptionsJsModel : UtilsLite.ICloneable
     {
         /// <summary>
         /// Returns the heating colour scale, hottest band first. The outer bands reach ±1000 so
@@ -28,7 +27,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         /// </summary>
         public static IEnumerable<ColorByTempItemModel> HeatingColors(eMeasurementSystem umSys)
         {
-            if (umSys == eMeasurementSystem.Si)
+            if (umSys == eMeasurementSystem.Metric)
             {
                 yield return new ColorByTempItemModel(29, 1000, "#B3565A");
                 yield return new ColorByTempItemModel(27, 29, "#BC6456");
@@ -62,7 +61,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         /// </summary>
         public static IEnumerable<ColorByTempItemModel> CoolingColors(eMeasurementSystem umSys)
         {
-            if (umSys == eMeasurementSystem.Si)
+            if (umSys == eMeasurementSystem.Metric)
             {
                 yield return new ColorByTempItemModel(-1000, 13, "#3660F6");
                 yield return new ColorByTempItemModel(13, 15, "#5971DE");
@@ -206,7 +205,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
     }
 
     [DataContract]
-    public class DailySliceJsModel : ICloneable
+    public class DailySliceJsModel : UtilsLite.ICloneable
     {
         /// <summary>
         /// This is the slice start time as a formatted string, not a time value.
@@ -291,13 +290,13 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
             // its start time, so a slice ends where the next one begins.
             foreach (var slice in weeklyPlan[dayOfWeek].Slices)
             {
-                var from = slice.LowerBound.ToShortTimeString(italianCulture);
+                var from = slice.LowerBound.ToShortTimeString();
 
                 decimal temp;
 
                 // In SwitchingTemp mode the stored id is sent to the chart as the value itself. In
                 // other modes it is mapped to a real temperature through the plan's converter.
-                if (weeklyPlan.Mode == eTimeProgMode.SwitchingTemp)
+                if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     temp = slice.TemperatureId;
                 }
@@ -323,7 +322,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
 
             if (now.DayOfWeek == dayOfWeek)
             {
-                plan.Now = now.TimeOfDay.ToShortTimeString(italianCulture);
+                plan.Now = now.TimeOfDay.ToShortTimeString();
             }
 
             return plan;
@@ -399,7 +398,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
 
             // SummerPostilion is checked before the cooling test, so it keeps its own colours even
             // if ProgIdHelper also counts it as cooling.
-            if (timeProg.ProgId == eProgId.SummerPostilion)
+            if (timeProg.ProgId == eProgId.Extra)
             {
                 result.ComfortColor = "#021c96";
                 result.ReducedColor = "#90caf9";
@@ -424,7 +423,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         /// </summary>
         private static decimal _ComfortThreshold(TimeProg timeProg)
         {
-            if (timeProg.MeasurementSystem == eMeasurementSystem.Us)
+            if (timeProg.MeasurementSystem == eMeasurementSystem.UsCustomary)
             {
                 if (ProgIdHelper.IsHeatingProg(timeProg.ProgId))
                 {
@@ -478,7 +477,7 @@ namespace BrineNex.Mobile.Presentation.Heating.JsModels
         private bool _BsbHasReducedTemp(Plant plant)
         {
             // SummerPostilion reads its value from plant-level data, not zone data.
-            if (ProgId == eProgId.SummerPostilion)
+            if (ProgId == eProgId.Extra)
             {
                 var data = Database.@_.BsbPlantData.TryGet(plant.GatewayId);
                 if (data == null)

@@ -92,7 +92,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
 
             // Green mode is not a separate setting. It is true exactly when the hot water mode is
             // Comfort.
-            this.Compute(x => x.GreenMode).DependsOn(x => x.DhwMode).Apply(x => x.DhwMode.Value == (int)eDhwMode.Comfort);
+            this.Compute(x => x.GreenMode).DependsOn(x => x.DhwMode).Apply(x => x.DhwMode.Value == (int)eDhwMode.Green);
             this.Compute(x => x.DhwModeOptions).DependsOn(x => x.DhwModeMeta).Apply(_DhwModeOptionsWithoutGreen);
 
             // This starts at Invalid so that DhwMode and GreenMode stay hidden until a loaded
@@ -104,7 +104,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
             {
                 // The mode picker is shown only for a real, non-Comfort mode. Comfort is shown
                 // through the GreenMode toggle instead.
-                DhwMode.IsVisible.Value = DhwMode != (int)eDhwMode.Comfort && DhwMode != (int) EnumHelper<eDhwMode>.Invalid;
+                DhwMode.IsVisible.Value = DhwMode != (int)eDhwMode.Green && DhwMode != (int) EnumHelper<eDhwMode>.Invalid;
                 GreenMode.IsVisible.Value = _GreenModeIsVisible(this);
 
                 eMenuItemDTO dhwSetTempPersisterKey;
@@ -113,16 +113,16 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
                 // server. The reverse map finds the menu item bound to DhwSetTemp, and the info
                 // map supplies its stored value, so an unsaved edit is dropped. If either lookup
                 // fails, the current value is kept.
-                if (DhwMode.Value == (int) eDhwMode.Day && m_reverseMap.TryGetValue(DhwSetTemp, out dhwSetTempPersisterKey) && m_infoMap.TryGetValue(dhwSetTempPersisterKey, out info))
+                if (DhwMode.Value == (int) eDhwMode.AlwaysActive && m_reverseMap.TryGetValue(DhwSetTemp, out dhwSetTempPersisterKey) && m_infoMap.TryGetValue(dhwSetTempPersisterKey, out info))
                     DhwSetTemp.Value = info.Value;
             };
         }
 
         private static IEnumerable<eDhwMode> _EcludedDwhMode()
         {
-            yield return eDhwMode.Comfort;
-            yield return eDhwMode.Eco;
-            yield return eDhwMode.Off;
+            yield return eDhwMode.Green;
+            yield return eDhwMode.TimeBased;
+            yield return eDhwMode.Disabled;
         }
 
         private static IEnumerable<KeyValuePair<int, String>> _DhwModeOptionsWithoutGreen(RaldetraBoilerSettingsViewModel arg)
@@ -130,7 +130,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
             // Comfort, Eco and Off are removed from the picker choices. Comfort is reached through
             // GreenMode instead. If the meta or its options are null, this returns null rather
             // than an empty list.
-            var excluded = _EcludedDwhMode().Select(x => (int)x).ToHashSet();
+            var excluded = Enumerable.ToHashSet(_EcludedDwhMode().Select(x => (int)x));
             return arg.DhwModeMeta?.Value.Options?.Where(x => !excluded.Contains(x.Key)).ToArray();
         }
 
@@ -138,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
         {
             // Green mode is offered only when the device lists Comfort among its options and a
             // mode has been loaded.
-            return arg.DhwModeMeta.Value.Options != null && (arg.DhwModeMeta.Value.Options.ContainsKey((int)eDhwMode.Comfort) && arg.DhwMode != (int)EnumHelper<eDhwMode>.Invalid);
+            return arg.DhwModeMeta.Value.Options != null && (arg.DhwModeMeta.Value.Options.ContainsKey((int)eDhwMode.Green) && arg.DhwMode != (int)EnumHelper<eDhwMode>.Invalid);
         }
 
         private string _MaxChAdjustableFormatted(RaldetraBoilerSettingsViewModel arg)
@@ -340,7 +340,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
 
         protected override void _DoEnsureLoaded(AppStateSnapshot appState)
         {
-            Check.That().WithId("171018144659").IsNotNull(appState);
+            Check.That<PreCondition>().WithId("171018144659").IsNotNull(appState);
 
             // A load for this screen that is already queued is not queued again. This avoids
             // parallel loads overwriting each other.
@@ -367,7 +367,7 @@ namespace BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics
                 }
             };
 
-            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraBoilerSettings", x => _LoadMenuItemsTask(appState, onCompleted));
+            var operation = new DelegateAsyncOperation(appState, "LoadRaldetraBoilerSettings", x => _LoadMenuItemsTask(appState, onCompleted), false, false, false);
             OperationQueue.@_.Enqueue(operation);
             // Cancelling the token removes the operation from the queue if it has not run yet.
             m_cancellationTokenSource.Token.Register(() => OperationQueue.@_.RemoveWhere(op => op == operation));

@@ -7,7 +7,6 @@ using UtilsLite;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Infrastructure;
 using BrineNex.Mobile.Communications.Proxies;
-using BrineNex.Mobile.Core.Constants;
 using BrineNex.Mobile.Core.Infrastructure;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
@@ -46,7 +45,7 @@ namespace BrineNex.Mobile.Presentation.Places
 			m_locker = new object();
 			// Input changes are debounced for 700, so a request is only sent once the user pauses
 			// typing.
-			m_eventSuppressor = new RepeatedEventSuppressor<Null, EventArgs<string>>(debounceTime: 700);
+			m_eventSuppressor = new RepeatedEventSuppressor<Null, EventArgs<string>>(millisecs: 700);
 
 			this.Command(x => x.Clear)
 				.DependsOn(x => x.Input)
@@ -111,7 +110,7 @@ namespace BrineNex.Mobile.Presentation.Places
 
 				SelectedPlace.Value = place;
 			}
-			catch (InternetUnreachableException)
+			catch (Communications.InternetUnreachableException)
 			{
 				_IncrementInternetUnreachableCount();
 			}
@@ -140,8 +139,8 @@ namespace BrineNex.Mobile.Presentation.Places
 
 		async void _Handle_EventSuppressor_Survived(object sender, SurvivedEventArgs<Null, EventArgs<string>> e)
 		{
-			try { await _FetchItems(e.Evt.Value); }
-			catch (InternetUnreachableException)
+			try { await _FetchItems(e.Args.Value); }
+			catch (Communications.InternetUnreachableException)
 			{
 				_IncrementInternetUnreachableCount();
 			}
