@@ -2,11 +2,8 @@ namespace BrineNex.Mobile;
 
 using System;
 using Core;
-using Core.Heating.Infrastructure;
-using Core.Heating.Models;
 using Infrastructure;
 using Presentation.Heating;
-using Presentation.Heating.BoilerSettings;
 using Presentation.Infrastructure;
 using UtilsLite;
 using UtilsLite.Diagnostics;

@@ -15,7 +15,6 @@ using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Resources;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
@@ -165,7 +164,7 @@ namespace BrineNex.Mobile
                         {
                             MessageBox.ShowInfo(this, Resources.GetText(Resource.String.infoCommunicationWasCancelled));
                         }
-                        catch (Communications.Proxies.InternetUnreachableException)
+                        catch (Communications.InternetUnreachableException)
                         {
                             MessageBox.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                         }

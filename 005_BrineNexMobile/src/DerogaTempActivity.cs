@@ -11,7 +11,7 @@ using BrineNex.Mobile.Presentation.Derogation;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
-using UtilsLite.TempDataRegistry;
+using static UtilsLite.TempDataRegistry;
 
 namespace BrineNex.Mobile
 {

@@ -17,7 +17,7 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.TempDataRegistry;
+using static UtilsLite.TempDataRegistry;
 
 namespace BrineNex.Mobile
 {

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Presentation.Configuration;
-using BrineNex.Mobile.Presentation.Configuration.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating;
 using BrineNex.Mobile.Presentation.Infrastructure;
 using System;

@@ -2,7 +2,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Infrastructure.Extensions;
 
 namespace BrineNex.Mobile
 {

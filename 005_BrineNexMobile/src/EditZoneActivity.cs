@@ -12,7 +12,6 @@ using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Resources;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 
@@ -115,7 +114,7 @@ namespace BrineNex.Mobile
                 {
                     MessageBox.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
                 }
-                catch (InternetUnreachableException)
+                catch (Communications.InternetUnreachableException)
                 {
                     this.MessageBox.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                 }

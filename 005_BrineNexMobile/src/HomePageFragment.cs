@@ -846,7 +846,7 @@ namespace BrineNex.Mobile
 			_StartActivityForResult<HolidayActivity>(callback);
 		}
 
-		private void _Handle_Database_EntityChanged(object sender, EventArgs<BrineNex.Mobile.Entities.IEntity> e)
+		private void _Handle_Database_EntityChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			/* Ho fatto questo casino per evitare di leggere/toccare il dato Database cosa che causerebbe un deadlock dentro 
 			Database.EntityChanged dato che sono in un altro thread. Inoltre se fosse possibile accedere al database
@@ -876,7 +876,7 @@ namespace BrineNex.Mobile
 			}
 		}
 
-		private void _Handle_Database_EntityAdded(object sender, EventArgs<BrineNex.Mobile.Entities.IEntity> e)
+		private void _Handle_Database_EntityAdded(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			BlockingError be;
 			if ((be = e.Value as BlockingError) != null && be.GatewayId == AppState.CurrentGatewayId)
@@ -888,7 +888,7 @@ namespace BrineNex.Mobile
 				});
 		}
 
-		private void _Handle_Database_EntityRemoved(object sender, EventArgs<BrineNex.Mobile.Entities.IEntity> e)
+		private void _Handle_Database_EntityRemoved(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			BlockingError be;
 			if ((be = e.Value as BlockingError) != null && be.GatewayId == AppState.CurrentGatewayId)

@@ -27,8 +27,6 @@ using BrineNex.Mobile.Presentation.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using BrineNex.Mobile.Reports;
 using BrineNex.Mobile.TimeProgramming;
-using BrineNex.Mobile.Wiz.Infrastructure;
-using BrineNex.Mobile.Wiz.PressurePrediction;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;

@@ -347,7 +347,7 @@ namespace BrineNex.Mobile
                 // The hidden-state request is started without awaiting, its result is ignored, and
                 // it is bounded by a 30 second token; Reload runs straight after without waiting
                 // for it.
-                new Injectable<Core.Services.IZoneService>().Value.GetIsHidden(AppState.Value.AuthToken,
+                new UtilsLite.Patterns.Injectable<Core.Services.IZoneService>().Value.GetIsHidden(AppState.Value.AuthToken,
                     AppState.Value.CurrentGatewayId,
                     new CancellationTokenSource(TimeSpan.FromSeconds(30)).Token);
                 m_viewModel.Reload.Execute();

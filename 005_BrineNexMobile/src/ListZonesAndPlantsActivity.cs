@@ -94,7 +94,7 @@ namespace BrineNex.Mobile
                     MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_plants_loading_canceled));
                     return;
                 }
-                catch (InternetUnreachableException)
+                catch (Communications.InternetUnreachableException)
                 {
                     MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_no_web_connected));
                     return;

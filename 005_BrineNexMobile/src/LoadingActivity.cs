@@ -3,7 +3,6 @@ using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using BrineNex.Mobile.Communications.Services;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities.Repos;
@@ -12,7 +11,6 @@ using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Patterns.Mvvm.Collections;
 using UtilsLite.Droid;
 
 namespace BrineNex.Mobile

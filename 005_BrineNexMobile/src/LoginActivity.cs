@@ -321,7 +321,7 @@ namespace BrineNex.Mobile
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetText(Resource.String.LoginActivity_CancelledByUser), null);
                     }
-                    catch (InternetUnreachableException)
+                    catch (Communications.InternetUnreachableException)
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Login_Exception_Internet_Unreachable), null);
                     }

@@ -762,7 +762,7 @@ namespace BrineNex.Mobile
 
 		#region Database events
 
-		void _Handle_Database_EntityChanged(object sender, EventArgs<IEntity> e)
+		void _Handle_Database_EntityChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			var value = e.Value as PlantData;
 			if (value != null)
@@ -780,7 +780,7 @@ namespace BrineNex.Mobile
 			}
 		}
 
-		void _Handle_Database_EntityAdded(object sender, EventArgs<IEntity> e)
+		void _Handle_Database_EntityAdded(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			var value = e.Value as BlockingError;
 			if (value != null)
@@ -796,7 +796,7 @@ namespace BrineNex.Mobile
 			}
 		}
 
-		void _Handle_Database_EntityRemoved(object sender, EventArgs<IEntity> e)
+		void _Handle_Database_EntityRemoved(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			var value = e.Value as BlockingError;
 			if (value != null)

@@ -179,7 +179,7 @@ namespace BrineNex.Mobile
                     }
                     _State.NameOptions = null;
                 }
-                catch (InternetUnreachableException) {
+                catch (Communications.InternetUnreachableException) {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.MsgNoWiFi), null);
                 }
             }
@@ -270,7 +270,7 @@ namespace BrineNex.Mobile
                 self.RunOnUiThread(() => LoadingActivity.ShowOrHide(self, false));
                 zone = null;
             }
-            catch (InternetUnreachableException) {
+            catch (Communications.InternetUnreachableException) {
                 self.MessageBox.Value.ShowInfo(self, self.Resources.GetString(Resource.String.MsgNoWiFi), null);
                 self.RunOnUiThread(() => LoadingActivity.ShowOrHide(self, false));
             }

@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Views;
 
 using BrineNex.Mobile.Presentation.DroidViewStates;
-using BrineNex.Mobile.Presentation.Heating.Portable.SettingsEnums;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
