@@ -84,16 +84,16 @@ namespace BrineNex.Mobile
             buttons.Add(btnPlant8);
             buttons.Add(btnPlant9);
             buttons.Add(btnPlant10);
-            FontManager.SetTypeface(btnPlant1);
-            FontManager.SetTypeface(btnPlant2);
-            FontManager.SetTypeface(btnPlant3);
-            FontManager.SetTypeface(btnPlant4);
-            FontManager.SetTypeface(btnPlant5);
-            FontManager.SetTypeface(btnPlant6);
-            FontManager.SetTypeface(btnPlant7);
-            FontManager.SetTypeface(btnPlant8);
-            FontManager.SetTypeface(btnPlant9);
-            FontManager.SetTypeface(btnPlant10);
+            FontManager.Current.SetTypeface(btnPlant1);
+            FontManager.Current.SetTypeface(btnPlant2);
+            FontManager.Current.SetTypeface(btnPlant3);
+            FontManager.Current.SetTypeface(btnPlant4);
+            FontManager.Current.SetTypeface(btnPlant5);
+            FontManager.Current.SetTypeface(btnPlant6);
+            FontManager.Current.SetTypeface(btnPlant7);
+            FontManager.Current.SetTypeface(btnPlant8);
+            FontManager.Current.SetTypeface(btnPlant9);
+            FontManager.Current.SetTypeface(btnPlant10);
 
             // Hide every slot first so homes beyond the stored count leave no empty buttons.
             buttons.Each((Button b) => { b.Visibility = ViewStates.Gone; });
@@ -121,7 +121,7 @@ namespace BrineNex.Mobile
                     // Disposing the wait dialog and token source closes the dialog on every path,
                     // including the rethrown default case.
                     using (var cancelSource = new CancellationTokenSource())
-                    using (this.MessageBox.ShowWait(this, cancelSource))
+                    using (this.MessageBox.Value.ShowWait(this, cancelSource))
                     {
                         try
                         {
@@ -143,15 +143,15 @@ namespace BrineNex.Mobile
                                     break;
 
                                 case eLoginWorkflowResult.NoPlantFound:
-                                    MessageBox.ShowInfo(this, Resources.GetText(Resource.String.infoPlantNotFound));
+                                    MessageBox.Value.ShowInfo(this, Resources.GetText(Resource.String.infoPlantNotFound));
                                     break;
 
                                 case eLoginWorkflowResult.Cancelled:
-                                    MessageBox.ShowError(this, Resources.GetText(Resource.String.errCommunication));
+                                    MessageBox.Value.ShowError(this, Resources.GetText(Resource.String.errCommunication));
                                     break;
 
                                 case eLoginWorkflowResult.InternetIsNotReachable:
-                                    MessageBox.ShowError(this, Resources.GetText(Resource.String.errClientFault));
+                                    MessageBox.Value.ShowError(this, Resources.GetText(Resource.String.errClientFault));
                                     break;
 
                                 default:
@@ -162,11 +162,11 @@ namespace BrineNex.Mobile
                         }
                         catch (TaskCanceledException)
                         {
-                            MessageBox.ShowInfo(this, Resources.GetText(Resource.String.infoCommunicationWasCancelled));
+                            MessageBox.Value.ShowInfo(this, Resources.GetText(Resource.String.infoCommunicationWasCancelled));
                         }
                         catch (Communications.InternetUnreachableException)
                         {
-                            MessageBox.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
+                            MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                         }
                     }
                 }
@@ -181,7 +181,7 @@ namespace BrineNex.Mobile
         /// </summary>
         void _ManageBlockingError()
         {
-            var blockingError = Database.BlockingErrors.Where(AppState.CurrentGatewayId).FirstOrDefault();
+            var blockingError = Database.BlockingErrors.Where(AppState.Value.CurrentGatewayId).FirstOrDefault();
             if (blockingError != null)
             {
                 var errorViewActivityIntent = new Intent(this, typeof(ErrorPageActivity));
@@ -189,7 +189,7 @@ namespace BrineNex.Mobile
                 errorViewActivityIntent.PutExtra("Description", blockingError.ErrorDescription);
                 errorViewActivityIntent.PutExtra("FaultCode", blockingError.FaultCode);
 
-                ActivityManager.SendMessage<MainActivity>(new StartActivityMessage(errorViewActivityIntent));
+                ActivityManager.Value.SendMessage<MainActivity>(new StartActivityMessage(errorViewActivityIntent));
             }
         }
 

@@ -62,11 +62,11 @@ namespace BrineNex.Mobile
             m_tempIndicatorD = new DoubleTempIndicatorFragment();
             fragmentTransaction.Add(Resource.Id.frag_derogatemp_dindicator, m_tempIndicatorD);
 
-            var zoneData = this.Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = this.Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             // The list opens with the zone's comfort and desired temperatures and marks the
             // recommended one.
             m_tmpListFragment = TemperatureListFragment
-                .NewInstance(zoneData.ComfortTemp, zoneData.DesiredRoomTemp, AppSettings.RecommendedComfortTemp);
+                .NewInstance(zoneData.ComfortTemp, zoneData.DesiredRoomTemp, AppSettings.Value.RecommendedComfortTemp);
             fragmentTransaction.Add(Resource.Id.frag_derogatemp_templist, m_tmpListFragment);
 
             fragmentTransaction.Commit();
@@ -78,7 +78,7 @@ namespace BrineNex.Mobile
         protected override void OnStart()
         {
             base.OnStart();
-            var zoneData = this.Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = this.Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             m_tempIndicatorD.SetDesiredTemperature(zoneData.DesiredRoomTemp);
             m_tempIndicatorD.SetMeasuredTemperature(zoneData.RoomTemp);
             m_tempIndicatorD.ShowOrHide(true);

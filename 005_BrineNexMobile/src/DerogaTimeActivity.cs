@@ -50,9 +50,9 @@ namespace BrineNex.Mobile
         {
             // Without internet the change is dropped after a message, except in demo mode; callers
             // still dispose the handle and finish.
-            if (!ConnectivityChecker.IsInternetReachable() && !AppState.DemoMode)
+            if (!ConnectivityChecker.Value.IsInternetReachable() && !AppState.Value.DemoMode)
             {
-                MessageBox.ShowInfo(this, this.Resources.GetString(Resource.String.error__no_internet), null);
+                MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.error__no_internet), null);
                 return;
             }
             
@@ -66,7 +66,7 @@ namespace BrineNex.Mobile
             // Override fields come first, followed by the app state snapshot, in the order
             // SetDerogaAsyncOperation receives them.
             var parms = deroga.Enumerate().Select(x => (object)x)
-                .Concat(AppState.TakeSnapshot().Enumerate())
+                .Concat(AppState.Value.TakeSnapshot().Enumerate())
                 .ToArray();
 
             var setDerogaOp = new SetDerogaAsyncOperation(parms);
@@ -83,7 +83,7 @@ namespace BrineNex.Mobile
             var txtDeleteDeroga = FindViewById<TextView>(Resource.Id.txt_derogatime_delete);
             var txtMessage = FindViewById<TextView>(Resource.Id.txt_derogatime_message);
 
-            if(AppState.IsGalileo)
+            if(AppState.Value.IsGalileo)
             {
                 txtMessage.Text = this.Resources.GetString(Resource.String.dyn_coll_deroga_message);
             }
@@ -94,7 +94,7 @@ namespace BrineNex.Mobile
             SupportActionBar.SetTitle(Resource.String.medium_font_face);
 
             // On Galileo no time list is shown, so only the delete option can finish this step.
-            if(!AppState.IsGalileo)
+            if(!AppState.Value.IsGalileo)
             {
                 m_timeListFragment = new TimeListFragment();
                 fragmentTransaction.Add(Resource.Id.frag_derogatime_timelist, m_timeListFragment);
@@ -104,7 +104,7 @@ namespace BrineNex.Mobile
 
             fragmentTransaction.Commit();
 
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             // The delete option is offered only when an override is currently enabled for the
             // zone.
             if (zoneData.Deroga.Enabled)

@@ -33,7 +33,7 @@ namespace BrineNex.Mobile
 		{
 			base.OnCreate(savedInstanceState);
 
-			var plantData = Database.PlantData.Get(AppState.CurrentGatewayId);
+			var plantData = Database.PlantData.Get(AppState.Value.CurrentGatewayId);
 
 			var view = inflater.Inflate(Resource.Layout.DhwTempListFragment, container, false);
 

@@ -49,7 +49,7 @@ namespace BrineNex.Mobile
 		protected override void OnStart()
 		{
 			base.OnStart();
-			var plantData = Database.PlantData.Get(AppState.CurrentGatewayId);
+			var plantData = Database.PlantData.Get(AppState.Value.CurrentGatewayId);
 			// The indicator is filled in OnStart, after the committed transaction has created the
 			// fragment's view.
 			m_tempIndicator.SetTemperature(plantData.DhwComfortTemp.Value);

@@ -132,9 +132,9 @@ namespace BrineNex.Mobile
 
 		public void SetDesiredTemperature(double value)
 		{
-			FontManager.SetTypeface(m_integerConfortTemperature);
-			FontManager.SetTypeface(m_gradeConfortTemperature);
-			FontManager.SetTypeface(m_decimalConfortTemperature);
+			FontManager.Current.SetTypeface(m_integerConfortTemperature);
+			FontManager.Current.SetTypeface(m_gradeConfortTemperature);
+			FontManager.Current.SetTypeface(m_decimalConfortTemperature);
 
 			// The set value is shown in the fields whose IDs say "Confort", and the measured value
 			// below goes to the fields whose IDs say "Desidered".
@@ -143,9 +143,9 @@ namespace BrineNex.Mobile
 
 		public void SetMeasuredTemperature(double value)
 		{
-			FontManager.SetTypeface(m_integerDesiredTemperature);
-			FontManager.SetTypeface(m_gradeDesideredTemperature);
-			FontManager.SetTypeface(m_decimalDesideredTemperature);
+			FontManager.Current.SetTypeface(m_integerDesiredTemperature);
+			FontManager.Current.SetTypeface(m_gradeDesideredTemperature);
+			FontManager.Current.SetTypeface(m_decimalDesideredTemperature);
 
 			_ShowTemperatureWithSmallDecimals((decimal)value, m_integerDesiredTemperature, m_decimalDesideredTemperature);
 		}

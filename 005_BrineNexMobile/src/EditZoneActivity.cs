@@ -61,7 +61,7 @@ namespace BrineNex.Mobile
             base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.EditZoneView);
-            FontManager.SetTypefaceRecursive(this.FindViewById<View>(Android.Resource.Id.Content));
+            FontManager.Current.SetTypefaceRecursive(this.FindViewById<View>(Android.Resource.Id.Content));
 
             var btnZoneProfile = FindViewById<Button>(Resource.Id.btnEditProfile);
             btnZoneProfile.Click += _Handle_Edit_Click;
@@ -85,11 +85,11 @@ namespace BrineNex.Mobile
         async void _Handle_Edit_Click(object sender, EventArgs e)
         {
             using (var cancelSource = new CancellationTokenSource())
-            using (this.MessageBox.ShowWait(this, cancelSource))
+            using (this.MessageBox.Value.ShowWait(this, cancelSource))
             {
                 try
                 {
-                    var result = await this.ZoneService.RenameZone(this.AppState.AuthToken, GatewayId, ZoneNumber, m_txtZoneName.Text, cancelSource.Token);
+                    var result = await this.ZoneService.RenameZone(this.AppState.Value.AuthToken, GatewayId, ZoneNumber, m_txtZoneName.Text, cancelSource.Token);
 
                     if (result.Success)
                     {
@@ -107,16 +107,16 @@ namespace BrineNex.Mobile
                     }
                     else
                     {
-                        this.MessageBox.ShowError(this, Resources.GetString(Resource.String.errCommunication));
+                        this.MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.errCommunication));
                     }
                 }
                 catch (TaskCanceledException)
                 {
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
                 }
                 catch (Communications.InternetUnreachableException)
                 {
-                    this.MessageBox.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
+                    this.MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                 }
             }
         }

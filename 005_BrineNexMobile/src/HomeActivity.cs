@@ -37,7 +37,6 @@ using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Annotation;
 using static BrineNex.Mobile.WiFiConfiguration.Portable.Survey.CustomLogActivity;
-using static BrineNex.Mobile.StatusOverride;
 
 namespace BrineNex.Mobile
 {

@@ -118,7 +118,7 @@ namespace BrineNex.Mobile
 
 			// The bottom panel uses an exclusive layout weight, so it is hidden by layout and
 			// padding here, not by a fragment transaction.
-			if (AppState.IsGalileo || ViewModel.DhwDisabled)
+			if (AppState.Value.IsGalileo || ViewModel.DhwDisabled)
 				_SetHomeForGalileo();
 			else
 				_SetHomeForGalevo();
@@ -144,7 +144,7 @@ namespace BrineNex.Mobile
 			m_dhwTemp.Click += _Handle_DhwTemp_Click;
 
 			// The toolbar is built with the flag inverted from IsGalileo.
-			m_plantModeToolbar = _SafeAddFragment(ModeToolbarFragment2.NewInstance(!AppState.IsGalileo), "plantModeToolbar", transaction,
+			m_plantModeToolbar = _SafeAddFragment(ModeToolbarFragment2.NewInstance(!AppState.Value.IsGalileo), "plantModeToolbar", transaction,
 				Resource.Id.plantModeToolbar, f =>
 				{
 					f.HolidayClick -= _Handle_Holiday_Click;
@@ -181,8 +181,8 @@ namespace BrineNex.Mobile
 
 			m_animDeroga = AnimationUtils.LoadAnimation(Activity, Resource.Animation.deroga);
 
-			FontManager.SetTypeface(m_expiresOnPromptTextView);
-			FontManager.SetTypeface(m_expiresOnTextView);
+			FontManager.Current.SetTypeface(m_expiresOnPromptTextView);
+			FontManager.Current.SetTypeface(m_expiresOnTextView);
 
 			return RootView;
 		}
@@ -193,7 +193,7 @@ namespace BrineNex.Mobile
 			Database.EntityChanged += _Handle_Database_EntityChanged;
 			Database.EntityAdded += _Handle_Database_EntityAdded;
 			Database.EntityRemoved += _Handle_Database_EntityRemoved;
-			AppState.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
+			AppState.Value.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
 
 			var bm = Activity as IBarManager;
 			if (bm != null)
@@ -216,7 +216,7 @@ namespace BrineNex.Mobile
 			Database.EntityChanged -= _Handle_Database_EntityChanged;
 			Database.EntityAdded -= _Handle_Database_EntityAdded;
 			Database.EntityRemoved -= _Handle_Database_EntityRemoved;
-			AppState.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
+			AppState.Value.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
 		}
 
 		#endregion
@@ -239,11 +239,11 @@ namespace BrineNex.Mobile
 			m_zoneAutoManuToolbar.SetAutomaticConfigurationMode(ViewModel.AutomaticThermoregulation);
 			if (ViewModel.AutomaticThermoregulation)
 			{
-				MessageBox.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutomaticThermoregulationEnabled), () => _ExecuteCommand(eHomeCmdId.ChangeAutomaticFunction));
+				MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutomaticThermoregulationEnabled), () => _ExecuteCommand(eHomeCmdId.ChangeAutomaticFunction));
 			}
 			else
 			{
-				MessageBox.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutomaticThermoregulationDisabled), () => _ExecuteCommand(eHomeCmdId.ChangeAutomaticFunction));
+				MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutomaticThermoregulationDisabled), () => _ExecuteCommand(eHomeCmdId.ChangeAutomaticFunction));
 			}
 		}
 
@@ -259,10 +259,10 @@ namespace BrineNex.Mobile
 
 			// Plant mode cannot be changed in this configuration; refresh to undo the toolbar
 			// selection, then explain.
-			if (AppState.IsGalileo)
+			if (AppState.Value.IsGalileo)
 			{
 				_RefreshUI();
-				MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.commandeNotAllowedForZoneMan));
+				MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.commandeNotAllowedForZoneMan));
 				return;
 			}
 
@@ -306,7 +306,7 @@ namespace BrineNex.Mobile
 			askConfirm = askConfirm || ViewModel.HolidayEnabled;
 
 			// callBack sul Si
-			if (askConfirm) MessageBox.ShowConfirm(Activity, confirmMessage, () => _ExecuteCommand(cmdId), () => m_plantModeToolbar.SetMode(ViewModel.PlantMode.Value, ViewModel.HolidayEnabled));
+			if (askConfirm) MessageBox.Value.ShowConfirm(Activity, confirmMessage, () => _ExecuteCommand(cmdId), () => m_plantModeToolbar.SetMode(ViewModel.PlantMode.Value, ViewModel.HolidayEnabled));
 			else m_plantModeToolbar.SetMode(ViewModel.PlantMode.Value, ViewModel.HolidayEnabled);
 		}
 
@@ -387,9 +387,9 @@ namespace BrineNex.Mobile
 			if (!ConnectivityChecker.IsInternetReachable())
 			{
 				// FALLBACK IN LOCAL MODE !!! WEBSITE FAIL => EXIT IF DERIVED FROM CONN ISSUE !!
-				if (!AppState.DemoMode)
+				if (!AppState.Value.DemoMode)
 				{
-					MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.webSiteError));
+					MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.webSiteError));
 					return;
 				}
 			}
@@ -398,7 +398,7 @@ namespace BrineNex.Mobile
 			// than the access message.
 			if (cmd.RequiresWriteAccess && !ViewModel.WriteAccess)
 			{
-				MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.commandUnavailableGuestUser));
+				MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.commandUnavailableGuestUser));
 				return;
 			}
 
@@ -406,7 +406,7 @@ namespace BrineNex.Mobile
 			var cancellationTokenSource = new System.Threading.CancellationTokenSource();
 			// The current app state snapshot is appended after the caller's arguments, so command
 			// arguments keep their positions and the snapshot values come last.
-			args = args.Concat(AppState.TakeSnapshot().Enumerate()).ToArray();
+			args = args.Concat(AppState.Value.TakeSnapshot().Enumerate()).ToArray();
 			var op = cmd.CreateAsyncOperation(cancellationTokenSource.Token, args);
 
 			OperationQueue.Enqueue(op);
@@ -506,7 +506,7 @@ namespace BrineNex.Mobile
 			{
 				// In this configuration the override has no end time, so only the prompt is shown
 				// and the time text is hidden.
-				bool oneLine = AppState.IsGalileo;
+				bool oneLine = AppState.Value.IsGalileo;
 				m_expiresOnPromptTextView.SetSingleLine(!oneLine);
 	
 				m_expiresOnIndicator.Visibility = ViewStates.Visible;
@@ -572,7 +572,7 @@ namespace BrineNex.Mobile
 			var wizardData = new DerogaWizardData();
 
 			// Se r presente o no una deroga in atto lo chaeck viene fatto nelle CA
-			var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+			var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
 			// Prefill the wizard with the active override; otherwise it starts from a new
 			// DerogaWizardData.
 			if(zoneData.Deroga.Enabled)
@@ -619,10 +619,10 @@ namespace BrineNex.Mobile
 
 		private void _Handle_TurnOff_Click(object sender, EventArgs e)
 		{
-			if (AppState.IsGalileo)
+			if (AppState.Value.IsGalileo)
 			{
 				_RefreshUI();
-				MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.commandeNotAllowedForZoneMan));
+				MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.commandeNotAllowedForZoneMan));
 				return;
 			}
 
@@ -642,7 +642,7 @@ namespace BrineNex.Mobile
 				// Refreshes are held off while the dialog is open so database events cannot redraw
 				// the toolbar under it; both the yes and no paths resume and refresh.
 				_PauseRefreshUI();
-				MessageBox.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogManuallyModeConfirm), 
+				MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogManuallyModeConfirm), 
 					() =>
 					{
 						_ExecuteCommand(eHomeCmdId.ChangeZoneModeToTimeprog);
@@ -658,13 +658,13 @@ namespace BrineNex.Mobile
 			if(ViewModel.ZoneMode == eZoneModeBtnGroupValue.Auto)
 			{
 				// Remote control - Gestione deroga -- LANCIO FULLSCREEEN ACTIVITY
-				if (AppState.IsGalileo) return;
+				if (AppState.Value.IsGalileo) return;
 				_ManageDeroga();
 			}
 			else if (ViewModel.ZoneMode == eZoneModeBtnGroupValue.Timeprog || ViewModel.ZoneMode== eZoneModeBtnGroupValue.None)
 			{
 				_PauseRefreshUI();
-				MessageBox.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutoModeConfirm), 
+				MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutoModeConfirm), 
 					() =>
 					{
 						_ExecuteCommand(eHomeCmdId.ChangeZoneModeToTurning);
@@ -739,13 +739,13 @@ namespace BrineNex.Mobile
 			switch (ViewModel.ZoneMode)
 			{
 				case eZoneModeBtnGroupValue.None:
-					MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.tuningNotAllowed));
+					MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.tuningNotAllowed));
 					break;
 
 				case eZoneModeBtnGroupValue.Turning:
-					if (AppState.IsGalileo)
+					if (AppState.Value.IsGalileo)
 					{
-						MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.tuningNotAllowedDueToDeroga));
+						MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.tuningNotAllowedDueToDeroga));
 					}
 					else _ManageDeroga();
 					break;
@@ -776,14 +776,14 @@ namespace BrineNex.Mobile
 
 		private void _Handle_PlantMode_Click(object sender, EventArgs e)
 		{
-			if (AppState.IsGalileo)
+			if (AppState.Value.IsGalileo)
 			{
 				_RefreshUI();
-				MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.commandeNotAllowedForZoneMan));
+				MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.commandeNotAllowedForZoneMan));
 				return;
 			}
 
-			SelectPlantModeFragment dialog = SelectPlantModeFragment.NewInstance(AppState.CurrentGatewayId);
+			SelectPlantModeFragment dialog = SelectPlantModeFragment.NewInstance(AppState.Value.CurrentGatewayId);
 			dialog.ModeSelected += _Handle_SelectPlantModeFragment_ModeSelected;
 			dialog.Show(SupportFragmentManager, "selectZone");
 		}
@@ -856,7 +856,7 @@ namespace BrineNex.Mobile
 
 			if ((z = e.Value as ZoneData) != null)
 			{
-				if (z.GatewayId == AppState.CurrentGatewayId && z.ZoneNumber == AppState.CurrentZoneNumber)
+				if (z.GatewayId == AppState.Value.CurrentGatewayId && z.ZoneNumber == AppState.Value.CurrentZoneNumber)
 					Activity.RunOnUiThread(() =>
 					{
 						Logger.WriteDebug("+++ ZoneData changed");
@@ -866,7 +866,7 @@ namespace BrineNex.Mobile
 			}
 			else if ((p = e.Value as PlantData) != null)
 			{
-				if (p.GatewayId == AppState.CurrentGatewayId)
+				if (p.GatewayId == AppState.Value.CurrentGatewayId)
 					Activity.RunOnUiThread(() =>
 					{
 						Logger.WriteDebug("+++ PlantData changed");
@@ -879,7 +879,7 @@ namespace BrineNex.Mobile
 		private void _Handle_Database_EntityAdded(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			BlockingError be;
-			if ((be = e.Value as BlockingError) != null && be.GatewayId == AppState.CurrentGatewayId)
+			if ((be = e.Value as BlockingError) != null && be.GatewayId == AppState.Value.CurrentGatewayId)
 				Activity.RunOnUiThread(() =>
 				{
 					Logger.WriteDebug("+++ BlockingError Added");
@@ -891,7 +891,7 @@ namespace BrineNex.Mobile
 		private void _Handle_Database_EntityRemoved(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			BlockingError be;
-			if ((be = e.Value as BlockingError) != null && be.GatewayId == AppState.CurrentGatewayId)
+			if ((be = e.Value as BlockingError) != null && be.GatewayId == AppState.Value.CurrentGatewayId)
 				Activity.RunOnUiThread(() =>
 				{
 					Logger.WriteDebug("+++ BlockingError Removed");
@@ -923,7 +923,7 @@ namespace BrineNex.Mobile
 					// Only one reload is queued at a time; later requests return true without
 					// queuing another.
 					if (!OperationQueue.AnyPendingOperations(op => op.Id == eOperationId.ReloadHomeData))
-						OperationQueue.Enqueue(new ReloadHomeDataAsyncOperation(AppState.TakeSnapshot()));
+						OperationQueue.Enqueue(new ReloadHomeDataAsyncOperation(AppState.Value.TakeSnapshot()));
 					return true;
 
 				default:

@@ -44,7 +44,7 @@ namespace BrineNex.Mobile
             m_pauseHandler = new UtilsLite.Droid.PauseHandlerDelegate(_OnMessageReceived);
 
             SetContentView(Resource.Layout.frm_plant_list);
-            FontManager.SetTypefaceRecursive(FindViewById(Resource.Id.root));
+            FontManager.Current.SetTypefaceRecursive(FindViewById(Resource.Id.root));
             _SetToolbarAsActionBar();
             SupportActionBar.SetTitle(Resource.String.title_my_plants);
 
@@ -74,11 +74,11 @@ namespace BrineNex.Mobile
                 try
                 {
                     using (var cancel = new System.Threading.CancellationTokenSource())
-                    using (MessageBox.ShowWait(this, cancel))
+                    using (MessageBox.Value.ShowWait(this, cancel))
                     {
                         // The result is not read here; the fragments are built from
                         // Database.Plants.
-                        await PlantService.MyPlants(AppState.AuthToken, "com.example.heatingapp", cancel.Token);
+                        await PlantService.MyPlants(AppState.Value.AuthToken, "com.example.heatingapp", cancel.Token);
 
                         // The update is posted through the handler rather than run straight after
                         // the await.
@@ -91,12 +91,12 @@ namespace BrineNex.Mobile
                 {
                     // Cancellation and lost connection return early, so the fragments are not
                     // rebuilt.
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_plants_loading_canceled));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.msg_plants_loading_canceled));
                     return;
                 }
                 catch (Communications.InternetUnreachableException)
                 {
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_no_web_connected));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.msg_no_web_connected));
                     return;
                 }
 
@@ -108,13 +108,13 @@ namespace BrineNex.Mobile
         void _Handle_AddPlant_Click(object sender, EventArgs e)
         {
             // In demo mode, registration is not opened and no reload is scheduled.
-            if (AppState.DemoMode)
+            if (AppState.Value.DemoMode)
             {
                 return;
             }
 
             m_reloadPlants = true;
-            WebViewActivity.StartMe(this, AppSettings.NewProductRegistrationUrl(AppState.AppOptions));
+            WebViewActivity.StartMe(this, AppSettings.Value.NewProductRegistrationUrl(AppState.Value.AppOptions));
         }
 
         void _OnMessageReceived(Message obj)

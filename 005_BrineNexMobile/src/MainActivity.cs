@@ -94,7 +94,7 @@ namespace BrineNex.Mobile
 			// Without a current gateway there is no plant or zone to show, so the activity goes
 			// straight back to login and skips every later setup step; m_pauseHandler and
 			// m_bottomBar stay null in this path.
-			if (AppState.CurrentGatewayId.IsNullOrBlank())
+			if (AppState.Value.CurrentGatewayId.IsNullOrBlank())
 			{
 				/*
 				 * Terribile memory leak bug:
@@ -125,7 +125,7 @@ namespace BrineNex.Mobile
 			// Evaluated before the pager is built, because the shouldAddPage predicate reads this
 			// flag and the charts page is left out when the app is for Galileo or the plant has a
 			// conventional boiler.
-			m_hideCharts = AppState.IsGalileo || Database.Plants.Get(AppState.CurrentGatewayId).HasConventionalBoiler;
+			m_hideCharts = AppState.Value.IsGalileo || Database.Plants.Get(AppState.Value.CurrentGatewayId).HasConventionalBoiler;
 
 			// Get our view pager
 			m_pager = FindViewById<MyViewPager>(Resource.Id.pager);
@@ -183,7 +183,7 @@ namespace BrineNex.Mobile
 			Database.EntityAdded += _Handle_Database_EntityAdded;
 			Database.EntityChanged += _Handle_Database_EntityChanged;
 			Database.EntityRemoved += _Handle_Database_EntityRemoved;
-			AppState.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
+			AppState.Value.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
 
 			if (m_hideCharts)
 			{
@@ -263,7 +263,7 @@ namespace BrineNex.Mobile
 			Database.EntityAdded -= _Handle_Database_EntityAdded;
 			Database.EntityChanged -= _Handle_Database_EntityChanged;
 			Database.EntityRemoved -= _Handle_Database_EntityRemoved;
-			AppState.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
+			AppState.Value.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
 		}
 
 		public override bool OnCreateOptionsMenu(IMenu menu)
@@ -294,7 +294,7 @@ namespace BrineNex.Mobile
 
 		public override bool OnPrepareOptionsMenu(IMenu menu)
 		{
-			var zones = Database.Zones.Where(AppState.CurrentGatewayId);
+			var zones = Database.Zones.Where(AppState.Value.CurrentGatewayId);
 			var itemCount = menu.Size();
 
 			// Rebuilt each time the menu is prepared, so ids map only to zones that exist now.
@@ -309,7 +309,7 @@ namespace BrineNex.Mobile
 					var item = menu.GetItem(i + k_startIndexZoneItems);
 					var zone = zones[i];
 					item.SetTitle(zone.NameOrDefault(Resources.GetString(Resource.String.default_zone_name)));
-					var currentZoneNumber = AppState.CurrentZoneNumber;
+					var currentZoneNumber = AppState.Value.CurrentZoneNumber;
 
 					if (zone.ZoneNumber == currentZoneNumber)
 					{
@@ -476,7 +476,7 @@ namespace BrineNex.Mobile
 				else if (completedOp.Result.Success)
 				{
 					// A success shows the warning icon in developer mode.
-					m_bottomBar.RefreshIcon.SetImageDrawable(AppState.AppOptions.DeveloperMode
+					m_bottomBar.RefreshIcon.SetImageDrawable(AppState.Value.AppOptions.DeveloperMode
 						? Resources.GetDrawable(Resource.Drawable.actionbar_refresh_warning)
 						: Resources.GetDrawable(Resource.Drawable.actionbar_refresh_ok));
 				}
@@ -561,7 +561,7 @@ namespace BrineNex.Mobile
 		{
 			MainViewModel.Refresh();
 
-			var appStateSnapshot = AppState.TakeSnapshot();
+			var appStateSnapshot = AppState.Value.TakeSnapshot();
 
 			// Returns before touching the menu when no gateway is selected, e.g. after Reset.
 			if (appStateSnapshot.CurrentGatewayId.IsNullOrBlank())
@@ -673,7 +673,7 @@ namespace BrineNex.Mobile
 
 		void _StartBlockingErrorActivity()
 		{
-			var error = Database.BlockingErrors.Where(AppState.CurrentGatewayId).FirstOrDefault();
+			var error = Database.BlockingErrors.Where(AppState.Value.CurrentGatewayId).FirstOrDefault();
 
 			if (error != null)
 			{
@@ -698,7 +698,7 @@ namespace BrineNex.Mobile
 				// they give 12 px and 6 px. The dialog sits below the menu image by that height.
 				var heightPx = (int) (6*metrics.ScaledDensity);
 				var horizontalOffsetPx = (int) (3*metrics.ScaledDensity);
-				var f = SelectZoneFragment.NewInstance(AppState.TakeSnapshot(),
+				var f = SelectZoneFragment.NewInstance(AppState.Value.TakeSnapshot(),
 					heightPx + mainTopBarFragment.MenuImage.Height, horizontalOffsetPx);
 				f.ZoneSelected += _Handle_SelectZoneFragment_ZoneSelected;
 				f.Show(SupportFragmentManager, "selectZone");
@@ -732,7 +732,7 @@ namespace BrineNex.Mobile
 			/* Obtain plant even if the Switch fails:
 			 * it's better to refresh the active state of the menu items.
 			 */
-			var plant = Database.Plants.Get(AppState.CurrentGatewayId);
+			var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
 			WritableAppState.PlantEnvironment = new PlantEnvironment(plant, zoneNumber);
 		}
 
@@ -769,7 +769,7 @@ namespace BrineNex.Mobile
 			{
 				// Only changes for the current gateway refresh the bar; the database may raise
 				// events off the UI thread, hence RunOnUiThread.
-				if (value.GatewayId == AppState.CurrentGatewayId)
+				if (value.GatewayId == AppState.Value.CurrentGatewayId)
 				{
 					RunOnUiThread(() =>
 					{
@@ -785,7 +785,7 @@ namespace BrineNex.Mobile
 			var value = e.Value as BlockingError;
 			if (value != null)
 			{
-				if (value.GatewayId == AppState.CurrentGatewayId)
+				if (value.GatewayId == AppState.Value.CurrentGatewayId)
 				{
                     RunOnUiThread(() =>
 					{
@@ -801,7 +801,7 @@ namespace BrineNex.Mobile
 			var value = e.Value as BlockingError;
 			if (value != null)
 			{
-				if (value.GatewayId == AppState.CurrentGatewayId)
+				if (value.GatewayId == AppState.Value.CurrentGatewayId)
 				{
 					RunOnUiThread(() =>
 					{
@@ -838,14 +838,14 @@ namespace BrineNex.Mobile
 			{
 				_UpdateRefreshIcon();
 
-				if (AppState.AppOptions.DeveloperMode)
+				if (AppState.Value.AppOptions.DeveloperMode)
 				{
 					var operation = e.Value;
 
 					if (!operation.Result.Success)
 					{
 						var failureMessage = _OperationFailureMessage(operation);
-						MessageBox.ShowToast(this, failureMessage, longDuration: true);
+						MessageBox.Value.ShowToast(this, failureMessage, longDuration: true);
 					}
 				}
 			});

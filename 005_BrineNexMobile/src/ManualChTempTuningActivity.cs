@@ -44,8 +44,8 @@ namespace BrineNex.Mobile
             m_tempIndicatorD = new DoubleTempIndicatorFragment();
             transaction.Add(Resource.Id.TempFrameLayout, m_tempIndicatorD);
             /* Establish comfort temperature value */
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
-            m_tmpListFragment = TemperatureListFragment.NewInstance(zoneData.ComfortTemp, zoneData.DesiredRoomTemp, AppSettings.RecommendedComfortTemp);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
+            m_tmpListFragment = TemperatureListFragment.NewInstance(zoneData.ComfortTemp, zoneData.DesiredRoomTemp, AppSettings.Value.RecommendedComfortTemp);
             transaction.Add(Resource.Id.ListTempFrameLayout, m_tmpListFragment);
             transaction.Commit();
             /* Thermoregulation  */
@@ -59,7 +59,7 @@ namespace BrineNex.Mobile
         protected override void OnStart()
         {
             base.OnStart();
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             m_tempIndicatorD.SetDesiredTemperature(zoneData.DesiredRoomTemp);
             m_tempIndicatorD.SetMeasuredTemperature(zoneData.RoomTemp);
             m_tempIndicatorD.ShowOrHide(true);

@@ -107,7 +107,7 @@ namespace BrineNex.Mobile
             m_iconTemperature.Visibility = ShowOutsideTemp ? ViewStates.Visible : ViewStates.Invisible;
             m_outsideTemperatureTextField.Visibility = ShowOutsideTemp ? ViewStates.Visible : ViewStates.Invisible;
 
-            FontManager.SetTypeface(m_outsideTemperatureTextField);
+            FontManager.Current.SetTypeface(m_outsideTemperatureTextField);
             // Must be set before the two assignments below, or the setters would only store the
             // values and never update the views.
             m_created = true;

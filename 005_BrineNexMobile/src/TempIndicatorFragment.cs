@@ -102,11 +102,11 @@ namespace BrineNex.Mobile
         /// </summary>
         public void SetTemperature(double value)
         {
-            FontManager.SetTypeface(m_integerRoomTemperature);
-            FontManager.SetTypeface(m_gradeRoomTemperature);
+            FontManager.Current.SetTypeface(m_integerRoomTemperature);
+            FontManager.Current.SetTypeface(m_gradeRoomTemperature);
             m_gradeRoomTemperature.Visibility = ViewStates.Visible;
             m_decimalRoomTemperature.Visibility = ViewStates.Visible;
-            FontManager.SetTypeface(m_decimalRoomTemperature);
+            FontManager.Current.SetTypeface(m_decimalRoomTemperature);
             _ShowTemperatureWithSmallDecimals((decimal)value, m_integerRoomTemperature, m_decimalRoomTemperature);
         }
 

@@ -28,7 +28,7 @@ namespace BrineNex.Mobile
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             var view = inflater.Inflate(Resource.Layout.TimeListFragment, container, false);
             var listViewItemClockTime = view.FindViewById<ListView>(Resource.Id.LiViewListTTime);
             // The override's current expiry is highlighted in the list.
