@@ -152,7 +152,7 @@ namespace BrineNex.Mobile
 
                     //Messagebox con conferma
                     onConfirm();
-                }, null, title: confirmTitle, labelOk: confirmOk, labelNo: confirmNo);
+                }, null, title: confirmTitle, okText: confirmOk, cancelText: confirmNo);
             }
             else
             {

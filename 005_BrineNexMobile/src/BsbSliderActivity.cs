@@ -206,7 +206,7 @@ public class BsbSliderActivity : FragmentActivityBase, IPropertyChangedListener
 		// Converts a temperature to a progress offset from the wide lower bound. With a lower
 		// bound of 5, a value of 21.5 gives offset 16.5, which the cast truncates to progress 16.
 		var o = value - wide;
-		SeekBarHelper.SetProgressAnimated(seekbar, (int)o);
+		SeekBarHelper.SetProgressAnimated(seekbar, (int)o, true);
 
 		textview.Text = TemperatureFormatter.FormatTemperature(value);
 	}
@@ -234,14 +234,14 @@ public class BsbSliderActivity : FragmentActivityBase, IPropertyChangedListener
 		// neither slider gets no bounce.
 		if (seekbar == ComfortSlider)
 		{
-			SeekBarHelper.SetProgressAnimated(ComfortSlider, (int)o);
+			SeekBarHelper.SetProgressAnimated(ComfortSlider, (int)o, true);
 			TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(value);
 			return;
 		}
 
 		if (seekbar == ReducedSlider)
 		{
-			SeekBarHelper.SetProgressAnimated(ReducedSlider, (int)o);
+			SeekBarHelper.SetProgressAnimated(ReducedSlider, (int)o, true);
 			TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(value);
 		}
 	}

@@ -120,7 +120,7 @@ namespace BrineNex.Mobile
             // The reduced slider is hidden entirely when the model marks the reduced temperature
             // as not visible.
             m_bindingList.Binding(x => x.Reduced.IsVisible)
-                         .ToUIElement(x => LytReducedSlider.VisibleOrGone(isVisible: x))
+                         .ToUIElement(x => LytReducedSlider.VisibleOrGone(visible: x))
                          .Add();
 
             m_bindingList.Binding(x => x.ReducedRangeAttempted)
@@ -164,12 +164,12 @@ namespace BrineNex.Mobile
 
         private void _UpdateComfortTitle(Range<decimal> range)
         {
-            TxtComfortTitle.Text = GetString(Resource.String.Comfort) + " (" + TemperatureFormatter.FormatTemperature(temperature: range.LowerBound, _Decimals, "°", false) + " - " + TemperatureFormatter.FormatTemperature(temperature: range.UpperBound, _Decimals, "°", false) + ")";
+            TxtComfortTitle.Text = GetString(Resource.String.Comfort) + " (" + TemperatureFormatter.FormatTemperature(value: range.LowerBound, _Decimals, "°", false) + " - " + TemperatureFormatter.FormatTemperature(value: range.UpperBound, _Decimals, "°", false) + ")";
         }
 
         private void _UpdateReducedTitle(Range<decimal> range)
         {
-            TxtReducedTitle.Text = GetString(Resource.String.Reduced) + " (" + TemperatureFormatter.FormatTemperature(temperature: range.LowerBound, _Decimals, "°", false) + " - " + TemperatureFormatter.FormatTemperature(temperature: range.UpperBound, _Decimals, "°", false) + ")";
+            TxtReducedTitle.Text = GetString(Resource.String.Reduced) + " (" + TemperatureFormatter.FormatTemperature(value: range.LowerBound, _Decimals, "°", false) + " - " + TemperatureFormatter.FormatTemperature(value: range.UpperBound, _Decimals, "°", false) + ")";
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace BrineNex.Mobile
             // Both terms are cast to int before subtracting, so any fractional part of the comfort
             // value or the lower bound is dropped from the slider position.
             ComfortSlider.Progress = ((int)m_model.Comfort.Value - (int)m_model.WideRange.Value.LowerBound) * _ScaleFactor;
-            TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(temperature: value, _Decimals, "°", false);
+            TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(value: value, _Decimals, "°", false);
         }
 
         private void _UpdateReducedSeekBar(decimal value)
@@ -193,12 +193,12 @@ namespace BrineNex.Mobile
                 return;
 
             ReducedSlider.Progress = ((int)m_model.Reduced.Value - (int)m_model.WideRange.Value.LowerBound) * _ScaleFactor;
-            TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(temperature: value, _Decimals, "°", false);
+            TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(value: value, _Decimals, "°", false);
         }
 
         private void _IsLoading(bool value)
         {
-            LoadingActivity.ShowOrHide(parent: this, visible: value, binding: m_bindingList);
+            LoadingActivity.ShowOrHide(context: this, show: value, bindingList: m_bindingList);
         }
 
         /// <summary>
@@ -228,13 +228,13 @@ namespace BrineNex.Mobile
 
             if (seekbar == ComfortSlider)
             {
-                ComfortSlider.SetProgressAnimated(progress: (int)val, animate: true);
-                TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(temperature: value, 0, "°", false);
+                ComfortSlider.SetProgressAnimated(value: (int)val, animated: true);
+                TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(value: value, 0, "°", false);
             }
             else if (seekbar == ReducedSlider)
             {
-                ReducedSlider.SetProgressAnimated(progress: (int)val, animate: true);
-                TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(temperature: value, 0, "°", false);
+                ReducedSlider.SetProgressAnimated(value: (int)val, animated: true);
+                TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(value: value, 0, "°", false);
             }
         }
 
@@ -376,11 +376,11 @@ namespace BrineNex.Mobile
 
             if (s == ComfortSlider)
             {
-                TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(temperature: value, _Decimals, "°", false);
+                TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(value: value, _Decimals, "°", false);
             }
             else if (s == ReducedSlider)
             {
-                TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(temperature: value, _Decimals, "°", false);
+                TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(value: value, _Decimals, "°", false);
             }
         }
 
@@ -488,7 +488,7 @@ namespace BrineNex.Mobile
         {
             ActivityHelper.RunOnUiThreadIfRequired(this, () =>
             {
-                m_bindingList.PropagateModelChangesToUI(sender: sender, propertyName: propertyName);
+                m_bindingList.PropagateModelChangesToUI(source: sender, propertyName: propertyName);
                 MessageBoxHelper.EventuallyShowMessage(MessageBox._, this, sender, propertyName);
             });
         }

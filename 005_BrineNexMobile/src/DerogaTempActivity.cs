@@ -56,7 +56,7 @@ namespace BrineNex.Mobile
 
             var fragmentTransaction = SupportFragmentManager.BeginTransaction();
 
-            _SetToolbarAsActionBar(enableHomeAsUp: true, showTitle: false);
+            _SetToolbarAsActionBar(showBack: true);
             SupportActionBar.SetTitle(Resource.String.medium_font_face);
 
             m_tempIndicatorD = new DoubleTempIndicatorFragment();

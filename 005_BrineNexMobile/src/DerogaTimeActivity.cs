@@ -90,7 +90,7 @@ namespace BrineNex.Mobile
 
             var fragmentTransaction = SupportFragmentManager.BeginTransaction();
 
-            _SetToolbarAsActionBar(enableHomeAsUp: true, showTitle: false);
+            _SetToolbarAsActionBar(showBack: true);
             SupportActionBar.SetTitle(Resource.String.medium_font_face);
 
             // On Galileo no time list is shown, so only the delete option can finish this step.

@@ -142,8 +142,8 @@ namespace BrineNex.Mobile
 			builder
 				.AddFragment(() => new EnergyTipsPageFragment())
 				.AddFragment(() => new ChartsPageFragment2(),
-					onPageTypeMatchedCallback: null,
-					shouldAddPage: () => !m_hideCharts)
+					name: null,
+					condition: () => !m_hideCharts)
 				.AddFragment(() => new HomePageFragment())
 				.AddFragment(() => new WeekProgPageFragment2())
 				.AddFragment(() => new OperationHistoryPageFragment());
@@ -207,7 +207,7 @@ namespace BrineNex.Mobile
 				// Set to -1 so that the first page change never counts as a swipe, since no real
 				// page index matches it.
 				_State.CurrentPage = -1;
-				m_pager.SetCurrentItem<HomePageFragment>(animate: false);
+				m_pager.SetCurrentItem<HomePageFragment>(smoothScroll: false);
 
 				/* Few hacks to make the home page visible as soon as possible.
 				 * Forcing the message panel to be displayed visually reveals

@@ -38,7 +38,7 @@ namespace BrineNex.Mobile
             // Both fragments go into one transaction committed once, so they are attached
             // together.
             FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
-            _SetToolbarAsActionBar(withMenu: true, withBackArrow: false);
+            _SetToolbarAsActionBar(showBack: false);
             SupportActionBar.SetTitle(Resource.String.ManualChTempTune);
             /* Initialize Temperatures Indicators */
             m_tempIndicatorD = new DoubleTempIndicatorFragment();

@@ -141,13 +141,13 @@ namespace BrineNex.Mobile
 
 			m_bindingList
 				.Binding(x => x.MeasuredTemp)
-				.ToUIElement(x => TxtSlpStorageTemp.Text = TemperatureFormatter.FormatTemperature(x))
+				.ToUIElement(x => TxtSlpStorageTemp.Text = Presentation.Infrastructure.TemperatureFormatter.FormatTemperature(x))
 				.Add()
 			;
 
 			m_bindingList
 				.Binding(x => x.DesiredTemp)
-				.ToUIElement(x => TxtSlpDesiredTemp.Text = TemperatureFormatter.FormatTemperature(x))
+				.ToUIElement(x => TxtSlpDesiredTemp.Text = Presentation.Infrastructure.TemperatureFormatter.FormatTemperature(x))
 				.Add()
 			;
 
@@ -183,13 +183,13 @@ namespace BrineNex.Mobile
 			
 			m_bindingList
 				.Binding(x => x.MaxTemp)
-				.ToUIElement(x => TxtAccordionMaxTemp.Text = TemperatureFormatter.FormatTemperature(x))
+				.ToUIElement(x => TxtAccordionMaxTemp.Text = Presentation.Infrastructure.TemperatureFormatter.FormatTemperature(x))
 				.Add()
 			;
 
 			m_bindingList
 				.Binding(x => x.MinTemp)
-				.ToUIElement(x => TxtAccordionMinTemp.Text = TemperatureFormatter.FormatTemperature(x))
+				.ToUIElement(x => TxtAccordionMinTemp.Text = Presentation.Infrastructure.TemperatureFormatter.FormatTemperature(x))
 				.Add()
 			;
 
@@ -241,13 +241,13 @@ namespace BrineNex.Mobile
 		/// </summary>
 		private void _LayoutVisibilities()
 		{
-			LytSlpStorageTemp.VisibleOrGone();
-			LytSlpDesiredTempTitle.VisibleOrGone();
-			LytSlpOperativeMode.VisibleOrGone();
-			LytSlpDhwBoost.VisibleOrGone();
-			LytAccordionMaxTempTitle.VisibleOrGone();
-			LytAccordionMinTempTitle.VisibleOrGone();
-			LytSlpAntilegionella.VisibleOrGone();
+			LytSlpStorageTemp.VisibleOrGone(m_model.MeasuredTemp.IsVisible.Value);
+			LytSlpDesiredTempTitle.VisibleOrGone(m_model.DesiredTemp.IsVisible.Value);
+			LytSlpOperativeMode.VisibleOrGone(m_model.SlpDhwOperativeMode.IsVisible.Value);
+			LytSlpDhwBoost.VisibleOrGone(m_model.IsBoost.IsVisible.Value);
+			LytAccordionMaxTempTitle.VisibleOrGone(m_model.MaxTemp.IsVisible.Value);
+			LytAccordionMinTempTitle.VisibleOrGone(m_model.MinTemp.IsVisible.Value);
+			LytSlpAntilegionella.VisibleOrGone(m_model.IsAntilegionellaOn.IsVisible.Value);
 		}
 
 		#endregion LAYOUT VISIBILITIES
@@ -267,7 +267,7 @@ namespace BrineNex.Mobile
 				a.MessageBox._.ShowInfo(
 					context: a, 
 					title: a.GetString(Resource.String.ItalyReducedControlAdvice), 
-					message: a.GetString(Resource.String.XmppCommandSent));
+					msg: a.GetString(Resource.String.XmppCommandSent));
 		}
 
 		/// <summary>
@@ -291,7 +291,7 @@ namespace BrineNex.Mobile
 				a.MessageBox._.ShowInfo(
 					context: a, 
 					title: a.GetString(Resource.String.ItalyReducedControlAdvice), 
-					message: a.GetString(Resource.String.XmppCommandSent));
+					msg: a.GetString(Resource.String.XmppCommandSent));
 		}
 
 		static void _OnAntilegionellaChanged(Result result, Android.Content.Intent intentRes, Activity arg)
@@ -307,7 +307,7 @@ namespace BrineNex.Mobile
 				a.MessageBox._.ShowInfo(
 					context: a, 
 					title: a.GetString(Resource.String.ItalyReducedControlAdvice), 
-					message: a.GetString(Resource.String.XmppCommandSent));
+					msg: a.GetString(Resource.String.XmppCommandSent));
 		}
 
 		static void _OnDhwBoostChanded(Result result, Android.Content.Intent intentRes, Activity arg)
@@ -323,7 +323,7 @@ namespace BrineNex.Mobile
 				a.MessageBox._.ShowInfo(
 					context: a, 
 					title: a.GetString(Resource.String.ItalyReducedControlAdvice), 
-					message: a.GetString(Resource.String.XmppCommandSent));
+					msg: a.GetString(Resource.String.XmppCommandSent));
 		}
 
 		static void _OnOperModeChanged(Result result, Android.Content.Intent intentRes, Activity arg)
@@ -338,7 +338,7 @@ namespace BrineNex.Mobile
 				a.MessageBox._.ShowInfo(
 					context: a, 
 					title: a.GetString(Resource.String.ItalyReducedControlAdvice), 
-					message: a.GetString(Resource.String.XmppCommandSent));
+					msg: a.GetString(Resource.String.XmppCommandSent));
 		}
 
 		#endregion START ACTIVITY FOR RESULT

@@ -85,11 +85,11 @@ namespace BrineNex.Mobile
 					// Login and demo buttons are disabled for the duration of the login and
 					// enabled again on exit, including when an exception is thrown.
 					using (DisposableAction.Create(
-						onEntering: () =>
+						onCreate: () =>
 						{
 							_EnableControls(false);
 						},
-						onLeaving: () =>
+						onDispose: () =>
 						{
 							_EnableControls(true);
 						}))
