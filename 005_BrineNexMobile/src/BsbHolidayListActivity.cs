@@ -73,7 +73,7 @@ namespace BrineNex.Mobile
 				// Dictionary.Add throws if two zones share a ZoneNumber.
 				textMap.Add(z.ZoneNumber,
 					System.Tuple.Create(Resources.GetString(Resource.String.holiday_label_title)
-						.FormatMe(NameOrDefault(z)), activeHoliday));
+						.FormatMe(z.NameOrDefault()), activeHoliday));
 			}
 
 			var linearList = FindViewById<LinearLayout>(Resource.Id.linearList);

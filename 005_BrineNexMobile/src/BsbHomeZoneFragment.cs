@@ -46,8 +46,7 @@ namespace BrineNex.Mobile
         HomeKnobButton.ITextProvider
       , UtilsLite.Diagnostics.IDiagnosableObject
     {
-        [System.Diagnostics.DebuggerStepThrough]
-        public int LineNo { get; private set; }
+        public int LineNo { [System.Diagnostics.DebuggerStepThrough] get; private set; }
         /// <summary>
         /// Stores a progress marker in LineNo. When an exception is reported through
         /// IDiagnosableObject, the marker shows how far the knob-release handler got.
@@ -559,7 +558,7 @@ namespace BrineNex.Mobile
                 // Nothing is positioned until the model has a temperature range.
                 if (m_model.RangeTemp.Value == null) { return; }
 
-                var aRecommendedTempConfiguration = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp());
+                var aRecommendedTempConfiguration = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp);
                 // The eco icon sits at the recommended comfort temperature converted to a knob
                 // percentage. The temperature label shows the upper bound of the wide range, for
                 // example "30°".

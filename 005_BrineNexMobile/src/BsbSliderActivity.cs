@@ -418,7 +418,7 @@ public class BsbSliderActivity : FragmentActivityBase, IPropertyChangedListener
 	{
 		// Model change notifications may arrive off the UI thread, for example from database
 		// events, and views may only be touched on the UI thread.
-		ActivityHelper.RunOnUiThreadIfRequired(this, () =>
+		UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () =>
 		{
 			m_bindingList.PropagateModelChangesToUI(sender, propertyName);
 			MessageBox._.EventuallyShowMessage(this, sender, propertyName);

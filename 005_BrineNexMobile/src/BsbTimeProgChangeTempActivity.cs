@@ -486,7 +486,7 @@ namespace BrineNex.Mobile
         /// </summary>
         public void OnPropertyChanged(VwModel sender, string propertyName)
         {
-            ActivityHelper.RunOnUiThreadIfRequired(this, () =>
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () =>
             {
                 m_bindingList.PropagateModelChangesToUI(source: sender, propertyName: propertyName);
                 MessageBoxHelper.EventuallyShowMessage(MessageBox._, this, sender, propertyName);

@@ -127,7 +127,7 @@ namespace BrineNex.Mobile
                         {
                             var loginResult = await this.LoginWorkflow.CompleteLogin(btn.Tag.ToString(), cancelSource.Token);
 
-                            switch (loginResult)
+                            switch (loginResult.Result)
                             {
                                 case eLoginWorkflowResult.Success:
                                     // Runs before MainActivity starts so the error page request is

@@ -10,6 +10,7 @@ using Android.Widget;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Derogation;
 
@@ -69,7 +70,7 @@ namespace BrineNex.Mobile
                 .Concat(AppState.Value.TakeSnapshot().Enumerate())
                 .ToArray();
 
-            var setDerogaOp = new SetDerogaAsyncOperation(parms);
+            var setDerogaOp = new SetDerogaAsyncOperation(parms.OfType<AppStateSnapshot>().Single(), deroga);
             OperationQueue.Enqueue(setDerogaOp);
         }
 
@@ -110,7 +111,7 @@ namespace BrineNex.Mobile
             if (zoneData.Deroga.Enabled)
             {
                 txtDeleteDeroga.Click += _Handle_TxtDeleteDeroga_Click;
-                FontManager.SetTypeface(txtDeleteDeroga);
+                FontManager.Current.SetTypeface(txtDeleteDeroga);
             }
             else
             {

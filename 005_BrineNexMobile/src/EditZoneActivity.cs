@@ -10,6 +10,7 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;
+using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
 using UtilsLite.Extensions;

@@ -36,7 +36,6 @@ using Google.Android.Material.Tabs;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Annotation;
-using static BrineNex.Mobile.WiFiConfiguration.Portable.Survey.CustomLogActivity;
 
 namespace BrineNex.Mobile
 {
@@ -311,7 +310,7 @@ namespace BrineNex.Mobile
         /// </summary>
         private async Task UpdateZoneNames()
         {
-            await ZoneService.Value.NameOptions(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, AppEnvironment.Value.SystemCulture);
+            await ZoneService.Value.NameOptions(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, AppEnvironment.Value.SystemCulture, CancellationToken.None);
             var features = Database.Value.PlantFeatures.GetOrDefault(AppState.Value.CurrentGatewayId);
             m_zones = Database.Value.Zones.Where(AppState.Value.CurrentGatewayId)
                 .Where(x => !features.HasVirtualZones || !x.IsHidden)

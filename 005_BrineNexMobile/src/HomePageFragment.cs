@@ -449,12 +449,12 @@ namespace BrineNex.Mobile
 
 		private void _ShowDhwSectionEnabled()
 		{
-			FindViewById<LinearLayout>(Resource.Id.bottomIndicator).SetBackgroundResource(Resources.GetIdentifier("blue_gradient", "drawable", PackageName));
+			FindViewById<LinearLayout>(Resource.Id.bottomIndicator).SetBackgroundResource(Resources.GetIdentifier("blue_gradient", "drawable", Activity.PackageName));
 		}
 
 		private void _ShowChSectionDisabled()
 		{
-			FindViewById<LinearLayout>(Resource.Id.homeIndicator).SetBackgroundResource(Resources.GetIdentifier("gray_gradient", "drawable", PackageName));
+			FindViewById<LinearLayout>(Resource.Id.homeIndicator).SetBackgroundResource(Resources.GetIdentifier("gray_gradient", "drawable", Activity.PackageName));
 
 			FindViewById<ToggleButton>(Resource.Id.autoConfigurationBtn).Enabled = false;
 			FindViewById<RadioButton>(Resource.Id.zoneModeTurningBtn).Enabled = false;
@@ -463,7 +463,7 @@ namespace BrineNex.Mobile
 
 		private void _ShowDhwSectionDisabled()
 		{
-			FindViewById<LinearLayout>(Resource.Id.bottomIndicator).SetBackgroundResource(Resources.GetIdentifier("gray_gradient", "drawable", PackageName));
+			FindViewById<LinearLayout>(Resource.Id.bottomIndicator).SetBackgroundResource(Resources.GetIdentifier("gray_gradient", "drawable", Activity.PackageName));
 		}
 
 		private void _EnableDisablePlantModeButtonGroup(bool enable)

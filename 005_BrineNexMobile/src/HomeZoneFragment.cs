@@ -447,7 +447,7 @@ namespace BrineNex.Mobile
 
             // The dialog below dereferences the until-value. The check records the id if it is
             // null.
-            Check.That().WithId("191016110838").IsNotNull(m_viewModel.ZoneDerogaUntil.Value);
+            Check.That<Assertion>().WithId("191016110838").IsNotNull(m_viewModel.ZoneDerogaUntil.Value);
 
             var selection = m_viewModel.ZoneDerogaUntil.Value;
             var title = Resources.GetString(Resource.String.deroga_dialog_title);
@@ -532,7 +532,7 @@ namespace BrineNex.Mobile
             
             // The eco icon sits at the recommended comfort temperature for the current measurement
             // system, mapped onto the dial's percentage scale.
-            var defaultComfortTemperature = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp(m_viewModel.MeasurementSystem));
+            var defaultComfortTemperature = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp);
             var defaultComfortTemperaturePercent = m_viewModel.TemperatureToPercentage(defaultComfortTemperature); 
             HomeKnobIcon.SetEcoIconPosition(defaultComfortTemperaturePercent);
             HomeKnob.SetTemperatureLabel(m_viewModel.RangeTemp.Value.UpperBound + "°");

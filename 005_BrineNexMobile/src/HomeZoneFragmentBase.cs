@@ -939,7 +939,7 @@ namespace BrineNex.Mobile
             var pois = new Dictionary<ePoi, Coords>();
 
             //Tap zone tutorial
-            const int imageResId = Resource.Id.ImgThermostat;
+            int imageResId = Resource.Id.ImgThermostat;
             var heatingPower = View.FindViewById<ImageView>(imageResId);
             var xy = new int[2];
             heatingPower.GetLocationOnScreen(xy);

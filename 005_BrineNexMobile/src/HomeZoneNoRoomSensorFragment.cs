@@ -13,6 +13,7 @@ namespace BrineNex.Mobile
     using AndroidX.Fragment.App;
     using AndroidX.SwipeRefreshLayout.Widget;
 
+    using BrineNex.Mobile.Entities;
     using BrineNex.Mobile.Infrastructure;
     using BrineNex.Mobile.Knob;
     using BrineNex.Mobile.Presentation.Heating;
@@ -98,7 +99,7 @@ namespace BrineNex.Mobile
             // so it never runs twice.
             if (m_delayedActivation)
             {
-                Activate();
+                ((ITabContent)this).Activate();
             }
             m_delayedActivation = false;
         }
@@ -608,7 +609,7 @@ namespace BrineNex.Mobile
                                                   EventArgs e)
         {
             // The deroga dialog needs an end time; the check fails when none is set.
-            Check.That().WithId("191016110838").IsNotNull(m_viewModel.ZoneDerogaUntil.Value);
+            Check.That<Assertion>().WithId("191016110838").IsNotNull(m_viewModel.ZoneDerogaUntil.Value);
 
             DateTime currDate = m_viewModel.ZoneDerogaUntil.Value.Value;
 

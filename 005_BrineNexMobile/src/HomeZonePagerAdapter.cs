@@ -109,7 +109,7 @@ namespace BrineNex.Mobile
             return fragment;
         }
 
-        public IEnumerable<(int pos, Fragment fragment)> GetAllFragments() => m_fragments.Select(x => (x.Key, x.Value));
+        public IEnumerable<(int Position, Fragment Fragment)> GetAllFragments() => m_fragments.Select(x => (x.Key, x.Value));
 
         public void SetZones(IEnumerable<IZone> zones)
         {

@@ -78,7 +78,7 @@ namespace BrineNex.Mobile
                     {
                         // The result is not read here; the fragments are built from
                         // Database.Plants.
-                        await PlantService.MyPlants(AppState.Value.AuthToken, "com.example.heatingapp", cancel.Token);
+                        await PlantService.MyPlants(AppState.Value.AuthToken, null, cancel.Token);
 
                         // The update is posted through the handler rather than run straight after
                         // the await.

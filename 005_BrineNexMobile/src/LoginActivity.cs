@@ -307,7 +307,7 @@ namespace BrineNex.Mobile
                                 // Home data is preloaded before the home screen starts, and the
                                 // wait dialog stays up meanwhile.
                                 await HomeActivity.PreInitialize(workflowResult.GatewayId);
-                                HomeActivity.StartMe((Activity) this, workflowResult.GatewayId);
+                                HomeActivity.StartMe((Android.App.Activity) this, workflowResult.GatewayId);
 
                                 break;
 
@@ -330,13 +330,13 @@ namespace BrineNex.Mobile
 						// Any other failure shows a generic message and is forwarded to the
 						// application's unhandled exception handler.
 						MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.LoginActivity_GenericError), null);
-                        MyApplication.SignalUnhandledException(new UnhandledException(LoginWorkflow._, ex));
+                        MyApplication.SignalUnhandledException(new UnhandledException(LoginWorkflow._ as IDiagnosableObject, ex));
                     }
                 }
             }
         }
 
-        public static void StartMe(Activity context)
+        public static void StartMe(Android.App.Activity context)
         {
             Check.That<PreCondition>().WithId("191010105436").IsNotNull(context);
 

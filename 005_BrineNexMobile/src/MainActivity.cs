@@ -152,7 +152,7 @@ namespace BrineNex.Mobile
 			m_pager.PageSelected += _Handle_Pager_PageSelected;
 
 			// Set instances of activity+fragment for events
-			FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
+			var transaction = SupportFragmentManager.BeginTransaction();
 
 			// The cleanup callback removes this activity's old handlers from a fragment that may
 			// survive recreation, so the handlers attached below are never added twice.
@@ -387,7 +387,7 @@ namespace BrineNex.Mobile
 		{
 			// The bundle is stored by page type and used once when that page is next started.
 			m_pageBundles[typeof(TPage)] = extras;
-			m_pager.SetCurrentItem<TPage>(animate: true);
+			m_pager.SetCurrentItem<TPage>(smoothScroll: true);
 		}
 
 		public Android.Support.V4.App.Fragment CurrentPage()

@@ -92,11 +92,11 @@ namespace BrineNex.Mobile
             m_modeImageMap.Clear();
             // Invalid shares the winter drawable, so SetMode can always find a background for the
             // mode button.
-            m_modeImageMap.Add(EnumHelper<ePlantMode>.Invalid, Resources.GetDrawable(Resources.GetIdentifier("rb_winter_button", "drawable", this.PackageName)));
-            m_modeImageMap.Add(ePlantMode.Winter, Resources.GetDrawable(Resources.GetIdentifier("rb_winter_button", "drawable", this.PackageName)));
-            m_modeImageMap.Add(ePlantMode.Summer, Resources.GetDrawable(Resources.GetIdentifier("rb_summer_button", "drawable", this.PackageName)));
-            m_modeImageMap.Add(ePlantMode.Heating, Resources.GetDrawable(Resources.GetIdentifier("rb_heating_button", "drawable", this.PackageName)));
-            m_modeImageMap.Add(ePlantMode.Cooling, Resources.GetDrawable(Resources.GetIdentifier("rb_cooling_button", "drawable", this.PackageName)));
+            m_modeImageMap.Add(EnumHelper<ePlantMode>.Invalid, Resources.GetDrawable(Resources.GetIdentifier("rb_winter_button", "drawable", Activity.PackageName)));
+            m_modeImageMap.Add(ePlantMode.Winter, Resources.GetDrawable(Resources.GetIdentifier("rb_winter_button", "drawable", Activity.PackageName)));
+            m_modeImageMap.Add(ePlantMode.Summer, Resources.GetDrawable(Resources.GetIdentifier("rb_summer_button", "drawable", Activity.PackageName)));
+            m_modeImageMap.Add(ePlantMode.Heating, Resources.GetDrawable(Resources.GetIdentifier("rb_heating_button", "drawable", Activity.PackageName)));
+            m_modeImageMap.Add(ePlantMode.Cooling, Resources.GetDrawable(Resources.GetIdentifier("rb_cooling_button", "drawable", Activity.PackageName)));
 
             m_iconTemperature = m_view.FindViewById<ImageView>(Resource.Id.iconTemperature);
             // Text box to hold outside temperature

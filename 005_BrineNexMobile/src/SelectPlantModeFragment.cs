@@ -82,7 +82,7 @@ namespace BrineNex.Mobile
             var plantData = m_database.Value.PlantData.Get(this.GatewayId);
             var plantMode = plantData.PlantMode;
 
-            var options = plantMode.AllowedOptions.ToHashSet();
+            var options = System.Linq.Enumerable.ToHashSet(plantMode.AllowedOptions);
 
             foreach (var kvp in m_modeMap)
             {

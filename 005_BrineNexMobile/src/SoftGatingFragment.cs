@@ -58,7 +58,7 @@ namespace BrineNex.Mobile
             var brand = EnumMapper.Map(AppSettings.Value.Brand).To<eBrandDTO>(false);
             var mobileDeviceInfo = MobileDeviceInfo.Value;
             var appInfo = AppInfo.Value;
-            var result = await MobileAppProxy.Value.AppRatingSendSoftGating(AppState.Value.AuthToken, appInfo.Version, brand, eMobileOperatingSystemDTO.Android, mobileDeviceInfo.OperatingSystemVersion, mobileDeviceInfo.Manufacturer, mobileDeviceInfo.Model, SystemCulture.Current.Name, m_correlationId, like, review);
+            var result = await MobileAppProxy.Value.AppRatingSendSoftGating(AppState.Value.AuthToken, appInfo.Version, brand, eMobileOperatingSystemDTO.Android, mobileDeviceInfo.OperatingSystemVersion, mobileDeviceInfo.Manufacturer, mobileDeviceInfo.Model, SystemCulture.Current.Name, m_correlationId, like, review, System.Threading.CancellationToken.None);
             return result.Success;
         }
 

@@ -68,7 +68,7 @@ namespace BrineNex.Mobile
             {
                 // The activity itself is the property-changed listener, so model changes come back
                 // through OnPropertyChanged.
-                m_bindingList = m_viewModel.BindingList(this)
+                (m_bindingList = m_viewModel.BindingList(this))
                     .Binding(x => x.IsCovIconVisible)
                     .ToUIElement(x =>
                     {

@@ -245,7 +245,7 @@ namespace BrineNex.Mobile
                     // only after the server accepts the change.
                     oldUserData = dataItem.CloneMe();
                     oldUserData.Value = set.Value;
-                    zoneServiceResult = await self.DataItemService.Value.SetItems(self.AppState.Value.AuthToken, self.AppState.Value.CurrentGatewayId, new List<SetDataItem> { set });
+                    zoneServiceResult = await self.DataItemService.Value.SetItems(self.AppState.Value.AuthToken, self.AppState.Value.CurrentGatewayId, new List<SetDataItem> { set }, System.Threading.CancellationToken.None);
                     if (zoneServiceResult.Success)
                         self.Database.Value.DataItems.AddOrUpdate(oldUserData);
                     oldUserData = null;
@@ -331,7 +331,7 @@ namespace BrineNex.Mobile
                 });
             }
             else {
-                var options = _State.NameOptions.Select((x, index) => new RadioButtonActivity.Item(index, x)).ToList();
+                var options = _State.NameOptions.Select((x, index) => new RadioButtonActivity.Item(index, x, null)).ToList();
                 var changeWarmingTime = RadioButtonActivity.BuildIntent(this, zoneName, Resources.GetString(Resource.String.WgControllerZoneName), options, _State.NameOptions.IndexOf(zoneName), true, "zone-name-");
                 this.MyStartActivityForResult(changeWarmingTime, async (result, output, self) => {
                     // A result of -1 means nothing was picked, for example when the picker was

@@ -728,6 +728,17 @@ namespace BrineNex.Mobile.Infrastructure
             startMain.AddFlags(ActivityFlags.NewTask);
             StartActivity(startMain);
         }
+
+        /// <summary>
+        /// Back to the sign-in screen with an empty back stack (as LegacyFragmentActivityBase does).
+        /// </summary>
+        protected void _BackToLogin()
+        {
+            var intent = new Intent(this, typeof(LoginActivity));
+            intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
+            StartActivity(intent);
+            Finish();
+        }
         #endregion
 
         #region Implementation of IDatabaseProvider
