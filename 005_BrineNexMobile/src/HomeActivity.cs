@@ -501,11 +501,11 @@ namespace BrineNex.Mobile
                     {
                         Log.Debug("SYVONO_NET", "OnStart landing " + launchLanding);
                         var route = DroidRouterMapping.GoTo(this, this.AppState.Value, AppSettings.Value, Database.Value, launchLanding, launchGatewayId, launchUrl);
-                        if (route.isHandled)
+                        if (route.Item2)
                         {
                             Log.Debug("SYVONO_NET", "isHandled");
                             LoadingActivity.ShowOrHide(this, false);
-                            this.RunOnUiThread(() => { route.route(); });
+                            this.RunOnUiThread(() => { route.Item1(); });
                         }
                     }
                 }

@@ -409,7 +409,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
                 {
                     // The dialog returns its result in its arguments as a number of minutes.
-                    var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                    var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                     m_viewModel.SetFireplace.Execute(expiresOn);
                     // DB listening resumes only 200 ms after the command is issued.
                     await Task.Delay(200);
@@ -458,7 +458,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
             {
                 m_handlingFireplace = false;
-                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                 m_viewModel.SetFireplace.Execute(expiresOn);
                 await Task.Delay(200);
                 m_viewModel.StartListeningDbEvents();
@@ -698,7 +698,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
             {
                 m_handlingProposedDeroga = false;
-                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                 // The proposed temperature is copied to DesiredTemp before SetDeroga runs, with
                 // the duration chosen in the dialog.
                 m_viewModel.DesiredTemp.Value = m_viewModel.ProposedZoneDeroga.Value.Temperature;

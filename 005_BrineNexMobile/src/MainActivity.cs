@@ -125,7 +125,7 @@ namespace BrineNex.Mobile
 			// Evaluated before the pager is built, because the shouldAddPage predicate reads this
 			// flag and the charts page is left out when the app is for Galileo or the plant has a
 			// conventional boiler.
-			m_hideCharts = AppState.Value.IsGalileo || Database.Plants.Get(AppState.Value.CurrentGatewayId).HasConventionalBoiler;
+			m_hideCharts = AppState.Value.IsGalileo || Database.PlantFeatures.Get(AppState.Value.CurrentGatewayId).HasConventionalBoiler;
 
 			// Get our view pager
 			m_pager = FindViewById<MyViewPager>(Resource.Id.pager);
@@ -499,10 +499,10 @@ namespace BrineNex.Mobile
 			var builder = new StringBuilder(operation.ToString());
 			builder.Append(" failed");
 
-			if (!operation.Result.FailureReason.IsNullOrBlank(inlineWhiteSpace: true))
+			if (!operation.Result.FailureId.IsNullOrBlank(inlineWhiteSpace: true))
 			{
 				builder.Append(": ");
-				builder.Append(operation.Result.FailureReason);
+				builder.Append(operation.Result.FailureId);
 			}
 
 			return builder.ToString();

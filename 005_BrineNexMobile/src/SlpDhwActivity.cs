@@ -123,7 +123,7 @@ namespace BrineNex.Mobile
 
 		private void _IsLoading(bool value)
 		{
-			this.ShowOrHide(value, m_bindingList);
+			LoadingActivity.ShowOrHide(this, value, m_bindingList);
 		}
 
 		#endregion VISTA

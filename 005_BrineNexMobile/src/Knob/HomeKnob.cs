@@ -8,6 +8,7 @@ using Android.Views;
 
 using BrineNex.Mobile.Presentation.DroidViewStates;
 using UtilsLite;
+using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
