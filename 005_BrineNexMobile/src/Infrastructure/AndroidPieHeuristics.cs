@@ -1,13 +1,12 @@
 using Android.Net;
 using System;
+using UtilsLite;
 using UtilsLite.Droid;
 using UtilsLite.Droid.RuntimePermissions;
 using UtilsLite.Patterns;
 using BrineNex.Mobile.WiFiConfiguration;
 using UtilsLite.Diagnostics;
 using BrineNex.Mobile.Bridge.WiFiConfiguration;
-using UtilsLite.Patterns.Injectable;
-using BrineNex.Mobile.WiFiConfiguration.IoC;
 using Android.App;
 using Android.Locations;
 using Android.Net.Wifi;
