@@ -674,7 +674,7 @@ namespace BrineNex.Mobile
         {
             foreach (var fragmentPair in m_adapter.GetAllFragments())
             {
-                if (fragmentPair.Index == position)
+                if (fragmentPair.Position == position)
                 {
                     _State.ActiveTabIndex = position;
                     (fragmentPair.Fragment as ITabContent)?.Activate();

@@ -499,7 +499,7 @@ namespace BrineNex.Mobile
 			var builder = new StringBuilder(operation.ToString());
 			builder.Append(" failed");
 
-			if (!operation.Result.FailureId.IsNullOrBlank(inlineWhiteSpace: true))
+			if (!operation.Result.FailureId.IsNullOrBlank(trim: true))
 			{
 				builder.Append(": ");
 				builder.Append(operation.Result.FailureId);

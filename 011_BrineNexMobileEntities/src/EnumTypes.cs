@@ -219,6 +219,7 @@ namespace BrineNex.Mobile.Entities
         Singapore = 43,
         Indonesia = 44,
         Slovenia = 45,
+        France2 = 46,
     }
 
     /// <summary>

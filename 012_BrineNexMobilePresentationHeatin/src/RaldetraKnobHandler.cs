@@ -28,5 +28,5 @@ namespace BrineNex.Mobile.Presentation.Heating {
     /// <summary>
     /// What the knob handler shows in its centre.
     /// </summary>
-    public enum KnobHandlerState { None, Arrow, Text, OffsetText, Center = 4, Disabled = 5, Squared = 6, }
+    public enum KnobHandlerState { None, Arrow, Text, OffsetText, Center = 4, Disabled = 5, Squared = 6, CoolTemperature = 7, Temperature = 8, }
 }

@@ -85,6 +85,11 @@ namespace BrineNex.Mobile.Presentation.Heating
       Reduced = 7,
       Comfort = 8,
       Auto = 9,
+      DhwOff = 10,
+      Holiday = 11,
+      NoTimedProg = 12,
+      SummerOn = 13,
+      ZoneHoliday = 14,
     }
 
     public readonly Injectable<IZoneSummaryTextProvider> TextProvider = new Injectable<IZoneSummaryTextProvider>();
