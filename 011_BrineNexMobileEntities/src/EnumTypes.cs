@@ -1615,23 +1615,6 @@ namespace BrineNex.Mobile.Entities
     }
 
     /// <summary>
-    /// The brand the app is built for; the first members follow eBrandDTO.
-    /// </summary>
-    public enum eBrand
-    {
-        NONE = 0,
-        MIVIREL,
-        SYVONO,
-        RENTAVIA,
-        VELVORO,
-        MELDAREX,
-        STAR,
-        Nice,
-        Talnodor,
-        OSA4
-    }
-
-    /// <summary>
     /// How the app asks the user for a review: not at all, through the store's own dialog, or
     /// through the app's soft gating first.
     /// </summary>
