@@ -14,7 +14,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
 using AndroidX.Fragment.App;
-using BrineNex.Common.UnitOfMeasures.Portable;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Infrastructure;
@@ -23,7 +22,6 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Presentation.Heating.Tariffs;
 using BrineNex.Mobile.Presentation.Tutorials;
 using NotBlockingErrorDialogFragment = BrineNex.Mobile.NotBlockingErrorDialogFragment;
 using UtilsLite;
@@ -33,15 +31,11 @@ using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.WiFiConfiguration.Portable.Survey;
 using BrineNex.Mobile.Entities.Dtos;
 using Google.Android.Material.Tabs;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Annotation;
-using static BrineNex.Mobile.WiFiConfiguration.Portable.Survey.CustomLogActivity;
-using BrineNex.Mobile.Presentation.Heating.Fragment;
-using static BrineNex.Mobile.StatusOverride;
 
 namespace BrineNex.Mobile
 {
@@ -316,7 +310,7 @@ namespace BrineNex.Mobile
         /// </summary>
         private async Task UpdateZoneNames()
         {
-            await ZoneService.Value.NameOptions(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, AppEnvironment.Value.SystemCulture);
+            await ZoneService.Value.NameOptions(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, AppEnvironment.Value.SystemCulture, CancellationToken.None);
             var features = Database.Value.PlantFeatures.GetOrDefault(AppState.Value.CurrentGatewayId);
             m_zones = Database.Value.Zones.Where(AppState.Value.CurrentGatewayId)
                 .Where(x => !features.HasVirtualZones || !x.IsHidden)
@@ -507,11 +501,11 @@ namespace BrineNex.Mobile
                     {
                         Log.Debug("SYVONO_NET", "OnStart landing " + launchLanding);
                         var route = DroidRouterMapping.GoTo(this, this.AppState.Value, AppSettings.Value, Database.Value, launchLanding, launchGatewayId, launchUrl);
-                        if (route.isHandled)
+                        if (route.Item2)
                         {
                             Log.Debug("SYVONO_NET", "isHandled");
                             LoadingActivity.ShowOrHide(this, false);
-                            this.RunOnUiThread(() => { route.route(); });
+                            this.RunOnUiThread(() => { route.Item1(); });
                         }
                     }
                 }
@@ -680,7 +674,7 @@ namespace BrineNex.Mobile
         {
             foreach (var fragmentPair in m_adapter.GetAllFragments())
             {
-                if (fragmentPair.Index == position)
+                if (fragmentPair.Position == position)
                 {
                     _State.ActiveTabIndex = position;
                     (fragmentPair.Fragment as ITabContent)?.Activate();

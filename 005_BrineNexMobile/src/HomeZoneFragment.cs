@@ -8,30 +8,20 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.SwipeRefreshLayout.Widget;
-using BrineNex.Common.Portable;
-using BrineNex.Common.UnitOfMeasures.Portable;
 using BrineNex.Mobile.Bridge;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Helpers;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Heating;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Infrastructure.ApplicationState;
 using BrineNex.Mobile.Knob;
 using BrineNex.Mobile.Presentation.Heating;
-using BrineNex.Mobile.SQLiteRepos;
 using BrineNex.Mobile.TimeProgramming;
-using BrineNex.Mobile.Ui;
 using UtilsLite;
-using UtilsLite.Android.BroadcastReceivers;
-using UtilsLite.Android.Db;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;
-using UtilsLite.Infrastructure;
 using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile
@@ -457,7 +447,7 @@ namespace BrineNex.Mobile
 
             // The dialog below dereferences the until-value. The check records the id if it is
             // null.
-            Check.That().WithId("191016110838").IsNotNull(m_viewModel.ZoneDerogaUntil.Value);
+            Check.That<Assertion>().WithId("191016110838").IsNotNull(m_viewModel.ZoneDerogaUntil.Value);
 
             var selection = m_viewModel.ZoneDerogaUntil.Value;
             var title = Resources.GetString(Resource.String.deroga_dialog_title);
@@ -542,7 +532,7 @@ namespace BrineNex.Mobile
             
             // The eco icon sits at the recommended comfort temperature for the current measurement
             // system, mapped onto the dial's percentage scale.
-            var defaultComfortTemperature = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp(m_viewModel.MeasurementSystem));
+            var defaultComfortTemperature = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp);
             var defaultComfortTemperaturePercent = m_viewModel.TemperatureToPercentage(defaultComfortTemperature); 
             HomeKnobIcon.SetEcoIconPosition(defaultComfortTemperaturePercent);
             HomeKnob.SetTemperatureLabel(m_viewModel.RangeTemp.Value.UpperBound + "°");

@@ -179,7 +179,7 @@ namespace BrineNex.Mobile
                     }
                     _State.NameOptions = null;
                 }
-                catch (InternetUnreachableException) {
+                catch (Communications.InternetUnreachableException) {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.MsgNoWiFi), null);
                 }
             }
@@ -245,7 +245,7 @@ namespace BrineNex.Mobile
                     // only after the server accepts the change.
                     oldUserData = dataItem.CloneMe();
                     oldUserData.Value = set.Value;
-                    zoneServiceResult = await self.DataItemService.Value.SetItems(self.AppState.Value.AuthToken, self.AppState.Value.CurrentGatewayId, new List<SetDataItem> { set });
+                    zoneServiceResult = await self.DataItemService.Value.SetItems(self.AppState.Value.AuthToken, self.AppState.Value.CurrentGatewayId, new List<SetDataItem> { set }, System.Threading.CancellationToken.None);
                     if (zoneServiceResult.Success)
                         self.Database.Value.DataItems.AddOrUpdate(oldUserData);
                     oldUserData = null;
@@ -270,7 +270,7 @@ namespace BrineNex.Mobile
                 self.RunOnUiThread(() => LoadingActivity.ShowOrHide(self, false));
                 zone = null;
             }
-            catch (InternetUnreachableException) {
+            catch (Communications.InternetUnreachableException) {
                 self.MessageBox.Value.ShowInfo(self, self.Resources.GetString(Resource.String.MsgNoWiFi), null);
                 self.RunOnUiThread(() => LoadingActivity.ShowOrHide(self, false));
             }
@@ -331,7 +331,7 @@ namespace BrineNex.Mobile
                 });
             }
             else {
-                var options = _State.NameOptions.Select((x, index) => new RadioButtonActivity.Item(index, x)).ToList();
+                var options = _State.NameOptions.Select((x, index) => new RadioButtonActivity.Item(index, x, null)).ToList();
                 var changeWarmingTime = RadioButtonActivity.BuildIntent(this, zoneName, Resources.GetString(Resource.String.WgControllerZoneName), options, _State.NameOptions.IndexOf(zoneName), true, "zone-name-");
                 this.MyStartActivityForResult(changeWarmingTime, async (result, output, self) => {
                     // A result of -1 means nothing was picked, for example when the picker was
