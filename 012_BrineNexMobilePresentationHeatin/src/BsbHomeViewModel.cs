@@ -13,7 +13,6 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.Resources;
 using BrineNex.Mobile.Presentation.Tutorials;
 using SQLite.Repos;
 using UtilsLite;
@@ -543,7 +542,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // exactly equals the recommended metric comfort temperature.
             if (!IsCoolingActive && !IsHoliday)
             {
-                isEco = DesiredTemp.Value == (decimal) AppSettings.Value.RecommendedComfortTemp(eMeasurementSystem.Metric);
+                isEco = DesiredTemp.Value == (decimal) AppSettings.Value.RecommendedComfortTemp;
             }
 
             IsEco.Value = isEco;
@@ -576,7 +575,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The plant mode is always set to Auto here. The FanHeating and FanCooling icons
             // require Heating, Winter, Cooling or CoolingFixed, so after a refresh the icon can
             // only be Flame or None.
-            PlantMode.Value = ePlantMode.Auto;
+            PlantMode.Value = ePlantMode.Summer;
             HasBoiler.Value = features.HasBoiler;
             CascadeSys.Value = features.IsCascadeSystem;
             HybridSys.Value = features.IsHybridSystem;
@@ -602,7 +601,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
-            var dataItems = PlantFeaturesHelper.BsbRequestableItems(features).ToHashSet();
+            var dataItems = Enumerable.ToHashSet(PlantFeaturesHelper.BsbRequestableItems(features));
 
             // Keeps the fixed list order but drops items the plant's features cannot request.
             return fn().Where(x => dataItems.Contains(x));
@@ -947,12 +946,12 @@ namespace BrineNex.Mobile.Presentation.Heating
                 return FanFlameIconEnum.Flame;
             }
 
-            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.Heating || arg.PlantMode == ePlantMode.Winter) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
+            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.HeatingOnly || arg.PlantMode == ePlantMode.Winter) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
             {
                 return FanFlameIconEnum.FanHeating;
             }
 
-            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.Cooling || arg.PlantMode == ePlantMode.CoolingFixed) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
+            if (arg.IsHeatingPumpOn && (arg.PlantMode == ePlantMode.Cooling || arg.PlantMode == ePlantMode.CoolingOnly) && (arg.HpSys || arg.HybridSys || arg.HpCascadeSys))
             {
                 return FanFlameIconEnum.FanCooling;
             }
@@ -1012,7 +1011,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             // The value goes to the setpoint of the current fixed mode only. In Program or Off
             // nothing is queued, but the dirty flag is still cleared.
-            var valToSend = e.Evt.Value;
+            var valToSend = e.Args.Value;
 
             if (IsZoneComfort.Value)
             {
@@ -1054,7 +1053,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             IsHoliday.Value = false;
             IsHeatingPumpOn.Value = false;
             IsFlameOn.Value = false;
-            PlantMode.Value = ePlantMode.Auto;
+            PlantMode.Value = ePlantMode.Summer;
             HasBoiler.Value = false;
             CascadeSys.Value = false;
             HybridSys.Value = false;

@@ -140,7 +140,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             MeasurementSystem = Database._.Plants.Get(AppState._.CurrentGatewayId).MeasurementSystem;
 
-            var appRange = AppSettings._.DhwTempRange(MeasurementSystem);
+            var appRange = AppSettings._.DhwTempRange;
             // This is the outer bound for all three sliders; each device-reported range is later
             // intersected with it.
             m_dhwTempRange = new Range<decimal>((decimal)appRange.LowerBound, (decimal)appRange.UpperBound);
@@ -211,7 +211,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             var features = Database._.PlantFeatures.Get(appState.CurrentGatewayId);
             // AlwaysExpired forces a fetch from the device, whatever the cache holds. The plant
             // time program is never reloaded from this screen.
-            var operation = new ReloadDhwDataAsyncOperation(appState, CacheExpirationPolicy.AlwaysExpired, _DataItems(features), hasDhwTimeProg: features.IsDhwProgSupported.ValueOrDefault(), hasPlantTimeProg: false);
+            var operation = new ReloadDhwDataAsyncOperation(appState, CacheExpirationPolicy.AlwaysExpired, _DataItems(features), requestDhwTimeProg: features.IsDhwProgSupported.ValueOrDefault());
 
             OperationQueue._.Enqueue(operation);
 
@@ -238,9 +238,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 {
                     // Backgound thread
 
-                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate());
-                },
-                removeOnComplete: false, onCompleteOnMainThread: true, removeOnFailure: true), op =>
+                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None);
+                }), op =>
                 {
                     // Main thread
 
@@ -264,9 +263,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                 {
                     // Backgound thread
 
-                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate());
-                },
-                removeOnComplete: false, onCompleteOnMainThread: true, removeOnFailure: true), op =>
+                    return DataItemService._.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None);
+                }), op =>
                 {
                     // Main thread
 
@@ -285,15 +283,15 @@ namespace BrineNex.Mobile.Presentation.Heating
             // and leaves DhwMode dirty.
             switch ((eDhwMode)DhwMode.Value)
             {
-                case eDhwMode.eProgrammed:
+                case eDhwMode.TimeBased:
                     OperationQueue._.Enqueue(new SetDhwAutomaticAsyncOperation(appState), OnComplete);
                     break;
 
-                case eDhwMode.eManual:
+                case eDhwMode.AlwaysActive:
                     OperationQueue._.Enqueue(new SetDhwManualAsyncOperation(appState), OnComplete);
                     break;
 
-                case eDhwMode.eGreen:
+                case eDhwMode.Green:
                     OperationQueue._.Enqueue(new SetDhwGreenAsyncOperation(appState), OnComplete);
                     break;
             }
@@ -335,9 +333,9 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             // Without DHW program support, only the manual setpoint exists, so it is sent whatever
             // the selected mode.
-            if (DhwMode.Value == (int)eDhwMode.eManual || !features.IsDhwProgSupported.ValueOrDefault())
+            if (DhwMode.Value == (int)eDhwMode.AlwaysActive || !features.IsDhwProgSupported.ValueOrDefault())
             {
-                var opManual = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.eManual, Manual.Value);
+                var opManual = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.Manual, Manual.Value, null);
 
                 // The dirty flag is cleared on completion without checking success, unlike the
                 // mode, boost and tank charge saves.
@@ -348,7 +346,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 return;
             }
 
-            var opAutomatic = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.eAutomatic, Comfort.Value, Reduced.Value);
+            var opAutomatic = new SetDhwTemperatureAsyncOperation(appState, SetDhwTemperatureAsyncOperation.eTempKind.TimeProg, Comfort.Value, Reduced.Value);
 
             OperationQueue._.Enqueue(opAutomatic, op =>
             {
@@ -436,20 +434,20 @@ namespace BrineNex.Mobile.Presentation.Heating
                 // through to the defaults: manual enabled, automatic and reduced disabled.
                 switch (dhwMode)
                 {
-                    case eDhwMode.eProgrammed:
+                    case eDhwMode.TimeBased:
 
                         manualModeEnabled = false;
                         automaticModeEnabled = true;
                         reducedEnabled = true;
                         break;
 
-                    case eDhwMode.eEco:
+                    case eDhwMode.HcHp:
 
                         manualModeEnabled = false;
                         automaticModeEnabled = true;
                         break;
 
-                    case eDhwMode.eOff:
+                    case eDhwMode.Disabled:
 
                         manualModeEnabled = false;
                         automaticModeEnabled = true;
@@ -465,14 +463,14 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
                         break;
 
-                    case eDhwMode.eManual:
-                    case eDhwMode.eInvalid:
+                    case eDhwMode.AlwaysActive:
+                    default:
                         break;
                 }
 
                 // Display slider that matches device's mode setting
 
-                var isManual = dhwMode == eDhwMode.eManual || dhwMode == eDhwMode.eGreen || dhwMode == eDhwMode.eInvalid || EnumUtils.IsInvalid(dhwMode);
+                var isManual = dhwMode == eDhwMode.AlwaysActive || dhwMode == eDhwMode.Green || dhwMode == EnumHelper<eDhwMode>.Invalid || EnumUtils.IsInvalid(dhwMode);
 
                 Manual.IsVisible.Value = isManual;
                 Comfort.IsVisible.Value = !isManual && automaticModeEnabled;
@@ -535,16 +533,16 @@ namespace BrineNex.Mobile.Presentation.Heating
                         // are removed from the selectable options but can still be shown through
                         // AccordionMode.
                         DhwModeOptions.Value = new CompareableList<int, string>(
-                            options.Where(x => x.Key != (int)eDhwMode.eInvalid)
-                                    .Where(x => x.Key != (int)eDhwMode.eEco)
-                                    .Where(x => x.Key != (int)eDhwMode.eOff));
+                            options.Where(x => x.Key != (int)EnumHelper<eDhwMode>.Invalid)
+                                    .Where(x => x.Key != (int)eDhwMode.HcHp)
+                                    .Where(x => x.Key != (int)eDhwMode.Disabled));
 
                         // A pending user mode choice is kept until SaveMode succeeds or the dirty
                         // flags are reset.
                         if (!DhwMode.IsDirty)
                         {
                             DhwMode.Value = (int)dataItem.Value;
-                            DhwMode.ResetDirty(silent: false);
+                            DhwMode.ResetDirty(withoutPulse: false);
                         }
                         DhwMode.IsVisible.Value = true;
 
@@ -569,7 +567,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
 
                         Manual.Value = dataItem.Value;
-                        Manual.ResetDirty(silent: false);
+                        Manual.ResetDirty(withoutPulse: false);
 
                         continue;
 
@@ -587,7 +585,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
 
                         Comfort.Value = dataItem.Value;
-                        Comfort.ResetDirty(silent: false);
+                        Comfort.ResetDirty(withoutPulse: false);
 
                         continue;
 
@@ -605,7 +603,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         }
 
                         Reduced.Value = dataItem.Value;
-                        Reduced.ResetDirty(silent: false);
+                        Reduced.ResetDirty(withoutPulse: false);
 
                         continue;
 
@@ -635,12 +633,12 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
 
             // we update MWD state on this VM when the value is likely to change: when the mode is set to weekly plan
-            if (DhwMode.Value == (int)eDhwMode.eProgrammed)
+            if (DhwMode.Value == (int)eDhwMode.TimeBased)
             {
                 var dh = plant.LocalTime(Clock._);
-                var weeklyPlan = Database._.TimeProgs.GetOrDefault(features.GatewayId, eProgId.eDhw).WeeklyPlan;
+                var weeklyPlan = Database._.TimeProgs.GetOrDefault(features.GatewayId, eProgId.Dhw).WeeklyPlan;
 
-                if (weeklyPlan.Mode == eTimeProgMode.eOneDay)
+                if (weeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     // In one-day mode the plan only reports a temperature id, so id 0 maps to the
                     // Reduced setpoint and any other id to Comfort.
