@@ -116,7 +116,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                     // than leaving the views as they were.
                     switch (x)
                     {
-                        case RaldetraDiagnosticsViewModelBase.eState.na:
+                        case RaldetraDiagnosticsViewModelBase.eState.Idle:
                             ProgressBar1.VisibleOrGone(false);
                             ScrollView.VisibleOrGone(false);
                             TxtMessage.VisibleOrGone(false);
@@ -134,7 +134,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                             TxtMessage.VisibleOrGone(false);
                             break;
 
-                        case RaldetraDiagnosticsViewModelBase.eState.MessageOnly:
+                        case RaldetraDiagnosticsViewModelBase.eState.Error:
                             ProgressBar1.VisibleOrGone(false);
                             ScrollView.VisibleOrGone(false);
                             TxtMessage.VisibleOrGone(true);
@@ -275,7 +275,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                 {
                     fragment.SetValue(string.Empty);
                 }
-            }));
+            }, null));
 
             // Each line is shown or hidden separately from its value. Hidden lines collapse (gone)
             // rather than keeping their space.
@@ -285,7 +285,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                 if (fragment == null) return;
 
                 fragment.VisibleOrGone(x);
-            }));
+            }, null));
 
             // Label changes are passed to SetUnit, so this binding fills the unit part of the line
             // rather than its caption.
@@ -302,7 +302,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                 {
                     fragment.SetUnit(string.Empty);
                 }
-            }));
+            }, null));
 
             // The index moves forward only after all three closures have captured the tag, so all
             // three closures share the same line.

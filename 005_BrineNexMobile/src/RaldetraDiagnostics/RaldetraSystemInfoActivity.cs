@@ -42,13 +42,13 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
 
             // Line 0 carries the boiler type and a fixed device-suffix prompt; its label binding
             // never overwrites that prompt.
-            _SafeAddFragment(RaldetraDiagnosticsLineFragment.NewInstance(Resources.GetText(Resource.String.lb_Device_SUFFIX), false), k_lineTag + 0, fTrans);
+            _SafeAddFragment(RaldetraDiagnosticsLineFragment.NewInstance(Resources.GetText(Resource.String.lb_Device_SUFFIX), false), k_lineTag + 0, fTrans, Resource.Id.lineGroup);
 
             // Twelve empty lines are prepared for Device1 to Device12; a Device property numbered
             // higher has no fragment and its updates are dropped.
             for (int i = 0; i < 12; ++i)
             {
-                _SafeAddFragment(RaldetraDiagnosticsLineFragment.NewInstance(String.Empty, false), k_lineTag + (i + 1), fTrans);
+                _SafeAddFragment(RaldetraDiagnosticsLineFragment.NewInstance(String.Empty, false), k_lineTag + (i + 1), fTrans, Resource.Id.lineGroup);
             }
 
             // All lines are added in one transaction before the bindings are created, so the tag
@@ -64,22 +64,22 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                 x => {
                     switch (x)
                     {
-                        case RaldetraDiagnosticsViewModelBase.eState.Init:
+                        case RaldetraDiagnosticsViewModelBase.eState.Idle:
                             ProgressBar1.VisibleOrGone(false);
                             ScrollView.VisibleOrGone(false);
                             TxtMessage.VisibleOrGone(false);
                             break;
-                        case RaldetraDiagnosticsViewModelBase.eState.Getting:
+                        case RaldetraDiagnosticsViewModelBase.eState.Loading:
                             ProgressBar1.VisibleOrGone(true);
                             ScrollView.VisibleOrGone(false);
                             TxtMessage.VisibleOrGone(false);
                             break;
-                        case RaldetraDiagnosticsViewModelBase.eState.OK:
+                        case RaldetraDiagnosticsViewModelBase.eState.Loaded:
                             ProgressBar1.VisibleOrGone(false);
                             ScrollView.VisibleOrGone(true);
                             TxtMessage.VisibleOrGone(false);
                             break;
-                        case RaldetraDiagnosticsViewModelBase.eState.Retry:
+                        case RaldetraDiagnosticsViewModelBase.eState.Error:
                             ProgressBar1.VisibleOrGone(false);
                             ScrollView.VisibleOrGone(false);
                             TxtMessage.VisibleOrGone(true);

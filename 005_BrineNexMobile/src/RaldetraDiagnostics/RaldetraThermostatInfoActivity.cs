@@ -110,12 +110,12 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
             ScrollView.VisibleOrGone(false);
             TxtMessage.VisibleOrGone(false);
             break;
-          case RaldetraDiagnosticsViewModelBase.eState.Success:
+          case RaldetraDiagnosticsViewModelBase.eState.Loaded:
             ProgressBar1.VisibleOrGone(false);
             ScrollView.VisibleOrGone(true);
             TxtMessage.VisibleOrGone(false);
             break;
-          case RaldetraDiagnosticsViewModelBase.eState.Failure:
+          case RaldetraDiagnosticsViewModelBase.eState.Error:
             ProgressBar1.VisibleOrGone(false);
             ScrollView.VisibleOrGone(false);
             TxtMessage.VisibleOrGone(true);
@@ -213,7 +213,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
         {
           fragment.SetValue(string.Empty);
         }
-      }));
+      }, null));
 
       m_bindingList.Add(new UIBinding<bool>(prop.IsVisible, x =>
       {
@@ -223,7 +223,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
         }
 
         fragment.VisibleOrGone(x);
-      }));
+      }, null));
 
       m_bindingList.Add(new UIBinding<string>(prop.Label, x =>
       {
@@ -240,7 +240,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
         {
           fragment.SetUnit(string.Empty);
         }
-      }));
+      }, null));
 
       // Moves to the next line tag; it must change only here to stay in step with the fragment
       // indices.
