@@ -9,6 +9,41 @@ namespace BrineNex.Mobile
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]    
     public partial class Resource {
         public partial class Layout {
+            public static int ChartsFragmentLayout2 {
+                get {
+                    return 2131509339;
+                }
+            }
+            public static int EnergyConsumpionActivity {
+                get {
+                    return 2131509340;
+                }
+            }
+            public static int RaldetraDiagnosticsSettingLayout {
+                get {
+                    return 2131509341;
+                }
+            }
+            public static int ScheduleTemp {
+                get {
+                    return 2131509342;
+                }
+            }
+            public static int TimeProgHeader {
+                get {
+                    return 2131509343;
+                }
+            }
+            public static int __RaldetraBoilerSettings {
+                get {
+                    return 2131509344;
+                }
+            }
+            public static int __SpinnerItem {
+                get {
+                    return 2131509345;
+                }
+            }
             public static int Layout_DhwInfo {
                 get {
                     return 2131492951;
@@ -1127,6 +1162,136 @@ namespace BrineNex.Mobile
         }
 
         public partial class String {
+            public static int BtnHybridDiagnostics {
+                get {
+                    return 2131902563;
+                }
+            }
+            public static int Btn_HybridSettings {
+                get {
+                    return 2131902564;
+                }
+            }
+            public static int EnergyConsumpionActivity_Title {
+                get {
+                    return 2131902565;
+                }
+            }
+            public static int EnergyConsumption_SubTitle {
+                get {
+                    return 2131902566;
+                }
+            }
+            public static int MenuDiagnoseSetting {
+                get {
+                    return 2131902567;
+                }
+            }
+            public static int String_P5 {
+                get {
+                    return 2131902568;
+                }
+            }
+            public static int antilegionellabstemp_title {
+                get {
+                    return 2131902569;
+                }
+            }
+            public static int antilegionellabstfreq_title {
+                get {
+                    return 2131902570;
+                }
+            }
+            public static int atagsettings_title_ch {
+                get {
+                    return 2131902571;
+                }
+            }
+            public static int changeTemperatures {
+                get {
+                    return 2131902572;
+                }
+            }
+            public static int charts_mode_repartition {
+                get {
+                    return 2131902573;
+                }
+            }
+            public static int charts_mode_scaldabile {
+                get {
+                    return 2131902574;
+                }
+            }
+            public static int charts_mode_thermal_cycles {
+                get {
+                    return 2131902575;
+                }
+            }
+            public static int charts_mode_vsDifference {
+                get {
+                    return 2131902576;
+                }
+            }
+            public static int confortTemperature {
+                get {
+                    return 2131902577;
+                }
+            }
+            public static int goto_setup_caption_confirm {
+                get {
+                    return 2131902578;
+                }
+            }
+            public static int heating_screenTitle_hotWater {
+                get {
+                    return 2131902579;
+                }
+            }
+            public static int message_WaitPlease {
+                get {
+                    return 2131902580;
+                }
+            }
+            public static int message_bullet_info {
+                get {
+                    return 2131902581;
+                }
+            }
+            public static int message_dhwtempprogrammingnotavailable {
+                get {
+                    return 2131902582;
+                }
+            }
+            public static int message_leave {
+                get {
+                    return 2131902583;
+                }
+            }
+            public static int message_stay {
+                get {
+                    return 2131902584;
+                }
+            }
+            public static int reducedTemperature {
+                get {
+                    return 2131902585;
+                }
+            }
+            public static int screentitle_RaldetraBoilerSettings {
+                get {
+                    return 2131902586;
+                }
+            }
+            public static int screentitle_Settings {
+                get {
+                    return 2131902587;
+                }
+            }
+            public static int tempMeasureUnitC {
+                get {
+                    return 2131902588;
+                }
+            }
             public static int MenuDHW {
                 get {
                     return 2131886335;
@@ -7130,6 +7295,441 @@ namespace BrineNex.Mobile
         }
 
         public partial class Id {
+            public static int AntilegionellaFreqLayout {
+                get {
+                    return 2131312644;
+                }
+            }
+            public static int AntilegionellaLayout {
+                get {
+                    return 2131312645;
+                }
+            }
+            public static int AntilegionellaTempLayout {
+                get {
+                    return 2131312646;
+                }
+            }
+            public static int CHMaxSetPointLayout {
+                get {
+                    return 2131312647;
+                }
+            }
+            public static int DHWBoostLayout {
+                get {
+                    return 2131312648;
+                }
+            }
+            public static int DHWModeLayout {
+                get {
+                    return 2131312649;
+                }
+            }
+            public static int DHWSetTempLayout {
+                get {
+                    return 2131312650;
+                }
+            }
+            public static int EnergyConsumption_btnInfo {
+                get {
+                    return 2131312651;
+                }
+            }
+            public static int EnergyConsumption_grpElecCoolingUsage {
+                get {
+                    return 2131312652;
+                }
+            }
+            public static int EnergyConsumption_grpElecHeatingUsage {
+                get {
+                    return 2131312653;
+                }
+            }
+            public static int EnergyConsumption_grpElecWaterUsage {
+                get {
+                    return 2131312654;
+                }
+            }
+            public static int EnergyConsumption_grpGasHeatingUsage {
+                get {
+                    return 2131312655;
+                }
+            }
+            public static int EnergyConsumption_grpGasWaterUsage {
+                get {
+                    return 2131312656;
+                }
+            }
+            public static int EnergyConsumption_txtAboutKm {
+                get {
+                    return 2131312657;
+                }
+            }
+            public static int EnergyConsumption_txtElecCoolingUsageValue {
+                get {
+                    return 2131312658;
+                }
+            }
+            public static int EnergyConsumption_txtElecHeatingUsageValue {
+                get {
+                    return 2131312659;
+                }
+            }
+            public static int EnergyConsumption_txtElecWaterUsageValue {
+                get {
+                    return 2131312660;
+                }
+            }
+            public static int EnergyConsumption_txtGasHeatingUsageValue {
+                get {
+                    return 2131312661;
+                }
+            }
+            public static int EnergyConsumption_txtGasWaterUsageValue {
+                get {
+                    return 2131312662;
+                }
+            }
+            public static int EnergyConsumption_txtKg {
+                get {
+                    return 2131312663;
+                }
+            }
+            public static int EnergyConsumption_txtTitoloPeriodo {
+                get {
+                    return 2131312664;
+                }
+            }
+            public static int GreenModeLayout {
+                get {
+                    return 2131312665;
+                }
+            }
+            public static int HybridModeLayout {
+                get {
+                    return 2131312666;
+                }
+            }
+            public static int QuietModeLayout {
+                get {
+                    return 2131312667;
+                }
+            }
+            public static int TankChargeModeLayout {
+                get {
+                    return 2131312668;
+                }
+            }
+            public static int TimeProgFooter_Cancel {
+                get {
+                    return 2131312669;
+                }
+            }
+            public static int TimeProgFooter_Ok {
+                get {
+                    return 2131312670;
+                }
+            }
+            public static int TxtUnitMeasure {
+                get {
+                    return 2131312671;
+                }
+            }
+            public static int btn_BoilerDiagnostics {
+                get {
+                    return 2131312672;
+                }
+            }
+            public static int btn_GasBoilerSettings {
+                get {
+                    return 2131312673;
+                }
+            }
+            public static int btn_SystemParams {
+                get {
+                    return 2131312674;
+                }
+            }
+            public static int btn_ThermostatInfo {
+                get {
+                    return 2131312675;
+                }
+            }
+            public static int chart_plotview_24_scrollview {
+                get {
+                    return 2131312676;
+                }
+            }
+            public static int chart_plotview_month_scrollview {
+                get {
+                    return 2131312677;
+                }
+            }
+            public static int chart_plotview_week_scrollview {
+                get {
+                    return 2131312678;
+                }
+            }
+            public static int chart_plotview_year_scrollview {
+                get {
+                    return 2131312679;
+                }
+            }
+            public static int chart_progress_bullet0 {
+                get {
+                    return 2131312680;
+                }
+            }
+            public static int chart_progress_bullet1 {
+                get {
+                    return 2131312681;
+                }
+            }
+            public static int chart_progress_bullet2 {
+                get {
+                    return 2131312682;
+                }
+            }
+            public static int chart_progress_bullet3 {
+                get {
+                    return 2131312683;
+                }
+            }
+            public static int charts_details_button {
+                get {
+                    return 2131312684;
+                }
+            }
+            public static int charts_efficiency_radioButton {
+                get {
+                    return 2131312685;
+                }
+            }
+            public static int charts_info_imageView {
+                get {
+                    return 2131312686;
+                }
+            }
+            public static int charts_layout_separatorLine {
+                get {
+                    return 2131312687;
+                }
+            }
+            public static int charts_legend {
+                get {
+                    return 2131312688;
+                }
+            }
+            public static int charts_legend_cooling {
+                get {
+                    return 2131312689;
+                }
+            }
+            public static int charts_maintenance_radioButton {
+                get {
+                    return 2131312690;
+                }
+            }
+            public static int charts_mode_label {
+                get {
+                    return 2131312691;
+                }
+            }
+            public static int charts_mode_selectCombo_spinner {
+                get {
+                    return 2131312692;
+                }
+            }
+            public static int charts_mode_textView {
+                get {
+                    return 2131312693;
+                }
+            }
+            public static int charts_plotViewContainer_2_layout {
+                get {
+                    return 2131312694;
+                }
+            }
+            public static int charts_progress_bullets_layout {
+                get {
+                    return 2131312695;
+                }
+            }
+            public static int plotview24h_leftLabel {
+                get {
+                    return 2131312696;
+                }
+            }
+            public static int plotview24h_maxValue_label {
+                get {
+                    return 2131312697;
+                }
+            }
+            public static int plotview24h_rightLabel {
+                get {
+                    return 2131312698;
+                }
+            }
+            public static int plotviewMonth_leftLabel {
+                get {
+                    return 2131312699;
+                }
+            }
+            public static int plotviewMonth_maxValue_label {
+                get {
+                    return 2131312700;
+                }
+            }
+            public static int plotviewMonth_rightLabel {
+                get {
+                    return 2131312701;
+                }
+            }
+            public static int plotviewWeek_maxValue_label {
+                get {
+                    return 2131312702;
+                }
+            }
+            public static int plotviewYear_leftLabel {
+                get {
+                    return 2131312703;
+                }
+            }
+            public static int plotviewYear_maxValue_label {
+                get {
+                    return 2131312704;
+                }
+            }
+            public static int plotviewYear_rightLabel {
+                get {
+                    return 2131312705;
+                }
+            }
+            public static int plotview_24h {
+                get {
+                    return 2131312706;
+                }
+            }
+            public static int plotview_month {
+                get {
+                    return 2131312707;
+                }
+            }
+            public static int plotview_week {
+                get {
+                    return 2131312708;
+                }
+            }
+            public static int plotview_year {
+                get {
+                    return 2131312709;
+                }
+            }
+            public static int spDhwMode {
+                get {
+                    return 2131312710;
+                }
+            }
+            public static int spHybridMode {
+                get {
+                    return 2131312711;
+                }
+            }
+            public static int spTankChargeMode {
+                get {
+                    return 2131312712;
+                }
+            }
+            public static int switchAntilegionella {
+                get {
+                    return 2131312713;
+                }
+            }
+            public static int switchDhwBoost {
+                get {
+                    return 2131312714;
+                }
+            }
+            public static int switchGreenMode {
+                get {
+                    return 2131312715;
+                }
+            }
+            public static int switchQuietMode {
+                get {
+                    return 2131312716;
+                }
+            }
+            public static int txtAntilegionellaFreqUnit {
+                get {
+                    return 2131312717;
+                }
+            }
+            public static int txtAntilegionellaFreqValue {
+                get {
+                    return 2131312718;
+                }
+            }
+            public static int txtAntilegionellaTempUnit {
+                get {
+                    return 2131312719;
+                }
+            }
+            public static int txtAntilegionellaTempValue {
+                get {
+                    return 2131312720;
+                }
+            }
+            public static int txtChMaxSetPointUnit {
+                get {
+                    return 2131312721;
+                }
+            }
+            public static int txtChMaxSetPointValue {
+                get {
+                    return 2131312722;
+                }
+            }
+            public static int txtDhwBoostPrompt {
+                get {
+                    return 2131312723;
+                }
+            }
+            public static int txtDhwModePrompt {
+                get {
+                    return 2131312724;
+                }
+            }
+            public static int txtDhwSetTempUnit {
+                get {
+                    return 2131312725;
+                }
+            }
+            public static int txtDhwSetTempValue {
+                get {
+                    return 2131312726;
+                }
+            }
+            public static int txtGreenModePrompt {
+                get {
+                    return 2131312727;
+                }
+            }
+            public static int txtHybridModePrompt {
+                get {
+                    return 2131312728;
+                }
+            }
+            public static int txtQuietModePrompt {
+                get {
+                    return 2131312729;
+                }
+            }
+            public static int txtTankChargeModePrompt {
+                get {
+                    return 2131312730;
+                }
+            }
             public static int LytDhwBoost {
                 get {
                     return 2131296930;
@@ -13361,6 +13961,16 @@ namespace BrineNex.Mobile
         }
 
         public partial class Color {
+            public static int bluegrey {
+                get {
+                    return 2131116032;
+                }
+            }
+            public static int red {
+                get {
+                    return 2131116033;
+                }
+            }
             public static int Blu {
                 get {
                     return 2131099648;
@@ -13804,6 +14414,16 @@ namespace BrineNex.Mobile
         }
 
         public partial class Drawable {
+            public static int charts_progress_bullet_disabled {
+                get {
+                    return 2131247106;
+                }
+            }
+            public static int charts_progress_bullet_enabled {
+                get {
+                    return 2131247107;
+                }
+            }
             public static int FlameOff {
                 get {
                     return 2131230720;
@@ -14805,6 +15425,11 @@ namespace BrineNex.Mobile
         }
 
         public partial class Menu {
+            public static int charts_mode_menu {
+                get {
+                    return 2131574882;
+                }
+            }
             public static int actionbar {
                 get {
                     return 2131558400;

@@ -128,7 +128,7 @@ namespace BrineNex.Mobile.Reports {
 
             // Throws if no plant data exists for the current gateway id. Cooling support only
             // controls the legend and separator here.
-            m_coolingSupported = PlantModeHelper.IsCoolingSupported(Database.PlantData.Get(AppState.CurrentGatewayId).PlantMode);
+            m_coolingSupported = PlantModeHelper.IsCoolingSupported(Database.PlantData.Get(AppState.Value.CurrentGatewayId).PlantMode);
             if (m_coolingSupported) {
                 FindViewById<View>(Resource.Id.charts_layout_separatorLine).Visibility = ViewStates.Visible;
                 FindViewById<TextView>(Resource.Id.charts_legend_cooling).Visibility = ViewStates.Visible;
@@ -142,7 +142,7 @@ namespace BrineNex.Mobile.Reports {
 
             _CreatePopUpMenu();
 
-            FontManager.SetTypefaceRecursive(RootView);
+            FontManager.Current.SetTypefaceRecursive(RootView);
             _SetChartVisible();
 
             return RootView;
@@ -182,7 +182,7 @@ namespace BrineNex.Mobile.Reports {
                             Database.Preferences.AddOrUpdate(preference);
                         };
                     var message = Resources.GetString(Resource.String.message_bullet_info);
-                    MessageBox.ShowConfirm(Activity, message, performAfterConfirmOK,
+                    MessageBox.Value.ShowConfirm(Activity, message, performAfterConfirmOK,
                         Resources.GetString(Resource.String.goto_setup_caption_confirm),
                         Resources.GetString(Resource.String.message_leave), Resources.GetString(Resource.String.message_stay),
                         true);
@@ -384,7 +384,7 @@ namespace BrineNex.Mobile.Reports {
 
         void _Handle_ButtonInfo_Click(object sender, EventArgs e) {
             string message = Resources.GetString(Resource.String.message_bullet_info);
-            MessageBox.ShowInfo(Activity, message);
+            MessageBox.Value.ShowInfo(Activity, message);
         }
 
         /// <summary>

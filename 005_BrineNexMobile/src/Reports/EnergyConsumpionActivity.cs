@@ -67,17 +67,17 @@ namespace BrineNex.Mobile.Reports
 
 			FindViewById<ImageView>(Resource.Id.EnergyConsumption_btnInfo).Click += _Handle_ButtonInfo_Click;
 
-			FontManager.SetTypefaceRecursive(FindViewById<View>(Resource.Id.content_area));
+			FontManager.Current.SetTypefaceRecursive(FindViewById<View>(Resource.Id.content_area));
 			// Heat-pump plants hide the gas rows; the electric heating and hot-water rows always
 			// stay visible.
-			var plant = Database.Plants.Get(AppState.CurrentGatewayId);
+			var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
 			if(plant.IsHpSystem)
 			{
 				m_gasHeatingGroup.Visibility = ViewStates.Gone;
 				m_gasDhwGroup.Visibility = ViewStates.Gone;
 			}
 
-			var data = Database.PlantData.Get(AppState.CurrentGatewayId);
+			var data = Database.PlantData.Get(AppState.Value.CurrentGatewayId);
 			// The cooling row is shown only when the plant mode supports cooling.
 			bool isCoolingSupported = PlantModeHelper.IsCoolingSupported(data.PlantMode);
 			m_elecCoolingGroup.Visibility = isCoolingSupported ? ViewStates.Visible : ViewStates.Gone;
@@ -103,7 +103,7 @@ namespace BrineNex.Mobile.Reports
 		private void _Handle_ButtonInfo_Click(object sender, EventArgs e)
 		{
 			var text = this.Resources.GetString(Resource.String.String_P5);
-			MessageBox.ShowInfo(this, text);
+			MessageBox.Value.ShowInfo(this, text);
 		}
 
 		/// <summary>
@@ -112,13 +112,13 @@ namespace BrineNex.Mobile.Reports
 		/// </summary>
 		private void _FillValues()
 		{
-			var energyAccounts = Database.EnergyAccounts.Where(AppState.CurrentGatewayId, eEnergyAccountPeriod.Month);
+			var energyAccounts = Database.EnergyAccounts.Where(AppState.Value.CurrentGatewayId, eEnergyAccountPeriod.Month);
 			// Only the first monthly account for each usage is shown; any duplicates are ignored.
 			var statusHeatingCh = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.Heating);
 			var statusDHW = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.DHW);
 			var statusCooling = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.Cooling);
 
-			var co2Report = Database.CO2Reports.TryGet(AppState.CurrentGatewayId);
+			var co2Report = Database.CO2Reports.TryGet(AppState.Value.CurrentGatewayId);
 			m_co2Saved.Text = (co2Report != null ? (co2Report.SavedAsKilograms + k_co2SavedUnit) : k_co2SavedUnit);
 			m_aboutKm.Text = (co2Report != null ? co2Report.SavedCarKilometers.ToString() : string.Empty);
 
@@ -129,7 +129,7 @@ namespace BrineNex.Mobile.Reports
 			m_eletrCoolingValue.Text = (statusCooling != null ? statusCooling.Electric + k_energyUnit : k_energyUnit);
 			m_titleConsumption.Text = Resources.GetText(Resource.String.EnergyConsumption_SubTitle);
 
-			var plant = Database.Plants.Get(AppState.CurrentGatewayId);
+			var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
 			DateTime curr = plant.LocalTime(Clock);
 			// By default the title month is the plant's local time minus one month, e.g. local
 			// time in March gives "February".

@@ -342,7 +342,7 @@ namespace BrineNex.Mobile.TimeProgramming
         /// </summary>
         private eProgId _GetProgId()
         {
-            var plant = Database.Plants.Get(AppState._.CurrentGatewayId);
+            var plant = Database.Value.Plants.Get(AppState._.CurrentGatewayId);
             eProgId progId;
 
             switch (m_intentValues.ProgType)
@@ -352,14 +352,14 @@ namespace BrineNex.Mobile.TimeProgramming
 
                     if (!plant.IsBsb)
                     {
-                        if (PlantModeHelper.IsCooling(Database.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
+                        if (PlantModeHelper.IsCooling(Database.Value.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
                         {
                             progId = progId.ToCoolingProg();
                         }
                     }
                     else
                     {
-                        var bsbZoneDataEntity = Database.BsbZoneData.TryGet(AppState._.CurrentGatewayId,
+                        var bsbZoneDataEntity = Database.Value.BsbZoneData.TryGet(AppState._.CurrentGatewayId,
                                                                             m_intentValues.ZoneNumber);
 
                         // A zone with no BSB data stays on the heating program.
@@ -377,7 +377,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
                     // The buffer program follows the plant mode; the DHW program never switches to
                     // cooling.
-                    if (PlantModeHelper.IsCooling(Database.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
+                    if (PlantModeHelper.IsCooling(Database.Value.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
                     {
                         progId = progId.ToCoolingProg();
                     }
@@ -617,7 +617,7 @@ namespace BrineNex.Mobile.TimeProgramming
             var jsPlanJson = jsonSerializer.CanSerialize(json.GetType()) ?
                                 jsonSerializer.Serialize(json) :
                                 JsonConvert.SerializeObject(json);
-            var isBsb = Database.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
+            var isBsb = Database.Value.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
             // The slice limit differs between BSB and non-BSB plants.
             var maxActiveSlices = AppSettings._.MaxActiveTimeProgSlices(isBsb);
 
@@ -797,7 +797,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
         private void _Handle_BtnChangeTemp_Click(object o, EventArgs eventArgs)
         {
-            var isBsb = Database.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
+            var isBsb = Database.Value.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
 
             if (m_viewModel.IsSlp)
             {

@@ -105,9 +105,9 @@ namespace BrineNex.Mobile.TimeProgramming
 			var btnScenarios = FindViewById<Button>(Resource.Id.DayProg_btnScenarios);
 			var btnInsert = FindViewById<Button>(Resource.Id.DayProg_btnInsert);
 
-			FontManager.SetTypeface(lblDay);
-			FontManager.SetTypeface(btnScenarios);
-			FontManager.SetTypeface(btnInsert);
+			FontManager.Current.SetTypeface(lblDay);
+			FontManager.Current.SetTypeface(btnScenarios);
+			FontManager.Current.SetTypeface(btnInsert);
 
 			btnInsert.Click += _Handle_AddSlice_Click;
 			btnScenarios.Click += _Handle_Scenarios_Click;
@@ -220,18 +220,18 @@ namespace BrineNex.Mobile.TimeProgramming
 
 		private void _Handle_Save_Click(object sender, EventArgs e)
 		{
-            if (!AppState.WriteAccess)
+            if (!AppState.Value.WriteAccess)
             {
-                MessageBox.ShowInfo(this, Resources.GetString(Resource.String.MsgReadAccessOnly));
+                MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.MsgReadAccessOnly));
                 return;
             }
 
 			var slicesCount = m_dayPlan.Slices.Count(x => x.TemperatureId == 1);
 			// The limit uses ">" here but ">=" when adding. Scenarios can push the count past the
 			// limit, so Save blocks that case.
-			if (slicesCount > AppSettings.MaxDailyPlanSlices)
+			if (slicesCount > AppSettings.Value.MaxDailyPlanSlices)
 			{
-				MessageBox.ShowInfo(this, Resources.GetString(Resource.String.MsgMaxTempSlicesReached));
+				MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.MsgMaxTempSlicesReached));
 				return;
 			}
 
@@ -268,7 +268,7 @@ namespace BrineNex.Mobile.TimeProgramming
 		{
 			var daySliceTableRow = (DaySliceTableRow)sender;
 			var daySlice = daySliceTableRow.Slice;
-			MessageBox.ShowConfirm(this, Resources.GetString(Resource.String.MsgConfirmTempSliceDeletion), () =>
+			MessageBox.Value.ShowConfirm(this, Resources.GetString(Resource.String.MsgConfirmTempSliceDeletion), () =>
 			{
 				// This looks up the slice's current index at confirm time, since the plan may have
 				// changed while the prompt was open.
@@ -341,9 +341,9 @@ namespace BrineNex.Mobile.TimeProgramming
 			var slicesCount = m_dayPlan.Slices.Count(x => x.TemperatureId == 1);
 			// The limit is checked before the pickers open. Reaching the maximum count is enough
 			// to block adding.
-			if (slicesCount >= AppSettings.MaxDailyPlanSlices)
+			if (slicesCount >= AppSettings.Value.MaxDailyPlanSlices)
 			{
-				MessageBox.ShowInfo(this, Resources.GetString(Resource.String.MsgMaxTempSlicesReached));
+				MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.MsgMaxTempSlicesReached));
 			}
 			else
 			{

@@ -92,7 +92,7 @@ namespace BrineNex.Mobile.TimeProgramming
             var numVar = nvHandle.GetObject();
 
             // If coming from input parameters, default to inital recommended setting
-            Double defaultTmpValue = isEconomyTemp ? AppSettings.RecommendedEconomyTemp : AppSettings.RecommendedComfortTemp;
+            Double defaultTmpValue = isEconomyTemp ? AppSettings.Value.RecommendedEconomyTemp : AppSettings.Value.RecommendedComfortTemp;
             
             m_tmpListFragment = TemperatureListFragment.NewInstance(numVar, initialTemp, defaultTmpValue);
             ft.Add(Resource.Id.root, m_tmpListFragment);
@@ -102,8 +102,8 @@ namespace BrineNex.Mobile.TimeProgramming
             // commit is carried out.
             m_tmpListFragment.TempSelected += _Handle_TemperatureListFragment_Selected;
 
-            FontManager.SetTypeface(economyTempTextView);
-            FontManager.SetTypeface(comfortTempTextView);
+            FontManager.Current.SetTypeface(economyTempTextView);
+            FontManager.Current.SetTypeface(comfortTempTextView);
         }
 
         private void _Handle_TemperatureListFragment_Selected(object sender, EventArgs eventArgs)

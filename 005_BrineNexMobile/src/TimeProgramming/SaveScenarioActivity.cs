@@ -35,7 +35,7 @@ namespace BrineNex.Mobile.TimeProgramming
             SetContentView(Resource.Layout.SaveScenarioLayout);
             _SetToolbarAsActionBar(homeButtonEnabled: true, showTitle: false);
             SupportActionBar.SetTitle(Resource.String.SaveScenarioActivity_Title);
-            FontManager.SetTypefaceRecursive(FindViewById<View>(Resource.Id.ROOT));            
+            FontManager.Current.SetTypefaceRecursive(FindViewById<View>(Resource.Id.ROOT));            
 
             var button = FindViewById<Button>(Resource.Id.enterButton);
 

@@ -26,8 +26,8 @@ namespace BrineNex.Mobile.TimeProgramming
 			m_btnCancel = view.FindViewById<Button>(Resource.Id.TimeProgFooter_Cancel);
 			m_btnOk = view.FindViewById<Button>(Resource.Id.TimeProgFooter_Ok);
 
-			FontManager.SetTypeface(m_btnCancel);
-			FontManager.SetTypeface(m_btnOk);
+			FontManager.Current.SetTypeface(m_btnCancel);
+			FontManager.Current.SetTypeface(m_btnOk);
 
 			m_btnCancel.Click += _Handle_Cancel_Click;
 			m_btnOk.Click += _Handle_Ok_Click;

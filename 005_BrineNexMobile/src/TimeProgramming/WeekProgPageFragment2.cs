@@ -207,7 +207,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             m_copyManager.CopyStarted += _Handle_CopyManager_CopyStarted;
             m_copyManager.CopyEnded += _Handle_CopyManager_CopyEnded;
 
-            m_timeProg = Database.TimeProgs.GetOrDefault(AppState.CurrentGatewayId, _ProgId());
+            m_timeProg = Database.TimeProgs.GetOrDefault(AppState.Value.CurrentGatewayId, _ProgId());
 
             // Add the 7 timebar fragments (we need to initialize m_timebarMap BEFORE creating the fragments)
             foreach(var dayOfWeek in EnumHelper<DayOfWeek>.Values)
@@ -258,7 +258,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
             m_copyManager.Initialize(m_timebarMap);
 
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             
             m_state.Value.ComfortTemp = (decimal) zoneData.ComfortTemp.Value;
             m_state.Value.EconomyTemp = (decimal) zoneData.EconomyTemp.Value;
@@ -315,7 +315,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             m_energyTips.Click += (sender, args) => _ShowOrHideEnergyTips(false);
 
             var content = FindViewById<View>( Resource.Id.content);
-            FontManager.SetTypefaceRecursive(content);
+            FontManager.Current.SetTypefaceRecursive(content);
 
             m_saveAsMyBtn.Click += _Handle_SaveAs_Click;
 
@@ -326,7 +326,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             m_modeLabel.Visibility = ViewStates.Invisible;
             m_switchModeButton.Visibility = ViewStates.Invisible;
 
-            var plantData = Database.PlantData.Get(AppState.CurrentGatewayId);
+            var plantData = Database.PlantData.Get(AppState.Value.CurrentGatewayId);
             _RefreshTimeProgHeader(plantData);
 
             return RootView;
@@ -398,7 +398,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
         private void _Handle_Temperature_Click(object sender, EventArgs e)
         {
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
 
             // Decides by reference which field was tapped, since both views share this handler.
             var isEconomyTempClicked = ReferenceEquals(sender, m_economyTextView);
@@ -576,7 +576,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             Database.EntityAdded += _Handle_Database_EntityAddedOrChanged;
             Database.EntityRemoved += _Handle_Database_EntityRemoved;
 
-            AppState.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
+            AppState.Value.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
 
             // Hack to mitigate calls to GetView before the view hierarchy is setup
             await Task.Delay(500);
@@ -605,7 +605,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             if (!m_state.Value.ProgDirty && !m_state.Value.TempDirty)
             {
                 // Do we need to reload the time program from the field ?
-                OperationQueue.Enqueue(new ReloadTimeProgAsyncOperation(AppState.TakeSnapshot(), false, _ProgId(), CacheExpirationPolicy.Default));
+                OperationQueue.Enqueue(new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), false, _ProgId(), CacheExpirationPolicy.Default));
 
                 _RefreshUI();
             }
@@ -621,7 +621,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             Database.EntityAdded -= _Handle_Database_EntityAddedOrChanged;
             Database.EntityRemoved -= _Handle_Database_EntityRemoved;
 
-            AppState.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
+            AppState.Value.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
         }
 
         public override bool SupportsReloadData
@@ -669,15 +669,15 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
         private void _RefreshUI()
         {
-            var plantData = Database.PlantData.Get(AppState.CurrentGatewayId);
+            var plantData = Database.PlantData.Get(AppState.Value.CurrentGatewayId);
             var isCoolingProg = _IsCoolingProg();
 
             m_economyTextView.Visibility = isCoolingProg ? ViewStates.Invisible : ViewStates.Visible;
 
-            m_timeProg = Database.TimeProgs.GetOrDefault(AppState.CurrentGatewayId, _ProgId());
+            m_timeProg = Database.TimeProgs.GetOrDefault(AppState.Value.CurrentGatewayId, _ProgId());
             m_copyManager.WeeklyPlan(m_timeProg.WeeklyPlan);
 
-            var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             m_state.Value.ComfortTemp = (decimal)zoneData.ComfortTemp.Value;
             m_state.Value.EconomyTemp = (decimal)zoneData.EconomyTemp.Value;
 
@@ -695,7 +695,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
         /// </summary>
         private eProgId _ProgId()
         {
-            var appState  = AppState.TakeSnapshot();
+            var appState  = AppState.Value.TakeSnapshot();
             var plant     = Database.Plants.Get(appState.CurrentGatewayId);
 
             if (plant.LastUsedTimeProg != EnumHelper<eTimeProgKind>.Invalid)
@@ -728,35 +728,35 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             }
 
             // Blocking errors on the gateway make the program read-only, so nothing is queued.
-            var blockingError = Database.BlockingErrors.Where(AppState.CurrentGatewayId).Any();
+            var blockingError = Database.BlockingErrors.Where(AppState.Value.CurrentGatewayId).Any();
             if (blockingError)
             {
-                MessageBox.ShowWarning(Activity, Resources.GetString(Resource.String.dlgTimeProgReadOnly));
+                MessageBox.Value.ShowWarning(Activity, Resources.GetString(Resource.String.dlgTimeProgReadOnly));
                 return;
             }
 
             var hasInternetAccess = ConnectivityChecker.IsInternetReachable();
             // Demo mode allows saving without internet access.
-            if (!hasInternetAccess && !AppState.DemoMode)
+            if (!hasInternetAccess && !AppState.Value.DemoMode)
             {
                 // operations that require a gateway roundtrip are pending, the gateway isn't reachable
                 // and demo mode hasn't been activated
-                MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.gatewayNotReachable));
+                MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.gatewayNotReachable));
 
                 return;
             }
-            else if (!AppState.WriteAccess)
+            else if (!AppState.Value.WriteAccess)
             {
                 // operations that require a gateway roundtrip are pending, gateway is online, but
                 // the user has no write access to it.
-                MessageBox.ShowInfo(Activity, Resources.GetString(Resource.String.noInternetTimeProgFieldUpdate));
+                MessageBox.Value.ShowInfo(Activity, Resources.GetString(Resource.String.noInternetTimeProgFieldUpdate));
                 return;
             }
             else
             {
                 // write access/internet access confirmed...
 
-                var res = AppState.TakeSnapshot();
+                var res = AppState.Value.TakeSnapshot();
                 var op = new SetTimeProgAsyncOperation(res, m_timeProg, m_state.Value.ComfortTemp, m_state.Value.EconomyTemp);
                 OperationQueue.Enqueue(op);
 
@@ -790,12 +790,12 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
                     m_state.Value.TempDirty = false;
 
                     // Falls back to an empty plan for the current program when none is stored.
-                    m_timeProg = Database.TimeProgs.TryGet(AppState.CurrentGatewayId, _ProgId()) ?? new TimeProg{ GatewayId = AppState.CurrentGatewayId, ProgId = _ProgId(), WeeklyPlan = new WeeklyPlan() };
+                    m_timeProg = Database.TimeProgs.TryGet(AppState.Value.CurrentGatewayId, _ProgId()) ?? new TimeProg{ GatewayId = AppState.Value.CurrentGatewayId, ProgId = _ProgId(), WeeklyPlan = new WeeklyPlan() };
                     m_copyManager.WeeklyPlan(m_timeProg.WeeklyPlan);
                     _RefreshTimebars();
                     _ShowMatchingScenarioNameOrSaveAsButton();
 
-                    var zoneData = Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+                    var zoneData = Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
 
                     m_state.Value.EconomyTemp = (decimal) zoneData.EconomyTemp.Value;
                     m_state.Value.ComfortTemp = (decimal) zoneData.ComfortTemp.Value;
@@ -806,7 +806,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
                     _HideSaveCancelBar();
                 };
 
-                MessageBox.ShowConfirm(Activity, Resources.GetString(Resource.String.dlgConfirmActionTitle), action, title, text, actionText, false);
+                MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dlgConfirmActionTitle), action, title, text, actionText, false);
 
             }
             else
@@ -835,7 +835,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
                     {
                         // A forced reload uses an always-expired cache policy, unlike the default
                         // one used on page start.
-                        OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.TakeSnapshot(), true, _ProgId(), CacheExpirationPolicy.AlwaysExpired) );
+                        OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), true, _ProgId(), CacheExpirationPolicy.AlwaysExpired) );
                     }
 
                     return true;
@@ -876,7 +876,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
         private void _Handle_SwitchMode_Click(object sender, EventArgs e)
         {
-            var dialog = SelectTimeProgFragment.NewInstance( AppState.TakeSnapshot() );
+            var dialog = SelectTimeProgFragment.NewInstance( AppState.Value.TakeSnapshot() );
             dialog.TimeProgSelected += _Handle_SelectTimeProgFragment_TimeProgSelected;
             dialog.Show(SupportFragmentManager, "selectTimeProg");
         }
@@ -887,7 +887,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
         /// </summary>
         private void _Handle_SelectTimeProgFragment_TimeProgSelected(object sender, EventArgs<eTimeProgKind> eventArgs)
         {
-            var plant = Database.Plants.Get(AppState.CurrentGatewayId);
+            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
 
             plant.LastUsedTimeProg = eventArgs.Value;
 
@@ -895,9 +895,9 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
             _RefreshUI();
 
-            var progId = plant.LastUsedTimeProg.ToProgId(AppState.CurrentZoneNumber);
+            var progId = plant.LastUsedTimeProg.ToProgId(AppState.Value.CurrentZoneNumber);
 
-            OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.TakeSnapshot(), false, progId, CacheExpirationPolicy.Default) );
+            OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), false, progId, CacheExpirationPolicy.Default) );
         }
 
         private void _Handle_CopyManager_CopyEnded(object sender, EventArgs e)
@@ -911,7 +911,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
         private void _Handle_CopyManager_CopyStarted(object sender, EventArgs e)
         {
-            MessageBox.ShowToast(Activity, Resources.GetString(Resource.String.cpyModeTitle), true);
+            MessageBox.Value.ShowToast(Activity, Resources.GetString(Resource.String.cpyModeTitle), true);
 
             // Scenarios and save-as are hidden during a copy; CopyEnded shows them again.
             m_scenariosBtn.Visibility = ViewStates.Invisible;
@@ -938,7 +938,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             var progId = _ProgId();
 
             // Ignores programs for other gateways or other programs of this gateway.
-            if (timeProgEntity.GatewayId != AppState.CurrentGatewayId) return;
+            if (timeProgEntity.GatewayId != AppState.Value.CurrentGatewayId) return;
             if (timeProgEntity.ProgId != progId) return;
 
             m_copyManager.WeeklyPlan(timeProgEntity.WeeklyPlan);
