@@ -74,7 +74,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.__RaldetraBoilerSettings);
-            this._SetToolbarAsActionBar(hasBack: true);
+            this._SetToolbarAsActionBar(true);
             var plantFeatures = Database._.PlantFeatures.Get(AppState._.CurrentGatewayId);
             // Hybrid and heat-pump plants get the appliance-specific title; every other plant gets
             // the generic settings title.

@@ -368,7 +368,7 @@ namespace BrineNex.Mobile.Reports
                 // The callback refreshes the model after the settings screen returns. If currency
                 // has become available, it then completes the switch to currency that the user
                 // asked for.
-                ActivityHelper.MyStartActivityForResult(this, intent, (result, intentRes, argRes) =>
+                UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, (result, intentRes, argRes) =>
                     {
                             m_model.Refresh();
 
@@ -428,7 +428,7 @@ namespace BrineNex.Mobile.Reports
 		{
 			// Model notifications can arrive from background threads. UI propagation is therefore
 			// marshalled onto the UI thread.
-			ActivityHelper.RunOnUiThreadIfRequired(this, () => m_bindingList.PropagateModelChangesToUI(sender, propertyName));
+			UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () => m_bindingList.PropagateModelChangesToUI(sender, propertyName));
 		}
 
 		public void Register(ISwitchListener fragment)

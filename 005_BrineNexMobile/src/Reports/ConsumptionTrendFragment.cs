@@ -751,7 +751,7 @@ namespace BrineNex.Mobile.Reports
         /// </summary>
         private void _OnToastCompleted()
         {
-            ActivityHelper.RunOnUiThreadIfRequired( Activity ,
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired( Activity ,
                                                     () =>
                                                     {
                                                         Chart.HighlightValues( null );
@@ -793,7 +793,7 @@ namespace BrineNex.Mobile.Reports
         /// </summary>
         public void OnPropertyChanged( VwModel sender , string propertyName )
         {
-            ActivityHelper.RunOnUiThreadIfRequired( Activity , 
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired( Activity , 
                                                     () => { m_bindingList.PropagateModelChangesToUI(sender , propertyName );});
         }
 

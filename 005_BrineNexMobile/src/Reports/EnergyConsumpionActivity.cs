@@ -48,7 +48,7 @@ namespace BrineNex.Mobile.Reports
 			base.OnCreate (savedInstanceState);
 			SetContentView (Resource.Layout.EnergyConsumpionActivity);
 
-			_SetToolbarAsActionBar(doShowUpArrow: true, doShowLogo: false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.SetTitle(Resource.String.EnergyConsumpionActivity_Title);
 
 			m_gasHeatingGroup = FindViewById<RelativeLayout>(Resource.Id.EnergyConsumption_grpGasHeatingUsage);

@@ -627,7 +627,7 @@ namespace BrineNex.Mobile.TimeProgramming
             intent.PutExtra("WeeklyPlanAsJson", packedPlanAsJson);
             intent.PutExtra("DailyPlanAsJson", jsPlanJson);
             intent.SetFlags(ActivityFlags.ClearTop);
-            ActivityHelper.MyStartActivityForResult(this, intent, _OnEditDayCompleted);
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, _OnEditDayCompleted);
         }
 
         #endregion
@@ -696,7 +696,7 @@ namespace BrineNex.Mobile.TimeProgramming
         {
             // Model changes can come from database events off the UI thread, so they are
             // marshalled to it.
-            ActivityHelper.RunOnUiThreadIfRequired(this, () =>
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () =>
             {
                 m_bindingList.PropagateModelChangesToUI(sender, propertyName);
             });
@@ -763,7 +763,7 @@ namespace BrineNex.Mobile.TimeProgramming
                 items,
                 m_viewModel.IsCooling.Value ? (int)eHeatingOrCooling.Cooling : (int)eHeatingOrCooling.Heating);
 
-            ActivityHelper.MyStartActivityForResult(this, intent, (result, resIntent, arg) =>
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, (result, resIntent, arg) =>
             {
                 if (result != Result.Ok) return;
 

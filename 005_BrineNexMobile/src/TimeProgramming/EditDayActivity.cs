@@ -110,7 +110,7 @@ namespace BrineNex.Mobile.TimeProgramming
             const int HEIGHT_MARGIN = 50;            
             const int FOOTER_HEIGHT = 80;            
             const int TOP_HEIGHT    = 25;
-            var size = ActivityHelper.ScreenSize(this, excludeStatusBar:true);            
+            var size = UtilsLite.Droid.ActivityHelper.ScreenSize(this, excludeStatusBar:true);            
             m_options.Width  = size.Width - WIDTH_MARGIN;            
             m_options.Height = size.Height - TOP_HEIGHT - FOOTER_HEIGHT - HEIGHT_MARGIN;                        
         }        
@@ -168,7 +168,7 @@ namespace BrineNex.Mobile.TimeProgramming
         /// </summary>
         async void _Handle_Save_Click(object sender, EventArgs e)
         {
-            var request = new JavascriptRequest<List<DailySliceJsModel>>(JavascriptRequest.eVerb.Execute, "slices");            
+            var request = new JavascriptRequest<JavascriptRequest.Response<List<DailySliceJsModel>>>(JavascriptRequest.eVerb.Execute, "slices");            
             var webView1 = (WebView)FindViewById(Resource.Id.WebView1);
             var response = await request.Execute(webView1, Null.Instance);
             Check.That<Assertion>().WithId("170824093124").IsTrue(response.Success);            

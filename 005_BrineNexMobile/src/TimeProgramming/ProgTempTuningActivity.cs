@@ -54,7 +54,7 @@ namespace BrineNex.Mobile.TimeProgramming
             
             FragmentTransaction ft = SupportFragmentManager.BeginTransaction();
 
-            _SetToolbarAsActionBar(homeButtonEnabled: true, showTitle: false);
+            _SetToolbarAsActionBar(true);
             SupportActionBar.SetTitle(Resource.String.title_edit_temp);
 
             // Missing temperature extras come through as -1.

@@ -33,7 +33,7 @@ namespace BrineNex.Mobile.TimeProgramming
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.SaveScenarioLayout);
-            _SetToolbarAsActionBar(homeButtonEnabled: true, showTitle: false);
+            _SetToolbarAsActionBar(true);
             SupportActionBar.SetTitle(Resource.String.SaveScenarioActivity_Title);
             FontManager.Current.SetTypefaceRecursive(FindViewById<View>(Resource.Id.ROOT));            
 

@@ -90,7 +90,7 @@ namespace BrineNex.Mobile.TimeProgramming
             m_progId = (eProgId) Intent.GetIntExtra(IntentKeys.ProgId, default(int));
             m_scenarioId = Intent.GetStringExtra(IntentKeys.ScenarioId);
             SetContentView(Resource.Layout.act_scenario_preview);
-            _SetToolbarAsActionBar(withBackButton: true);
+            _SetToolbarAsActionBar(true);
             // This expects the scenario id to resolve. A null scenario would fail when reading its
             // name or UserDefined.
             var scenario = Database.Value.Scenarios.Get(m_scenarioId);

@@ -308,7 +308,7 @@ namespace BrineNex.Mobile.TimeProgramming
 		{
 			// Model notifications can come from a background thread, for example database events.
 			// UI updates and messages are sent to the UI thread.
-			ActivityHelper.RunOnUiThreadIfRequired(this, () =>
+			UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () =>
 			{
 				m_bindingList.PropagateModelChangesToUI(sender, propertyName);
 

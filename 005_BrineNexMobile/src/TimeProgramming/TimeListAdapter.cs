@@ -12,6 +12,7 @@ using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Styles;
+using Range = UtilsLite.Range;
 
 namespace BrineNex.Mobile.TimeProgramming
 {
@@ -98,7 +99,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
             // Only the row equal to the selected time is highlighted, and only when highlighting
             // was requested.
-            view.SetBackgroundColor(m_items[position] == m_selectedTime && m_highlightSelected ? m_styleSheet.SelectedListItemBkColor.FromHexString() : m_styleSheet.TransparentColor.FromHexString());
+            view.SetBackgroundColor(m_items[position] == m_selectedTime && m_highlightSelected ? ColorHelper.FromHexString(m_styleSheet.SelectedListItemBkColor) : ColorHelper.FromHexString(m_styleSheet.TransparentColor));
             tv.Text = m_items[position].ToShortTimeString(BrineNex.Mobile.Infrastructure.SystemCulture.Current);
             BrineNex.Mobile.Infrastructure.FontManager.Current.SetTypeface(tv);            
             return view;

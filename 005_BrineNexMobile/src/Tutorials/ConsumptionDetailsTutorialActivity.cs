@@ -71,7 +71,7 @@ namespace BrineNex.Mobile.Tutorials
             // changed too, not a copy.
             pointCoords.X = m_windowWidth - pointCoords.X;
 
-            CentralDateLayout.SetMargins(rightMargin: pointCoords.X);
+            CentralDateLayout.SetMargins(right: pointCoords.X);
 
             //Graph vertical columns
             var imageWidth = Convert.ToInt32(65 * DeviceDisplay.MainDisplayInfo.Density);

@@ -151,7 +151,7 @@ namespace BrineNex.Mobile.Tutorials
             // extending past the anchor point.
             var addPositionFromBottom = m_windowHeight - pointCoords.Y;
 
-            LytAdd.SetMargins(pointCoords.X, addAnchorPosition, bottomMargin: addPositionFromBottom);
+            LytAdd.SetMargins(pointCoords.X, addAnchorPosition, bottom: addPositionFromBottom);
 
             //Calculate position of right anchor for remove layout
             pointCoords = m_pois[ePoi.DayPart1];
@@ -161,8 +161,8 @@ namespace BrineNex.Mobile.Tutorials
             // day-part point.
             var removeMarginLeft = pointCoords.X - ImgRemove.Width - ImgRemoveArrow.Width;
 
-            LytRemove.SetMargins(removeMarginLeft, removeAnchorPosition, bottomMargin: removePositionFromBottom);
-            LytAddOrRemove.SetMargins(addRemoveLayoutX, addRemoveLayoutY, bottomMargin: addRemoveIntersecionY);
+            LytRemove.SetMargins(removeMarginLeft, removeAnchorPosition, bottom: removePositionFromBottom);
+            LytAddOrRemove.SetMargins(addRemoveLayoutX, addRemoveLayoutY, bottom: addRemoveIntersecionY);
         }
 
         protected override bool _IgnoreOperationFailed => true;

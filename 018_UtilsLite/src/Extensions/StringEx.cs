@@ -184,6 +184,15 @@ namespace UtilsLite.Extensions
         }
 
         /// <summary>
+        /// Reads a time of day written in the culture's short time pattern; "24:00" gives a whole day.
+        /// </summary>
+        public static TimeSpan FromShortTimeString(this string self, IFormatProvider culture)
+        {
+            if (self.Trim() == "24:00") return TimeSpan.FromDays(1);
+            return DateTime.ParseExact(self.Trim(), "t", culture).TimeOfDay;
+        }
+
+        /// <summary>
         /// Reads pairs of hex digits, as "0a1B" gives { 0x0A, 0x1B }.
         /// </summary>
         public static byte[] FromHexString(this string self)

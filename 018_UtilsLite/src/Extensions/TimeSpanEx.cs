@@ -12,6 +12,14 @@ namespace UtilsLite.Extensions
             return self.ToString(@"hh\:mm");
         }
 
+        /// <summary>
+        /// The time of day in the culture's short time pattern, e.g. "07:30" or "7:30 AM".
+        /// </summary>
+        public static string ToShortTimeString(this TimeSpan self, IFormatProvider culture)
+        {
+            return DateTime.Today.Add(self).ToString("t", culture);
+        }
+
         public static TimeSpan RoundToHours(this TimeSpan self)
         {
             return TimeSpan.FromHours(Math.Round(self.TotalHours, MidpointRounding.AwayFromZero));
