@@ -8,8 +8,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Core.Heating.Abstractions;
-using BrineNex.Mobile.Droid.Resources;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;

@@ -9,7 +9,6 @@ using Android.OS;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Objects;
 using BrineNex.Mobile.Presentation;
 using BrineNex.Mobile.Presentation.Reports;
 using BrineNex.Mobile.TimeProgramming;

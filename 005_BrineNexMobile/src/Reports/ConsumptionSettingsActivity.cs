@@ -14,7 +14,6 @@ using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating.Consumptions;
-using BrineNex.Mobile.Presentation.Heating.VwModels;
 using BrineNex.Mobile.Infrastructure;
 using UtilsLite;
 using UtilsLite.Droid;

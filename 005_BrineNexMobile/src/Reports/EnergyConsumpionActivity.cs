@@ -13,7 +13,6 @@ using UtilsLite.Patterns;
 
 using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Communications;
-using BrineNex.Mobile.Communications.Models;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;

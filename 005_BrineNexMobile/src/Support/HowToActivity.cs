@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Core.Constants;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Support;

@@ -1,6 +1,5 @@
 using System;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Entities.Core.Constants;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Support;
 using Android.App;

@@ -6,7 +6,6 @@ using BrineNex.Mobile.Infrastructure;
 using UtilsLite.Extensions;
 using AndroidX.RecyclerView.Widget;
 using UtilsLite;
-using static BrineNex.Mobile.Presentation.Heating.ScenarioViewModel;
 
 namespace BrineNex.Mobile.TimeProgramming
 {
