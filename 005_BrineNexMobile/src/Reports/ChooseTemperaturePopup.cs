@@ -41,7 +41,7 @@ namespace BrineNex.Mobile.Reports
 			_economyTemperature = economy.Value;
 			_economy = economy;
 			_unitOfMeasure = unitOfMeasure;
-			_CorF = unitOfMeasure == eMeasurementSystem.UnitOfMeasureCelsius ? "°C" : "°F";
+			_CorF = unitOfMeasure == eMeasurementSystem.Metric ? "°C" : "°F";
 			_isDhw = isDhw;
 		}
 		
@@ -54,7 +54,7 @@ namespace BrineNex.Mobile.Reports
 			_waterTemperature = dhw.Value;
 			_dhw = dhw;
 			_unitOfMeasure = unitOfMeasure;
-			_CorF = unitOfMeasure == eMeasurementSystem.UnitOfMeasureCelsius ? "°C" : "°F";
+			_CorF = unitOfMeasure == eMeasurementSystem.Metric ? "°C" : "°F";
 			_isDhw = true;
 		}
 

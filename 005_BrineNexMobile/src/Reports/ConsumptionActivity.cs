@@ -155,7 +155,7 @@ namespace BrineNex.Mobile.Reports
             {
                 FragmentTransaction f = SupportFragmentManager.BeginTransaction();
 
-                f.Add(LytOverviewSwitch.Id, SwitchFragment.NewIstance(), k_donutSwitch);
+                f.Add(LytOverviewSwitch.Id, SwitchFragment.NewIstance(false), k_donutSwitch);
                 f.Commit();
 
                 _State.RunOnce = true;
@@ -292,7 +292,7 @@ namespace BrineNex.Mobile.Reports
         /// </summary>
         private void _Handle_DonutPager_Click(object sender, ViewPager.PageSelectedEventArgs pageSelectedEventArgs)
         {
-            _UpdateSwitch(m_model.DonutViewMode.Value == eViewMode.CURRENCY, k_donutSwitch);
+            _UpdateSwitch(m_model.DonutViewMode.Value == eViewMode.Currency, k_donutSwitch);
         }
 
 		private void _NotifySwitchListeners()
@@ -330,9 +330,9 @@ namespace BrineNex.Mobile.Reports
                             .WithId("200324110518").IsTrue(switchTag == k_donutSwitch);
 
 			// When the gateway has no saved settings, labels fall back to euro and liters.
-			var settings = Database.@_.ConsumptionSettings.TryGet(AppState.Value.CurrentGatewayId) ?? new ConsumptionSettings{Currency = eCurrency.EURO, GasEnergyUnit = eGasEnergyUnit.LITERS};
+			var settings = Database.@_.ConsumptionSettings.TryGet(AppState.Value.CurrentGatewayId) ?? new ConsumptionSettings{Currency = eCurrency.Euro, GasEnergyUnit = eGasEnergyUnit.LITERS};
 
-			var mode = isCurrency ? eViewMode.CURRENCY : eViewMode.ENERGY;
+			var mode = isCurrency ? eViewMode.Currency : eViewMode.Energy;
 
 			if (OverSwitchFragment.Tag == switchTag)
             {
@@ -373,14 +373,14 @@ namespace BrineNex.Mobile.Reports
                             m_model.Refresh();
 
                             if (m_model.CanSwitchToCurrencyView.Value && switchTag == k_donutSwitch)
-                                m_model.SwitchDonutMode.Execute(eViewMode.CURRENCY);
+                                m_model.SwitchDonutMode.Execute(eViewMode.Currency);
                     });
                 ConsumptionSettingsActivity.StartMe(this);
 
                 return;
             }
 
-            eViewMode mode = isCurrency ? eViewMode.CURRENCY : eViewMode.ENERGY;
+            eViewMode mode = isCurrency ? eViewMode.Currency : eViewMode.Energy;
 
 			if (switchTag == k_donutSwitch)
                 m_model.SwitchDonutMode.Execute(mode);
@@ -410,7 +410,7 @@ namespace BrineNex.Mobile.Reports
             // The donut card is hidden in reduced mode, and the switch fragment is never added
             // there, so the switch is updated only when the card is visible.
             if (CardDonut.Visibility == ViewStates.Visible)
-                _UpdateSwitch(m_model.DonutViewMode.Value == eViewMode.CURRENCY, k_donutSwitch);
+                _UpdateSwitch(m_model.DonutViewMode.Value == eViewMode.Currency, k_donutSwitch);
 		}
 
 		protected override void OnStop()

@@ -141,7 +141,7 @@ namespace BrineNex.Mobile.Reports
         {
             var settings = Database.@_.ConsumptionSettings.GetOrDefault(AppState.Value.CurrentGatewayId);
 
-            TrendSwitchFragment.SetCurrencyLabel(settings.Currency.GetCurrencySymbol());
+            TrendSwitchFragment.SetCurrencyLabel(CurrencyHelper.GetCurrencySymbol(settings.Currency));
 
             // Water (Distance) and every energy other than gas are always labelled in kilowatts.
             // Only gas uses the unit configured in settings.
@@ -234,7 +234,7 @@ namespace BrineNex.Mobile.Reports
             // The switch position follows the model's ViewMode, not the editingEuro argument, so
             // the two can differ if the model has not changed yet.
             TrendSwitchFragment.IsEditingEuro = Model.ViewMode.Value == eViewMode.Currency;
-            TrendSwitchFragment.SetCurrencyLabel(settings.Currency.GetCurrencySymbol());
+            TrendSwitchFragment.SetCurrencyLabel(CurrencyHelper.GetCurrencySymbol(settings.Currency));
         }
 
         public void Register(ISwitchListener fragment)

@@ -117,7 +117,7 @@ namespace BrineNex.Mobile.Reports
             activity.SpPeriods.Adapter = periodAdapter;
 
             // bind ViewModel
-            m_bindingList = this.BindingList(m_model, this);
+            m_bindingList = m_model.BindingList(this);
             // This binding must be added before ChartData's, so that _UpdateChart reads the
             // current availability flag when RefreshUI runs bindings in order.
             m_bindingList
@@ -298,8 +298,8 @@ namespace BrineNex.Mobile.Reports
                 if (!value.IsNullReference())
                 {
                     donutChartDataset.Items.Add(new DonutDataItem(
-                        size: (float) value,
-                        borderColor: resources.Color,
+                        percent: (float) value,
+                        color: resources.Color,
                         icon: resources.Image));
                 }
             });

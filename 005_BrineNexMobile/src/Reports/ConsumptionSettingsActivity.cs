@@ -294,7 +294,7 @@ namespace BrineNex.Mobile.Reports
         void _Handle_LytGasUnit_Click(object sender, EventArgs e)
         {
             var items = m_model.GasEnergyUnitOptions.Value.Select(x => new RadioButtonActivity.Item(x)).ToList();
-            var intent = RadioButtonActivity.BuildIntent(this, GetString(Resource.String.ConsumptionSettingsActivity_Ad_GasEnergyUnit_Title), string.Empty, items, (int)m_model.GasEnergyUnit.Value, cssPrefix: "gas-unit-measure-");
+            var intent = RadioButtonActivity.BuildIntent(this, GetString(Resource.String.ConsumptionSettingsActivity_Ad_GasEnergyUnit_Title), string.Empty, items, (int)m_model.GasEnergyUnit.Value, accessibilityPrefix: "gas-unit-measure-");
             this.MyStartActivityForResult(intent, (result, intentRes, argRes) =>
             {
                 if (result != Result.Ok)
@@ -314,7 +314,7 @@ namespace BrineNex.Mobile.Reports
         private void _Handle_LytGasType_Click(object sender, EventArgs e)
         {
             var items = m_model.GasTypeOptions.Value.Select(x => new RadioButtonActivity.Item(x)).ToList();
-            var intent = RadioButtonActivity.BuildIntent(this, Resources.GetString(Resource.String.ConsumptionSettingsActivity_Ad_GasType_Title), string.Empty, items, (int)m_model.GasType.Value, cssPrefix: "gas-type-");
+            var intent = RadioButtonActivity.BuildIntent(this, Resources.GetString(Resource.String.ConsumptionSettingsActivity_Ad_GasType_Title), string.Empty, items, (int)m_model.GasType.Value, accessibilityPrefix: "gas-type-");
             this.MyStartActivityForResult(intent, (result, intentRes, argRes) =>
             {
                 if (result != Result.Ok)
@@ -331,7 +331,7 @@ namespace BrineNex.Mobile.Reports
         void _Handle_LytCurrencyName_Click(object sender, EventArgs e)
         {
             var items = m_model.CurrencyOptions.Value.Select(x => new RadioButtonActivity.Item(x)).ToList();
-            var intent = RadioButtonActivity.BuildIntent(this, Resources.GetString(Resource.String.ConsumptionSettingsActivity_Ad_Currency_Title), string.Empty, items, (int)m_model.Currency.Value, cssPrefix: "choice-currency-");
+            var intent = RadioButtonActivity.BuildIntent(this, Resources.GetString(Resource.String.ConsumptionSettingsActivity_Ad_Currency_Title), string.Empty, items, (int)m_model.Currency.Value, accessibilityPrefix: "choice-currency-");
             this.MyStartActivityForResult(intent, (result, intentRes, argRes) =>
             {
                 if (result != Result.Ok)

@@ -208,7 +208,7 @@ namespace BrineNex.Mobile.Reports
                 // in kWh.
                 if (m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.Solar)
                 {
-                    TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.Kwh));
+                    TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.kWh));
                 }
                 else if (m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.Gas)
                 {
@@ -216,7 +216,7 @@ namespace BrineNex.Mobile.Reports
                 }
                 else
                 {
-                    TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.Kwh));
+                    TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.kWh));
                 }
 
                 m_model.StackBarViewMode.Value = newVimeMode;

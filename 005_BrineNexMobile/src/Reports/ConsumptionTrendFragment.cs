@@ -83,7 +83,7 @@ namespace BrineNex.Mobile.Reports
                     {
                         string gatewayId   = AppState._.CurrentGatewayId;
                         var    measurementsSystem = Database._.Plants.Get( gatewayId ).MeasurementSystem;
-                        if( measurementsSystem == eMeasurementSystem.US )
+                        if( measurementsSystem == BrineNex.Mobile.Entities.eMeasurementSystem.UsCustomary )
                         {
                             // Converts to US customary units, with the last argument used as a 0.5
                             // step.
@@ -399,8 +399,8 @@ namespace BrineNex.Mobile.Reports
             YAxis axis = Chart.AxisRight;
             // The bounds are converted with the same rule as the line values, so the axis and the
             // line share one unit.
-            axis.AxisMinimum = (float)_ConvertTemperatureIfNeeded( x.YRange2.LowerBound.Value );
-            axis.AxisMaximum = (float)_ConvertTemperatureIfNeeded( x.YRange2.UpperBound.Value );
+            axis.AxisMinimum = (float)_ConvertTemperatureIfNeeded( (double)x.YRange2.LowerBound );
+            axis.AxisMaximum = (float)_ConvertTemperatureIfNeeded( (double)x.YRange2.UpperBound );
             var additionalEntry = new LegendEntry(
                 m_labelsMap[ eChartSeries.Setpoint ],
                 Legend.LegendForm.Line,
@@ -436,9 +436,9 @@ namespace BrineNex.Mobile.Reports
                 string gatewayId   = AppState._.CurrentGatewayId;
                 var    measurementsSystem = Database._.Plants.Get( gatewayId ).MeasurementSystem;
 
-                if( measurementsSystem == eMeasurementSystem.US )
+                if( measurementsSystem == BrineNex.Mobile.Entities.eMeasurementSystem.UsCustomary )
                 {
-                    return value.ToUsCustomary( true , 0.5 );
+                    return TemperatureValueConverter.ToUsCustomary( value , true , 0.5 );
                 }
             }
             return value;
@@ -516,7 +516,7 @@ namespace BrineNex.Mobile.Reports
             m_legendColorsMap = new Dictionary< eChartSeries , Java.Lang.Integer >( 5 )
             {
                 [eChartSeries.Dhw       ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_dhw         , Activity.Theme ).ToArgb() ,
-                [eChartSeries.CH        ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb() ,
+                [eChartSeries.Ch        ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb() ,
                 [eChartSeries.CH2       ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb() ,
                 [eChartSeries.Appliances] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb() ,
                 [eChartSeries.Setpoint  ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_temperature, Activity.Theme ).ToArgb()
@@ -525,7 +525,7 @@ namespace BrineNex.Mobile.Reports
             m_labelsMap = new Dictionary< eChartSeries , string >( 5 )
             {
                 [ eChartSeries.Dhw        ] = Resources.GetString( Resource.String.StackedColumnsLegend_HotWater  ) ,
-                [ eChartSeries.CH         ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating   ) ,
+                [ eChartSeries.Ch         ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating   ) ,
                 [ eChartSeries.CH2        ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating2  ) ,
                 [ eChartSeries.Appliances ] = Resources.GetString( Resource.String.StackedColumnsLegend_Appliances) ,
                 [ eChartSeries.Setpoint   ] = Resources.GetString( Resource.String.StackedColumnsLegend_Temperature),
@@ -534,7 +534,7 @@ namespace BrineNex.Mobile.Reports
             m_gradientsColorsMap = new Dictionary<eChartSeries , GradientColor >( 4 )
             {
                 [ eChartSeries.Dhw        ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_dhw         , Activity.Theme ).ToArgb()) ,
-                [ eChartSeries.CH         ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb()) ,
+                [ eChartSeries.Ch         ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb()) ,
                 [ eChartSeries.CH2        ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb()) ,
                 [ eChartSeries.Appliances ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb()) ,
             };
@@ -569,10 +569,10 @@ namespace BrineNex.Mobile.Reports
                 nextId++;
                 seriesMap.Add( nextId, eChartSeries.CH2  );
             }
-            if(stackedColumnsData.YValues.ContainsKey(eChartSeries.CH))
+            if(stackedColumnsData.YValues.ContainsKey(eChartSeries.Ch))
             {
                 nextId++;
-                seriesMap.Add( nextId, eChartSeries.CH  );
+                seriesMap.Add( nextId, eChartSeries.Ch  );
             }
             if(stackedColumnsData.YValues.ContainsKey(eChartSeries.Dhw))
             {
@@ -729,7 +729,7 @@ namespace BrineNex.Mobile.Reports
                     formattedValue = value.ToKwhRoundedString();
                     if( Energy != eEnergy.Gas)
                     {
-                        formattedValue += " " + GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.Kwh);
+                        formattedValue += " " + GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.kWh);
                     }
                     else
                     {

@@ -69,7 +69,7 @@ namespace BrineNex.Mobile.Reports
 			FontManager.Current.SetTypefaceRecursive(FindViewById<View>(Resource.Id.content_area));
 			// Heat-pump plants hide the gas rows; the electric heating and hot-water rows always
 			// stay visible.
-			var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
+			var plant = Database.PlantFeatures.Get(AppState.Value.CurrentGatewayId);
 			if(plant.IsHpSystem)
 			{
 				m_gasHeatingGroup.Visibility = ViewStates.Gone;
@@ -95,7 +95,7 @@ namespace BrineNex.Mobile.Reports
 		{
 			// Takes the second child of the group as the label to lower-case, so each usage
 			// group's layout must keep its label at child index 1.
-			var txtView = (TextView)grp.Children().ElementAt(1);
+			var txtView = (TextView)grp.Children<View>().ElementAt(1);
 			txtView.Text = txtView.Text.ToLower();
 		}
 
@@ -111,10 +111,10 @@ namespace BrineNex.Mobile.Reports
 		/// </summary>
 		private void _FillValues()
 		{
-			var energyAccounts = Database.EnergyAccounts.Where(AppState.Value.CurrentGatewayId, eEnergyAccountPeriod.Month);
+			var energyAccounts = Database.EnergyAccounts.Where(AppState.Value.CurrentGatewayId, eEnergyAccountPeriod.LastMonth);
 			// Only the first monthly account for each usage is shown; any duplicates are ignored.
-			var statusHeatingCh = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.Heating);
-			var statusDHW = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.DHW);
+			var statusHeatingCh = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.Ch);
+			var statusDHW = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.Dhw);
 			var statusCooling = energyAccounts.FirstOrDefault(e => e.Usage == eEnergyUsage.Cooling);
 
 			var co2Report = Database.CO2Reports.TryGet(AppState.Value.CurrentGatewayId);
