@@ -545,12 +545,12 @@ namespace BrineNex.Mobile
 
 		private void _SetTopPanelBackground(string resourceName)
 		{
-			FindViewById<LinearLayout>(Resource.Id.homeIndicator).SetBackgroundResource(Resources.GetIdentifier(resourceName, "drawable", PackageName));
+			FindViewById<LinearLayout>(Resource.Id.homeIndicator).SetBackgroundResource(Resources.GetIdentifier(resourceName, "drawable", Activity.PackageName));
 		}
 
 		private void _SetTopPanelIcon(string imageName)
 		{
-			FindViewById<ImageView>(Resource.Id.imgStateIcon).SetImageResource(Resources.GetIdentifier(imageName, "drawable", PackageName));
+			FindViewById<ImageView>(Resource.Id.imgStateIcon).SetImageResource(Resources.GetIdentifier(imageName, "drawable", Activity.PackageName));
 		}
 
 		private void _SetHomeForGalileo()

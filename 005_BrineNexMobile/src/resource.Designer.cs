@@ -184,6 +184,11 @@ namespace BrineNex.Mobile
                     return 2131493525;
                 }
             }
+            public static int TemperatureListFragment {
+                get {
+                    return 2131501056;
+                }
+            }
             public static int DhwTempTuningActivity {
                 get {
                     return 2131493526;
@@ -8003,6 +8008,11 @@ namespace BrineNex.Mobile
             public static int DayProg_DhwTempListFragment_lvTemperatureList {
                 get {
                     return 2131298038;
+                }
+            }
+            public static int TemperatureListFragment_lvTemperatureList {
+                get {
+                    return 2131304449;
                 }
             }
             public static int DayProg_TableLayout {
