@@ -88,7 +88,7 @@ namespace BrineNex.Mobile.Support
         /// fromSupport is passed as false even though the guide is opened from this screen.
         /// </summary>
         private void _Handle_CardGuide_Click(object sender, System.EventArgs e)
-            => GuideActivity.StartMe(this, AppState._.CurrentGatewayId, fromSupport: false);
+            => GuideActivity.StartMe(this, AppState._.CurrentGatewayId, false);
 
         public static async void StartMe(Activity context, string gatewayId)
         {

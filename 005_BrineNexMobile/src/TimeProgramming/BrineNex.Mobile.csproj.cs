@@ -278,7 +278,7 @@ namespace BrineNex.Mobile.TimeProgramming
                                   _State.TimeProgFramentTag = x.Key.ToString();
                               }
 
-                              var fragment = TimeProgItemFragment.NewIstance(x.Key, hideTemps: true);
+                              var fragment = TimeProgItemFragment.NewIstance(x.Key, true);
                               // Each fragment is tagged with its day name; _RefreshBar,
                               // _OnReadOnlyChanged and Pois all look fragments up by that same
                               // tag, so the tag format must stay in step.
@@ -619,7 +619,7 @@ namespace BrineNex.Mobile.TimeProgramming
                                 JsonConvert.SerializeObject(json);
             var isBsb = Database.Value.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
             // The slice limit differs between BSB and non-BSB plants.
-            var maxActiveSlices = AppSettings._.MaxActiveTimeProgSlices(isBsb);
+            var maxActiveSlices = AppSettings._.MaxDailyPlanSlices;
 
             intent.PutExtra("OptionsAsJson", optionsAsJson);
             intent.PutExtra("MaxSlices", maxActiveSlices);

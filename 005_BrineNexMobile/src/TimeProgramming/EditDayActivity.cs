@@ -111,8 +111,8 @@ namespace BrineNex.Mobile.TimeProgramming
             const int FOOTER_HEIGHT = 80;            
             const int TOP_HEIGHT    = 25;
             var size = UtilsLite.Droid.ActivityHelper.ScreenSize(this, excludeStatusBar:true);            
-            m_options.Width  = size.Width - WIDTH_MARGIN;            
-            m_options.Height = size.Height - TOP_HEIGHT - FOOTER_HEIGHT - HEIGHT_MARGIN;                        
+            m_options.Width  = size.X - WIDTH_MARGIN;            
+            m_options.Height = size.Y - TOP_HEIGHT - FOOTER_HEIGHT - HEIGHT_MARGIN;                        
         }        
         /// <summary>
         /// Converts the page's slices, each holding only a start time, into DaySlice ranges where

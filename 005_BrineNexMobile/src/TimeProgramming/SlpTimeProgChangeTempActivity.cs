@@ -56,7 +56,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
 			_SetActionBarTitle(Resources.GetString(Resource.String.changeTemperatures));
 
-			m_allSeekBars.AddRange(FindViewById<ViewGroup>(Android.Resource.Id.Content).Descendants<SeekBar>());
+			m_allSeekBars.AddRange(FindViewById<ViewGroup>(Android.Resource.Id.Content).Descendants().OfType<SeekBar>());
 			m_comfortBars.Add(SeekBarComfort);
 
 			// pulizia intestazione iniziale

@@ -68,7 +68,7 @@ namespace BrineNex.Mobile.TimeProgramming
       _SetActionBarTitle (Resources.GetString (Resources.GetIdentifier(@"menu_Temperature", @"string", Android.App.Application.Context.PackageName)));
       // Every SeekBar in the layout is collected here. Any bar that is not in m_comfortBars is
       // treated as a reduced bar: it gets the reduced range and writes to the Reduced value.
-      m_allSeekBars.AddRange (FindViewById<ViewGroup> (Android.Resource.Id.Content).Descendants<SeekBar> ());
+      m_allSeekBars.AddRange (FindViewById<ViewGroup> (Android.Resource.Id.Content).Descendants ().OfType<SeekBar> ());
       m_comfortBars.Add (SeekBarComfort);
 
       // If the extra is missing, the default is 0. The prog-id helpers then decide the type, and
@@ -160,8 +160,8 @@ namespace BrineNex.Mobile.TimeProgramming
       if (progId == eProgId.CoolingSchedule3)
       {
         TxtTitleComfort.Text = Resources.GetString (Resources.GetIdentifier(@"menu_Temperature_Comfort", @"string", Android.App.Application.Context.PackageName)) + " (" +
-                               TemperatureFormatter.FormatTemperature (range.LowerBound, 0, addUnitOfMeasure : false) + " - " +
-                               TemperatureFormatter.FormatTemperature (range.UpperBound, 0, addUnitOfMeasure : false) + ")";
+                               TemperatureFormatter.FormatTemperature (range.LowerBound, 0, unitLabel : "") + " - " +
+                               TemperatureFormatter.FormatTemperature (range.UpperBound, 0, unitLabel : "") + ")";
       }
       else
       {
@@ -174,8 +174,8 @@ namespace BrineNex.Mobile.TimeProgramming
       if (progId == eProgId.CoolingSchedule3)
       {
         TxtTitleReduced.Text = Resources.GetString (Resources.GetIdentifier(@"commonReducedTemp", @"string", Android.App.Application.Context.PackageName)) + " (" +
-                               TemperatureFormatter.FormatTemperature (range.LowerBound, 0, addUnitOfMeasure : false) + " - " +
-                               TemperatureFormatter.FormatTemperature (range.UpperBound, 0, addUnitOfMeasure : false) + ")";
+                               TemperatureFormatter.FormatTemperature (range.LowerBound, 0, unitLabel : "") + " - " +
+                               TemperatureFormatter.FormatTemperature (range.UpperBound, 0, unitLabel : "") + ")";
       }
       else
       {
@@ -207,7 +207,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
     private void _UpdateReducedSeekBar(decimal value)
     {
-      TxtValueReduced.Text = TemperatureFormatter.FormatTemperature (value, m_decimals, addUnitOfMeasure : false);
+      TxtValueReduced.Text = TemperatureFormatter.FormatTemperature (value, m_decimals, unitLabel : "");
 
       // While the user is dragging this bar, only the text is updated. Writing progress back would
       // fight the finger, because the change the drag makes returns here through the binding.
@@ -219,7 +219,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
     private void _UpdateComfortSeekBar(decimal value)
     {
-      TxtValueComfort.Text = TemperatureFormatter.FormatTemperature (value, m_decimals, addUnitOfMeasure : false);
+      TxtValueComfort.Text = TemperatureFormatter.FormatTemperature (value, m_decimals, unitLabel : "");
 
       if (!m_draggingBars.Contains (SeekBarComfort))
       {
