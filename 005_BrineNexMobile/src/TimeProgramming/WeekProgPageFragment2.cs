@@ -98,7 +98,7 @@ namespace BrineNex.Mobile.TimeProgramming
         {
             // Runs off the UI thread in some callers, so only the view updates are posted to the
             // UI thread. The first matching scenario wins.
-            var matchingScenario = Database.Scenarios.Matching(m_timeProg.WeeklyPlan).FirstOrDefault();
+            var matchingScenario = Database.Scenarios.Matching(m_timeProg.WeeklyPlan, m_timeProg.MeasurementSystem).FirstOrDefault();
 
             Activity.RunOnUiThread(() =>
             {
@@ -605,7 +605,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             if (!m_state.Value.ProgDirty && !m_state.Value.TempDirty)
             {
                 // Do we need to reload the time program from the field ?
-                OperationQueue.Enqueue(new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), false, _ProgId(), CacheExpirationPolicy.Default));
+                OperationQueue.Enqueue(new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), _ProgId(), CacheExpirationPolicy.Default, false));
 
                 _RefreshUI();
             }
@@ -757,7 +757,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
                 // write access/internet access confirmed...
 
                 var res = AppState.Value.TakeSnapshot();
-                var op = new SetTimeProgAsyncOperation(res, m_timeProg, m_state.Value.ComfortTemp, m_state.Value.EconomyTemp);
+                var op = new SetTimeProgAsyncOperation(res, m_timeProg);
                 OperationQueue.Enqueue(op);
 
             }
@@ -806,7 +806,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
                     _HideSaveCancelBar();
                 };
 
-                MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dlgConfirmActionTitle), action, title, text, actionText, false);
+                MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dlgConfirmActionTitle), action, null, title, text, actionText, false);
 
             }
             else
@@ -835,7 +835,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
                     {
                         // A forced reload uses an always-expired cache policy, unlike the default
                         // one used on page start.
-                        OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), true, _ProgId(), CacheExpirationPolicy.AlwaysExpired) );
+                        OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), _ProgId(), CacheExpirationPolicy.AlwaysExpired, true) );
                     }
 
                     return true;
@@ -897,7 +897,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
 
             var progId = plant.LastUsedTimeProg.ToProgId(AppState.Value.CurrentZoneNumber);
 
-            OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), false, progId, CacheExpirationPolicy.Default) );
+            OperationQueue.Enqueue( new ReloadTimeProgAsyncOperation(AppState.Value.TakeSnapshot(), progId, CacheExpirationPolicy.Default, false) );
         }
 
         private void _Handle_CopyManager_CopyEnded(object sender, EventArgs e)
@@ -922,7 +922,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             FindViewById<TextView>( Resource.Id.txtSchedule).Visibility = ViewStates.Gone; 
         }
 
-        private void _Handle_Database_EntityAddedOrChanged(object sender, EventArgs<IEntity> e)
+        private void _Handle_Database_EntityAddedOrChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
         {
             var timeProgEntity = e.Value as TimeProg;
             if (timeProgEntity == null) return;
@@ -951,7 +951,7 @@ _ShowScenarioNameOrSaveAsButton(scenarioName);
             });
         }
 
-        private void _Handle_Database_EntityRemoved(object sender, EventArgs<IEntity> e)
+        private void _Handle_Database_EntityRemoved(object sender, EventArgs<SQLite.Repos.IEntity> e)
         {
             // A removed scenario may change which name matches; the helper posts its UI work
             // itself.
