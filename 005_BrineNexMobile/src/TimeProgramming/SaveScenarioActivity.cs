@@ -33,9 +33,9 @@ namespace BrineNex.Mobile.TimeProgramming
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.SaveScenarioLayout);
-            _SetToolbarAsActionBar(homeButtonEnabled: true, showTitle: false);
+            _SetToolbarAsActionBar(true);
             SupportActionBar.SetTitle(Resource.String.SaveScenarioActivity_Title);
-            FontManager.SetTypefaceRecursive(FindViewById<View>(Resource.Id.ROOT));            
+            FontManager.Current.SetTypefaceRecursive(FindViewById<View>(Resource.Id.ROOT));            
 
             var button = FindViewById<Button>(Resource.Id.enterButton);
 
