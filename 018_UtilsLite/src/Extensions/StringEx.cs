@@ -140,19 +140,6 @@ namespace UtilsLite.Extensions
         }
 
         /// <summary>
-<<<<<<< HEAD
-        /// Reads "HH:mm" as a time of day; "24:00" gives a whole day.
-        /// </summary>
-        public static TimeSpan FromShortTimeString(this string self)
-        {
-            var parts = self.Trim().Split(':');
-            if (parts.Length != 2) throw new FormatException("Not a HH:mm time: " + self);
-            return new TimeSpan(int.Parse(parts[0], CultureInfo.InvariantCulture), int.Parse(parts[1], CultureInfo.InvariantCulture), 0);
-        }
-
-        /// <summary>
-=======
->>>>>>> main
         /// The text written count times in a row: "-".Repeat(3) gives "---".
         /// </summary>
         public static string Repeat(this string self, int count)
@@ -176,8 +163,6 @@ namespace UtilsLite.Extensions
         {
             var text = withSpaces ? (self ?? string.Empty).Replace(" ", string.Empty) : self;
             return !string.IsNullOrEmpty(text) && text.Length % 2 == 0 && text.All(Uri.IsHexDigit);
-<<<<<<< HEAD
-=======
         }
 
         /// <summary>
@@ -188,7 +173,6 @@ namespace UtilsLite.Extensions
             var parts = self.Trim().Split(':');
             if (parts.Length != 2) throw new FormatException("Not a HH:mm time: " + self);
             return new TimeSpan(int.Parse(parts[0], CultureInfo.InvariantCulture), int.Parse(parts[1], CultureInfo.InvariantCulture), 0);
->>>>>>> main
         }
 
         /// <summary>
