@@ -6,7 +6,6 @@ using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
 using AndroidX.Core.App;
-using BrineNex.Mobile.Utils;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Common.UnitOfMeasures.DevicesSettings;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.CloudMessages;
 using BrineNex.Mobile.Entities;
@@ -15,7 +14,6 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Wrappers.Native;
 using Settings = Android.Provider.Settings;
 
 namespace BrineNex.Mobile.CloudMessages

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Utils;
 using Firebase.Iid;
 using UtilsLite.Patterns;
 

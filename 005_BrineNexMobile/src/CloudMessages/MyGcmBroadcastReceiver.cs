@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using BrineNex.Mobile.Utils;
 
 namespace BrineNex.Mobile.CloudMessages
 {

@@ -10,7 +10,6 @@ using Java.Lang;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid.RuntimePermissions;
 using UtilsLite.Extensions;
-using UtilsLite.Java.Lang;
 using UtilsLite.Patterns;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications;

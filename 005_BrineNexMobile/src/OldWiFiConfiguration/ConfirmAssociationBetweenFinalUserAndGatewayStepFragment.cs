@@ -5,7 +5,7 @@ using Android.Widget;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using BrineNex.Mobile.WiFiConfiguration;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ConfirmAssociationBetweenFinalUserAndGatewayStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ConfirmAssociationBetweenFinalUserAndGatewayStep;
 
 namespace BrineNex.Mobile.OldWiFiConfiguration
 {

@@ -5,7 +5,7 @@ using UtilsLite.Droid;
 using UtilsLite.Patterns.Mvvm;
 using Google.Android.Material.TextField;
 using BrineNex.Mobile.WiFiConfiguration;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ConfirmPlantGpsCoordsStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ConfirmPlantGpsCoordsStep;
 using Android.Widget;
 
 namespace BrineNex.Mobile.OldWiFiConfiguration

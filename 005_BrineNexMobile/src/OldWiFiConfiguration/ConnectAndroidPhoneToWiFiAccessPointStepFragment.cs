@@ -6,7 +6,7 @@ using Android.Widget;
 using UtilsLite.Droid;
 using UtilsLite.Patterns.Mvvm;
 using BrineNex.Mobile.WiFiConfiguration;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ConnectAndroidPhoneToWiFiAccessPointStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ConnectAndroidPhoneToWiFiAccessPointStep;
 
 namespace BrineNex.Mobile.OldWiFiConfiguration
 {

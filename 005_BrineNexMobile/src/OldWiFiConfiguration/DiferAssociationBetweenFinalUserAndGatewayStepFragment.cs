@@ -6,7 +6,7 @@ using Android.Widget;
 using UtilsLite.Droid;
 using UtilsLite.Patterns.Mvvm;
 using BrineNex.Mobile.WiFiConfiguration;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.DiferAssociationBetweenFinalUserAndGatewayStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.DiferAssociationBetweenFinalUserAndGatewayStep;
 
 namespace BrineNex.Mobile.OldWiFiConfiguration
 {

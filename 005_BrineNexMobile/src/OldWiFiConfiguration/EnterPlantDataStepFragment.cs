@@ -2,7 +2,7 @@ using System;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.WiFiConfiguration;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantDataStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantDataStep;
 using Android.OS;
 using Google.Android.Material.TextField;
 using Android.Views;

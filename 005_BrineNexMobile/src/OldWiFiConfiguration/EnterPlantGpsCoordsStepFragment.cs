@@ -1,5 +1,5 @@
 using Android.Views;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantGpsCoordsStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantGpsCoordsStep;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;

@@ -1,6 +1,6 @@
 using Android.Views;
 using Android.Widget;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantRegistrationStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantRegistrationStep;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;

@@ -1,7 +1,7 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.NotInListStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.NotInListStep;
 using UtilsLite.Patterns.Mvvm;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using Button = Android.Widget.Button;

@@ -2,11 +2,10 @@ using System;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.SearchWiFiAccessPointStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.SearchWiFiAccessPointStep;
 using UtilsLite.Patterns.Mvvm;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using Button = Android.Widget.Button;
-using BrineNex.Mobile.Presentation.Heating.Portable.SettingsEnums;
 using UtilsLite.Droid;
 using BrineNex.Mobile.WiFiConfiguration;
 

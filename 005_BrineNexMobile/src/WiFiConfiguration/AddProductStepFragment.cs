@@ -2,7 +2,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.AddProductStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.AddProductStep;
 using UtilsLite.Patterns.Mvvm;
 
 namespace BrineNex.Mobile.WiFiConfiguration

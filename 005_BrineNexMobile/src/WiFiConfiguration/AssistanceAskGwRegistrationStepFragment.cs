@@ -2,7 +2,7 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.AssistanceAskGwRegistrationStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.AssistanceAskGwRegistrationStep;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 

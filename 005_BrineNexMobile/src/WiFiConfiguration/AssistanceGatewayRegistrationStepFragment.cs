@@ -3,13 +3,10 @@ using Android.Webkit;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.AssistanceGatewayRegistrationStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.AssistanceGatewayRegistrationStep;
 using System;
 using UtilsLite.Droid;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Wizards.Infrastructure;
-using UtilsLite.Wizards.ViewPager;
-using D = UtilsLite.Droid.DialogHelper;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {
@@ -45,7 +42,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             m_rootView = inflater.Inflate(Resource.Layout.wiz_gateway_assitance, container, false);
 
-            _bindingList = this.BindingList(Model);
+            _bindingList = Model.BindingList(this);
 
             _pauseHandler = new PauseHandlerDelegate(obj => {
                 if (obj.What == 1)

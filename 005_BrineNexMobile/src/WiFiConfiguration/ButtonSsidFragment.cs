@@ -3,9 +3,7 @@ using Android.Views;
 using Android.Widget;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Extensions;
-using UtilsLite.Wizards.ViewPager;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiLocationStep;
 using System;
 
 namespace BrineNex.Mobile.WiFiConfiguration

@@ -2,8 +2,7 @@ using System;
 using Android.Views;
 using Android.Widget;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Wizards.ViewPager;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.CompletedGatewayRegistrationStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.CompletedGatewayRegistrationStep;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {
@@ -29,7 +28,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             m_rootView = inflater.Inflate(Resource.Layout.wiz_completed_gateway_registration, container, false);
 
-            m_bindingList = this.BindingList(Model);
+            m_bindingList = Model.BindingList(this);
 
             BtnFinish.Click += (s, e) => Model.Next.Execute();
 

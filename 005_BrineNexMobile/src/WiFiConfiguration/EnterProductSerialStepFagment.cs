@@ -4,8 +4,6 @@ namespace BrineNex.Mobile.WiFiConfiguration
 	using AndroidX.AppCompat.App;
 	using AndroidX.Fragment.App;
 	using UtilsLite.Droid;
-	using UtilsLite.Droid.Patterns;
-	using UtilsLite.Droid.Patterns.Utils;
 	using AndroidX.Core.Content;
 	using Android;
 	using Android.Content.PM;

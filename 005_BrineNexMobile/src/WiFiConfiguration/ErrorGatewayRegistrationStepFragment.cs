@@ -5,11 +5,8 @@ using Android.Views;
 using Android.Widget;
 using UtilsLite.Droid;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Wizards.Infrastructure;
-using UtilsLite.Wizards.ViewPager;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ErrorGatewayRegistrationStep;
-using D = UtilsLite.Droid.DialogHelper;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ErrorGatewayRegistrationStep;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {
@@ -39,7 +36,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             // Reuses the assistance layout for its WebView and Retry button.
             m_rootView = inflater.Inflate(Resource.Layout.wiz_gateway_assitance, container, false);
-            m_bindingList = this.BindingList(Model);
+            m_bindingList = Model.BindingList(this);
 
             var url = AppSettings._.GwRegistrationFailedUrl(AppState._.AppOptions, Model.FailureReason);
 

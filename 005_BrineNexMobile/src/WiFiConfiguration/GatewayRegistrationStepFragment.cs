@@ -6,11 +6,9 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Droid;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.WiFiConfiguration.Services;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.GatewayRegistrationStep;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiLocationStep;
+using BrineNex.Mobile.WiFiConfiguration.Wizards;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.GatewayRegistrationStep;
 using UtilsLite.Wizards;
-using UtilsLite.Wizards.ViewPager;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {
@@ -27,7 +25,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
         {
             m_rootView = inflater.Inflate(Resource.Layout.wiz_gateway_registration, container, false);
 
-            m_bindingList = this.BindingList(Model);
+            m_bindingList = Model.BindingList(this);
 
             // Exactly one panel is visible for S_BUSY, S_SUCCESS or S_FAILED; any other state
             // hides all three.
@@ -36,9 +34,9 @@ namespace BrineNex.Mobile.WiFiConfiguration
                 {
                     // These getters look up the camera preparation ids, so the layout must define
                     // those ids or FindViewById returns null and this throws.
-                    gwRegistrationLayout.Visibility = state == WizStepModelWithState.eState.S_BUSY ? ViewStates.Visible : ViewStates.Gone;
-                    gwRegistrationSuccessLayout.Visibility = state == WizStepModelWithState.eState.S_SUCCESS ? ViewStates.Visible : ViewStates.Gone;
-                    gwRegistrationFailLayout.Visibility = state == WizStepModelWithState.eState.S_FAILED ? ViewStates.Visible : ViewStates.Gone;
+                    gwRegistrationLayout.Visibility = state == WizStepModelWithState.eState.Pending ? ViewStates.Visible : ViewStates.Gone;
+                    gwRegistrationSuccessLayout.Visibility = state == WizStepModelWithState.eState.Success ? ViewStates.Visible : ViewStates.Gone;
+                    gwRegistrationFailLayout.Visibility = state == WizStepModelWithState.eState.Failure ? ViewStates.Visible : ViewStates.Gone;
                 })
                 .Add();
                                    

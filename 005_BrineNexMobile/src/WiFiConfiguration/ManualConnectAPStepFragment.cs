@@ -3,8 +3,7 @@ using Android.Views;
 using Android.Widget;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Wizards.ViewPager;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ManualConnectAPStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ManualConnectAPStep;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {
@@ -29,7 +28,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
         {
             m_rootView = inflater.Inflate(Resource.Layout.wiz_wifi_connect_AP, container, false);
 
-            m_bindingList = this.BindingList(Model);
+            m_bindingList = Model.BindingList(this);
 
             // Fixed at step 2 of 6; the bar value 33 is set separately and must be kept in line
             // with it by hand.

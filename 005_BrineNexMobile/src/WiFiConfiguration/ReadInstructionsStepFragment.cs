@@ -14,7 +14,6 @@ namespace BrineNex.Mobile.WiFiConfiguration
 	using AndroidX.AppCompat.App;
 	using AndroidX.Core.Content;
 	using UtilsLite.Droid;
-	using UtilsLite.Droid.Patterns.Utils;
 
 	/// <summary>
 	/// First wizard step: shows the setup instructions and moves on when the user taps Next.

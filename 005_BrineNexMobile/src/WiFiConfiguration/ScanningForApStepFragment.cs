@@ -3,7 +3,7 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.WiFiConfiguration;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ScanningForApStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ScanningForApStep;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using WiFiConfigWizard = BrineNex.Mobile.WiFiConfiguration.Wizards.WiFiConfigWizard;

@@ -13,12 +13,10 @@ namespace BrineNex.Mobile.WiFiConfiguration
 	using AndroidX.Core.Content;
 	using UtilsLite.Droid.RuntimePermissions;
 	using AndroidX.Fragment.App;
-	using AndroidX.Lifecycle;
 	using UtilsLite;
 	using UtilsLite.Droid;
-	using UtilsLite.Droid.Patterns.Utils;
 	using UtilsLite.Extensions;
-	using BrineNex.Mobile.WiFiConfiguration.Wizards.StartScanForApStep;
+	using static BrineNex.Mobile.WiFiConfiguration.Wizards.StartScanForApStep;
 
 	/// <summary>
 	/// Step that starts the search for the appliance's access point; the scan itself runs only with

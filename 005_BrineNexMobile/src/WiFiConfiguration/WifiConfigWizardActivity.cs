@@ -13,7 +13,6 @@ using Android.Views;
 using AndroidX.Fragment.App;
 
 using UtilsLite;
-using UtilsLite.Communications;
 using UtilsLite.Droid;
 using UtilsLite.Patterns;
 using UtilsLite.Diagnostics;
@@ -32,7 +31,6 @@ using BrineNex.Mobile.WiFiConfiguration.Wizards;
 using BrineNex.Mobile.Core.Broker;
 using BrineNex.Mobile.Bridge.WiFiConfiguration;
 
-using static BrineNex.Common.Communications.Models.CommunicationsSchema;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {

@@ -2,7 +2,7 @@ using Android.OS;
 using Android.Views;
 using System;
 using UtilsLite.Patterns.Mvvm;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiConnectingStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.WifiConnectingStep;
 using Android.Widget;
 using UtilsLite;
 using UtilsLite.Extensions;

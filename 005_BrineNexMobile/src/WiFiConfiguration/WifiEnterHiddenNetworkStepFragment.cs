@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiEnterHiddenNetworkStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.WifiEnterHiddenNetworkStep;
 using Android.OS;
 using Android.Text;
 using Android.Views;

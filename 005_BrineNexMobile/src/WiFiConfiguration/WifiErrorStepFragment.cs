@@ -6,8 +6,7 @@ using Android.Widget;
 using UtilsLite.Extensions;
 using UtilsLite.Droid;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Wizards.ViewPager;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiErrorStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.WifiErrorStep;
 
 namespace BrineNex.Mobile.WiFiConfiguration
 {
@@ -33,7 +32,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             m_rootView = inflater.Inflate(Resource.Layout.wiz_wifi_error_screen, container, false);
 
-            m_bindingList = this.BindingList(Model);
+            m_bindingList = Model.BindingList(this);
 
             // Integer percent of 6 steps, for example step 2 gives 200 / 6 = 33, which matches the
             // fixed value on the manual-connect step.

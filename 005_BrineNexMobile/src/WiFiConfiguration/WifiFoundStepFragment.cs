@@ -6,12 +6,11 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using UtilsLite.Droid.Extensions;
 using UtilsLite.Droid.RuntimePermissions;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiFoundStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.WifiFoundStep;
 using AndroidX.RecyclerView.Widget;
 using UtilsLite.Droid;
 

@@ -3,7 +3,7 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.WiFiConfiguration;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiRetrivingListStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.WifiRetrivingListStep;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using WiFiConfigWizard = BrineNex.Mobile.WiFiConfiguration.Wizards.WiFiConfigWizard;

@@ -6,7 +6,6 @@ using Android.Widget;
 using UtilsLite.Droid;
 using UtilsLite.Patterns;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.Registration.Services.Factories;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
 
 namespace BrineNex.Mobile.WiFiConfiguration
