@@ -6,6 +6,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
 using BrineNex.Common.TimeProg;
+using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
 using BrineNex.Mobile.Core.Operations;
@@ -136,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 			// Pilot wire applies only to zone programs shown live, never to the hot-water program
 			// or to a preview.
-			if (!isScenarioPreview && progId != eProgId.DhwTimeProg)
+			if (!isScenarioPreview && progId != eProgId.Dhw)
             {
                 var features = Database.Value.PlantFeatures.Get(gatewayId);
 
@@ -583,14 +585,14 @@ namespace BrineNex.Mobile.Presentation.Heating
 				var fromJsTemp = jsTemperatures[i - 1];
 				var toJsTemp = jsTemperatures[i];
 
-				var fromAsTimespan = fromJsTemp.From.FromShortTimeString(italianCulture);
+				var fromAsTimespan = fromJsTemp.From.FromShortTimeString();
 				// 24:00 cannot be parsed as a time of day, so the end of the day is set to 24
 				// hours directly.
 				var toAsTimespan = TimeSpan.FromHours(24);
 
 				if (toJsTemp != zeroSlice)
 				{
-					toAsTimespan = toJsTemp.From.FromShortTimeString(italianCulture);
+					toAsTimespan = toJsTemp.From.FromShortTimeString();
 				}
 
 				var temperatureId = weeklyPlan.Convert.ToId(fromJsTemp.Temp);
@@ -713,7 +715,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 				var op = new SetBsbTimeProgAsyncOperation(appState, timeProg);
 				OperationQueue.Value.Enqueue(op);
 			}
-			else if (ProgId == eProgId.DhwTimeProg)
+			else if (ProgId == eProgId.Dhw)
 			{
 				var op = new SetDhwTimeProgAsyncOperation(appState, timeProg);
 				OperationQueue.Value.Enqueue(op);
@@ -772,7 +774,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			// --------------------------------------------------------------------------------
 			// code
 			// --------------------------------------------------------------------------------
-			if (timeProg.WeeklyPlan.Mode == eTimeProgMode.TwoState)
+			if (timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
 			{
 				// In two-state mode the timebar uses the current comfort and reduced temperatures;
 				// continuous mode takes temperatures from the plan itself.
@@ -790,7 +792,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		private void _SwitchToHeating([NotNull] [ItemCanBeNull] Object[] obj)
 		{
 			// @formatter:off
-			if (ProgId.ToKind() == eTimeProgKind.Heating)
+			if (ProgId.ToKind() == eTimeProgKind.Ch)
 			{
 				return;
 			}
@@ -813,7 +815,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 		private void _SwitchToCooling([NotNull] [ItemCanBeNull] Object[] obj)
 		{
 			// @formatter:off
-			if (ProgId.ToKind() == eTimeProgKind.Cooling)
+			if (ProgId.ToKind() == eTimeProgKind.Cool)
 			{
 				return;
 			}
@@ -875,7 +877,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
 			OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(
 				appState,
-				"SlpTogglePreHeating", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate()),
+				"SlpTogglePreHeating", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None),
 				false, true, true, true),
 				op =>
 				{

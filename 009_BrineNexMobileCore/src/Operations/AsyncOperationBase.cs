@@ -93,7 +93,7 @@ namespace BrineNex.Mobile.Core.Operations
 
                 // The exception is logged and stored and the task faults; it is not rethrown to
                 // the caller of RunAsync.
-                ExceptionManager.Manage(exception, new string[0]);
+                ExceptionManager.Manage(exception);
                 
                 Result = ResultInfo.Failure();
                 m_completionSource.SetException(exception);
@@ -183,6 +183,15 @@ namespace BrineNex.Mobile.Core.Operations
         protected IList<AsyncOperationBase> RemoveFromQueue(eOperationId id)
         {
             return OperationQueue._.RemoveWhere(x => !ReferenceEquals(x, this) && x.Id == id && x.TargetGateway == TargetGateway).ToList();
+        }
+
+        /// <summary>
+        /// Text appended to a resync mismatch message, naming the value read back and the one
+        /// expected.
+        /// </summary>
+        protected static string _DumpActualAndExcpected<T>(T actual, T expected)
+        {
+            return " (actual: {0}, expected: {1})".FormatMe(actual, expected);
         }
 
         public TimeSpan RunDelay { get; set; }
