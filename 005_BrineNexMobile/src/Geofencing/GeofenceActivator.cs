@@ -139,7 +139,7 @@ namespace BrineNex.Mobile.Geofencing
                 intent.PutExtra("CreatedByTimeProg", m_createdByTimeProg);
 
                 intent.AddFlags(ActivityFlags.SingleTop);
-                ActivityHelper.MyStartActivityForResult(m_activity, intent, _OnEditGeofenceConfigCompleted);
+                UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(m_activity, intent, _OnEditGeofenceConfigCompleted);
             }
 
             RuntimePermissionsService.RequestPermissions("android.permission.ACCESS_FINE_LOCATION".Enumerate(), onLocAccepted);

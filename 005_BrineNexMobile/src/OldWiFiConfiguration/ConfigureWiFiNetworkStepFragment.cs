@@ -14,6 +14,7 @@ using Android.Widget;
 using Google.Android.Material.TextField;
 using UtilsLite;
 using UtilsLite.Droid;
+using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
@@ -84,7 +85,7 @@ namespace BrineNex.Mobile.OldWiFiConfiguration
                             cts.Token.Register(() => Model.WritingWiFiConfig.Value = false);
                         }
                         else
-                            ActivityHelper.RunOnUiThreadIfRequired(Activity, () =>
+                            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(Activity, () =>
                             {
                                 // The field is cleared before Dispose. A later call from this
                                 // branch or from OnStop then finds null and cannot dispose the

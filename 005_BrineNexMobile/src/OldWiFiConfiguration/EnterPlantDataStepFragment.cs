@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Widget;
 using UtilsLite;
 using UtilsLite.Droid;
+using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
 

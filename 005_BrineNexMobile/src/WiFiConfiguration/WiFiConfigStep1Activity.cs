@@ -111,7 +111,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
         void ISsidClickHandler.OnSsidClick(string ssid)
         {
             m_wiFiConfigManager.Value.CurrentConfig.Ssid.Value = ssid;
-            m_wiFiConfigManager.Value.CurrentConfig.Dhcp.Value = eWiFiDhcp.Dhcp;
+            m_wiFiConfigManager.Value.CurrentConfig.Dhcp.Value = eWiFiDhcp.On;
             StartActivity(typeof(WiFiConfigStep2Activity));
         }
 

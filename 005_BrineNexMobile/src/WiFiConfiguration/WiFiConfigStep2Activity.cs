@@ -51,7 +51,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_Password_EditText).Text = wiFiCfg.Password ?? string.Empty;
 
-            bool isDhcpManual = (wiFiCfg.Dhcp.Value == eWiFiDhcp.Manual);
+            bool isDhcpManual = (wiFiCfg.Dhcp.Value == eWiFiDhcp.Off);
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_IpEditText).Visibility = isDhcpManual ? ViewStates.Visible : ViewStates.Gone;
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_DhcpEditText).Visibility = isDhcpManual ? ViewStates.Visible : ViewStates.Gone;
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_GatewayEditText).Visibility = isDhcpManual ? ViewStates.Visible : ViewStates.Gone;
@@ -75,7 +75,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
             // Index 1 is the second entry added below, "infrastructure"; the spinner is shown only
             // for WPA2.
             securitySpinner.SetSelection(1);
-            securitySpinner.Visibility = wiFiCfg.AuthFor(wiFiCfg.Ssid.Value) == eWiFiAuth.WPA2
+            securitySpinner.Visibility = wiFiCfg.AuthFor(wiFiCfg.Ssid.Value) == eWiFiAuth.Wpa2
                 ? ViewStates.Visible
                 : ViewStates.Gone;
 
@@ -103,17 +103,17 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             WiFiConfig wiFiCfg = m_wiFiConfigManager.Value.CurrentConfig;
 
-            wiFiCfg.StaticIpConfig = new StaticIpConfig();
-            wiFiCfg.StaticIpConfig.Address =
+            wiFiCfg.IpConfig = new WiFiCfgIpConfig();
+            wiFiCfg.IpConfig.Address =
                 IpAddress.Parse(
                     FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_IpEditText).Text.Trim());
-            wiFiCfg.StaticIpConfig.NetworkMask =
+            wiFiCfg.IpConfig.NetworkMask =
                 IpAddress.Parse(
                     FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_DhcpEditText).Text.Trim());
-            wiFiCfg.StaticIpConfig.Gateway =
+            wiFiCfg.IpConfig.Gateway =
                 IpAddress.Parse(
                     FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_GatewayEditText).Text.Trim());
-            wiFiCfg.StaticIpConfig.Dns =
+            wiFiCfg.IpConfig.Dns =
                 IpAddress.Parse(
                     FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_DnsEditText).Text.Trim());
 
@@ -133,44 +133,44 @@ namespace BrineNex.Mobile.WiFiConfiguration
                     return;
                 }
 
-                if (wiFiCfg.Dhcp.Value == eWiFiDhcp.Manual)
+                if (wiFiCfg.Dhcp.Value == eWiFiDhcp.Off)
                 {
-                    if (! wiFiCfg.StaticIpConfig.Address.IsValid)
+                    if (! wiFiCfg.IpConfig.Address.IsValid)
                     {
                         string valueText = this.Resources.GetText(Resource.String.WiFiConfigRadioBtnIp);
                         // A non-blank entry that fails to parse is reported as an invalid value; a
                         // blank one as an empty field.
-                        if (!string.IsNullOrWhiteSpace(wiFiCfg.StaticIpConfig.Address.AttemptedValue))
+                        if (!string.IsNullOrWhiteSpace(wiFiCfg.IpConfig.Address.AttemptedValue))
                             MessageBox.ShowWarning(this, string.Format(invalidValueText, valueText));
                         else
                             MessageBox.ShowWarning(this, string.Format(invalidFieldText, valueText));
                         return;
                     }
 
-                    if (! wiFiCfg.StaticIpConfig.NetworkMask.IsValid)
+                    if (! wiFiCfg.IpConfig.NetworkMask.IsValid)
                     {
                         string valueText = this.Resources.GetText(Resource.String.WiFiConfigRadioBtnMask);
-                        if (!string.IsNullOrWhiteSpace(wiFiCfg.StaticIpConfig.NetworkMask.AttemptedValue))
+                        if (!string.IsNullOrWhiteSpace(wiFiCfg.IpConfig.NetworkMask.AttemptedValue))
                             MessageBox.ShowWarning(this, string.Format(invalidValueText, valueText));
                         else
                             MessageBox.ShowWarning(this, string.Format(invalidFieldText, valueText));
                         return;
                     }
 
-                    if (! wiFiCfg.StaticIpConfig.Gateway.IsValid)
+                    if (! wiFiCfg.IpConfig.Gateway.IsValid)
                     {
                         string valueText = this.Resources.GetText(Resource.String.IFG_Gateway);
-                        if (!string.IsNullOrWhiteSpace(wiFiCfg.StaticIpConfig.Gateway.AttemptedValue))
+                        if (!string.IsNullOrWhiteSpace(wiFiCfg.IpConfig.Gateway.AttemptedValue))
                             MessageBox.ShowWarning(this, string.Format(invalidValueText, valueText));
                         else
                             MessageBox.ShowWarning(this, string.Format(invalidFieldText, valueText));
                         return;
                     }
 
-                    if (! wiFiCfg.StaticIpConfig.Dns.IsValid)
+                    if (! wiFiCfg.IpConfig.Dns.IsValid)
                     {
                         string valueText = this.Resources.GetText(Resource.String.WiFiConfigRadioBtnDns);
-                        if (!string.IsNullOrWhiteSpace(wiFiCfg.StaticIpConfig.Dns.AttemptedValue))
+                        if (!string.IsNullOrWhiteSpace(wiFiCfg.IpConfig.Dns.AttemptedValue))
                             MessageBox.ShowWarning(this, string.Format(invalidValueText, valueText));
                         else
                             MessageBox.ShowWarning(this, string.Format(invalidFieldText, valueText));
@@ -185,7 +185,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             // The upload is started without awaiting, so step 3 opens before it has finished.
             string wiFiWriteUrl = AppSettings.WiFiConfigWriteUrl(AppState.AppOptions);
-            m_wiFiConfigManager.Value.Upload(wiFiWriteUrl, wiFiCfg);
+            m_wiFiConfigManager.Value.Upload(wiFiWriteUrl, wiFiCfg, false);
             StartActivity(typeof(WiFiConfigStep3Activity));
         }
 
@@ -198,16 +198,16 @@ namespace BrineNex.Mobile.WiFiConfiguration
             WiFiConfig wiFiCfg = m_wiFiConfigManager.Value.CurrentConfig;
 
             eWiFiDhcp btnValue = wiFiCfg.Dhcp.Value;
-            if (btnValue == eWiFiDhcp.Dhcp)
+            if (btnValue == eWiFiDhcp.On)
             {
-                wiFiCfg.Dhcp.Value = eWiFiDhcp.Manual;
+                wiFiCfg.Dhcp.Value = eWiFiDhcp.Off;
             }
             else
             {
-                wiFiCfg.Dhcp.Value = eWiFiDhcp.Dhcp;
+                wiFiCfg.Dhcp.Value = eWiFiDhcp.On;
             }
 
-            bool isDhcpManual = (wiFiCfg.Dhcp.Value == eWiFiDhcp.Manual);
+            bool isDhcpManual = (wiFiCfg.Dhcp.Value == eWiFiDhcp.Off);
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_IpEditText).Visibility = isDhcpManual ? ViewStates.Visible : ViewStates.Gone;
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_DhcpEditText).Visibility = isDhcpManual ? ViewStates.Visible : ViewStates.Gone;
             FindViewById<EditText>(Resource.Id.WiFiConfig_Step2_ManualDhcp_GatewayEditText).Visibility = isDhcpManual ? ViewStates.Visible : ViewStates.Gone;

@@ -17,6 +17,7 @@ using UtilsLite.Droid;
 using UtilsLite.Droid.RuntimePermissions;
 using UtilsLite.Patterns;
 using UtilsLite.Wizards;
+using UtilsLite.Extensions;
 using static BrineNex.Mobile.WiFiConfiguration.Wizards.WizardContextHelper;
 using App = Android.App.Application;
 
@@ -46,24 +47,24 @@ namespace BrineNex.Mobile.WiFiConfiguration
                 // re-queried later.
                 var isGooglePlayServicesAvailable = GooglePlayServicesHelper.@_.IsGooglePlayServicesAvailable();
 
-                IsGoogleApiPresent(c, isGooglePlayServicesAvailable);
-                MobileOperatingSystem(c, eMobileOperatingSystemDTO.Android);
-                RemoteGwThermoAccessPointSsid(c, WiFiConfigSettings.@_.RemoteGwThermoAccessPointSsid);
-                WiFiConfigReadUrl(c, AppSettings.@_.WiFiConfigReadUrl(AppState.@_.AppOptions));
-                WiFiConfigWriteUrl(c, AppSettings.@_.WiFiConfigWriteUrl(AppState.@_.AppOptions));
-                AppId(c, "com.calvidex.syvononet");
-                AndroidApiLevel(c, (int)Build.VERSION.SdkInt);
+                c.IsGoogleApiPresent(isGooglePlayServicesAvailable);
+                c.MobileOperatingSystem(eMobileOperatingSystemDTO.Android);
+                c.RemoteGwThermoAccessPointSsid(WiFiConfigSettings.@_.RemoteGwThermoAccessPointSsid);
+                c.WiFiConfigReadUrl(AppSettings.@_.WiFiConfigReadUrl(AppState.@_.AppOptions));
+                c.WiFiConfigWriteUrl(AppSettings.@_.WiFiConfigWriteUrl(AppState.@_.AppOptions));
+                c.AppId("com.calvidex.syvononet");
+                c.AndroidApiLevel((int)Build.VERSION.SdkInt);
                 // Passed as a delegate so each read checks the current geolocation state, which
                 // the user may toggle while the wizard runs.
-                IsGeolocationActive(c, () => GeolocationManager.@_.IsGeolocationActive());
+                c.IsGeolocationActive(() => GeolocationManager.@_.IsGeolocationActive());
                 // Also a delegate, so a permission granted mid-wizard is seen on the next read.
-                AccessFineLocationPermissionsGranted(c, () => RuntimePermissionsHelper.HasAccessFineLocationRuntimePermissions(App.Context));
+                c.AccessFineLocationPermissionsGranted(() => RuntimePermissionsHelper.HasAccessFineLocationRuntimePermissions(App.Context));
 
                 // Wi-Fi scan permission is set only from Marshmallow up; on older levels it is
                 // never stored in the context.
-                if (IsAndroidMarshmallowOrAbove(c))
+                if (c.IsAndroidMarshmallowOrAbove())
                 {
-                    WiFiScanPermissionsGranted(c, () => RuntimePermissionsHelper.HasAccessFineLocationRuntimePermissions(App.Context));
+                    c.WiFiScanPermissionsGranted(() => RuntimePermissionsHelper.HasAccessFineLocationRuntimePermissions(App.Context));
                 }
 
 
@@ -75,12 +76,12 @@ namespace BrineNex.Mobile.WiFiConfiguration
                     // context.
                     var userName = AppOptions.StripOptionsFromUser(login.UserName);
 
-                    UserName(c, userName);
-                    UserDisplayName(c, login.UserDisplayName());
-                    CountryCode(c, login.CountryCode);
+                    c.UserName(userName);
+                    c.UserDisplayName(login.UserDisplayName());
+                    c.CountryCode(login.CountryCode);
                     // Rows owned by "__NOBODY__" are left out. If Plants.All() returns null, an
                     // empty list is used, so the entry is never null.
-                    MySerials(c, Database.@_.Plants.All()?.Where(x => x.Owner != "__NOBODY__").Select(x => x.GatewaySerial) ?? new List<string>());
+                    c.MySerials(Database.@_.Plants.All()?.Where(x => x.Owner != "__NOBODY__").Select(x => x.GatewaySerial) ?? new List<string>());
                     // The method itself is stored, not its result, so the server call runs only
                     // when a step awaits it.
                     WizardContextHelper.MyPlants(c, MyPlants);
@@ -89,7 +90,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
                     // Without stored country bounds, neither the map bounds nor the marker is set.
                     if (cnt != null)
                     {
-                        MapCountryBounds(c, new MapCameraBounds
+                        c.MapCountryBounds(new MapCameraBounds
                         {
                             NeLatitude = cnt.NeLatitude,
                             NeLongitude = cnt.NeLongitude,
@@ -97,7 +98,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
                             SwLongitude = cnt.SwLongitude,
                         });
 
-                        MapCountryMarker(c, new MapCircle
+                        c.MapCountryMarker(new MapCircle
                         {
                             Latitude = cnt.MarkerLatitude,
                             Longitude = cnt.MarkerLongitude,
@@ -107,9 +108,9 @@ namespace BrineNex.Mobile.WiFiConfiguration
                 }
                 else
                 {
-                    UserName(c, null);
-                    UserDisplayName(c, null);
-                    CountryCode(c, null);
+                    c.UserName(null);
+                    c.UserDisplayName(null);
+                    c.CountryCode(null);
                 }
             });
 

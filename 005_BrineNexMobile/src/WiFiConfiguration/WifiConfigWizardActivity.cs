@@ -683,7 +683,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
                 // result both complete it.
                 m_tcs = new TaskCompletionSource<Null>();
 
-                ActivityHelper.RunOnUiThreadIfRequired(this, async () =>
+                UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, async () =>
                 {
                     _StartActivityForResult(new Intent("android.settings.panel.action.WIFI"), _OnActionWifiResult);
                     var filter = new IntentFilter();

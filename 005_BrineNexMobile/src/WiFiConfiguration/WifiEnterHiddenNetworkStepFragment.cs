@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using UtilsLite;
 using UtilsLite.Droid;
+using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using Google.Android.Material.TextField;

@@ -67,5 +67,7 @@ namespace BrineNex.Mobile.Core.Broker
 		public Task DisconnectAsync() {
 			return TaskEx.FromResult(0);
 		}
+
+		public bool Pause { get; set; }
 	}
 }

@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Core.Broker
         /// </summary>
         private async Task _ConnectImpl()
         {            
-            if (m_appState.DemoMode) return;
+            if (m_appState.DemoMode || Pause) return;
 
             var gatewayId = m_appState.CurrentGatewayId;
 
@@ -128,6 +128,8 @@ namespace BrineNex.Mobile.Core.Broker
         /// Only starts the timer, so the first attempt happens after one period. The returned task
         /// does not wait for a connection.
         /// </summary>
+        public bool Pause { get; set; }
+
         Task IBrokerChannelDialer.ConnectAsync()
         {
             m_reconnectTimer.Start();

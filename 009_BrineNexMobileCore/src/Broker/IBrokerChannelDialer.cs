@@ -7,5 +7,10 @@ namespace BrineNex.Mobile.Core.Broker
 		Task ConnectAsync();
 
 		Task DisconnectAsync();
+
+		/// <summary>
+		/// While true, no reconnection is attempted.
+		/// </summary>
+		bool Pause { get; set; }
 	}
 }

@@ -112,6 +112,25 @@ namespace BrineNex.Mobile.Core.Configuration
             var q = _QueryString().Culture(m_inject.Value.AppEnvironment.SystemCulture);
             return WebPath.Combine(ServerUrl(options), "GwRegistration") + q;
         }
+
+        /// <summary>
+        /// The registration page of one gateway: the gateway's serial is the folder, the app's package
+        /// goes in the query string.
+        /// </summary>
+        public string GwRegistrationUrl(IAppOptions options, string packageName, string folder)
+        {
+            var q = _QueryString().Culture(m_inject.Value.AppEnvironment.SystemCulture).AppId(packageName);
+            return WebPath.Combine(ServerUrl(options), "GwRegistration/" + folder) + q;
+        }
+
+        /// <summary>
+        /// The page that explains why a gateway registration failed.
+        /// </summary>
+        public string GwRegistrationFailedUrl(IAppOptions options, int failureReason)
+        {
+            var q = _QueryString().Culture(m_inject.Value.AppEnvironment.SystemCulture);
+            return WebPath.Combine(ServerUrl(options), "GwRegistration/Failed/" + failureReason) + q;
+        }
         
         public string PasswordRecoveryUrl(IAppOptions options)
         {

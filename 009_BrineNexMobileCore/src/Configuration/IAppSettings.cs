@@ -20,6 +20,8 @@ namespace BrineNex.Mobile.Core.Configuration
 		/// </summary>
 		string ManagePlantUrl(IAppOptions options, string gatewayId);
 		string NewProductRegistrationUrl(IAppOptions options);
+		string GwRegistrationUrl(IAppOptions options, string packageName, string folder);
+		string GwRegistrationFailedUrl(IAppOptions options, int failureReason);
 		string PasswordRecoveryUrl(IAppOptions options);
 		double RecommendedComfortTemp { get; }
 		double RecommendedEconomyTemp { get; }

@@ -13,6 +13,15 @@ namespace UtilsLite.Extensions
             return self == null;
         }
 
+        /// <summary>
+        /// Runs action on self and gives self back, so an object can be set up where it is made.
+        /// </summary>
+        public static T Let<T>(this T self, Action<T> action)
+        {
+            action(self);
+            return self;
+        }
+
         public static T CloneMe<T>(this T self) where T : ICloneable
         {
             return (T)self.Clone();

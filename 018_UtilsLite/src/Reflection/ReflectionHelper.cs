@@ -23,6 +23,14 @@ namespace UtilsLite.Reflection
         }
 
         /// <summary>
+        /// The public instance properties of type that the filter accepts.
+        /// </summary>
+        public static IList<PropertyInfoWrapper> Properties(Type type, Func<PropertyInfo, bool> filter)
+        {
+            return Properties(type, BindingFlags.Public | BindingFlags.Instance, filter);
+        }
+
+        /// <summary>
         /// The name of the property the expression reads, as in x => x.Name; self is not read and may
         /// be null.
         /// </summary>
