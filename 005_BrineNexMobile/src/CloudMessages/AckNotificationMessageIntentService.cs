@@ -72,7 +72,7 @@ namespace BrineNex.Mobile.CloudMessages
 			{
 				// Blocking on Result is acceptable because this runs on the job's background
 				// thread; a failure is logged and never retried.
-				var result = PushNotificationProxy.Value.AckCustomMessage(dto).Result;
+				var result = PushNotificationProxy.Value.AckCustomMessage(dto, System.Threading.CancellationToken.None).Result;
 
 				if (!result.Success)
 				{

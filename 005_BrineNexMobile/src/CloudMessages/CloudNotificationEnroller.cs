@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Android.Content;
 using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications.Proxies;
+using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.CloudMessages;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
@@ -142,7 +143,7 @@ namespace BrineNex.Mobile.CloudMessages
 						Task.Run(
 							async () =>
 							{
-								var proxyResult = await MobileAppProxy.Value.Register(AppState.Value.AuthToken, registrationDTO, cancelToken: CancellationToken.None);
+								var proxyResult = await MobileAppProxy.Value.Register(AppState.Value.AuthToken, registrationDTO, cancellationToken: CancellationToken.None);
 
 								if (proxyResult.Success)
 								{

@@ -214,7 +214,7 @@ namespace BrineNex.Mobile.Geofencing
             string msg = m_activity.Resources.GetText(Resource.String.msg_EnableLocalization);
 
             MessageBox._.ShowConfirm(m_activity, msg, () => setupLoc(true), () => setupLoc(false), 
-                                     positive, negative, neutral, forceDialog: false);
+                                     positive, negative, neutral, stackButtonsVertically: false);
             #endregion
         }
 

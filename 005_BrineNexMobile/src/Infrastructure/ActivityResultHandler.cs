@@ -25,6 +25,14 @@ namespace BrineNex.Mobile.Infrastructure
             m_inputIntent = inputIntent;
         }
 
+        /// <summary>
+        /// A handler under a new request code.
+        /// </summary>
+        public ActivityResultHandler(Action<Result, Intent, Activity> action, Intent inputIntent = null)
+            : this(RequestCodeGen.Next(), action, inputIntent)
+        {
+        }
+
         public int RequestCode
         {
             get { return m_requestCode; }

@@ -12,7 +12,7 @@ namespace BrineNex.Mobile.Infrastructure
     {
         static readonly Dictionary<int, IActivityResultHandler> ms_handlerMap = new Dictionary<int, IActivityResultHandler>();
 
-        public static void Register(IActivityResultHandler handler)
+        public static int Register(IActivityResultHandler handler)
         {
             Check.That<PreCondition>().WithId("710201000320").IsNotNull(handler);
             
@@ -21,6 +21,7 @@ namespace BrineNex.Mobile.Infrastructure
                 // Registering the same request code again replaces the earlier handler.
                 ms_handlerMap[handler.RequestCode] = handler;
             }
+            return handler.RequestCode;
         }
 
         public static void Unregister(IActivityResultHandler handler)

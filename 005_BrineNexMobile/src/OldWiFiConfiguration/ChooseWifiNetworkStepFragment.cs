@@ -51,8 +51,8 @@ namespace BrineNex.Mobile.OldWiFiConfiguration
             m_bindingList = VwModelHelper.BindingList(Model, this);
             m_bindingList.Binding(_ => _.State).ToUIElement(state =>
                {
-                   progressBarLayout.VisibleOrGone(state == StepModel.eState.ScanForNetworks);
-                   m_notInListButton.VisibleOrGone(state != StepModel.eState.ScanForNetworks);
+                   progressBarLayout.VisibleOrGone(state == StepModel.eState.Pending);
+                   m_notInListButton.VisibleOrGone(state != StepModel.eState.Pending);
                }).Add();
 
             // Each list change only queues a refresh; the rebuild happens in _ProcessMessage.

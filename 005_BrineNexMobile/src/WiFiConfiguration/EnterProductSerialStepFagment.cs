@@ -5,7 +5,6 @@ namespace BrineNex.Mobile.WiFiConfiguration
 	using AndroidX.Fragment.App;
 	using UtilsLite.Droid;
 	using AndroidX.Core.Content;
-	using Android;
 	using Android.Content.PM;
 	using Android.Graphics;
 	using Android.Media;

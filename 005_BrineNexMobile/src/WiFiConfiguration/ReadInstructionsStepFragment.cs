@@ -1,7 +1,6 @@
 namespace BrineNex.Mobile.WiFiConfiguration
 {
 	using System;
-	using Android;
 	using Android.Content.PM;
 	using Android.Graphics;
 	using Android.Media;
