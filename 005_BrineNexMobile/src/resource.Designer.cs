@@ -1127,6 +1127,66 @@ namespace BrineNex.Mobile
         }
 
         public partial class String {
+            public static int geofencingDerogaNotificationTitle {
+                get {
+                    return 2131906571;
+                }
+            }
+            public static int geofencingDerogaNotificationMessage {
+                get {
+                    return 2131906570;
+                }
+            }
+            public static int zoneDefaultName {
+                get {
+                    return 2131906569;
+                }
+            }
+            public static int predictiveMaintenanceNotificationMessage {
+                get {
+                    return 2131906568;
+                }
+            }
+            public static int predictiveMaintenanceNotificationTitle {
+                get {
+                    return 2131906567;
+                }
+            }
+            public static int preHeatingProblemNotificationText {
+                get {
+                    return 2131906566;
+                }
+            }
+            public static int preHeatingProblemNotificationTitle {
+                get {
+                    return 2131906565;
+                }
+            }
+            public static int blockingErrorTitle {
+                get {
+                    return 2131906564;
+                }
+            }
+            public static int remoteControlRequestNotificationMessage {
+                get {
+                    return 2131906563;
+                }
+            }
+            public static int remoteControlRequestNotificationTitle {
+                get {
+                    return 2131906562;
+                }
+            }
+            public static int gatewayOfflineNotificationText {
+                get {
+                    return 2131906561;
+                }
+            }
+            public static int gatewayOfflineNotificationTitle {
+                get {
+                    return 2131906560;
+                }
+            }
             public static int MenuDHW {
                 get {
                     return 2131886335;
@@ -13361,6 +13421,11 @@ namespace BrineNex.Mobile
         }
 
         public partial class Color {
+            public static int background {
+                get {
+                    return 2131120128;
+                }
+            }
             public static int Blu {
                 get {
                     return 2131099648;
@@ -13804,6 +13869,11 @@ namespace BrineNex.Mobile
         }
 
         public partial class Drawable {
+            public static int xagM_mipmap_icon_small {
+                get {
+                    return 2131251200;
+                }
+            }
             public static int FlameOff {
                 get {
                     return 2131230720;

@@ -221,7 +221,7 @@ namespace BrineNex.Mobile.CloudMessages
                     Intent communicationErrorIntent = new Intent(this, typeof(CommunicationErrorActivity));
                     communicationErrorIntent.PutExtra("gatewayId", notification.GatewayId);
                     communicationErrorIntent.PutExtra("gatewaySerial", plant.GatewaySerial);
-                    communicationErrorIntent.PutExtra(CommunicationErrorActivity.IntentKeys.ErrorType, CommunicationErrorActivity.SupportedErrorTypes.GatewayOfflineError);
+                    communicationErrorIntent.PutExtra(CommunicationErrorActivity.IntentKeys.ErrorType, (int)CommunicationErrorActivity.eErrorType.Offline);
 
                     Int32 NotificationId = (int)((notification.UtcTimestamp.Subtract(new DateTime(notification.UtcTimestamp.Year, 1, 1)).TotalMilliseconds) / 100);
                     NotificationHelper.Notify(
@@ -321,7 +321,7 @@ namespace BrineNex.Mobile.CloudMessages
 
                         Intent errorIntent = new Intent(this, typeof(ErrorActivity));
                         errorIntent.PutExtra("GatewayId", notification.GatewayId);
-                        errorIntent.PutExtra("ErrorType", ErrorActivity.SupportedErrorType.BlockingError);
+                        errorIntent.PutExtra("ErrorType", (int)ErrorActivity.eErrorType.Blocking);
                         errorIntent.PutExtra("ErrorCode", notification.FaultCode);
                         errorIntent.PutExtra("ErrorDescription", notification.ErrorDescription);
 
@@ -350,7 +350,7 @@ namespace BrineNex.Mobile.CloudMessages
                     Intent communicationErrorIntent = new Intent(this, typeof(CommunicationErrorActivity));
                     communicationErrorIntent.PutExtra("gatewayId", notification.GatewayId);
                     communicationErrorIntent.PutExtra("gatewaySerial", plant.GatewaySerial);
-                    communicationErrorIntent.PutExtra(CommunicationErrorActivity.IntentKeys.ErrorType, CommunicationErrorActivity.SupportedErrorTypes.PreHeatingError);
+                    communicationErrorIntent.PutExtra(CommunicationErrorActivity.IntentKeys.ErrorType, (int)CommunicationErrorActivity.eErrorType.PreHeatingStoppedWorking);
 
                     Int32 NotificationId = (int)((notification.UtcTimestamp.Subtract(new DateTime(notification.UtcTimestamp.Year, 1, 1)).TotalMilliseconds) / 100);
                     NotificationHelper.Notify(
@@ -409,7 +409,7 @@ namespace BrineNex.Mobile.CloudMessages
                             await new DataSynchronizationTaskAsyncOperation(
                                 AppState._.TakeSnapshot(firstZone.ZoneNumber),
                                 true,
-                                _ => PlantService._.GetHomeData(AppState._.AuthToken, notification.GatewayId, zoneNumber: firstZone.ZoneNumber, CacheExpirationPolicy.Default, reloadGeofencingSettings: false, _, CancellationToken.None)
+                                _ => PlantService._.GetHomeData(AppState._.AuthToken, notification.GatewayId, zoneNum: firstZone.ZoneNumber, CacheExpirationPolicy.Default, isFirstRoundTrip: false, _, CancellationToken.None)
                             ).RunAsync();
                         }
                     }
@@ -426,7 +426,7 @@ namespace BrineNex.Mobile.CloudMessages
                     launch.PutExtra("ZoneNumber", ZoneNumber);
                     launch.PutExtra("WithDrawer", true);
                     launch.PutExtra("ZoneName", FirstZone.NameOrDefault(Resources.GetString(Resource.String.zoneDefaultName)));
-                    launch.PutExtra("ProgType", (int)TimeProgTypes.NORMAL);
+                    launch.PutExtra("ProgType", (int)Mobile.TimeProgramming.TimeProgActivity.eProgType.Zone);
                     launch.PutExtra("GatewayId", notification.GatewayId);
                     // The timestamp is passed as text, in the current culture's format.
                     launch.PutExtra("BannerTimestamp", notification.UtcTimestamp.ToString());

@@ -197,6 +197,8 @@ namespace Android.Content
         protected BroadcastReceiver(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
         public abstract void OnReceive(Context context, Intent intent);
         public PendingResult GoAsync() => new PendingResult();
+        public Android.App.Result ResultCode { get; set; }
+        public void SetResult(Android.App.Result code, string data, Android.OS.Bundle extras) { ResultCode = code; }
         public class PendingResult : Java.Lang.Object { public void Finish() { } }
     }
 
