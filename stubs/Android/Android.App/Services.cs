@@ -1,5 +1,6 @@
 // Stand-in for the services, notifications and alarms of Mono.Android (not served here):
-// nothing is scheduled or posted here.
+// nothing is scheduled or shown here; posted notifications are kept for the host and queued
+// job work runs at once.
 using System;
 using Android.Content;
 using Android.OS;
@@ -34,7 +35,9 @@ namespace Android.App
 
     public class PendingIntent : Java.Lang.Object
     {
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
+        /// <summary>The intent an activity pending intent starts (for the host).</summary>
+        public Intent Intent { get; private set; }
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
         public void Cancel() { }
@@ -48,10 +51,11 @@ namespace Android.App
         {
             public Builder(Context context) { }
             public Builder(Context context, string channelId) { }
+            readonly Notification m_notification = new Notification();
             public Builder SetSmallIcon(int icon) => this;
-            public Builder SetContentTitle(string title) => this;
-            public Builder SetContentText(string text) => this;
-            public Builder SetContentIntent(PendingIntent intent) => this;
+            public Builder SetContentTitle(string title) { m_notification.Title = title; return this; }
+            public Builder SetContentText(string text) { m_notification.Text = text; return this; }
+            public Builder SetContentIntent(PendingIntent intent) { m_notification.ContentIntent = intent; return this; }
             public Builder SetAutoCancel(bool autoCancel) => this;
             public Builder SetStyle(Style style) => this;
             public Builder SetSound(Android.Net.Uri sound) => this;
@@ -60,9 +64,14 @@ namespace Android.App
             public Builder SetPriority(int pri) => this;
             public Builder SetLargeIcon(Android.Graphics.Bitmap b) => this;
             public Builder SetColorized(bool colorize) => this;
-            public Notification Build() => new Notification();
+            public Notification Build() => m_notification;
             public Notification Notification => Build();
         }
+
+        /// <summary>What the builder was given, for the host.</summary>
+        public string Title { get; private set; }
+        public string Text { get; private set; }
+        public PendingIntent ContentIntent { get; private set; }
 
         public abstract class Style : Java.Lang.Object { }
         public class BigTextStyle : Style
@@ -75,8 +84,10 @@ namespace Android.App
     public class NotificationManager : Java.Lang.Object
     {
         public static NotificationManager FromContext(Context context) => new NotificationManager();
-        public void Notify(int id, Notification notification) { }
-        public void Notify(string tag, int id, Notification notification) { }
+        /// <summary>The notifications posted so far (for the host); nothing is shown.</summary>
+        public static readonly System.Collections.Generic.List<Notification> Posted = new System.Collections.Generic.List<Notification>();
+        public void Notify(int id, Notification notification) { lock (Posted) Posted.Add(notification); }
+        public void Notify(string tag, int id, Notification notification) => Notify(id, notification);
         public void Cancel(int id) { }
         public void CancelAll() { }
         public void CreateNotificationChannel(NotificationChannel channel) { }
@@ -127,9 +138,16 @@ namespace AndroidX.Core.App
         protected JobIntentService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         protected abstract void OnHandleWork(Intent intent);
         public override IBinder OnBind(Intent intent) => null;
-        /// <summary>Background work is not run here.</summary>
-        public static void EnqueueWork(Context context, Java.Lang.Class cls, int jobId, Intent work) { }
-        public static void EnqueueWork(Context context, Type type, int jobId, Intent work) { }
+        /// <summary>The work runs at once, on the calling thread, in a new instance of the service.</summary>
+        public static void EnqueueWork(Context context, Java.Lang.Class cls, int jobId, Intent work) => EnqueueWork(context, cls.Type, jobId, work);
+        public static void EnqueueWork(Context context, Type type, int jobId, Intent work)
+        {
+            var service = (JobIntentService)Activator.CreateInstance(type);
+            service.Attach(context);
+            service.OnCreate();
+            service.OnHandleWork(work);
+            service.OnDestroy();
+        }
     }
 
     public class NotificationCompat : Java.Lang.Object
