@@ -64,6 +64,7 @@ namespace Android.App
             public Builder SetPriority(int pri) => this;
             public Builder SetLargeIcon(Android.Graphics.Bitmap b) => this;
             public Builder SetColorized(bool colorize) => this;
+            public Builder SetWhen(long when) => this;
             public Notification Build() => m_notification;
             public Notification Notification => Build();
         }
@@ -220,5 +221,10 @@ namespace AndroidX.Core.View
     public static class ViewCompat
     {
         public static void SetElevation(Android.Views.View view, float elevation) => view.Elevation = elevation;
+    }
+
+    public static class GravityCompat
+    {
+        public const int Start = 8388611, End = 8388613;
     }
 }
