@@ -8,7 +8,7 @@ namespace UtilsLite.Droid
         public static T UnwrapAs<T>(this Java.Lang.Object self) where T : class
         {
             if (self == null) return null;
-            return self as T;
+            return (self as JavaObjectWrapper)?.Instance as T ?? self as T;
         }
 
         /// <summary>
