@@ -26,10 +26,10 @@ namespace BrineNex.Mobile.Infrastructure
         }
 
         /// <summary>
-        /// A handler under a new request code.
+        /// A handler with a request code of its own and no input intent.
         /// </summary>
-        public ActivityResultHandler(Action<Result, Intent, Activity> action, Intent inputIntent = null)
-            : this(RequestCodeGen.Next(), action, inputIntent)
+        public ActivityResultHandler(Action<Result, Intent, Activity> action)
+            : this(RequestCodeGen.Next(), action, null)
         {
         }
 

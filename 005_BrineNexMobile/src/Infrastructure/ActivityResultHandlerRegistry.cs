@@ -12,6 +12,9 @@ namespace BrineNex.Mobile.Infrastructure
     {
         static readonly Dictionary<int, IActivityResultHandler> ms_handlerMap = new Dictionary<int, IActivityResultHandler>();
 
+        /// <summary>
+        /// Returns the handler's request code, to start the activity with.
+        /// </summary>
         public static int Register(IActivityResultHandler handler)
         {
             Check.That<PreCondition>().WithId("710201000320").IsNotNull(handler);

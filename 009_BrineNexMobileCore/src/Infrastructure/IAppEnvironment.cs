@@ -12,5 +12,10 @@ namespace BrineNex.Mobile.Core.Infrastructure
 		eMobileOperatingSystemDTO OperatingSystem { get; }
 
 		bool IsDarkMode { get; }
+
+		/// <summary>
+		/// Reads the system's dark mode setting again.
+		/// </summary>
+		void EvaluateDarkMode();
 	}
 }
