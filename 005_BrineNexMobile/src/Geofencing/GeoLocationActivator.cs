@@ -131,7 +131,7 @@ namespace BrineNex.Mobile.Geofencing
 								// dialog leaves them unregistered.
 								m_geofenceActivator.RequestGeofences();
 							}
-						}, null));
+						}));
 						result.Status.StartResolutionForResult(m_activity, myRequestCode);
 					}
 					catch (Exception e)
