@@ -139,7 +139,7 @@ namespace BrineNex.Mobile.Geofencing
                 intent.PutExtra("CreatedByTimeProg", m_createdByTimeProg);
 
                 intent.AddFlags(ActivityFlags.SingleTop);
-                ActivityHelper.MyStartActivityForResult(m_activity, intent, _OnEditGeofenceConfigCompleted);
+                UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(m_activity, intent, _OnEditGeofenceConfigCompleted);
             }
 
             RuntimePermissionsService.RequestPermissions("android.permission.ACCESS_FINE_LOCATION".Enumerate(), onLocAccepted);
@@ -214,7 +214,7 @@ namespace BrineNex.Mobile.Geofencing
             string msg = m_activity.Resources.GetText(Resource.String.msg_EnableLocalization);
 
             MessageBox._.ShowConfirm(m_activity, msg, () => setupLoc(true), () => setupLoc(false), 
-                                     positive, negative, neutral, forceDialog: false);
+                                     positive, negative, neutral, stackButtonsVertically: false);
             #endregion
         }
 

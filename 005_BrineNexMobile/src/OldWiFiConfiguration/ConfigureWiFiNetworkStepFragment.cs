@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Infrastructure.ErrorsManagement;
-using BrineNex.Mobile.OldHeating.ViewModels;
-using BrineNex.Mobile.Presentation.Base;
 using BrineNex.Mobile.WiFiConfiguration;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.ConfigureWiFiNetworkStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.ConfigureWiFiNetworkStep;
 using AndroidX.AppCompat.App;
 using AndroidX.AppCompat.Widget;
 using Android.OS;
@@ -16,10 +13,9 @@ using Android.Views;
 using Android.Widget;
 using Google.Android.Material.TextField;
 using UtilsLite;
-using UtilsLite.AndroidX;
 using UtilsLite.Droid;
+using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 using UtilsLite.Extensions;
-using UtilsLite.Patterns.Converters;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
 
@@ -89,7 +85,7 @@ namespace BrineNex.Mobile.OldWiFiConfiguration
                             cts.Token.Register(() => Model.WritingWiFiConfig.Value = false);
                         }
                         else
-                            ActivityHelper.RunOnUiThreadIfRequired(Activity, () =>
+                            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(Activity, () =>
                             {
                                 // The field is cleared before Dispose. A later call from this
                                 // branch or from OnStop then finds null and cannot dispose the

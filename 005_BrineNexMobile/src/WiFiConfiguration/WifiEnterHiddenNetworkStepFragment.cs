@@ -1,13 +1,14 @@
 using System;
 using System.Linq;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.WifiEnterHiddenNetworkStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.WifiEnterHiddenNetworkStep;
 using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
 using UtilsLite;
 using UtilsLite.Droid;
+using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 using Google.Android.Material.TextField;
