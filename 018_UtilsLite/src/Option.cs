@@ -51,14 +51,6 @@ namespace UtilsLite
             }
         }
 
-        /// <summary>
-        /// Runs the action on the value, when there is one.
-        /// </summary>
-        public void Do(Action<T> action)
-        {
-            if (IsDefined) action(Value);
-        }
-
         public T GetOrElse(T otherwise)
         {
             return m_isDefined ? m_value : otherwise;
