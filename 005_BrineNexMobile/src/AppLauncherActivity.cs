@@ -60,6 +60,14 @@ namespace BrineNex.Mobile
 
                 this.SetContentView(Resource.Layout.ApplauncherActivity);
 
+                // Nothing else starts the first screen: a plant kept from the last start (signed in
+                // or in demo) opens at home, any other start at the welcome screen.
+                if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && HasRequiredData())
+                    HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId);
+                else
+                    WelcomeActivity.StartAsRoot(this);
+                Finish();
+
                 // A fake Wi-Fi manager turns the root view orange and shows a toast, so a build
                 // using simulated setup cannot be mistaken for a real one.
                 if (this.WiFiManager.Value is BrineNex.Mobile.WiFiConfiguration.FakeWiFiManager)
