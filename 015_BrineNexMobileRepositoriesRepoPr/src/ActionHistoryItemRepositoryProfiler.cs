@@ -1,9 +1,11 @@
 #region
 
+using System;
 using System.Collections.Generic;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
+using UtilsLite.Diagnostics;
 
 #endregion
 
@@ -61,6 +63,17 @@ namespace BrineNex.Mobile.Repositories.RepoProfiler
             {
                 return DecoratedObj.Where(gatewayId);
             }
+        }
+
+        public IDisposable BeginChanging()
+        {
+            return DecoratedObj.BeginChanging();
+        }
+
+        public event EventHandler Changed
+        {
+            add { DecoratedObj.Changed += value; }
+            remove { DecoratedObj.Changed -= value; }
         }
 
         #endregion
