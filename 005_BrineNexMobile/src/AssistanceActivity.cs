@@ -6,16 +6,13 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.Mapping;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Dtos;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.WiFiConfiguration.Portable.ViewModel;
 using SQLite.Repos;
 using UtilsLite;
-using UtilsLite.DateTime;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
@@ -139,7 +136,7 @@ namespace BrineNex.Mobile
 			}
 		}
 
-		private void _Handle_EntityChanged (object sender, EventArgs<IEntity> e)
+		private void _Handle_EntityChanged (object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			// Updates from other gateways are ignored so switching plants cannot show another
 			// plant's contacts.

@@ -15,7 +15,6 @@ using UtilsLite.Patterns;
 using Android.Views;
 using Android.Graphics;
 
-using BrineNex.Mobile.ZoneSettings;
 
 namespace BrineNex.Mobile {
 	[Activity (Theme = "@style/Theme.Default", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]	
@@ -42,14 +41,14 @@ namespace BrineNex.Mobile {
 			base.OnCreate(bundle);
 			SetContentView(Resource.Layout.CatProfileActivity);
 			
-			_SetToolbarAsActionBar(true, false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.SetTitle(Resource.String.ScreenTitle_CatProfile);
 			
 			m_rgCatRights = FindViewById<RadioGroup>(Resource.Id.rgCatRights);
 			m_rbReadAndWrite = FindViewById<RadioButton>(Resource.Id.rbReadAndWrite);
 			m_rbReadOnly = FindViewById<RadioButton>(Resource.Id.rbReadOnly);
 
-			var cp = Database.CatProfiles.TryGet(AppState.CurrentGatewayId);
+			var cp = Database.CatProfiles.TryGet(AppState.Value.CurrentGatewayId);
 
 			if (cp != null) {
 				m_catPhone = cp.Phone;
@@ -119,7 +118,7 @@ namespace BrineNex.Mobile {
 			    Intent callIntent = new Intent(Intent.ActionView, number);
 			    StartActivity(callIntent);
             } catch(ActivityNotFoundException) {
-				MessageBox.ShowError(this, Resources.GetText(Resource.String.PhoneNumNotWorking));
+				MessageBox.Value.ShowError(this, Resources.GetText(Resource.String.PhoneNumNotWorking));
 			}
 		}
 		#endregion event handlers

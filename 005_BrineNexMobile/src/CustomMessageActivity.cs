@@ -39,7 +39,7 @@ namespace BrineNex.Mobile {
 			SetContentView (Resource.Layout.CustomMessageActivity);
 			
 			var title = Resources.GetString(Resource.String.ScreenTitle_Information);
-			_SetToolbarAsActionBar(true, false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.Title = title;
 			
 			// Extras must be present; each missing value becomes an empty string.
@@ -100,7 +100,7 @@ namespace BrineNex.Mobile {
 		/// <summary>
 		/// Opened from a notification, so it works without a logged-in session.
 		/// </summary>
-		protected override bool _RequiresAuthentication { get { return false; } }
+		protected bool _RequiresAuthentication { get { return false; } }
 		#endregion FragmentActivityBase overrides
 		#region private methods
 		private void _SetCatInfo(string catName, string address, string city, string phone) {
@@ -117,7 +117,7 @@ namespace BrineNex.Mobile {
 				var callIntent = new Intent(Intent.ActionView, number);
 				StartActivity(callIntent);
 			} catch (ActivityNotFoundException) {
-				MessageBox.ShowError(this, Resources.GetString(Resource.String.PhoneNumNotWorking));
+				MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.PhoneNumNotWorking));
 			}
 		}
 		#endregion event handlers

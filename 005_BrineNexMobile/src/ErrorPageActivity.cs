@@ -62,7 +62,7 @@ namespace BrineNex.Mobile
 				placeholderValue = plant.NameOrDefault();
 
 			var msg = this.Resources.GetString(Resource.String.ErrorPageActivity_Title).FormatMe(placeholderValue);
-			_SetToolbarAsActionBar(doShowUpArrow: true, doShowLogo: false);
+			_SetToolbarAsActionBar(showBack: true);
 			SupportActionBar.Title = msg;
 			FindViewById<Button>(Resource.Id.ErrorPage_Button1).Click += _Handle_btnCall_click;
 
@@ -140,7 +140,7 @@ namespace BrineNex.Mobile
 			}
 			catch (Android.Content.ActivityNotFoundException)
 			{
-				MessageBox.ShowError(this, this.Resources.GetString(Resource.String.General_WarningNotAvailable));
+				MessageBox.Value.ShowError(this, this.Resources.GetString(Resource.String.General_WarningNotAvailable));
 			}
 		}
         #endregion
@@ -149,7 +149,7 @@ namespace BrineNex.Mobile
         /// <summary>
         /// No login is needed, so the login page can forward here after authentication.
         /// </summary>
-        protected override bool _RequiresAuthentication
+        protected bool _RequiresAuthentication
         {
             get
             {

@@ -53,6 +53,12 @@ namespace BrineNex.Mobile {
         /// </summary>
         private PauseHandlerDelegate m_pauseHandler;
 
+        private enum _PauseHandlerMessage
+        {
+            InitInfoSync = 1,
+            TrackedDevicesUpdated = 2
+        }
+
         protected override void OnCreate( Bundle savedInstanceState ) {
             base.OnCreate( savedInstanceState );
             
@@ -61,7 +67,7 @@ namespace BrineNex.Mobile {
             
             this.SetContentView( Resource.Layout.geofwncingmonitoreddevicesactivity );
 
-            _SetToolbarAsActionBar( hasBackArrow: true );
+            _SetToolbarAsActionBar(showBack: true);
             _SetActionBarTitle( Resources.GetString( Resource.String.geofenceMonitoredDevicesTitle ) );
             txtSwitch = FindViewById<TextView>( Resource.Id.txtSwitch );
             btnSwitch = FindViewById<SwitchCompat>( Resource.Id.btnSwitch );
@@ -118,7 +124,7 @@ namespace BrineNex.Mobile {
             Database.Value.EntityChanged -= _Handle_Database_EntityAddedOrChanged;
         }
 
-        private void _Handle_Database_EntityAddedOrChanged( object sender, UtilsLite.EventArgs<IEntity> e ) {
+        private void _Handle_Database_EntityAddedOrChanged( object sender, UtilsLite.EventArgs<SQLite.Repos.IEntity> e ) {
 
             // Only preference changes can alter this phone's tracking state, so other entities are
             // ignored.
@@ -223,9 +229,9 @@ namespace BrineNex.Mobile {
                     () => {
                         // do nothing
                     },
-                    confirmMessage: this.GetString(Resource.String.geofence_monitoredDevices_track),
+                    okText: this.GetString(Resource.String.geofence_monitoredDevices_track),
                     title: this.GetString(Resource.String.dialog_geofence_removeplant_title),
-                    cancelMessage: this.GetString(Resource.String.dialog_geofence_removeplant_confirm)
+                    cancelText: this.GetString(Resource.String.dialog_geofence_removeplant_confirm)
                 );
 
             } else {

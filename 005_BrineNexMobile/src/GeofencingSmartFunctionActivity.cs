@@ -10,7 +10,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Models;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Core.Services;
 using SQLite.Repos;
@@ -306,7 +305,7 @@ namespace BrineNex.Mobile
 			return false;
 		}
 
-		private void _Handle_Database_EntityAddedOrChanged(object sender, EventArgs<IEntity> e)
+		private void _Handle_Database_EntityAddedOrChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			// The tracked-device count depends on the stored Preference, so only changes to that
 			// entity cause a recount.

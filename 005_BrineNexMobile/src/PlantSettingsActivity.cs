@@ -715,7 +715,7 @@ namespace BrineNex.Mobile
 				Decimals = 0,
 				Unit = " " + m_model.AntilegionellaFreq.Label
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnFreqAntilegionellaChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnFreqAntilegionellaChanged);
 		}
 
 		/// <summary>
@@ -749,7 +749,7 @@ namespace BrineNex.Mobile
 				Decimals = 1,
 				Unit = "°"
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnTempAntilegionellaChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnTempAntilegionellaChanged);
 		}
 		/// <summary>
 		/// Update when click in ZoneListActivity
@@ -776,7 +776,7 @@ namespace BrineNex.Mobile
 					Subtitle = this.GetString(Resource.String.InsertNameOfYourHome),
 					MaxStringSize = maxPlantNameLength
 				});
-			ActivityHelper.MyStartActivityForResult(this, intent, _OnPlantNameChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, _OnPlantNameChanged);
 		}
 
 		/// <summary>
@@ -793,7 +793,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.DescriptionAntilegionella),
 				StartValue = m_model.AntilegionellaOnOff
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAntilegionellaChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAntilegionellaChanged);
 		}
 		/// <summary>
 		/// Set the correct navigation to AutoThermo
@@ -809,7 +809,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.DescriptionThermoregulation),
 				StartValue = m_model.IsAutomaticThermoregulation
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAutoThermoChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAutoThermoChanged);
 		}
 		/// <summary>
 		/// Set the correct navigation to SilentMode
@@ -825,7 +825,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.DescriptionSilentMode),
 				StartValue = m_model.IsQuiet
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnSilentModeChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnSilentModeChanged);
 		}
 		/// <summary>
 		/// Set the correct navigation to HybridMode
@@ -845,7 +845,7 @@ namespace BrineNex.Mobile
 				SelectedItem = m_model.HybridMode,
 				AccessibilityPrefix = "hyb-mode-"
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnHybridModeChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnHybridModeChanged);
 		}
 		private void _Handle_VmcImmediateBoostMode_Click(object sender, EventArgs e)
 		{
@@ -856,7 +856,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.VmcImmediateBoostDescription),
 				StartValue = m_model.IsVmcImmediateBoostOn
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcImmBoostChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcImmBoostChanged);
 		}
 		private void _Handle_VmcBoostMode_Click(object sender, EventArgs e)
 		{
@@ -867,7 +867,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.VmcBoostModeDescription),
 				StartValue = m_model.IsVmcBoostModeOn
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcBoostChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcBoostChanged);
 		}
 		private void _Handle_VmcHumidity_Click(object sender, EventArgs e)
 		{
@@ -884,7 +884,7 @@ namespace BrineNex.Mobile
 				Decimals = 0,
 				Unit = " %"
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcHumidityChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcHumidityChanged);
 		}
 		private void _Handle_VmcCov_Click(object sender, EventArgs e)
 		{
@@ -901,7 +901,7 @@ namespace BrineNex.Mobile
 				Decimals = 0,
 				Unit = " ppm"
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcCovChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcCovChanged);
 		}
 		private void _Handle_ResetStatistics_Click(object sender, EventArgs e)
 		{
@@ -1026,7 +1026,7 @@ namespace BrineNex.Mobile
 				Items = list,
 				SelectedItem = m_model.BufferMode
 			});
-			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnBufferModeChanged);
+			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnBufferModeChanged);
 		}
 		void _Handle_ErrorNotificationSettings_Click(object sender, EventArgs e)
 		{

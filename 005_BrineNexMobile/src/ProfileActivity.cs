@@ -16,7 +16,6 @@ using UtilsLite;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Mvvm.Collections;
 
 namespace BrineNex.Mobile
 {
@@ -106,7 +105,7 @@ namespace BrineNex.Mobile
                 this.Resources.GetString(Resource.String.plantMenuActivity_TypeClick_SelectMeasuringSystem),
                 lst, (int)plant.MeasurementSystem, true);
 
-            ActivityHelper.MyStartActivityForResult(this, intent, async (result, intentRes, argRes) =>
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, async (result, intentRes, argRes) =>
             {
                 if (result != Result.Ok)
                     return;
