@@ -87,7 +87,7 @@ namespace BrineNex.Mobile
                 // back to the Geonames editor. Both edit the current gateway.
                 if (GooglePlayServicesHelper._.IsGooglePlayServicesAvailable())
                 {
-                    EditGmapsLocationActivity.StartMe(this, false, AppState._.CurrentGatewayId);
+                    EditGmapsLocationActivity.StartMe(this, false, AppState._.CurrentGatewayId, false, false, 0);
                 }
                 else
                 {
@@ -117,7 +117,7 @@ namespace BrineNex.Mobile
         /// </summary>
         private void _UpdatePressureText()
         {
-            String  unit    = m_model.MeasurementSystem.Value == eMeasurementSystem.Metrical ? "bar" : "psi";
+            String  unit    = m_model.MeasurementSystem.Value == eMeasurementSystem.Metric ? "bar" : "psi";
             TxtPressure.Text    = m_model.Pressure.Value + " " + unit;
         }
 

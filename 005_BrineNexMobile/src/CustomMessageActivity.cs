@@ -94,7 +94,7 @@ namespace BrineNex.Mobile {
 			intent.PutExtra(IntentKeys.FinalUser, finalUser);
 			intent.PutExtra(IntentKeys.Subject, subject);
 			intent.PutExtra(IntentKeys.Body, body);
-			AckNotificationMessageIntentService.RunIntentInService(this, intent);
+			AckNotificationMessageIntentService.EnqueueWork(this, intent);
 		}
 		
 		/// <summary>

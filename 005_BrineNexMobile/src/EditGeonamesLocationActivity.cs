@@ -17,6 +17,7 @@ namespace BrineNex.Mobile
     using UtilsLite.Extensions;
     using UtilsLite.Patterns.Mvvm;
     using UtilsLite.Threading;
+    using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 
     [Activity(ScreenOrientation = ScreenOrientation.Portrait, Theme = "@style/AppThemeCaret")]
     public class EditGeonamesLocationActivity : FragmentActivityBase, IPropertyChangedListener, IKeyboardVisibilityChangedListener
@@ -176,7 +177,7 @@ namespace BrineNex.Mobile
 			// Brings the views up to date with the model before this activity becomes the change
 			// listener, so changes made while stopped are not lost.
 			m_bindingList.RefreshUI();
-			m_bindingList.Model.PropertyChangedListener = this;
+			((IUIBindingList)m_bindingList).Model.PropertyChangedListener = this;
 
             // ItemSelected handlers are attached once; OnStart runs again after each return to the
             // screen.
@@ -208,7 +209,7 @@ namespace BrineNex.Mobile
         void _PropagateUIChangesToModel(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             m_bindingList.PropagateUIChangesToModel();
-            m_bindingList.Model.Validate();
+            ((IUIBindingList)m_bindingList).Model.Validate();
         }
 
         public void OnPropertyChanged(VwModel sender, string propertyName)

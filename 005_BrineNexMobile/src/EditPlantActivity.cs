@@ -172,7 +172,7 @@ namespace BrineNex.Mobile
                 {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
                 }
-                catch (InternetUnreachableException)
+                catch (Communications.InternetUnreachableException)
                 {
                     this.MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                 }

@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities.Repos;
+using BrineNex.Mobile.Infrastructure;
 using UtilsLite.Patterns;
 
 #endregion
@@ -26,6 +27,8 @@ namespace BrineNex.Mobile
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            // Its [Inject] dependency is set here, as the base only fills its own fields.
+            this.InjectProperties(InjectableBase.DependencyResolver.Value);
 
             SetContentView(Resource.Layout.EditUserProfileView);
             _SetToolbarAsActionBar();
@@ -49,10 +52,10 @@ namespace BrineNex.Mobile
         private void _Handle_ButtonEdit_Click(object sender, EventArgs e)
         {
             // Demo mode has no real account, so the tap is ignored.
-            if (AppState.DemoMode)
+            if (AppState.Value.DemoMode)
                 return;
 
-            WebViewActivity.StartMe(this, AppSettings.ManageAccountUrl(AppState.AppOptions));
+            WebViewActivity.StartMe(this, AppSettings.Value.ManageAccountUrl(AppState.Value.AppOptions));
         }
     }
 }

@@ -366,12 +366,12 @@ namespace BrineNex.Mobile
 		/// </summary>
 		private void _UpdatePressureTextAndImage()
 		{
-			var unit = m_model.MeasurementSystem.Value == eMeasurementSystem.Default ? "bar" : "psi";
+			var unit = m_model.MeasurementSystem.Value == eMeasurementSystem.Metric ? "bar" : "psi";
 			var pressure = m_model.Pressure.Value;
 			// The text is built before the conversion below, so a psi reading is displayed as psi
 			// (for example "20 psi"), not as the converted bar figure.
 			TxtPressureState.Text = pressure + " " + unit;
-			if (m_model.MeasurementSystem.Value != eMeasurementSystem.Default)
+			if (m_model.MeasurementSystem.Value != eMeasurementSystem.Metric)
 			{
 				//Calc bar
 				pressure = pressure * 0.0689475728M;

@@ -95,8 +95,8 @@ namespace BrineNex.Mobile
             // The item ids are the eMeasurementSystem values cast to int, and the result handler
             // casts the chosen id back to that enum.
             var lst = new List <RadioButtonActivity.Item>{
-                new RadioButtonActivity.Item((int)eMeasurementSystem.SI, $"°C-bar-kW", ""),
-                new RadioButtonActivity.Item((int)eMeasurementSystem.Imperial, $"°F-psi-kBTU/h", "")
+                new RadioButtonActivity.Item((int)eMeasurementSystem.Metric, $"°C-bar-kW", ""),
+                new RadioButtonActivity.Item((int)eMeasurementSystem.UsCustomary, $"°F-psi-kBTU/h", "")
             };
             // The plant is read without a null check, so a current gateway whose plant is stored
             // is required here.
@@ -161,7 +161,7 @@ namespace BrineNex.Mobile
                 {
                     this.MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.global_OperationCanceled), null);
                 }
-                catch (InternetUnreachableException)
+                catch (Communications.InternetUnreachableException)
                 {
                     this.MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.global_NetworkUnreachable), null);
                 }

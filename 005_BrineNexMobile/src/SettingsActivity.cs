@@ -125,7 +125,7 @@ namespace BrineNex.Mobile
                 {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                 }
-                catch (InternetUnreachableException)
+                catch (Communications.InternetUnreachableException)
                 {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                 }
@@ -184,7 +184,7 @@ namespace BrineNex.Mobile
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                     }
-                    catch (InternetUnreachableException)
+                    catch (Communications.InternetUnreachableException)
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                     }
@@ -225,7 +225,7 @@ namespace BrineNex.Mobile
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                         return;
                     }
-                    catch (InternetUnreachableException)
+                    catch (Communications.InternetUnreachableException)
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                         return;
