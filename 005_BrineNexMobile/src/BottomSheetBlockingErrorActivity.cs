@@ -141,7 +141,7 @@ namespace BrineNex.Mobile
 			ErrorActivity.StartMe (this, AppState._.CurrentGatewayId, ErrorActivity.eErrorType.Blocking, ErrorCode, _CleanUpBsbErrorDescription ());
 		}
 
-		private void _Handle_Database_Changed (object sender, EventArgs<IEntity> e)
+		private void _Handle_Database_Changed (object sender, EventArgs<SQLite.Repos.IEntity> e)
 		{
 			// A change of the gateway's bus errors refreshes the sheet, or closes it when none blocks.
 			if (e.Value is BusError)
