@@ -14,6 +14,7 @@ using BrineNex.Mobile.Presentation;
 using BrineNex.Mobile.Presentation.Heating;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using UtilsLite.Droid;
+using ActivityHelper = UtilsLite.Droid.ActivityHelper;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 

@@ -49,7 +49,7 @@ namespace BrineNex.Mobile {
 			m_rbReadAndWrite = FindViewById<RadioButton>(Resource.Id.rbReadAndWrite);
 			m_rbReadOnly = FindViewById<RadioButton>(Resource.Id.rbReadOnly);
 
-			var cp = Database.CatProfiles.TryGet(AppState.CurrentGatewayId);
+			var cp = Database.CatProfiles.TryGet(AppState.Value.CurrentGatewayId);
 
 			if (cp != null) {
 				m_catPhone = cp.Phone;
@@ -119,7 +119,7 @@ namespace BrineNex.Mobile {
 			    Intent callIntent = new Intent(Intent.ActionView, number);
 			    StartActivity(callIntent);
             } catch(ActivityNotFoundException) {
-				MessageBox.ShowError(this, Resources.GetText(Resource.String.PhoneNumNotWorking));
+				MessageBox.Value.ShowError(this, Resources.GetText(Resource.String.PhoneNumNotWorking));
 			}
 		}
 		#endregion event handlers

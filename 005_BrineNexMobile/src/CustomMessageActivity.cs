@@ -117,7 +117,7 @@ namespace BrineNex.Mobile {
 				var callIntent = new Intent(Intent.ActionView, number);
 				StartActivity(callIntent);
 			} catch (ActivityNotFoundException) {
-				MessageBox.ShowError(this, Resources.GetString(Resource.String.PhoneNumNotWorking));
+				MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.PhoneNumNotWorking));
 			}
 		}
 		#endregion event handlers

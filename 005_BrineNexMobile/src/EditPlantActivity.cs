@@ -141,21 +141,21 @@ namespace BrineNex.Mobile
         void _Handle_ManagePlant_Click(object sender, EventArgs e)
         {
             // Demo mode has no real home to manage, so the tap is ignored.
-            if (AppState.DemoMode)
+            if (AppState.Value.DemoMode)
                 return;
 
-            WebViewActivity.StartMe(this, AppSettings.ManagePlantUrl(AppState.AppOptions, GatewayId));
+            WebViewActivity.StartMe(this, AppSettings.Value.ManagePlantUrl(AppState.Value.AppOptions, GatewayId));
         }
 
         async void _Handle_Edit_Click(object sender, EventArgs e)
         {
             using (var cancelSource = new CancellationTokenSource())
-            using (this.MessageBox.ShowWait(this, cancelSource))
+            using (this.MessageBox.Value.ShowWait(this, cancelSource))
             {
                 try
                 {
                     // Sends whatever text is in the box, including an empty string.
-                    var result = await this.PlantService.RenamePlant(this.AppState.AuthToken, GatewayId, m_txtPlantName.Text, cancelSource.Token);
+                    var result = await this.PlantService.RenamePlant(this.AppState.Value.AuthToken, GatewayId, m_txtPlantName.Text, cancelSource.Token);
                     if (result.Success)
                     {
                         // Re-read after success so the title shows the stored name rather than the
@@ -166,16 +166,16 @@ namespace BrineNex.Mobile
                     }
                     else
                     {
-                        this.MessageBox.ShowError(this, Resources.GetString(Resource.String.errCommunication));
+                        this.MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.errCommunication));
                     }
                 }
                 catch (TaskCanceledException)
                 {
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
                 }
                 catch (InternetUnreachableException)
                 {
-                    this.MessageBox.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
+                    this.MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                 }
             }
         }

@@ -140,7 +140,7 @@ namespace BrineNex.Mobile
 			}
 			catch (Android.Content.ActivityNotFoundException)
 			{
-				MessageBox.ShowError(this, this.Resources.GetString(Resource.String.General_WarningNotAvailable));
+				MessageBox.Value.ShowError(this, this.Resources.GetString(Resource.String.General_WarningNotAvailable));
 			}
 		}
         #endregion

@@ -36,11 +36,11 @@ namespace BrineNex.Mobile
 			startIntent.PutExtra(ErrorPageActivity.IntentKeys.Description, description);
 			startIntent.PutExtra(ErrorPageActivity.IntentKeys.FaultCode, errCode);
 
-            if (!AppState.AuthToken.Authenticated)
+            if (!AppState.Value.AuthToken.Authenticated)
             {
                 // Launch the login activity
                 // Store startIntent in TempDataRegistry
-                Activity currentActivity = ActivityManager.CurrentActivity;
+                Activity currentActivity = ActivityManager.Value.CurrentActivity;
                 // If login is already in front, the error page is started directly so a second
                 // login screen is not stacked.
                 if(currentActivity == null || !currentActivity.Is<LoginActivity>())

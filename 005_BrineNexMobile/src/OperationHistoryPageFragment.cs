@@ -47,7 +47,7 @@ namespace BrineNex.Mobile
         /// </summary>
         private void _RefreshRows()
         {
-            var rows = Database.ActionHistory.Where(this.AppState.CurrentGatewayId, this.AppState.CurrentZoneNumber);
+            var rows = Database.ActionHistory.Where(this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber);
 
             // Hidden first so slots left over from a longer previous list do not stay visible.
             m_fragments.Each(f => f.Hide());
@@ -68,7 +68,7 @@ namespace BrineNex.Mobile
         private async void _Handle_AppState_CurrentZoneChanged(object sender, EventArgs e)
         {
             _RefreshRows();
-            await PlantService.GetTopTenActions(this.AppState.AuthToken, this.AppState.CurrentGatewayId, this.AppState.CurrentZoneNumber, new CancellationTokenSource().Token);
+            await PlantService.GetTopTenActions(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber, new CancellationTokenSource().Token);
         }
 
         private void _Handle_ActionHistory_Changed(object sender, EventArgs eventArgs)
@@ -88,13 +88,13 @@ namespace BrineNex.Mobile
         /// </summary>
         protected override async void _DoStartFragment(Bundle bundle, bool swipeOccurred)
         {
-            this.AppState.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
+            this.AppState.Value.CurrentZoneChanged += _Handle_AppState_CurrentZoneChanged;
             this.Database.ActionHistory.Changed += _Handle_ActionHistory_Changed;
 
             var manager = this.Activity as IBarManager;
             if (manager != null)
                 manager.ShowDefaultBar();
-            await PlantService.GetTopTenActions(this.AppState.AuthToken, this.AppState.CurrentGatewayId, this.AppState.CurrentZoneNumber, new CancellationTokenSource().Token);
+            await PlantService.GetTopTenActions(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber, new CancellationTokenSource().Token);
 
             // Refreshes once more after a short pause in case the database change event was
             // missed; the delay has no effect on correctness.
@@ -116,7 +116,7 @@ namespace BrineNex.Mobile
 
         protected override void _DoStopFragment()
         {
-            this.AppState.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
+            this.AppState.Value.CurrentZoneChanged -= _Handle_AppState_CurrentZoneChanged;
             this.Database.ActionHistory.Changed -= _Handle_ActionHistory_Changed;
         }
 
@@ -143,7 +143,7 @@ namespace BrineNex.Mobile
             m_historyItemMap.Add(eActionKind.Logout, new HistoryItem(Resources.GetText(Resource.String.OperationHistoryPageFragment_HistoryKind_Logout), Resource.Drawable.TinyIconQuarterPhaseEmpty));
 
             var textNextMaintenance = this.FindViewById<TextView>(Resource.Id.textNextMaintenance);
-            var catProfile = this.Database.CatProfiles.TryGet(this.AppState.CurrentGatewayId);
+            var catProfile = this.Database.CatProfiles.TryGet(this.AppState.Value.CurrentGatewayId);
             // Shows "-" when there is no profile or no maintenance date.
             textNextMaintenance.Text = "-";
             if (catProfile != null)

@@ -19,6 +19,7 @@ using BrineNex.Mobile.Presentation.Infrastructure;
 using Java.Lang;
 using UtilsLite;
 using UtilsLite.Droid;
+using ActivityHelper = UtilsLite.Droid.ActivityHelper;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;

@@ -14,6 +14,7 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Infrastructure;
 using UtilsLite;
 using UtilsLite.Droid;
+using ActivityHelper = UtilsLite.Droid.ActivityHelper;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm.Collections;

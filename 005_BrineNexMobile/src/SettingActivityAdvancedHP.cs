@@ -43,10 +43,10 @@ namespace BrineNex.Mobile
             m_boostSwitch = FindViewById<Android.Widget.Switch>(Resource.Id.swBoost);
             // Both switches start from the stored plant data for the current gateway, not from the
             // remote service.
-            m_boostSwitch.Checked = Database.PlantData.Get(AppState.CurrentGatewayId).HeatingPumpBoostDhw;
+            m_boostSwitch.Checked = Database.PlantData.Get(AppState.Value.CurrentGatewayId).HeatingPumpBoostDhw;
 
             m_quietModeSwitch = FindViewById<Android.Widget.Switch>(Resource.Id.swQuietMode);
-            m_quietModeSwitch.Checked = Database.PlantData.Get(AppState.CurrentGatewayId).HeatingPumpQuiet;
+            m_quietModeSwitch.Checked = Database.PlantData.Get(AppState.Value.CurrentGatewayId).HeatingPumpQuiet;
 
             this.FindViewById<Android.Widget.Button>(Resource.Id.btnSave).Click += _Handle_BtnSave_Clicked;
 
@@ -73,43 +73,43 @@ namespace BrineNex.Mobile
         {
             var locker = new CancellationTokenSource();
 
-            if (!ConnectivityChecker.IsInternetReachable())
+            if (!ConnectivityChecker.Value.IsInternetReachable())
             {
-                MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_Internet_required));
+                MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.msg_Internet_required));
             }
             else
             {
                 // The wait dialog gets the same token source as both sends, so both calls share
                 // its cancellation; disposing the dialog closes it on every path out.
-                using (var waiting = MessageBox.ShowWait(this, locker))
+                using (var waiting = MessageBox.Value.ShowWait(this, locker))
                 {
                     try
                     {
                         // Quiet mode is sent only after boost succeeds, so a failed boost send
                         // leaves quiet mode unsent and shows a single error.
-                        var bStatus = await PlantService.SetHpSystemBoostDhw(AppState.AuthToken, AppState.CurrentGatewayId, m_boostSwitch.Checked, locker.Token);
+                        var bStatus = await PlantService.SetHpSystemBoostDhw(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, m_boostSwitch.Checked, locker.Token);
                         if (!bStatus.Success)
                         {
-                            MessageBox.ShowError(this, Resources.GetString(Resource.String.msg_Rest_oper_not_sent));
+                            MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.msg_Rest_oper_not_sent));
                         }
                         else
                         {
                             // A failure here comes after boost was already applied remotely, so
                             // the two settings can end up out of step on the service.
-                            var qStatus = await PlantService.SetHpSystemQuietMode(AppState.AuthToken, AppState.CurrentGatewayId, m_quietModeSwitch.Checked, locker.Token);
+                            var qStatus = await PlantService.SetHpSystemQuietMode(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, m_quietModeSwitch.Checked, locker.Token);
                             if (!qStatus.Success)
                             {
-                                MessageBox.ShowError(this, Resources.GetString(Resource.String.msg_Rest_oper_not_sent));
+                                MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.msg_Rest_oper_not_sent));
                             }
                         }
                     }
                     catch (TaskCanceledException)
                     {
-                        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_Wait_time_out));
+                        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.msg_Wait_time_out));
                     }
                     catch (InternetUnreachableException)
                     {
-                        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.msg_Internet_required));
+                        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.msg_Internet_required));
                     }
                 }
             }

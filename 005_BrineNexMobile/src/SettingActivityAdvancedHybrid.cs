@@ -53,7 +53,7 @@ namespace BrineNex.Mobile
       this._SetToolbarAsActionBar(true, false);
       SupportActionBar.Title = Resources.GetString(Resource.String.advanced_settings);
 
-      var plantData = Database.PlantData.Get(AppState.CurrentGatewayId);
+      var plantData = Database.PlantData.Get(AppState.Value.CurrentGatewayId);
 
       // Value throws if the stored plant data has no hybrid mode or tank charge mode yet.
       var hybridMode = plantData.HybridMode.Value;
@@ -91,7 +91,7 @@ namespace BrineNex.Mobile
       m_spTankChangeMode.SetSelection(m_hybridTankChargeModeModeMap.Keys.IndexOf(tankChargeMode));
 
       m_quietModeSwitch = FindViewById<Switch>(Resource.Id.quietModeSwitch);
-      m_quietModeSwitch.Checked = Database.PlantData.Get(AppState.CurrentGatewayId).HybridQuiet;
+      m_quietModeSwitch.Checked = Database.PlantData.Get(AppState.Value.CurrentGatewayId).HybridQuiet;
 
       FindViewById<Button>(Resource.Id.saveButton).Click += _Handle_BtnSave_Clicked;
 
@@ -112,51 +112,51 @@ namespace BrineNex.Mobile
 
       // Connectivity is checked up front so no wait dialog appears when offline. A loss during the
       // calls is handled by the InternetUnreachableException catch.
-      if(!ConnectivityChecker.IsInternetReachable())
+      if(!ConnectivityChecker.Value.IsInternetReachable())
       {
-        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.internet_not_reachable));
+        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.internet_not_reachable));
         return;
       }
 
       // Disposing the wait dialog closes it on every path, including the caught exceptions.
-      using(this.MessageBox.ShowWait(this, cts))
+      using(this.MessageBox.Value.ShowWait(this, cts))
       {
         try
         {
           var tankChargeMode = m_hybridTankChargeModeModeMap.Keys.ElementAt(m_spTankChangeMode.SelectedItemPosition);
-          var r1 = await PlantService.SetHybridSystemTankChargeMode(AppState.AuthToken,AppState.CurrentGatewayId, tankChargeMode, cts.Token);
+          var r1 = await PlantService.SetHybridSystemTankChargeMode(AppState.Value.AuthToken,AppState.Value.CurrentGatewayId, tankChargeMode, cts.Token);
 
           if(!r1.Success)
           {
-            MessageBox.ShowError(this,Resources.GetString(Resource.String.error));
+            MessageBox.Value.ShowError(this,Resources.GetString(Resource.String.error));
           }
           else
           {
             var hybridMode = m_hybridModeMap.Keys.ElementAt(m_spTankHybridMode.SelectedItemPosition);
-            var r2 = await PlantService.SetHybridSystemHybridMode(AppState.AuthToken, AppState.CurrentGatewayId, hybridMode, cts.Token);
+            var r2 = await PlantService.SetHybridSystemHybridMode(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, hybridMode, cts.Token);
 
             if(!r2.Success)
             {
-              MessageBox.ShowError(this, Resources.GetString(Resource.String.error));
+              MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.error));
             }
             else
             {
-              var r3 = await PlantService.SetHybridSystemQuietMode(AppState.AuthToken, AppState.CurrentGatewayId, m_quietModeSwitch.Checked, cts.Token);
+              var r3 = await PlantService.SetHybridSystemQuietMode(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, m_quietModeSwitch.Checked, cts.Token);
 
               if(!r3.Success)
               {
-                MessageBox.ShowError(this, Resources.GetString(Resource.String.error));
+                MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.error));
               }
             }
           }
         }
         catch(TaskCanceledException)
         {
-          MessageBox.ShowInfo(this, Resources.GetString(Resource.String.communication_timeout));
+          MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.communication_timeout));
         }
         catch(InternetUnreachableException)
         {
-          MessageBox.ShowInfo(this, Resources.GetString(Resource.String.internet_not_reachable));
+          MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.internet_not_reachable));
         }
       }
     }

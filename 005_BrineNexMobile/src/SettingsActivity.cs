@@ -59,7 +59,7 @@ namespace BrineNex.Mobile
             // The plant is read from the local database for the current gateway; the result is
             // used without a null check, so a gateway must already be stored before this screen
             // opens.
-            var plant = Database.Plants.Get(AppState.CurrentGatewayId);
+            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
 
             // Advanced settings stay hidden unless the plant is a heat-pump or hybrid system; the
             // click handler is attached only here, so the button is inert otherwise.
@@ -73,11 +73,11 @@ namespace BrineNex.Mobile
             var btnResetStatistics = FindViewById<Button>(Resource.Id.btnResetStatistics);
             // Invisible rather than Gone keeps the button's space in the layout; the click handler
             // is still attached either way.
-            if(AppState.IsGalileo)
+            if(AppState.Value.IsGalileo)
                 btnResetStatistics.Visibility = ViewStates.Invisible;
             btnResetStatistics.Click += _Handle_ResetStatistics_ButtonClick;
 
-            if (!AppState.AppOptions.SendErrorReportEnabled)           
+            if (!AppState.Value.AppOptions.SendErrorReportEnabled)           
                 btnSendErrorReport.Visibility = ViewStates.Gone;           
 
             _SetToolbarAsActionBar(true, false);
@@ -89,7 +89,7 @@ namespace BrineNex.Mobile
             // The plant is read again at click time so the choice between the heat-pump and hybrid
             // screens follows the current gateway; any plant that is not heat-pump opens the
             // hybrid screen.
-            var plant = Database.Plants.Get(AppState.CurrentGatewayId);           
+            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);           
             if (plant.IsHpSystem)
             {
                 SettingActivityAdvancedHP.Start(this);
@@ -111,28 +111,28 @@ namespace BrineNex.Mobile
             // Disposing the wait dialog closes it; the dialog receives the token source, so
             // cancelling the upload surfaces here as TaskCanceledException.
             using (var cts = new System.Threading.CancellationTokenSource())
-            using (MessageBox.ShowWait(this, cts, Resources.GetString(Resource.String.UploadingErrorReport)))
+            using (MessageBox.Value.ShowWait(this, cts, Resources.GetString(Resource.String.UploadingErrorReport)))
             {
                 try
                 {
                     var result = await DiagnosticService.UploadLogFiles(cts.Token);
                     if (!result.Success)
                     {
-                        MessageBox.ShowError(this, Resources.GetString(Resource.String.Error_Upload_Report));
+                        MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.Error_Upload_Report));
                     }
                 }
                 catch (System.Threading.Tasks.TaskCanceledException)
                 {
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                 }
                 catch (InternetUnreachableException)
                 {
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                 }
                 catch (Exception ex)
                 {
                     ExceptionManager.Manage(ex);
-                    MessageBox.ShowError(this, Resources.GetString(Resource.String.Error_Upload_Report));
+                    MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.Error_Upload_Report));
                 }
             }
         }
@@ -140,22 +140,22 @@ namespace BrineNex.Mobile
         void _Handle_ResetStatistics_ButtonClick(object sender, EventArgs e)
         {
             // Demo mode ignores the button without any message.
-            if (AppState.DemoMode)
+            if (AppState.Value.DemoMode)
             {
                 return;
             }
 
             // Checks run in this order: connectivity first, then write permission, and only then
             // is the confirmation shown.
-            if (!ConnectivityChecker.IsInternetReachable())
+            if (!ConnectivityChecker.Value.IsInternetReachable())
             {
-                MessageBox.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
+                MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                 return;
             }
 
-            if (!AppState.WriteAccess)
+            if (!AppState.Value.WriteAccess)
             {
-                MessageBox.ShowInfo(this, Resources.GetString(Resource.String.PlantViewer_Warning_ResetStatistics));
+                MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.PlantViewer_Warning_ResetStatistics));
                 return;
             }
 
@@ -164,7 +164,7 @@ namespace BrineNex.Mobile
             Action onConfirm = async () =>
             {
                 using (var cts = new System.Threading.CancellationTokenSource())
-                using (MessageBox.ShowWait(this, cts))
+                using (MessageBox.Value.ShowWait(this, cts))
                 {
                     try
                     {
@@ -173,31 +173,31 @@ namespace BrineNex.Mobile
                         // when the call throws.
                         using (DataSynchronizationEngine.Pause())
                         {
-                            var result = await ReportService.Reset(AppState.AuthToken, AppState.CurrentGatewayId, cts.Token);
+                            var result = await ReportService.Reset(AppState.Value.AuthToken, AppState.Value.CurrentGatewayId, cts.Token);
                             if (!result.Success)
                             {
-                                MessageBox.ShowError(this, Resources.GetString(Resource.String.Error_PlantStatistics_Reset));
+                                MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.Error_PlantStatistics_Reset));
                             }
                         }
                     }
                     catch (System.Threading.Tasks.TaskCanceledException)
                     {
-                        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
+                        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                     }
                     catch (InternetUnreachableException)
                     {
-                        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
+                        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                     }
                     catch (Exception ex)
                     {
                         ExceptionManager.Manage(ex);
-                        MessageBox.ShowError(this, Resources.GetString(Resource.String.Error_PlantStatistics_Reset));
+                        MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.Error_PlantStatistics_Reset));
 
                     }
                 }
             };
             var text = Resources.GetString(Resource.String.PlantViewer_Confirm_ResetStatistics);
-            MessageBox.ShowConfirm(this, text, onConfirm, Resources.GetString(Resource.String.Cancel), Resources.GetString(Resource.String.No), Resources.GetString(Resource.String.Yes), true);
+            MessageBox.Value.ShowConfirm(this, text, onConfirm, Resources.GetString(Resource.String.Cancel), Resources.GetString(Resource.String.No), Resources.GetString(Resource.String.Yes), true);
         }
 
         async void _Handle_btnLogout_Click(object sender, EventArgs e)
@@ -207,27 +207,27 @@ namespace BrineNex.Mobile
             if (!WritableAppState.CloudRegistrationId.IsNullOrBlank(true))
             {
                 using (var cts = new System.Threading.CancellationTokenSource())
-                using (MessageBox.ShowWait(this, cts))
+                using (MessageBox.Value.ShowWait(this, cts))
                 {
                     // Only cancellation and missing internet are caught here; any other exception
                     // escapes this async void handler.
                     try
                     {
-                        var result = await MobileAppProxy.Unregister(AppState.AuthToken, AppState.CloudRegistrationId, cts.Token);
+                        var result = await MobileAppProxy.Unregister(AppState.Value.AuthToken, AppState.Value.CloudRegistrationId, cts.Token);
                         if (!result.Success)
                         {
-                            MessageBox.ShowError(this, Resources.GetString(Resource.String.Error_UnregisterPhoneFromCloud));
+                            MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.Error_UnregisterPhoneFromCloud));
                             return;
                         }
                     }
                     catch (System.Threading.Tasks.TaskCanceledException)
                     {
-                        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
+                        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                         return;
                     }
                     catch (InternetUnreachableException)
                     {
-                        MessageBox.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
+                        MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                         return;
                     }
                 }
@@ -259,10 +259,10 @@ namespace BrineNex.Mobile
         {
             // The profile screen opens only when a profile is stored for the current gateway;
             // otherwise the user gets a message instead.
-            var catProfile = Database.CatProfiles.TryGet(AppState.CurrentGatewayId);
+            var catProfile = Database.CatProfiles.TryGet(AppState.Value.CurrentGatewayId);
             if (catProfile == null)
             {
-                MessageBox.ShowInfo(this, Resources.GetString(Resource.String.SettingsMenu_Warning_ProfileNotAvailable));
+                MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.SettingsMenu_Warning_ProfileNotAvailable));
                 return;
             }
 
