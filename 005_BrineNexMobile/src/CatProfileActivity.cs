@@ -15,7 +15,6 @@ using UtilsLite.Patterns;
 using Android.Views;
 using Android.Graphics;
 
-using BrineNex.Mobile.ZoneSettings;
 
 namespace BrineNex.Mobile {
 	[Activity (Theme = "@style/Theme.Default", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]	

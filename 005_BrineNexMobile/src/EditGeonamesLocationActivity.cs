@@ -8,7 +8,6 @@ namespace BrineNex.Mobile
     using Android.Views;
     using Android.Views.InputMethods;
     using Android.Widget;
-    using BrineNex.Mobile.Fonts;
     using BrineNex.Mobile.Infrastructure;
     using BrineNex.Mobile.Presentation.Geonames;
     using BrineNex.Mobile.Presentation.Heating.Infrastructure;
@@ -17,7 +16,6 @@ namespace BrineNex.Mobile
     using UtilsLite.Droid;
     using UtilsLite.Extensions;
     using UtilsLite.Patterns.Mvvm;
-    using UtilsLite.Patterns.Mvvm.MessageBox;
     using UtilsLite.Threading;
 
     [Activity(ScreenOrientation = ScreenOrientation.Portrait, Theme = "@style/AppThemeCaret")]

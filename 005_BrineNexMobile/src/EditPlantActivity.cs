@@ -12,7 +12,6 @@ using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Resources;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 

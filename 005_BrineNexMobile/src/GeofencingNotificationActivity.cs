@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Pages;
 using BrineNex.Mobile.Core.Analitics;
 using System.Threading;
 using BrineNex.Mobile.Presentation.Heating;

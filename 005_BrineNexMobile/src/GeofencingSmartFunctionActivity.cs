@@ -10,7 +10,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Models;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Core.Services;
 using SQLite.Repos;

@@ -9,16 +9,12 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Dtos;
 using Android.Net;
 using Android.Content;
-using BrineNex.Mobile.Activities.Base;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Infrastructure.Heating.Veto;
-using BrineNex.Mobile.Infrastructure.Heating;
 using BrineNex.Mobile.Presentation.Heating;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Patterns.Mvvm.Collections;
 using UtilsLite.Droid;
 using Google.Android.Material.BottomSheet;
 

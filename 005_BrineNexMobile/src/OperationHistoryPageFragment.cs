@@ -14,7 +14,6 @@ namespace BrineNex.Mobile
     using BrineNex.Mobile.Entities;
     using BrineNex.Mobile.Entities.Repos;
     using BrineNex.Mobile.Infrastructure;
-    using BrineNex.Mobile.Presentation.Modules.Plant.Handlers;
 
     using UtilsLite;
     using UtilsLite.Extensions;

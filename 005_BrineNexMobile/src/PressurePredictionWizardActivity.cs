@@ -10,8 +10,6 @@ using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Support;
-using BrineNex.Mobile.UserTour;
-using BrineNex.Mobile.UserTour.Wizards;
 using System;
 using System.Collections.Generic;
 using System.Linq;

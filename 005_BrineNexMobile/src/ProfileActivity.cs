@@ -17,7 +17,6 @@ using UtilsLite.Droid;
 using ActivityHelper = UtilsLite.Droid.ActivityHelper;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Mvvm.Collections;
 
 namespace BrineNex.Mobile
 {

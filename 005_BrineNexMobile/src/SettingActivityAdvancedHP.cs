@@ -11,11 +11,9 @@ using UtilsLite;
 using System.Threading;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Core.Services;
-using BrineNex.Mobile.Entities.Logic;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Infrastructure;
 using System.Threading.Tasks;
-using UtilsLite.Android.Extensions;
 
 namespace BrineNex.Mobile
 {

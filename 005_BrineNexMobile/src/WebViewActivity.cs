@@ -8,7 +8,6 @@ using Android.Widget;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Repositories.RepoCache;
 using Java.IO;
-using Java.Nio;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
