@@ -76,7 +76,7 @@ namespace DroidHost
         /// </summary>
         private static void _Settle()
         {
-            UiThread.RunUntilIdle(TimeSpan.FromMilliseconds(500));
+            UiThread.RunUntilIdle(TimeSpan.FromSeconds(2));
             lock (Toast.Shown)
             {
                 foreach (var text in Toast.Shown.Skip(ms_toasts)) Console.WriteLine($"[toast] {text}");
