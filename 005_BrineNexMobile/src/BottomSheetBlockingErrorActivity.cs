@@ -1,3 +1,4 @@
+using BrineNex.Mobile.Infrastructure;
 using System.Linq;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using Android.App;

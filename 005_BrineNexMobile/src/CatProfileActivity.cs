@@ -41,7 +41,7 @@ namespace BrineNex.Mobile {
 			base.OnCreate(bundle);
 			SetContentView(Resource.Layout.CatProfileActivity);
 			
-			_SetToolbarAsActionBar(true, false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.SetTitle(Resource.String.ScreenTitle_CatProfile);
 			
 			m_rgCatRights = FindViewById<RadioGroup>(Resource.Id.rgCatRights);

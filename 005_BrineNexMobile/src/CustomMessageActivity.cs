@@ -39,7 +39,7 @@ namespace BrineNex.Mobile {
 			SetContentView (Resource.Layout.CustomMessageActivity);
 			
 			var title = Resources.GetString(Resource.String.ScreenTitle_Information);
-			_SetToolbarAsActionBar(true, false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.Title = title;
 			
 			// Extras must be present; each missing value becomes an empty string.

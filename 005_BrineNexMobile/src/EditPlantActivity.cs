@@ -81,7 +81,7 @@ namespace BrineNex.Mobile
             var title = string.Format(k_titleFormat, nameOrDefault);
 
             // titolo --
-            _SetToolbarAsActionBar(true, false);
+            _SetToolbarAsActionBar(true);
             SupportActionBar.TitleFormatted = Html.FromHtml(title);
             FontManager.SetTypefaceRecursive(this.FindViewById<View>(Android.Resource.Id.Content));
 

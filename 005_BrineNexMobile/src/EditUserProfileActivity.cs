@@ -1,5 +1,6 @@
 #region Using Directives
 
+using BrineNex.Mobile.Infrastructure;
 using System;
 using Android.App;
 using Android.OS;
@@ -49,10 +50,10 @@ namespace BrineNex.Mobile
         private void _Handle_ButtonEdit_Click(object sender, EventArgs e)
         {
             // Demo mode has no real account, so the tap is ignored.
-            if (AppState.DemoMode)
+            if (AppState.Value.DemoMode)
                 return;
 
-            WebViewActivity.StartMe(this, AppSettings.ManageAccountUrl(AppState.AppOptions));
+            WebViewActivity.StartMe(this, AppSettings.Value.ManageAccountUrl(AppState.Value.AppOptions));
         }
     }
 }

@@ -62,7 +62,7 @@ namespace BrineNex.Mobile
 				placeholderValue = plant.NameOrDefault();
 
 			var msg = this.Resources.GetString(Resource.String.ErrorPageActivity_Title).FormatMe(placeholderValue);
-			_SetToolbarAsActionBar(doShowUpArrow: true, doShowLogo: false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.Title = msg;
 			FindViewById<Button>(Resource.Id.ErrorPage_Button1).Click += _Handle_btnCall_click;
 

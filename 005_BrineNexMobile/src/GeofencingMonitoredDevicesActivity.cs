@@ -61,7 +61,7 @@ namespace BrineNex.Mobile {
             
             this.SetContentView( Resource.Layout.geofwncingmonitoreddevicesactivity );
 
-            _SetToolbarAsActionBar( hasBackArrow: true );
+            _SetToolbarAsActionBar(true);
             _SetActionBarTitle( Resources.GetString( Resource.String.geofenceMonitoredDevicesTitle ) );
             txtSwitch = FindViewById<TextView>( Resource.Id.txtSwitch );
             btnSwitch = FindViewById<SwitchCompat>( Resource.Id.btnSwitch );

@@ -52,7 +52,7 @@ namespace BrineNex.Mobile
         /// </summary>
         async void _SwitchOptimumStart()
         {
-            if (m_viewModel.PreHeatingState == SmartFunctionsViewModel.eSmartFunctionState.OFF)
+            if (m_viewModel.PreHeatingState == SmartFunctionsViewModel.eSmartFunctionState.Off)
             {
                 
                 string contentText = string.Empty;
@@ -69,7 +69,7 @@ namespace BrineNex.Mobile
                         {
                             // The wait dialog is disposed when the block ends, including when the
                             // request fails.
-                            using (MessageBox.Value.ShowWait(this))
+                            using (MessageBox.Value.ShowWait(this, new System.Threading.CancellationTokenSource()))
                             {
                                 var retVal = await m_viewModel.ChangePreHeatingStateAsync(true);
 
@@ -92,7 +92,7 @@ namespace BrineNex.Mobile
                 }
                 else
                 {
-                    using (MessageBox.Value.ShowWait(this))
+                    using (MessageBox.Value.ShowWait(this, new System.Threading.CancellationTokenSource()))
                     {
                         var retVal = await m_viewModel.ChangePreHeatingStateAsync(true);
 
@@ -107,9 +107,9 @@ namespace BrineNex.Mobile
                     }
                 }
             }
-            else if (m_viewModel.PreHeatingState != SmartFunctionsViewModel.eSmartFunctionState.OFF)
+            else if (m_viewModel.PreHeatingState != SmartFunctionsViewModel.eSmartFunctionState.Off)
             {
-                using (MessageBox.Value.ShowWait(this))
+                using (MessageBox.Value.ShowWait(this, new System.Threading.CancellationTokenSource()))
                 {
                     var retVal = await m_viewModel.ChangePreHeatingStateAsync(false);
 
@@ -128,7 +128,7 @@ namespace BrineNex.Mobile
 
         private void _UpdateOptimumStartState(SmartFunctionsViewModel.eSmartFunctionState obj)
         {
-            if (obj == SmartFunctionsViewModel.eSmartFunctionState.OFF)
+            if (obj == SmartFunctionsViewModel.eSmartFunctionState.Off)
             {
                 txtSwitch.Text = GetString(Resource.String.common_inactive);
                 btnSwitch.Checked = false;

@@ -23,7 +23,7 @@ namespace BrineNex.Mobile
     {
         public readonly Injectable<IPlantProxy> PlantProxy = new Injectable<IPlantProxy>();
 
-        public override string ScreenName => this.ScreenClassName.Value._.ResetIMemory;
+        public override string ScreenName => this.ScreenClassName.Value.ResetIMemory;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -42,16 +42,16 @@ namespace BrineNex.Mobile
         /// </summary>
         private void _ResetIMemory(object sender, EventArgs e)
         {
-            if (this.AppState.Value._.DemoMode)
+            if (this.AppState.Value.DemoMode)
             {
                 return;
             }
 
             // The check happens before the confirmation dialog, so the user is not asked to
             // confirm a reset that cannot be sent.
-            if (!this.ConnectivityChecker.Value._.IsInternetReachable())
+            if (!this.ConnectivityChecker.Value.IsInternetReachable())
             {
-                this.MessageBox.Value._.ShowInfo(this, this.Resources.GetString(Resource.String.MSG_CURRENTLY_UNREACHABLE), null);
+                this.MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.MSG_CURRENTLY_UNREACHABLE), null);
                 return;
             }
 
@@ -65,12 +65,12 @@ namespace BrineNex.Mobile
                         // Data synchronization is paused while the reset request is in flight.
                         // Disposing the returned handle at the end of the using block resumes it,
                         // on success, on failure and on exception alike.
-                        using (this.DataSynchronizationEngine.Value._.Pause())
+                        using (this.DataSynchronizationEngine.Value.Pause())
                         {
-                            var result = await this.PlantProxy.Value._.Reset(this.AppState.Value._.AuthToken, this.AppState.Value._.CurrentGatewayId, eGwResetTypeDTO.eRstIMemory);
+                            var result = await this.PlantProxy.Value.Reset(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, eGwResetTypeDTO.eRstIMemory);
                             if (!result.Success)
                             {
-                                this.MessageBox.Value._.ShowError(this, this.Resources.GetString(Resource.String.SYS_TECHNICAL_PROBLEM));
+                                this.MessageBox.Value.ShowError(this, this.Resources.GetString(Resource.String.SYS_TECHNICAL_PROBLEM));
                             }
                             else
                             {
@@ -82,7 +82,7 @@ namespace BrineNex.Mobile
                     }
                     catch (InternetUnreachableException ex)
                     {
-                        this.MessageBox.Value._.ShowInfo(this, this.Resources.GetString(Resource.String.MSG_CURRENTLY_UNREACHABLE), null);
+                        this.MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.MSG_CURRENTLY_UNREACHABLE), null);
                     }
                 };
 
@@ -93,7 +93,7 @@ namespace BrineNex.Mobile
 
             // The null argument is passed for the cancel action, so cancelling just closes the
             // dialog.
-            this.MessageBox.Value._.ShowConfirm(this, message, action, null, activityTitle, actionButtonText, cancelButtonText, true);
+            this.MessageBox.Value.ShowConfirm(this, message, action, null, activityTitle, actionButtonText, cancelButtonText, true);
         }
 
         /// <summary>

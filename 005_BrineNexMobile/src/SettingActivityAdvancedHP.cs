@@ -34,7 +34,7 @@ namespace BrineNex.Mobile
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.SettingsAdvancedHp);
 
-            _SetToolbarAsActionBar(true, false);
+            _SetToolbarAsActionBar(true);
 
             SupportActionBar.Title = Resources.GetString(Resource.String.tv_Settings_Advanced);
 

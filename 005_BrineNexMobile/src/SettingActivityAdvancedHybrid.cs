@@ -47,7 +47,7 @@ namespace BrineNex.Mobile
       base.OnCreate(bundle);
       SetContentView(Resource.Layout.SettingAdvHybridActivity);
 
-      this._SetToolbarAsActionBar(true, false);
+      this._SetToolbarAsActionBar(true);
       SupportActionBar.Title = Resources.GetString(Resource.String.advanced_settings);
 
       var plantData = Database.PlantData.Get(AppState.Value.CurrentGatewayId);

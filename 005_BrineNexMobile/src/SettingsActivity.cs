@@ -80,7 +80,7 @@ namespace BrineNex.Mobile
             if (!AppState.Value.AppOptions.SendErrorReportEnabled)           
                 btnSendErrorReport.Visibility = ViewStates.Gone;           
 
-            _SetToolbarAsActionBar(true, false);
+            _SetToolbarAsActionBar(true);
             SupportActionBar.SetTitle(Resource.String.Settings);
         }
 

@@ -47,7 +47,7 @@ namespace BrineNex.Mobile
 
         private Button BtnOk => this.FindViewById<Button>(Resource.Id.BtnOk);
 
-        public override string ScreenName => this.ScreenClassName.Value._.SettingsSeekbar;
+        public override string ScreenName => this.ScreenClassName.Value.SettingsSeekbar;
 
         protected override void OnCreate(Bundle bundle)
         {

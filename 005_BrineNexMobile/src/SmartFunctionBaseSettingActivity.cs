@@ -111,7 +111,7 @@ namespace BrineNex.Mobile {
             txtTab1Subtitle = FindViewById<TextView>(Resource.Id.txtTab1Subtitle);
             txtTab2Subtitle = FindViewById<TextView>(Resource.Id.txtTab2Subtitle);
 
-            _SetToolbarAsActionBar(hasBackArrow: true);
+            _SetToolbarAsActionBar(true);
 
         }
 

@@ -31,7 +31,7 @@ namespace BrineNex.Mobile {
 
             this.SetContentView(Resource.Layout.smart_schedulingConfidencelevelactivity);
 
-            _SetToolbarAsActionBar(hasBackArrow: true);
+            _SetToolbarAsActionBar(true);
 
             _SetActionBarTitle(this.Resources.GetString(Resource.String.smart_schedulingTitle));
 

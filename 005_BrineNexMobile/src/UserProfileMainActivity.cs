@@ -30,7 +30,7 @@ namespace BrineNex.Mobile
             SetContentView(Resource.Layout.UserProfile_layout);
             var rootView = FindViewById(Resource.Id.UserProfile_RootView);
             FontManager.SetTypefaceRecursive(rootView);
-            _SetToolbarAsActionBar(homeButtonEnabled: true);
+            _SetToolbarAsActionBar(true);
             SupportActionBar.SetTitle(Resource.String.USERPROFILE_ALERT_TITLE);
 
             var userProfileButton = FindViewById<Button>(Resource.Id.UserProfile_ButtonTop);

@@ -499,7 +499,7 @@ namespace BrineNex.Mobile.Infrastructure
             _ShowOrHideBlockingErrorNotification();
         }
 
-        private void _Handle_Database_Changed(object sender, EventArgs<IEntity> e)
+        protected void _Handle_Database_Changed(object sender, EventArgs<IEntity> e)
         {
             // Only bus-error entities matter here. Every other database change is ignored.
             if (e.Value is BusError)
