@@ -1,5 +1,6 @@
 #region Using Directives
 
+using BrineNex.Mobile.Infrastructure;
 using System;
 using Android.App;
 using Android.OS;
