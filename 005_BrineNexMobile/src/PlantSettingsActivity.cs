@@ -675,7 +675,7 @@ namespace BrineNex.Mobile
 			// last painted the card. VMC is not a possible single-card state here and would throw.
 			switch (m_model.SingleCardState.Value)
 			{
-				case PlantSettingsViewModel.eSingleStateCard.Resistance:
+				case PlantSettingsViewModel.eSingleStateCard.Resistor:
 					message = GetString(m_model.IsResistorOn.Value ? Resource.String.CardStateResistanceOn : Resource.String.CardStateResistanceOff);
 					title = GetString(Resource.String.resistance_state);
 					break;

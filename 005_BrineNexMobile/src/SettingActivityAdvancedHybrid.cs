@@ -151,7 +151,7 @@ namespace BrineNex.Mobile
         {
           MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.communication_timeout));
         }
-        catch(InternetUnreachableException)
+        catch(Communications.InternetUnreachableException)
         {
           MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.internet_not_reachable));
         }
