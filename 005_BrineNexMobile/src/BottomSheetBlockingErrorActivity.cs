@@ -142,13 +142,6 @@ namespace BrineNex.Mobile
 			ErrorActivity.StartMe (this, AppState._.CurrentGatewayId, ErrorActivity.eErrorType.Blocking, ErrorCode, _CleanUpBsbErrorDescription ());
 		}
 
-		private void _Handle_Database_Changed (object sender, EventArgs<SQLite.Repos.IEntity> e)
-		{
-			// A change of the gateway's bus errors refreshes the sheet, or closes it when none blocks.
-			if (e.Value is BusError)
-				RunOnUiThread (_UpdateBlockingError);
-		}
-
 		private void _UpdateBlockingError ()
 		{
 			var oldBsb = Database._.BusErrors.Where (AppState._.CurrentGatewayId)
