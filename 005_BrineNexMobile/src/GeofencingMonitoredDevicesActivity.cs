@@ -223,9 +223,9 @@ namespace BrineNex.Mobile {
                     () => {
                         // do nothing
                     },
-                    confirmMessage: this.GetString(Resource.String.geofence_monitoredDevices_track),
+                    okText: this.GetString(Resource.String.geofence_monitoredDevices_track),
                     title: this.GetString(Resource.String.dialog_geofence_removeplant_title),
-                    cancelMessage: this.GetString(Resource.String.dialog_geofence_removeplant_confirm)
+                    cancelText: this.GetString(Resource.String.dialog_geofence_removeplant_confirm)
                 );
 
             } else {
@@ -247,6 +247,15 @@ namespace BrineNex.Mobile {
             // Both branches then sync again with the server so the count reflects the change.
             Message m = m_pauseHandler.ObtainMessage( (int)_PauseHandlerMessage.InitInfoSync );
             m_pauseHandler.SendMessage( m );
+        }
+
+        /// <summary>
+        /// The messages of the pause handler: sync the tracking info, show the tracked devices.
+        /// </summary>
+        private enum _PauseHandlerMessage
+        {
+            InitInfoSync = 1,
+            TrackedDevicesUpdated = 2,
         }
     }
 }

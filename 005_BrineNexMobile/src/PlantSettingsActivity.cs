@@ -367,12 +367,12 @@ namespace BrineNex.Mobile
 		/// </summary>
 		private void _UpdatePressureTextAndImage()
 		{
-			var unit = m_model.MeasurementSystem.Value == eMeasurementSystem.Default ? "bar" : "psi";
+			var unit = m_model.MeasurementSystem.Value == eMeasurementSystem.Metric ? "bar" : "psi";
 			var pressure = m_model.Pressure.Value;
 			// The text is built before the conversion below, so a psi reading is displayed as psi
 			// (for example "20 psi"), not as the converted bar figure.
 			TxtPressureState.Text = pressure + " " + unit;
-			if (m_model.MeasurementSystem.Value != eMeasurementSystem.Default)
+			if (m_model.MeasurementSystem.Value != eMeasurementSystem.Metric)
 			{
 				//Calc bar
 				pressure = pressure * 0.0689475728M;
@@ -675,7 +675,7 @@ namespace BrineNex.Mobile
 			// last painted the card. VMC is not a possible single-card state here and would throw.
 			switch (m_model.SingleCardState.Value)
 			{
-				case PlantSettingsViewModel.eSingleStateCard.Resistance:
+				case PlantSettingsViewModel.eSingleStateCard.Resistor:
 					message = GetString(m_model.IsResistorOn.Value ? Resource.String.CardStateResistanceOn : Resource.String.CardStateResistanceOff);
 					title = GetString(Resource.String.resistance_state);
 					break;
@@ -709,10 +709,10 @@ namespace BrineNex.Mobile
 				Title = this.GetString(Resource.String.FrequencyAntilegionellaFunction),
 				Description = this.GetString(Resource.String.DescriptionAntilegionellaFreq),
 				SliderTitle = this.GetString(Resource.String.FrequencyAntilegionellaFunction),
-				StartValue = (int?)desiredTemp,
-				MaxValue = (int?)m_model.AntilegionellaFreqRange.Value.UpperBound,
-				MinValue = (int?)m_model.AntilegionellaFreqRange.Value.LowerBound,
-				StepValue = (int?)m_model.AntilegionellaFreqStep.Value,
+				StartValue = (int)desiredTemp,
+				MaxValue = (int)m_model.AntilegionellaFreqRange.Value.UpperBound,
+				MinValue = (int)m_model.AntilegionellaFreqRange.Value.LowerBound,
+				StepValue = (int)m_model.AntilegionellaFreqStep.Value,
 				Decimals = 0,
 				Unit = " " + m_model.AntilegionellaFreq.Label
 			});
@@ -743,10 +743,10 @@ namespace BrineNex.Mobile
 				Title = this.GetString(Resource.String.TemperatureAntilegionellaFunction),
 				Description = this.GetString(Resource.String.DescriptionAntilegionellaTemp),
 				SliderTitle = this.GetString(Resource.String.TemperatureAntilegionellaFunction),
-				StartValue = (int?)desiredTemp,
-				MaxValue = (int?)m_model.AntilegionellaTempRange.Value.UpperBound,
-				MinValue = (int?)m_model.AntilegionellaTempRange.Value.LowerBound,
-				StepValue = (int?)m_model.AntilegionellaTempStep.Value,
+				StartValue = (int)desiredTemp,
+				MaxValue = (int)m_model.AntilegionellaTempRange.Value.UpperBound,
+				MinValue = (int)m_model.AntilegionellaTempRange.Value.LowerBound,
+				StepValue = (int)m_model.AntilegionellaTempStep.Value,
 				Decimals = 1,
 				Unit = "°"
 			});
@@ -878,9 +878,9 @@ namespace BrineNex.Mobile
 				Title = this.GetString(Resource.String.VmcHumidityTitle),
 				Description = this.GetString(Resource.String.VmcHumidityDescription),
 				SliderTitle = this.GetString(Resource.String.Humidity),
-				StartValue = (int?)m_model.VmcHumidity.Value,
-				MaxValue = (int?)m_model.VmcHumidityRange.Value.UpperBound,
-				MinValue = (int?)m_model.VmcHumidityRange.Value.LowerBound,
+				StartValue = (int)m_model.VmcHumidity.Value,
+				MaxValue = (int)m_model.VmcHumidityRange.Value.UpperBound,
+				MinValue = (int)m_model.VmcHumidityRange.Value.LowerBound,
 				StepValue = 1,
 				Decimals = 0,
 				Unit = " %"
@@ -895,9 +895,9 @@ namespace BrineNex.Mobile
 				Title = this.GetString(Resource.String.VmcCovTitle),
 				Description = this.GetString(Resource.String.VmcCovDescription),
 				SliderTitle = this.GetString(Resource.String.CovTitle),
-				StartValue = (int?)m_model.VmcCov.Value,
-				MaxValue = (int?)m_model.VmcCovRange.Value.UpperBound,
-				MinValue = (int?)m_model.VmcCovRange.Value.LowerBound,
+				StartValue = (int)m_model.VmcCov.Value,
+				MaxValue = (int)m_model.VmcCovRange.Value.UpperBound,
+				MinValue = (int)m_model.VmcCovRange.Value.LowerBound,
 				StepValue = 1,
 				Decimals = 0,
 				Unit = " ppm"

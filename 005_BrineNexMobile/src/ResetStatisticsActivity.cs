@@ -79,11 +79,11 @@ namespace BrineNex.Mobile
 
             var message = Resources.GetString(Resource.String.ResetStatisticsMes);
             MessageBox.Value.ShowConfirm(this, msg: message,
-                yesHandler: result,
-                noHandler: null,
+                onConfirm: result,
+                onCancel: null,
                 title: Resources.GetString(Resource.String.Title_Warning),
-                titleYes: Resources.GetString(Resource.String.Ok),
-                titleNo: Resources.GetString(Resource.String.Cancel), showXCloseButton: true);
+                okText: Resources.GetString(Resource.String.Ok),
+                cancelText: Resources.GetString(Resource.String.Cancel));
         }
 
         public static void StartMe(Activity context)
