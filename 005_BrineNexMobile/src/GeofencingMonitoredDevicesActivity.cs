@@ -254,5 +254,14 @@ namespace BrineNex.Mobile {
             Message m = m_pauseHandler.ObtainMessage( (int)_PauseHandlerMessage.InitInfoSync );
             m_pauseHandler.SendMessage( m );
         }
+
+        /// <summary>
+        /// The messages of the pause handler: sync the tracking info, show the tracked devices.
+        /// </summary>
+        private enum _PauseHandlerMessage
+        {
+            InitInfoSync = 1,
+            TrackedDevicesUpdated = 2,
+        }
     }
 }
