@@ -53,12 +53,6 @@ namespace BrineNex.Mobile {
         /// </summary>
         private PauseHandlerDelegate m_pauseHandler;
 
-        private enum _PauseHandlerMessage
-        {
-            InitInfoSync = 1,
-            TrackedDevicesUpdated = 2
-        }
-
         protected override void OnCreate( Bundle savedInstanceState ) {
             base.OnCreate( savedInstanceState );
             
