@@ -117,7 +117,7 @@ namespace BrineNex.Mobile
         /// </summary>
         private void _UpdatePressureText()
         {
-            String  unit    = m_model.MeasurementSystem.Value == eMeasurementSystem.Metrical ? "bar" : "psi";
+            String  unit    = m_model.MeasurementSystem.Value == eMeasurementSystem.Metric ? "bar" : "psi";
             TxtPressure.Text    = m_model.Pressure.Value + " " + unit;
         }
 

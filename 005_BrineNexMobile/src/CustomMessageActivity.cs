@@ -94,13 +94,13 @@ namespace BrineNex.Mobile {
 			intent.PutExtra(IntentKeys.FinalUser, finalUser);
 			intent.PutExtra(IntentKeys.Subject, subject);
 			intent.PutExtra(IntentKeys.Body, body);
-			AckNotificationMessageIntentService.RunIntentInService(this, intent);
+			AckNotificationMessageIntentService.EnqueueWork(this, intent);
 		}
 		
 		/// <summary>
 		/// Opened from a notification, so it works without a logged-in session.
 		/// </summary>
-		protected override bool _RequiresAuthentication { get { return false; } }
+		protected bool _RequiresAuthentication { get { return false; } }
 		#endregion FragmentActivityBase overrides
 		#region private methods
 		private void _SetCatInfo(string catName, string address, string city, string phone) {

@@ -1,5 +1,6 @@
 #region Using Directives
 
+using InternetUnreachableException = BrineNex.Mobile.Communications.InternetUnreachableException;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

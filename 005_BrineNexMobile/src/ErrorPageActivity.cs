@@ -149,7 +149,7 @@ namespace BrineNex.Mobile
         /// <summary>
         /// No login is needed, so the login page can forward here after authentication.
         /// </summary>
-        protected override bool _RequiresAuthentication
+        protected bool _RequiresAuthentication
         {
             get
             {

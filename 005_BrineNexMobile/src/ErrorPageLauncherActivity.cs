@@ -71,7 +71,7 @@ namespace BrineNex.Mobile
         /// This must stay false, or the launcher itself would be blocked before it can route to
         /// login.
         /// </summary>
-        protected override bool _RequiresAuthentication
+        protected bool _RequiresAuthentication
         {
             get
             {

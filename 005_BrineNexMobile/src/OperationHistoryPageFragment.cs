@@ -67,7 +67,7 @@ namespace BrineNex.Mobile
         private async void _Handle_AppState_CurrentZoneChanged(object sender, EventArgs e)
         {
             _RefreshRows();
-            await PlantService.GetTopTenActions(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber, new CancellationTokenSource().Token);
+            await PlantService.GetMostRecentActions(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber, 10, new CancellationTokenSource().Token);
         }
 
         private void _Handle_ActionHistory_Changed(object sender, EventArgs eventArgs)
@@ -93,7 +93,7 @@ namespace BrineNex.Mobile
             var manager = this.Activity as IBarManager;
             if (manager != null)
                 manager.ShowDefaultBar();
-            await PlantService.GetTopTenActions(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber, new CancellationTokenSource().Token);
+            await PlantService.GetMostRecentActions(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, this.AppState.Value.CurrentZoneNumber, 10, new CancellationTokenSource().Token);
 
             // Refreshes once more after a short pause in case the database change event was
             // missed; the delay has no effect on correctness.

@@ -60,23 +60,23 @@ namespace BrineNex.Mobile
             // Branches are checked in order and the first match wins. The first rule catches
             // Syvono and Rentavia outside IT, so the later Rentavia/IT rule is the only one that
             // applies to them in IT.
-            if ((brand == eBrand.Syvono && country != CountryHelper.TwoLettersCode(eCountry.IT))
-            || (brand == eBrand.Rentavia && country != CountryHelper.TwoLettersCode(eCountry.IT))
-            || (brand == eBrand.Dravilio && country == CountryHelper.TwoLettersCode(eCountry.GB))
-            || (brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.GB)))
+            if ((brand == eBrand.Syvono && country != CountryHelper.TwoLettersCode(eCountry.Italy))
+            || (brand == eBrand.Rentavia && country != CountryHelper.TwoLettersCode(eCountry.Italy))
+            || (brand == eBrand.Dravilio && country == CountryHelper.TwoLettersCode(eCountry.GreatBritain))
+            || (brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.GreatBritain)))
             {
                 _HasWarning = false;
                 _items = _GetItemsWaterConnected().ToList();
             }
-            else if ((brand == eBrand.Syvono && country == CountryHelper.TwoLettersCode(eCountry.IT))
-                || (brand == eBrand.Dravilio && country == CountryHelper.TwoLettersCode(eCountry.IT))
-                || (brand == eBrand.Rentavia && country == CountryHelper.TwoLettersCode(eCountry.IT))
-                || brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.FR))
+            else if ((brand == eBrand.Syvono && country == CountryHelper.TwoLettersCode(eCountry.Italy))
+                || (brand == eBrand.Dravilio && country == CountryHelper.TwoLettersCode(eCountry.Italy))
+                || (brand == eBrand.Rentavia && country == CountryHelper.TwoLettersCode(eCountry.Italy))
+                || brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.France))
             {
                 _HasWarning = false;
                 _items = _GetItemsWaterNotConnected().ToList();
             }
-            else if ((brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.IE)) || (brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.UA)) || (brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.RS)) || (brand == eBrand.Dravilio && country == CountryHelper.TwoLettersCode(eCountry.ES)))
+            else if ((brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.Ireland)) || (brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.Ukraine)) || (brand == eBrand.Blow && country == CountryHelper.TwoLettersCode(eCountry.Serbia)) || (brand == eBrand.Dravilio && country == CountryHelper.TwoLettersCode(eCountry.Spain)))
             {
                 _HasWarning = true;
                 _items = _GetItemsWaterNotConnected().ToList();

@@ -1,3 +1,4 @@
+using InternetUnreachableException = BrineNex.Mobile.Communications.InternetUnreachableException;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -96,8 +97,8 @@ namespace BrineNex.Mobile
             // The item ids are the eMeasurementSystem values cast to int, and the result handler
             // casts the chosen id back to that enum.
             var lst = new List <RadioButtonActivity.Item>{
-                new RadioButtonActivity.Item((int)eMeasurementSystem.SI, $"°C-bar-kW", ""),
-                new RadioButtonActivity.Item((int)eMeasurementSystem.Imperial, $"°F-psi-kBTU/h", "")
+                new RadioButtonActivity.Item((int)eMeasurementSystem.Metric, $"°C-bar-kW", ""),
+                new RadioButtonActivity.Item((int)eMeasurementSystem.UsCustomary, $"°F-psi-kBTU/h", "")
             };
             // The plant is read without a null check, so a current gateway whose plant is stored
             // is required here.

@@ -1,3 +1,4 @@
+using InternetUnreachableException = BrineNex.Mobile.Communications.InternetUnreachableException;
 using System;
 using System.Collections.Generic;
 using System.Linq;
