@@ -20,12 +20,12 @@ using Xunit;
 namespace BrineNex.Tests.P009_Core
 {
     /// <summary>
-    /// A zone's comfort temperature set as the home screen sets it: the real operation queue,
+    /// Zone temperatures and plant modes set as the home screen sets them: the real operation queue,
     /// operation and predictor, the app's SQLite database on a temp file; the zone proxy records
     /// what it is sent and answers as the server would.
     /// </summary>
     [Collection("SqlDatabase")]
-    public class ZoneTemperatureTests : IDisposable
+    public class OperationQueueTests : IDisposable
     {
         private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
         private readonly string m_path = Path.Combine(Path.GetTempPath(), "p009-" + Guid.NewGuid() + ".db");
@@ -33,7 +33,7 @@ namespace BrineNex.Tests.P009_Core
         private readonly SqlDatabase m_db;
         private readonly AsyncOperationQueue m_queue = new AsyncOperationQueue(new AsyncOperationRunner(), new MockClock());
 
-        static ZoneTemperatureTests()
+        static OperationQueueTests()
         {
             // The database's clock, file, crypto and JSON come from the repository tests' set,
             // registered first; this set adds what the core joins to them.
@@ -41,7 +41,7 @@ namespace BrineNex.Tests.P009_Core
             TestServices.Add(ms_services);
         }
 
-        public ZoneTemperatureTests()
+        public OperationQueueTests()
         {
             var factory = InjectableBase.DependencyResolver.Value.Resolve<ISQLiteConnectionFactory>();
             factory.GetType().GetField("Path").SetValue(factory, m_path);
@@ -52,7 +52,7 @@ namespace BrineNex.Tests.P009_Core
 
             m_db.Plants.AddOrUpdate(new Plant { GatewayId = m_gw, GatewaySerial = m_gw, Name = "Home", SystemType = eGwSystemType.Galevo, LinkType = eGwLinkType.WiFi, Location = new Location() });
             m_db.PlantFeatures.AddOrUpdate(new PlantFeatures { GatewayId = m_gw });
-            m_db.PlantData.AddOrUpdate(new PlantData { GatewayId = m_gw, PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Winter) });
+            m_db.PlantData.AddOrUpdate(new PlantData { GatewayId = m_gw, PlantMode = new OptionVariable<ePlantMode>(ePlantMode.Winter, (ePlantMode[])Enum.GetValues(typeof(ePlantMode))) });
             m_db.ZoneData.AddOrUpdate(new ZoneData
             {
                 GatewayId = m_gw, ZoneNumber = 1, Mode = new OptionVariable<eZoneMode>(eZoneMode.Manual, eZoneMode.Manual, eZoneMode.TimeProg),
@@ -68,59 +68,94 @@ namespace BrineNex.Tests.P009_Core
             File.Delete(m_path);
         }
 
-        private async Task<SetChTemperatureAsyncOperation> _SetComfort(ZoneProxy proxy, decimal value)
+        private async Task<T> _Run<T>(T op) where T : AsyncOperationBase
         {
-            ms_services[typeof(IZoneProxy)] = proxy;
             var done = new TaskCompletionSource<AsyncOperationBase>();
             m_queue.OperationCompleted += (s, e) => done.TrySetResult(e.Value);
-            var snapshot = new AppStateSnapshot(m_gw, 1, new AuthToken("token", "user"), AppOptions.None, false, false);
-            var op = new SetChTemperatureAsyncOperation(snapshot, value, null);
             m_queue.Enqueue(op);
             m_queue.Start();
             Assert.Same(op, await done.Task.WaitAsync(TimeSpan.FromSeconds(10)));
             return op;
         }
 
+        private AppStateSnapshot _Snapshot() => new AppStateSnapshot(m_gw, 1, new AuthToken("token", "user"), AppOptions.None, false, false);
+
+        private Task<SetChTemperatureAsyncOperation> _SetComfort(Recorder proxy, decimal value)
+        {
+            ms_services[typeof(IZoneProxy)] = Recorder.Of<IZoneProxy>(proxy);
+            return _Run(new SetChTemperatureAsyncOperation(_Snapshot(), value, null));
+        }
+
         [Fact]
         public async Task SettingAZoneTemperature_StoresItAndSendsItThroughTheZoneProxy()
         {
-            var proxy = ZoneProxy.Create(success: true);
+            var proxy = new Recorder(success: true);
             var op = await _SetComfort(proxy, 22.5m);
 
             Assert.True(op.Result.Success);
             var zone = m_db.ZoneData.Get(m_gw, 1);
             Assert.Equal(22.5, zone.ComfortTemp.Value);
             Assert.Equal(22.5, zone.DesiredRoomTemp);
-            Assert.Equal((22.5m, 20m, 16m), (proxy.Sent.Comfort, proxy.Previous.Comfort, proxy.Sent.Economy));
+            var (sent, previous) = ((TemperaturesDTO)proxy.Args[3], (TemperaturesDTO)proxy.Args[4]);
+            Assert.Equal((22.5m, 20m, 16m), (sent.Comfort, previous.Comfort, sent.Economy));
         }
 
         [Fact]
         public async Task AFailedOperation_ReportsTheFailureAndKeepsTheStoredValue()
         {
-            var op = await _SetComfort(ZoneProxy.Create(success: false), 25m);
+            var op = await _SetComfort(new Recorder(success: false), 25m);
 
             Assert.False(op.Result.Success);
             Assert.Contains(op, m_queue.FailedTrackableOperations());
             Assert.Equal(20, m_db.ZoneData.Get(m_gw, 1).ComfortTemp.Value);
         }
 
-        /// <summary>Records the temperatures it is asked to send; answers 200 or 500.</summary>
-        public class ZoneProxy : DispatchProxy
+        [Theory]
+        [InlineData(ePlantMode.Summer)]
+        [InlineData(ePlantMode.HeatingOnly)]
+        [InlineData(ePlantMode.Cooling)]
+        [InlineData(ePlantMode.Off)]
+        public async Task APlantModeIsStoredAndSentWithThePreviousOne(ePlantMode mode)
         {
-            private bool m_success;
-            public TemperaturesDTO Sent, Previous;
+            var plantData = m_db.PlantData.Get(m_gw);
+            plantData.HolidayUntil = DateTime.Today.AddDays(3);
+            m_db.PlantData.AddOrUpdate(plantData);
+            var proxy = new Recorder(success: true);
+            ms_services[typeof(IPlantDataProxy)] = Recorder.Of<IPlantDataProxy>(proxy);
+            var s = _Snapshot();
+            AsyncOperationBase op = mode == ePlantMode.Summer ? new SetSummerAsyncOperation(s)
+                : mode == ePlantMode.HeatingOnly ? new SetHeatingOnlyAsyncOperation(s)
+                : mode == ePlantMode.Cooling ? (AsyncOperationBase)new SetCoolingAsyncOperation(s) : new TurnOffAsyncOperation(s);
 
-            public static ZoneProxy Create(bool success)
+            Assert.True((await _Run(op)).Result.Success);
+            Assert.Equal((mode, ePlantMode.Winter), ((ePlantMode)proxy.Args[2], (ePlantMode)proxy.Args[3]));
+            Assert.Equal(mode, m_db.PlantData.Get(m_gw).PlantMode.Value);
+            Assert.Null(m_db.PlantData.Get(m_gw).HolidayUntil);
+        }
+
+        /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>
+        public class Recorder : DispatchProxy
+        {
+            public object[] Args;
+            private bool m_success;
+
+            public Recorder() { }
+
+            public Recorder(bool success) { m_success = success; }
+
+            public static T Of<T>(Recorder recorder) where T : class
             {
-                var proxy = (ZoneProxy)(object)Create<IZoneProxy, ZoneProxy>();
-                proxy.m_success = success;
+                var proxy = Create<T, Recorder>();
+                ((Recorder)(object)proxy).m_success = recorder.m_success;
+                ((Recorder)(object)proxy).m_target = recorder;
                 return proxy;
             }
 
+            private Recorder m_target;
+
             protected override object Invoke(MethodInfo method, object[] args)
             {
-                Assert.Equal(nameof(IZoneProxy.SetTemperatures), method.Name);
-                (Sent, Previous) = ((TemperaturesDTO)args[3], (TemperaturesDTO)args[4]);
+                m_target.Args = args;
                 return Task.FromResult(new ProxyResult<Null>(m_success, m_success ? 200 : 500, Null.Instance));
             }
         }
