@@ -21,7 +21,7 @@ namespace BrineNex.Tests.P009_Core
 {
     /// <summary>
     /// Zone temperatures and plant modes set as the home screen sets them: the real operation queue,
-    /// operation and predictor, the app's SQLite database on a temp file; the zone proxy records
+    /// operations and predictor, the app's SQLite database on a temp file; the proxies record
     /// what it is sent and answers as the server would.
     /// </summary>
     [Collection("SqlDatabase")]
