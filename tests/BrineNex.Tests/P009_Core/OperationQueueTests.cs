@@ -22,7 +22,7 @@ namespace BrineNex.Tests.P009_Core
     /// <summary>
     /// Zone temperatures and plant modes set as the home screen sets them: the real operation queue,
     /// operations and predictor, the app's SQLite database on a temp file; the proxies record
-    /// what it is sent and answers as the server would.
+    /// what they are sent and answer as the server would.
     /// </summary>
     [Collection("SqlDatabase")]
     public class OperationQueueTests : IDisposable
