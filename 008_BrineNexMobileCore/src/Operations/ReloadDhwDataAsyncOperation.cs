@@ -9,13 +9,8 @@ using UtilsLite.Net;
 using UtilsLite.Diagnostics;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
-using UtilsLite.Net.Communications;
 using UtilsLite.Patterns;
-using UtilsLite.DesignByContract;
-using UtilsLite.Xml;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Core.Localization;
 
 namespace BrineNex.Mobile.Core.Operations
 {
@@ -69,7 +64,7 @@ namespace BrineNex.Mobile.Core.Operations
             {
                 // Started before the data-item call and awaited afterwards, so both requests run
                 // concurrently.
-                timeProgRequestTask = TimeProgService.Instance.GetTimeProg(m_appState.AuthToken, m_appState.CurrentGatewayId, eProgId.D4, m_policy, token);
+                timeProgRequestTask = TimeProgService.Instance.GetTimeProg(m_appState.AuthToken, m_appState.CurrentGatewayId, eProgId.Dhw, m_policy, token);
             }
 
             // The zone selector returns no zones, so only gateway-level items are requested.
@@ -148,7 +143,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Every item _DataItems can yield must appear here, or the constructor's precondition
         /// fails.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
         private static IEnumerable<eDataItemId> _AllowedItems()
         {
             yield return eDataItemId.Dhw;

@@ -9,13 +9,8 @@ using UtilsLite.Net;
 using UtilsLite.Diagnostics;
 using UtilsLite.Collections;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
-using UtilsLite.Net.Communications;
 using UtilsLite.Patterns;
-using UtilsLite.DesignByContract;
-using UtilsLite.Xml;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Core.Localization;
 using BrineNex.Mobile.Core.Infrastructure;
 
 namespace BrineNex.Mobile.Core.Operations
@@ -37,10 +32,10 @@ namespace BrineNex.Mobile.Core.Operations
         /// </summary>
         private readonly HashSet<int> m_zones = new HashSet<int>();
 
-        public ReloadHomeDataAsyncOperation(AppStateSnapshot appState, bool explicitlyRequestedByUser = true)
+        public ReloadHomeDataAsyncOperation(AppStateSnapshot appState, bool fromUser = true)
             : base(eOperationId.ReloadHomeData, appState)
         {
-            m_explicitlyRequestedByUser = explicitlyRequestedByUser;
+            m_explicitlyRequestedByUser = fromUser;
 
             m_zones.Add(appState.CurrentZoneNumber);
         }

@@ -4,13 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
-using BrineNex.Mobile.Core.Services.DAL;
 using BrineNex.Mobile.Entities;
-using Microsoft.Runtime.CompilerServices;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile.Core.Operations
@@ -31,7 +28,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Built once per type so each constructor call checks membership with a set lookup instead
         /// of rerunning the iterator.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
 
         private static IEnumerable<eDataItemId> _AllowedItems()
         {
@@ -87,7 +84,7 @@ namespace BrineNex.Mobile.Core.Operations
         protected override async Task<IResultInfo<Null>> _DoRunAsync()
         {
             // No zone is targeted, so the zone selector always yields an empty list.
-            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
+            var syncInfo = await DataItemService._.GetItems(m_appState.AuthToken, m_appState.CurrentGatewayId, m_items, zones => UtilsLite.Collections.EmptyList<Zone>.Instance, m_policy, false, this, m_cancellationTokenSource.Token);
 
             if (!syncInfo.Success)
             {

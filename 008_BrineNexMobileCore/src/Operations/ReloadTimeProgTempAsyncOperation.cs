@@ -33,7 +33,7 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 				// A null or empty list, or any item outside ms_allowedItems, fails the checks.
 				// items is checked before the policy.
-				Check.That().WithId( "191231144049" ).IsNotNullOrEmpty( items )
+				Check.That<PreCondition>().WithId( "191231144049" ).IsNotNullOrEmpty( items )
 					      .WithId( "191231144245" ).IsTrue( items.All( x => ms_allowedItems.Contains( x ) ) )
 					      .WithId( "191231142145" ).IsNotNull( policy );
 			
@@ -53,7 +53,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// This static field is declared after the constructor, but it is initialized before any
 		/// instance exists, so the constructor's check can always read it.
 		/// </summary>
-		private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+		private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
 		
 		private static IEnumerable<eDataItemId> _AllowedItems()
 		{

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.Runtime.CompilerServices;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
@@ -113,7 +112,7 @@ namespace BrineNex.Mobile.Core.Operations
             // is fetched again.
             return new DelegateAsyncOperation<IResultInfo<Null>>(m_appState, "ReloadDhw",
                 x => PlantService.Value.GetHomeData(m_appState.AuthToken, m_appState.CurrentGatewayId, -1,
-                CachePolicies.CacheExpirationPolicy.AlwaysExpired, false, x, default(CancellationToken)),
+                Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, false, x, default(CancellationToken)),
                 false, false, false, false);
             }
 

@@ -7,7 +7,6 @@ using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Core.Model;
 using SQLite.Repos;
 using UtilsLite.Diagnostics;
 
@@ -43,9 +42,9 @@ namespace BrineNex.Mobile.Core.Operations
             switch (mode)
             {
                 case Off: return eOperationId.SetBsbZoneMode_Off;
-                case On: return eOperationId.SetBsbZoneMode_On;
+                case Comfort: return eOperationId.SetBsbZoneMode_On;
                 case Reduced: return eOperationId.SetBsbZoneMode_Reduced;
-                case Holiday: return eOperationId.SetBsbZoneMode_Holiday;
+                case Auto: return eOperationId.SetBsbZoneMode_Holiday;
                 default: throw new ArgumentOutOfRangeException(nameof(mode));
             }
         }
@@ -100,6 +99,6 @@ namespace BrineNex.Mobile.Core.Operations
         public override bool HasTargetZone => true;
         public bool CanResync => true;
 
-        public Option<AsyncOperationBase> CreateResyncOperation() => new BsbReloadHomeDataAsyncOperation(m_appState, cacheResults: true);
+        public Option<AsyncOperationBase> CreateResyncOperation() => new BsbReloadHomeDataAsyncOperation(m_appState, explicitlyRequestedByUser: true);
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BrineNex.Common.Communications.Models.Enums;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
@@ -28,16 +27,16 @@ namespace BrineNex.Mobile.Core.Operations
             // Only Comfort, Boost and Economy are accepted, matching the three operation ids
             // mapped below; any other mode would throw there anyway.
             Check.That<PreCondition>().WithId("180507104010").IsTrue(
-                newMode == eDhwMode.Comfort || newMode == eDhwMode.Boost || newMode == eDhwMode.Economy);
+                newMode == eDhwMode.AlwaysActive || newMode == eDhwMode.TimeBased || newMode == eDhwMode.Green);
 
             m_newMode = newMode;
         }
 
         private static eOperationId _OperationId(eDhwMode dhwMode) => dhwMode switch
         {
-            eDhwMode.Boost => eOperationId.SetDhwModeBoost,
-            eDhwMode.Comfort => eOperationId.SetDhwModeComfort,
-            eDhwMode.Economy => eOperationId.SetDhwModeEconomy,
+            eDhwMode.TimeBased => eOperationId.SetDhwModeBoost,
+            eDhwMode.AlwaysActive => eOperationId.SetDhwModeComfort,
+            eDhwMode.Green => eOperationId.SetDhwModeEconomy,
             _ => throw new ArgumentOutOfRangeException(nameof(dhwMode)),
         };
 
@@ -59,7 +58,7 @@ namespace BrineNex.Mobile.Core.Operations
             ProxyResult result = await PlantDataProxy.@_.SetDhwMode(
                     m_appState.AuthToken, m_appState.CurrentGatewayId,
                     m_newMode, 
-                    prevMode: m_prevPlantData.DhwMode.Value, 
+                    oldMode: m_prevPlantData.DhwMode.Value, 
                     m_cancellationTokenSource.Token);
 
             return result.Success ? ResultInfo.Success() : ResultInfo.Failure();
@@ -149,7 +148,7 @@ namespace BrineNex.Mobile.Core.Operations
             // reusing cached values.
             var op = ReloadDhwDataAsyncOperation.Create(
                 m_appState, plantFeatures, 
-                CacheExpirationPolicy.AlwaysExpired, resetLast: true);
+                CacheExpirationPolicy.AlwaysExpired, explicitlyRequestedByUser: true);
 
             return op;
         }

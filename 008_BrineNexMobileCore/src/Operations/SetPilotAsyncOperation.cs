@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Core.Operations
 
             var plan = timeProg.WeeklyPlan;
             if (m_on)
-                plan.PilotExtras = new PilotExtras {ProgType = PilotExtras.eProgType.Always};
+                plan.PilotExtras = new PilotExtras {ProgType = PilotExtras.eProgType.PilotGenerated};
             else
                 plan.PilotExtras = null;
 
@@ -105,7 +105,7 @@ namespace BrineNex.Mobile.Core.Operations
             // Turning the pilot off leaves the zone mode unchanged. Only turning it on forces
             // Pilot mode.
             if (m_on)
-                zoneData.Mode.Value = eZoneMode.Pilot;
+                zoneData.Mode.Value = eZoneMode.TimeProg;
 
             Database._.ZoneData.AddOrUpdate(zoneData);            
         }

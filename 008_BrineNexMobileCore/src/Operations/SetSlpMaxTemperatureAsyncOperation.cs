@@ -9,12 +9,10 @@ using UtilsLite.Patterns;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 
-using Microsoft.Runtime.CompilerServices;
 
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
-using BrineNex.Mobile.Entities.Repos.Extensions;
 
 namespace BrineNex.Mobile.Core.Operations
 {

@@ -31,7 +31,7 @@ namespace BrineNex.Mobile.Core.Operations
 			// sends or caches.
 			m_newWeeklyPlan = timeProg.WeeklyPlan.Clone();
 			// The plan saved here is always marked weekly, whatever type it carried before.
-			if (m_newWeeklyPlan.PilotExtras != null) m_newWeeklyPlan.PilotExtras.ProgType = PilotExtras.eProgType.Weekly;
+			if (m_newWeeklyPlan.PilotExtras != null) m_newWeeklyPlan.PilotExtras.ProgType = PilotExtras.eProgType.Manual;
 			m_progId = timeProg.ProgId;
 		}
 
@@ -99,7 +99,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// <summary>
 		/// The energy-saving program applies to no zone; every other program targets one.
 		/// </summary>
-		public override bool HasTargetZone { get { return m_progId != eProgId.EnergySaving; } }
+		public override bool HasTargetZone { get { return m_progId != eProgId.Dhw; } }
 		public override string AnalitycsEventName { get { return base.AnalitycsEventName + "_" + m_progId.AnalitycsEventSuffix(); } }
 
 		public Option<AsyncOperationBase> CreateResyncOperation()

@@ -7,15 +7,12 @@ using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Commands;
 
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Repos.Extensions;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Common.TimeProg;
 
-using Microsoft.Runtime.CompilerServices;
 
 namespace BrineNex.Mobile.Core.Operations
 {
@@ -93,7 +90,7 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			// Holiday, DryHeat and AntiLegionella programs are not tied to a zone; every other
 			// program is.
-			get { return !((m_progId == eProgId.Holiday) || (m_progId == eProgId.DryHeat) || (m_progId == eProgId.AntiLegionella)); }
+			get { return !((m_progId == eProgId.Extra) || (m_progId == eProgId.Extra1) || (m_progId == eProgId.Extra2)); }
 		}
 
 		public override string AnalitycsEventName

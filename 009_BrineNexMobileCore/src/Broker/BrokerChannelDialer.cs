@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Broker;
 using BrineNex.Mobile.Core.Configuration;
+using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Threading;
@@ -19,7 +20,7 @@ namespace BrineNex.Mobile.Core.Broker
     {
         private readonly IBrokerConnection m_connection;
         private readonly ReadOnlyAppState m_appState;        
-        private readonly ITimer m_reconnectTimer;
+        private readonly UtilsLite.Threading.ITimer m_reconnectTimer;
 
         private bool m_handlingTimeElapsedEvent;
 

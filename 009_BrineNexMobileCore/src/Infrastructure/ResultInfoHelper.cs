@@ -3,8 +3,6 @@ namespace BrineNex.Mobile.Core.Infrastructure
     using UtilsLite;
     using UtilsLite.Diagnostics;
     using BrineNex.Mobile.Communications;
-    using BrineNex.Mobile.Core.Communications;
-    using BrineNex.Mobile.Core.Entities;
 
     public static class ResultInfoHelper
     {
@@ -28,7 +26,7 @@ namespace BrineNex.Mobile.Core.Infrastructure
             if (self.Success)
                 return false;
 
-            return self.FailureReason == k_busAccessError;
+            return self.FailureId == k_busAccessError;
         }
 
     }

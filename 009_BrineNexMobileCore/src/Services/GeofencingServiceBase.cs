@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Core.Services
             // Cached device list lives for one minute, measured by the injected clock, so a stale
             // list is refetched at most a minute after it was stored.
             this.m_cache = new Expirable<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>(
-                    timeToLive: System.TimeSpan.FromMinutes(1.0), 
+                    expiresAfter: System.TimeSpan.FromMinutes(1.0), 
                     clock: this.Clock._);
         }
 
@@ -57,14 +57,14 @@ namespace BrineNex.Mobile.Core.Services
 
                 return new ProxyResult<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>(
                     success: true,
-                    httpResponseCode: 200,
+                    statusCode: 200,
                     result: clonedResult);
             }
             else
             {
                 // A cache hit returns at once as a synthetic 200 without touching the worker pool;
                 // only misses run through a pool session.
-                var session = this.WorkerPool._.BeginSession<ProxyResult<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>>();
+                var session = this.WorkerPool._.BeginSession<ProxyResult<Dictionary<string, BrineNex.Common.Communications.Models.MobileDeviceInfoDTO>>>(false);
 
                 await session.RunFunc(
                     async () =>

@@ -11,6 +11,7 @@ using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
+using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
@@ -97,14 +98,14 @@ namespace BrineNex.Mobile.Core.Services
       {
         return ResultInfo.Success(source);
       }
-      ProxyResult<Dictionary<eEnergyAccountPeriodDTO, IList<EnergiesByUsageDTO>>> result =
+      ProxyResult<Dictionary<eEnergyAccountPeriodDTO, List<EnergiesByUsageDTO>>> result =
         await m_reportProxy.EnergyAccount(authToken, gatewayId, cancellationToken).ConfigureAwait(false);
       if (!result.Success)
       {
         return ResultInfo.Failure<IList<EnergyAccount>>(result.StatusCode.ToFailureReason());
       }
       var energyAccounts = new List<EnergyAccount>();
-      using (ITransaction transaction = m_database.BeginTransaction())
+      using (var transaction = m_database.BeginTransaction())
       {
         // The old rows for this gateway are removed inside the transaction. If the write fails,
         // the cached accounts are kept.
@@ -118,7 +119,7 @@ namespace BrineNex.Mobile.Core.Services
           foreach (eEnergyAccountPeriod Period in EnumHelper<eEnergyAccountPeriod>.Values)
           {
             foreach (eEnergyUsage Usage in from x in EnumHelper<eEnergyUsage>.Values
-                                           where x != eEnergyUsage.eRemainUsage
+                                           where x != (eEnergyUsage)0
                                            select x)
             {
               var energyAccount = new EnergyAccount
@@ -136,7 +137,7 @@ namespace BrineNex.Mobile.Core.Services
         }
         else
         {
-          foreach (KeyValuePair<eEnergyAccountPeriodDTO, IList<EnergiesByUsageDTO>> item in result.Result)
+          foreach (KeyValuePair<eEnergyAccountPeriodDTO, List<EnergiesByUsageDTO>> item in result.Result)
           {
             foreach (EnergiesByUsageDTO itm in item.Value)
             {
@@ -182,7 +183,7 @@ namespace BrineNex.Mobile.Core.Services
         return
           ResultInfo.Failure<CO2Report>(result.StatusCode.ToFailureReason());
       }
-      using (ITransaction transaction = m_database.BeginTransaction())
+      using (var transaction = m_database.BeginTransaction())
       {
         var report = new CO2Report
                      {
@@ -216,7 +217,7 @@ namespace BrineNex.Mobile.Core.Services
       }
       // Sequences, energy accounts and the CO2 report for the gateway are cleared together. Either
       // all of them are removed or none are.
-      using (ITransaction transaction = m_database.BeginTransaction())
+      using (var transaction = m_database.BeginTransaction())
       {
         IList<Sequence> sequences = m_database.Sequences.Where(gatewayId);
         sequences.Each(x => ((IRepository<Sequence>) m_database.Sequences).Remove(x));
@@ -253,15 +254,15 @@ namespace BrineNex.Mobile.Core.Services
       var kinds = new List<eSequenceKind>();
       if (producedKwh)
       {
-        kinds.Add(eSequenceKind.eSequenceKindProdKwh);
+        kinds.Add(eSequenceKind.Solar);
       }
       else
       {
-        kinds.Add(eSequenceKind.eSequenceKindHeatKwh);
-        kinds.Add(eSequenceKind.eSequenceKindHotWaterKwh);
+        kinds.Add(eSequenceKind.Ch);
+        kinds.Add(eSequenceKind.Dhw);
         if (coolingSupported)
         {
-          kinds.Add(eSequenceKind.eSequenceKindCoolingKwh);
+          kinds.Add(eSequenceKind.Cool);
         }
       }
       Sequence[] source = m_database.Sequences.Where(gatewayId, kinds).ToArray();
@@ -274,7 +275,7 @@ namespace BrineNex.Mobile.Core.Services
       IResultInfo<IList<Sequence>> result;
       using (CodePerformanceLogger.Create("ReportService._GetSequences"))
       {
-        ProxyResult<IList<SequenceDTO>> proxyResult;
+        ProxyResult<List<SequenceDTO>> proxyResult;
         if (producedKwh)
         {
           proxyResult =
@@ -294,7 +295,7 @@ namespace BrineNex.Mobile.Core.Services
           }
           proxyResult =
             await
-              m_reportProxy.ConsKwhSequences(authToken, gatewayId, consumptionUsages, cancellationToken)
+              m_reportProxy.ConsKwhSequences(authToken, gatewayId, consumptionUsages, new ReportProxyContext { HasSlp = m_database.PlantFeatures.TryGet(gatewayId)?.HasSlp == true }, cancellationToken)
                 .ConfigureAwait(false);
         }
         // On a server failure the cache is left as it was and the failure reason is passed back to
@@ -303,7 +304,7 @@ namespace BrineNex.Mobile.Core.Services
         {
           return ResultInfo.Failure<IList<Sequence>>(proxyResult.StatusCode.ToFailureReason());
         }
-        using (ITransaction transaction = m_database.BeginTransaction())
+        using (var transaction = m_database.BeginTransaction())
         {
           var sequences = new List<Sequence>();
           // When the server does send series, the existing rows are not removed first. Each one is
@@ -321,7 +322,7 @@ namespace BrineNex.Mobile.Core.Services
               int intervals;
               switch (sequence.Period)
               {
-                case eSequencePeriod.eSequencePeriodHour:
+                case eSequencePeriod.Last24Hours:
                   {
                     // The anchor is the plant's local time rounded to the hour and then moved down
                     // to an even hour, so 15:00 becomes 14:00 and the hourly axis always stays on
@@ -338,7 +339,7 @@ namespace BrineNex.Mobile.Core.Services
                     sequence.FirstXValue = value.AddHours(-(intervals*2));
                     break;
                   }
-                case eSequencePeriod.eSequencePeriodDay:
+                case eSequencePeriod.Last7Days:
                   {
                     // Daily series start one day per value before today's local midnight: with 7
                     // values and today at midnight, the first point lands 7 days earlier. Unlike
@@ -346,14 +347,14 @@ namespace BrineNex.Mobile.Core.Services
                     sequence.FirstXValue = dateTime.Date.AddDays(-sequence.YValues.Count);
                     break;
                   }
-                case eSequencePeriod.eSequencePeriodDay2:
+                case eSequencePeriod.Last30Days:
                   {
                     // Each value in this period covers two days, so 5 values put the first point
                     // 10 days before today's local midnight.
                     sequence.FirstXValue = dateTime.Date.AddDays(-(sequence.YValues.Count*2));
                     break;
                   }
-                case eSequencePeriod.eSequencePeriodMonth:
+                case eSequencePeriod.Last12Months:
                   {
                     // One month per value, counted back from today's local date; AddMonths clamps
                     // the day of month when the target month is shorter.
@@ -388,7 +389,7 @@ namespace BrineNex.Mobile.Core.Services
                                                    FirstXValue = m_clock.UtcNow.Date,
                                                    Kind = kind,
                                                    Period = period,
-                                                   YValues = Collections.EmptyList<decimal>.Instance
+                                                   YValues = UtilsLite.Collections.EmptyList<decimal>.Instance
                                                  });
               }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Core.Services.AppPolicies;
 using UtilsLite.Diagnostics;
 
 namespace BrineNex.Mobile.Core.Services.CachePolicies
@@ -63,6 +62,13 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
         }
 
         protected override bool _DoCheckIfEspired(PlantData data, Plant plant, bool useBsd)
+        {
+            var diffLimit = AppState.AppOptions.QuickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(15);
+            return Clock.UtcNow.Subtract(data.LastUpdate) > diffLimit;
+        }
+    
+
+        protected override bool _DoCheckIfEspired(SQLite.Repos.IEntity data, Plant plant)
         {
             var diffLimit = AppState.AppOptions.QuickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(15);
             return Clock.UtcNow.Subtract(data.LastUpdate) > diffLimit;
