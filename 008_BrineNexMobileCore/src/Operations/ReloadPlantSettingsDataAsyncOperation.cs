@@ -8,7 +8,6 @@ using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile.Core.Operations
@@ -29,7 +28,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Built once per type so each constructor call checks membership with a set lookup instead
         /// of rerunning the iterator.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _AllowedItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_AllowedItems());
 
         private static IEnumerable<eDataItemId> _AllowedItems()
         {

@@ -7,7 +7,6 @@ using BrineNex.Mobile.Entities;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
-using UtilsLite.Logging;
 using UtilsLite.Patterns;
 using UtilsLite.Threading;
 using eOperationId = BrineNex.Mobile.Core.eOperationId;
@@ -31,7 +30,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// Built once from the same iterator that Create passes in full, so Create always requests
         /// every id and passes its own allowed-ids check.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = _DataItems().ToHashSet();
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_DataItems());
 
         private static IEnumerable<eDataItemId> _DataItems()
         {

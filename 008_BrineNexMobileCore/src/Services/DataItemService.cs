@@ -74,10 +74,9 @@ namespace BrineNex.Mobile.Core.Services
 
             // BSB plants request from a separate set of items. Home items outside the plant's set
             // are ignored, so they never count as expired.
-            var validItems =
+            var validItems = Enumerable.ToHashSet(
                 (plant.IsBsb ? feats.BsbRequestableItems()
-                             : feats.RequestableItems())
-                .ToHashSet();
+                             : feats.RequestableItems()));
 
             var homeItems = _HomeItems(feats, zoneFilter(zones))
                             .Where(x => validItems.Contains(x.Id));
@@ -344,7 +343,7 @@ namespace BrineNex.Mobile.Core.Services
 
                 if (itemAsEnum.HasZone())
                 {
-                    var dataItem = localItemsMap.GetValueOrDefault(Tuple.Create(itemAsEnum, item.Zone), new DataItem
+                    var dataItem = DictionaryEx.GetValueOrDefault(localItemsMap, Tuple.Create(itemAsEnum, item.Zone), new DataItem
                     {
                         GatewayId = gatewayId,
                         Zone = item.Zone,
@@ -359,7 +358,7 @@ namespace BrineNex.Mobile.Core.Services
                 {
                     // Plant-level items are stored under zone 0, so the lookup uses 0 whatever
                     // zone the identifier carries.
-                    var dataItem = localItemsMap.GetValueOrDefault(Tuple.Create(itemAsEnum, 0), new DataItem
+                    var dataItem = DictionaryEx.GetValueOrDefault(localItemsMap, Tuple.Create(itemAsEnum, 0), new DataItem
                     {
                         GatewayId = gatewayId,
                         Zone = 0,
@@ -434,7 +433,7 @@ namespace BrineNex.Mobile.Core.Services
             if (dataItems.IsEmpty())
                 return;
 
-            var itemsNotPresent = request.Items.Select(x => Tuple.Create(x.Id, x.Zone)).ToHashSet();
+            var itemsNotPresent = Enumerable.ToHashSet(request.Items.Select(x => Tuple.Create(x.Id, x.Zone)));
 
             using (var transaction = Database._.BeginTransaction())
             {
@@ -492,8 +491,8 @@ namespace BrineNex.Mobile.Core.Services
             featsDTO.Zones = zoneObjs.Select(x => CoreObjMapper._.Map(x, new ZoneDTO())).ToList();
 
             var plant = Database._.Plants.Get(features.GatewayId);
-            var validItems = plant.IsBsb ? features.BsbRequestableItems().ToHashSet()
-                                         : features.RequestableItems().ToHashSet();
+            var validItems = plant.IsBsb ? Enumerable.ToHashSet(features.BsbRequestableItems())
+                                         : Enumerable.ToHashSet(features.RequestableItems());
             // Items are first narrowed to those the plant can request, BSB or not. They are then
             // narrowed to those the policy finds expired, so fresh items are never sent.
             items = items.Where(x => validItems.Contains(x.Id));
