@@ -24,6 +24,20 @@ namespace BrineNex.Tests
             InjectableBase.DependencyResolver.TryInitialize(new Resolver());
         }
 
+        /// <summary>
+        /// Moves a set to the front or the back: a test class puts its set first while its tests run
+        /// and back after, so classes that register the same types do not answer each other's.
+        /// </summary>
+        public static void Use(IDictionary<Type, object> services, bool first = true)
+        {
+            lock (ms_sets)
+            {
+                ms_sets.Remove(services);
+                ms_sets.Insert(first ? 0 : ms_sets.Count, services);
+            }
+            InjectableBase.DependencyResolver.TryInitialize(new Resolver());
+        }
+
         private class Resolver : IDependencyResolver
         {
             public object Resolve(Type type)

@@ -36,7 +36,8 @@ namespace BrineNex.Tests.P010_Demo
     /// fillers write the demo plants into the app's database (a temp file), and the core services
     /// read them through the demo proxies.
     /// </summary>
-    public class DemoTests
+    [Collection("SqlDatabase")]
+    public class DemoTests : IDisposable
     {
         private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
         private static readonly AppState ms_appState = new AppState();
@@ -49,7 +50,7 @@ namespace BrineNex.Tests.P010_Demo
             var doubles = new Doubles();
             foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider) })
                 ms_services[type] = doubles;
-            TestServices.Add(ms_services);
+            TestServices.Use(ms_services);
             ObjMapperConfig.CreateMappings();
             ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
             ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
@@ -70,6 +71,10 @@ namespace BrineNex.Tests.P010_Demo
             ms_appState.DemoMode = ((IDemoEnvironment)ms_services[typeof(IDemoEnvironment)]).IsDemoUser("demo");
             new DebugDemoBootstrapper().Run();
         }
+
+        public DemoTests() => TestServices.Use(ms_services);
+
+        public void Dispose() => TestServices.Use(ms_services, first: false);
 
         private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
 
