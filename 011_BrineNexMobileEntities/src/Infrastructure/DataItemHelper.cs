@@ -410,6 +410,30 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.BufferTimeProgEconomyHeatingTemp:
                 case eDataItemId.BufferTimeProgEconomyCoolingTemp:
                 case eDataItemId.ChFlowSetpointTemp:
+                // Plant items the demo plants hold.
+                case eDataItemId.Antilegionella:
+                case eDataItemId.ConventionalBoiler:
+                case eDataItemId.CoolingBufferSetpoint:
+                case eDataItemId.Dg1:
+                case eDataItemId.Dg2:
+                case eDataItemId.DhwTemperatureSetpoint:
+                case eDataItemId.FastPartialVacation:
+                case eDataItemId.FlowTemperature1:
+                case eDataItemId.FlowTemperature2:
+                case eDataItemId.FlowTemperature3:
+                case eDataItemId.FlowTemperature4:
+                case eDataItemId.HeatingBufferSetpoint:
+                case eDataItemId.HeatingElement:
+                case eDataItemId.HybridBufferSetpoint:
+                case eDataItemId.HybridBufferSetpointCool:
+                case eDataItemId.HybridDhwSetpoint:
+                case eDataItemId.SetPointAdjustment:
+                case eDataItemId.SlowPartialVacation:
+                case eDataItemId.SlpOperMode:
+                case eDataItemId.SlpProgramOrManual:
+                case eDataItemId.SolarPump:
+                case eDataItemId.TemperatureExternal:
+                case eDataItemId.VaporCompressionCycles:
                     return false;
 
                 case eDataItemId.ZoneMode:

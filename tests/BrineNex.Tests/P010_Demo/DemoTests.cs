@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
+using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
@@ -51,7 +52,12 @@ namespace BrineNex.Tests.P010_Demo
             foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider) })
                 ms_services[type] = doubles;
             TestServices.Use(ms_services);
-            ObjMapperConfig.CreateMappings();
+            // The value maps the app's EnumMapperLoader registers for the plant list.
+            _Same<eGwSystemType, eGwSystemTypeDTO>();
+            _Same<eGwSystemTypeDTO, eGwSystemType>();
+            _Same<eGwLinkTypeDTO, eGwLinkType>();
+            _Same<eMeasurementSystem, eMeasurementSystemDTO>();
+            _Same<eMeasurementSystemDTO, eMeasurementSystem>();
             ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
             ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
             ms_services[typeof(IDatabase)] = new SqlDatabase();
@@ -75,6 +81,9 @@ namespace BrineNex.Tests.P010_Demo
         public DemoTests() => TestServices.Use(ms_services);
 
         public void Dispose() => TestServices.Use(ms_services, first: false);
+
+        private static void _Same<TSource, TDest>() where TSource : struct, IComparable where TDest : struct, IComparable
+            => EnumMapper.RegisterMappingFunc<TSource, TDest>((value, invalid) => (TDest)Enum.ToObject(typeof(TDest), value));
 
         private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
 
