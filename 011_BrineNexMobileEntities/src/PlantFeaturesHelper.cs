@@ -81,5 +81,18 @@ namespace BrineNex.Mobile.Entities
             }
             return null;
         }
+
+        /// <summary>
+        /// Heat pumps and hybrids use electricity; boilers and hybrids use gas.
+        /// </summary>
+        public static bool UseElectricity(this PlantFeatures features)
+        {
+            return features.IsHpSystemForConsumptions() || features.IsHybridSystemForConsumptions();
+        }
+
+        public static bool UseGas(this PlantFeatures features)
+        {
+            return !features.IsHpSystemForConsumptions();
+        }
     }
 }
