@@ -101,7 +101,7 @@ namespace BrineNex.Tests.P010_Demo
             var zone = Db.ZoneData.Get("HYBRID", 2);
             Assert.Equal(20, zone.ComfortTemp.Value);
             Assert.Equal(eZoneMode.Manual, zone.Mode.Value);
-            Assert.NotEmpty(Db.TimeProgs.All().Where(t => t.GatewayId == "HYBRID"));
+            Assert.Contains(Db.TimeProgs.All(), t => t.GatewayId == "HYBRID");
             Assert.NotNull(Db.PlantData.Get("HYBRID"));
         }
 
