@@ -20,5 +20,27 @@ namespace BrineNex.Mobile.Presentation.Heating
             self.Enqueue(operation);
             operation.Task.ContinueWith(_ => onCompleted(operation), scheduler);
         }
+
+        /// <summary>
+        /// Adds the operation: with forceRunAsyncOp it runs at once, outside the queue; otherwise
+        /// it is queued. The task ends when the operation has ended.
+        /// </summary>
+        public static Task AddError(this IAsyncOperationQueue self, AsyncOperationBase operation, bool forceRunAsyncOp)
+        {
+            if (forceRunAsyncOp)
+                return operation.RunAsync();
+
+            self.Enqueue(operation);
+            return operation.Task;
+        }
+
+        /// <summary>
+        /// Throws the exception the operation ended with, if any.
+        /// </summary>
+        public static void ThrowIfError(this AsyncOperationBase operation)
+        {
+            if (operation.Exception != null)
+                throw operation.Exception;
+        }
     }
 }

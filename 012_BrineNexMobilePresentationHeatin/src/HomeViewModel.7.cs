@@ -366,6 +366,36 @@ namespace BrineNex.Mobile.Presentation.Heating
       return Convert.ToDecimal(m_percToTempStrategy.ToPerc(Convert.ToDouble(value), this));
     }
 
+    /// <summary>
+    /// A reload of the home data of the zone shown, asked by the user.
+    /// </summary>
+    private AsyncOperationBase ReloadDataOperation
+    {
+      get
+      {
+        return new ReloadHomeDataAsyncOperation(AppState.Value.TakeSnapshot(m_zoneNum));
+      }
+    }
+
+    /// <summary>
+    /// The quotas of the program's day that holds the given time, from that time of day on.
+    /// </summary>
+    private IEnumerable<WeeklyProgViewModel.Quota> GetQuotas(TimeProg timeProg, eProgId progId, DateTime from)
+    {
+      DailyPlan dailyPlan = timeProg.WeeklyPlan[from.DayOfWeek];
+      WeeklyProgViewModel.Timebar timebar;
+      if (timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
+      {
+        ZoneData zoneData = Database.Value.ZoneData.GetOrDefault(timeProg.GatewayId, m_first_zoneNum);
+        timebar = WeeklyProgViewModel.TimebarConverter.FromDailyPlan(dailyPlan, Convert.ToDecimal(zoneData.ComfortTemp.Value), Convert.ToDecimal(zoneData.EconomyTemp.Value));
+      }
+      else
+      {
+        timebar = WeeklyProgViewModel.TimebarConverter.FromDailyPlan(dailyPlan, MeasurementSystem.Value);
+      }
+      return timebar.Where(x => x.TimeOfDay >= from.TimeOfDay);
+    }
+
     #region Compute data items
 
     private static IEnumerable<eDataItemId> _HomeItems
