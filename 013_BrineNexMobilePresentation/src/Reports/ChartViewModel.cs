@@ -48,7 +48,7 @@ namespace BrineNex.Mobile.Presentation.Reports
             ICommand <eChartCmdId> command = new RelayCommand <eChartCmdId>
                 (
                     eChartCmdId.RotateChart,
-                    execute: (token, objects) => CurrentPeriod = _RotatePeriod()
+                    executeFunc: (token, objects) => CurrentPeriod = _RotatePeriod()
                 );
 
             return command;
@@ -61,7 +61,7 @@ namespace BrineNex.Mobile.Presentation.Reports
             ICommand <eChartCmdId> command = new RelayCommand <eChartCmdId>
                 (
                     eChartCmdId.SetCurrentPeriod,
-                    execute: (token, objects) => CurrentPeriod = (eSequencePeriod)objects[0]
+                    executeFunc: (token, objects) => CurrentPeriod = (eSequencePeriod)objects[0]
                 );
 
             return command;
@@ -395,7 +395,7 @@ namespace BrineNex.Mobile.Presentation.Reports
 
                 // The plant is read once for each check on every call; hybrid plants get two
                 // charts in place of Metering.
-                if (m_database.Plants.Get(m_appState.CurrentGatewayId).IsHybridSystem)
+                if (m_database.PlantFeatures.Get(m_appState.CurrentGatewayId).IsHybridSystem)
                 {
                     result.Add(eChartKind.HybridElectric);
                     result.Add(eChartKind.HybridGas);
@@ -405,7 +405,7 @@ namespace BrineNex.Mobile.Presentation.Reports
                     result.Add(eChartKind.Metering);
                 }
 
-                if (m_database.Plants.Get(m_appState.CurrentGatewayId).HasSolar)
+                if (m_database.PlantFeatures.Get(m_appState.CurrentGatewayId).HasSolar)
                 {
                     result.Add(eChartKind.Solar);
                 }
@@ -430,8 +430,8 @@ namespace BrineNex.Mobile.Presentation.Reports
             eSequencePeriod.Last12Months
         };
 
-        private static readonly IDictionary <eSequenceKind, IList <decimal>> ms_emptyYValues = new Dictionary <eSequenceKind, IList <decimal>>
-            ().AsReadOnly();
+        private static readonly IDictionary <eSequenceKind, IList <decimal>> ms_emptyYValues = UtilsLite.Extensions.DictionaryEx.AsReadOnly(new Dictionary <eSequenceKind, IList <decimal>>
+            ());
 
         #endregion Fields
     }

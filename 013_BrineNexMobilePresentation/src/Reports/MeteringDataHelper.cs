@@ -19,16 +19,16 @@ namespace BrineNex.Mobile.Presentation.Reports
 			double result = 0.0;
 
 			if (value >= 10.0)
-				result = MathEx.RoundWithPrecision(value, 0);
+				result = MathEx.RoundWithPrecision(value, 0, eRoundMode.Nearest);
 
 			if (value < 10.0 && value >= 1.0)
-				result = MathEx.RoundWithPrecision(value, 2);
+				result = MathEx.RoundWithPrecision(value, 2, eRoundMode.Nearest);
 
 			if (value < 1.0 && value >= 0.1)
-				result = MathEx.RoundWithPrecision(value, 1);
+				result = MathEx.RoundWithPrecision(value, 1, eRoundMode.Nearest);
 
 			if (value < 0.1 && value >= 0.01)
-				result = MathEx.RoundWithPrecision(value, 2);
+				result = MathEx.RoundWithPrecision(value, 2, eRoundMode.Nearest);
 
 			if (value < 0.01 && value >= 0.001)
 				result = 0.01;
