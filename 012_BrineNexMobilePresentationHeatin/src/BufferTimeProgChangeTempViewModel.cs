@@ -41,8 +41,8 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var comfortId = isHeating ? eDataItemId.heatingTargetTempComfortInput : eDataItemId.coolingTargetTempComfortInput;
 			var reducedId = isHeating ? eDataItemId.heatingTargetTempReducedInput : eDataItemId.coolingTargetTempReducedInput;
 
-			var comfort = Database._.DataItems.TryGet(plant.GatewayId, eVariableSection.Main, comfortId);
-			var reduced = Database._.DataItems.TryGet(plant.GatewayId, eVariableSection.Main, reducedId);
+			var comfort = Database._.DataItems.TryGet(plant.GatewayId, 0, comfortId);
+			var reduced = Database._.DataItems.TryGet(plant.GatewayId, 0, reducedId);
 
 			var system = plant.MeasurementSystem;
 			var range = isHeating ? AppSettings._.BufferHeatingTempRange(system) : AppSettings._.BufferCoolingTempRange(system);

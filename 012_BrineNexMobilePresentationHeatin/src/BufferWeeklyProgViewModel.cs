@@ -47,7 +47,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             PlantData plantData = Database.@_.PlantData.Get(gatewayId);
             PlantFeatures plantFeatures = Database.@_.PlantFeatures.Get(AppState.@_.CurrentGatewayId);
             HasReducedTemp = plantFeatures.HasEm20 || plantFeatures.IsHpCascadeSystem;
-            CanSwitchTimeProg.Value = Entities.Infrastructure.PlantModeHelper.IsCoolingSupported(plantData.PlantMode);
+            CanSwitchTimeProg.Value = Entities.PlantModeHelper.IsCoolingSupported(plantData.PlantMode);
             IsCooling.Value = ProgIdHelper.IsCoolingProg(this.ProgId);
             IsComfortOrReducedMode.Value = timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced;
             global::BrineNex.Common.TimeProg.WeeklyPlan plan = timeProg.WeeklyPlan;

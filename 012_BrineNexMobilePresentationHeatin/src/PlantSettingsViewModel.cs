@@ -625,7 +625,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
             // Only items the plant can be asked for are kept, in the fixed order of _Items.
-            var included = features.RequestableItems().ToHashSet();
+            var included = Enumerable.ToHashSet(features.RequestableItems());
             var query = _Items().Where(x => included.Contains(x));
             return query;
         }

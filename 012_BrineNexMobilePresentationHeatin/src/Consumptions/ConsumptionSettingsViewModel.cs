@@ -327,7 +327,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             var lastLogin = Database._.Logins.TryGetMostRecent();
             return new ConsumptionSettings
             {
-                Currency = lastLogin.CountryCode.GetDefaultCurrency().GetOrElse(eCurrency.Euro),
+                Currency = CurrencyHelper.GetDefaultCurrency(lastLogin.CountryCode).GetOrElse(eCurrency.Euro),
                 GasType = eGasType.NaturalGas,
                 GasEnergyUnit = eGasEnergyUnit.m3,
                 GatewayId = gatewayId,

@@ -62,7 +62,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
 		private IEnumerable<eTip> _AdvancedTips(PlantFeatures features)
 		{
-			var currZone = AppState.Get().CurrentZone;
+			var currZone = AppState.Get().CurrentZoneNumber;
 			var currId = AppState.Get().CurrentGatewayId;
 			var items = Database.Get().DataItems.Where(currId, new[] {eDataItemId.DhwMode, eDataItemId.DhwAutoZoneFollow, eDataItemId.DhwAntiLegio});
 			if (items.Where(x => x.ItemId == eDataItemId.DhwMode).Any(_dhwGreenDisabled))
