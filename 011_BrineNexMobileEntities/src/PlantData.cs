@@ -43,6 +43,14 @@ namespace BrineNex.Mobile.Entities
         public eWeather Weather { get; set; }
         public eMeasurementSystem MeasurementSystem { get; set; }
         public DateTime? HolidayUntil { get; set; }
+        public bool FlameSensor { get; set; }
+        public bool HeatingPumpOn { get; set; }
+        public bool HeatingPumpResistorOn { get; set; }
+        public bool HeatingPumpBoostDhw { get; set; }
+        public bool HeatingPumpQuiet { get; set; }
+        public bool HybridQuiet { get; set; }
+        public bool DhwDisabled { get; set; }
+        public bool DhwBoilerPresent { get; set; }
 
         /// <summary>
         /// Holiday mode is on whenever an end time is present, even one already past.

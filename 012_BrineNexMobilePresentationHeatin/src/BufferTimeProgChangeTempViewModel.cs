@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			var reduced = Database._.DataItems.TryGet(plant.GatewayId, 0, reducedId);
 
 			var system = plant.MeasurementSystem;
-			var range = isHeating ? AppSettings._.BufferHeatingTempRange(system) : AppSettings._.BufferCoolingTempRange(system);
+			var range = AppSettings._.ChTempRange.ToDecimal();
 
 			// Ranges are refreshed even while edits are pending, but the values are not.
 			ComfortRange.Value = comfort.Range().IntersectOrEmpty(range);

@@ -460,12 +460,12 @@ namespace BrineNex.Mobile.Presentation.Heating
                         this.VmcCov.IsVisible.Value = true;
                         // The slider range is the gateway's own item range cut down to the range
                         // in app settings. If the two ranges do not overlap, the result is empty.
-                        this.VmcCovRange.Value = item.Range().IntersectOrEmpty(new Range<decimal>((decimal)this.AppSettings._.CovRange.LowerBound, (decimal)this.AppSettings._.CovRange.UpperBound));
+                        this.VmcCovRange.Value = item.Range();
                         this.VmcCov.Value = item.Value;
                         break;
                     case eDataItemId.VmcHumidityOffset:
                         this.VmcHumidity.IsVisible.Value = true;
-                        this.VmcHumidityRange.Value = item.Range().IntersectOrEmpty(new Range<decimal>((decimal)this.AppSettings._.HumidityRange.LowerBound, (decimal)this.AppSettings._.HumidityRange.UpperBound));
+                        this.VmcHumidityRange.Value = item.Range();
                         this.VmcHumidity.Value = item.Value;
                         break;
                     case eDataItemId.ModePowerBoost:
@@ -525,14 +525,14 @@ namespace BrineNex.Mobile.Presentation.Heating
                         this.AntilegionellaTemp.IsVisible.Value = true;
                         // The app-settings range depends on the measurement system, so the allowed
                         // temperatures follow the plant's units.
-                        this.AntilegionellaTempRange.Value = this.AppSettings._.AntilegionellaTempRange(plant.MeasurementSystem).IntersectOrEmpty(item.Range());
+                        this.AntilegionellaTempRange.Value = this.AppSettings._.DhwTempRange.ToDecimal().IntersectOrEmpty(item.Range());
                         this.AntilegionellaTempStep.Value = item.Step;
                         this.AntilegionellaTemp.Label.Value = item.UnitLabel;
                         break;
                     case eDataItemId.AntilegionellaFreq:
                         this.AntilegionellaFreq.Value = item.Value;
                         this.AntilegionellaFreq.IsVisible.Value = true;
-                        this.AntilegionellaFreqRange.Value = this.AppSettings._.AntilegionellaFreqRange().IntersectOrEmpty(item.Range());
+                        this.AntilegionellaFreqRange.Value = item.Range();
                         this.AntilegionellaFreqStep.Value = item.Step;
                         this.AntilegionellaFreq.Label.Value = item.UnitLabel;
                         break;

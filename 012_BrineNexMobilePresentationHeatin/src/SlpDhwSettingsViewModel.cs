@@ -141,9 +141,9 @@ namespace BrineNex.Mobile.Presentation.Heating
             // built, because its measurement system selects the configured ranges.
             var measurementSystem = Database.Value.Plants.Get(AppState.Value.CurrentGatewayId).MeasurementSystem;
 
-            var dhwTempRange = AppSettings.Value.SlpDhwTempRange(measurementSystem);
-            var minTempRange = AppSettings.Value.SlpMinTempRange(measurementSystem);
-            var maxTempRange = AppSettings.Value.SlpMaxTempRange(measurementSystem);
+            var dhwTempRange = AppSettings.Value.DhwTempRange;
+            var minTempRange = AppSettings.Value.DhwTempRange;
+            var maxTempRange = AppSettings.Value.DhwTempRange;
 
             // The configured ranges are converted to decimal so they can be intersected with the
             // decimal ranges of the data items.

@@ -7,8 +7,6 @@ using UtilsLite.Patterns;
 using UtilsLite;
 using BrineNex.Mobile.Communications.Proxies;
 using System.Collections.Generic;
-using UtilsLite.Extensions.IEnumerableOfTExt;
-using UtilsLite.Diagnostics.Logging;
 using UtilsLite.Extensions;
 
 namespace BrineNex.Mobile.Core.Operations
@@ -28,7 +26,7 @@ namespace BrineNex.Mobile.Core.Operations
         #region Dependency Properties
 
         [Inject]
-        public IPlantProxy PlantProxy { get; set; }
+        public IPlantDataProxy PlantProxy { get; set; }
 
         #endregion
 
@@ -59,6 +57,7 @@ namespace BrineNex.Mobile.Core.Operations
                 m_appState.AuthToken,
                 m_appState.CurrentGatewayId,
                 value,
+                !value,
                 cancellationToken);
             if (!r.Success)
             {
@@ -74,10 +73,10 @@ namespace BrineNex.Mobile.Core.Operations
         /// </summary>
         internal override void OnBeforeEnqueue()
         {
-            PlantData plantData = Database.PlantData.Get(m_appState.CurrentGatewayId);
+            PlantData plantData = Database._.PlantData.Get(m_appState.CurrentGatewayId);
             m_prevPlantData = plantData.Clone();
             plantData.AutomaticThermoregulation = !plantData.AutomaticThermoregulation;
-            Database.PlantData.AddOrUpdate(plantData);
+            Database._.PlantData.AddOrUpdate(plantData);
         }
 
         /// <summary>
@@ -87,11 +86,11 @@ namespace BrineNex.Mobile.Core.Operations
         internal override void OnAfterEnqueue()
         {
             //In any case, it is useless to keep synchronization operations pending for this gateway
-            OperationQueue.RemoveWhere(x =>
+            OperationQueue._.RemoveWhere(x =>
                 (x.Id == eOperationId.SynchronizePlantData && x.TargetGateway == TargetGateway));
 
             //Start a synchronization as soon as possible
-            OperationQueue.Enqueue(new SynchronizePlantDataAsyncOperation(m_appState));
+            OperationQueue._.Enqueue(new ReloadHomeDataAsyncOperation(m_appState, explicitlyRequestedByUser: false));
         }
 
         /// <summary>
@@ -100,7 +99,7 @@ namespace BrineNex.Mobile.Core.Operations
         /// </summary>
         internal override void Undo()
         {
-            Database.PlantData.AddOrUpdate(m_prevPlantData);
+            Database._.PlantData.AddOrUpdate(m_prevPlantData);
         }
 
         #endregion

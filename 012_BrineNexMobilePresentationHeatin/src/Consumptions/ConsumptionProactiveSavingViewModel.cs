@@ -309,11 +309,11 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         // The new value flips the current state: Timed when ProgState is false, Off when it is
         // true. The item is built before the skip check below, so a skipped zone still costs a
         // lookup.
-        var item = SetDataItem.New(progItem, !ProgState.Value ? eZoneMode.TimeProg.ToDecimal() : eZoneMode.Off.ToDecimal());
+        var item = SetDataItem.New(progItem, !ProgState.Value ? ((decimal)(int)eZoneMode.TimeProg) : ((decimal)(int)eZoneMode.Off));
 
         // When switching to programs, zones already on Timed are skipped, so only changed zones
         // are sent and passed to the family scenario.
-        if (!prog && progItem.Value == eZoneMode.TimeProg.ToDecimal()) continue;
+        if (!prog && progItem.Value == ((decimal)(int)eZoneMode.TimeProg)) continue;
 
         zones.Add(zone.ZoneNumber);
         items.Add(item);

@@ -107,19 +107,19 @@ namespace BrineNex.Mobile.Presentation.Home
             m_database = database;
             m_clock=clock;
             Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.ResetHoliday, args => new ResetHolidayAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetDhwTemperature, args => new SetDhwTemperatureAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetChTemperature, args => new SetChTemperatureAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetDeroga, args => new SetDerogaAsyncOperation(args)));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetDhwTemperature, args => new SetDhwTemperatureAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault(), SetDhwTemperatureAsyncOperation.eTempKind.Manual, Convert.ToDecimal(args.First()), null)));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetChTemperature, args => new SetChTemperatureAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault(), Convert.ToDecimal(args.First()), null)));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetDeroga, args => new SetDerogaAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault(), args.OfType<Deroga>().FirstOrDefault())));
 
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetHoliday, args => new SetHolidayAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetSummer, args => new SetSummerAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetWinter, args => new SetWinterAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.TurnOff, args => new TurnOffAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetCooling, args => new SetCoolingAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetHeatingOnly, args => new SetHeatingOnlyAsyncOperation(args)));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetHoliday, args => new SetHolidayAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault(), args.OfType<DateTime>().First())));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetSummer, args => new SetSummerAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault())));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetWinter, args => new SetWinterAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault())));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.TurnOff, args => new TurnOffAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault())));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetCooling, args => new SetCoolingAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault())));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetHeatingOnly, args => new SetHeatingOnlyAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault())));
 
             Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetZoneAutomatic, args => new SetZoneAutomaticAsyncOperation(args)));
-            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetZoneManual, args => new SetZoneManualAsyncOperation(args)));
+            Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.SetZoneManual, args => new SetZoneManualAsyncOperation(args.OfType<AppStateSnapshot>().FirstOrDefault())));
 
             Commands.Register(new HomeCommand2(operationQueue, eHomeCmdId.ToggleAutomaticThermoregulation, args => new ToggleAutomaticThermoregulationAsyncOperation(args)));
 
@@ -201,7 +201,7 @@ namespace BrineNex.Mobile.Presentation.Home
 
             IsMultiPlant = m_database.Plants.All().Count > 1;
 
-            AnyBlockingError = m_database.BlockingErrors.Where(m_appState.CurrentGatewayId).Any();
+            AnyBlockingError = m_database.BusErrors.Where(m_appState.CurrentGatewayId).Any(x => x.IsBlocking);
             var plant = m_database.PlantData.Get(m_appState.CurrentGatewayId);
             var zoneData = m_database.ZoneData.TryGet(m_appState.CurrentGatewayId,m_appState.CurrentZoneNumber);
             // A missing zone data record also ends the refresh early, after the multi-zone,
@@ -220,8 +220,8 @@ namespace BrineNex.Mobile.Presentation.Home
             // Galileo systems never show the outside temperature; others show it only when the
             // reading falls inside the configured range.
             OutsideTemperatureVisible = gateway.SystemType != eGwSystemType.Galileo1 &&
-                                        m_appSettings.OutsideTempRange.Contains(plant.OutsideTemp);
-            OutsideTemperature = plant.OutsideTemp;
+                                        m_appSettings.OutsideTempRange.Contains(plant.OutsideTemp.ValueOrDefault());
+            OutsideTemperature = plant.OutsideTemp.ValueOrDefault();
 
             var plantMode = plant.PlantMode.Value;
 
@@ -309,7 +309,7 @@ namespace BrineNex.Mobile.Presentation.Home
 
             bool dhwNightModeEnabled = false;
             // The DHW time program is honoured only on heat-pump or hybrid systems.
-            if (gateway.IsHpSystem || gateway.IsHybridSystem)
+            if (m_database.PlantFeatures.Get(m_appState.CurrentGatewayId).IsHpSystem || m_database.PlantFeatures.Get(m_appState.CurrentGatewayId).IsHybridSystem)
             {
                 dhwNightModeEnabled = plant.DhwMode.Value == eDhwMode.TimeBased;
             }
@@ -317,7 +317,7 @@ namespace BrineNex.Mobile.Presentation.Home
             if (dhwNightModeEnabled)
             {
                 var localTime = gateway.LocalTime(m_clock);
-                var dhwTimeProg = m_database.TimeProgs.GetOrDefault(m_appState.CurrentGatewayId, eProgId.Dhw, (WeeklyPlan)null);
+                var dhwTimeProg = m_database.TimeProgs.GetOrDefault(m_appState.CurrentGatewayId, eProgId.Dhw);
                 // Slot 0 of the current weekly-plan slot selects the economy temperature; any
                 // other slot selects comfort.
                 DhwDesiredTemperature = dhwTimeProg.WeeklyPlan.CurrentTemperatureId(localTime) == 0
@@ -341,7 +341,7 @@ namespace BrineNex.Mobile.Presentation.Home
             {
                 if (derogaEnabled)
                 {
-                    ChOrCoolingDesiredTemperature = zoneData.Deroga.Temperature;
+                    ChOrCoolingDesiredTemperature = Convert.ToDouble(zoneData.Deroga.Temperature);
                 }
                 else  
                 {
