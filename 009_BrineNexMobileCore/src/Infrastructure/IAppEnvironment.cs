@@ -10,5 +10,7 @@ namespace BrineNex.Mobile.Core.Infrastructure
 		string SystemCultureName { get; }
 
 		eMobileOperatingSystemDTO OperatingSystem { get; }
+
+		bool IsDarkMode { get; }
 	}
 }

@@ -121,7 +121,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     // On older APIs every selected account adds its Electric value on a
                     // condensation plant. Example: Ch with 3 kWh and Dhw with 2 kWh gives 5 kWh of
                     // boiler electricity.
-                    if ( features.HeatingType() == eHeatingType.Boiler )
+                    if ( !features.IsHpSystem && !features.IsHybridSystem )
                     {
                         boilerElectricity += account.Electric;
                         isBoilerVisible = true;
