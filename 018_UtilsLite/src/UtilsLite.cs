@@ -148,6 +148,7 @@ namespace UtilsLite
         Nearest = 0,
         Floor = 1,
         Ceiling = 2,
+        Truncate = 3,
     }
 }
 
@@ -246,7 +247,7 @@ namespace UtilsLite.Diagnostics
     public enum eExceptionKind
     {
         Handled = 0,
-        Unhandled = 1,
+        UnhandledException = 1,
     }
 
     /// <summary>
@@ -273,6 +274,7 @@ namespace UtilsLite.Diagnostics
         Warning = 3,
         Error = 4,
         Throubleshooting = 5,
+        Critical = 6,
     }
 }
 
@@ -302,7 +304,8 @@ namespace UtilsLite.Extensions
         SquareBrackets,
         CurlyBrackets,
         DoubleQuote,
-        Apostrophe
+        Apostrophe,
+        QUOTES = 5,
     }
 }
 
