@@ -601,7 +601,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
-            var dataItems = Enumerable.ToHashSet(PlantFeaturesHelper.BsbRequestableItems(features));
+            var dataItems = Enumerable.ToHashSet(features.BsbRequestableItems());
 
             // Keeps the fixed list order but drops items the plant's features cannot request.
             return fn().Where(x => dataItems.Contains(x));

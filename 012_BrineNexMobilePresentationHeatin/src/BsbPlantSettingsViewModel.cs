@@ -283,7 +283,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
-            var requestableDataItems = Enumerable.ToHashSet(PlantFeaturesHelper.BsbRequestableItems(features));
+            var requestableDataItems = Enumerable.ToHashSet(features.BsbRequestableItems());
 
             // The order here is the order used to request the items. Only items that the plant's
             // features list as requestable are kept, so a plant with none of them yields an empty

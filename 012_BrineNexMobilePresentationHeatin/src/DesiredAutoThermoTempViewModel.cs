@@ -257,7 +257,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
             // A set, so each candidate is checked in constant time.
-            var requestableItems = Enumerable.ToHashSet(PlantFeaturesHelper.RequestableItems(features));
+            var requestableItems = Enumerable.ToHashSet(features.RequestableItems());
             return _CandidateDataItems().Where(x => requestableItems.Contains(x));
         }
 

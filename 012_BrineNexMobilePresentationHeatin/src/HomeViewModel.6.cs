@@ -201,11 +201,11 @@ namespace BrineNex.Mobile.Presentation.Heating
       // pilot, or the plant is in Time mode and the zone is not in fireplace mode.
       IsZoneProgram.Value = zoneData.Mode.Value == eZoneMode.TimeProg && pilotActive == false
                             || zoneData.Mode.Value == eZoneMode.TimeProg
-                            && plantData.PlantMode.Value == ePlantMode.Time
+                            && plantData.PlantMode.Value == ePlantMode.Automatic
                             && IsZoneFireplace.Value == false;
 
       IsZoneProgramSmart.Value = zoneData.PilotActive
-                                 && plantData.PlantMode.Value != ePlantMode.Time
+                                 && plantData.PlantMode.Value != ePlantMode.Automatic
                                  && IsZoneFireplace.Value == false;
 
       IsZoneManual.Value = zoneData.Mode.Value.IsManual()

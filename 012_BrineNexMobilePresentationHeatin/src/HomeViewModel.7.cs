@@ -164,7 +164,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
     {
       // Only home items the plant's features make requestable are kept, in _HomeItems order.
-      HashSet<eDataItemId> set = Enumerable.ToHashSet(PlantFeaturesHelper.RequestableItems(features));
+      HashSet<eDataItemId> set = Enumerable.ToHashSet(features.RequestableItems());
       bool filter(eDataItemId x)
       {
         return set.Contains(x);
