@@ -216,7 +216,7 @@ namespace BrineNex.Mobile.Presentation.Home
 
             IsMultiPlant = m_database.Plants.All().Count > 1;
 
-            AnyBlockingError = m_database.BusErrors.Where(m_appState.CurrentGatewayId).Any(x => x.IsBlocking);
+            AnyBlockingError = m_database.BlockingErrors.Where(m_appState.CurrentGatewayId).Any();
             var plant = m_database.PlantData.Get(m_appState.CurrentGatewayId);
             var zoneData = m_database.ZoneData.TryGet(m_appState.CurrentGatewayId,m_appState.CurrentZoneNumber);
             // A missing zone data record also ends the refresh early, after the multi-zone,

@@ -68,7 +68,7 @@ namespace BrineNex.Mobile.Presentation.Main
 
 			// A blocking error hides all operating icons, so the plant data is only read when
 			// there is no error.
-			IsIconBlockingErrorVisible = m_database.BusErrors.Where(snapshot.CurrentGatewayId).Any(x => x.IsBlocking);
+			IsIconBlockingErrorVisible = m_database.BlockingErrors.Where(snapshot.CurrentGatewayId).Any();
 			if (IsIconBlockingErrorVisible)
 			{
 				return;
