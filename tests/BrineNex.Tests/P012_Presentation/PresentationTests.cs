@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BrineNex.Common.Communications.Models;
+using BrineNex.Mobile.Communications;
+using BrineNex.Mobile.Communications.Proxies;
+using BrineNex.Mobile.Core;
+using BrineNex.Mobile.Core.Configuration;
+using BrineNex.Mobile.Core.Infrastructure;
+using BrineNex.Mobile.Core.Operations;
+using BrineNex.Mobile.Core.Services;
+using BrineNex.Mobile.Core.Services.CachePolicies;
+using BrineNex.Mobile.Demo;
+using BrineNex.Mobile.Demo.Infrastructure;
+using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Entities.Cryptography;
+using BrineNex.Mobile.Entities.Repos;
+using BrineNex.Mobile.Presentation.Heating;
+using BrineNex.Mobile.Repositories.RepoCache;
+using BrineNex.Mobile.Repositories.SQLiteDb;
+using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
+using Newtonsoft.Json;
+using SQLite;
+using SQLite.Repos;
+using UtilsLite;
+using UtilsLite.Collections;
+using UtilsLite.Serialization;
+using Xunit;
+
+namespace BrineNex.Tests.P012_Presentation
+{
+    /// <summary>
+    /// The heating screens' view models in demo mode: the demo bootstrapper fills the app's
+    /// database (a temp file), the view models read it and send their changes through the
+    /// operation queue to the demo proxies.
+    /// </summary>
+    [Collection("SqlDatabase")]
+    public class PresentationTests : IDisposable
+    {
+        private const string k_gw = "GALEVO";
+        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
+        private static readonly AppState ms_appState = new AppState();
+        private static readonly AuthToken ms_token = new AuthToken("demo-token", "demo");
+
+        static PresentationTests()
+        {
+            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
+            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
+            var doubles = new Doubles();
+            foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider), typeof(IAppEnvironment) })
+                ms_services[type] = doubles;
+            TestServices.Use(ms_services);
+            ObjMapperConfig.CreateMappings();
+            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
+            ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
+            ms_services[typeof(IDatabase)] = new SqlDatabase();
+            ms_services[typeof(AppState)] = ms_appState;
+            ms_services[typeof(ReadOnlyAppState)] = new ReadOnlyAppState(ms_appState);
+            ms_services[typeof(IDemoEnvironment)] = new DemoEnvironment();
+            ms_services[typeof(ICoreObjMapper)] = new CoreObjMapper();
+            ms_services[typeof(IDemoObjMapper)] = new DemoObjMapper();
+            ms_services[typeof(HeatRequestManagerDemo)] = new HeatRequestManagerDemo();
+            ms_services[typeof(IEnumerable<SequencesFillerBase>)] = new SequencesFillerBase[] { new BoilerSequencesFiller(), new HpSequencesFiller(), new HybridSequencesFiller() };
+            ms_services[typeof(IPlantProxy)] = new PlantProxyDemo(new PlantProxy());
+            ms_services[typeof(IPlantDataProxy)] = new PlantDataProxyDemo(new PlantDataProxy());
+            ms_services[typeof(IZoneProxy)] = new ZoneProxyDemo(new ZoneProxy());
+            ms_services[typeof(ITimeProgProxy)] = new TimeProgProxyDemo(new TimeProgProxy());
+            ms_services[typeof(IPredictor)] = new Predictor();
+            ms_services[typeof(IVirtualZonesHelper)] = new VirtualZonesHelper();
+            ms_services[typeof(IAsyncOperationQueue)] = new AsyncOperationQueue(new AsyncOperationRunner(), doubles);
+
+            ms_appState.DemoMode = ((IDemoEnvironment)ms_services[typeof(IDemoEnvironment)]).IsDemoUser("demo");
+            new DebugDemoBootstrapper().Run();
+            ms_appState.AuthToken = ms_token;
+            ms_appState.CurrentGatewayId = k_gw;
+        }
+
+        public PresentationTests() => TestServices.Use(ms_services);
+
+        public void Dispose() => TestServices.Use(ms_services, first: false);
+
+        private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
+        private static IAsyncOperationQueue Queue => (IAsyncOperationQueue)ms_services[typeof(IAsyncOperationQueue)];
+
+        /// <summary>
+        /// Runs the operations a view model queued, as the queue's runner would.
+        /// </summary>
+        private static async Task<T> _RunQueued<T>() where T : AsyncOperationBase
+        {
+            for (var i = 0; i < 50 && !Queue.PendingOperations().OfType<T>().Any(); i++)
+                await Task.Delay(100);
+            var operations = Queue.RemoveWhere(x => true).ToList();
+            foreach (var operation in operations)
+                await new AsyncOperationRunner().RunAsync(operation);
+            return operations.OfType<T>().Single();
+        }
+
+        [Fact]
+        public async Task HomeShowsTheDemoZoneAndASetPointGoesThroughTheQueue()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 2, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var zoneData = Db.ZoneData.Get(k_gw, 2);
+            var home = new HomeViewModel(2);
+            home.Refresh();
+
+            Assert.Equal((decimal)zoneData.RoomTemp, home.MeasuredTemp.Value);
+            Assert.Equal((decimal)zoneData.DesiredRoomTemp, home.DesiredTemp.Value);
+            Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
+            Assert.True(home.IsOn.Value);
+            Assert.Equal(2, home.ZoneNumber);
+
+            var target = home.RangeTemp.Value.LowerBound + 2;
+            home.SetTempByPercentage.Execute((double)home.TemperatureToPercentage(target));
+            var operation = await _RunQueued<SetChTemperatureAsyncOperation>();
+            Assert.True(operation.Result.Success);
+
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 2, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            home.Refresh();
+            Assert.Equal(target, home.DesiredTemp.Value);
+        }
+
+        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider, IAppEnvironment
+        {
+            public DateTime UtcNow => DateTime.UtcNow;
+            public DateTime Now => DateTime.Now;
+            public ISQLiteConnection Create() => new SQLiteConn(Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid() + ".db"));
+            public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
+            public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);
+            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
+            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
+            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
+            public Option<string> PlantName(string gatewayId) => Option.None<string>();
+            public List<string> ZoneNames() => new List<string> { "Living", "Night" };
+            public string TextForDhwModeOption(int value) => value.ToString();
+            public string TextForHybridTankChargeMode(int value) => value.ToString();
+            public string TextForHybridModeOption(int value) => value.ToString();
+            public CultureInfo SystemCulture => CultureInfo.InvariantCulture;
+            public string SystemCultureName => "en";
+            public eMobileOperatingSystemDTO OperatingSystem => eMobileOperatingSystemDTO.Android;
+            public bool IsDarkMode => false;
+        }
+    }
+}
