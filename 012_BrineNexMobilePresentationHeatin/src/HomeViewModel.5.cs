@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 // Virtual-zone plants take the temperature through their own operation. The reload
                 // runs after the default delay.
-                OperationQueue.@_.Enqueue(new SetVirtChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true)).WithDefaultRunDelay());
+                OperationQueue.@_.Enqueue(new SetVirtChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, fromUser: true)).WithDefaultRunDelay());
             }
             else if (IsZoneProgram.Value || IsZoneProgramSmart.Value)
             {
@@ -65,7 +65,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
             else
             {
-                OperationQueue.@_.Enqueue(new SetChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true)).WithDefaultRunDelay());
+                OperationQueue.@_.Enqueue(new SetChTemperatureAsyncOperation(snapshot, roundedTemp, null, s => new ReloadHomeDataAsyncOperation(s, fromUser: true)).WithDefaultRunDelay());
             }
 
             // The knob counts as clean once the change has been queued or proposed. With no
@@ -320,28 +320,28 @@ namespace BrineNex.Mobile.Presentation.Heating
             switch (value)
             {
                 case eOperMode.Winter:
-                    op = new SetWinterAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
+                    op = new SetWinterAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
                     break;
                 case eOperMode.Summer:
-                    op = new SetSummerAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
+                    op = new SetSummerAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
                     break;
                 case eOperMode.Cooling:
                     // If the plant mode allows plain Cooling, the Cooling operation is used.
                     // Otherwise the cooling-only variant is used.
                     if (Database.@_.PlantData.Get(AppState.@_.CurrentGatewayId).PlantMode.AllowedOptions.Contains(ePlantMode.Cooling))
                     {
-                        op = new SetCoolingAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
+                        op = new SetCoolingAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
                     }
                     else
                     {
-                        op = new SetCoolingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
+                        op = new SetCoolingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
                     }
                     break;
                 case eOperMode.Heating:
-                    op = new SetHeatingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
+                    op = new SetHeatingOnlyAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
                     break;
                 case eOperMode.Off:
-                    op = new TurnOffAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, explicitlyRequestedByUser: true));
+                    op = new TurnOffAsyncOperation(AppState.@_.TakeSnapshot(m_zoneNum), s => new ReloadHomeDataAsyncOperation(s, fromUser: true));
                     break;
                 default:
                     // Any other mode value throws here, before anything is queued.

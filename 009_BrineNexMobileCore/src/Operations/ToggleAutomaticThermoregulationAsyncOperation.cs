@@ -90,7 +90,7 @@ namespace BrineNex.Mobile.Core.Operations
                 (x.Id == eOperationId.SynchronizePlantData && x.TargetGateway == TargetGateway));
 
             //Start a synchronization as soon as possible
-            OperationQueue._.Enqueue(new ReloadHomeDataAsyncOperation(m_appState, explicitlyRequestedByUser: false));
+            OperationQueue._.Enqueue(new ReloadHomeDataAsyncOperation(m_appState, fromUser: false));
         }
 
         /// <summary>
