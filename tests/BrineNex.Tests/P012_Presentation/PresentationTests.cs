@@ -55,7 +55,12 @@ namespace BrineNex.Tests.P012_Presentation
             foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider), typeof(IAppEnvironment) })
                 ms_services[type] = doubles;
             TestServices.Use(ms_services);
-            ObjMapperConfig.CreateMappings();
+            // The value maps the app's EnumMapperLoader registers for the plant list.
+            _Same<eGwSystemType, eGwSystemTypeDTO>();
+            _Same<eGwSystemTypeDTO, eGwSystemType>();
+            _Same<eGwLinkTypeDTO, eGwLinkType>();
+            _Same<eMeasurementSystem, eMeasurementSystemDTO>();
+            _Same<eMeasurementSystemDTO, eMeasurementSystem>();
             ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
             ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
             ms_services[typeof(IDatabase)] = new SqlDatabase();
@@ -84,6 +89,9 @@ namespace BrineNex.Tests.P012_Presentation
 
         public void Dispose() => TestServices.Use(ms_services, first: false);
 
+        private static void _Same<TSource, TDest>() where TSource : struct, IComparable where TDest : struct, IComparable
+            => EnumMapper.RegisterMappingFunc<TSource, TDest>((value, invalid) => (TDest)Enum.ToObject(typeof(TDest), value));
+
         private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
         private static IAsyncOperationQueue Queue => (IAsyncOperationQueue)ms_services[typeof(IAsyncOperationQueue)];
 
@@ -94,32 +102,48 @@ namespace BrineNex.Tests.P012_Presentation
         {
             for (var i = 0; i < 50 && !Queue.PendingOperations().OfType<T>().Any(); i++)
                 await Task.Delay(100);
-            var operations = Queue.RemoveWhere(x => true).ToList();
-            foreach (var operation in operations)
-                await new AsyncOperationRunner().RunAsync(operation);
-            return operations.OfType<T>().Single();
+            var operation = Queue.RemoveWhere(x => true).OfType<T>().Single();
+            await new AsyncOperationRunner().RunAsync(operation);
+            return operation;
         }
 
         [Fact]
-        public async Task HomeShowsTheDemoZoneAndASetPointGoesThroughTheQueue()
+        public async Task HomeShowsTheDemoPlantZoneTemperaturesAndMode()
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 2, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
             var zoneData = Db.ZoneData.Get(k_gw, 2);
             var home = new HomeViewModel(2);
             home.Refresh();
 
+            Assert.Equal(2, home.ZoneNumber);
+            Assert.Equal(Db.Zones.Where(k_gw).Min(z => z.ZoneNumber), home.FirstZone.Value.ZoneNumber);
             Assert.Equal((decimal)zoneData.RoomTemp, home.MeasuredTemp.Value);
             Assert.Equal((decimal)zoneData.DesiredRoomTemp, home.DesiredTemp.Value);
+            Assert.Equal(Db.PlantData.Get(k_gw).PlantMode.Value == ePlantMode.Summer, home.IsSummer.Value);
+            Assert.Equal(Db.PlantData.Get(k_gw).PlantMode.Value.ToString(), home.OperativeMode.Value.ToString());
+        }
+
+        [Fact]
+        public async Task OperativeModeAndZoneSetPointGoThroughTheQueueAndAreReadBack()
+        {
+            var modes = new OperativeModeViewModel();
+            modes.Refresh();
+            modes.SetMode.Execute(OperativeModeViewModel.eOperMode.Winter, null);
+            Assert.True((await _RunQueued<SetWinterAsyncOperation>()).Result.Success);
+            modes.Refresh();
+            Assert.Equal(OperativeModeViewModel.eOperMode.Winter, modes.Mode.Value);
+
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 3, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var home = new HomeViewModel(3);
+            home.Refresh();
             Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
-            Assert.True(home.IsOn.Value);
-            Assert.Equal(2, home.ZoneNumber);
+            Assert.True(home.KnobEnabled.Value);
 
-            var target = home.RangeTemp.Value.LowerBound + 2;
+            var target = home.DesiredTemp.Value + 1;
             home.SetTempByPercentage.Execute((double)home.TemperatureToPercentage(target));
-            var operation = await _RunQueued<SetChTemperatureAsyncOperation>();
-            Assert.True(operation.Result.Success);
+            Assert.True((await _RunQueued<SetChTemperatureAsyncOperation>()).Result.Success);
 
-            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 2, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 3, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
             home.Refresh();
             Assert.Equal(target, home.DesiredTemp.Value);
         }
