@@ -156,6 +156,7 @@ namespace BrineNex.Mobile.Presentation.Heating
           }
           break;
         case eVirtOperativeMode.Temp:
+        case eVirtOperativeMode.Undefined:
           // Under BMS the dial shows text only, so the user cannot turn the knob.
           HomeKnobHandlerState.Value = features.BmsActive == true ?
             KnobHandlerState.Text :

@@ -15,7 +15,7 @@ namespace UtilsLite.Extensions
 
         public static T CloneMe<T>(this T self) where T : ICloneable
         {
-            return (T)self.Clone();
+            return self == null ? default(T) : (T)self.Clone();
         }
 
         /// <summary>

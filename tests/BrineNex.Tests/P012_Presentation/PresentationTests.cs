@@ -82,7 +82,7 @@ namespace BrineNex.Tests.P012_Presentation
             ms_appState.DemoMode = ((IDemoEnvironment)ms_services[typeof(IDemoEnvironment)]).IsDemoUser("demo");
             new DebugDemoBootstrapper().Run();
             ms_appState.AuthToken = ms_token;
-            ms_appState.CurrentGatewayId = k_gw;
+            ms_appState.PlantEnvironment = new PlantEnvironment(Db.Plants.Get(k_gw), 3);
         }
 
         public PresentationTests() => TestServices.Use(ms_services);
