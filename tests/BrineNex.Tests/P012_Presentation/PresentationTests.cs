@@ -148,6 +148,26 @@ namespace BrineNex.Tests.P012_Presentation
             Assert.Equal(target, home.DesiredTemp.Value);
         }
 
+        [Fact]
+        public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var program = TimeProgChangeTempViewModelFactory.Create(eProgId.ChZn1);
+            program.Refresh();
+            var comfort = program.Comfort.Value + program.Step.Value;
+            var reduced = program.Reduced.Value - program.Step.Value;
+            program.Comfort.Value = comfort;
+            program.Reduced.Value = reduced;
+            Assert.True(program.IsAnyTemperatureDirty.Value);
+
+            program.Save.Execute();
+            Assert.True((await _RunQueued<SetChTemperatureAsyncOperation>()).Result.Success);
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            program.Refresh();
+            Assert.Equal(comfort, program.Comfort.Value);
+            Assert.Equal(reduced, program.Reduced.Value);
+        }
+
         private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider, IAppEnvironment
         {
             public DateTime UtcNow => DateTime.UtcNow;
