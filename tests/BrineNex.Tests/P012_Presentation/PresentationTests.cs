@@ -168,6 +168,24 @@ namespace BrineNex.Tests.P012_Presentation
             Assert.Equal(reduced, program.Reduced.Value);
         }
 
+        [Fact]
+        public async Task WeeklyProgramDayEditedIsSavedThroughTheQueueAndReadBack()
+        {
+            Assert.True((await new TimeProgService().GetTimeProg(ms_token, k_gw, eProgId.ChZn1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None)).Success);
+            var week = WeeklyProgViewModelFactory.Create(eProgId.ChZn1);
+            week.Refresh();
+            var other = new WeeklyProgViewModel.Timebar(week.Monday.Value.Select(q => new WeeklyProgViewModel.Quota(q.TimeOfDay, q.Percentage, q.IsComfort, q.Temperature + 1)));
+            week.Monday.Value = other;
+            Assert.True(week.IsDirty.Value);
+
+            week.Save.Execute();
+            Assert.True((await _RunQueued<SetTimeProgAsyncOperation>()).Result.Success);
+            Assert.True((await new TimeProgService().GetTimeProg(ms_token, k_gw, eProgId.ChZn1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None)).Success);
+            var reloaded = WeeklyProgViewModelFactory.Create(eProgId.ChZn1);
+            reloaded.Refresh();
+            Assert.Equal(other, reloaded.Monday.Value);
+        }
+
         private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider, IAppEnvironment
         {
             public DateTime UtcNow => DateTime.UtcNow;
