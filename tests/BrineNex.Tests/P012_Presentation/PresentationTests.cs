@@ -120,7 +120,8 @@ namespace BrineNex.Tests.P012_Presentation
             Assert.Equal((decimal)zoneData.RoomTemp, home.MeasuredTemp.Value);
             Assert.Equal((decimal)zoneData.DesiredRoomTemp, home.DesiredTemp.Value);
             Assert.Equal(Db.PlantData.Get(k_gw).PlantMode.Value == ePlantMode.Summer, home.IsSummer.Value);
-            Assert.Equal(Db.PlantData.Get(k_gw).PlantMode.Value.ToString(), home.OperativeMode.Value.ToString());
+            var shown = new Dictionary<ePlantMode, HomeViewModel.eOperMode> { [ePlantMode.Summer] = HomeViewModel.eOperMode.Summer, [ePlantMode.Winter] = HomeViewModel.eOperMode.Winter, [ePlantMode.HeatingOnly] = HomeViewModel.eOperMode.Heating };
+            Assert.Equal(shown[Db.PlantData.Get(k_gw).PlantMode.Value], home.OperativeMode.Value);
         }
 
         [Fact]
@@ -128,15 +129,16 @@ namespace BrineNex.Tests.P012_Presentation
         {
             var modes = new OperativeModeViewModel();
             modes.Refresh();
-            modes.SetMode.Execute(OperativeModeViewModel.eOperMode.Winter, null);
-            Assert.True((await _RunQueued<SetWinterAsyncOperation>()).Result.Success);
+            var to = modes.Mode.Value == OperativeModeViewModel.eOperMode.Winter ? OperativeModeViewModel.eOperMode.Heating : OperativeModeViewModel.eOperMode.Winter;
+            modes.SetMode.Execute(to, null);
+            Assert.True((await _RunQueued<SetPlantModeAsyncOperationBase>()).Result.Success);
             modes.Refresh();
-            Assert.Equal(OperativeModeViewModel.eOperMode.Winter, modes.Mode.Value);
+            Assert.Equal(to, modes.Mode.Value);
 
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 3, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
             var home = new HomeViewModel(3);
             home.Refresh();
-            Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
+            Assert.Equal(to.ToString(), home.OperativeMode.Value.ToString());
             Assert.True(home.KnobEnabled.Value);
 
             var target = home.DesiredTemp.Value + 1;
@@ -184,6 +186,26 @@ namespace BrineNex.Tests.P012_Presentation
             var reloaded = WeeklyProgViewModelFactory.Create(eProgId.ChZn1);
             reloaded.Refresh();
             Assert.Equal(other, reloaded.Monday.Value);
+        }
+
+        [Fact]
+        public async Task KnobOnAProgramZoneProposesADerogationAndSendsNothing()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var home = new HomeViewModel(1);
+            home.SetOperativeMode.Execute(HomeViewModel.eOperMode.Winter);
+            Assert.True((await _RunQueued<SetWinterAsyncOperation>()).Result.Success);
+            home.Refresh();
+            home.SetZoneProgram.Execute();
+            Assert.True((await _RunQueued<SetZoneProgramAsyncOperation>()).Result.Success);
+            home.Refresh();
+            Assert.True(home.IsZoneProgram.Value);
+
+            var target = home.DesiredTemp.Value + 1;
+            home.SetTempByPercentage.Execute((double)home.TemperatureToPercentage(target));
+            await Task.Delay(1000);
+            Assert.Equal(target, home.ProposedZoneDeroga.Value.Temperature);
+            Assert.Empty(Queue.PendingOperations());
         }
 
         private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider, IAppEnvironment
