@@ -146,13 +146,13 @@ namespace BrineNex.Mobile
                     // different namespaces would therefore collide.
                     MessageTypeRegistry.RegisterAssembly(
                         assembly: typeof(Common.Communications.Broker.BrokerMessage).Assembly,
-                        typeNameSelector: (type) => type.GetSimpleName(),
-                        condition: (type) => type.IsSubclassOf(typeof(Common.Communications.Broker.BrokerMessage))
+                        headerProvider: (type) => type.GetSimpleName(),
+                        predicate: (type) => type.IsSubclassOf(typeof(Common.Communications.Broker.BrokerMessage))
                     );
                     MessageTypeRegistry.RegisterAssembly(
                         assembly: typeof(Common.Communications.CloudMessages.CloudMessage).Assembly,
-                        typeNameSelector: (type) => type.FullName,
-                        condition: (type) => type.IsSubclassOf(typeof(Common.Communications.CloudMessages.CloudMessage))
+                        headerProvider: (type) => type.FullName,
+                        predicate: (type) => type.IsSubclassOf(typeof(Common.Communications.CloudMessages.CloudMessage))
                     );
                 }, TaskCreationOptions.LongRunning));
             }
@@ -353,7 +353,7 @@ namespace BrineNex.Mobile
             // returns "S", the value is "S/api".
             container.Register<Communications.Proxies.IProxySettings, Communications.ProxySettings>(
                 initInstance: (ctx) => new Communications.ProxySettings(
-                    baseUrlReader: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/api"
+                    baseUrlGetter: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/api"
                 ),
                 reuse: eReuse.Singleton
             );
@@ -362,7 +362,7 @@ namespace BrineNex.Mobile
             // appended: "S/broker".
             container.Register<Communications.Broker.IBrokerConnectionSettings, Communications.Broker.BrokerConnectionSettings>(
                 initInstance: (ctx) => new Communications.Broker.BrokerConnectionSettings(
-                    baseUrlReader: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/broker"
+                    brokerUrlGetter: () => $"{m_appSettings.ServerUrl(m_appState.AppOptions)}/broker"
                 ),
                 reuse: eReuse.Singleton
             );
@@ -627,23 +627,23 @@ namespace BrineNex.Mobile
             );
 
             container.Register<Core.IDataSynchronizationEngine, Core.DataSynchronizationEngine>(
-                initInstance: ctx => new Core.DataSynchronizationEngine(),
+                initInstance: ctx => new Core.DataSynchronizationEngine(ctx.Resolve<Core.ReadOnlyAppState>(), ctx.Resolve<Core.Services.IPlantService>(), ctx.Resolve<Core.Services.IZoneService>(), ctx.Resolve<Core.Services.ITimeProgService>(), ctx.Resolve<Core.Services.IReportService>(), ctx.Resolve<Entities.Repos.IDatabase>(), ctx.Resolve<Core.IAppForegroundStateManager>(), ctx.Resolve<Core.Infrastructure.IAppEnvironment>(), ctx.Resolve<Core.Operations.IAsyncOperationQueue>()),
                 reuse: eReuse.Singleton);
             
             // Several executors are registered under one interface. Whatever collects them
             // receives each one together with its priority.
             container.Register<Core.IDataSynchronizationExecutor, Core.BsbDataSynchronizationExecutor>(
-                initInstance: ctx => new Core.BsbDataSynchronizationExecutor(Core.eExecutorPriority.P0),
+                initInstance: ctx => new Core.BsbDataSynchronizationExecutor(Core.eExecutorPriority.High),
                 reuse: eReuse.Singleton);
 
             container.Register<Core.IDataSynchronizationExecutor, Core.GalevoDataSynchronizationExecutor>(
-                initInstance: ctx => new Core.GalevoDataSynchronizationExecutor(Core.eExecutorPriority.P0),
+                initInstance: ctx => new Core.GalevoDataSynchronizationExecutor(Core.eExecutorPriority.High),
                 reuse: eReuse.Singleton);
 
             // The concrete type is registered first, and the interface registration resolves it.
             // This way both lookups return the same singleton instead of two executors.
             container.RegisterSelf<Core.GeofenceSynchronizationExecutor>(
-                initInstance: ctx => new Core.GeofenceSynchronizationExecutor(Core.eExecutorPriority.P1),
+                initInstance: ctx => new Core.GeofenceSynchronizationExecutor(Core.eExecutorPriority.Medium),
                 reuse: eReuse.Singleton);
 
             container.Register<Core.IDataSynchronizationExecutor, Core.GeofenceSynchronizationExecutor>(
@@ -652,7 +652,7 @@ namespace BrineNex.Mobile
             
             container.RegisterSelf<Core.MobileAppRatingTask>(
                 initInstance: ctx => new Core.MobileAppRatingTask(
-                    mobileOperatingSystem: Common.Communications.Models.eMobileOperatingSystemDTO.Android
+                    operatingSystem: Common.Communications.Models.eMobileOperatingSystemDTO.Android
                 ),
                 reuse: eReuse.Singleton);
 
@@ -661,7 +661,7 @@ namespace BrineNex.Mobile
             if (PerfEvents.Enabled)
             {
                 container.Register<Core.IDataSynchronizationExecutor, Core.PerfEventsSynchronizationExecutor>(
-                    initInstance: ctx => new Core.PerfEventsSynchronizationExecutor(Core.eExecutorPriority.P1),
+                    initInstance: ctx => new Core.PerfEventsSynchronizationExecutor(Core.eExecutorPriority.Medium),
                     reuse: eReuse.Singleton);
             }
 
@@ -697,7 +697,7 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.ICatService, Core.Services.CatService>(
-                initInstance: (ctx) => new Core.Services.CatService(),
+                initInstance: (ctx) => new Core.Services.CatService(ctx.Resolve<Communications.Proxies.ICatProxy>(), ctx.Resolve<Entities.Repos.IDatabase>(), ctx.Resolve<Core.Configuration.IAppSettings>(), ctx.Resolve<IClock>()),
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.ITimeProgService, Core.Services.TimeProgService>(
@@ -709,7 +709,7 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.IReportService, Core.Services.ReportService>(
-                initInstance: (ctx) => new Core.Services.ReportService(),
+                initInstance: (ctx) => new Core.Services.ReportService(ctx.Resolve<Communications.Proxies.IReportProxy>(), ctx.Resolve<Entities.Repos.IDatabase>(), ctx.Resolve<Core.Configuration.IAppSettings>(), ctx.Resolve<IClock>(), ctx.Resolve<Core.ReadOnlyAppState>()),
                 reuse: eReuse.Singleton
             );
             container.Register<Core.Services.IVmcService, Core.Services.VmcService>(
@@ -754,19 +754,19 @@ namespace BrineNex.Mobile
             // This is transient, so each resolve returns a new runner.
             container.Register<Core.Operations.IAsyncOperationRunner, Core.Operations.AsyncOperationRunner>(
                 initInstance: ctx => new Core.Operations.AsyncOperationRunner(),
-                reuse: eReuse.Transient
+                reuse: eReuse.None
              );
             container.RegisterSelf<Presentation.Places.PlacesSearchViewModel>(
                 initInstance: (ctx) => new Presentation.Places.PlacesSearchViewModel(),
-                reuse: eReuse.Transient
+                reuse: eReuse.None
             );
 
             // The Android ID is read through the ContentResolver each time the delegate runs, not
             // once at registration.
             container.Register<Core.Operations.IGeofenceSyncronizationExecutorSettings, Infrastructure.GeofenceSyncronizationExecutorSettings>(
                 initInstance: ctx => new Infrastructure.GeofenceSyncronizationExecutorSettings(
-                    readDeviceId: () => Settings.Secure.GetString(Android.App.Application.Context.ContentResolver, Settings.Secure.AndroidId)),
-                reuse: eReuse.Transient);
+                    uniqueDeviceIdGetter: () => Settings.Secure.GetString(Android.App.Application.Context.ContentResolver, Settings.Secure.AndroidId)),
+                reuse: eReuse.None);
 
             container.Register<UtilsLite.IO.IFileSystem, UtilsLite.IO.FileSystem>(
                 initInstance: ctx => new UtilsLite.IO.FileSystem(),
@@ -798,7 +798,7 @@ namespace BrineNex.Mobile
 
 
             container.Register<Core.Broker.IBrokerChannel, Core.Broker.BrokerChannel>(
-                initInstance: ctx => new Core.Broker.BrokerChannel(),
+                initInstance: ctx => new Core.Broker.BrokerChannel(ctx.Resolve<Communications.Broker.IBrokerConnection>(), ctx.Resolve<Core.AppState>(), ctx.Resolve<Core.Configuration.IAppSettings>()),
                 reuse: eReuse.Singleton);
 
             container.Register<Core.Broker.IBrokerChannelDialer, Core.Broker.BrokerChannelDialerFake>(
@@ -814,8 +814,8 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Bridge.Communications.HttpUtils(),
                 reuse: eReuse.Singleton);
 
-            container.Register<IClock, JavaClock>(
-                initInstance: ctx => new JavaClock(),
+            container.Register<IClock, Infrastructure.JavaClock>(
+                initInstance: ctx => new Infrastructure.JavaClock(),
                 reuse: eReuse.Singleton);
 
             container.Register<Common.UnitOfMeasures.IEnergyConverterRepository, Common.UnitOfMeasures.EnergyConverterRepository>(
@@ -826,7 +826,7 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Infrastructure.X509CertificateValidatorDroid(),
                 reuse: eReuse.Singleton);
 
-            container.Register<WiFiConfiguration.ITextEncodingProvider, Bridge.TextEncodingProvider>(
+            container.Register<Core.ITextEncodingProvider, Bridge.TextEncodingProvider>(
                 initInstance: ctx => new Bridge.TextEncodingProvider(),
                 reuse: eReuse.Singleton);
             container.Register<WiFiConfiguration.IWiFiConfigParser, Bridge.WiFiConfiguration.WiFiConfigParser>(
@@ -861,7 +861,7 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton);
 
             container.Register<Core.Operations.IAsyncOperationQueue, Core.Operations.AsyncOperationQueue>(
-                initInstance: ctx => new Core.Operations.AsyncOperationQueue(),
+                initInstance: ctx => new Core.Operations.AsyncOperationQueue(ctx.Resolve<Core.Operations.IAsyncOperationRunner>(), ctx.Resolve<IClock>()),
                 reuse: eReuse.Singleton);
 
             container.Register<Repositories.SQLiteDb.Infrastructure.ISqlObjMapper, Repositories.SQLiteDb.Infrastructure.SqlObjMapper>(
@@ -906,7 +906,7 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Infrastructure.MobileDeviceInfo(
                     manufacturer: ms_manufacturer,
                     model: ms_model,
-                    operatingSystem: ms_sdkVersion.ToString()
+                    operatingSystemVersion: ms_sdkVersion.ToString()
                 ),
                 reuse: eReuse.Singleton
             );
@@ -1238,10 +1238,10 @@ namespace BrineNex.Mobile
             Infrastructure.NotificationHelper.Notify(
                 Android.App.Application.Context, int.MinValue + notificationOffset,
                 appContext.Resources.GetString(Resource.String.notifyFailedOperationText),
-                tickerText: null,
-                iconResourceId: Resource.Drawable.warning_black,
-                largeIconResourceId: Resource.Drawable.logo_calvidex_44_padded_background,
-                startActivityWhenNotificationIsTouched: startLauncherIntent);
+                description: null,
+                smallIconId: Resource.Drawable.warning_black,
+                largeIconId: Resource.Drawable.logo_calvidex_44_padded_background,
+                notificationIntent: startLauncherIntent);
         }
 
         private void _Handle_AsyncOperationQueue_PendingOperationsChanged(object sender, EventArgs e)
@@ -1286,7 +1286,7 @@ namespace BrineNex.Mobile
         private readonly Core.AppState m_appState = new Core.AppState();
 
         private readonly Bridge.Cryptography.SecureStore m_secureStore =
-            new Bridge.Cryptography.SecureStore(AppId, useLocalWorkaroundToAndroidKeyStoreBug: true);
+            new Bridge.Cryptography.SecureStore(AppId, isAndroid: true);
 
         private readonly object m_locker = new object();
 

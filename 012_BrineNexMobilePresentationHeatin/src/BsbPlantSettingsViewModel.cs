@@ -1,32 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UtilsLite.Diagnostics.Logging;
 using UtilsLite.Patterns.Mvvm;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
 using System.Collections;
-using UtilsLite.Enumerators;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using UtilsLite;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.DependencyInjection;
 using SQLite.Repos;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
-using UtilsLite.Patterns.Serialization;
-using BrineNex.Mobile.Entities.DataliasingUI;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Presentation.Infrastructure;
-using BrineNex.Mobile.Presentation.Presentation.Heating;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Core.Heating.Infrastructure;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Entities.TimeProgrammers;
 using UtilsLite.Collections;
 
 
@@ -119,7 +111,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // first 12 characters equal the current name is not saved. A null name is saved as
             // empty.
             await _SaveImpl(this.SavePlantName, obj.EmptyIfNull().Left(12), this.PlantName.Value, (token, gw, newVal, oldVal) =>
-                PlantService._.RenamePlant(token, gw, newVal));
+                PlantService._.RenamePlant(token, gw, newVal, System.Threading.CancellationToken.None));
         }
 
         /// <summary>
@@ -164,7 +156,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 command.Cancel();
                 return;
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }
@@ -291,7 +283,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
-            var requestableDataItems = PlantFeaturesHelper.BsbRequestableItems(features).ToHashSet();
+            var requestableDataItems = Enumerable.ToHashSet(features.BsbRequestableItems());
 
             // The order here is the order used to request the items. Only items that the plant's
             // features list as requestable are kept, so a plant with none of them yields an empty

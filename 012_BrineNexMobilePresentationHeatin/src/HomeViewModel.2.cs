@@ -4,24 +4,17 @@ using System.Linq;
 using System.Linq.Expressions;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Heating.Strategies;
-using BrineNex.Mobile.Core.RangeStrategies;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Presentation.InternalServices;
-using BrineNex.Mobile.Presentation.Portable;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Presentation.Portable.Navigation;
-using BrineNex.Mobile.Presentation.Portable.Resx;
 using BrineNex.Mobile.Presentation.Tutorials;
 using UtilsLite;
 using UtilsLite.Diagnostics;
+using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 
-using A = BrineNex.Mobile.Presentation.Predicates;
 using BrineNex.Common.UnitOfMeasures;
-using BrineNex.Mobile.Core.Heating;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {
@@ -39,8 +32,8 @@ namespace BrineNex.Mobile.Presentation.Heating
 	    /// Database and knob events go through these suppressors with a 500 ms period, and only
 	    /// what they report through Survived reaches the handlers below.
 	    /// </summary>
-	    private readonly RepeatedEventSuppressor<Null, EventArgs>		    	m_dbEventSuppressor		   = new RepeatedEventSuppressor<Null, EventArgs>(millisecondsPeriod: 500);
-        private readonly RepeatedEventSuppressor<Null, EventArgs<decimal>>   	m_knobEventSuppressor	= new RepeatedEventSuppressor<Null, EventArgs<decimal>>(millisecondsPeriod: 500);
+	    private readonly RepeatedEventSuppressor<Null, EventArgs>		    	m_dbEventSuppressor		   = new RepeatedEventSuppressor<Null, EventArgs>(millisecs: 500);
+        private readonly RepeatedEventSuppressor<Null, EventArgs<decimal>>   	m_knobEventSuppressor	= new RepeatedEventSuppressor<Null, EventArgs<decimal>>(millisecs: 500);
 
 	    #endregion
 
@@ -154,7 +147,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // Weather counts only when the enum value is defined and is not None.
             VwModelHelper.Compute(this, m => m.IsWeatherVisible)
                 .DependsOn(m => m.Weather)
-                .Apply(m => m.Weather.Value.IsValid() && m.Weather != eWeather.None)
+                .Apply(m => m.Weather.Value.IsValid() && m.Weather != eWeather.Unavailable)
                 .Evaluate();
 
 	        VwModelHelper.Compute(this, m => m.IsZoneFireplace.IsVisible)

@@ -9,7 +9,6 @@ using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
-using BrineNex.Mobile.Presentation.Common.Dialogs;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using SQLite.Repos;
@@ -18,7 +17,6 @@ using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Patterns.Tracing;
 
 namespace BrineNex.Mobile.Presentation.Heating
 {
@@ -42,7 +40,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         if (!snap.HasCurrentGateway)
           return Clock.Value.UtcNow.ToKind(DateTimeKind.Unspecified);
         else
-          return Database.Value.Plants.Get(snap.CurrentGatewayId).LocalTime(Clock.Value).RoundToMinutes(15, eRoundMode.Up).AddHours(3);
+          return Database.Value.Plants.Get(snap.CurrentGatewayId).LocalTime(Clock.Value).RoundToMinutes(15, eRoundMode.Ceiling).AddHours(3);
       }
     }
 
@@ -140,7 +138,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
       // A DHW program takes priority over the zone and cooling mapping.
       if (dhwProgSupported == true)
-        return eProgId.ACSProg;
+        return eProgId.Dhw;
 
       // Zone programs are identified by the zone number cast to the program id.
       eProgId progId = (eProgId)zoneNumber;
@@ -166,7 +164,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
     {
       // Only home items the plant's features make requestable are kept, in _HomeItems order.
-      HashSet<eDataItemId> set = PlantFeaturesHelper.RequestableItems(features).ToHashSet();
+      HashSet<eDataItemId> set = Enumerable.ToHashSet(features.RequestableItems());
       bool filter(eDataItemId x)
       {
         return set.Contains(x);
@@ -366,6 +364,36 @@ namespace BrineNex.Mobile.Presentation.Heating
         return 0;
 
       return Convert.ToDecimal(m_percToTempStrategy.ToPerc(Convert.ToDouble(value), this));
+    }
+
+    /// <summary>
+    /// A reload of the home data of the zone shown, asked by the user.
+    /// </summary>
+    private AsyncOperationBase ReloadDataOperation
+    {
+      get
+      {
+        return new ReloadHomeDataAsyncOperation(AppState.Value.TakeSnapshot(m_zoneNum));
+      }
+    }
+
+    /// <summary>
+    /// The quotas of the program's day that holds the given time, from that time of day on.
+    /// </summary>
+    private IEnumerable<WeeklyProgViewModel.Quota> GetQuotas(TimeProg timeProg, eProgId progId, DateTime from)
+    {
+      DailyPlan dailyPlan = timeProg.WeeklyPlan[from.DayOfWeek];
+      WeeklyProgViewModel.Timebar timebar;
+      if (timeProg.WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
+      {
+        ZoneData zoneData = Database.Value.ZoneData.GetOrDefault(timeProg.GatewayId, m_first_zoneNum);
+        timebar = WeeklyProgViewModel.TimebarConverter.FromDailyPlan(dailyPlan, Convert.ToDecimal(zoneData.ComfortTemp.Value), Convert.ToDecimal(zoneData.EconomyTemp.Value));
+      }
+      else
+      {
+        timebar = WeeklyProgViewModel.TimebarConverter.FromDailyPlan(dailyPlan, MeasurementSystem.Value);
+      }
+      return timebar.Where(x => x.TimeOfDay >= from.TimeOfDay);
     }
 
     #region Compute data items

@@ -8,7 +8,6 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using BrineNex.Mobile.Entities;
-using Microsoft.Threading.Tasks;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Entities.Infrastructure;
@@ -104,7 +103,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The expiry check covers only this program's items and, for zones, only this zone.
             var isExpired = DataItemService.@_.AnyItemExpired(currentGatewayId, _Items(features),
                 zones => zones.Where(x => x.ZoneNumber == m_zone),
-                CachePolicies.CacheExpirationPolicy.Slow);
+                Core.Services.CachePolicies.CacheExpirationPolicy.Slow);
 
             // IsLoading must be set before Reload runs: _Reload reads it to tell a background load
             // from a user reload.
@@ -135,13 +134,13 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         protected virtual void _RefreshGalevo(PlantFeatures features, Plant plant)
         {
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 var plantData = Database.@_.PlantData.Get(plant.GatewayId);
 
                 Reduced.IsVisible.Value = true;
 
-                var range = AppSettings.@_.DhwTempRange(plant.MeasurementSystem);
+                var range = AppSettings.@_.DhwTempRange;
                 // The device range is narrowed to the app's DHW range for the plant's measurement
                 // system. The result is empty if the two do not overlap.
                 ComfortRange.Value = NumericVariableHelper.Range(plantData.DhwTimeProgComfortTemp).IntersectOrEmpty(range).ToDecimal();
@@ -163,7 +162,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             else
             {
                 var zoneData = Database.@_.ZoneData.Get(plant.GatewayId, m_zone);
-                var chTempRange = AppSettings.@_.ChTempRange(plant.MeasurementSystem);
+                var chTempRange = AppSettings.@_.ChTempRange;
 
                 // Separate cooling setpoints exist only when the plant reports distinct heat/cool
                 // setpoints and this is a cooling program. Such programs read raw data items, not
@@ -236,7 +235,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // the ids this view displays.
             if (!(e.Value is DataItem item)) { return; }
 
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 switch (item.ItemId)
                 {
@@ -298,12 +297,12 @@ namespace BrineNex.Mobile.Presentation.Heating
             AsyncOperationBase reloadOperation;
             if (Database.@_.Plants.Get(AppState.@_.CurrentGatewayId).IsBsb)
             {
-                reloadOperation = new ReloadBsbTimeProgTempAsyncOperation(appStateSnapshot, CachePolicies.CacheExpirationPolicy.AlwaysExpired, m_progId, !IsLoading);
+                reloadOperation = new ReloadBsbTimeProgTempAsyncOperation(appStateSnapshot, Core.Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, m_progId, !IsLoading);
             }
             else
             {
                 var features = Database.@_.PlantFeatures.Get(appStateSnapshot.CurrentGatewayId);
-                reloadOperation = new ReloadTimeProgTempAsyncOperation(appStateSnapshot, CachePolicies.CacheExpirationPolicy.AlwaysExpired, _Items(features), !IsLoading);
+                reloadOperation = new ReloadTimeProgTempAsyncOperation(appStateSnapshot, Core.Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, _Items(features), !IsLoading);
             }
 
             OperationQueue.@_.Enqueue(reloadOperation);
@@ -320,7 +319,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             // These ids must match the ones watched in _OnEntityAddedOrUpdated, or reloads and
             // expiry checks drift from what triggers a refresh.
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 yield return eDataItemId.DhwTimeProgComfortTemp;
                 yield return eDataItemId.DhwTimeProgEconomyTemp;
@@ -370,7 +369,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         {
             var firstAppStateSnapshot = AppState.@_.TakeSnapshot(m_zone);
 
-            if (m_progId == eProgId.DHW)
+            if (m_progId == eProgId.Dhw)
             {
                 OperationQueue.@_.Enqueue(
                     new SetDhwTemperatureAsyncOperation(

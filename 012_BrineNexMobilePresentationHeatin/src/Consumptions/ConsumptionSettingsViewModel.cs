@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
-using UtilsLite.Model.Entities;
 using UtilsLite;
 using BrineNex.Common.UnitOfMeasures;
 using System.Linq.Expressions;
@@ -283,7 +282,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                 // Only units that the converter for the current gas type can reach from
                 // kilowatt-hours are offered as options.
                 var options = EnumHelper<eGasEnergyUnit>.Values.
-                                Where(x => converter.CanConvert(eGasEnergyUnit.KiloWattHour, x)).
+                                Where(x => converter.CanConvert(eGasEnergyUnit.kWh, x)).
                                 ToArray().
                                 ToDictionary(x =>
                                {
@@ -328,9 +327,9 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             var lastLogin = Database._.Logins.TryGetMostRecent();
             return new ConsumptionSettings
             {
-                Currency = lastLogin.CountryCode.GetDefaultCurrency().GetOrElse(eCurrency.EUR),
-                GasType = eGasType.Natural,
-                GasEnergyUnit = eGasEnergyUnit.SquareMetre,
+                Currency = CurrencyHelper.GetDefaultCurrency(lastLogin.CountryCode).GetOrElse(eCurrency.Euro),
+                GasType = eGasType.NaturalGas,
+                GasEnergyUnit = eGasEnergyUnit.m3,
                 GatewayId = gatewayId,
                 LastUpdate = Clock._.Now
             };
