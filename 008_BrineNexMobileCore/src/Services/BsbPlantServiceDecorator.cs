@@ -319,6 +319,51 @@ namespace BrineNex.Mobile.Core.Services
             return m_plantService.SetLocation(authToken, gatewayId, location, cancellationToken);
         }
 
+        public Task<IResultInfo<Null>> SetHybridSystemHybridMode(
+            AuthToken authToken,
+            string gatewayId,
+            eHybridMode newMode,
+            CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHybridSystemHybridMode(authToken, gatewayId, newMode, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHybridSystemTankChargeMode(
+            AuthToken authToken,
+            string gatewayId,
+            eHybridTankChargeMode newMode,
+            CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHybridSystemTankChargeMode(authToken, gatewayId, newMode, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHybridSystemQuietMode(
+            AuthToken authToken,
+            string gatewayId,
+            bool newValue,
+            CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHybridSystemQuietMode(authToken, gatewayId, newValue, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHpSystemQuietMode(
+            AuthToken authToken,
+            string gatewayId,
+            bool newValue,
+            CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHpSystemQuietMode(authToken, gatewayId, newValue, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHpSystemBoostDhw(
+            AuthToken authToken,
+            string gatewayId,
+            bool newValue,
+            CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHpSystemBoostDhw(authToken, gatewayId, newValue, cancellationToken);
+        }
+
         public Task<IResultInfo<Null>> RenamePlantEtc(
             AuthToken authToken,
             string gatewayId,

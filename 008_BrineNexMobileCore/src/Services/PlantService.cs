@@ -569,6 +569,101 @@ namespace BrineNex.Mobile.Core.Services
       return ResultInfo.Success();
     }
 
+    public async Task<IResultInfo<Null>> SetHybridSystemHybridMode(AuthToken authToken, string gatewayId, eHybridMode newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().WithId("160607133446").IsNotNull(authToken)
+        .WithId("160607133448").IsTrue(authToken.Authenticated)
+        .WithId("160607133452").IsNotNullOrEmpty(gatewayId);
+
+      // The stored value is sent as the old one next to the new one.
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHybridSystemHybridMode(authToken, gatewayId, newValue, plantData.HybridMode.Value, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HybridMode.Value = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    public async Task<IResultInfo<Null>> SetHybridSystemTankChargeMode(AuthToken authToken, string gatewayId, eHybridTankChargeMode newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().WithId("160607133502").IsNotNull(authToken)
+        .WithId("160607133505").IsTrue(authToken.Authenticated)
+        .WithId("160607133508").IsNotNullOrEmpty(gatewayId);
+
+      // The stored value is sent as the old one next to the new one.
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHybridSystemTankChargeMode(authToken, gatewayId, newValue, plantData.HybridTankChargeMode.Value, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HybridTankChargeMode.Value = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    public async Task<IResultInfo<Null>> SetHybridSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().WithId("160607133446").IsNotNull(authToken)
+        .WithId("160607133448").IsTrue(authToken.Authenticated)
+        .WithId("160607133452").IsNotNullOrEmpty(gatewayId);
+
+      // The stored value is sent as the old one next to the new one.
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHybridSystemQuietMode(authToken, gatewayId, newValue, plantData.HybridQuiet, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HybridQuiet = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    public async Task<IResultInfo<Null>> SetHpSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().WithId("160607133202").IsNotNull(authToken)
+        .WithId("160607133205").IsTrue(authToken.Authenticated)
+        .WithId("160607133210").IsNotNullOrEmpty(gatewayId);
+
+      // The stored value is sent as the old one next to the new one.
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHpSystemQuietMode(authToken, gatewayId, newValue, plantData.HeatingPumpQuiet, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HeatingPumpQuiet = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    public async Task<IResultInfo<Null>> SetHpSystemBoostDhw(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().WithId("160607132927").IsNotNull(authToken)
+        .WithId("160607132932").IsTrue(authToken.Authenticated)
+        .WithId("160607132936").IsNotNullOrEmpty(gatewayId);
+
+      // The stored value is sent as the old one next to the new one.
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHpSystemBoostDhw(authToken, gatewayId, newValue, plantData.HeatingPumpBoostDhw, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HeatingPumpBoostDhw = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
     public async Task<IResultInfo<Null>> SetLocation(AuthToken authToken, string gatewayId, Location location, CancellationToken cancellationToken)
     {
       Check.That<PreCondition>().WithId("150721170218").IsNotNull(authToken)
