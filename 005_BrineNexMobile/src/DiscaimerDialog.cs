@@ -40,15 +40,15 @@ namespace BrineNex.Mobile
 
 			SetContentView(Resource.Layout.AppAlertDialogFragment);
 
-			this.FindViewById<TextView>(BrineNex.Resource.Id.txtAlertHeader).Text = m_title;
+			this.FindViewById<TextView>(BrineNex.Mobile.Resource.Id.txtAlertHeader).Text = m_title;
 			// A blank title or message hides its own text view instead of leaving an empty row.
 			if (string.IsNullOrWhiteSpace(this.m_title))
-				this.FindViewById<TextView>(BrineNex.Resource.Id.txtAlertHeader).Visibility = Android.Views.ViewStates.Gone;
-			this.FindViewById<TextView>(BrineNex.Resource.Id.txtAlertContent).Text = m_message;
+				this.FindViewById<TextView>(BrineNex.Mobile.Resource.Id.txtAlertHeader).Visibility = Android.Views.ViewStates.Gone;
+			this.FindViewById<TextView>(BrineNex.Mobile.Resource.Id.txtAlertContent).Text = m_message;
 			if (string.IsNullOrWhiteSpace(this.m_message))
-				this.FindViewById<TextView>(BrineNex.Resource.Id.txtAlertContent).Visibility = Android.Views.ViewStates.Gone;
+				this.FindViewById<TextView>(BrineNex.Mobile.Resource.Id.txtAlertContent).Visibility = Android.Views.ViewStates.Gone;
 
-			var btnClose = this.FindViewById<Button>(BrineNex.Resource.Id.btnClose);
+			var btnClose = this.FindViewById<Button>(BrineNex.Mobile.Resource.Id.btnClose);
 			btnClose.Text = this.m_closeText;
 			btnClose.Click += (sender, args) =>
 			{
@@ -57,7 +57,7 @@ namespace BrineNex.Mobile
 				Dismiss();
 			};
 
-			var btnNeverShowAgain = this.FindViewById<Button>(BrineNex.Resource.Id.btnNeverShowAgain);
+			var btnNeverShowAgain = this.FindViewById<Button>(BrineNex.Mobile.Resource.Id.btnNeverShowAgain);
 			if (m_neverShowText.IsNullOrEmpty())
 			{
 				btnNeverShowAgain.Visibility = ViewStates.Gone;

@@ -18,7 +18,6 @@ using AndroidX.RecyclerView.Widget;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using UtilsLite.Patterns;
-using Resources = Android.Resources;
 using Thread = System.Threading.Thread;
 
 namespace BrineNex.Mobile
@@ -53,7 +52,7 @@ namespace BrineNex.Mobile
 
             // An empty source gives ItemCount 0, so the list draws nothing until SetDataSource
             // supplies records.
-            m_adapter = new Adapter(Collections.EmptyList<ErrorEventDTO>.Instance);
+            m_adapter = new Adapter(UtilsLite.Collections.EmptyList<ErrorEventDTO>.Instance);
             var viPrograms = FindViewById<RecyclerView>(Resource.Id.lst_ErrorHistory);
             viPrograms.SetLayoutManager(new LinearLayoutManager(this));
             viPrograms.SetAdapter(m_adapter);

@@ -17,7 +17,6 @@ using Android.OS;
 using Android.Widget;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using UtilsLite.Patterns;
-using Resources = Android.Resources;
 
 namespace BrineNex.Mobile
 {
@@ -92,12 +91,12 @@ namespace BrineNex.Mobile
                     }
 
                     // A null result becomes an empty list, which shows the no-users text.
-                    _State.GuestList = (guestListResult.Result ?? Collections.EmptyList<GuestDTO>.Instance).ToList();
+                    _State.GuestList = (guestListResult.Result ?? UtilsLite.Collections.EmptyList<GuestDTO>.Instance).ToList();
                     FindViewById<TextView>(Resource.Id.txt_nousers).VisibleOrGone(_State.GuestList.Count == 0);
                     _RefreshGuestButtons();
                     // Set after the refresh, because the refresh must remove fragments tagged with
                     // the previous list's e-mails before adding the new ones.
-                    _State.PrevGuestList = (guestListResult.Result ?? Collections.EmptyList<GuestDTO>.Instance).ToList();
+                    _State.PrevGuestList = (guestListResult.Result ?? UtilsLite.Collections.EmptyList<GuestDTO>.Instance).ToList();
                 }
                 catch (TaskCanceledException)
                 {

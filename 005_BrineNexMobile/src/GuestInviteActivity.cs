@@ -12,7 +12,6 @@ using Android.Widget;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using UtilsLite;
 using UtilsLite.Patterns;
-using Resources = Android.Resources;
 
 namespace BrineNex.Mobile
 {

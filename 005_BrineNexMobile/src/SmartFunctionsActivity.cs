@@ -166,27 +166,27 @@ namespace BrineNex.Mobile
             btnShowHidePreHeatingInfo        = FindViewById<Button>(Resource.Id.btnShowHidePreHeatingInfo);
             btnShowHidePreHeatingInfo.Click += BtnShowHidePreHeatingInfo_Click;
 
-            m_bindingList.Binding(bindableModelProperty:  x => x.ZoneMode)
+            m_bindingList.Binding(x => x.ZoneMode)
                          .ToUIElement(action: _UpdateZoneMode)
                          .Add();
 
-            m_bindingList.Binding(bindableModelProperty:  x => x.OptimumStartVisible)
+            m_bindingList.Binding(x => x.OptimumStartVisible)
                          .ToUIElement(action: _UpdateOptimumStartVisible)
                          .Add();
 
-            m_bindingList.Binding(bindableModelProperty:  x => x.PreHeatingState)
+            m_bindingList.Binding(x => x.PreHeatingState)
                          .ToUIElement(action: _UpdatePreHeatingState)
                          .Add();
 
-            m_bindingList.Binding(bindableModelProperty:  x => x.SmartSchedulingVisible)
+            m_bindingList.Binding(x => x.SmartSchedulingVisible)
                          .ToUIElement(action: _UpdateSmartSchedulingVisible)
                          .Add();
 
-            m_bindingList.Binding(bindableModelProperty:  x => x.SmartSchedulingState)
+            m_bindingList.Binding(x => x.SmartSchedulingState)
                          .ToUIElement(action: _UpdateSmartSchedulingState)
                          .Add();
 
-            m_bindingList.Binding(bindableModelProperty: x => x.ShowBlackOverlay)
+            m_bindingList.Binding(x => x.ShowBlackOverlay)
                          .ToUIElement(action: v => lytBlackOverlay.VisibleOrGone(v))
                          .Add();
 
@@ -194,7 +194,7 @@ namespace BrineNex.Mobile
             // open if ShowExpCustomLog is raised again. It is cleared only when OK is pressed.
             var ShowingExpCustomLog = false;
 
-            m_bindingList.Binding(bindableModelProperty: x => x.ShowExpCustomLog)
+            m_bindingList.Binding(x => x.ShowExpCustomLog)
                          .ToUIElement(action: v =>
             {
                 if (v && !ShowingExpCustomLog)

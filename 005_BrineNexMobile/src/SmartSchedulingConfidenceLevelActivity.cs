@@ -53,7 +53,7 @@ namespace BrineNex.Mobile {
             AppState.Value.TakeSnapshot(zoneNumber);
             // The active program depends on the plant mode and the zone, so the same zone can show
             // a different learning level once the mode changes.
-            eProgId progId = Entities.Infrastructure.PlantModeHelper.ActiveTimeProgForZone(Database.Value.PlantData.Get(plantId).PlantMode.Value, zoneNumber);
+            eProgId progId = Entities.PlantModeHelper.ActiveTimeProgForZone(Database.Value.PlantData.Get(plantId).PlantMode.Value, zoneNumber);
             TimeProg timeProg = Database.Value.TimeProgs.GetOrDefault(plantId, progId);
 
             // Only heating programs carry a learning level to show; for any other program all

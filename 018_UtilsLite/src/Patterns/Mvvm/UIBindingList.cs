@@ -60,6 +60,8 @@ namespace UtilsLite.Patterns.Mvvm {
     }
 
     VwModel IUIBindingList.Model { get { return m_model; } }
+
+    public TModel Model { get { return m_model; } }
     public Boolean RefreshingUI { get { return m_refreshingUI; } }
 
     public void RefreshUI() {
