@@ -85,7 +85,7 @@ namespace BrineNex.Mobile
 			// Shows the cached profile at once; GetProfile asks for a fresh one, which reaches
 			// _Handle_EntityChanged when the database stores it.
 			var catProfile = Database._.CatProfiles.TryGet (AppState._.CurrentGatewayId);
-			CatService._.GetProfile (AppState._.AuthToken, AppState._.CurrentGatewayId);
+			CatService._.GetProfile (AppState._.AuthToken, AppState._.CurrentGatewayId, System.Threading.CancellationToken.None);
 
 			// Removing before adding keeps a single handler even if OnCreate runs again on the
 			// same views.

@@ -87,7 +87,7 @@ namespace BrineNex.Mobile
                 // back to the Geonames editor. Both edit the current gateway.
                 if (GooglePlayServicesHelper._.IsGooglePlayServicesAvailable())
                 {
-                    EditGmapsLocationActivity.StartMe(this, false, AppState._.CurrentGatewayId);
+                    EditGmapsLocationActivity.StartMe(this, false, AppState._.CurrentGatewayId, false, false, 0);
                 }
                 else
                 {

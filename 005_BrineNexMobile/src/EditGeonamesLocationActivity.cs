@@ -1,6 +1,7 @@
 namespace BrineNex.Mobile
 {
     using Android.App;
+    using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
     using Android.Content;
     using Android.Content.PM;
     using Android.Graphics;

@@ -193,7 +193,7 @@ namespace BrineNex.Mobile
 
 			// The initial country lists from CountryHelper are replaced once the cached server
 			// list arrives; until then validation runs against the local enabled countries.
-			var countries = await UtilsLite.Patterns.Singleton<CountryCache>.Instance.Countries();
+			var countries = await UtilsLite.Patterns.Singleton<CountryCache>.Instance.Countries(System.Threading.CancellationToken.None);
 
 			m_enabledCountries.Clear();
 			m_enabledCountries.AddRange(countries.Select(x => x.Code));

@@ -80,7 +80,7 @@ namespace BrineNex.Mobile
                 return;
             }
 
-            var url = AppSettings.Value.ManageAccountUrl(AppState.Value.AppOptions, false);
+            var url = AppSettings.Value.ManageAccountUrl(AppState.Value.AppOptions);
 
             WebViewActivity.StartMe(this, url);
 

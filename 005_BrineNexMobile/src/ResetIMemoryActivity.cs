@@ -67,7 +67,7 @@ namespace BrineNex.Mobile
                         // on success, on failure and on exception alike.
                         using (this.DataSynchronizationEngine.Value.Pause())
                         {
-                            var result = await this.PlantProxy.Value.Reset(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, eGwResetTypeDTO.eRstIMemory);
+                            var result = await this.PlantProxy.Value.Reset(this.AppState.Value.AuthToken, this.AppState.Value.CurrentGatewayId, eGwResetTypeDTO.eRstIMemory, System.Threading.CancellationToken.None);
                             if (!result.Success)
                             {
                                 this.MessageBox.Value.ShowError(this, this.Resources.GetString(Resource.String.SYS_TECHNICAL_PROBLEM));

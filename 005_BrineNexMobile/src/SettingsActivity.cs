@@ -93,18 +93,18 @@ namespace BrineNex.Mobile
             var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);           
             if (plant.IsHpSystem)
             {
-                SettingActivityAdvancedHP.Start(this);
+                SettingActivityAdvancedHP.Start(this, false);
             }
             else
             {
-                SettingActivityAdvancedHybrid.Start(this);
+                SettingActivityAdvancedHybrid.Start(this, false);
             }
           
         }
 
         void _Handle_BtnMultiPlant_Click(object sender, EventArgs e)
         {
-            ChoosePlantActivity.Start(this);
+            ChoosePlantActivity.Start(this, false);
         }
 
         async void _Handle_SendErrorReport(object sender, EventArgs e)
@@ -198,7 +198,7 @@ namespace BrineNex.Mobile
                 }
             };
             var text = Resources.GetString(Resource.String.PlantViewer_Confirm_ResetStatistics);
-            MessageBox.Value.ShowConfirm(this, text, onConfirm, Resources.GetString(Resource.String.Cancel), Resources.GetString(Resource.String.No), Resources.GetString(Resource.String.Yes), true);
+            MessageBox.Value.ShowConfirm(this, text, onConfirm, null, Resources.GetString(Resource.String.Cancel), Resources.GetString(Resource.String.No), Resources.GetString(Resource.String.Yes), true);
         }
 
         async void _Handle_btnLogout_Click(object sender, EventArgs e)

@@ -83,7 +83,7 @@ namespace BrineNex.Mobile
 			Check.That<PreCondition>().WithId("151203110027").IsNotNull(context);
 
 			var intent = new Intent(context, typeof(WebViewActivity));
-			intent.PutExtra(IntentKeys.Url,ms_appSettings._.ManageAccountUrl(ms_appState._.AppOptions, fromMobile: true));
+			intent.PutExtra(IntentKeys.Url,ms_appSettings._.ManageAccountUrl(ms_appState._.AppOptions));
 			intent.PutExtra(IntentKeys.Gpdr, true);
 			context.StartActivity(intent);
 		}
@@ -281,9 +281,9 @@ namespace BrineNex.Mobile
 						{
 							// The account fetch is given 10000 ms, that is 10 s, before it is
 							// cancelled.
-							var cts = new System.Threading.CancellationTokenSource().WithTimeout(timeout: 10000);
+							var cts = new System.Threading.CancellationTokenSource().WithTimeout(millisecs: 10000);
 							ProxyResult<Common.Communications.Models.AccountDTO> result = 
-								await m_accountProxy._.GetMyAccount(authTokenId: m_appState._.AuthToken, cancellationToken: cts.Token);
+								await m_accountProxy._.GetMyAccount(authToken: m_appState._.AuthToken, cancellationToken: cts.Token);
 
 							// Only once the server reports the terms accepted is the local login
 							// updated and the page closed. Until then, each page finish checks
@@ -331,7 +331,7 @@ namespace BrineNex.Mobile
 				{
 					ms_exceptionManager.Manage(ex);
 					activity.FindViewById<ProgressBar>(Resource.Id.pbLoadPage).Visibility = Android.Views.ViewStates.Gone;
-					m_messageBox._.ShowError(activity, activity.Resources.GetString(Resource.String.error_fatal_app_abords), callback: null);
+					m_messageBox._.ShowError(activity, activity.Resources.GetString(Resource.String.error_fatal_app_abords), onDismiss: null);
 				}
 			}
 
@@ -343,7 +343,7 @@ namespace BrineNex.Mobile
 				try
 				{
 					var activity = (Activity)view.Context;
-					m_messageBox._.ShowError(activity, activity.Resources.GetString(Resource.String.error_fatal_app_abords), callback: null);
+					m_messageBox._.ShowError(activity, activity.Resources.GetString(Resource.String.error_fatal_app_abords), onDismiss: null);
 				}
 
 				catch (Exception ex)

@@ -13973,6 +13973,21 @@ namespace BrineNex.Mobile
                     return 2131299218;
                 }
             }
+            public static int btnNeverShowAgain {
+                get {
+                    return 2131299219;
+                }
+            }
+            public static int txtAlertContent {
+                get {
+                    return 2131299220;
+                }
+            }
+            public static int txtAlertHeader {
+                get {
+                    return 2131299221;
+                }
+            }
         }
 
         public partial class Animation {
