@@ -83,7 +83,7 @@ namespace BrineNex.Mobile
 			Check.That<PreCondition>().WithId("151203110027").IsNotNull(context);
 
 			var intent = new Intent(context, typeof(WebViewActivity));
-			intent.PutExtra(IntentKeys.Url,ms_appSettings._.ManageAccountUrl(ms_appState._.AppOptions, fromMobile: true));
+			intent.PutExtra(IntentKeys.Url,ms_appSettings._.ManageAccountUrl(ms_appState._.AppOptions));
 			intent.PutExtra(IntentKeys.Gpdr, true);
 			context.StartActivity(intent);
 		}

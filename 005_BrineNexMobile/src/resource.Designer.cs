@@ -13975,19 +13975,19 @@ namespace BrineNex.Mobile
                     return 2131299218;
                 }
             }
-            public static int txtAlertHeader {
+            public static int btnNeverShowAgain {
                 get {
-                    return 2131308544;
+                    return 2131299219;
                 }
             }
             public static int txtAlertContent {
                 get {
-                    return 2131308545;
+                    return 2131299220;
                 }
             }
-            public static int btnNeverShowAgain {
+            public static int txtAlertHeader {
                 get {
-                    return 2131308546;
+                    return 2131299221;
                 }
             }
         }

@@ -4,35 +4,27 @@ using System.Globalization;
 namespace UtilsLite.Collections
 {
     /// <summary>
-    /// Holds, per key, one value per culture; a look-up falls back from the culture to its parent
-    /// cultures and at last to the invariant culture's entry.
+    /// Values by key and culture: a look-up in a culture falls back to its parent cultures ("it-IT",
+    /// then "it") and at last to the invariant culture.
     /// </summary>
     public class LocalizedDictionary<TKey, TValue>
     {
-        private readonly Dictionary<TKey, Dictionary<string, TValue>> m_items = new Dictionary<TKey, Dictionary<string, TValue>>();
+        private readonly Dictionary<(TKey, string), TValue> m_values = new Dictionary<(TKey, string), TValue>();
 
         public void AddOrReplace(TKey key, TValue value, CultureInfo culture)
         {
-            if (!m_items.TryGetValue(key, out var byCulture))
-            {
-                byCulture = new Dictionary<string, TValue>();
-                m_items[key] = byCulture;
-            }
-            byCulture[(culture ?? CultureInfo.InvariantCulture).Name] = value;
+            m_values[(key, culture.Name)] = value;
         }
 
+        /// <summary>
+        /// default(TValue) when neither the culture, its parents nor the invariant culture has one.
+        /// </summary>
         public TValue GetOrDefault(TKey key, CultureInfo culture)
         {
-            if (!m_items.TryGetValue(key, out var byCulture))
-                return default(TValue);
-
-            // "it-IT" is looked up as "it-IT", then "it", then the invariant culture ("").
             for (var c = culture ?? CultureInfo.InvariantCulture; ; c = c.Parent)
             {
-                if (byCulture.TryGetValue(c.Name, out var value))
-                    return value;
-                if (c.Name.Length == 0)
-                    return default(TValue);
+                if (m_values.TryGetValue((key, c.Name), out var value)) return value;
+                if (c.Equals(CultureInfo.InvariantCulture)) return default(TValue);
             }
         }
     }
