@@ -18,7 +18,6 @@ namespace BrineNex.Mobile
     using UtilsLite.Extensions;
     using UtilsLite.Patterns.Mvvm;
     using UtilsLite.Threading;
-    using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 
     [Activity(ScreenOrientation = ScreenOrientation.Portrait, Theme = "@style/AppThemeCaret")]
     public class EditGeonamesLocationActivity : FragmentActivityBase, IPropertyChangedListener, IKeyboardVisibilityChangedListener
@@ -178,7 +177,7 @@ namespace BrineNex.Mobile
 			// Brings the views up to date with the model before this activity becomes the change
 			// listener, so changes made while stopped are not lost.
 			m_bindingList.RefreshUI();
-			((IUIBindingList)m_bindingList).Model.PropertyChangedListener = this;
+			m_bindingList.Model.PropertyChangedListener = this;
 
             // ItemSelected handlers are attached once; OnStart runs again after each return to the
             // screen.
@@ -210,7 +209,7 @@ namespace BrineNex.Mobile
         void _PropagateUIChangesToModel(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             m_bindingList.PropagateUIChangesToModel();
-            ((IUIBindingList)m_bindingList).Model.Validate();
+            m_bindingList.Model.Validate();
         }
 
         public void OnPropertyChanged(VwModel sender, string propertyName)

@@ -75,51 +75,6 @@ namespace BrineNex.Mobile.Entities
     }
 
     /// <summary>
-    /// NONE to STAR have the numbers of eBrandDTO; the other names are the brand builds the code
-    /// tells apart, Syvono, Rentavia and Velvoro being the same brands as SYVONO, RENTAVIA and VELVORO.
-    /// </summary>
-    public enum eBrand
-    {
-        NONE = 0,
-        MIVIREL,
-        SYVONO,
-        RENTAVIA,
-        VELVORO,
-        MELDAREX,
-        STAR,
-        Syvono = SYVONO,
-        Rentavia = RENTAVIA,
-        Velvoro = VELVORO,
-        Raldetra = 7,
-        Galrira,
-        Cyleren,
-        Galevo,
-        Cooling1,
-        Cooling2,
-        Nice,
-        Talnodor,
-        OSA4,
-        Blow,
-        Dravilio,
-        Zentalio,
-        Alnolor,
-        Bsb,
-        EcodesignDhw,
-        EcodesignHp,
-        IductPortal,
-        KariEvrimex,
-        LorvefenCalor,
-        Melsavik,
-        Norrorio,
-        ObvalioAzureSyvono,
-        Pelvonix,
-        Seltafen,
-        SyvonoOringhiWaterFilters,
-        DIRECT,
-        FENSAVIA
-    }
-
-    /// <summary>
     /// BSB hot water operating mode, in the gateway's numbering (0 off, 1 on, 2 eco).
     /// </summary>
     public enum eBsbDhwMode
@@ -1632,6 +1587,52 @@ namespace BrineNex.Mobile.Entities
         Invalid = 9,
         NIGHT = 10,
         Program = 11,
+    }
+
+    /// <summary>
+    /// The brand the app is built for; the first members follow eBrandDTO.
+    /// </summary>
+    public enum eBrand
+    {
+        NONE = 0,
+        MIVIREL,
+        SYVONO,
+        RENTAVIA,
+        VELVORO,
+        MELDAREX,
+        STAR,
+        Nice,
+        Talnodor,
+        OSA4,
+        // The other brand builds the code tells apart; Syvono, Rentavia and Velvoro are the same
+        // brands as SYVONO, RENTAVIA and VELVORO.
+        Syvono = SYVONO,
+        Rentavia = RENTAVIA,
+        Velvoro = VELVORO,
+        Raldetra = OSA4 + 1,
+        Galrira,
+        Cyleren,
+        Galevo,
+        Cooling1,
+        Cooling2,
+        Blow,
+        Dravilio,
+        Zentalio,
+        Alnolor,
+        Bsb,
+        EcodesignDhw,
+        EcodesignHp,
+        IductPortal,
+        KariEvrimex,
+        LorvefenCalor,
+        Melsavik,
+        Norrorio,
+        ObvalioAzureSyvono,
+        Pelvonix,
+        Seltafen,
+        SyvonoOringhiWaterFilters,
+        DIRECT,
+        FENSAVIA
     }
 
     /// <summary>
