@@ -80,7 +80,7 @@ namespace BrineNex.Mobile
     {
       // Model changes may arrive off the UI thread, for example from database events, and views
       // may only be touched on the UI thread.
-      UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () => m_bindingList.PropagateModelChangesToUI(sender, propertyName));
+      ActivityHelper.RunOnUiThreadIfRequired(this, () => m_bindingList.PropagateModelChangesToUI(sender, propertyName));
     }
 
     private readonly ActionHistoryViewModel m_model = new ActionHistoryViewModel();

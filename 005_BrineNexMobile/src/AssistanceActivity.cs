@@ -136,7 +136,7 @@ namespace BrineNex.Mobile
 			}
 		}
 
-		private void _Handle_EntityChanged (object sender, EventArgs<SQLite.Repos.IEntity> e)
+		private void _Handle_EntityChanged (object sender, EventArgs<IEntity> e)
 		{
 			// Updates from other gateways are ignored so switching plants cannot show another
 			// plant's contacts.

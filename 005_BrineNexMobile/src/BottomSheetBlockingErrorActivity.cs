@@ -11,7 +11,6 @@ using BrineNex.Mobile.Entities.Dtos;
 using UtilsLite;
 using BrineNex.Mobile.Entities.Repos;
 using SQLite.Repos;
-using BrineNex.Mobile.Infrastructure;
 
 namespace BrineNex.Mobile
 {

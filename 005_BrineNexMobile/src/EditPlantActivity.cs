@@ -173,7 +173,7 @@ namespace BrineNex.Mobile
                 {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
                 }
-                catch (Communications.InternetUnreachableException)
+                catch (InternetUnreachableException)
                 {
                     this.MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                 }

@@ -118,7 +118,7 @@ namespace BrineNex.Mobile {
             Database.Value.EntityChanged -= _Handle_Database_EntityAddedOrChanged;
         }
 
-        private void _Handle_Database_EntityAddedOrChanged( object sender, UtilsLite.EventArgs<SQLite.Repos.IEntity> e ) {
+        private void _Handle_Database_EntityAddedOrChanged( object sender, UtilsLite.EventArgs<IEntity> e ) {
 
             // Only preference changes can alter this phone's tracking state, so other entities are
             // ignored.

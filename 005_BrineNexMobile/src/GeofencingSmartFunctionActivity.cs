@@ -305,7 +305,7 @@ namespace BrineNex.Mobile
 			return false;
 		}
 
-		private void _Handle_Database_EntityAddedOrChanged(object sender, EventArgs<SQLite.Repos.IEntity> e)
+		private void _Handle_Database_EntityAddedOrChanged(object sender, EventArgs<IEntity> e)
 		{
 			// The tracked-device count depends on the stored Preference, so only changes to that
 			// entity cause a recount.

@@ -716,7 +716,7 @@ namespace BrineNex.Mobile
 				Decimals = 0,
 				Unit = " " + m_model.AntilegionellaFreq.Label
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnFreqAntilegionellaChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnFreqAntilegionellaChanged);
 		}
 
 		/// <summary>
@@ -750,7 +750,7 @@ namespace BrineNex.Mobile
 				Decimals = 1,
 				Unit = "°"
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnTempAntilegionellaChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnTempAntilegionellaChanged);
 		}
 		/// <summary>
 		/// Update when click in ZoneListActivity
@@ -777,7 +777,7 @@ namespace BrineNex.Mobile
 					Subtitle = this.GetString(Resource.String.InsertNameOfYourHome),
 					MaxStringSize = maxPlantNameLength
 				});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, _OnPlantNameChanged);
+			ActivityHelper.MyStartActivityForResult(this, intent, _OnPlantNameChanged);
 		}
 
 		/// <summary>
@@ -794,7 +794,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.DescriptionAntilegionella),
 				StartValue = m_model.AntilegionellaOnOff
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAntilegionellaChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAntilegionellaChanged);
 		}
 		/// <summary>
 		/// Set the correct navigation to AutoThermo
@@ -810,7 +810,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.DescriptionThermoregulation),
 				StartValue = m_model.IsAutomaticThermoregulation
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAutoThermoChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnAutoThermoChanged);
 		}
 		/// <summary>
 		/// Set the correct navigation to SilentMode
@@ -826,7 +826,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.DescriptionSilentMode),
 				StartValue = m_model.IsQuiet
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnSilentModeChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnSilentModeChanged);
 		}
 		/// <summary>
 		/// Set the correct navigation to HybridMode
@@ -846,7 +846,7 @@ namespace BrineNex.Mobile
 				SelectedItem = m_model.HybridMode,
 				AccessibilityPrefix = "hyb-mode-"
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnHybridModeChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnHybridModeChanged);
 		}
 		private void _Handle_VmcImmediateBoostMode_Click(object sender, EventArgs e)
 		{
@@ -857,7 +857,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.VmcImmediateBoostDescription),
 				StartValue = m_model.IsVmcImmediateBoostOn
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcImmBoostChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcImmBoostChanged);
 		}
 		private void _Handle_VmcBoostMode_Click(object sender, EventArgs e)
 		{
@@ -868,7 +868,7 @@ namespace BrineNex.Mobile
 				Description = this.GetString(Resource.String.VmcBoostModeDescription),
 				StartValue = m_model.IsVmcBoostModeOn
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcBoostChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcBoostChanged);
 		}
 		private void _Handle_VmcHumidity_Click(object sender, EventArgs e)
 		{
@@ -885,7 +885,7 @@ namespace BrineNex.Mobile
 				Decimals = 0,
 				Unit = " %"
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcHumidityChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcHumidityChanged);
 		}
 		private void _Handle_VmcCov_Click(object sender, EventArgs e)
 		{
@@ -902,7 +902,7 @@ namespace BrineNex.Mobile
 				Decimals = 0,
 				Unit = " ppm"
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcCovChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnVmcCovChanged);
 		}
 		private void _Handle_ResetStatistics_Click(object sender, EventArgs e)
 		{
@@ -1027,7 +1027,7 @@ namespace BrineNex.Mobile
 				Items = list,
 				SelectedItem = m_model.BufferMode
 			});
-			UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, myIntent, _OnBufferModeChanged);
+			ActivityHelper.MyStartActivityForResult(this, myIntent, _OnBufferModeChanged);
 		}
 		void _Handle_ErrorNotificationSettings_Click(object sender, EventArgs e)
 		{

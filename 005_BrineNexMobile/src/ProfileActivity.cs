@@ -107,7 +107,7 @@ namespace BrineNex.Mobile
                 this.Resources.GetString(Resource.String.plantMenuActivity_TypeClick_SelectMeasuringSystem),
                 lst, (int)plant.MeasurementSystem, true);
 
-            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, async (result, intentRes, argRes) =>
+            ActivityHelper.MyStartActivityForResult(this, intent, async (result, intentRes, argRes) =>
             {
                 if (result != Result.Ok)
                     return;
@@ -163,7 +163,7 @@ namespace BrineNex.Mobile
                 {
                     this.MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.global_OperationCanceled), null);
                 }
-                catch (Communications.InternetUnreachableException)
+                catch (InternetUnreachableException)
                 {
                     this.MessageBox.Value.ShowInfo(this, this.Resources.GetString(Resource.String.global_NetworkUnreachable), null);
                 }

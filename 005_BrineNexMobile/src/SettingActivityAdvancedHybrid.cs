@@ -152,7 +152,7 @@ namespace BrineNex.Mobile
         {
           MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.communication_timeout));
         }
-        catch(Communications.InternetUnreachableException)
+        catch(InternetUnreachableException)
         {
           MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.internet_not_reachable));
         }

@@ -126,7 +126,7 @@ namespace BrineNex.Mobile
                 {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                 }
-                catch (Communications.InternetUnreachableException)
+                catch (InternetUnreachableException)
                 {
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                 }
@@ -185,7 +185,7 @@ namespace BrineNex.Mobile
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                     }
-                    catch (Communications.InternetUnreachableException)
+                    catch (InternetUnreachableException)
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                     }
@@ -226,7 +226,7 @@ namespace BrineNex.Mobile
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.OperationCancel));
                         return;
                     }
-                    catch (Communications.InternetUnreachableException)
+                    catch (InternetUnreachableException)
                     {
                         MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.Missing_Internet));
                         return;
