@@ -156,6 +156,7 @@ namespace BrineNex.Mobile.Presentation.Heating
           }
           break;
         case eVirtOperativeMode.Temp:
+        case eVirtOperativeMode.Undefined:
           // Under BMS the dial shows text only, so the user cannot turn the knob.
           HomeKnobHandlerState.Value = features.BmsActive == true ?
             KnobHandlerState.Text :
@@ -201,11 +202,11 @@ namespace BrineNex.Mobile.Presentation.Heating
       // pilot, or the plant is in Time mode and the zone is not in fireplace mode.
       IsZoneProgram.Value = zoneData.Mode.Value == eZoneMode.TimeProg && pilotActive == false
                             || zoneData.Mode.Value == eZoneMode.TimeProg
-                            && plantData.PlantMode.Value == ePlantMode.Time
+                            && plantData.PlantMode.Value == ePlantMode.Automatic
                             && IsZoneFireplace.Value == false;
 
       IsZoneProgramSmart.Value = zoneData.PilotActive
-                                 && plantData.PlantMode.Value != ePlantMode.Time
+                                 && plantData.PlantMode.Value != ePlantMode.Automatic
                                  && IsZoneFireplace.Value == false;
 
       IsZoneManual.Value = zoneData.Mode.Value.IsManual()

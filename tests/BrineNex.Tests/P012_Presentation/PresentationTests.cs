@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BrineNex.Common.Communications.Models;
+using BrineNex.Mobile.Communications;
+using BrineNex.Mobile.Communications.Proxies;
+using BrineNex.Mobile.Core;
+using BrineNex.Mobile.Core.Configuration;
+using BrineNex.Mobile.Core.Infrastructure;
+using BrineNex.Mobile.Core.Operations;
+using BrineNex.Mobile.Core.Services;
+using BrineNex.Mobile.Core.Services.CachePolicies;
+using BrineNex.Mobile.Demo;
+using BrineNex.Mobile.Demo.Infrastructure;
+using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Entities.Cryptography;
+using BrineNex.Mobile.Entities.Repos;
+using BrineNex.Mobile.Presentation.Heating;
+using BrineNex.Mobile.Repositories.RepoCache;
+using BrineNex.Mobile.Repositories.SQLiteDb;
+using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
+using Newtonsoft.Json;
+using SQLite;
+using SQLite.Repos;
+using UtilsLite;
+using UtilsLite.Collections;
+using UtilsLite.Serialization;
+using Xunit;
+
+namespace BrineNex.Tests.P012_Presentation
+{
+    /// <summary>
+    /// The heating screens' view models in demo mode: the demo bootstrapper fills the app's
+    /// database (a temp file), the view models read it and send their changes through the
+    /// operation queue to the demo proxies.
+    /// </summary>
+    [Collection("SqlDatabase")]
+    public class PresentationTests : IDisposable
+    {
+        private const string k_gw = "GALEVO";
+        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
+        private static readonly AppState ms_appState = new AppState();
+        private static readonly AuthToken ms_token = new AuthToken("demo-token", "demo");
+
+        static PresentationTests()
+        {
+            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
+            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
+            var doubles = new Doubles();
+            foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider), typeof(IAppEnvironment) })
+                ms_services[type] = doubles;
+            TestServices.Use(ms_services);
+            // The value maps the app's EnumMapperLoader registers for the plant list.
+            _Same<eGwSystemType, eGwSystemTypeDTO>();
+            _Same<eGwSystemTypeDTO, eGwSystemType>();
+            _Same<eGwLinkTypeDTO, eGwLinkType>();
+            _Same<eMeasurementSystem, eMeasurementSystemDTO>();
+            _Same<eMeasurementSystemDTO, eMeasurementSystem>();
+            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
+            ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
+            ms_services[typeof(IDatabase)] = new SqlDatabase();
+            ms_services[typeof(AppState)] = ms_appState;
+            ms_services[typeof(ReadOnlyAppState)] = new ReadOnlyAppState(ms_appState);
+            ms_services[typeof(IDemoEnvironment)] = new DemoEnvironment();
+            ms_services[typeof(ICoreObjMapper)] = new CoreObjMapper();
+            ms_services[typeof(IDemoObjMapper)] = new DemoObjMapper();
+            ms_services[typeof(HeatRequestManagerDemo)] = new HeatRequestManagerDemo();
+            ms_services[typeof(IEnumerable<SequencesFillerBase>)] = new SequencesFillerBase[] { new BoilerSequencesFiller(), new HpSequencesFiller(), new HybridSequencesFiller() };
+            ms_services[typeof(IPlantProxy)] = new PlantProxyDemo(new PlantProxy());
+            ms_services[typeof(IPlantDataProxy)] = new PlantDataProxyDemo(new PlantDataProxy());
+            ms_services[typeof(IZoneProxy)] = new ZoneProxyDemo(new ZoneProxy());
+            ms_services[typeof(ITimeProgProxy)] = new TimeProgProxyDemo(new TimeProgProxy());
+            ms_services[typeof(IPredictor)] = new Predictor();
+            ms_services[typeof(IVirtualZonesHelper)] = new VirtualZonesHelper();
+            ms_services[typeof(IAsyncOperationQueue)] = new AsyncOperationQueue(new AsyncOperationRunner(), doubles);
+
+            ms_appState.DemoMode = ((IDemoEnvironment)ms_services[typeof(IDemoEnvironment)]).IsDemoUser("demo");
+            new DebugDemoBootstrapper().Run();
+            ms_appState.AuthToken = ms_token;
+            ms_appState.PlantEnvironment = new PlantEnvironment(Db.Plants.Get(k_gw), 3);
+        }
+
+        public PresentationTests() => TestServices.Use(ms_services);
+
+        public void Dispose() => TestServices.Use(ms_services, first: false);
+
+        private static void _Same<TSource, TDest>() where TSource : struct, IComparable where TDest : struct, IComparable
+            => EnumMapper.RegisterMappingFunc<TSource, TDest>((value, invalid) => (TDest)Enum.ToObject(typeof(TDest), value));
+
+        private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
+        private static IAsyncOperationQueue Queue => (IAsyncOperationQueue)ms_services[typeof(IAsyncOperationQueue)];
+
+        /// <summary>
+        /// Runs the operations a view model queued, as the queue's runner would.
+        /// </summary>
+        private static async Task<T> _RunQueued<T>() where T : AsyncOperationBase
+        {
+            for (var i = 0; i < 50 && !Queue.PendingOperations().OfType<T>().Any(); i++)
+                await Task.Delay(100);
+            var operation = Queue.RemoveWhere(x => true).OfType<T>().Single();
+            await new AsyncOperationRunner().RunAsync(operation);
+            return operation;
+        }
+
+        [Fact]
+        public async Task HomeShowsTheDemoPlantZoneTemperaturesAndMode()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 2, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var zoneData = Db.ZoneData.Get(k_gw, 2);
+            var home = new HomeViewModel(2);
+            home.Refresh();
+
+            Assert.Equal(2, home.ZoneNumber);
+            Assert.Equal(Db.Zones.Where(k_gw).Min(z => z.ZoneNumber), home.FirstZone.Value.ZoneNumber);
+            Assert.Equal((decimal)zoneData.RoomTemp, home.MeasuredTemp.Value);
+            Assert.Equal((decimal)zoneData.DesiredRoomTemp, home.DesiredTemp.Value);
+            Assert.Equal(Db.PlantData.Get(k_gw).PlantMode.Value == ePlantMode.Summer, home.IsSummer.Value);
+            var shown = new Dictionary<ePlantMode, HomeViewModel.eOperMode> { [ePlantMode.Summer] = HomeViewModel.eOperMode.Summer, [ePlantMode.Winter] = HomeViewModel.eOperMode.Winter, [ePlantMode.HeatingOnly] = HomeViewModel.eOperMode.Heating };
+            Assert.Equal(shown[Db.PlantData.Get(k_gw).PlantMode.Value], home.OperativeMode.Value);
+        }
+
+        [Fact]
+        public async Task OperativeModeAndZoneSetPointGoThroughTheQueueAndAreReadBack()
+        {
+            var modes = new OperativeModeViewModel();
+            modes.Refresh();
+            var to = modes.Mode.Value == OperativeModeViewModel.eOperMode.Winter ? OperativeModeViewModel.eOperMode.Heating : OperativeModeViewModel.eOperMode.Winter;
+            modes.SetMode.Execute(to, null);
+            Assert.True((await _RunQueued<SetPlantModeAsyncOperationBase>()).Result.Success);
+            modes.Refresh();
+            Assert.Equal(to, modes.Mode.Value);
+
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 3, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var home = new HomeViewModel(3);
+            home.Refresh();
+            Assert.Equal(to.ToString(), home.OperativeMode.Value.ToString());
+            Assert.True(home.KnobEnabled.Value);
+
+            var target = home.DesiredTemp.Value + 1;
+            home.SetTempByPercentage.Execute((double)home.TemperatureToPercentage(target));
+            Assert.True((await _RunQueued<SetChTemperatureAsyncOperation>()).Result.Success);
+
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 3, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            home.Refresh();
+            Assert.Equal(target, home.DesiredTemp.Value);
+        }
+
+        [Fact]
+        public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var program = TimeProgChangeTempViewModelFactory.Create(eProgId.ChZn1);
+            program.Refresh();
+            var comfort = program.Comfort.Value + program.Step.Value;
+            var reduced = program.Reduced.Value - program.Step.Value;
+            program.Comfort.Value = comfort;
+            program.Reduced.Value = reduced;
+            Assert.True(program.IsAnyTemperatureDirty.Value);
+
+            program.Save.Execute();
+            Assert.True((await _RunQueued<SetChTemperatureAsyncOperation>()).Result.Success);
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            program.Refresh();
+            Assert.Equal(comfort, program.Comfort.Value);
+            Assert.Equal(reduced, program.Reduced.Value);
+        }
+
+        [Fact]
+        public async Task WeeklyProgramDayEditedIsSavedThroughTheQueueAndReadBack()
+        {
+            Assert.True((await new TimeProgService().GetTimeProg(ms_token, k_gw, eProgId.ChZn1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None)).Success);
+            var week = WeeklyProgViewModelFactory.Create(eProgId.ChZn1);
+            week.Refresh();
+            var other = new WeeklyProgViewModel.Timebar(week.Monday.Value.Select(q => new WeeklyProgViewModel.Quota(q.TimeOfDay, q.Percentage, q.IsComfort, q.Temperature + 1)));
+            week.Monday.Value = other;
+            Assert.True(week.IsDirty.Value);
+
+            week.Save.Execute();
+            Assert.True((await _RunQueued<SetTimeProgAsyncOperation>()).Result.Success);
+            Assert.True((await new TimeProgService().GetTimeProg(ms_token, k_gw, eProgId.ChZn1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None)).Success);
+            var reloaded = WeeklyProgViewModelFactory.Create(eProgId.ChZn1);
+            reloaded.Refresh();
+            Assert.Equal(other, reloaded.Monday.Value);
+        }
+
+        [Fact]
+        public async Task KnobOnAProgramZoneProposesADerogationAndSendsNothing()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var home = new HomeViewModel(1);
+            home.SetOperativeMode.Execute(HomeViewModel.eOperMode.Winter);
+            Assert.True((await _RunQueued<SetWinterAsyncOperation>()).Result.Success);
+            home.Refresh();
+            home.SetZoneProgram.Execute();
+            Assert.True((await _RunQueued<SetZoneProgramAsyncOperation>()).Result.Success);
+            home.Refresh();
+            Assert.True(home.IsZoneProgram.Value);
+
+            var target = home.DesiredTemp.Value + 1;
+            home.SetTempByPercentage.Execute((double)home.TemperatureToPercentage(target));
+            await Task.Delay(1000);
+            Assert.Equal(target, home.ProposedZoneDeroga.Value.Temperature);
+            Assert.Empty(Queue.PendingOperations());
+        }
+
+        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider, IAppEnvironment
+        {
+            public DateTime UtcNow => DateTime.UtcNow;
+            public DateTime Now => DateTime.Now;
+            public ISQLiteConnection Create() => new SQLiteConn(Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid() + ".db"));
+            public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
+            public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);
+            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
+            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
+            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
+            public Option<string> PlantName(string gatewayId) => Option.None<string>();
+            public List<string> ZoneNames() => new List<string> { "Living", "Night" };
+            public string TextForDhwModeOption(int value) => value.ToString();
+            public string TextForHybridTankChargeMode(int value) => value.ToString();
+            public string TextForHybridModeOption(int value) => value.ToString();
+            public CultureInfo SystemCulture => CultureInfo.InvariantCulture;
+            public string SystemCultureName => "en";
+            public eMobileOperatingSystemDTO OperatingSystem => eMobileOperatingSystemDTO.Android;
+            public bool IsDarkMode => false;
+        }
+    }
+}
