@@ -154,6 +154,11 @@ namespace BrineNex.Mobile
                     return 2131501056;
                 }
             }
+            public static int ChTemperatureListItem {
+                get {
+                    return 2131501058;
+                }
+            }
             public static int DhwTempTuningActivity {
                 get {
                     return 2131493526;
@@ -7413,6 +7418,16 @@ namespace BrineNex.Mobile
             public static int TemperatureListFragment_lvTemperatureList {
                 get {
                     return 2131304449;
+                }
+            }
+            public static int txt_item_value {
+                get {
+                    return 2131304451;
+                }
+            }
+            public static int img_favorite_star {
+                get {
+                    return 2131304452;
                 }
             }
             public static int DayProg_TableLayout {

@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.Infrastructure
             // The tighter of the two ranges wins; if min exceeds max the list is empty.
             double minLimit = Math.Max(appSettings.ChTempRange.LowerBound, temperature.Min);
             double maxLimit = Math.Min(appSettings.ChTempRange.UpperBound, temperature.Max);
-            m_styleSheet = (context as Mobile.IActivity).StyleSheet;
+            m_styleSheet = (context as IActivity).StyleSheet;
 
             // Stepping by 0.5 stays exact in double when minLimit is a multiple of 0.5, so IndexOf
             // and the equality test below match.
