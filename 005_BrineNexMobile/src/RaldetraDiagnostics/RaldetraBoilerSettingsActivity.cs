@@ -8,8 +8,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Core.Heating.Abstractions;
-using BrineNex.Mobile.Droid.Resources;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
@@ -74,7 +72,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.__RaldetraBoilerSettings);
-            this._SetToolbarAsActionBar(hasBack: true);
+            this._SetToolbarAsActionBar(true);
             var plantFeatures = Database._.PlantFeatures.Get(AppState._.CurrentGatewayId);
             // Hybrid and heat-pump plants get the appliance-specific title; every other plant gets
             // the generic settings title.

@@ -1,7 +1,8 @@
 namespace BrineNex.Mobile.Tutorials
 {
     /// <summary>
-    /// Marks the screens that show a tutorial over the screen that started them.
+    /// A tutorial overlay screen, started over its subject with the points of interest in the
+    /// "Pois" extra.
     /// </summary>
     public interface ITutorialActivity
     {
