@@ -44,12 +44,12 @@ namespace BrineNex.Mobile
 
             SetContentView(Resource.Layout.OperativeModeActivity);
 
-            m_textMap.Add(OperativeModeViewModel.eOperMode.eAutomatic, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Auto_Title), Resources.GetString(Resource.String.OperativeMode_Auto)));
-            m_textMap.Add(OperativeModeViewModel.eOperMode.eManual, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Manual_Title), Resources.GetString(Resource.String.OperativeMode_Manual)));
-            m_textMap.Add(OperativeModeViewModel.eOperMode.eComfort, new Tuple<string, string>(Resources.GetString(Resource.String.Profile_Comfort_Title), Resources.GetString(Resource.String.Profile_Comfort)));
-            m_textMap.Add(OperativeModeViewModel.eOperMode.eReduced, new Tuple<string, string>(Resources.GetString(Resource.String.Profile_Reduced_Title), Resources.GetString(Resource.String.Profile_Reduced)));
-            m_textMap.Add(OperativeModeViewModel.eOperMode.eNight, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Night_Title), Resources.GetString(Resource.String.OperativeMode_Night)));
-            m_textMap.Add(OperativeModeViewModel.eOperMode.eHoliday, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Holiday_Title), Resources.GetString(Resource.String.OperativeMode_Holiday)));
+            m_textMap.Add(OperativeModeViewModel.eOperMode.Winter, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Auto_Title), Resources.GetString(Resource.String.OperativeMode_Auto)));
+            m_textMap.Add(OperativeModeViewModel.eOperMode.Summer, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Manual_Title), Resources.GetString(Resource.String.OperativeMode_Manual)));
+            m_textMap.Add(OperativeModeViewModel.eOperMode.Cooling, new Tuple<string, string>(Resources.GetString(Resource.String.Profile_Comfort_Title), Resources.GetString(Resource.String.Profile_Comfort)));
+            m_textMap.Add(OperativeModeViewModel.eOperMode.Heating, new Tuple<string, string>(Resources.GetString(Resource.String.Profile_Reduced_Title), Resources.GetString(Resource.String.Profile_Reduced)));
+            m_textMap.Add(OperativeModeViewModel.eOperMode.Off, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Night_Title), Resources.GetString(Resource.String.OperativeMode_Night)));
+            m_textMap.Add(OperativeModeViewModel.eOperMode.Holiday, new Tuple<string, string>(Resources.GetString(Resource.String.OperativeMode_Holiday_Title), Resources.GetString(Resource.String.OperativeMode_Holiday)));
 
             _SetToolbarWithDrawer();
             _SetAndShowToolbarTitle(Resources.GetString(Resource.String.OperativeMode_Title));
@@ -73,7 +73,7 @@ namespace BrineNex.Mobile
                 {
                     var text = m_textMap[x].Item2;
 
-                    if( x == OperativeModeViewModel.eOperMode.eHoliday)
+                    if( x == OperativeModeViewModel.eOperMode.Holiday)
                     {
                         if( m_model.IsHoliday.Value)
                         {
@@ -97,7 +97,7 @@ namespace BrineNex.Mobile
 
         private void _SetHoliday(string expiresOn)
         {
-            var text = m_textMap[OperativeModeViewModel.eOperMode.eHoliday].Item2;
+            var text = m_textMap[OperativeModeViewModel.eOperMode.Holiday].Item2;
 
             text = text.FormatMe(expiresOn);
 
@@ -108,7 +108,7 @@ namespace BrineNex.Mobile
                 text = Resources.GetString(Resource.String.Date_Ends_On_Formatted).FormatMe(m_model.HolidayUntilAsText.Value);
             }
 
-            var fragment = SupportFragmentManager.FindFragmentByTag(OperativeModeViewModel.eOperMode.eHoliday.ToString()) as OperativeModeItemFragment;
+            var fragment = SupportFragmentManager.FindFragmentByTag(OperativeModeViewModel.eOperMode.Holiday.ToString()) as OperativeModeItemFragment;
 
             if( fragment != null)
             {
@@ -134,7 +134,7 @@ namespace BrineNex.Mobile
 
         private void _ShowOrHideHoliday(bool show)
         {
-            var tag = OperativeModeViewModel.eOperMode.eHoliday.ToString();
+            var tag = OperativeModeViewModel.eOperMode.Holiday.ToString();
             var fragment = SupportFragmentManager.FindFragmentByTag(tag) as OperativeModeItemFragment;
 
             fragment?.ShowOrHide(show);
@@ -173,7 +173,7 @@ namespace BrineNex.Mobile
 
             // Holiday is not sent directly; its end date is edited on a separate screen, so the
             // check state is updated before leaving.
-            if (opMode == OperativeModeViewModel.eOperMode.eHoliday)
+            if (opMode == OperativeModeViewModel.eOperMode.Holiday)
             {
                 HolidayActivity.StartMe(this);
 
@@ -220,27 +220,27 @@ namespace BrineNex.Mobile
 
             switch (mode)
             {
-                case OperativeModeViewModel.eOperMode.eComfort:
+                case OperativeModeViewModel.eOperMode.Cooling:
                     title = Resources.GetString(Resource.String.Profile_Send_Comfort_Title);
                     text = Resources.GetString(Resource.String.Profile_Send_Comfort);
                     break;
 
-                case OperativeModeViewModel.eOperMode.eReduced:
+                case OperativeModeViewModel.eOperMode.Heating:
                     title = Resources.GetString(Resource.String.Profile_Send_Reduced_Title);
                     text = Resources.GetString(Resource.String.Profile_Send_Reduced);
                     break;
 
-                case OperativeModeViewModel.eOperMode.eAutomatic:
+                case OperativeModeViewModel.eOperMode.Winter:
                     title = Resources.GetString(Resource.String.OperativeMode_Automatic_LoadMessage);
                     text = Resources.GetString(Resource.String.OperativeMode_Automatic_Load);
                     break;
 
-                case OperativeModeViewModel.eOperMode.eNight:
+                case OperativeModeViewModel.eOperMode.Off:
                     title = Resources.GetString(Resource.String.OperativeMode_Night_LoadMessage);
                     text = Resources.GetString(Resource.String.OperativeMode_Night_Load);
                     break;
 
-                case OperativeModeViewModel.eOperMode.eManual:
+                case OperativeModeViewModel.eOperMode.Summer:
                     title = Resources.GetString(Resource.String.OperativeMode_Manual_LoadMessage);
                     text = Resources.GetString(Resource.String.OperativeMode_Manual_Load);
                     break;

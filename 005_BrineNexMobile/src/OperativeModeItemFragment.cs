@@ -176,7 +176,7 @@ namespace BrineNex.Mobile
             {
                 case OperativeModeViewModel.eOperMode.Cooling:
                     return "btn-cooling";
-                case OperativeModeViewModel.eOperMode.OnlyHeating:
+                case OperativeModeViewModel.eOperMode.Heating:
                     return "btn-only-heating";
                 case OperativeModeViewModel.eOperMode.Winter:
                     return "btn-winter";
@@ -184,7 +184,7 @@ namespace BrineNex.Mobile
                     return "btn-summer";
                 case OperativeModeViewModel.eOperMode.Off:
                     return "btn-off";
-                case OperativeModeViewModel.eOperMode.Vacancy:
+                case OperativeModeViewModel.eOperMode.Holiday:
                     return "btn-vacancy";
                 default:
                     return string.Empty;

@@ -21,15 +21,7 @@ namespace BrineNex.Mobile.Presentation.Heating
          Cooling,
          Heating,
          Off,
-         Holiday,
-         OnlyHeating = 6,
-         Vacancy = 7,
-         eAutomatic = 8,
-         eComfort = 9,
-         eHoliday = 10,
-         eManual = 11,
-         eNight = 12,
-         eReduced = 13,
+         Holiday
       }
 
       /// <summary>
