@@ -659,27 +659,27 @@ namespace BrineNex.Mobile
                             break;
                         } // case BsbHomeViewModel.eNotificationType.None
 
-                    case BsbHomeViewModel.eNotificationType.ProgramTurnOn:
+                    case BsbHomeViewModel.eNotificationType.TurnOnAuto:
                         {
                             ViewHelper.Visible(LytTurnOnProgramNotifications, true);
                             // Each case shows its banner and then jumps to None, so the
                             // container's visibility is recalculated in one place.
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.ProgramTurnOn
+                        } // case BsbHomeViewModel.eNotificationType.TurnOnAuto
 
-                    case BsbHomeViewModel.eNotificationType.ProgramTurnOff:
+                    case BsbHomeViewModel.eNotificationType.Auto:
                         {
                             ViewHelper.Visible(LytProgramNotifications, true);
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.ProgramTurnOff
+                        } // case BsbHomeViewModel.eNotificationType.Auto
 
-                    case BsbHomeViewModel.eNotificationType.HolidayTurnOn:
+                    case BsbHomeViewModel.eNotificationType.Holiday:
                         {
                             LytHolidayNotifications.Visibility = ViewStates.Visible;
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.HolidayTurnOn
+                        } // case BsbHomeViewModel.eNotificationType.Holiday
 
-                    case BsbHomeViewModel.eNotificationType.ErrorShow:
+                    case BsbHomeViewModel.eNotificationType.Error:
                         {
                             var aErrorHolder = m_model.NotBlockingError.Value;
                             // Without an error holder there is nothing to describe, so no banner
@@ -692,13 +692,13 @@ namespace BrineNex.Mobile
                             TxtErrorDescription.Text = decoratedErr;
                             LytErrorNotifications.Visibility = ViewStates.Visible;
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.ErrorShow
+                        } // case BsbHomeViewModel.eNotificationType.Error
 
-                    case BsbHomeViewModel.eNotificationType.TurnOnZone:
+                    case BsbHomeViewModel.eNotificationType.ZoneOff:
                         {
                             LytTurnOnNotifications.Visibility = ViewStates.Visible;
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.TurnOnZone
+                        } // case BsbHomeViewModel.eNotificationType.ZoneOff
 
                     default:
                         throw new ArgumentOutOfRangeException(nameof(notificationType), notificationType, null);

@@ -645,7 +645,7 @@ namespace BrineNex.Mobile
 				MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogManuallyModeConfirm), 
 					() =>
 					{
-						_ExecuteCommand(eHomeCmdId.ChangeZoneModeToTimeprog);
+						_ExecuteCommand(eHomeCmdId.SetZoneManual);
 						_ResumeRefreshUI();
 					},
 					_ResumeRefreshUI);
@@ -667,7 +667,7 @@ namespace BrineNex.Mobile
 				MessageBox.Value.ShowConfirm(Activity, Resources.GetString(Resource.String.dialogAutoModeConfirm), 
 					() =>
 					{
-						_ExecuteCommand(eHomeCmdId.ChangeZoneModeToTurning);
+						_ExecuteCommand(eHomeCmdId.SetZoneAutomatic);
 						_ResumeRefreshUI();
 					},
 					_ResumeRefreshUI);

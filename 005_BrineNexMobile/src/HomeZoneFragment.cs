@@ -412,7 +412,7 @@ namespace BrineNex.Mobile
         /// </summary>
         void _OperativeModeChange(HomeViewModel.eOperMode opMode)
         {
-            if (opMode == HomeViewModel.eOperMode.OpModeCooling)
+            if (opMode == HomeViewModel.eOperMode.Cooling)
             {
                 HomeKnob.SetKnobGradient(DroidResourcesHelper.GetColor(Resource.Color.cooling_color_gradient_1, Activity.Theme),
                     DroidResourcesHelper.GetColor(Resource.Color.cooling_color_gradient_2, Activity.Theme));

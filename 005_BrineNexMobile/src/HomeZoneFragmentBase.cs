@@ -765,7 +765,7 @@ namespace BrineNex.Mobile
                         }
                     }
                     break; 
-                case HomeViewModel.eNotificationType.PinAntiFrostTime:
+                case HomeViewModel.eNotificationType.PreHeating:
                     LytPreHeatingNotification.Visible(true);
                     m_BottomSheetLytActive = LytPreHeatingNotification;
                     {
@@ -782,17 +782,17 @@ namespace BrineNex.Mobile
                         }
                     }
                     break;
-                case HomeViewModel.eNotificationType.NoTempRoomSensor:
+                case HomeViewModel.eNotificationType.VirtZoneNoTemp:
                     TxtVirtZoneNoTempNotificationBody.Text = string.Empty;
                     LytVirtZoneNoTempNotification.Visible(true);
                     m_BottomSheetLytActive = LytVirtZoneNoTempNotification;
                     ChangeViewGroupHeight(LytVirtZoneNoTempNotification, plantPreference.VirtZoneNoTempHalfExpanded? NotificationStatus.HalfExpanded : NotificationStatus.Collapsed);
                     break;
-                case HomeViewModel.eNotificationType.PlantOff:
+                case HomeViewModel.eNotificationType.ZoneOff:
                     LytZoneOffNotifications.Visibility = ViewStates.Visible;
                     break;
 
-                case HomeViewModel.eNotificationType.ProgramError:
+                case HomeViewModel.eNotificationType.TurnOnProgram:
                     LytTurnOnProgramNotifications.Visible(true);
                     if (m_viewModel.ZigbeeActive)
                     {
@@ -810,19 +810,19 @@ namespace BrineNex.Mobile
                     }
                     break;
 
-                case HomeViewModel.eNotificationType.TemperatureWarning:
-                case HomeViewModel.eNotificationType.TemperatureError:
+                case HomeViewModel.eNotificationType.Program:
+                case HomeViewModel.eNotificationType.ProgramSmart:
                     LytProgramNotifications.Visible(true);
                     BtnEditProgram.VisibleOrGone(!m_viewModel.ZigbeeActive);
                     break;
 
-                case HomeViewModel.eNotificationType.PermanentDeroga:
+                case HomeViewModel.eNotificationType.Deroga:
                     LytDerogaNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.HolidayMode:
+                case HomeViewModel.eNotificationType.Holiday:
                     LytHolidayNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.Blocking:
+                case HomeViewModel.eNotificationType.Error:
                     var error = m_viewModel.NotBlockingError.Value;
                     // Nothing is shown for this type when there is no error to describe.
                     if (error == null) break;
@@ -830,33 +830,33 @@ namespace BrineNex.Mobile
                     TxtErrorDescription.Text = message;
                     LytErrorNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.Auto:
+                case HomeViewModel.eNotificationType.Off:
                     TxtTurnOnPlantTitle.Text = Resources.GetString(Resource.String.zone_plant_turn_off_description);
                     TxtTurnOnPlant.Text = Resources.GetString(Resource.String.zone_plant_turn_on_description);
                     LytTurnOnNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.Manual:
+                case HomeViewModel.eNotificationType.Summer:
                     TxtTurnOnPlantTitle.Text = Resources.GetString(Resource.String.zone_plant_turn_off_description_manual);
                     TxtTurnOnPlant.Text = Resources.GetString(Resource.String.zone_plant_turn_on_description);
                     LytTurnOnNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.FirstMonthConsumption:
+                case HomeViewModel.eNotificationType.FirstOfMonthReport:
                     TxtLookMonthConsumptionDescription.Text = Resources.GetString(Resource.String.home_look_monthly_report_message).FormatMe(m_viewModel.MonthReport.Value);
                     LytFirstMonthConsumptionNotification.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.NoInstallerRoomSensor:
+                case HomeViewModel.eNotificationType.NoRoomSensor:
                     LytNoRoomSensorNotification.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.AccessControlActive:
+                case HomeViewModel.eNotificationType.RemoteControlActive:
                     LytRemoteControlActive.Visible(true);
                     break;
-                case HomeViewModel.eNotificationType.RemoteControlAsked:
+                case HomeViewModel.eNotificationType.RemoteControlPending:
                     LytRemoteControlPending.Visible(true);
                     break;
-                case HomeViewModel.eNotificationType.ActiveFireplace:
+                case HomeViewModel.eNotificationType.FireplaceActive:
                     LytFireplaceNotifications.Visible(true);
                     break;
-                case HomeViewModel.eNotificationType.ReducedApplianceControlCapability:
+                case HomeViewModel.eNotificationType.ReducedControlCapability:
                     LytReducedControlCapability.Visible(true);
                     break;
                 case HomeViewModel.eNotificationType.None:

@@ -33,11 +33,6 @@ namespace BrineNex.Mobile.Presentation.Heating
             Holiday = 3,
             Error = 4,
             ZoneOff = 5,
-            ErrorShow = 6,
-            HolidayTurnOn = 7,
-            ProgramTurnOff = 8,
-            ProgramTurnOn = 9,
-            TurnOnZone = 10,
         }
         
         public ObservableProperty<bool> IsLoading { get; protected set; }

@@ -33,23 +33,6 @@ namespace BrineNex.Mobile.Presentation.Heating
             PreHeating,
             PressurePrediction,
             VirtZoneNoTemp,
-            AccessControlActive = 19,
-            ActiveFireplace = 20,
-            Auto = 21,
-            Blocking = 22,
-            FirstMonthConsumption = 23,
-            HolidayMode = 24,
-            Manual = 25,
-            NoInstallerRoomSensor = 26,
-            NoTempRoomSensor = 27,
-            PermanentDeroga = 28,
-            PinAntiFrostTime = 29,
-            PlantOff = 30,
-            ProgramError = 31,
-            ReducedApplianceControlCapability = 32,
-            RemoteControlAsked = 33,
-            TemperatureError = 34,
-            TemperatureWarning = 35,
         }
 
         /// <summary>
@@ -85,8 +68,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 			Cooling,
 			Heating,
 			Off,
-            Holiday,
-            OpModeCooling = 6,
+            Holiday
         }
     }
 

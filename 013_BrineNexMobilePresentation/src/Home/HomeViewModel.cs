@@ -40,8 +40,6 @@ namespace BrineNex.Mobile.Presentation.Home
         ChangePlantModeToSummer = 21,
         ChangePlantModeToWinter = 22,
         DisableHoliday = 23,
-        ChangeZoneModeToTimeprog = 24,
-        ChangeZoneModeToTurning = 25,
     }
 
     /// <summary>
