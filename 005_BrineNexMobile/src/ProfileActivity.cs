@@ -14,9 +14,9 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Infrastructure;
 using UtilsLite;
 using UtilsLite.Droid;
+using ActivityHelper = UtilsLite.Droid.ActivityHelper;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Patterns.Mvvm.Collections;
 
 namespace BrineNex.Mobile
 {
