@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
+using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
@@ -36,7 +37,8 @@ namespace BrineNex.Tests.P010_Demo
     /// fillers write the demo plants into the app's database (a temp file), and the core services
     /// read them through the demo proxies.
     /// </summary>
-    public class DemoTests
+    [Collection("SqlDatabase")]
+    public class DemoTests : IDisposable
     {
         private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
         private static readonly AppState ms_appState = new AppState();
@@ -49,8 +51,13 @@ namespace BrineNex.Tests.P010_Demo
             var doubles = new Doubles();
             foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider) })
                 ms_services[type] = doubles;
-            TestServices.Add(ms_services);
-            ObjMapperConfig.CreateMappings();
+            TestServices.Use(ms_services);
+            // The value maps the app's EnumMapperLoader registers for the plant list.
+            _Same<eGwSystemType, eGwSystemTypeDTO>();
+            _Same<eGwSystemTypeDTO, eGwSystemType>();
+            _Same<eGwLinkTypeDTO, eGwLinkType>();
+            _Same<eMeasurementSystem, eMeasurementSystemDTO>();
+            _Same<eMeasurementSystemDTO, eMeasurementSystem>();
             ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
             ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
             ms_services[typeof(IDatabase)] = new SqlDatabase();
@@ -71,6 +78,13 @@ namespace BrineNex.Tests.P010_Demo
             new DebugDemoBootstrapper().Run();
         }
 
+        public DemoTests() => TestServices.Use(ms_services);
+
+        public void Dispose() => TestServices.Use(ms_services, first: false);
+
+        private static void _Same<TSource, TDest>() where TSource : struct, IComparable where TDest : struct, IComparable
+            => EnumMapper.RegisterMappingFunc<TSource, TDest>((value, invalid) => (TDest)Enum.ToObject(typeof(TDest), value));
+
         private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
 
         [Fact]
@@ -87,7 +101,7 @@ namespace BrineNex.Tests.P010_Demo
             var zone = Db.ZoneData.Get("HYBRID", 2);
             Assert.Equal(20, zone.ComfortTemp.Value);
             Assert.Equal(eZoneMode.Manual, zone.Mode.Value);
-            Assert.NotEmpty(Db.TimeProgs.All().Where(t => t.GatewayId == "HYBRID"));
+            Assert.Contains(Db.TimeProgs.All(), t => t.GatewayId == "HYBRID");
             Assert.NotNull(Db.PlantData.Get("HYBRID"));
         }
 
