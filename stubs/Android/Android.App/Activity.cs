@@ -33,6 +33,7 @@ namespace Android.App
         public virtual Window Window { get; } = new Window();
         public virtual IWindowManager WindowManager { get; } = new WindowManagerImpl();
         public virtual LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public virtual MenuInflater MenuInflater { get; } = new MenuInflater();
         public virtual View CurrentFocus => null;
         public virtual string Title { get; set; }
         public virtual ComponentName CallingActivity => Caller == null ? null : new ComponentName(this, Caller.GetType());
