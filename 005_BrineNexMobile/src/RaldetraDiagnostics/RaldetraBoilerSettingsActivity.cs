@@ -13,6 +13,7 @@ using BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
+using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 
 namespace BrineNex.Mobile.RaldetraDiagnostics
@@ -326,7 +327,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
             intent.PutExtra("InputValue", inputValue);
             this._StartActivityForResult(
                 intent: intent,
-                onActivityResultCallback: (result, data, activity) =>
+                action: (result, data, activity) =>
                 {
                     if (result == Android.App.Result.Ok)
                     {

@@ -36,14 +36,14 @@ namespace BrineNex.Mobile.Reports {
         readonly Dictionary<eChartKind, string> m_chartTitleMap = new Dictionary<eChartKind, string>(4);
         static readonly Dictionary<eSequenceKind, OxyColor> ms_seriesColorMap = new Dictionary<eSequenceKind, OxyColor>();
         static ChartsPageFragment2() {
-            ms_seriesColorMap.Add(eSequenceKind.Energy_Heating, OxyColor.FromRgb(0xA0, 0x28, 0x2D));
-            ms_seriesColorMap.Add(eSequenceKind.Energy_Water, OxyColor.FromRgb(0x40, 0x82, 0x99));
-            ms_seriesColorMap.Add(eSequenceKind.Energy_Cooling, OxyColor.FromRgb(0xff, 0xff, 0xff));
-            ms_seriesColorMap.Add(eSequenceKind.Water_Out, OxyColor.FromRgb(0xff, 0xff, 0xff));
-            ms_seriesColorMap.Add(eSequenceKind.Scaldabile_Heating, OxyColor.FromRgb(0xA0, 0x28, 0x2D));
-            ms_seriesColorMap.Add(eSequenceKind.Ciclo_Termico_Heating, OxyColor.FromRgb(0xA0, 0x28, 0x2D));
-            ms_seriesColorMap.Add(eSequenceKind.Scaldabile_Water, OxyColor.FromRgb(0x40, 0x82, 0x99));
-            ms_seriesColorMap.Add(eSequenceKind.Ciclo_Termico_Water, OxyColor.FromRgb(0x40, 0x82, 0x99));
+            ms_seriesColorMap.Add(eSequenceKind.Ch, OxyColor.FromRgb(0xA0, 0x28, 0x2D));
+            ms_seriesColorMap.Add(eSequenceKind.Dhw, OxyColor.FromRgb(0x40, 0x82, 0x99));
+            ms_seriesColorMap.Add(eSequenceKind.Cool, OxyColor.FromRgb(0xff, 0xff, 0xff));
+            ms_seriesColorMap.Add(eSequenceKind.Solar, OxyColor.FromRgb(0xff, 0xff, 0xff));
+            ms_seriesColorMap.Add(eSequenceKind.ChHeatingPumpElec, OxyColor.FromRgb(0xA0, 0x28, 0x2D));
+            ms_seriesColorMap.Add(eSequenceKind.ChBoilerGas, OxyColor.FromRgb(0xA0, 0x28, 0x2D));
+            ms_seriesColorMap.Add(eSequenceKind.DhwHeatingPumpElec, OxyColor.FromRgb(0x40, 0x82, 0x99));
+            ms_seriesColorMap.Add(eSequenceKind.DhwBoilerGas, OxyColor.FromRgb(0x40, 0x82, 0x99));
         }
         [Inject]
         public IChartViewModel ChartViewModel { get; set; }
@@ -68,10 +68,10 @@ namespace BrineNex.Mobile.Reports {
             m_bulletMap.Clear();
             m_chartMap.Clear();
             m_chartTitleMap.Clear();
-            m_chartTitleMap.Add(eChartKind.Energy_Sales_And_Trends, Resources.GetText(Resource.String.charts_mode_repartition));
-            m_chartTitleMap.Add(eChartKind.Energy_In_Out, Resources.GetText(Resource.String.charts_mode_vsDifference));
-            m_chartTitleMap.Add(eChartKind.Timer, Resources.GetText(Resource.String.charts_mode_scaldabile));
-            m_chartTitleMap.Add(eChartKind.Thermic_Cycle, Resources.GetText(Resource.String.charts_mode_thermal_cycles));
+            m_chartTitleMap.Add(eChartKind.Metering, Resources.GetText(Resource.String.charts_mode_repartition));
+            m_chartTitleMap.Add(eChartKind.Solar, Resources.GetText(Resource.String.charts_mode_vsDifference));
+            m_chartTitleMap.Add(eChartKind.HybridElectric, Resources.GetText(Resource.String.charts_mode_scaldabile));
+            m_chartTitleMap.Add(eChartKind.HybridGas, Resources.GetText(Resource.String.charts_mode_thermal_cycles));
 
             RootView = inflater.Inflate(Resource.Layout.ChartsFragmentLayout2, container, false);
 
@@ -109,15 +109,15 @@ namespace BrineNex.Mobile.Reports {
 
             // Both maps must hold every eSequencePeriod value, because _SetChartVisible indexes
             // them by each enum value.
-            m_chartMap.Add(eSequencePeriod.Yearly, FindViewById<LinearLayout>(Resource.Id.chart_plotview_year_scrollview));
-            m_chartMap.Add(eSequencePeriod.Monthly, FindViewById<LinearLayout>(Resource.Id.chart_plotview_month_scrollview));
-            m_chartMap.Add(eSequencePeriod.Weekly, FindViewById<LinearLayout>(Resource.Id.chart_plotview_week_scrollview));
-            m_chartMap.Add(eSequencePeriod.Daily, FindViewById<LinearLayout>(Resource.Id.chart_plotview_24_scrollview));
+            m_chartMap.Add(eSequencePeriod.Last12Months, FindViewById<LinearLayout>(Resource.Id.chart_plotview_year_scrollview));
+            m_chartMap.Add(eSequencePeriod.Last30Days, FindViewById<LinearLayout>(Resource.Id.chart_plotview_month_scrollview));
+            m_chartMap.Add(eSequencePeriod.Last7Days, FindViewById<LinearLayout>(Resource.Id.chart_plotview_week_scrollview));
+            m_chartMap.Add(eSequencePeriod.Last24Hours, FindViewById<LinearLayout>(Resource.Id.chart_plotview_24_scrollview));
 
-            m_bulletMap.Add(eSequencePeriod.Yearly, FindViewById<ImageView>(Resource.Id.chart_progress_bullet0));
-            m_bulletMap.Add(eSequencePeriod.Monthly, FindViewById<ImageView>(Resource.Id.chart_progress_bullet1));
-            m_bulletMap.Add(eSequencePeriod.Weekly, FindViewById<ImageView>(Resource.Id.chart_progress_bullet2));
-            m_bulletMap.Add(eSequencePeriod.Daily, FindViewById<ImageView>(Resource.Id.chart_progress_bullet3));
+            m_bulletMap.Add(eSequencePeriod.Last12Months, FindViewById<ImageView>(Resource.Id.chart_progress_bullet0));
+            m_bulletMap.Add(eSequencePeriod.Last30Days, FindViewById<ImageView>(Resource.Id.chart_progress_bullet1));
+            m_bulletMap.Add(eSequencePeriod.Last7Days, FindViewById<ImageView>(Resource.Id.chart_progress_bullet2));
+            m_bulletMap.Add(eSequencePeriod.Last24Hours, FindViewById<ImageView>(Resource.Id.chart_progress_bullet3));
 
             FindViewById<ImageView>(Resource.Id.charts_info_imageView).Click += _Handle_ButtonInfo_Click;
             m_plotViewYearMaxValueLabel = FindViewById<TextView>(Resource.Id.plotviewYear_maxValue_label);
@@ -152,13 +152,13 @@ namespace BrineNex.Mobile.Reports {
         /// </summary>
         string _GetLabelForCurrentTab() {
             switch (ChartViewModel.ActiveChart) {
-                case eChartKind.Energy_Sales_And_Trends:
+                case eChartKind.Metering:
                     return Resources.GetText(Resource.String.charts_mode_repartition);
-                case eChartKind.Energy_In_Out:
+                case eChartKind.Solar:
                     return Resources.GetText(Resource.String.charts_mode_vsDifference);
-                case eChartKind.Timer:
+                case eChartKind.HybridElectric:
                     return Resources.GetText(Resource.String.charts_mode_scaldabile);
-                case eChartKind.Thermic_Cycle:
+                case eChartKind.HybridGas:
                     return Resources.GetText(Resource.String.charts_mode_thermal_cycles);
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -181,7 +181,7 @@ namespace BrineNex.Mobile.Reports {
                             Database.Preferences.AddOrUpdate(preference);
                         };
                     var message = Resources.GetString(Resource.String.message_bullet_info);
-                    MessageBox.Value.ShowConfirm(Activity, message, performAfterConfirmOK,
+                    MessageBox.Value.ShowConfirm(Activity, message, performAfterConfirmOK, null,
                         Resources.GetString(Resource.String.goto_setup_caption_confirm),
                         Resources.GetString(Resource.String.message_leave), Resources.GetString(Resource.String.message_stay),
                         true);
@@ -228,9 +228,9 @@ namespace BrineNex.Mobile.Reports {
                 return;
             }
             FindViewById<RadioButton>(Resource.Id.charts_maintenance_radioButton).SetBackgroundResource(Resources.GetIdentifier
-                    ("rb_graph_left_bugfixed", "drawable", PackageName));
+                    ("rb_graph_left_bugfixed", "drawable", Activity.PackageName));
             FindViewById<RadioButton>(Resource.Id.charts_efficiency_radioButton).SetBackgroundResource(Resources.GetIdentifier
-                    ("rb_graph_right_bugfixed", "drawable", PackageName));
+                    ("rb_graph_right_bugfixed", "drawable", Activity.PackageName));
         }
 
         /// <summary>
@@ -241,7 +241,6 @@ namespace BrineNex.Mobile.Reports {
         void _SetPlotModel(bool chartTapped) {
             var model = new PlotModel {
                 IsLegendVisible = false,
-                LegendBorderThickness = 0,
                 Background = OxyColor.FromArgb(0x01, 0x00, 0x00, 0x00),
 				PlotAreaBorderColor = OxyColor.FromArgb(0x00, 0x00, 0x00, 0x00),
                 PlotType = PlotType.XY,
@@ -273,9 +272,9 @@ namespace BrineNex.Mobile.Reports {
             // ChangeChartPeriod with the current period. Refresh must follow either command so
             // that XLabels, YValues and the side labels reflect it.
             if (chartTapped) {
-                viewModel.Commands[eChartCmdId.NextChart].Execute(CancellationToken.None);
+                viewModel.Commands[eChartCmdId.RotateChart].Execute(CancellationToken.None);
             } else {
-                viewModel.Commands[eChartCmdId.ChangeChartPeriod].Execute(CancellationToken.None, viewModel.CurrentPeriod);
+                viewModel.Commands[eChartCmdId.SetCurrentPeriod].Execute(CancellationToken.None, viewModel.CurrentPeriod);
             }
             viewModel.Refresh();
 
@@ -291,20 +290,20 @@ namespace BrineNex.Mobile.Reports {
             // depends on this order. The weekly chart has no left or right labels, so only the
             // other three periods set them.
             switch (viewModel.CurrentPeriod) {
-                case eSequencePeriod.Daily:
+                case eSequencePeriod.Last24Hours:
                     m_plotView24h.Model = model;
                     FindViewById<TextView>(Resource.Id.plotview24h_leftLabel).Text = viewModel.LeftLabel;
                     FindViewById<TextView>(Resource.Id.plotview24h_rightLabel).Text = viewModel.RightLabel;
                     break;
-                case eSequencePeriod.Weekly:
+                case eSequencePeriod.Last7Days:
                     m_plotViewWeek.Model = model;
                     break;
-                case eSequencePeriod.Monthly:
+                case eSequencePeriod.Last30Days:
                     m_plotViewMonth.Model = model;
                     FindViewById<TextView>(Resource.Id.plotviewMonth_leftLabel).Text = viewModel.LeftLabel;
                     FindViewById<TextView>(Resource.Id.plotviewMonth_rightLabel).Text = viewModel.RightLabel;
                     break;
-                case eSequencePeriod.Yearly:
+                case eSequencePeriod.Last12Months:
                     m_plotViewYear.Model = model;
                     FindViewById<TextView>(Resource.Id.plotviewYear_leftLabel).Text = viewModel.LeftLabel;
                     FindViewById<TextView>(Resource.Id.plotviewYear_rightLabel).Text = viewModel.RightLabel;
@@ -325,7 +324,7 @@ namespace BrineNex.Mobile.Reports {
                 // Every sequence kind the view model returns must be in the colour map, or this
                 // lookup throws KeyNotFoundException.
                 OxyColor color = ms_seriesColorMap[entry.Key];
-                var series = new ColumnSeries {
+                var series = new BarSeries {
                     Title = entry.Key.ToString(),
                     FillColor = color,
                     StrokeColor = color,
@@ -333,7 +332,7 @@ namespace BrineNex.Mobile.Reports {
                     IsStacked = true
                 };
                 foreach (decimal value in entry.Value) {
-                    series.Items.Add(new ColumnItem((double)value));
+                    series.Items.Add(new BarItem((double)value));
                 }
                 model.Series.Add(series);
             }
@@ -364,16 +363,16 @@ namespace BrineNex.Mobile.Reports {
             ChartViewModel.Refresh();
             var yMaxValue = ChartViewModel.YMax + k_energyUnit;
             switch (ChartViewModel.CurrentPeriod) {
-                case eSequencePeriod.Daily:
+                case eSequencePeriod.Last24Hours:
                     m_plotView24hMaxValueLabel.Text = yMaxValue;
                     break;
-                case eSequencePeriod.Weekly:
+                case eSequencePeriod.Last7Days:
                     m_plotViewWeekMaxValueLabel.Text = yMaxValue;
                     break;
-                case eSequencePeriod.Monthly:
+                case eSequencePeriod.Last30Days:
                     m_plotViewMonthMaxValueLabel.Text = yMaxValue;
                     break;
-                case eSequencePeriod.Yearly:
+                case eSequencePeriod.Last12Months:
                     m_plotViewYearMaxValueLabel.Text = yMaxValue;
                     break;
                 default:
@@ -434,14 +433,14 @@ namespace BrineNex.Mobile.Reports {
         /// </summary>
         void _UpdateChart() {
             switch (ChartViewModel.ActiveChart) {
-                case eChartKind.Energy_Sales_And_Trends:
-                case eChartKind.Timer:
-                case eChartKind.Thermic_Cycle:
+                case eChartKind.Metering:
+                case eChartKind.HybridElectric:
+                case eChartKind.HybridGas:
                     FindViewById<LinearLayout>(Resource.Id.charts_plotViewContainer_2_layout).Visibility = ViewStates.Gone;
                     FindViewById<LinearLayout>(Resource.Id.charts_legend).Visibility = ViewStates.Visible;
                     FindViewById<LinearLayout>(Resource.Id.charts_progress_bullets_layout).Visibility = ViewStates.Visible;
                     break;
-                case eChartKind.Energy_In_Out:
+                case eChartKind.Solar:
                     FindViewById<LinearLayout>(Resource.Id.charts_plotViewContainer_2_layout).Visibility = ViewStates.Visible;
                     FindViewById<LinearLayout>(Resource.Id.charts_legend).Visibility = ViewStates.Gone;
                     FindViewById<LinearLayout>(Resource.Id.charts_progress_bullets_layout).Visibility = ViewStates.Invisible;

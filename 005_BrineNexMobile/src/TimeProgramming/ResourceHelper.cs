@@ -66,13 +66,13 @@ namespace BrineNex.Mobile.TimeProgramming
         {
             switch (sequencePeriod)
             {
-                case eSequencePeriod.last24h:
+                case eSequencePeriod.Last24Hours:
                     return Last24hLabelViewId(idx);
-                case eSequencePeriod.day:
+                case eSequencePeriod.Last7Days:
                     return DayLabelViewId(idx);
-                case eSequencePeriod.month:
+                case eSequencePeriod.Last30Days:
                     return MonthLabelViewId(idx);
-                case eSequencePeriod.year:
+                case eSequencePeriod.Last12Months:
                     return YearLabelViewId(idx);
                 default:
                     throw new ArgumentOutOfRangeException("sequencePeriod");
