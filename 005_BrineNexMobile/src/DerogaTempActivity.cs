@@ -11,7 +11,7 @@ using BrineNex.Mobile.Presentation.Derogation;
 using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;
-using UtilsLite.TempDataRegistry;
+using static UtilsLite.TempDataRegistry;
 
 namespace BrineNex.Mobile
 {
@@ -56,17 +56,17 @@ namespace BrineNex.Mobile
 
             var fragmentTransaction = SupportFragmentManager.BeginTransaction();
 
-            _SetToolbarAsActionBar(enableHomeAsUp: true, showTitle: false);
+            _SetToolbarAsActionBar(showBack: true);
             SupportActionBar.SetTitle(Resource.String.medium_font_face);
 
             m_tempIndicatorD = new DoubleTempIndicatorFragment();
             fragmentTransaction.Add(Resource.Id.frag_derogatemp_dindicator, m_tempIndicatorD);
 
-            var zoneData = this.Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = this.Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             // The list opens with the zone's comfort and desired temperatures and marks the
             // recommended one.
             m_tmpListFragment = TemperatureListFragment
-                .NewInstance(zoneData.ComfortTemp, zoneData.DesiredRoomTemp, AppSettings.RecommendedComfortTemp);
+                .NewInstance(zoneData.ComfortTemp, zoneData.DesiredRoomTemp, AppSettings.Value.RecommendedComfortTemp);
             fragmentTransaction.Add(Resource.Id.frag_derogatemp_templist, m_tmpListFragment);
 
             fragmentTransaction.Commit();
@@ -78,7 +78,7 @@ namespace BrineNex.Mobile
         protected override void OnStart()
         {
             base.OnStart();
-            var zoneData = this.Database.ZoneData.Get(AppState.CurrentGatewayId, AppState.CurrentZoneNumber);
+            var zoneData = this.Database.ZoneData.Get(AppState.Value.CurrentGatewayId, AppState.Value.CurrentZoneNumber);
             m_tempIndicatorD.SetDesiredTemperature(zoneData.DesiredRoomTemp);
             m_tempIndicatorD.SetMeasuredTemperature(zoneData.RoomTemp);
             m_tempIndicatorD.ShowOrHide(true);

@@ -27,8 +27,6 @@ using BrineNex.Mobile.Presentation.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using BrineNex.Mobile.Reports;
 using BrineNex.Mobile.TimeProgramming;
-using BrineNex.Mobile.Wiz.Infrastructure;
-using BrineNex.Mobile.Wiz.PressurePrediction;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;
@@ -411,7 +409,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
                 {
                     // The dialog returns its result in its arguments as a number of minutes.
-                    var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                    var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                     m_viewModel.SetFireplace.Execute(expiresOn);
                     // DB listening resumes only 200 ms after the command is issued.
                     await Task.Delay(200);
@@ -460,7 +458,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
             {
                 m_handlingFireplace = false;
-                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                 m_viewModel.SetFireplace.Execute(expiresOn);
                 await Task.Delay(200);
                 m_viewModel.StartListeningDbEvents();
@@ -502,7 +500,7 @@ namespace BrineNex.Mobile
 
         private void BtnVirtZoneNoTempLearnMore_Click(object sender, EventArgs e)
         {
-            var servicePortalLink = AppSettings.Value.ServicePortal(AppState.Value.AppOptions, AppState.Value.CurrentGatewayId);
+            var servicePortalLink = AppSettings.Value.ManagePlantUrl(AppState.Value.AppOptions, AppState.Value.CurrentGatewayId);
             WebViewActivity.StartMe(base.Context, servicePortalLink);
         }
 
@@ -700,7 +698,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
             {
                 m_handlingProposedDeroga = false;
-                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                 // The proposed temperature is copied to DesiredTemp before SetDeroga runs, with
                 // the duration chosen in the dialog.
                 m_viewModel.DesiredTemp.Value = m_viewModel.ProposedZoneDeroga.Value.Temperature;
@@ -941,7 +939,7 @@ namespace BrineNex.Mobile
             var pois = new Dictionary<ePoi, Coords>();
 
             //Tap zone tutorial
-            const int imageResId = Resource.Id.ImgThermostat;
+            int imageResId = Resource.Id.ImgThermostat;
             var heatingPower = View.FindViewById<ImageView>(imageResId);
             var xy = new int[2];
             heatingPower.GetLocationOnScreen(xy);

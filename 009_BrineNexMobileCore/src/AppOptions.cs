@@ -14,6 +14,8 @@ namespace BrineNex.Mobile.Core
     public class AppOptions : IAppOptions
     {
         private bool m_useTestBackend;
+        private bool m_resetMigrationFlag;
+        private bool m_forceGooglePlayServicesUnavailable;
         private bool m_useAlternativeFtpSetup;
         private bool m_quickCacheExpiration;
         private bool m_sendErrorReportEnabled;
@@ -100,6 +102,16 @@ namespace BrineNex.Mobile.Core
             get { return m_disableBackgroundDataSync; }
         }
 
+        public bool ResetMigrationFlag
+        {
+            get { return m_resetMigrationFlag; }
+        }
+
+        public bool ForceGooglePlayServicesUnavailable
+        {
+            get { return m_forceGooglePlayServicesUnavailable; }
+        }
+
         #endregion
 
         /// <summary>
@@ -167,6 +179,8 @@ namespace BrineNex.Mobile.Core
                 instance.m_freshDataOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshDataOnLogin);
                 instance.m_freshFeaturesOnLogin = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.FreshFeaturesOnLogin);
                 instance.m_disableBackgroundDataSync = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.DisableBackgroundDataSync);
+                instance.m_resetMigrationFlag = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.ResetMigrationFlag);
+                instance.m_forceGooglePlayServicesUnavailable = EnumHelper<eAppOptions>.HasBitSet(options, eAppOptions.ForceGooglePlayServicesUnavailable);
             }
             return instance;
         }

@@ -27,5 +27,15 @@ namespace BrineNex.Mobile.Core
 		bool FreshFeaturesOnLogin { get; }
 
 		bool DisableBackgroundDataSync { get; }
+
+		/// <summary>
+		/// The secure store is migrated again on the next start.
+		/// </summary>
+		bool ResetMigrationFlag { get; }
+
+		/// <summary>
+		/// The app behaves as on a phone without Google Play services.
+		/// </summary>
+		bool ForceGooglePlayServicesUnavailable { get; }
 	}
 }

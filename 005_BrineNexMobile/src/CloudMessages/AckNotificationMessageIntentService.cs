@@ -6,7 +6,6 @@ using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
 using AndroidX.Core.App;
-using BrineNex.Mobile.Utils;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 
@@ -73,7 +72,7 @@ namespace BrineNex.Mobile.CloudMessages
 			{
 				// Blocking on Result is acceptable because this runs on the job's background
 				// thread; a failure is logged and never retried.
-				var result = PushNotificationProxy.Value.AckCustomMessage(dto).Result;
+				var result = PushNotificationProxy.Value.AckCustomMessage(dto, System.Threading.CancellationToken.None).Result;
 
 				if (!result.Success)
 				{

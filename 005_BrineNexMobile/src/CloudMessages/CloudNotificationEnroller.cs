@@ -4,8 +4,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Common.UnitOfMeasures.DevicesSettings;
 using BrineNex.Mobile.Communications.Proxies;
+using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.CloudMessages;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
@@ -15,7 +15,6 @@ using UtilsLite;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
-using UtilsLite.Wrappers.Native;
 using Settings = Android.Provider.Settings;
 
 namespace BrineNex.Mobile.CloudMessages
@@ -144,7 +143,7 @@ namespace BrineNex.Mobile.CloudMessages
 						Task.Run(
 							async () =>
 							{
-								var proxyResult = await MobileAppProxy.Value.Register(AppState.Value.AuthToken, registrationDTO, cancelToken: CancellationToken.None);
+								var proxyResult = await MobileAppProxy.Value.Register(AppState.Value.AuthToken, registrationDTO, cancellationToken: CancellationToken.None);
 
 								if (proxyResult.Success)
 								{

@@ -4,6 +4,7 @@ using Android.Runtime;
 using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Threading;
+using UtilsLite.Patterns;
 
 namespace BrineNex.Mobile.Infrastructure
 {
@@ -22,7 +23,7 @@ namespace BrineNex.Mobile.Infrastructure
         protected BroadcastReceiverBase()
         {
             // Properties are injected before the proxies are built.
-            this.InjectProperties();
+            this.InjectProperties(InjectableBase.DependencyResolver.Value);
 
             m_logger = new LoggerProxy(this);
             m_exceptionManager = new ExceptionManagerProxy(GetType());

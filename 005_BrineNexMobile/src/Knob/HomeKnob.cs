@@ -7,8 +7,8 @@ using Android.Util;
 using Android.Views;
 
 using BrineNex.Mobile.Presentation.DroidViewStates;
-using BrineNex.Mobile.Presentation.Heating.Portable.SettingsEnums;
 using UtilsLite;
+using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using UtilsLite.Diagnostics;
 using UtilsLite.Patterns;

@@ -5,6 +5,7 @@ using BrineNex.Mobile.Communications.Broker;
 using BrineNex.Mobile.Core.Configuration;
 using UtilsLite;
 using UtilsLite.Diagnostics;
+using UtilsLite.Extensions;
 using UtilsLite.Messaging;
 
 namespace BrineNex.Mobile.Core.Broker
@@ -67,5 +68,7 @@ namespace BrineNex.Mobile.Core.Broker
 		public Task DisconnectAsync() {
 			return TaskEx.FromResult(0);
 		}
+
+		public bool Pause { get; set; }
 	}
 }
