@@ -62,6 +62,14 @@ namespace UtilsLite
         }
 
         /// <summary>
+        /// Runs the action with the value; does nothing on None.
+        /// </summary>
+        public void Do(Action<T> action)
+        {
+            if (m_isDefined) action(m_value);
+        }
+
+        /// <summary>
         /// A value converts to Some, a null reference to None.
         /// </summary>
         public static implicit operator Option<T>(T value)
