@@ -78,7 +78,7 @@ namespace BrineNex.Mobile
         public MyApplication(IntPtr javaReference, JniHandleOwnership transfer)
             : base(javaReference, transfer) { }
 
-        private static bool _UseFakeWiFiConfig() => false;
+        private static bool _UseFakeWiFiConfig() => !Application.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureWifi);
 
         public override void OnCreate()
         {

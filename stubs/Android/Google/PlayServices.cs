@@ -1,7 +1,9 @@
 // Stand-in for Google Play services, Firebase, GCM, Play Core review and RootBeer (not served
-// here): a phone without Play services: nothing available, no token, no review, not rooted.
+// here): a phone without Play services: nothing available, no token, no review, not rooted;
+// geofence transitions and push messages are delivered as the host hands them in.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
@@ -253,13 +255,31 @@ namespace Android.Gms.Location
 
     public class GeofencingEvent : Java.Lang.Object
     {
-        /// <summary>No geofence event is ever delivered here.</summary>
-        public static GeofencingEvent FromIntent(Intent intent) => new GeofencingEvent();
-        public bool HasError => true;
-        public int ErrorCode => GeofenceStatusCodes.GeofenceNotAvailable;
-        public int GeofenceTransition => -1;
-        public IList<IGeofence> TriggeringGeofences => new List<IGeofence>();
+        /// <summary>
+        /// The extras a host puts in the intent to hand in a transition: its kind (Geofence.
+        /// GeofenceTransition*) and the request ids of the fences it crossed. An intent without a
+        /// transition reads as the error "geofences not available".
+        /// </summary>
+        public const string ExtraTransition = "com.google.android.location.intent.extra.transition";
+        public const string ExtraTriggeringRequestIds = "com.google.android.location.intent.extra.geofence_list";
+
+        public static GeofencingEvent FromIntent(Intent intent) => new GeofencingEvent
+        {
+            GeofenceTransition = intent.GetIntExtra(ExtraTransition, -1),
+            TriggeringGeofences = (intent.GetStringArrayExtra(ExtraTriggeringRequestIds) ?? new string[0])
+                .Select(id => (IGeofence)new TriggeredGeofence(id)).ToList()
+        };
+        public bool HasError => GeofenceTransition < 0;
+        public int ErrorCode => HasError ? GeofenceStatusCodes.GeofenceNotAvailable : 0;
+        public int GeofenceTransition { get; private set; } = -1;
+        public IList<IGeofence> TriggeringGeofences { get; private set; } = new List<IGeofence>();
         public Android.Locations.Location TriggeringLocation => null;
+
+        class TriggeredGeofence : Java.Lang.Object, IGeofence
+        {
+            public TriggeredGeofence(string requestId) { RequestId = requestId; }
+            public string RequestId { get; }
+        }
     }
 
     public static class GeofenceStatusCodes
