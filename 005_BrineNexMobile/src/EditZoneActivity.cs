@@ -10,9 +10,9 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core.Services;
+using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Infrastructure;
-using BrineNex.Mobile.Resources;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 
@@ -62,7 +62,7 @@ namespace BrineNex.Mobile
             base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.EditZoneView);
-            FontManager.SetTypefaceRecursive(this.FindViewById<View>(Android.Resource.Id.Content));
+            FontManager.Current.SetTypefaceRecursive(this.FindViewById<View>(Android.Resource.Id.Content));
 
             var btnZoneProfile = FindViewById<Button>(Resource.Id.btnEditProfile);
             btnZoneProfile.Click += _Handle_Edit_Click;
@@ -86,11 +86,11 @@ namespace BrineNex.Mobile
         async void _Handle_Edit_Click(object sender, EventArgs e)
         {
             using (var cancelSource = new CancellationTokenSource())
-            using (this.MessageBox.ShowWait(this, cancelSource))
+            using (this.MessageBox.Value.ShowWait(this, cancelSource))
             {
                 try
                 {
-                    var result = await this.ZoneService.RenameZone(this.AppState.AuthToken, GatewayId, ZoneNumber, m_txtZoneName.Text, cancelSource.Token);
+                    var result = await this.ZoneService.RenameZone(this.AppState.Value.AuthToken, GatewayId, ZoneNumber, m_txtZoneName.Text, cancelSource.Token);
 
                     if (result.Success)
                     {
@@ -108,16 +108,16 @@ namespace BrineNex.Mobile
                     }
                     else
                     {
-                        this.MessageBox.ShowError(this, Resources.GetString(Resource.String.errCommunication));
+                        this.MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.errCommunication));
                     }
                 }
                 catch (TaskCanceledException)
                 {
-                    MessageBox.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
+                    MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.infoCommunicationWasCancelled));
                 }
-                catch (InternetUnreachableException)
+                catch (Communications.InternetUnreachableException)
                 {
-                    this.MessageBox.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
+                    this.MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.errClientNetworkFault));
                 }
             }
         }

@@ -51,14 +51,6 @@ namespace UtilsLite
             }
         }
 
-        /// <summary>
-        /// Runs the action on the value, when there is one.
-        /// </summary>
-        public void Do(Action<T> action)
-        {
-            if (IsDefined) action(Value);
-        }
-
         public T GetOrElse(T otherwise)
         {
             return m_isDefined ? m_value : otherwise;
@@ -67,6 +59,14 @@ namespace UtilsLite
         public T GetOrElse(Func<T> otherwise)
         {
             return m_isDefined ? m_value : otherwise();
+        }
+
+        /// <summary>
+        /// Runs the action with the value; does nothing on None.
+        /// </summary>
+        public void Do(Action<T> action)
+        {
+            if (m_isDefined) action(m_value);
         }
 
         /// <summary>

@@ -278,7 +278,7 @@ namespace BrineNex.Mobile.TimeProgramming
                                   _State.TimeProgFramentTag = x.Key.ToString();
                               }
 
-                              var fragment = TimeProgItemFragment.NewIstance(x.Key, hideTemps: true);
+                              var fragment = TimeProgItemFragment.NewIstance(x.Key, true);
                               // Each fragment is tagged with its day name; _RefreshBar,
                               // _OnReadOnlyChanged and Pois all look fragments up by that same
                               // tag, so the tag format must stay in step.
@@ -342,7 +342,7 @@ namespace BrineNex.Mobile.TimeProgramming
         /// </summary>
         private eProgId _GetProgId()
         {
-            var plant = Database.Plants.Get(AppState._.CurrentGatewayId);
+            var plant = Database.Value.Plants.Get(AppState._.CurrentGatewayId);
             eProgId progId;
 
             switch (m_intentValues.ProgType)
@@ -352,14 +352,14 @@ namespace BrineNex.Mobile.TimeProgramming
 
                     if (!plant.IsBsb)
                     {
-                        if (PlantModeHelper.IsCooling(Database.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
+                        if (PlantModeHelper.IsCooling(Database.Value.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
                         {
                             progId = progId.ToCoolingProg();
                         }
                     }
                     else
                     {
-                        var bsbZoneDataEntity = Database.BsbZoneData.TryGet(AppState._.CurrentGatewayId,
+                        var bsbZoneDataEntity = Database.Value.BsbZoneData.TryGet(AppState._.CurrentGatewayId,
                                                                             m_intentValues.ZoneNumber);
 
                         // A zone with no BSB data stays on the heating program.
@@ -377,7 +377,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
                     // The buffer program follows the plant mode; the DHW program never switches to
                     // cooling.
-                    if (PlantModeHelper.IsCooling(Database.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
+                    if (PlantModeHelper.IsCooling(Database.Value.PlantData.Get(AppState._.CurrentGatewayId).PlantMode))
                     {
                         progId = progId.ToCoolingProg();
                     }
@@ -617,9 +617,9 @@ namespace BrineNex.Mobile.TimeProgramming
             var jsPlanJson = jsonSerializer.CanSerialize(json.GetType()) ?
                                 jsonSerializer.Serialize(json) :
                                 JsonConvert.SerializeObject(json);
-            var isBsb = Database.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
+            var isBsb = Database.Value.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
             // The slice limit differs between BSB and non-BSB plants.
-            var maxActiveSlices = AppSettings._.MaxActiveTimeProgSlices(isBsb);
+            var maxActiveSlices = AppSettings._.MaxDailyPlanSlices;
 
             intent.PutExtra("OptionsAsJson", optionsAsJson);
             intent.PutExtra("MaxSlices", maxActiveSlices);
@@ -627,7 +627,7 @@ namespace BrineNex.Mobile.TimeProgramming
             intent.PutExtra("WeeklyPlanAsJson", packedPlanAsJson);
             intent.PutExtra("DailyPlanAsJson", jsPlanJson);
             intent.SetFlags(ActivityFlags.ClearTop);
-            ActivityHelper.MyStartActivityForResult(this, intent, _OnEditDayCompleted);
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, _OnEditDayCompleted);
         }
 
         #endregion
@@ -696,7 +696,7 @@ namespace BrineNex.Mobile.TimeProgramming
         {
             // Model changes can come from database events off the UI thread, so they are
             // marshalled to it.
-            ActivityHelper.RunOnUiThreadIfRequired(this, () =>
+            UtilsLite.Droid.ActivityHelper.RunOnUiThreadIfRequired(this, () =>
             {
                 m_bindingList.PropagateModelChangesToUI(sender, propertyName);
             });
@@ -763,7 +763,7 @@ namespace BrineNex.Mobile.TimeProgramming
                 items,
                 m_viewModel.IsCooling.Value ? (int)eHeatingOrCooling.Cooling : (int)eHeatingOrCooling.Heating);
 
-            ActivityHelper.MyStartActivityForResult(this, intent, (result, resIntent, arg) =>
+            UtilsLite.Droid.ActivityHelper.MyStartActivityForResult(this, intent, (result, resIntent, arg) =>
             {
                 if (result != Result.Ok) return;
 
@@ -797,7 +797,7 @@ namespace BrineNex.Mobile.TimeProgramming
 
         private void _Handle_BtnChangeTemp_Click(object o, EventArgs eventArgs)
         {
-            var isBsb = Database.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
+            var isBsb = Database.Value.Plants.Get(AppState._.CurrentGatewayId).IsBsb;
 
             if (m_viewModel.IsSlp)
             {

@@ -13,11 +13,11 @@ namespace UtilsLite.Extensions
         }
 
         /// <summary>
-        /// The time of day in the culture's short time pattern, e.g. "7:30 PM" in en-US.
+        /// The time of day in the culture's short time pattern, e.g. "07:30" or "7:30 AM".
         /// </summary>
-        public static string ToShortTimeString(this TimeSpan self, System.Globalization.CultureInfo culture)
+        public static string ToShortTimeString(this TimeSpan self, IFormatProvider culture)
         {
-            return DateTime.Today.Add(self).ToString(culture.DateTimeFormat.ShortTimePattern, culture);
+            return DateTime.Today.Add(self).ToString("t", culture);
         }
 
         public static TimeSpan RoundToHours(this TimeSpan self)

@@ -33,6 +33,7 @@ namespace Android.App
         public virtual Window Window { get; } = new Window();
         public virtual IWindowManager WindowManager { get; } = new WindowManagerImpl();
         public virtual LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public virtual MenuInflater MenuInflater { get; } = new MenuInflater();
         public virtual View CurrentFocus => null;
         public virtual string Title { get; set; }
         public virtual ComponentName CallingActivity => Caller == null ? null : new ComponentName(this, Caller.GetType());
@@ -57,6 +58,7 @@ namespace Android.App
         public virtual void OnAttachedToWindow() { }
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnLowMemory() { }
+        public virtual MenuInflater MenuInflater => new MenuInflater();
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual View OnCreateView(string name, Context context, Android.Util.IAttributeSet attrs) => null;
