@@ -58,7 +58,6 @@ namespace Android.App
         public virtual void OnAttachedToWindow() { }
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnLowMemory() { }
-        public virtual MenuInflater MenuInflater => new MenuInflater();
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual View OnCreateView(string name, Context context, Android.Util.IAttributeSet attrs) => null;
