@@ -14,7 +14,9 @@ namespace DroidHost
     /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
     /// touches from standard input, one a line: click ID, type ID TEXT, check ID, back, views (ID
-    /// is the name in Resource.Id); ends at the end of input.
+    /// is the name in Resource.Id); ends at the end of input. Besides touches it hands the app what
+    /// the phone would: push BASE64 (a push message, to the app's GCM receiver) and geofence
+    /// enter|exit GATEWAYID (a transition, to the app's geofence receiver).
     /// </summary>
     public static class Program
     {
@@ -51,12 +53,34 @@ namespace DroidHost
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
+                    case "push" when parts.Length >= 2:
+                        UiThread.Run(() => _Push(app, parts[1]));
+                        break;
+                    case "geofence" when parts.Length >= 3:
+                        UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
+                        break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views | push BASE64 | geofence enter|exit GATEWAYID");
                         continue;
                 }
                 _Settle();
             }
+        }
+
+        private static void _Push(Context context, string base64Message)
+        {
+            var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
+            intent.PutExtra("Base64Message", base64Message);
+            new BrineNex.Mobile.CloudMessages.MyGcmBroadcastReceiver().OnReceive(context, intent);
+        }
+
+        private static void _Geofence(Context context, string kind, string gatewayId)
+        {
+            var intent = new Intent(context, typeof(BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver));
+            intent.PutExtra(Android.Gms.Location.GeofencingEvent.ExtraTransition,
+                kind == "enter" ? Android.Gms.Location.Geofence.GeofenceTransitionEnter : Android.Gms.Location.Geofence.GeofenceTransitionExit);
+            intent.PutExtra(Android.Gms.Location.GeofencingEvent.ExtraTriggeringRequestIds, new[] { gatewayId });
+            new BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver().OnReceive(context, intent);
         }
 
         private static void _OnView(string idName, Action<View> touch)
@@ -81,6 +105,12 @@ namespace DroidHost
             {
                 foreach (var text in Toast.Shown.Skip(ms_toasts)) Console.WriteLine($"[toast] {text}");
                 ms_toasts = Toast.Shown.Count;
+            }
+            lock (NotificationManager.Posted)
+            {
+                foreach (var n in NotificationManager.Posted.Skip(ms_notifications))
+                    Console.WriteLine($"[notification] {n.Title} | {n.Text} -> {n.ContentIntent?.Intent?.ComponentType?.Name}");
+                ms_notifications = NotificationManager.Posted.Count;
             }
             var screen = (object)ActivityHost.Dialogs.LastOrDefault() ?? ActivityHost.Current;
             if (screen == ms_shown) return;
@@ -111,5 +141,6 @@ namespace DroidHost
 
         private static object ms_shown;
         private static int ms_toasts;
+        private static int ms_notifications;
     }
 }
