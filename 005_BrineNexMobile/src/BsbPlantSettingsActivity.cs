@@ -5,13 +5,11 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Heating;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.Repositories.SQLiteDb.Heating;
 using UtilsLite;
 using UtilsLite.Droid;
 using UtilsLite.Patterns;
@@ -119,7 +117,7 @@ namespace BrineNex.Mobile
         /// </summary>
         private void _UpdatePressureText()
         {
-            String  unit    = m_model.MeasurementSystem.Value == eMeasurementSystem.Metrical ? "bar" : "psi";
+            String  unit    = m_model.MeasurementSystem.Value == eMeasurementSystem.Metric ? "bar" : "psi";
             TxtPressure.Text    = m_model.Pressure.Value + " " + unit;
         }
 
