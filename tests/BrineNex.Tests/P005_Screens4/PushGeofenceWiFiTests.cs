@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using BrineNex.Common.Communications.CloudMessages;
+using Newtonsoft.Json;
+using UtilsLite.Messaging;
+using Xunit;
+
+namespace BrineNex.Tests.P005_Screens4
+{
+    /// <summary>
+    /// Push messages, geofence transitions and the Wi-Fi set-up, run as the host example runs the
+    /// app (its own process, its data in a folder of its own), starting in demo mode.
+    /// </summary>
+    public class PushGeofenceWiFiTests
+    {
+        [Fact]
+        public void A_custom_message_pushed_to_the_receiver_shows_its_notification()
+        {
+            var output = _Start("click btnDemo", "push " + _Pushed(new CustomMessageNotification
+                { GatewayId = "gw", UtcTimestamp = DateTime.UtcNow, Subject = "Service visit", Body = "Tomorrow at 9" }));
+
+            Assert.Contains("[notification] Service visit | Tomorrow at 9", output);
+        }
+
+        [Theory]
+        [InlineData("bm90IGpzb24=")] // "not json": the parser gives nothing
+        [InlineData(null)] // a gateway offline for a plant the phone does not know
+        public void A_push_the_app_cannot_read_or_place_posts_nothing(string base64)
+        {
+            base64 ??= _Pushed(new GatewayOfflineNotification { GatewayId = "unknown", UtcTimestamp = DateTime.UtcNow });
+
+            var output = _Start("click btnDemo", "push " + base64, "views");
+
+            Assert.DoesNotContain("[notification]", output);
+            Assert.Contains("== HomeActivity", output);
+        }
+
+        private static string _Pushed<T>(T message) where T : CloudMessage
+        {
+            var envelope = new MessageEnvelope<T>(message) { Header = typeof(T).FullName };
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(envelope)));
+        }
+
+        /// <summary>
+        /// Runs the host with the lines as its input and gives what it printed.
+        /// </summary>
+        private static string _Start(params string[] lines)
+        {
+            var data = Path.Combine(Path.GetTempPath(), "p005s4-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "DroidHost.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["TMPDIR"] = data + "/";
+            using (var process = Process.Start(start))
+            {
+                process.StandardInput.WriteLine(string.Join("\n", lines));
+                process.StandardInput.Close();
+                var output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(60000));
+                return output;
+            }
+        }
+    }
+}
