@@ -1295,6 +1295,8 @@ namespace BrineNex.Mobile
             public static int tempMeasureUnitC {
                 get {
                     return 2131902588;
+                }
+            }
             public static int geofencingDerogaNotificationTitle {
                 get {
                     return 2131906571;
@@ -14037,6 +14039,8 @@ namespace BrineNex.Mobile
             public static int red {
                 get {
                     return 2131116033;
+                }
+            }
             public static int background {
                 get {
                     return 2131120128;
@@ -14493,6 +14497,8 @@ namespace BrineNex.Mobile
             public static int charts_progress_bullet_enabled {
                 get {
                     return 2131247107;
+                }
+            }
             public static int xagM_mipmap_icon_small {
                 get {
                     return 2131251200;
@@ -15561,6 +15567,7 @@ namespace BrineNex.Mobile
                 }
             }
         }
+
     }
 }
 #pragma warning restore 1591
