@@ -299,7 +299,7 @@ namespace BrineNex.Mobile.Geofencing
 
             // Device ids compare ignoring case, so the server's entry for this phone and the local
             // id are not counted twice.
-            var devices = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            var devices = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
 
             _State.TrackedMobileDevices.Keys.Each(x => devices.Add(x));
 
