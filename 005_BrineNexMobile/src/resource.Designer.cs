@@ -15597,6 +15597,7 @@ namespace BrineNex.Mobile
                 }
             }
         }
+
     }
 }
 #pragma warning restore 1591
