@@ -15597,7 +15597,6 @@ namespace BrineNex.Mobile
                 }
             }
         }
-
     }
 }
 #pragma warning restore 1591

@@ -75,51 +75,6 @@ namespace BrineNex.Mobile.Entities
     }
 
     /// <summary>
-    /// NONE to STAR have the numbers of eBrandDTO; the other names are the brand builds the code
-    /// tells apart, Syvono, Rentavia and Velvoro being the same brands as SYVONO, RENTAVIA and VELVORO.
-    /// </summary>
-    public enum eBrand
-    {
-        NONE = 0,
-        MIVIREL,
-        SYVONO,
-        RENTAVIA,
-        VELVORO,
-        MELDAREX,
-        STAR,
-        Syvono = SYVONO,
-        Rentavia = RENTAVIA,
-        Velvoro = VELVORO,
-        Raldetra = 7,
-        Galrira,
-        Cyleren,
-        Galevo,
-        Cooling1,
-        Cooling2,
-        Nice,
-        Talnodor,
-        OSA4,
-        Blow,
-        Dravilio,
-        Zentalio,
-        Alnolor,
-        Bsb,
-        EcodesignDhw,
-        EcodesignHp,
-        IductPortal,
-        KariEvrimex,
-        LorvefenCalor,
-        Melsavik,
-        Norrorio,
-        ObvalioAzureSyvono,
-        Pelvonix,
-        Seltafen,
-        SyvonoOringhiWaterFilters,
-        DIRECT,
-        FENSAVIA
-    }
-
-    /// <summary>
     /// BSB hot water operating mode, in the gateway's numbering (0 off, 1 on, 2 eco).
     /// </summary>
     public enum eBsbDhwMode
