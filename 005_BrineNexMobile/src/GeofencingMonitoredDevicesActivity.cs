@@ -189,7 +189,7 @@ namespace BrineNex.Mobile {
             var preference = Database.Value.Preferences.GetDefault();
 
             // count devices inside server collection AND local collection
-            var hashset = new HashSet<string>( StringComparer.OrdinalIgnoreCase );
+            var hashset = new HashSet<string>( System.StringComparer.OrdinalIgnoreCase );
 
             _TrackedMobileDevices.Keys.Each( x => hashset.Add( x ) );
 

@@ -372,7 +372,7 @@ namespace BrineNex.Mobile
 
 			// Case-insensitive so an id the server returns in a different case as this phone's own
 			// id is not counted twice.
-			HashSet<string> deviceIds = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			HashSet<string> deviceIds = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
 			_TrackedMobileDevices.Keys.Each(x => deviceIds.Add(x));
 
 			// Add self id if geofencing has been activated
