@@ -3,11 +3,9 @@ using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications.Infrastructure;
 using UtilsLite;
-using UtilsLite.Logic;
 using UtilsLite.Diagnostics;
 using BrineNex.Common.Communications.Models;
 using UtilsLite.Extensions;
-using UtilsLite.Extensions.Reflection;
 
 namespace BrineNex.Mobile.Communications.Proxies
 {

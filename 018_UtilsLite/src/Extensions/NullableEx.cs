@@ -24,5 +24,13 @@ namespace UtilsLite.Extensions
                 return null;
             return (TTo)System.Convert.ChangeType(self.Value, typeof(TTo), System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The value as a nullable that holds it.
+        /// </summary>
+        public static T? ToNullable<T>(this T self) where T : struct
+        {
+            return self;
+        }
     }
 }
