@@ -10,6 +10,14 @@ namespace UtilsLite.Extensions
             return self.GetValueOrDefault();
         }
 
+        /// <summary>
+        /// The value as a nullable that holds it.
+        /// </summary>
+        public static T? ToNullable<T>(this T self) where T : struct
+        {
+            return self;
+        }
+
         public static T ValueOrDefault<T>(this T? self, T defaultValue) where T : struct
         {
             return self.GetValueOrDefault(defaultValue);
@@ -23,14 +31,6 @@ namespace UtilsLite.Extensions
             if (!self.HasValue)
                 return null;
             return (TTo)System.Convert.ChangeType(self.Value, typeof(TTo), System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>
-        /// The value as a nullable that holds it.
-        /// </summary>
-        public static T? ToNullable<T>(this T self) where T : struct
-        {
-            return self;
         }
     }
 }
