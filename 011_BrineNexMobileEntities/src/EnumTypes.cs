@@ -74,6 +74,14 @@ namespace BrineNex.Mobile.Entities
         VacationMode = Program
     }
 
+    public enum eBufferControlMode
+    {
+        Off = 0,
+        Timed,
+        Comfort,
+        HybridConfort
+    }
+
     /// <summary>
     /// Explicit numeric ids, the same as the Wi-Fi configuration's country list; keep existing
     /// values unchanged and append new countries at the end.
@@ -840,7 +848,11 @@ namespace BrineNex.Mobile.Entities
         AntilegionellaTemp,
         AntilegionellaFreq,
         MaxChAdjustable,
-        DhwSetTemp4Tech
+        DhwSetTemp4Tech,
+        SolInput,
+        CoolSetpointTemperature,
+        CoolSwitchDifferential,
+        CoolingTimeProgramSwitches
     }
 
     public enum ePilotLearningLevel
@@ -913,6 +925,14 @@ namespace BrineNex.Mobile.Entities
         DhwHpGas,
         ChHpResAggr,
         DhwHpResAggr,
+        Operative,
+        Weekend,
+        OutliersRedFirst,
+        OutliersRedSecond,
+        OutdoorTempAvg,
+        OutdoorTempAvgForPeak,
+        HdwRuntime,
+        HdwRuntimeForPeak,
     }
 
     [StoreAsText]
@@ -1073,7 +1093,36 @@ namespace BrineNex.Mobile.Entities
         STAR,
         Nice,
         Talnodor,
-        OSA4
+        OSA4,
+        // The other brand builds the code tells apart; Syvono, Rentavia and Velvoro are the same
+        // brands as SYVONO, RENTAVIA and VELVORO.
+        Syvono = SYVONO,
+        Rentavia = RENTAVIA,
+        Velvoro = VELVORO,
+        Raldetra = OSA4 + 1,
+        Galrira,
+        Cyleren,
+        Galevo,
+        Cooling1,
+        Cooling2,
+        Blow,
+        Dravilio,
+        Zentalio,
+        Alnolor,
+        Bsb,
+        EcodesignDhw,
+        EcodesignHp,
+        IductPortal,
+        KariEvrimex,
+        LorvefenCalor,
+        Melsavik,
+        Norrorio,
+        ObvalioAzureSyvono,
+        Pelvonix,
+        Seltafen,
+        SyvonoOringhiWaterFilters,
+        DIRECT,
+        FENSAVIA
     }
 
     /// <summary>
