@@ -45,6 +45,7 @@ namespace BrineNex.Tests.P011_Repositories
 
         public DatabaseTests()
         {
+            TestServices.Use(ms_services);
             ms_doubles.Path = Path.Combine(Path.GetTempPath(), "p011-" + Guid.NewGuid() + ".db");
             m_db = new SqlDatabase();
         }
