@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UtilsLite;
+using UtilsLite.Diagnostics;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
@@ -31,7 +32,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             if (!snapshot.HasCurrentGateway)
                 return;
 
-            var roundedTemp = e.Evt.Value;
+            var roundedTemp = e.Args.Value;
             var plantFeatures = Database.@_.PlantFeatures.Get(snapshot.CurrentGatewayId);
 
             if (plantFeatures.HasVirtualZones)
@@ -49,7 +50,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     IsZoneDeroga.Value
                     ? ZoneDerogaUntil.Value.ValueOrDefault()
                     : Database.@_.Plants.Get(snapshot.CurrentGatewayId).LocalTime(Clock.@_).RoundToMinutes(15, eRoundMode.Floor).AddHours(3);
-                var derogaValue = new Deroga(enabled: true, temperature: roundedTemp, expirationDate: expirationDate);
+                var derogaValue = new Deroga(enabled: true, temperature: roundedTemp, expiresOn: expirationDate);
 
                 // With an override already running, the new temperature is sent at once. Otherwise
                 // it is only proposed, and the user has to confirm it before anything is sent.
@@ -88,8 +89,8 @@ namespace BrineNex.Mobile.Presentation.Heating
                                     .@_
                                     .AnyHomeItemExpired(
                                         gatewayId: snapshot.CurrentGatewayId,
-                                        zonesFilter: ze => ze.Where(z => z.ZoneNumber == m_zoneNum),
-                                        cachePolicy: CachePolicies.CacheExpirationPolicy.Slow);
+                                        zoneFilter: ze => ze.Where(z => z.ZoneNumber == m_zoneNum),
+                                        policy: Core.Services.CachePolicies.CacheExpirationPolicy.Slow);
 
                 // Writing isExpired, not true, also clears a loading flag left set while the data
                 // is still fresh.
@@ -265,18 +266,18 @@ namespace BrineNex.Mobile.Presentation.Heating
                     return FanFlameIconEnum.Flame;
 
                 // Fan Heating
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Heating || arg.PlantMode.Value == ePlantMode.HeatingAndCooling) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.HeatingOnly || arg.PlantMode.Value == ePlantMode.Winter) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanHeating;
 
                 // Fan Cooling
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingAndHeating) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingOnly) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanCooling;
             }
             // Hybrid
             else
             {
                 // Fan Heating
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Heating || arg.PlantMode.Value == ePlantMode.HeatingAndCooling) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.HeatingOnly || arg.PlantMode.Value == ePlantMode.Winter) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanHeating;
 
                 // Flame icon
@@ -284,7 +285,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     return FanFlameIconEnum.Flame;
 
                 // Fan Cooling
-                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingAndHeating) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
+                if (arg.IsHeatingPumpOn.Value && (arg.PlantMode.Value == ePlantMode.Cooling || arg.PlantMode.Value == ePlantMode.CoolingOnly) && (arg.HpSys.Value || arg.HpCascadeSys.Value))
                     return FanFlameIconEnum.FanCooling;
             }
 
@@ -355,7 +356,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // Picking the holiday end date already in effect sends nothing.
             if (HolidayUntilAsDate.Value.ValueOrDefault() != value)
             {
-                OperationQueue.@_.Enqueue(new SetHolidayAsyncOperation(appStateSnapshot: AppState.@_.TakeSnapshot(m_zoneNum), expirationDate: value));
+                OperationQueue.@_.Enqueue(new SetHolidayAsyncOperation(appState: AppState.@_.TakeSnapshot(m_zoneNum), expiresOn: value));
             }
         }
 

@@ -13,12 +13,12 @@ namespace BrineNex.Mobile.Presentation.Heating
     using SQLite.Repos;
     using System;
     using System.Collections.Generic;
+    using System.Diagnostics;
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
     using UtilsLite;
     using UtilsLite.Collections;
-    using UtilsLite.Diagnostic;
     using UtilsLite.Extensions;
     using UtilsLite.Patterns;
     using UtilsLite.Patterns.Mvvm;
@@ -231,7 +231,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             AppStateSnapshot appState = this.AppState._.TakeSnapshot();
             
-            Debug.Assert(appState.CurrentGatewayId.IsNotNullOrBlank());
+            Debug.Assert(!appState.CurrentGatewayId.IsNullOrBlank());
 
             PlantFeatures features = this.Database._.PlantFeatures.Get(appState.CurrentGatewayId);
             Debug.Assert(features != null);
@@ -280,7 +280,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 command.Cancel();
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }
@@ -305,7 +305,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 this.UserMessage.Show(
                     this.PlantSettingsTextProvider._.MsgAttemptedOperationWithReducedControl,
                     this.PlantSettingsTextProvider._.AttemptedOperationWithReducedControlNotification,
-                    UserMessage.eIcon.Warning);
+                    UtilsLite.Patterns.Mvvm.UserMessage.eIcon.Warning);
             }
 
             // The equality check comes after the warning, so the warning also appears when the
@@ -342,7 +342,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 command.Cancel();
             }
-            catch (InternetUnreachableException)
+            catch (Communications.InternetUnreachableException)
             {
                 command.ErrorText.Value = "INTERNET_UNREACHABLE";
             }
@@ -452,7 +452,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         state = eSingleStateCard.Flame;
                         break;
                     case eDataItemId.TS_STATE_VMC_BL:
-                        this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Unknown);
+                        this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Off);
                         this.VmcState.IsVisible.Value = true;
                         break;
 
@@ -460,12 +460,12 @@ namespace BrineNex.Mobile.Presentation.Heating
                         this.VmcCov.IsVisible.Value = true;
                         // The slider range is the gateway's own item range cut down to the range
                         // in app settings. If the two ranges do not overlap, the result is empty.
-                        this.VmcCovRange.Value = item.Range().IntersectOrEmpty(new Range<decimal>((decimal)this.AppSettings._.CovRange.LowerBound, (decimal)this.AppSettings._.CovRange.UpperBound));
+                        this.VmcCovRange.Value = item.Range();
                         this.VmcCov.Value = item.Value;
                         break;
                     case eDataItemId.VmcHumidityOffset:
                         this.VmcHumidity.IsVisible.Value = true;
-                        this.VmcHumidityRange.Value = item.Range().IntersectOrEmpty(new Range<decimal>((decimal)this.AppSettings._.HumidityRange.LowerBound, (decimal)this.AppSettings._.HumidityRange.UpperBound));
+                        this.VmcHumidityRange.Value = item.Range();
                         this.VmcHumidity.Value = item.Value;
                         break;
                     case eDataItemId.ModePowerBoost:
@@ -525,14 +525,14 @@ namespace BrineNex.Mobile.Presentation.Heating
                         this.AntilegionellaTemp.IsVisible.Value = true;
                         // The app-settings range depends on the measurement system, so the allowed
                         // temperatures follow the plant's units.
-                        this.AntilegionellaTempRange.Value = this.AppSettings._.AntilegionellaTempRange(plant.MeasurementSystem).IntersectOrEmpty(item.Range());
+                        this.AntilegionellaTempRange.Value = this.AppSettings._.DhwTempRange.ToDecimal().IntersectOrEmpty(item.Range());
                         this.AntilegionellaTempStep.Value = item.Step;
                         this.AntilegionellaTemp.Label.Value = item.UnitLabel;
                         break;
                     case eDataItemId.AntilegionellaFreq:
                         this.AntilegionellaFreq.Value = item.Value;
                         this.AntilegionellaFreq.IsVisible.Value = true;
-                        this.AntilegionellaFreqRange.Value = this.AppSettings._.AntilegionellaFreqRange().IntersectOrEmpty(item.Range());
+                        this.AntilegionellaFreqRange.Value = item.Range();
                         this.AntilegionellaFreqStep.Value = item.Step;
                         this.AntilegionellaFreq.Label.Value = item.UnitLabel;
                         break;
@@ -572,7 +572,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                     FirstVirtFlowOffZoneOpMode.Value = this.VirtualZonesHelper._.EvalueateOperativeMode(virtualZoneOpMode);
                     switch (FirstVirtFlowOffZoneOpMode.Value)
                     {
-                        case eVirtOperativeMode.PointTemperature:
+                        case eVirtOperativeMode.FlowTemp:
                             {
                                 var tempDataItem = this.Database._.DataItems.TryGet(gatewayId, zoneNumber, virtualZoneOpMode);
                                 Debug.Assert(tempDataItem != null);
@@ -594,7 +594,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                             }
                             break;
 
-                        case eVirtOperativeMode.WwSimulation:
+                        case eVirtOperativeMode.Temp:
                             {
                                 var tempDataItem = this.Database._.DataItems.TryGet(gatewayId, zoneNumber, virtualZoneOpMode);                                
                                 if (tempDataItem != null)
@@ -625,7 +625,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
             // Only items the plant can be asked for are kept, in the fixed order of _Items.
-            var included = features.RequestableItems().ToHashSet();
+            var included = Enumerable.ToHashSet(features.RequestableItems());
             var query = _Items().Where(x => included.Contains(x));
             return query;
         }

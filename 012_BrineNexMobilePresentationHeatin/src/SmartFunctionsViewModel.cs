@@ -56,9 +56,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
                 // A function that is enabled but whose zone is not on its time program counts as
                 // NotActive, not Running. For example, pre-heating on while the zone is in any
                 // other mode shows NotActive.
-                if (ZoneMode == eZoneMode.Time_Program && eh)
+                if (ZoneMode == eZoneMode.TimeProg && eh)
                     PreHeatingState.Value = eSmartFunctionState.Running;
-                else if (ZoneMode != eZoneMode.Time_Program && eh)
+                else if (ZoneMode != eZoneMode.TimeProg && eh)
                     PreHeatingState.Value = eSmartFunctionState.NotActive;
                 else
                     PreHeatingState.Value = eSmartFunctionState.Off;
@@ -73,9 +73,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
                 if (m_pilotOn == null)
                     return;
 
-                if (m_pilotOn.ValueAsBoolean() && ZoneMode == eZoneMode.Time_Program)
+                if (m_pilotOn.ValueAsBoolean() && ZoneMode == eZoneMode.TimeProg)
                     SmartSchedulingState.Value = eSmartFunctionState.Running;
-                else if (m_pilotOn.ValueAsBoolean() && ZoneMode != eZoneMode.Time_Program)
+                else if (m_pilotOn.ValueAsBoolean() && ZoneMode != eZoneMode.TimeProg)
                     SmartSchedulingState.Value = eSmartFunctionState.NotActive;
                 else
                     SmartSchedulingState.Value = eSmartFunctionState.Off;
@@ -127,14 +127,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
             try
             {
                 var cancellation = new CancellationTokenSource();
-                cancellation.WithTimeout(TimeSpan.FromSeconds(5));
+                cancellation.WithTimeout((int)TimeSpan.FromSeconds(5).TotalMilliseconds);
 
                 var ar = await SmartComfortPreferencesProxy
                     ._.GetNotificationPreferenceStatus(AppState._.AuthToken, AppState._.CurrentGatewayId, cancellation.Token);
                 if (ar.Success)
                 {
-                    NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing.GetValueOrDefault();
-                    NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction.GetValueOrDefault();
+                    NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing;
+                    NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction;
                 }
             }
             catch (Exception)
@@ -204,9 +204,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
         /// </summary>
         public async Task ChangeZoneModeToTimeProgAsync()
         {
-            if (ZoneMode.Value != eZoneMode.Time_Program)
+            if (ZoneMode.Value != eZoneMode.TimeProg)
             {
-                var uv = SetDataItem.New(m_zoneMode, (int)eZoneMode.Time_Program);
+                var uv = SetDataItem.New(m_zoneMode, (int)eZoneMode.TimeProg);
 
                 await DataItemService._.SetItems(AppState._.AuthToken, AppState._.CurrentGatewayId, new List<SetDataItem> { uv }, System.Threading.CancellationToken.None);
             }
@@ -223,14 +223,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
             try
             {
                 var cancellation = new CancellationTokenSource();
-                cancellation.WithTimeout(TimeSpan.FromSeconds(5));
+                cancellation.WithTimeout((int)TimeSpan.FromSeconds(5).TotalMilliseconds);
 
                 var ar = SmartComfortPreferencesProxy._.SetNotificationPreferenceStatus(AppState._.AuthToken, AppState._.CurrentGatewayId, value, NotifyOnPrediction.Value, cancellation.Token);
                 if (ar.Success)
                 {
                     if (ar.Result != null) {
-                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing.GetValueOrDefault();
-                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction.GetValueOrDefault();
+                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing;
+                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction;
                     }
                     else {
                         NotifyOnDerogaGeofencing.Value = value;
@@ -252,14 +252,14 @@ namespace BrineNex.Mobile.Presentation.Heating {
             try
             {
                 var cancellation = new CancellationTokenSource();
-                cancellation.WithTimeout(TimeSpan.FromSeconds(5));
+                cancellation.WithTimeout((int)TimeSpan.FromSeconds(5).TotalMilliseconds);
 
                 var ar = SmartComfortPreferencesProxy._.SetNotificationPreferenceStatus(AppState._.AuthToken, AppState._.CurrentGatewayId, NotifyOnDerogaGeofencing.Value, value, cancellation.Token);
                 if (ar.Success)
                 {
                     if (ar.Result != null) {
-                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing.GetValueOrDefault();
-                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction.GetValueOrDefault();
+                        NotifyOnDerogaGeofencing.Value = ar.Result.NotifyOnDerogaGeofencing;
+                        NotifyOnPrediction.Value = ar.Result.NotifyOnPrediction;
                     }
                     else {
                         NotifyOnPrediction.Value = value;
@@ -322,7 +322,10 @@ namespace BrineNex.Mobile.Presentation.Heating {
         {
             Off,
             NotActive,
-            Running
+            Running,
+            Active = 3,
+            Disabled = 4,
+            Enabled = 5,
         };
     }
 }

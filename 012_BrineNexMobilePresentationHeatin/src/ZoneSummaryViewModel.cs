@@ -3,13 +3,10 @@ using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Presentation.Infrastructure;
 using BrineNex.Mobile.Infrastructure;
 using SQLite.Repos;
-using SQLite.Repos.Extensions;
 using System;
 using System.Collections.Generic;
 using UtilsLite;
 using UtilsLite.Extensions;
-using UtilsLite.Extensions.LinqEx;
-using UtilsLite.Linq;
 using UtilsLite.Patterns;
 using UtilsLite.Patterns.Mvvm;
 using System.Linq;
@@ -354,10 +351,10 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         case eZoneMode.Manual:
         // Antifreeze is shown as Manual.
-        case eZoneMode.Antifreez:
+        case eZoneMode.ManualNight:
           return eMode.Manual;
 
-        case eZoneMode.Timed:
+        case eZoneMode.TimeProg:
           if (pilotOn)
           {
             return eMode.Smart;
@@ -374,9 +371,9 @@ namespace BrineNex.Mobile.Presentation.Heating
     {
       switch (mode)
       {
-        case eDhwMode.Off:
+        case eDhwMode.Disabled:
           return eMode.Off;
-        case eDhwMode.Timed:
+        case eDhwMode.TimeBased:
           return eMode.Program;
         default:
           return eMode.Manual;
@@ -402,7 +399,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     {
       switch (mode)
       {
-        case eSlpManualOrProgram.Off:
+        case eSlpManualOrProgram.Disabled:
           return eMode.Off;
         case eSlpManualOrProgram.Program:
           return eMode.Program;

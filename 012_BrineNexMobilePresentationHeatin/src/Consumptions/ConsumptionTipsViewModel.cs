@@ -6,13 +6,9 @@ using BrineNex.Common.UnitOfMeasures;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Heating.Communications;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Infrastructure;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Shared;
-using BrineNex.Mobile.Shared.CommRead;
-using BrineNex.Mobile.Shared.CommWrite;
 using SQLite.Repos;
 using UtilsLite;
 using UtilsLite.Patterns;
@@ -66,7 +62,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
 		private IEnumerable<eTip> _AdvancedTips(PlantFeatures features)
 		{
-			var currZone = AppState.Get().CurrentZone;
+			var currZone = AppState.Get().CurrentZoneNumber;
 			var currId = AppState.Get().CurrentGatewayId;
 			var items = Database.Get().DataItems.Where(currId, new[] {eDataItemId.DhwMode, eDataItemId.DhwAutoZoneFollow, eDataItemId.DhwAntiLegio});
 			if (items.Where(x => x.ItemId == eDataItemId.DhwMode).Any(_dhwGreenDisabled))
@@ -162,7 +158,34 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 			Bsb2,
 			Bsb3,
 			Bsb4,
-			Bsb5
+			Bsb5,
+			AyudaAhorro = 27,
+			BK_1 = 28,
+			BK_13 = 29,
+			BK_14 = 30,
+			BK_15 = 31,
+			BK_16 = 32,
+			BK_17 = 33,
+			BK_18 = 34,
+			BK_2 = 35,
+			BK_3 = 36,
+			BK_4 = 37,
+			BK_5 = 38,
+			BK_6 = 39,
+			BK_6_1 = 40,
+			BK_7 = 41,
+			BK_8 = 42,
+			BK_9 = 43,
+			CalefaccionXZonas = 44,
+			ConfiguracionDia = 45,
+			ConfiguracionEficiencia = 46,
+			ConfiguracionNoche = 47,
+			ConfiguracionVacaciones = 48,
+			Humedad = 49,
+			MasConfortConsumo = 50,
+			MenosCalefaccion = 51,
+			MenosConfortConsumo = 52,
+			MismaConfortConsumo = 53,
 		}
 	}
 }
