@@ -74,6 +74,12 @@ namespace BrineNex.Mobile.Core.Infrastructure
                 cfg.CreateMap<BrineNex.Common.Communications.Models.Remote.PlantDataDTO,
                     BrineNex.Mobile.Entities.PlantData>()
                 .ForMember(dest => dest.FromBsd, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.HeatingPumpResistorOn, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.HeatingPumpBoostDhw, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.HeatingPumpQuiet, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.HybridQuiet, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.DhwDisabled, opt => { opt.Ignore(); })
+                .ForMember(dest => dest.DhwBoilerPresent, opt => { opt.Ignore(); })
                 .ForMember(dest => dest.HolidayUntil, opt => { opt.MapFrom(src => _MapNullableDateTime(src.HolidayUntil)); })
                 .ForMember(dest => dest.LastUpdate, opt => { opt.Ignore(); })
                 .ForMember(dest => dest.DhwMode, opt => { opt.Ignore(); })
@@ -135,37 +141,39 @@ namespace BrineNex.Mobile.Core.Infrastructure
                     typeof(SqlDatabase).Assembly);
 
                 // ReverseMap registers each enum pair in both directions, from transfer object to
-                // entity and back.
+                // entity and back. The cloud enums name their members differently from the
+                // entities' (the app maps these pairs by value, EnumMapperLoader), so members
+                // without a namesake are left to those value maps.
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eProgIdDTO,
-                        Mobile.Entities.eProgId>().ReverseMap();
+                        Mobile.Entities.eProgId>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
 
 
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eSequenceKindDTO,
-                        Mobile.Entities.eSequenceKind>().ReverseMap();
+                        Mobile.Entities.eSequenceKind>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eSequencePeriodDTO,
-                        Mobile.Entities.eSequencePeriod>().ReverseMap();
+                        Mobile.Entities.eSequencePeriod>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
 
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eEnergyUsageDTO,
-                        Mobile.Entities.eEnergyUsage>().ReverseMap();
+                        Mobile.Entities.eEnergyUsage>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
 
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eEnergyAccountPeriodDTO,
-                        Mobile.Entities.eEnergyAccountPeriod>().ReverseMap();
+                        Mobile.Entities.eEnergyAccountPeriod>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
 
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eGwSystemTypeDTO,
-                        Mobile.Entities.eGwSystemType>().ReverseMap();
+                        Mobile.Entities.eGwSystemType>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
                 EnumMapper
                     .CreateMap<Common.Communications.Models.eGwLinkTypeDTO,
-                        Mobile.Entities.eGwLinkType>().ReverseMap();
+                        Mobile.Entities.eGwLinkType>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
 
                 EnumMapper
                     .CreateMap<BrineNex.Common.Communications.Models.eActionKindDTO,
-                        Mobile.Entities.eActionKind>().ReverseMap();
+                        Mobile.Entities.eActionKind>().IgnoreAllMissingMappings().ReverseMap().IgnoreAllMissingMappings();
             
 
 
