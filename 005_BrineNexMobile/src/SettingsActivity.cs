@@ -60,7 +60,7 @@ namespace BrineNex.Mobile
             // The plant is read from the local database for the current gateway; the result is
             // used without a null check, so a gateway must already be stored before this screen
             // opens.
-            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
+            var plant = Database.PlantFeatures.Get(AppState.Value.CurrentGatewayId);
 
             // Advanced settings stay hidden unless the plant is a heat-pump or hybrid system; the
             // click handler is attached only here, so the button is inert otherwise.
@@ -90,7 +90,7 @@ namespace BrineNex.Mobile
             // The plant is read again at click time so the choice between the heat-pump and hybrid
             // screens follows the current gateway; any plant that is not heat-pump opens the
             // hybrid screen.
-            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);           
+            var plant = Database.PlantFeatures.Get(AppState.Value.CurrentGatewayId);           
             if (plant.IsHpSystem)
             {
                 SettingActivityAdvancedHP.Start(this, false);

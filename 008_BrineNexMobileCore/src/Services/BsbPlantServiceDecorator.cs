@@ -310,6 +310,31 @@ namespace BrineNex.Mobile.Core.Services
             return m_plantService.SetDhwMode(authToken, gatewayId, newValue, cancellationToken);
         }
 
+        public Task<IResultInfo<Null>> SetHpSystemBoostDhw(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHpSystemBoostDhw(authToken, gatewayId, newValue, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHpSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHpSystemQuietMode(authToken, gatewayId, newValue, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHybridSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHybridSystemQuietMode(authToken, gatewayId, newValue, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHybridSystemHybridMode(AuthToken authToken, string gatewayId, eHybridMode newValue, CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHybridSystemHybridMode(authToken, gatewayId, newValue, cancellationToken);
+        }
+
+        public Task<IResultInfo<Null>> SetHybridSystemTankChargeMode(AuthToken authToken, string gatewayId, eHybridTankChargeMode newValue, CancellationToken cancellationToken)
+        {
+            return m_plantService.SetHybridSystemTankChargeMode(authToken, gatewayId, newValue, cancellationToken);
+        }
+
         public Task<IResultInfo<Null>> SetLocation(
             AuthToken authToken,
             string gatewayId,

@@ -37,6 +37,11 @@ namespace BrineNex.Mobile.Core.Services
 		Task<IResultInfo<Null>> AcceptRemoteControlRequest(AuthToken authToken, string gatewayId, DateTime requestedOn, CancellationToken cancellationToken);
 		Task<IResultInfo<Null>> RejectRemoteControlRequest(AuthToken authToken, string gatewayId, DateTime requestedOn, CancellationToken cancellationToken);
 		Task<IResultInfo<Null>> SetDhwMode(AuthToken authToken, string gatewayId, eDhwMode newValue, CancellationToken cancellationToken);
+		Task<IResultInfo<Null>> SetHpSystemBoostDhw(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken);
+		Task<IResultInfo<Null>> SetHpSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken);
+		Task<IResultInfo<Null>> SetHybridSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken);
+		Task<IResultInfo<Null>> SetHybridSystemHybridMode(AuthToken authToken, string gatewayId, eHybridMode newValue, CancellationToken cancellationToken);
+		Task<IResultInfo<Null>> SetHybridSystemTankChargeMode(AuthToken authToken, string gatewayId, eHybridTankChargeMode newValue, CancellationToken cancellationToken);
 		Task<IResultInfo<Null>> SetLocation(AuthToken authToken, string gatewayId, Location location, CancellationToken cancellationToken);
 		Task<IResultInfo<Null>> RenamePlantEtc(AuthToken authToken, string gatewayId, RenamePlantEtcDTO renamePlantEtcDTO, CancellationToken cancellationToken);
 

@@ -569,6 +569,106 @@ namespace BrineNex.Mobile.Core.Services
       return ResultInfo.Success();
     }
 
+    /// <summary>
+    /// As SetDhwMode: the stored value goes with the new one, and is replaced once the server
+    /// confirmed the change.
+    /// </summary>
+    public async Task<IResultInfo<Null>> SetHpSystemBoostDhw(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().IsNotNull(authToken).IsTrue(authToken.Authenticated).IsNotNullOrEmpty(gatewayId);
+
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHpSystemBoostDhw(authToken, gatewayId, newValue, plantData.HeatingPumpBoostDhw, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HeatingPumpBoostDhw = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    /// <summary>
+    /// As SetDhwMode: the stored value goes with the new one, and is replaced once the server
+    /// confirmed the change.
+    /// </summary>
+    public async Task<IResultInfo<Null>> SetHpSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().IsNotNull(authToken).IsTrue(authToken.Authenticated).IsNotNullOrEmpty(gatewayId);
+
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHpSystemQuietMode(authToken, gatewayId, newValue, plantData.HeatingPumpQuiet, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HeatingPumpQuiet = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    /// <summary>
+    /// As SetDhwMode: the stored value goes with the new one, and is replaced once the server
+    /// confirmed the change.
+    /// </summary>
+    public async Task<IResultInfo<Null>> SetHybridSystemQuietMode(AuthToken authToken, string gatewayId, bool newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().IsNotNull(authToken).IsTrue(authToken.Authenticated).IsNotNullOrEmpty(gatewayId);
+
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHybridSystemQuietMode(authToken, gatewayId, newValue, plantData.HybridQuiet, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HybridQuiet = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    /// <summary>
+    /// As SetDhwMode: the stored value goes with the new one, and is replaced once the server
+    /// confirmed the change.
+    /// </summary>
+    public async Task<IResultInfo<Null>> SetHybridSystemHybridMode(AuthToken authToken, string gatewayId, eHybridMode newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().IsNotNull(authToken).IsTrue(authToken.Authenticated).IsNotNullOrEmpty(gatewayId);
+
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHybridSystemHybridMode(authToken, gatewayId, newValue, plantData.HybridMode.Value, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HybridMode.Value = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
+    /// <summary>
+    /// As SetDhwMode: the stored value goes with the new one, and is replaced once the server
+    /// confirmed the change.
+    /// </summary>
+    public async Task<IResultInfo<Null>> SetHybridSystemTankChargeMode(AuthToken authToken, string gatewayId, eHybridTankChargeMode newValue, CancellationToken cancellationToken)
+    {
+      Check.That<PreCondition>().IsNotNull(authToken).IsTrue(authToken.Authenticated).IsNotNullOrEmpty(gatewayId);
+
+      var plantData = Database.Get().PlantData.Get(gatewayId);
+      var result = await PlantDataProxy.Get().SetHybridSystemTankChargeMode(authToken, gatewayId, newValue, plantData.HybridTankChargeMode.Value, cancellationToken);
+
+      if (!result.Success)
+        return ResultInfo.Failure(result.FailureReason());
+
+      plantData.HybridTankChargeMode.Value = newValue;
+      Database.Get().PlantData.AddOrUpdate(plantData);
+
+      return ResultInfo.Success();
+    }
+
     public async Task<IResultInfo<Null>> SetLocation(AuthToken authToken, string gatewayId, Location location, CancellationToken cancellationToken)
     {
       Check.That<PreCondition>().WithId("150721170218").IsNotNull(authToken)
