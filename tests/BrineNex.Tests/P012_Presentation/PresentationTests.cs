@@ -227,6 +227,7 @@ namespace BrineNex.Tests.P012_Presentation
             public string SystemCultureName => "en";
             public eMobileOperatingSystemDTO OperatingSystem => eMobileOperatingSystemDTO.Android;
             public bool IsDarkMode => false;
+            public void EvaluateDarkMode() { }
         }
     }
 }
