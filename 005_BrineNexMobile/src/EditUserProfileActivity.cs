@@ -28,8 +28,6 @@ namespace BrineNex.Mobile
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            // Its [Inject] dependency is set here, as the base only fills its own fields.
-            this.InjectProperties(InjectableBase.DependencyResolver.Value);
 
             SetContentView(Resource.Layout.EditUserProfileView);
             _SetToolbarAsActionBar();

@@ -49,6 +49,10 @@ namespace BrineNex.Mobile.Infrastructure
             m_logger = new LoggerProxy(this);
             m_exceptionManager = new ExceptionManagerProxy(GetType());
             m_codePerformanceLogger = new CodePerformanceLoggerProxy(GetType());
+            // The screens' [Inject] properties are set from the resolver, as the Injectable fields are.
+            var resolver = InjectableBase.DependencyResolver.Value;
+            if (resolver != null)
+                this.InjectProperties(resolver);
         }
 
         #endregion
