@@ -61,6 +61,19 @@ namespace BrineNex.Mobile.WiFiConfiguration
             _AddToMap(eCountry.Singapore, "SG");
             _AddToMap(eCountry.Indonesia, "ID");
             _AddToMap(eCountry.Slovenia, "SI");
+            _AddToMap(eCountry.ALBANIA, "AL");
+            _AddToMap(eCountry.AUSTRALIA, "AU");
+            _AddToMap(eCountry.BOSNIA_HERZEGOVINA, "BA");
+            _AddToMap(eCountry.FIJI, "FJ");
+            _AddToMap(eCountry.FINLAND, "FI");
+            _AddToMap(eCountry.KOSOVO, "XK");
+            _AddToMap(eCountry.MACEDONIA, "MK");
+            _AddToMap(eCountry.MAURITIUS, "MU");
+            _AddToMap(eCountry.MONTENEGRO, "ME");
+            _AddToMap(eCountry.NEW_ZEALAND, "NZ");
+            _AddToMap(eCountry.NORWAY, "NO");
+            _AddToMap(eCountry.SOUTH_AFRICA, "ZA");
+            _AddToMap(eCountry.SWEDEN, "SE");
         }
 
 	    //-------------------------------------------------------------------

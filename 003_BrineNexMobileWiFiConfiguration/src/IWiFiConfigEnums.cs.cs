@@ -5,18 +5,12 @@ namespace BrineNex.Mobile.WiFiConfiguration{
 	/// members.
 	/// </summary>
 	public enum eWiFiAuth : byte { Open=0, Wep=1, Wpa=2, Wpa2=100, MixedWpaWpa2=101,
- AUTOMATIC = 102,
- INVALID = 103,
- SHARED = 104, }
+ SHARED = 102,
+ AUTOMATIC = 103, }
 
-	public enum eWepAuth : byte { Open=0, SharedKey=1,
- INVALID = 2,
- SHARED = 3, }
+	public enum eWepAuth : byte { Open=0, SharedKey=1 }
 
-	public enum eWiFiDhcp : byte { Off=0, On=1,
- DISABLED = 2,
- ENABLED = 3,
- INVALID = 4, }
+	public enum eWiFiDhcp : byte { Off=0, On=1 }
 
 	/// <summary>
 	/// Separate numbering for hidden networks, where WEP open and WEP shared are distinct values
@@ -78,21 +72,16 @@ namespace BrineNex.Mobile.WiFiConfiguration{
 		ALBANIA = 46,
 		AUSTRALIA = 47,
 		BOSNIA_HERZEGOVINA = 48,
-		CZECH = 49,
-		FIJI = 50,
-		FINLAND = 51,
-		HOLLAND = 52,
-		KOSOVO = 53,
-		MACEDONIA = 54,
-		MAURITIUS = 55,
-		MONTENEGRO = 56,
-		NEW_ZEALAND = 57,
-		NORWAY = 58,
-		REPUBLIC_OF_IRELAND = 59,
-		SOUTH_AFRICA = 60,
-		SWEDEN = 61,
-		UNITED_KINGDOM = 62,
-		UNKNOWN = 63,
+		FIJI = 49,
+		FINLAND = 50,
+		KOSOVO = 51,
+		MACEDONIA = 52,
+		MAURITIUS = 53,
+		MONTENEGRO = 54,
+		NEW_ZEALAND = 55,
+		NORWAY = 56,
+		SOUTH_AFRICA = 57,
+		SWEDEN = 58,
 
 	}
 }

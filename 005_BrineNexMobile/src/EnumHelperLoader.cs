@@ -1724,7 +1724,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eCountry.BOSNIA_HERZEGOVINA,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Croatia,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Cyprus,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.CZECH,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.CzechRepublic,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Denmark,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Estonia,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.FIJI,
@@ -1732,7 +1732,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eCountry.France,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Germany,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Greece,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.HOLLAND,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Netherlands,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.HongKong,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Hungary,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.India,
@@ -1748,7 +1748,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eCountry.NORWAY,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Poland,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Portugal,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.REPUBLIC_OF_IRELAND,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Ireland,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Romania,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Russia,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Serbia,
@@ -1760,14 +1760,14 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eCountry.SWEDEN,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Switzerland,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Ukraine,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.UNITED_KINGDOM
-            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eCountry.UNKNOWN));
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.GreatBritain
+            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), EnumHelper<BrineNex.Mobile.WiFiConfiguration.eCountry>.Invalid));
             // Only OPEN and SHARED are listed; INVALID is held back.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWepAuth), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.WiFiConfiguration.eWepAuth.Open,
-            	BrineNex.Mobile.WiFiConfiguration.eWepAuth.SHARED
-            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWepAuth.INVALID));
+            	BrineNex.Mobile.WiFiConfiguration.eWepAuth.SharedKey
+            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), EnumHelper<BrineNex.Mobile.WiFiConfiguration.eWepAuth>.Invalid));
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWiFiAuth), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Open,
@@ -1775,7 +1775,7 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.AUTOMATIC,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa2
-            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.INVALID));
+            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), EnumHelper<BrineNex.Mobile.WiFiConfiguration.eWiFiAuth>.Invalid));
             // Mode values (INFRASTRUCTURE, AD_HOC) and security values share one enum and one
             // list.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks), new EnumHelper.TypeInfo(false, new List<object>
@@ -1790,9 +1790,9 @@ namespace BrineNex.Mobile
             // A two-state list; INVALID is held back, so it is not among the registered values.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp.DISABLED,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp.ENABLED
-            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp.INVALID));
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp.Off,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp.On
+            }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), EnumHelper<BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp>.Invalid));
         }
     }
 }
