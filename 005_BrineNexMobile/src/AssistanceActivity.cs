@@ -105,7 +105,7 @@ namespace BrineNex.Mobile
 
 		private void _Handle_BtnResellerNearToYou_Click (object sender, EventArgs e)
 		{
-			var url = AppSettings.Value.ContactAssistanceUrl (AppState.Value.AppOptions, AppState._.CurrentGatewayId);
+			var url = AppSettings.Value.ManagePlantUrl (AppState.Value.AppOptions, AppState._.CurrentGatewayId);
 
 			WebViewActivity.StartMe (context: this, url: url);
 		}

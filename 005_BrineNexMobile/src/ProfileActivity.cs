@@ -66,7 +66,7 @@ namespace BrineNex.Mobile
                 return;
             }
 
-            var url = AppSettings.Value.GrantedThirdPartyAppListUrl(AppState.Value.AppOptions);
+            var url = AppSettings.Value.ManageAccountUrl(AppState.Value.AppOptions);
 
             WebViewActivity.StartMe(this, url);
         }

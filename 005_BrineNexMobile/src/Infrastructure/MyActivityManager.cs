@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -65,6 +66,43 @@ namespace BrineNex.Mobile.Infrastructure
             Task.Run(() => AuthService._.NotifyNewMobileAppUserSessionIfNeeded(
                 CancellationToken.None));
         }
+
+        /// <summary>
+        /// Hands the messages queued for this kind of activity to it, in the order they were sent,
+        /// once.
+        /// </summary>
+        protected override void _OnStarted(Activity activity)
+        {
+            var messagesHandler = activity as IActivityMessageHandler;
+            if (messagesHandler == null) return;
+
+            List<ActivityMessage> messages;
+            lock (m_messagesMap)
+            {
+                if (!m_messagesMap.TryGetValue(activity.GetType(), out messages)) return;
+                m_messagesMap.Remove(activity.GetType());
+            }
+            messages.ForEach(messagesHandler.Handle);
+        }
+
+        /// <summary>
+        /// Queues a message for the next start of TActivity; an equal message already queued is not
+        /// added again.
+        /// </summary>
+        public void SendMessage<TActivity>(ActivityMessage message) where TActivity : Activity
+        {
+            lock (m_messagesMap)
+            {
+                if (!m_messagesMap.TryGetValue(typeof(TActivity), out var messages))
+                {
+                    messages = new List<ActivityMessage>();
+                    m_messagesMap.Add(typeof(TActivity), messages);
+                }
+                if (!messages.Contains(message)) messages.Add(message);
+            }
+        }
+
+        private readonly Dictionary<Type, List<ActivityMessage>> m_messagesMap = new Dictionary<Type, List<ActivityMessage>>();
 
         protected override void _OnBackground(Activity activity)
         {

@@ -35,9 +35,19 @@ namespace UtilsLite.Droid
                 m_started.Add(activity);
                 CurrentActivity = activity;
             }
-            if (!toForeground) return;
-            _OnForeground(activity);
-            SentToForeground?.Invoke(this, EventArgs.Empty);
+            if (toForeground)
+            {
+                _OnForeground(activity);
+                SentToForeground?.Invoke(this, EventArgs.Empty);
+            }
+            _OnStarted(activity);
+        }
+
+        /// <summary>
+        /// Each start of an activity, after the switch to the foreground when there was one.
+        /// </summary>
+        protected virtual void _OnStarted(Activity activity)
+        {
         }
 
         public void NotifyStopped(Activity activity)
