@@ -98,28 +98,6 @@ namespace BrineNex.Mobile.Core.Configuration
                               + q;
         }
 
-        public string ManageAccountUrl(IAppOptions options, bool fromMobile)
-        {
-            var q = _QueryString().Culture(m_inject.Value.AppEnvironment.SystemCulture);
-            q.AddOrReplace("fromMobile", fromMobile.ToString());
-            return WebPath.Combine(ServerUrl(options), "Account/Manage")
-                              + q;
-        }
-
-        public string GrantedThirdPartyAppListUrl(IAppOptions options)
-        {
-            var q = _QueryString().Culture(m_inject.Value.AppEnvironment.SystemCulture);
-            return WebPath.Combine(ServerUrl(options), "Account/GrantedApps")
-                              + q;
-        }
-
-        public string ContactAssistanceUrl(IAppOptions options, string gatewayId)
-        {
-            var q = _QueryString().Culture(m_inject.Value.AppEnvironment.SystemCulture).GatewayId(gatewayId);
-            return WebPath.Combine(ServerUrl(options), "Assistance/Contact")
-                              + q;
-        }
-
         public string ManagePlantUrl(IAppOptions options, string gatewayId)
         {            
             // Gateway id is required because it becomes part of the path.

@@ -16,15 +16,6 @@ namespace BrineNex.Mobile.Core.Configuration
 		string UserRegistrationUrl(IAppOptions options);
 		string ManageAccountUrl(IAppOptions options);
 		/// <summary>
-		/// The account page opened from the app, which tells the page it is shown on a phone.
-		/// </summary>
-		string ManageAccountUrl(IAppOptions options, bool fromMobile);
-		string GrantedThirdPartyAppListUrl(IAppOptions options);
-		/// <summary>
-		/// The page that finds the assistance centres near one gateway.
-		/// </summary>
-		string ContactAssistanceUrl(IAppOptions options, string gatewayId);
-		/// <summary>
 		/// Plant management URL is built for one gateway.
 		/// </summary>
 		string ManagePlantUrl(IAppOptions options, string gatewayId);
