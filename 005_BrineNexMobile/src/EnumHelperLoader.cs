@@ -228,7 +228,8 @@ namespace BrineNex.Mobile
             	eGwResetTypeDTO.POWER_ON,
             	eGwResetTypeDTO.SOFIA_CHANGE,
             	eGwResetTypeDTO.TEST_RESET,
-            	eGwResetTypeDTO.USER_REQUEST
+            	eGwResetTypeDTO.USER_REQUEST,
+            	eGwResetTypeDTO.eRstIMemory
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), eGwResetTypeDTO.NONE));
             // The system type names keep mixed casing, such as WInLAN. ToString() reproduces that
             // casing exactly in the display name.
@@ -622,12 +623,105 @@ namespace BrineNex.Mobile
             	eMenuItemDTO.ZONE_6_SUMMER,
             	eMenuItemDTO.ZONE_6_SUMMER_ICON,
             	eMenuItemDTO.ZONE_6_SUMMER_PROGRAM,
-            	eMenuItemDTO.ZONE_6_SUMMER_PROGRAM_ICON
+            	eMenuItemDTO.ZONE_6_SUMMER_PROGRAM_ICON,
+            	eMenuItemDTO.AntilegionellaEnableOnOff,
+            	eMenuItemDTO.AntilegionellaEnableOnOffHP,
+            	eMenuItemDTO.AntilegionellaEnableOnOffLegacy,
+            	eMenuItemDTO.AntilegionellaSetDay,
+            	eMenuItemDTO.AntilegionellaSetDayHP,
+            	eMenuItemDTO.AntilegionellaSetDayLegacy,
+            	eMenuItemDTO.AntilegionellaSetTemp,
+            	eMenuItemDTO.AntilegionellaSetTempHP,
+            	eMenuItemDTO.AntilegionellaSetTempLegacy,
+            	eMenuItemDTO.BoilerPumpControl,
+            	eMenuItemDTO.ChBurnerOnHours,
+            	eMenuItemDTO.ChFlowSetpointTemp,
+            	eMenuItemDTO.ChFlowTemp,
+            	eMenuItemDTO.ChHeatingRateAdjustable,
+            	eMenuItemDTO.ChReturnTemp,
+            	eMenuItemDTO.CompressorActualFrequency,
+            	eMenuItemDTO.CoolingHours,
+            	eMenuItemDTO.DefrostHours,
+            	eMenuItemDTO.DhwBurnerOnHours,
+            	eMenuItemDTO.DhwFlowRate,
+            	eMenuItemDTO.DhwFlowTemp,
+            	eMenuItemDTO.DhwProgEnable,
+            	eMenuItemDTO.DhwSetTemp,
+            	eMenuItemDTO.DhwStorageTemperature,
+            	eMenuItemDTO.DhwTempSet,
+            	eMenuItemDTO.DhwTempSetForLegacy,
+            	eMenuItemDTO.DhwTempStorageTank,
+            	eMenuItemDTO.DiverterValvePos,
+            	eMenuItemDTO.Evo1_104_HpRunningHours,
+            	eMenuItemDTO.Evo1_105_HpOnCycles,
+            	eMenuItemDTO.Evo1_106_HpResistorStage1RunningHours,
+            	eMenuItemDTO.Evo1_107_HpResistorStage2RunningHours,
+            	eMenuItemDTO.Evo1_108_HpResistorStage3RunningHours,
+            	eMenuItemDTO.Evo1_109_HpResistorStage1OnCycles,
+            	eMenuItemDTO.Evo1_110_HpDefrostHours,
+            	eMenuItemDTO.Evo1_111_HpCoolingHours,
+            	eMenuItemDTO.Evo1_112_HpEmChRunningHours,
+            	eMenuItemDTO.Evo1_113_HpEmDhwRunningHours,
+            	eMenuItemDTO.Evo1_114_ChFlowSetpointTemp,
+            	eMenuItemDTO.Evo1_115_ChFlowTemp,
+            	eMenuItemDTO.Evo1_116_ChReturnTemp,
+            	eMenuItemDTO.Evo1_117_DhwStorageTemp,
+            	eMenuItemDTO.Evo1_119_HpActualCompFrequency,
+            	eMenuItemDTO.Evo1_47_HeatingPumpMode,
+            	eMenuItemDTO.Evo1_62_HybridHpHeatingRunningHours,
+            	eMenuItemDTO.Evo1_64_HybridHpBoilBothOnRunningHours,
+            	eMenuItemDTO.Evo1_74_HybridCompHeatingOn,
+            	eMenuItemDTO.FlameSensor,
+            	eMenuItemDTO.GasPower,
+            	eMenuItemDTO.HeatingCircuitPressure,
+            	eMenuItemDTO.HeatingPumpBoostDhw,
+            	eMenuItemDTO.HybridChRunningHours,
+            	eMenuItemDTO.HybridDhwRunningHours,
+            	eMenuItemDTO.HybridEnergyManagerStatus,
+            	eMenuItemDTO.HybridFlameSensor,
+            	eMenuItemDTO.HybridMode,
+            	eMenuItemDTO.OutsideTemp,
+            	eMenuItemDTO.OutsideTempInternet,
+            	eMenuItemDTO.QuietMode,
+            	eMenuItemDTO.QuietModeEvo2,
+            	eMenuItemDTO.QuietModeForHPSystems,
+            	eMenuItemDTO.Raldetra1,
+            	eMenuItemDTO.Raldetra2,
+            	eMenuItemDTO.SolarPumpHoursRunning,
+            	eMenuItemDTO.T1_AmbiantTemp,
+            	eMenuItemDTO.T2_AmbiantTemp,
+            	eMenuItemDTO.T3_AmbiantTemp,
+            	eMenuItemDTO.T4_AmbiantTemp,
+            	eMenuItemDTO.T5_AmbiantTemp,
+            	eMenuItemDTO.T6_AmbiantTemp,
+            	eMenuItemDTO.TankChargeMode,
+            	eMenuItemDTO.TempChSetpoint,
+            	eMenuItemDTO.TempDhwDelta,
+            	eMenuItemDTO.TempExternalProbe,
+            	eMenuItemDTO.UserParameterL_I_O_Frost,
+            	eMenuItemDTO.Vmc_AirPlusSensorsNumber,
+            	eMenuItemDTO.Vmc_Humidity1,
+            	eMenuItemDTO.Vmc_Humidity2,
+            	eMenuItemDTO.Vmc_TExhaust,
+            	eMenuItemDTO.Vmc_TExternal,
+            	eMenuItemDTO.Vmc_TInternal,
+            	eMenuItemDTO.Vmc_TSupply,
+            	eMenuItemDTO.Vmc_TVOC1,
+            	eMenuItemDTO.Vmc_TVOC2,
+            	eMenuItemDTO.Vmc_Zone1EnergySource,
+            	eMenuItemDTO.Vmc_Zone2EnergySource,
+            	eMenuItemDTO.Vmc_Zone3EnergySource,
+            	eMenuItemDTO.Vmc_Zone4EnergySource,
+            	eMenuItemDTO.Vmc_Zone5EnergySource,
+            	eMenuItemDTO.Vmc_Zone6EnergySource,
+            	eMenuItemDTO.ccFlameModulation,
+            	eMenuItemDTO.hwFlowrate
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), eMenuItemDTO.NOT_USED));
             // A single value, GEOFENCE, is registered; NONE is held back.
             EnumHelper.Register(typeof(eMobileDeviceEventDTO), new EnumHelper.TypeInfo(false, new List<object>
             {
-            	eMobileDeviceEventDTO.GEOFENCE
+            	eMobileDeviceEventDTO.GEOFENCE,
+            	eMobileDeviceEventDTO.MobileDeviceCracked
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), eMobileDeviceEventDTO.NONE));
             EnumHelper.Register(typeof(eMobileOperatingSystemDTO), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -876,7 +970,9 @@ namespace BrineNex.Mobile
             	eRemoteDataItemDTO.POD_SELECT_DEFROSTING_START,
             	eRemoteDataItemDTO.POD_SELECT_DEFROSTING_STOP,
             	eRemoteDataItemDTO.POD_SELECT_EXCH_ADAPT_MIN_TIME,
-            	eRemoteDataItemDTO.POD_SELECT_MAX_DEFR_TIME
+            	eRemoteDataItemDTO.POD_SELECT_MAX_DEFR_TIME,
+            	eRemoteDataItemDTO.HybridTankChargeMode,
+            	eRemoteDataItemDTO.OperationMode
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), eRemoteDataItemDTO.APPLICATION_STATUS));
             EnumHelper.Register(typeof(eVirtHeatRequestModeDTO), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -906,17 +1002,25 @@ namespace BrineNex.Mobile
             	BrineNex.Common.TimeProg.eScenarioId.CH_SCENARIO,
             	BrineNex.Common.TimeProg.eScenarioId.CR_SCENARIO,
             	BrineNex.Common.TimeProg.eScenarioId.DHW_SCENARIO,
-            	BrineNex.Common.TimeProg.eScenarioId.ZONE_SCENARIO
+            	BrineNex.Common.TimeProg.eScenarioId.ZONE_SCENARIO,
+            	BrineNex.Common.TimeProg.eScenarioId.Family,
+            	BrineNex.Common.TimeProg.eScenarioId.NoLunch,
+            	BrineNex.Common.TimeProg.eScenarioId.Midday,
+            	BrineNex.Common.TimeProg.eScenarioId.AlwaysOn
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.TimeProg.eScenarioId.INVALID));
             EnumHelper.Register(typeof(BrineNex.Common.TimeProg.eSlpScenarioId), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Common.TimeProg.eSlpScenarioId.FUNCTION_SCENARIO,
-            	BrineNex.Common.TimeProg.eSlpScenarioId.KNX_SWITCH_SCENARIO
+            	BrineNex.Common.TimeProg.eSlpScenarioId.KNX_SWITCH_SCENARIO,
+            	BrineNex.Common.TimeProg.eSlpScenarioId.Daily,
+            	BrineNex.Common.TimeProg.eSlpScenarioId.Night
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.TimeProg.eSlpScenarioId.INVALID));
             EnumHelper.Register(typeof(BrineNex.Common.TimeProg.eTimeProgMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Common.TimeProg.eTimeProgMode.CHRONO,
-            	BrineNex.Common.TimeProg.eTimeProgMode.OFF
+            	BrineNex.Common.TimeProg.eTimeProgMode.OFF,
+            	BrineNex.Common.TimeProg.eTimeProgMode.TempRange,
+            	BrineNex.Common.TimeProg.eTimeProgMode.ComfortOrReduced
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.TimeProg.eTimeProgMode.INVALID));
             // Member spellings differ from eGasEnergyUnitDTO, for example FT3 against ft3 and
             // KWH_CALORIFIC against kWhCalorific. The two types therefore produce different
@@ -930,7 +1034,25 @@ namespace BrineNex.Mobile
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KCAL,
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.mBTU,
             	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KWH_CALORIFIC,
-            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MJ_CALORIFIC
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MJ_CALORIFIC,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.GigaJoule,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Therm,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MegaBtu,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Smc,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Liter,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Gallons,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Calory,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Joules,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Kcal,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KiloJoule,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KiloWatt,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.KiloWattHour,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.Kilowatts,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.LITERS,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MegaJoule,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MegaWatt,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.MegaWattHour,
+            	BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.WATER
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.UnitOfMeasures.eGasEnergyUnit.UNKNOWN));
             EnumHelper.Register(typeof(BrineNex.Common.UnitOfMeasures.eGasGenre), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -938,12 +1060,17 @@ namespace BrineNex.Mobile
             	BrineNex.Common.UnitOfMeasures.eGasGenre.Oil,
             	BrineNex.Common.UnitOfMeasures.eGasGenre.Propane,
             	BrineNex.Common.UnitOfMeasures.eGasGenre.Natural,
-            	BrineNex.Common.UnitOfMeasures.eGasGenre.Undefined
+            	BrineNex.Common.UnitOfMeasures.eGasGenre.Undefined,
+            	BrineNex.Common.UnitOfMeasures.eGasGenre.NaturalGas,
+            	BrineNex.Common.UnitOfMeasures.eGasGenre.Gpl,
+            	BrineNex.Common.UnitOfMeasures.eGasGenre.AirPropaned,
+            	BrineNex.Common.UnitOfMeasures.eGasGenre.Gpo
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.UnitOfMeasures.eGasGenre.Invalid));
             EnumHelper.Register(typeof(BrineNex.Common.UnitOfMeasures.eMeasurementSystem), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.Metric,
-            	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.IMP
+            	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.IMP,
+            	BrineNex.Common.UnitOfMeasures.eMeasurementSystem.UsCustomary
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Common.UnitOfMeasures.eMeasurementSystem.UNKNOWN));
             // This is the only registration whose first argument is true. It is also the only one
             // whose list includes NONE, and ALL is held back. If eAppOptions is a flags enum,
@@ -967,7 +1094,22 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Core.eAppOptions.LoadingCounter4,
             	BrineNex.Mobile.Core.eAppOptions.LoadingCounter5,
             	BrineNex.Mobile.Core.eAppOptions.LoadingCounter6,
-            	BrineNex.Mobile.Core.eAppOptions.CustomerAlreadyRated
+            	BrineNex.Mobile.Core.eAppOptions.CustomerAlreadyRated,
+            	BrineNex.Mobile.Core.eAppOptions.UseTestBackend,
+            	BrineNex.Mobile.Core.eAppOptions.UseAlternativeFtpSetup,
+            	BrineNex.Mobile.Core.eAppOptions.QuickCacheExpiration,
+            	BrineNex.Mobile.Core.eAppOptions.SendErrorReportEnabled,
+            	BrineNex.Mobile.Core.eAppOptions.DebugLoggingEnabled,
+            	BrineNex.Mobile.Core.eAppOptions.StatisticsDisabled,
+            	BrineNex.Mobile.Core.eAppOptions.UseCdnAliasServerUrl,
+            	BrineNex.Mobile.Core.eAppOptions.NotCommunicateWithBackendOverSsl,
+            	BrineNex.Mobile.Core.eAppOptions.NotValidateSslCert,
+            	BrineNex.Mobile.Core.eAppOptions.DeveloperMode,
+            	BrineNex.Mobile.Core.eAppOptions.FreshDataOnLogin,
+            	BrineNex.Mobile.Core.eAppOptions.FreshFeaturesOnLogin,
+            	BrineNex.Mobile.Core.eAppOptions.DisableBackgroundDataSync,
+            	BrineNex.Mobile.Core.eAppOptions.ResetMigrationFlag,
+            	BrineNex.Mobile.Core.eAppOptions.ForceGooglePlayServicesUnavailable
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Core.eAppOptions.ALL));
             EnumHelper.Register(typeof(BrineNex.Mobile.Core.eAppReviewEvents), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -977,13 +1119,28 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Core.eAppReviewEvents.REVIEW_EVENT_AS,
             	BrineNex.Mobile.Core.eAppReviewEvents.REVIEW_EVENT_IN,
             	BrineNex.Mobile.Core.eAppReviewEvents.REVIEW_EVENT_L1,
-            	BrineNex.Mobile.Core.eAppReviewEvents.REVIEW_EVENT_NOKNOW
+            	BrineNex.Mobile.Core.eAppReviewEvents.REVIEW_EVENT_NOKNOW,
+            	BrineNex.Mobile.Core.eAppReviewEvents.None,
+            	BrineNex.Mobile.Core.eAppReviewEvents.StopFromOperativeMode,
+            	BrineNex.Mobile.Core.eAppReviewEvents.StopFromTimeProg,
+            	BrineNex.Mobile.Core.eAppReviewEvents.StopFromPlantSettings,
+            	BrineNex.Mobile.Core.eAppReviewEvents.StopFromEditDay,
+            	BrineNex.Mobile.Core.eAppReviewEvents.AsyncOperation,
+            	BrineNex.Mobile.Core.eAppReviewEvents.AppLoaded,
+            	BrineNex.Mobile.Core.eAppReviewEvents.IneffectiveVisitCompleted,
+            	BrineNex.Mobile.Core.eAppReviewEvents.OperativeModeCardManualModeCompleted,
+            	BrineNex.Mobile.Core.eAppReviewEvents.PlantSettingsWorkflowCompleted,
+            	BrineNex.Mobile.Core.eAppReviewEvents.PushOnHomeActivity,
+            	BrineNex.Mobile.Core.eAppReviewEvents.SlpEditDayActivityEditFinished,
+            	BrineNex.Mobile.Core.eAppReviewEvents.TimeProgrammingCopyTemperatureCompleted
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Core.eAppReviewEvents.REVIEW_EVENT_NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Core.eExecutorPriority), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Core.eExecutorPriority.NORMAL,
             	BrineNex.Mobile.Core.eExecutorPriority.High,
-            	BrineNex.Mobile.Core.eExecutorPriority.MAX
+            	BrineNex.Mobile.Core.eExecutorPriority.MAX,
+            	BrineNex.Mobile.Core.eExecutorPriority.Medium,
+            	BrineNex.Mobile.Core.eExecutorPriority.Low
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Core.eExecutorPriority.INVALID));
             // WRONG_APPTYPE, an actual result code, is the held-back value rather than a NONE
             // member.
@@ -999,7 +1156,32 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Core.eLoginWorkflowResult.UNEXPECTED_ERROR,
             	BrineNex.Mobile.Core.eLoginWorkflowResult.PH1_FEATS_ONLY_CREDS,
             	BrineNex.Mobile.Core.eLoginWorkflowResult.ALREADY_LOGGED_IN,
-            	BrineNex.Mobile.Core.eLoginWorkflowResult.FAILED_USERDATA_BUILD
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.FAILED_USERDATA_BUILD,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.Success,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.ServerError,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.BusAccessError,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.AuthFailed,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.NoPlants,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.NoZones,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.AppRequiresUpgrade,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.MultiPlant,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.ShowGuide,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.UserIsCat,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.GatewayOffline,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.GatewayOffline48h,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.AuthenticationFailed,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.AuthenticationFailed_OldPassword,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.Cancelled,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.CommunicationError,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.CriticalOffline48,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.DemoNotReady,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.InternetIsNotReachable,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.InvokeWiFiWizard_MyAp,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.InvokeWiFiWizard_SoftAp,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.NoGateway,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.NoPlantFound,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.Offline,
+            	BrineNex.Mobile.Core.eLoginWorkflowResult.SettingParameterUnavailable
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Core.eLoginWorkflowResult.WRONG_APPTYPE));
             // OPID_NOP is held back. The list follows declaration-style order, not alphabetical
             // order.
@@ -1070,7 +1252,172 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Core.eOperationId.OPID_DHW_SWITCH_OVER_SET,
             	BrineNex.Mobile.Core.eOperationId.OPID_ENA_HW_VS_OTH_SET,
             	BrineNex.Mobile.Core.eOperationId.OPID_SERVICE,
-            	BrineNex.Mobile.Core.eOperationId.OPID_SETOPMODE
+            	BrineNex.Mobile.Core.eOperationId.OPID_SETOPMODE,
+            	BrineNex.Mobile.Core.eOperationId.SetHoliday,
+            	BrineNex.Mobile.Core.eOperationId.ResetHoliday,
+            	BrineNex.Mobile.Core.eOperationId.SetWinter,
+            	BrineNex.Mobile.Core.eOperationId.SetSummer,
+            	BrineNex.Mobile.Core.eOperationId.SetCooling,
+            	BrineNex.Mobile.Core.eOperationId.SetHeatingOnly,
+            	BrineNex.Mobile.Core.eOperationId.TurnOff,
+            	BrineNex.Mobile.Core.eOperationId.ToggleAutomaticThermoregulation,
+            	BrineNex.Mobile.Core.eOperationId.SetDhwTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetDeroga,
+            	BrineNex.Mobile.Core.eOperationId.SetChTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneManual,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneAutomatic,
+            	BrineNex.Mobile.Core.eOperationId.SetChTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizePlantData,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeZoneData,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.ReloadHomeData,
+            	BrineNex.Mobile.Core.eOperationId.ReloadTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.DataSynchronizationTask,
+            	BrineNex.Mobile.Core.eOperationId.DHW_LOAD_DEVICES,
+            	BrineNex.Mobile.Core.eOperationId.GenericDelegate,
+            	BrineNex.Mobile.Core.eOperationId.LOAD_SLP_DHW_ITEMS,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraParticleAntiLegionella,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraParticleGetBoiler,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraParticleGetThermostat,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraParticleSetBoiler,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraSetAntiLegionellaDay,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraSetDeroga,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraSetFireplace,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraSetOutsideTemp,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraSetSupportedAntiLegionellaDay,
+            	BrineNex.Mobile.Core.eOperationId.RaldetraSynchronizeData,
+            	BrineNex.Mobile.Core.eOperationId.RelHomeData,
+            	BrineNex.Mobile.Core.eOperationId.ReloadBsbTimeProgTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ReloadBsbZoneData,
+            	BrineNex.Mobile.Core.eOperationId.ReloadBufferTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.ReloadData,
+            	BrineNex.Mobile.Core.eOperationId.ReloadDhwData,
+            	BrineNex.Mobile.Core.eOperationId.ReloadTimeProgAsyncOperation,
+            	BrineNex.Mobile.Core.eOperationId.ReloadTimeProgTemp,
+            	BrineNex.Mobile.Core.eOperationId.ReloadTimeProgTempAsyncOperation,
+            	BrineNex.Mobile.Core.eOperationId.ReloadVmcSynopticData,
+            	BrineNex.Mobile.Core.eOperationId.RemoveBsbHoliday,
+            	BrineNex.Mobile.Core.eOperationId.ResyncPlantMode,
+            	BrineNex.Mobile.Core.eOperationId.ResyncTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.SecondarySynchronizeData,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbChMode,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbComfortTemp,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbDhwMode,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbDhwOffValue,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbDhwOnValue,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbHoliday,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbHolidayPeriod,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbHolidaysProgOnOff,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbReducedTemp,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbReducedTempValue,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbZoneHoliday,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbZoneMode,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbZoneMode_Holiday,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbZoneMode_Off,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbZoneMode_On,
+            	BrineNex.Mobile.Core.eOperationId.SetBsbZoneMode_Reduced,
+            	BrineNex.Mobile.Core.eOperationId.SetBufferTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetBufferTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.SetDhwModeBoost,
+            	BrineNex.Mobile.Core.eOperationId.SetDhwModeComfort,
+            	BrineNex.Mobile.Core.eOperationId.SetDhwModeEconomy,
+            	BrineNex.Mobile.Core.eOperationId.SetDhwTemperatures,
+            	BrineNex.Mobile.Core.eOperationId.SetDistCoolingChTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetPilot,
+            	BrineNex.Mobile.Core.eOperationId.SetPreHeatingEnabled,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpHcHpMode,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpComfortMode,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpDhwTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpManual,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpFastMode,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpMaxTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpMinTemperature,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpProgram,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpIMemoryMode,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpProgramReduced,
+            	BrineNex.Mobile.Core.eOperationId.SetSlpGreenMode,
+            	BrineNex.Mobile.Core.eOperationId.SetTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.SetVirtualZoneTemp,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneAutoMode,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneManualMode,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneOffMode,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneTemp,
+            	BrineNex.Mobile.Core.eOperationId.SetZoneTemperatures,
+            	BrineNex.Mobile.Core.eOperationId.Synchronize,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeBsbHolidays,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeBsbPlantData,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeBsbZoneData,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeData,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeDataItems,
+            	BrineNex.Mobile.Core.eOperationId.SynchronizeFrontLedData,
+            	BrineNex.Mobile.Core.eOperationId.TryToReccomendTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.CalibrateHeatingFlow,
+            	BrineNex.Mobile.Core.eOperationId.ChangeAdvancedData,
+            	BrineNex.Mobile.Core.eOperationId.ChangeComfortTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeCoolingMode,
+            	BrineNex.Mobile.Core.eOperationId.ChangeDhwComfortTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeDhwMode,
+            	BrineNex.Mobile.Core.eOperationId.ChangeDhwReducedTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeHeatingFlowTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeHeatingMode,
+            	BrineNex.Mobile.Core.eOperationId.ChangeHolidayMode,
+            	BrineNex.Mobile.Core.eOperationId.ChangePlantMode,
+            	BrineNex.Mobile.Core.eOperationId.ChangePower,
+            	BrineNex.Mobile.Core.eOperationId.ChangeReducedTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeThermoregulation,
+            	BrineNex.Mobile.Core.eOperationId.ChangeTimeProg40,
+            	BrineNex.Mobile.Core.eOperationId.ChangeTimeProg8,
+            	BrineNex.Mobile.Core.eOperationId.ChangeTimeZone,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneBoost,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneComfortTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneDesiredTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneMode,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneName,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneReducedTemperature,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneTimeProg,
+            	BrineNex.Mobile.Core.eOperationId.ChangeZoneTimeProgMode,
+            	BrineNex.Mobile.Core.eOperationId.ClearFaults,
+            	BrineNex.Mobile.Core.eOperationId.CostsUpdateRuntimeData,
+            	BrineNex.Mobile.Core.eOperationId.Deroga,
+            	BrineNex.Mobile.Core.eOperationId.EnableDisableZone,
+            	BrineNex.Mobile.Core.eOperationId.FetchConsumptions,
+            	BrineNex.Mobile.Core.eOperationId.FetchDeviceData,
+            	BrineNex.Mobile.Core.eOperationId.FetchDeviceFeatures,
+            	BrineNex.Mobile.Core.eOperationId.FetchElectricalPowerData,
+            	BrineNex.Mobile.Core.eOperationId.FetchEnergyAccount,
+            	BrineNex.Mobile.Core.eOperationId.FetchPlantData,
+            	BrineNex.Mobile.Core.eOperationId.FetchStats,
+            	BrineNex.Mobile.Core.eOperationId.FetchVentilationChart,
+            	BrineNex.Mobile.Core.eOperationId.FrostProtectionOff,
+            	BrineNex.Mobile.Core.eOperationId.FrostProtectionOn,
+            	BrineNex.Mobile.Core.eOperationId.GenerateDebugLog,
+            	BrineNex.Mobile.Core.eOperationId.HistogramData,
+            	BrineNex.Mobile.Core.eOperationId.LoadEleParams,
+            	BrineNex.Mobile.Core.eOperationId.MenuItem01,
+            	BrineNex.Mobile.Core.eOperationId.MenuItem02,
+            	BrineNex.Mobile.Core.eOperationId.MenuItem05,
+            	BrineNex.Mobile.Core.eOperationId.OutdoorTemperatureSlope,
+            	BrineNex.Mobile.Core.eOperationId.OutdoorTemperatureSwitchPoint,
+            	BrineNex.Mobile.Core.eOperationId.ReloadDhw,
+            	BrineNex.Mobile.Core.eOperationId.SaveProg,
+            	BrineNex.Mobile.Core.eOperationId.SaveTemp,
+            	BrineNex.Mobile.Core.eOperationId.SaveVentilationBoost,
+            	BrineNex.Mobile.Core.eOperationId.SaveVentilationCov,
+            	BrineNex.Mobile.Core.eOperationId.SaveVentilationImmediateBoost,
+            	BrineNex.Mobile.Core.eOperationId.SaveVentilationImmediateHumiditySensor,
+            	BrineNex.Mobile.Core.eOperationId.SaveVentilationSpeeds,
+            	BrineNex.Mobile.Core.eOperationId.SetupTimeProg40,
+            	BrineNex.Mobile.Core.eOperationId.SetupTimeProg8,
+            	BrineNex.Mobile.Core.eOperationId.SimpleDhw,
+            	BrineNex.Mobile.Core.eOperationId.SimpleDhwUpdateDhwMode,
+            	BrineNex.Mobile.Core.eOperationId.SlpCostsUpdateRuntimeData,
+            	BrineNex.Mobile.Core.eOperationId.SlpUpdateTimeProgMenuData,
+            	BrineNex.Mobile.Core.eOperationId.SwitchDeviceInput,
+            	BrineNex.Mobile.Core.eOperationId.SwitchZone,
+            	BrineNex.Mobile.Core.eOperationId.UpdateDerogaState,
+            	BrineNex.Mobile.Core.eOperationId.UpdateDeviceInputs,
+            	BrineNex.Mobile.Core.eOperationId.UpdateTimeProgMenuData
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Core.eOperationId.OPID_NOP));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eActionKind), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1097,7 +1444,42 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eActionKind.POD_SET_DEFROSTING_START,
             	BrineNex.Mobile.Entities.eActionKind.POD_SET_DEFROSTING_STOP,
             	BrineNex.Mobile.Entities.eActionKind.POD_SET_EXCH_ADAPT_MIN_TIME,
-            	BrineNex.Mobile.Entities.eActionKind.POD_SET_MAX_TIME_DEFROSTING
+            	BrineNex.Mobile.Entities.eActionKind.POD_SET_MAX_TIME_DEFROSTING,
+            	BrineNex.Mobile.Entities.eActionKind.Holiday,
+            	BrineNex.Mobile.Entities.eActionKind.BackupRestored,
+            	BrineNex.Mobile.Entities.eActionKind.TemperatureChanged,
+            	BrineNex.Mobile.Entities.eActionKind.ReplanningChanged,
+            	BrineNex.Mobile.Entities.eActionKind.FunctionalityChanged,
+            	BrineNex.Mobile.Entities.eActionKind.HotWaterAdditionalCycleChanged,
+            	BrineNex.Mobile.Entities.eActionKind.LeaveReasonSet,
+            	BrineNex.Mobile.Entities.eActionKind.StartTimeChanged,
+            	BrineNex.Mobile.Entities.eActionKind.TimeProgInstalled,
+            	BrineNex.Mobile.Entities.eActionKind.TimeProgRestored,
+            	BrineNex.Mobile.Entities.eActionKind.TimeStatusChanged,
+            	BrineNex.Mobile.Entities.eActionKind.TimeProgRemoved,
+            	BrineNex.Mobile.Entities.eActionKind.NightModeChanged,
+            	BrineNex.Mobile.Entities.eActionKind.DayModeChanged,
+            	BrineNex.Mobile.Entities.eActionKind.CoolingModChanged,
+            	BrineNex.Mobile.Entities.eActionKind.BackupManuallyPerformed,
+            	BrineNex.Mobile.Entities.eActionKind.RestoreManuallyPerformed,
+            	BrineNex.Mobile.Entities.eActionKind.BackupRestoreAuto,
+            	BrineNex.Mobile.Entities.eActionKind.HeatingProgram,
+            	BrineNex.Mobile.Entities.eActionKind.EcoMode,
+            	BrineNex.Mobile.Entities.eActionKind.WorkMode,
+            	BrineNex.Mobile.Entities.eActionKind.TemperatureSetpoint,
+            	BrineNex.Mobile.Entities.eActionKind.AdvancedHeatingSettings,
+            	BrineNex.Mobile.Entities.eActionKind.AdvancedSanitarySettings,
+            	BrineNex.Mobile.Entities.eActionKind.PermitToWork,
+            	BrineNex.Mobile.Entities.eActionKind.PriorityMode,
+            	BrineNex.Mobile.Entities.eActionKind.ProgrammingsDeactivate,
+            	BrineNex.Mobile.Entities.eActionKind.ProgrammingsActivate,
+            	BrineNex.Mobile.Entities.eActionKind.ProgrammingsEditZone,
+            	BrineNex.Mobile.Entities.eActionKind.ProgrammingsCopy,
+            	BrineNex.Mobile.Entities.eActionKind.TemperatureChange,
+            	BrineNex.Mobile.Entities.eActionKind.ModeChange,
+            	BrineNex.Mobile.Entities.eActionKind.EditGatewayName,
+            	BrineNex.Mobile.Entities.eActionKind.Login,
+            	BrineNex.Mobile.Entities.eActionKind.Logout
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eActionKind.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eBoilerVersion), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1116,26 +1498,62 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eBrand.RENTAVIA,
             	BrineNex.Mobile.Entities.eBrand.VELVORO,
             	BrineNex.Mobile.Entities.eBrand.MELDAREX,
-            	BrineNex.Mobile.Entities.eBrand.STAR
+            	BrineNex.Mobile.Entities.eBrand.STAR,
+            	BrineNex.Mobile.Entities.eBrand.Nice,
+            	BrineNex.Mobile.Entities.eBrand.Talnodor,
+            	BrineNex.Mobile.Entities.eBrand.OSA4,
+            	BrineNex.Mobile.Entities.eBrand.Cooling2,
+            	BrineNex.Mobile.Entities.eBrand.Blow,
+            	BrineNex.Mobile.Entities.eBrand.Dravilio,
+            	BrineNex.Mobile.Entities.eBrand.Zentalio,
+            	BrineNex.Mobile.Entities.eBrand.Alnolor,
+            	BrineNex.Mobile.Entities.eBrand.Bsb,
+            	BrineNex.Mobile.Entities.eBrand.EcodesignDhw,
+            	BrineNex.Mobile.Entities.eBrand.EcodesignHp,
+            	BrineNex.Mobile.Entities.eBrand.IductPortal,
+            	BrineNex.Mobile.Entities.eBrand.KariEvrimex,
+            	BrineNex.Mobile.Entities.eBrand.LorvefenCalor,
+            	BrineNex.Mobile.Entities.eBrand.Melsavik,
+            	BrineNex.Mobile.Entities.eBrand.Norrorio,
+            	BrineNex.Mobile.Entities.eBrand.ObvalioAzureSyvono,
+            	BrineNex.Mobile.Entities.eBrand.Pelvonix,
+            	BrineNex.Mobile.Entities.eBrand.Seltafen,
+            	BrineNex.Mobile.Entities.eBrand.SyvonoOringhiWaterFilters,
+            	BrineNex.Mobile.Entities.eBrand.DIRECT,
+            	BrineNex.Mobile.Entities.eBrand.FENSAVIA
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eBrand.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eBsbDhwMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eBsbDhwMode.COMFORT,
             	BrineNex.Mobile.Entities.eBsbDhwMode.Eco,
-            	BrineNex.Mobile.Entities.eBsbDhwMode.SENTRY
+            	BrineNex.Mobile.Entities.eBsbDhwMode.SENTRY,
+            	BrineNex.Mobile.Entities.eBsbDhwMode.Off,
+            	BrineNex.Mobile.Entities.eBsbDhwMode.On
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eBsbDhwMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eBsbZoneMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eBsbZoneMode.CHRON,
             	BrineNex.Mobile.Entities.eBsbZoneMode.Comfort,
             	BrineNex.Mobile.Entities.eBsbZoneMode.MANUAL,
-            	BrineNex.Mobile.Entities.eBsbZoneMode.NIGHT
+            	BrineNex.Mobile.Entities.eBsbZoneMode.NIGHT,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.Off,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.Program,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.Reduced,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.BsbAuto,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.BsbComfort,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.BsbReduced,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.BsbTurnZoneOff,
+            	BrineNex.Mobile.Entities.eBsbZoneMode.Manual
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eBsbZoneMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eBufferControlMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eBufferControlMode.NotActive,
             	BrineNex.Mobile.Entities.eBufferControlMode.Value1,
-            	BrineNex.Mobile.Entities.eBufferControlMode.Value2
+            	BrineNex.Mobile.Entities.eBufferControlMode.Value2,
+            	BrineNex.Mobile.Entities.eBufferControlMode.Off,
+            	BrineNex.Mobile.Entities.eBufferControlMode.Timed,
+            	BrineNex.Mobile.Entities.eBufferControlMode.Comfort,
+            	BrineNex.Mobile.Entities.eBufferControlMode.HybridConfort
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eBufferControlMode.Invalid));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eCountry), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1183,7 +1601,25 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eCountry.SWEDEN,
             	BrineNex.Mobile.Entities.eCountry.Switzerland,
             	BrineNex.Mobile.Entities.eCountry.Ukraine,
-            	BrineNex.Mobile.Entities.eCountry.UNITED_KINGDOM
+            	BrineNex.Mobile.Entities.eCountry.UNITED_KINGDOM,
+            	BrineNex.Mobile.Entities.eCountry.China,
+            	BrineNex.Mobile.Entities.eCountry.GreatBritain,
+            	BrineNex.Mobile.Entities.eCountry.Macao,
+            	BrineNex.Mobile.Entities.eCountry.Turkey,
+            	BrineNex.Mobile.Entities.eCountry.Netherlands,
+            	BrineNex.Mobile.Entities.eCountry.CzechRepublic,
+            	BrineNex.Mobile.Entities.eCountry.Argentina,
+            	BrineNex.Mobile.Entities.eCountry.Belarus,
+            	BrineNex.Mobile.Entities.eCountry.Ireland,
+            	BrineNex.Mobile.Entities.eCountry.Kazakhstan,
+            	BrineNex.Mobile.Entities.eCountry.Iran,
+            	BrineNex.Mobile.Entities.eCountry.Liechtenstein,
+            	BrineNex.Mobile.Entities.eCountry.Canada,
+            	BrineNex.Mobile.Entities.eCountry.Usa,
+            	BrineNex.Mobile.Entities.eCountry.IsleOfMan,
+            	BrineNex.Mobile.Entities.eCountry.Morocco,
+            	BrineNex.Mobile.Entities.eCountry.Vietnam,
+            	BrineNex.Mobile.Entities.eCountry.France2
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eCountry.UNKNOWN));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eCurrency), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1206,7 +1642,45 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eCurrency.PLN,
             	BrineNex.Mobile.Entities.eCurrency.RUB,
             	BrineNex.Mobile.Entities.eCurrency.SEK,
-            	BrineNex.Mobile.Entities.eCurrency.TRY
+            	BrineNex.Mobile.Entities.eCurrency.TRY,
+            	BrineNex.Mobile.Entities.eCurrency.ArgentinePeso,
+            	BrineNex.Mobile.Entities.eCurrency.Euro,
+            	BrineNex.Mobile.Entities.eCurrency.BelarusianRuble,
+            	BrineNex.Mobile.Entities.eCurrency.ChineseYuan,
+            	BrineNex.Mobile.Entities.eCurrency.CroatianKuna,
+            	BrineNex.Mobile.Entities.eCurrency.CzechKoruna,
+            	BrineNex.Mobile.Entities.eCurrency.DanishKrone,
+            	BrineNex.Mobile.Entities.eCurrency.HongKongDollar,
+            	BrineNex.Mobile.Entities.eCurrency.HungarianForint,
+            	BrineNex.Mobile.Entities.eCurrency.IranianRial,
+            	BrineNex.Mobile.Entities.eCurrency.KazakhstaniTenge,
+            	BrineNex.Mobile.Entities.eCurrency.SwissFranc,
+            	BrineNex.Mobile.Entities.eCurrency.MacanesePataca,
+            	BrineNex.Mobile.Entities.eCurrency.PolishZwoty,
+            	BrineNex.Mobile.Entities.eCurrency.RomanianLeu,
+            	BrineNex.Mobile.Entities.eCurrency.RussianRuble,
+            	BrineNex.Mobile.Entities.eCurrency.TurkishLira,
+            	BrineNex.Mobile.Entities.eCurrency.UkrainianHryvnia,
+            	BrineNex.Mobile.Entities.eCurrency.BritishPound,
+            	BrineNex.Mobile.Entities.eCurrency.UnitedStatesDollar,
+            	BrineNex.Mobile.Entities.eCurrency.AustralianDollar,
+            	BrineNex.Mobile.Entities.eCurrency.Bitcoin,
+            	BrineNex.Mobile.Entities.eCurrency.CanadianDollar,
+            	BrineNex.Mobile.Entities.eCurrency.CzechCrown,
+            	BrineNex.Mobile.Entities.eCurrency.Dollar,
+            	BrineNex.Mobile.Entities.eCurrency.EmiratDirham,
+            	BrineNex.Mobile.Entities.eCurrency.Hungaryfont,
+            	BrineNex.Mobile.Entities.eCurrency.IndianRupee,
+            	BrineNex.Mobile.Entities.eCurrency.JapaneseYen,
+            	BrineNex.Mobile.Entities.eCurrency.Korea,
+            	BrineNex.Mobile.Entities.eCurrency.NewTaiwanDollar,
+            	BrineNex.Mobile.Entities.eCurrency.NorwegianCrown,
+            	BrineNex.Mobile.Entities.eCurrency.PolishZloty,
+            	BrineNex.Mobile.Entities.eCurrency.SaudiRiyal,
+            	BrineNex.Mobile.Entities.eCurrency.SingaporeDollar,
+            	BrineNex.Mobile.Entities.eCurrency.SriLankaSingaporeDollar,
+            	BrineNex.Mobile.Entities.eCurrency.SwedishCrown,
+            	BrineNex.Mobile.Entities.eCurrency.YuanRenminbi
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eCurrency.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eDataItemId), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1280,20 +1754,402 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eDataItemId.POD_SELECT_DEFROSTING_START,
             	BrineNex.Mobile.Entities.eDataItemId.POD_SELECT_DEFROSTING_STOP,
             	BrineNex.Mobile.Entities.eDataItemId.POD_SELECT_EXCH_ADAPT_MIN_TIME,
-            	BrineNex.Mobile.Entities.eDataItemId.POD_SELECT_MAX_DEFR_TIME
+            	BrineNex.Mobile.Entities.eDataItemId.POD_SELECT_MAX_DEFR_TIME,
+            	BrineNex.Mobile.Entities.eDataItemId.AalborgBoostSet,
+            	BrineNex.Mobile.Entities.eDataItemId.AntileakActive,
+            	BrineNex.Mobile.Entities.eDataItemId.Antilegionella,
+            	BrineNex.Mobile.Entities.eDataItemId.AntilegionellaFreq,
+            	BrineNex.Mobile.Entities.eDataItemId.AntilegionellaOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.AntilegionellaSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.AntilegionellaTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.AnyBufferTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.AutomaticThermoregulation,
+            	BrineNex.Mobile.Entities.eDataItemId.AutoThermoregulationType,
+            	BrineNex.Mobile.Entities.eDataItemId.BoilerReq,
+            	BrineNex.Mobile.Entities.eDataItemId.BsbContextualizedError,
+            	BrineNex.Mobile.Entities.eDataItemId.BsbHolidays,
+            	BrineNex.Mobile.Entities.eDataItemId.BsbPlantData,
+            	BrineNex.Mobile.Entities.eDataItemId.BsbZoneClimatic,
+            	BrineNex.Mobile.Entities.eDataItemId.BsbZoneData,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferControlMode,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferMode,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferTimeProgComfortCoolingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferTimeProgComfortHeatingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferTimeProgEconomyCoolingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferTimeProgEconomyHeatingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.BufferTimeProgMode,
+            	BrineNex.Mobile.Entities.eDataItemId.Buf_Temp_Comfort_cooling,
+            	BrineNex.Mobile.Entities.eDataItemId.Buf_Temp_Comfort_heating,
+            	BrineNex.Mobile.Entities.eDataItemId.Buf_Temp_Economy_cooling,
+            	BrineNex.Mobile.Entities.eDataItemId.Buf_Temp_Economy_heating,
+            	BrineNex.Mobile.Entities.eDataItemId.CascadeSys,
+            	BrineNex.Mobile.Entities.eDataItemId.ChFlowSetpointTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ChFlowTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ChPressure,
+            	BrineNex.Mobile.Entities.eDataItemId.ChSetpointTimeProgCoolingConfort,
+            	BrineNex.Mobile.Entities.eDataItemId.ChSetpointTimeProgCoolingEconomy,
+            	BrineNex.Mobile.Entities.eDataItemId.ChTimeProgComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ChTimeProgEconomyTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.CH_SETPOINT_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.COLOR_COLD,
+            	BrineNex.Mobile.Entities.eDataItemId.COLOR_HOT,
+            	BrineNex.Mobile.Entities.eDataItemId.COMFORT,
+            	BrineNex.Mobile.Entities.eDataItemId.ComfortSetHeat,
+            	BrineNex.Mobile.Entities.eDataItemId.ComfortTempVirt,
+            	BrineNex.Mobile.Entities.eDataItemId.CommunicationStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.CondensationOrDewpointSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.CondensationSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.ConventionalBoiler,
+            	BrineNex.Mobile.Entities.eDataItemId.CoolingBufferSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.CoolingFlowOffset,
+            	BrineNex.Mobile.Entities.eDataItemId.CoolingFlowTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.coolingTargetTempComfortInput,
+            	BrineNex.Mobile.Entities.eDataItemId.coolingTargetTempReducedInput,
+            	BrineNex.Mobile.Entities.eDataItemId.CSetPoint,
+            	BrineNex.Mobile.Entities.eDataItemId.CurrentTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.D7,
+            	BrineNex.Mobile.Entities.eDataItemId.Date,
+            	BrineNex.Mobile.Entities.eDataItemId.DewpointSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.Dg1,
+            	BrineNex.Mobile.Entities.eDataItemId.Dg2,
+            	BrineNex.Mobile.Entities.eDataItemId.Dhw,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwAntiLegio,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwAutoZoneFollow,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwBoiler,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwMorXclDelta,
+            	BrineNex.Mobile.Entities.eDataItemId.DHWPresent,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwProg,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwReducedTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwStorageTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwTemperatureSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwTimeProgComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwTimeProgComfortTempMin,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwTimeProgEconomyTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwTimeProgEconomyTempMin,
+            	BrineNex.Mobile.Entities.eDataItemId.DhwWater,
+            	BrineNex.Mobile.Entities.eDataItemId.DHW_ECO,
+            	BrineNex.Mobile.Entities.eDataItemId.DHW_ENABLED,
+            	BrineNex.Mobile.Entities.eDataItemId.DHW_EXTECO,
+            	BrineNex.Mobile.Entities.eDataItemId.DHW_HOURS,
+            	BrineNex.Mobile.Entities.eDataItemId.DHW_TIMPROG_COMFORT_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.DHW_TIMPROG_ECONOMY_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.DistCoolingChComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.DistCoolingChEconomyTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.EconomySetHeat,
+            	BrineNex.Mobile.Entities.eDataItemId.EconomySetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.EconomyTempVirt,
+            	BrineNex.Mobile.Entities.eDataItemId.ECO_ADAPTIVE,
+            	BrineNex.Mobile.Entities.eDataItemId.eDhwBoost,
+            	BrineNex.Mobile.Entities.eDataItemId.eDhwMode,
+            	BrineNex.Mobile.Entities.eDataItemId.eDhwTempComfort,
+            	BrineNex.Mobile.Entities.eDataItemId.eDhwTempManual,
+            	BrineNex.Mobile.Entities.eDataItemId.eDhwTempReduced,
+            	BrineNex.Mobile.Entities.eDataItemId.ElectricalEnergyUsageTotalSummer,
+            	BrineNex.Mobile.Entities.eDataItemId.ElectricalEnergyUsageTotalWinter,
+            	BrineNex.Mobile.Entities.eDataItemId.ELEC_COST,
+            	BrineNex.Mobile.Entities.eDataItemId.EnthalpyZoneMode,
+            	BrineNex.Mobile.Entities.eDataItemId.ErrCnt,
+            	BrineNex.Mobile.Entities.eDataItemId.ErrList,
+            	BrineNex.Mobile.Entities.eDataItemId.Error,
+            	BrineNex.Mobile.Entities.eDataItemId.eStorageTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.eTankChargeModeRequestDev,
+            	BrineNex.Mobile.Entities.eDataItemId.EvoHybridActive,
+            	BrineNex.Mobile.Entities.eDataItemId.EvoTouchConnected,
+            	BrineNex.Mobile.Entities.eDataItemId.ExternalTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.FastPartialVacation,
+            	BrineNex.Mobile.Entities.eDataItemId.FlameModSt,
+            	BrineNex.Mobile.Entities.eDataItemId.FlameOn,
+            	BrineNex.Mobile.Entities.eDataItemId.FlameStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.FlameStatusBoiler,
+            	BrineNex.Mobile.Entities.eDataItemId.FlowTemperature1,
+            	BrineNex.Mobile.Entities.eDataItemId.FlowTemperature2,
+            	BrineNex.Mobile.Entities.eDataItemId.FlowTemperature3,
+            	BrineNex.Mobile.Entities.eDataItemId.FlowTemperature4,
+            	BrineNex.Mobile.Entities.eDataItemId.GAS_COST,
+            	BrineNex.Mobile.Entities.eDataItemId.GetHomeData,
+            	BrineNex.Mobile.Entities.eDataItemId.GetZoneData,
+            	BrineNex.Mobile.Entities.eDataItemId.GetZoneDerogaString,
+            	BrineNex.Mobile.Entities.eDataItemId.GetZoneGreenWarmLevelString,
+            	BrineNex.Mobile.Entities.eDataItemId.GetZonePredictions,
+            	BrineNex.Mobile.Entities.eDataItemId.GlvAirBaseManual,
+            	BrineNex.Mobile.Entities.eDataItemId.GlvAirRiduManual,
+            	BrineNex.Mobile.Entities.eDataItemId.GlvBbpCmdUiManual,
+            	BrineNex.Mobile.Entities.eDataItemId.GWRealTime,
+            	BrineNex.Mobile.Entities.eDataItemId.HCActiveState,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingBufferSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingCircuitPressure,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingCurveOffset,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingCurveSlope,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingElement,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingFlowOffset,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingFlowTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingPumpOn,
+            	BrineNex.Mobile.Entities.eDataItemId.HeatingPumpStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.heatingTargetTempComfortInput,
+            	BrineNex.Mobile.Entities.eDataItemId.heatingTargetTempReducedInput,
+            	BrineNex.Mobile.Entities.eDataItemId.HEATING_MODE,
+            	BrineNex.Mobile.Entities.eDataItemId.Holiday,
+            	BrineNex.Mobile.Entities.eDataItemId.HolidayDate,
+            	BrineNex.Mobile.Entities.eDataItemId.HolidayDeltaCH,
+            	BrineNex.Mobile.Entities.eDataItemId.HolidayDeltaDHW,
+            	BrineNex.Mobile.Entities.eDataItemId.HpCascadeSys,
+            	BrineNex.Mobile.Entities.eDataItemId.HpSys,
+            	BrineNex.Mobile.Entities.eDataItemId.HSetPoint,
+            	BrineNex.Mobile.Entities.eDataItemId.HybridBufferSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.HybridBufferSetpointCool,
+            	BrineNex.Mobile.Entities.eDataItemId.HybridDhwSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.HybridMode,
+            	BrineNex.Mobile.Entities.eDataItemId.HybridSys,
+            	BrineNex.Mobile.Entities.eDataItemId.HybridTankChargeMode,
+            	BrineNex.Mobile.Entities.eDataItemId.ID40_USER_DHW_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.ID41_USER_DHW_COMF_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.ID42_USER_DHW_ECO_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.ID49_USER_DHW_MAX_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.InductionBridge,
+            	BrineNex.Mobile.Entities.eDataItemId.InErrStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.InputPowerTotalHours,
+            	BrineNex.Mobile.Entities.eDataItemId.IsDhwBoost,
+            	BrineNex.Mobile.Entities.eDataItemId.IsFlameOn,
+            	BrineNex.Mobile.Entities.eDataItemId.IsHeatingPumpOn,
+            	BrineNex.Mobile.Entities.eDataItemId.IsQuite,
+            	BrineNex.Mobile.Entities.eDataItemId.IsResistorOn,
+            	BrineNex.Mobile.Entities.eDataItemId.IsZonePilotOn,
+            	BrineNex.Mobile.Entities.eDataItemId.ItsDelta,
+            	BrineNex.Mobile.Entities.eDataItemId.ItsSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.ItsSlpDelta,
+            	BrineNex.Mobile.Entities.eDataItemId.ItsSlpSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.LCD_BACKLIGHT_INTENSITY,
+            	BrineNex.Mobile.Entities.eDataItemId.MaintenanceRecords,
+            	BrineNex.Mobile.Entities.eDataItemId.ManualModeTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.MinSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.Mode,
+            	BrineNex.Mobile.Entities.eDataItemId.ModeAutomaticHeating,
+            	BrineNex.Mobile.Entities.eDataItemId.ModePowerBoost,
+            	BrineNex.Mobile.Entities.eDataItemId.ModeSilence,
+            	BrineNex.Mobile.Entities.eDataItemId.ModeVmcImmediate,
+            	BrineNex.Mobile.Entities.eDataItemId.NextChange,
+            	BrineNex.Mobile.Entities.eDataItemId.Obj65_Name_TU,
+            	BrineNex.Mobile.Entities.eDataItemId.OnOffDhwProg,
+            	BrineNex.Mobile.Entities.eDataItemId.OutdoorTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.OutdoorTempAtm,
+            	BrineNex.Mobile.Entities.eDataItemId.OutTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.Param_EP3_ZoneVirtualThermostat1SetPoint,
+            	BrineNex.Mobile.Entities.eDataItemId.Param_EP3_ZoneVirtualThermostat2SetPoint,
+            	BrineNex.Mobile.Entities.eDataItemId.Param_PilotWireState,
+            	BrineNex.Mobile.Entities.eDataItemId.PdcDhwxh,
+            	BrineNex.Mobile.Entities.eDataItemId.PlantFeature,
+            	BrineNex.Mobile.Entities.eDataItemId.PlantMode,
+            	BrineNex.Mobile.Entities.eDataItemId.PlantOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.PlantReducedData,
+            	BrineNex.Mobile.Entities.eDataItemId.PlantState,
+            	BrineNex.Mobile.Entities.eDataItemId.PlantStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.PLANT_NAME,
+            	BrineNex.Mobile.Entities.eDataItemId.PowerFract1,
+            	BrineNex.Mobile.Entities.eDataItemId.PreHeatingEnabled,
+            	BrineNex.Mobile.Entities.eDataItemId.PreHeatingOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.PreHeatingRunning,
+            	BrineNex.Mobile.Entities.eDataItemId.PreHeatingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.PreheatProcessStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.PreheatStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.PWMinTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.RaldetraZoneData,
+            	BrineNex.Mobile.Entities.eDataItemId.RaldetraZoneSettings,
+            	BrineNex.Mobile.Entities.eDataItemId.ReducedSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.RelativeHumidity,
+            	BrineNex.Mobile.Entities.eDataItemId.SetAutomaticThermoregulation,
+            	BrineNex.Mobile.Entities.eDataItemId.SetPointAdjustment,
+            	BrineNex.Mobile.Entities.eDataItemId.SettableTemperatureLowerLimitWhileCooling,
+            	BrineNex.Mobile.Entities.eDataItemId.SettableTemperatureLowerLimitWhileHeating,
+            	BrineNex.Mobile.Entities.eDataItemId.SettableTemperatureUpperLimitWhileCooling,
+            	BrineNex.Mobile.Entities.eDataItemId.SettableTemperatureUpperLimitWhileHeating,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_ChComfortSetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_ChEconomySetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_CoolComfortSetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_CoolEconomySetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_DhwProgComfortSetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_DhwProgEconomySetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_SLP_DhwComfortSetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_SLP_DhwEconomySetPointTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.Setting_SLP_PreHeatingIsActive,
+            	BrineNex.Mobile.Entities.eDataItemId.ShpManualOrProgram,
+            	BrineNex.Mobile.Entities.eDataItemId.ShpRipSummerManual,
+            	BrineNex.Mobile.Entities.eDataItemId.SimpleOperationMode,
+            	BrineNex.Mobile.Entities.eDataItemId.SlowPartialVacation,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpAntiLegionellaCycleFlag,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpAntiLegionellaCyclePrehFlag,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpAntilegionellaOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpBoost60MinFlag,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpChronoMode,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SLPComfortTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.SLPComfortTemperatureFP,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDesiredDhwTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwEconomyTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwGreenTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwMode,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwOperMode,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwProgOrManual,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwReducedTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwStatus,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwTempMax,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpDhwTempMin,
+            	BrineNex.Mobile.Entities.eDataItemId.SLPEconomyTemperature,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpGreenTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpHcHpAvailable,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpHcHpSupported,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpManualOrProgram,
+            	BrineNex.Mobile.Entities.eDataItemId.SLPManualOrProgramming,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpMaxTempLimitation,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpMeasuredDhwTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpMeasuredTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpMinTempLimitation,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpOperMode,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpPreheatingOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpProgramOrManual,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpReducedTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpSetTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpStateDHW,
+            	BrineNex.Mobile.Entities.eDataItemId.SlpTemporaryBoostOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.SolarPump,
+            	BrineNex.Mobile.Entities.eDataItemId.SpElectric,
+            	BrineNex.Mobile.Entities.eDataItemId.SpGas,
+            	BrineNex.Mobile.Entities.eDataItemId.SpTempSummer,
+            	BrineNex.Mobile.Entities.eDataItemId.SpTempSummerCool,
+            	BrineNex.Mobile.Entities.eDataItemId.SpTempWinter,
+            	BrineNex.Mobile.Entities.eDataItemId.SpTempWinterCool,
+            	BrineNex.Mobile.Entities.eDataItemId.Status,
+            	BrineNex.Mobile.Entities.eDataItemId.SystemFlowTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.TargetCoolTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.TargetHeatTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.TDhw,
+            	BrineNex.Mobile.Entities.eDataItemId.TDhwMode,
+            	BrineNex.Mobile.Entities.eDataItemId.TDhwSet,
+            	BrineNex.Mobile.Entities.eDataItemId.TDhwSetOverride,
+            	BrineNex.Mobile.Entities.eDataItemId.Temp,
+            	BrineNex.Mobile.Entities.eDataItemId.TempComfort,
+            	BrineNex.Mobile.Entities.eDataItemId.TempEconomy,
+            	BrineNex.Mobile.Entities.eDataItemId.Temperature,
+            	BrineNex.Mobile.Entities.eDataItemId.TemperatureExternal,
+            	BrineNex.Mobile.Entities.eDataItemId.TempSetRoomComfortC,
+            	BrineNex.Mobile.Entities.eDataItemId.TempSetRoomComfortVzC,
+            	BrineNex.Mobile.Entities.eDataItemId.THotWaterSet,
+            	BrineNex.Mobile.Entities.eDataItemId.Time,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgAcsW,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgData,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgEntries_Binary_CH,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgEntries_Binary_DHW,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgEntries_Iterative_CH,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgEntries_Iterative_DHW,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgMode_Binary_CH,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgMode_Binary_DHW,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgMode_Iterative_CH,
+            	BrineNex.Mobile.Entities.eDataItemId.TimeProgMode_Iterative_DHW,
+            	BrineNex.Mobile.Entities.eDataItemId.TimerTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.TIMPROG_COMFORT_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.TIMPROG_ECONOMY_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.TIMPROG_OUTSIDE_TEMP,
+            	BrineNex.Mobile.Entities.eDataItemId.TotalOpTime,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_BackLogTempDelta_Rd,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_BackLogTempOffset_Rd,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_CH_SETTINGA_OFFSET_IN,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_CH_SETTINGA_OFFSET_OUT,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_CH_SETTINGA_TEMP_OUT,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_CH_SETTINGB_OFFSET_IN,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_CH_SETTINGB_OFFSET_OUT,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_ELECTRIC_HEATER,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_FLAME,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_PDC_SanitEnabled_Rd,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_PDC_SanitReqTemp_Rd,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_PUMP,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_STATE_VMC_BL,
+            	BrineNex.Mobile.Entities.eDataItemId.TS_WATER_PRESSURE,
+            	BrineNex.Mobile.Entities.eDataItemId.T_ROOM,
+            	BrineNex.Mobile.Entities.eDataItemId.T_SET,
+            	BrineNex.Mobile.Entities.eDataItemId.UIPresent,
+            	BrineNex.Mobile.Entities.eDataItemId.UI_ROOM_TEMP_COMFORT_PINK,
+            	BrineNex.Mobile.Entities.eDataItemId.UI_ROOM_TEMP_COMFORT_YELLOW,
+            	BrineNex.Mobile.Entities.eDataItemId.UI_ROOM_TEMP_REDUCED_CELESTE,
+            	BrineNex.Mobile.Entities.eDataItemId.UI_ROOM_TEMP_REDUCED_GREEN,
+            	BrineNex.Mobile.Entities.eDataItemId.V40_VALUE,
+            	BrineNex.Mobile.Entities.eDataItemId.VaporCompressionCycles,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtChTimeProgComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtChTimeProgEconomyTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtReducedTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtTempOffsetCool,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtTempOffsetHeat,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtTempSetpointCool,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtTempSetpointHeat,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualConfig,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualHeatingCurve,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualHeatingOffset,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualKNX_Zone_Knob_Left,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualKNX_Zone_Knob_Right,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualReducedTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtualTempOffset,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtZoneValue2,
+            	BrineNex.Mobile.Entities.eDataItemId.VirtZoneValue5,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcBoostMode,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcCovDiluition,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcCovSetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcHumidityOffset,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcHumiditySetpoint,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcImmediateBoost,
+            	BrineNex.Mobile.Entities.eDataItemId.VmcState,
+            	BrineNex.Mobile.Entities.eDataItemId.WaterTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.Weather,
+            	BrineNex.Mobile.Entities.eDataItemId.WFeZoneNamesIdx,
+            	BrineNex.Mobile.Entities.eDataItemId.WhOnOff,
+            	BrineNex.Mobile.Entities.eDataItemId.ZC_DesiredRuleCritTempC,
+            	BrineNex.Mobile.Entities.eDataItemId.ZC_DesiredRuleCritTempCOffs,
+            	BrineNex.Mobile.Entities.eDataItemId.ZC_DesiredRuleCritTempH,
+            	BrineNex.Mobile.Entities.eDataItemId.ZC_DesiredRuleCritTempHOffs,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneAntiFreezeTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneComfortCoolingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneComfortTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneDeroga,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneDesiredTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneEconomyCoolingTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneEconomyTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneFireplace,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneHeatRequest,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneList,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneMeasuredTemp,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneMode,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneName,
+            	BrineNex.Mobile.Entities.eDataItemId.ZoneReducedData,
+            	BrineNex.Mobile.Entities.eDataItemId.ZONES_MODE,
+            	BrineNex.Mobile.Entities.eDataItemId.ZONE_HEATING_PILOT_ON,
+            	BrineNex.Mobile.Entities.eDataItemId.ZONE_HEATING_PRE_HEATING_ENABLED,
+            	BrineNex.Mobile.Entities.eDataItemId.ZOP_DHW_BOILER,
+            	BrineNex.Mobile.Entities.eDataItemId.ZOP_FAN,
+            	BrineNex.Mobile.Entities.eDataItemId.ZOP_RCOOLING_PUMP,
+            	BrineNex.Mobile.Entities.eDataItemId.ZOP_RHEATING_PUMP
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eDataItemId.APPLICATION_STATUS));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eDataItemKind), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eDataItemKind.COMFORT,
             	BrineNex.Mobile.Entities.eDataItemKind.ECO,
-            	BrineNex.Mobile.Entities.eDataItemKind.SENTRY
+            	BrineNex.Mobile.Entities.eDataItemKind.SENTRY,
+            	BrineNex.Mobile.Entities.eDataItemKind.Numeric,
+            	BrineNex.Mobile.Entities.eDataItemKind.Enum,
+            	BrineNex.Mobile.Entities.eDataItemKind.Boolean
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eDataItemKind.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eDataItemSemantic), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eDataItemSemantic.TIME_STAMP,
             	BrineNex.Mobile.Entities.eDataItemSemantic.PARTY_TIME,
             	BrineNex.Mobile.Entities.eDataItemSemantic.DURATION,
-            	BrineNex.Mobile.Entities.eDataItemSemantic.OTHER
+            	BrineNex.Mobile.Entities.eDataItemSemantic.OTHER,
+            	BrineNex.Mobile.Entities.eDataItemSemantic.Setpoint,
+            	BrineNex.Mobile.Entities.eDataItemSemantic.SlowChangingMeasure,
+            	BrineNex.Mobile.Entities.eDataItemSemantic.SecondaryMeasure,
+            	BrineNex.Mobile.Entities.eDataItemSemantic.Setting
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eDataItemSemantic.NORMAL));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eDhwMode), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1302,7 +2158,13 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eDhwMode.SENTRY,
             	BrineNex.Mobile.Entities.eDhwMode.BOOST,
             	BrineNex.Mobile.Entities.eDhwMode.AUTO,
-            	BrineNex.Mobile.Entities.eDhwMode.HYBRID
+            	BrineNex.Mobile.Entities.eDhwMode.HYBRID,
+            	BrineNex.Mobile.Entities.eDhwMode.Disabled,
+            	BrineNex.Mobile.Entities.eDhwMode.TimeBased,
+            	BrineNex.Mobile.Entities.eDhwMode.AlwaysActive,
+            	BrineNex.Mobile.Entities.eDhwMode.HcHp,
+            	BrineNex.Mobile.Entities.eDhwMode.HcHp40,
+            	BrineNex.Mobile.Entities.eDhwMode.Green
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eDhwMode.INVALID));
             // TOTAL is listed here and NONE is held back, the reverse of the DTO registration.
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eEnergyAccountPeriod), new EnumHelper.TypeInfo(false, new List<object>
@@ -1311,7 +2173,11 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_YEAR,
             	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_13_MONTHLY_PERIODS,
             	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LAST_3_YEARS,
-            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.TOTAL
+            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.TOTAL,
+            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LastButOneMonth,
+            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LastButTwoMonth,
+            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.LastButThreeMonth,
+            	BrineNex.Mobile.Entities.eEnergyAccountPeriod.CurrentMonth
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eEnergyAccountPeriod.NONE));
             // CH2 is held back, so it is not among the registered values while CH, CR2 and DHW2
             // are.
@@ -1321,7 +2187,12 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eEnergyKind.DHW2,
             	BrineNex.Mobile.Entities.eEnergyKind.CR,
             	BrineNex.Mobile.Entities.eEnergyKind.CR2,
-            	BrineNex.Mobile.Entities.eEnergyKind.CH
+            	BrineNex.Mobile.Entities.eEnergyKind.CH,
+            	BrineNex.Mobile.Entities.eEnergyKind.Undefined,
+            	BrineNex.Mobile.Entities.eEnergyKind.Gas,
+            	BrineNex.Mobile.Entities.eEnergyKind.Electricity,
+            	BrineNex.Mobile.Entities.eEnergyKind.Solar,
+            	BrineNex.Mobile.Entities.eEnergyKind.VmcElectricity
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eEnergyKind.CH2));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eEnergyUsage), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1349,7 +2220,30 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eEnergyUsage.CR3,
             	BrineNex.Mobile.Entities.eEnergyUsage.CR4,
             	BrineNex.Mobile.Entities.eEnergyUsage.STD_BY,
-            	BrineNex.Mobile.Entities.eEnergyUsage.TOTAL
+            	BrineNex.Mobile.Entities.eEnergyUsage.TOTAL,
+            	BrineNex.Mobile.Entities.eEnergyUsage.Cooling,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChHeatingPumpElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChResistorElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChBoilerGas,
+            	BrineNex.Mobile.Entities.eEnergyUsage.DhwHeatingPumpElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.DhwResistorElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.DhwBoilerGas,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdSolar,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdChBoiler,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdChHeatingPump,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdDhwBoiler,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdDhwHeatingPump,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdCoolHeatingPump,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdChResitor,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ProdDhwResistor,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChVmcElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.CoolVmcElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChBoilerElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.DhwBoilerElec,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChHpGas,
+            	BrineNex.Mobile.Entities.eEnergyUsage.DhwHpGas,
+            	BrineNex.Mobile.Entities.eEnergyUsage.ChHpResAggr,
+            	BrineNex.Mobile.Entities.eEnergyUsage.DhwHpResAggr
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eEnergyUsage.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eGasType), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1357,7 +2251,16 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eGasType.Oil,
             	BrineNex.Mobile.Entities.eGasType.Propane,
             	BrineNex.Mobile.Entities.eGasType.Natural,
-            	BrineNex.Mobile.Entities.eGasType.Undefined
+            	BrineNex.Mobile.Entities.eGasType.Undefined,
+            	BrineNex.Mobile.Entities.eGasType.NaturalGas,
+            	BrineNex.Mobile.Entities.eGasType.Gpl,
+            	BrineNex.Mobile.Entities.eGasType.AirPropaned,
+            	BrineNex.Mobile.Entities.eGasType.Gpo,
+            	BrineNex.Mobile.Entities.eGasType.BUTANE_PROPANE_MIX,
+            	BrineNex.Mobile.Entities.eGasType.LNG_13_4_MJ_SM3,
+            	BrineNex.Mobile.Entities.eGasType.LNG_15_0_MJ_SM3,
+            	BrineNex.Mobile.Entities.eGasType.NATURAL_GAS_I,
+            	BrineNex.Mobile.Entities.eGasType.NATURAL_GAS_II
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eGasType.Invalid));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eGeofenceEvent), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1367,19 +2270,38 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eGeofenceEvent.DEVICE_COMMUNITY_TOGETHER,
             	BrineNex.Mobile.Entities.eGeofenceEvent.LIKELY_AWAY,
             	BrineNex.Mobile.Entities.eGeofenceEvent.LIKELY_HOME,
-            	BrineNex.Mobile.Entities.eGeofenceEvent.SET_MANUAL
+            	BrineNex.Mobile.Entities.eGeofenceEvent.SET_MANUAL,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.LegalAgree,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.LegalDisagree,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Agree,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Disagree,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.In,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Out,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Dwell,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Accepted,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.AppPermissionAccepted,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.AppPermissionRefused,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Enter,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Exit,
+            	BrineNex.Mobile.Entities.eGeofenceEvent.Refused
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eGeofenceEvent.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eGwLinkType), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eGwLinkType.LAN_TCP,
             	BrineNex.Mobile.Entities.eGwLinkType.DNS_MQTT,
-            	BrineNex.Mobile.Entities.eGwLinkType.URL_WEBSOCKET
+            	BrineNex.Mobile.Entities.eGwLinkType.URL_WEBSOCKET,
+            	BrineNex.Mobile.Entities.eGwLinkType.WiFi,
+            	BrineNex.Mobile.Entities.eGwLinkType.Gprs,
+            	BrineNex.Mobile.Entities.eGwLinkType.Ethernet
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eGwLinkType.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eGwPlatform), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eGwPlatform.V1_NET_MF,
             	BrineNex.Mobile.Entities.eGwPlatform.V1_ESP8266,
-            	BrineNex.Mobile.Entities.eGwPlatform.WinLAN
+            	BrineNex.Mobile.Entities.eGwPlatform.WinLAN,
+            	BrineNex.Mobile.Entities.eGwPlatform.Osgi,
+            	BrineNex.Mobile.Entities.eGwPlatform.Embedded,
+            	BrineNex.Mobile.Entities.eGwPlatform.Rem3
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eGwPlatform.UNKNOWN));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eGwSystemType), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1387,13 +2309,20 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eGwSystemType.WATER_HEATER,
             	BrineNex.Mobile.Entities.eGwSystemType.WInLAN,
             	BrineNex.Mobile.Entities.eGwSystemType.WInLAN_HTP,
-            	BrineNex.Mobile.Entities.eGwSystemType.WInLAN_NOT_HTP
+            	BrineNex.Mobile.Entities.eGwSystemType.WInLAN_NOT_HTP,
+            	BrineNex.Mobile.Entities.eGwSystemType.Galileo1,
+            	BrineNex.Mobile.Entities.eGwSystemType.Galileo2,
+            	BrineNex.Mobile.Entities.eGwSystemType.Galevo,
+            	BrineNex.Mobile.Entities.eGwSystemType.Velis,
+            	BrineNex.Mobile.Entities.eGwSystemType.Bsb
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eGwSystemType.UNKNOWN));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHeatingType), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eHeatingType.Heating,
             	BrineNex.Mobile.Entities.eHeatingType.Cooling,
-            	BrineNex.Mobile.Entities.eHeatingType.Hybrid
+            	BrineNex.Mobile.Entities.eHeatingType.Hybrid,
+            	BrineNex.Mobile.Entities.eHeatingType.Boiler,
+            	BrineNex.Mobile.Entities.eHeatingType.HeatingPump
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHeatingType.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHpCascadeConfig), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1404,7 +2333,15 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eHpCascadeConfig.ACTIVE_STN3_W,
             	BrineNex.Mobile.Entities.eHpCascadeConfig.ACTIVE_STN_W,
             	BrineNex.Mobile.Entities.eHpCascadeConfig.ACTIVE_STN1_G,
-            	BrineNex.Mobile.Entities.eHpCascadeConfig.ACTIVE_STN2_G
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.ACTIVE_STN2_G,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.OnlyCh,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.TimeProgSimple,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.TimeProgFull,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.TimeProgFullWithNTCTank,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.BoilerKombi,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.BoilerKombiWithProgram,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.TimeProgFullWithMultipleTypeTank,
+            	BrineNex.Mobile.Entities.eHpCascadeConfig.TimeProgFullWithKombiTank
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHpCascadeConfig.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHpSystemHydraulicScheme), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1413,30 +2350,53 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Tubes4,
             	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Two_Tubes_UF,
             	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Tubes_UF_T1,
-            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Tubes_UF_T2_UF
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Tubes_UF_T2_UF,
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.None,
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Plus,
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Compact,
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Flex,
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.WaterHeater,
+            	BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Light
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHpSystemHydraulicScheme.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHybridMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eHybridMode.DHW_HP_CH_BOILER,
             	BrineNex.Mobile.Entities.eHybridMode.CH_HP_BOILER,
-            	BrineNex.Mobile.Entities.eHybridMode.CH_NO_HP_BOILER
+            	BrineNex.Mobile.Entities.eHybridMode.CH_NO_HP_BOILER,
+            	BrineNex.Mobile.Entities.eHybridMode.Auto,
+            	BrineNex.Mobile.Entities.eHybridMode.OnlyBoiler,
+            	BrineNex.Mobile.Entities.eHybridMode.OnlyHp,
+            	BrineNex.Mobile.Entities.eHybridMode.Confort,
+            	BrineNex.Mobile.Entities.eHybridMode.Economic,
+            	BrineNex.Mobile.Entities.eHybridMode.Green,
+            	BrineNex.Mobile.Entities.eHybridMode.HP_AND_BOILER
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHybridMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Tubes2,
             	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Tubes3,
-            	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Tubes4
+            	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Tubes4,
+            	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.None,
+            	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Combi,
+            	BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Tank
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHybridTankChargeMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eHybridTankChargeMode.HP,
             	BrineNex.Mobile.Entities.eHybridTankChargeMode.BOILER,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.HP_T2_BOILER_T3
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.HP_T2_BOILER_T3,
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.Standard,
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.OnlyHp,
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.Fast,
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.BestConsumption,
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.BestPerformance,
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.Comfort
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHybridTankChargeMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eMeasurementSystem), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eMeasurementSystem.Metric,
-            	BrineNex.Mobile.Entities.eMeasurementSystem.IMPERIAL
+            	BrineNex.Mobile.Entities.eMeasurementSystem.IMPERIAL,
+            	BrineNex.Mobile.Entities.eMeasurementSystem.UsCustomary
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eMeasurementSystem.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eMenuItem), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1463,14 +2423,58 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eMenuItem.OFF,
             	BrineNex.Mobile.Entities.eMenuItem.SENSORS,
             	BrineNex.Mobile.Entities.eMenuItem.SUMMER,
-            	BrineNex.Mobile.Entities.eMenuItem.TODAY
+            	BrineNex.Mobile.Entities.eMenuItem.TODAY,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridSystemTankChargeMode,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridSystemHybridMode,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridSystemQuiet,
+            	BrineNex.Mobile.Entities.eMenuItem.HpSystemBoostDhw,
+            	BrineNex.Mobile.Entities.eMenuItem.HpSystemQuiet,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridSystemTankChargeModeEvo2,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridSystemQuietEvo2,
+            	BrineNex.Mobile.Entities.eMenuItem.VmcBoostMode,
+            	BrineNex.Mobile.Entities.eMenuItem.VmcImmediateBoost,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridAntilegionellaOnOff,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridAntilegionellaFreq,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridAntilegionellaTemp,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridAntilegionellaOnOffEvo2,
+            	BrineNex.Mobile.Entities.eMenuItem.HybridAntilegionellaFreqEvo2,
+            	BrineNex.Mobile.Entities.eMenuItem.HpAntilegionella,
+            	BrineNex.Mobile.Entities.eMenuItem.HpAntilegionellaFreq,
+            	BrineNex.Mobile.Entities.eMenuItem.HpAntilegionellaTemp,
+            	BrineNex.Mobile.Entities.eMenuItem.DhwMode,
+            	BrineNex.Mobile.Entities.eMenuItem.DhwSetTemp,
+            	BrineNex.Mobile.Entities.eMenuItem.AntilegionellaOnOff,
+            	BrineNex.Mobile.Entities.eMenuItem.AntilegionellaTemp,
+            	BrineNex.Mobile.Entities.eMenuItem.AntilegionellaFreq,
+            	BrineNex.Mobile.Entities.eMenuItem.MaxChAdjustable,
+            	BrineNex.Mobile.Entities.eMenuItem.DhwSetTemp4Tech,
+            	BrineNex.Mobile.Entities.eMenuItem.SolInput,
+            	BrineNex.Mobile.Entities.eMenuItem.CoolSetpointTemperature,
+            	BrineNex.Mobile.Entities.eMenuItem.CoolSwitchDifferential,
+            	BrineNex.Mobile.Entities.eMenuItem.CoolingTimeProgramSwitches
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eMenuItem.NOT_USED));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.ePilotLearningLevel), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.ePilotLearningLevel.NOT_ACTIVE,
             	BrineNex.Mobile.Entities.ePilotLearningLevel.QUICK,
             	BrineNex.Mobile.Entities.ePilotLearningLevel.BALANCED,
-            	BrineNex.Mobile.Entities.ePilotLearningLevel.COMFORT
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.COMFORT,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.None,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Low,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Medium,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Good,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Acceptable,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Available,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Comfort,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Economy,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Fixed,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.HighLearningPercentage,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.LowLearningPercentage,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Manual,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.MediumLearningPercentage,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.NotAvailable,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.Off,
+            	BrineNex.Mobile.Entities.ePilotLearningLevel.ZeroLearningPercentage
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.ePilotLearningLevel.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.ePlantMode), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1479,7 +2483,15 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.ePlantMode.Off,
             	BrineNex.Mobile.Entities.ePlantMode.PARTY,
             	BrineNex.Mobile.Entities.ePlantMode.Summer,
-            	BrineNex.Mobile.Entities.ePlantMode.Winter
+            	BrineNex.Mobile.Entities.ePlantMode.Winter,
+            	BrineNex.Mobile.Entities.ePlantMode.HeatingOnly,
+            	BrineNex.Mobile.Entities.ePlantMode.Cooling,
+            	BrineNex.Mobile.Entities.ePlantMode.CoolingOnly,
+            	BrineNex.Mobile.Entities.ePlantMode.Automatic,
+            	BrineNex.Mobile.Entities.ePlantMode.Heating,
+            	BrineNex.Mobile.Entities.ePlantMode.Holiday,
+            	BrineNex.Mobile.Entities.ePlantMode.Invalid,
+            	BrineNex.Mobile.Entities.ePlantMode.Mid
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.ePlantMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eProgId), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1498,7 +2510,41 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eProgId.SLP_V_FAN_SPEED,
             	BrineNex.Mobile.Entities.eProgId.SLP_V_IN_T,
             	BrineNex.Mobile.Entities.eProgId.SLP_FROST_TEMP,
-            	BrineNex.Mobile.Entities.eProgId.SLP_ECO_TEMP
+            	BrineNex.Mobile.Entities.eProgId.SLP_ECO_TEMP,
+            	BrineNex.Mobile.Entities.eProgId.ChZn1,
+            	BrineNex.Mobile.Entities.eProgId.ChZn2,
+            	BrineNex.Mobile.Entities.eProgId.ChZn3,
+            	BrineNex.Mobile.Entities.eProgId.ChZn4,
+            	BrineNex.Mobile.Entities.eProgId.ChZn5,
+            	BrineNex.Mobile.Entities.eProgId.ChZn6,
+            	BrineNex.Mobile.Entities.eProgId.Dhw,
+            	BrineNex.Mobile.Entities.eProgId.Extra,
+            	BrineNex.Mobile.Entities.eProgId.CoolZn1,
+            	BrineNex.Mobile.Entities.eProgId.CoolZn2,
+            	BrineNex.Mobile.Entities.eProgId.CoolZn3,
+            	BrineNex.Mobile.Entities.eProgId.CoolZn4,
+            	BrineNex.Mobile.Entities.eProgId.CoolZn5,
+            	BrineNex.Mobile.Entities.eProgId.CoolZn6,
+            	BrineNex.Mobile.Entities.eProgId.Extra1,
+            	BrineNex.Mobile.Entities.eProgId.Extra2,
+            	BrineNex.Mobile.Entities.eProgId.Buffer,
+            	BrineNex.Mobile.Entities.eProgId.BufferFri,
+            	BrineNex.Mobile.Entities.eProgId.BufferMon,
+            	BrineNex.Mobile.Entities.eProgId.BufferSat,
+            	BrineNex.Mobile.Entities.eProgId.BufferThu,
+            	BrineNex.Mobile.Entities.eProgId.BufferTue,
+            	BrineNex.Mobile.Entities.eProgId.BufferWed,
+            	BrineNex.Mobile.Entities.eProgId.Confort,
+            	BrineNex.Mobile.Entities.eProgId.CoolingSchedule3,
+            	BrineNex.Mobile.Entities.eProgId.Fri,
+            	BrineNex.Mobile.Entities.eProgId.Mon,
+            	BrineNex.Mobile.Entities.eProgId.OnlyCool,
+            	BrineNex.Mobile.Entities.eProgId.OnlyHeat,
+            	BrineNex.Mobile.Entities.eProgId.Pool,
+            	BrineNex.Mobile.Entities.eProgId.Sat,
+            	BrineNex.Mobile.Entities.eProgId.Thu,
+            	BrineNex.Mobile.Entities.eProgId.Tue,
+            	BrineNex.Mobile.Entities.eProgId.Wed
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eProgId.NONE));
             // ALL is listed as an ordinary value here; NONE is held back.
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSequenceKind), new EnumHelper.TypeInfo(false, new List<object>
@@ -1521,21 +2567,55 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eSequenceKind.STD_BY,
             	BrineNex.Mobile.Entities.eSequenceKind.USER_SWITCH,
             	BrineNex.Mobile.Entities.eSequenceKind.ControlledBy,
-            	BrineNex.Mobile.Entities.eSequenceKind.ZoneEnabled
+            	BrineNex.Mobile.Entities.eSequenceKind.ZoneEnabled,
+            	BrineNex.Mobile.Entities.eSequenceKind.RoomTemp,
+            	BrineNex.Mobile.Entities.eSequenceKind.Cool,
+            	BrineNex.Mobile.Entities.eSequenceKind.Solar,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChHeatingPumpElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChResistorElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChBoilerGas,
+            	BrineNex.Mobile.Entities.eSequenceKind.DhwHeatingPumpElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.DhwResistorElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.DhwBoilerGas,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChVmcElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.CoolVmcElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChBoilerElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.DhwBoilerElec,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChHpGas,
+            	BrineNex.Mobile.Entities.eSequenceKind.DhwHpGas,
+            	BrineNex.Mobile.Entities.eSequenceKind.ChHpResAggr,
+            	BrineNex.Mobile.Entities.eSequenceKind.DhwHpResAggr,
+            	BrineNex.Mobile.Entities.eSequenceKind.Operative,
+            	BrineNex.Mobile.Entities.eSequenceKind.Weekend,
+            	BrineNex.Mobile.Entities.eSequenceKind.OutliersRedFirst,
+            	BrineNex.Mobile.Entities.eSequenceKind.OutliersRedSecond,
+            	BrineNex.Mobile.Entities.eSequenceKind.OutdoorTempAvg,
+            	BrineNex.Mobile.Entities.eSequenceKind.OutdoorTempAvgForPeak,
+            	BrineNex.Mobile.Entities.eSequenceKind.HdwRuntime,
+            	BrineNex.Mobile.Entities.eSequenceKind.HdwRuntimeForPeak
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eSequenceKind.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSequencePeriod), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eSequencePeriod.TENDAYS,
             	BrineNex.Mobile.Entities.eSequencePeriod.THISMONTH,
             	BrineNex.Mobile.Entities.eSequencePeriod.THISYEAR,
-            	BrineNex.Mobile.Entities.eSequencePeriod.TOTAL
+            	BrineNex.Mobile.Entities.eSequencePeriod.TOTAL,
+            	BrineNex.Mobile.Entities.eSequencePeriod.Last24Hours,
+            	BrineNex.Mobile.Entities.eSequencePeriod.Last7Days,
+            	BrineNex.Mobile.Entities.eSequencePeriod.Last30Days,
+            	BrineNex.Mobile.Entities.eSequencePeriod.Last12Months,
+            	BrineNex.Mobile.Entities.eSequencePeriod.day,
+            	BrineNex.Mobile.Entities.eSequencePeriod.last24h,
+            	BrineNex.Mobile.Entities.eSequencePeriod.month,
+            	BrineNex.Mobile.Entities.eSequencePeriod.year
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eSequencePeriod.THISWEEK));
             // NONE is a listed value in this enum; INVALID is the held-back one.
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSlpManualOrProgram), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eSlpManualOrProgram.Manual,
             	BrineNex.Mobile.Entities.eSlpManualOrProgram.Program,
-            	BrineNex.Mobile.Entities.eSlpManualOrProgram.NONE
+            	BrineNex.Mobile.Entities.eSlpManualOrProgram.NONE,
+            	BrineNex.Mobile.Entities.eSlpManualOrProgram.Disabled
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eSlpManualOrProgram.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eSlpOperMode), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1543,32 +2623,60 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eSlpOperMode.MANUAL_HEATING,
             	BrineNex.Mobile.Entities.eSlpOperMode.MANUAL_COOLING,
             	BrineNex.Mobile.Entities.eSlpOperMode.OTHER_MANUAL,
-            	BrineNex.Mobile.Entities.eSlpOperMode.SERVICE
+            	BrineNex.Mobile.Entities.eSlpOperMode.SERVICE,
+            	BrineNex.Mobile.Entities.eSlpOperMode.Green,
+            	BrineNex.Mobile.Entities.eSlpOperMode.Comfort,
+            	BrineNex.Mobile.Entities.eSlpOperMode.Fast,
+            	BrineNex.Mobile.Entities.eSlpOperMode.IMemory,
+            	BrineNex.Mobile.Entities.eSlpOperMode.HcHp,
+            	BrineNex.Mobile.Entities.eSlpOperMode.Economy,
+            	BrineNex.Mobile.Entities.eSlpOperMode.Schedule,
+            	BrineNex.Mobile.Entities.eSlpOperMode.Timer
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eSlpOperMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eTimeProgKind), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eTimeProgKind.Standard,
             	BrineNex.Mobile.Entities.eTimeProgKind.WeekEnd,
-            	BrineNex.Mobile.Entities.eTimeProgKind.CustomWeek
+            	BrineNex.Mobile.Entities.eTimeProgKind.CustomWeek,
+            	BrineNex.Mobile.Entities.eTimeProgKind.Ch,
+            	BrineNex.Mobile.Entities.eTimeProgKind.Cool,
+            	BrineNex.Mobile.Entities.eTimeProgKind.Dhw,
+            	BrineNex.Mobile.Entities.eTimeProgKind.Summer,
+            	BrineNex.Mobile.Entities.eTimeProgKind.Winter
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eTimeProgKind.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eVirtHeatRequestMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eVirtHeatRequestMode.DISABLED,
             	BrineNex.Mobile.Entities.eVirtHeatRequestMode.islandMode,
-            	BrineNex.Mobile.Entities.eVirtHeatRequestMode.packageCommon
+            	BrineNex.Mobile.Entities.eVirtHeatRequestMode.packageCommon,
+            	BrineNex.Mobile.Entities.eVirtHeatRequestMode.Standard,
+            	BrineNex.Mobile.Entities.eVirtHeatRequestMode.TimeProgExclusion,
+            	BrineNex.Mobile.Entities.eVirtHeatRequestMode.ForcingHeatDemand,
+            	BrineNex.Mobile.Entities.eVirtHeatRequestMode.OffsetTemp
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eVirtHeatRequestMode.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eVirtOperativeMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eVirtOperativeMode.OFF,
             	BrineNex.Mobile.Entities.eVirtOperativeMode.AUTO,
             	BrineNex.Mobile.Entities.eVirtOperativeMode.MANUAL_COOLING,
-            	BrineNex.Mobile.Entities.eVirtOperativeMode.MANUAL_HEATING
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.MANUAL_HEATING,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.Undefined,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.FlowTemp,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.OffsetTemp,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.Temp,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.BusinessHours,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.FlowOffsetTemperature,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.FlowTemperature,
+            	BrineNex.Mobile.Entities.eVirtOperativeMode.TemperatureOffset
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eVirtOperativeMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eVirtThermoregModeCool), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eVirtThermoregModeCool.OFF,
             	BrineNex.Mobile.Entities.eVirtThermoregModeCool.ON_NOT_TSET,
-            	BrineNex.Mobile.Entities.eVirtThermoregModeCool.ON_TSET
+            	BrineNex.Mobile.Entities.eVirtThermoregModeCool.ON_TSET,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeCool.OnOffThermostat,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeCool.FixFlowTemp,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeCool.OutdoorTempOnly
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eVirtThermoregModeCool.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eVirtThermoregModeHeat), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1576,20 +2684,34 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.ON_NOT_TSET,
             	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.ON_TSET_WITH_9TEMP,
             	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.ON_TSET_WITH_CELSIUS,
-            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.ON_TSET_WITH_FAHRENHEIT
+            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.ON_TSET_WITH_FAHRENHEIT,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.FixFlowTemp,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.BasicThermoreg,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.RoomTempOnly,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.OutdoorTempOnly,
+            	BrineNex.Mobile.Entities.eVirtThermoregModeHeat.RoomAndOutdoorTemp
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eVirtThermoregModeHeat.NONE));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eVmcState), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eVmcState.ON_AUTO_1,
             	BrineNex.Mobile.Entities.eVmcState.ON_AUTO_2,
             	BrineNex.Mobile.Entities.eVmcState.ON_QUICK,
-            	BrineNex.Mobile.Entities.eVmcState.OFF_READY
+            	BrineNex.Mobile.Entities.eVmcState.OFF_READY,
+            	BrineNex.Mobile.Entities.eVmcState.Off,
+            	BrineNex.Mobile.Entities.eVmcState.On,
+            	BrineNex.Mobile.Entities.eVmcState.Dehumidifier,
+            	BrineNex.Mobile.Entities.eVmcState.ExtraVentilation,
+            	BrineNex.Mobile.Entities.eVmcState.Auto,
+            	BrineNex.Mobile.Entities.eVmcState.Max,
+            	BrineNex.Mobile.Entities.eVmcState.Min
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eVmcState.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eAppRatingType), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eAppRatingType.ANALYTICS_ID,
             	BrineNex.Mobile.Entities.eAppRatingType.APP_RATING,
-            	BrineNex.Mobile.Entities.eAppRatingType.APP_RATING_EU
+            	BrineNex.Mobile.Entities.eAppRatingType.APP_RATING_EU,
+            	BrineNex.Mobile.Entities.eAppRatingType.NativeReview,
+            	BrineNex.Mobile.Entities.eAppRatingType.SoftGatingReview
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eAppRatingType.None));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eWeather), new EnumHelper.TypeInfo(false, new List<object>
             {
@@ -1610,26 +2732,74 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Entities.eWeather.WINTER_SNOWY,
             	BrineNex.Mobile.Entities.eWeather.WINTER_SUNNY,
             	BrineNex.Mobile.Entities.eWeather.WINTER_THUNDERSTORM,
-            	BrineNex.Mobile.Entities.eWeather.WINTER_WINDSTORM
+            	BrineNex.Mobile.Entities.eWeather.WINTER_WINDSTORM,
+            	BrineNex.Mobile.Entities.eWeather.Unavailable,
+            	BrineNex.Mobile.Entities.eWeather.Clear,
+            	BrineNex.Mobile.Entities.eWeather.Variable,
+            	BrineNex.Mobile.Entities.eWeather.Rainy,
+            	BrineNex.Mobile.Entities.eWeather.Snow,
+            	BrineNex.Mobile.Entities.eWeather.Fog,
+            	BrineNex.Mobile.Entities.eWeather.Windy,
+            	BrineNex.Mobile.Entities.eWeather.UnavailableByNight,
+            	BrineNex.Mobile.Entities.eWeather.ClearByNight,
+            	BrineNex.Mobile.Entities.eWeather.VariableByNight,
+            	BrineNex.Mobile.Entities.eWeather.CloudyByNight,
+            	BrineNex.Mobile.Entities.eWeather.RainyByNight,
+            	BrineNex.Mobile.Entities.eWeather.RainstormByNight,
+            	BrineNex.Mobile.Entities.eWeather.SnowByNight,
+            	BrineNex.Mobile.Entities.eWeather.FogByNight,
+            	BrineNex.Mobile.Entities.eWeather.WindyByNight,
+            	BrineNex.Mobile.Entities.eWeather.AlternatingCloudsAndSun,
+            	BrineNex.Mobile.Entities.eWeather.Clean,
+            	BrineNex.Mobile.Entities.eWeather.MostlyClear,
+            	BrineNex.Mobile.Entities.eWeather.MostlyCloudRain,
+            	BrineNex.Mobile.Entities.eWeather.MostlyCloudy,
+            	BrineNex.Mobile.Entities.eWeather.MostlySunnyClouds,
+            	BrineNex.Mobile.Entities.eWeather.MostlySunnyCloudy,
+            	BrineNex.Mobile.Entities.eWeather.Overcast,
+            	BrineNex.Mobile.Entities.eWeather.PartCloudNight,
+            	BrineNex.Mobile.Entities.eWeather.PartCloudy,
+            	BrineNex.Mobile.Entities.eWeather.PartlyCloudy,
+            	BrineNex.Mobile.Entities.eWeather.PartlySunny,
+            	BrineNex.Mobile.Entities.eWeather.PartlySunnyCloudy,
+            	BrineNex.Mobile.Entities.eWeather.Rain,
+            	BrineNex.Mobile.Entities.eWeather.Sun,
+            	BrineNex.Mobile.Entities.eWeather.ThickClouds,
+            	BrineNex.Mobile.Entities.eWeather.Undercast
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eWeather.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eWeatherProvider), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eWeatherProvider.SYVONO,
             	BrineNex.Mobile.Entities.eWeatherProvider.ACCUWEATHER,
-            	BrineNex.Mobile.Entities.eWeatherProvider.JOFRIEL
+            	BrineNex.Mobile.Entities.eWeatherProvider.JOFRIEL,
+            	BrineNex.Mobile.Entities.eWeatherProvider.OpenWeatherMap,
+            	BrineNex.Mobile.Entities.eWeatherProvider.WeatherUnderground,
+            	BrineNex.Mobile.Entities.eWeatherProvider.Aside,
+            	BrineNex.Mobile.Entities.eWeatherProvider.BeSide,
+            	BrineNex.Mobile.Entities.eWeatherProvider.Syvono
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eWeatherProvider.None));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eZoneEnergySource), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eZoneEnergySource.Boiler,
             	BrineNex.Mobile.Entities.eZoneEnergySource.HeatPump,
-            	BrineNex.Mobile.Entities.eZoneEnergySource.Both
+            	BrineNex.Mobile.Entities.eZoneEnergySource.Both,
+            	BrineNex.Mobile.Entities.eZoneEnergySource.Standard,
+            	BrineNex.Mobile.Entities.eZoneEnergySource.VmcOnly,
+            	BrineNex.Mobile.Entities.eZoneEnergySource.VmcAndBoost
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eZoneEnergySource.Unknown));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eZoneMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Entities.eZoneMode.Off,
             	BrineNex.Mobile.Entities.eZoneMode.CHRONO,
             	BrineNex.Mobile.Entities.eZoneMode.NIGHT,
-            	BrineNex.Mobile.Entities.eZoneMode.COMFORT
+            	BrineNex.Mobile.Entities.eZoneMode.COMFORT,
+            	BrineNex.Mobile.Entities.eZoneMode.ManualNight,
+            	BrineNex.Mobile.Entities.eZoneMode.Manual,
+            	BrineNex.Mobile.Entities.eZoneMode.TimeProg,
+            	BrineNex.Mobile.Entities.eZoneMode.Antifreeze,
+            	BrineNex.Mobile.Entities.eZoneMode.Automatic,
+            	BrineNex.Mobile.Entities.eZoneMode.Holiday,
+            	BrineNex.Mobile.Entities.eZoneMode.Program
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eZoneMode.Invalid));
             // Yearly is held back rather than listed, so only DayOfWeek, FullWeek and Monthly are
             // registered values.
@@ -1637,7 +2807,14 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.DayOfWeek,
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.FullWeek,
-            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.Monthly
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.Monthly,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.Year,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.Month,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.Day,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.AMonth,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.AYear,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.LastYear,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.SevenDays
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Heating.Consumptions.eChartPeriod.Yearly));
             // Month is held back; Day and Week_0 through Week_3 are the listed values.
             EnumHelper.Register(typeof(BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries), new EnumHelper.TypeInfo(false, new List<object>
@@ -1646,7 +2823,18 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Week_0,
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Week_1,
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Week_2,
-            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Week_3
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Week_3,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Ch,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Dhw,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Cool,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Solar,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.RoomTemp,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Appliances,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.CH2,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.OutdoorElectricity,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.OutdoorGas,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Produced,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Setpoint
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Heating.Consumptions.eChartSeries.Month));
             // EnergyTotalCheckBox is held back rather than listed.
             EnumHelper.Register(typeof(BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy), new EnumHelper.TypeInfo(false, new List<object>
@@ -1654,18 +2842,51 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.EnergyTotal,
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ThermalCH,
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ThermalDHW,
-            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ElectricHp
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ElectricHp,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ConsumedGas,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ConsumedElectricity,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.ProducedSolar,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.VmcElectricity,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.All,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Ch,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Dhw,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Distance,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Elec,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Electric,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Electricity,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.GAS,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Gas,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Oil,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Pellet,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Recovery,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.SOLAR,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Solar,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.VMC,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.WATER,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.Water
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Heating.Consumptions.eEnergy.EnergyTotalCheckBox));
             // PageSlider is held back; only Horizontal and Vertical are listed.
             EnumHelper.Register(typeof(BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.Horizontal,
-            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.Vertical
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.Vertical,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.Energy,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.Currency,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.AsPrice,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.Cost,
+            	BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.KWh
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Heating.Consumptions.eViewMode.PageSlider));
             EnumHelper.Register(typeof(BrineNex.Mobile.Presentation.Heating.JsModels.eMode), new EnumHelper.TypeInfo(false, new List<object>
             {
             	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.Simple,
-            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.Advanced
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.Advanced,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.TempRange,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.ComfortOrReduced,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.DhwOff,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.Holiday,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.NoTimedProg,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.SummerOn,
+            	BrineNex.Mobile.Presentation.Heating.JsModels.eMode.ZoneHoliday
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Heating.JsModels.eMode.Unknown));
             // Settings is held back rather than listed alongside the other question categories.
             EnumHelper.Register(typeof(BrineNex.Mobile.Presentation.Support.eFrequentQuestion), new EnumHelper.TypeInfo(false, new List<object>
@@ -1674,7 +2895,22 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.General,
             	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.HeatPump,
             	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Heating,
-            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Maintenance
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Maintenance,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Question1,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Question2,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Question3,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Question4,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Question5,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.AccensioneLucePilotaInstabile,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.BRICK_ICON,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.COMMANDS,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.NO_PROGRAM,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.NonFunzionaIlRiscaldamento,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.OFFSET,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.RiscaldamentoMoltoLento,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.ScaldaAcquaUnPo,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.ScaldaPocoAcquaSodo,
+            	BrineNex.Mobile.Presentation.Support.eFrequentQuestion.T_E
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Support.eFrequentQuestion.Settings));
             // ApplicationInconsistency is held back rather than listed.
             EnumHelper.Register(typeof(BrineNex.Mobile.Presentation.Support.eTopQuestion), new EnumHelper.TypeInfo(false, new List<object>
@@ -1684,7 +2920,23 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Presentation.Support.eTopQuestion.Configuration,
             	BrineNex.Mobile.Presentation.Support.eTopQuestion.ErrorsMalfunctions,
             	BrineNex.Mobile.Presentation.Support.eTopQuestion.Network,
-            	BrineNex.Mobile.Presentation.Support.eTopQuestion.WaterTemperature
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.WaterTemperature,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.SetTemperature,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.SetWater,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.CheckConsumptions,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.SetWeeklyProg,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.CheckPlantHeating,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.LaunchGuide,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.ChangeHeatingSystem,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.Confortable,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.ConsumptionsCheck,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.Economic,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.FirstUse,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.HotWaterManagement,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.Monitoring,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.Programming,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.SetComfortTemperature,
+            	BrineNex.Mobile.Presentation.Support.eTopQuestion.WeeklyProgram
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Support.eTopQuestion.ApplicationInconsistency));
             // The V1 and V2 variants are separate members, and each gets its own display string.
             // NotDefined is held back.
@@ -1710,7 +2962,76 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.Presentation.Tutorials.ePoi.OperativeModeSelection_V2,
             	BrineNex.Mobile.Presentation.Tutorials.ePoi.ProgrammingTypeView_V1,
             	BrineNex.Mobile.Presentation.Tutorials.ePoi.RoomTemperaturesView,
-            	BrineNex.Mobile.Presentation.Tutorials.ePoi.WinLANView_V2
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.WinLANView_V2,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ZoneNumber,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.BurgerMenu,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.SetZoneOff,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Knob,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ZoneTabs,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Scenario,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Temperature,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.SmartProg,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.CopyTimeProg,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Add,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Remove,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Fireplace,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.KnobCircle,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsCenter,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsLabel,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsLeftArrow,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsRightArrow,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsSwitchEnd,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsSwitchStart,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsSpinnerStart,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsSpinnerEnd,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TrendsSpinnerButton,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ActionDescAnchor,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ActiveZone,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.AddBoilerProg,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.CHO,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.CTR,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.CentralDateAnchorLeft,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.CentralDateAnchorRight,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ConsCurrencySwitch,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ConsEnergyOrCurrency,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ConsLeftArrow,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ConsPeriodSpinner,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ConsPeriodSwitch,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ConsRightArrow,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.CostsScreenChart,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Dates,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.DayPart0,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.DayPart1,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.DropDownAnchorRight,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.DropDownArrow,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ExtBtzone,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.FLOORHEATER,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.GraphColumnsAnchor,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.MODULE,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.ModeAnchor,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Notifications,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.PROG,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.PlantMode,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.RETURN,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.RightOfAddButton,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.RightOfRemoveButton,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.S1,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.SOLAR,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Second,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.SwitchAnchorLeft,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.SwitchAnchorRight,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TEMP,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TIMEPROG,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Tabs,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TempAnchor,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Third,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TimeSlot,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.TopBasementButton,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.VALVE,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.Zone,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.pointOfInterest0,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.pointOfInterest5,
+            	BrineNex.Mobile.Presentation.Tutorials.ePoi.pointOfInterest6
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Presentation.Tutorials.ePoi.NotDefined));
             // This enum has the same member names as BrineNex.Mobile.Entities.eCountry but is a
             // distinct type, so it needs its own registration.
@@ -1760,7 +3081,20 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eCountry.SWEDEN,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Switzerland,
             	BrineNex.Mobile.WiFiConfiguration.eCountry.Ukraine,
-            	BrineNex.Mobile.WiFiConfiguration.eCountry.GreatBritain
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.GreatBritain,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.China,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Macao,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Turkey,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Argentina,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Belarus,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Kazakhstan,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Iran,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Liechtenstein,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Canada,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Usa,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.IsleOfMan,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Morocco,
+            	BrineNex.Mobile.WiFiConfiguration.eCountry.Vietnam
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), EnumHelper<BrineNex.Mobile.WiFiConfiguration.eCountry>.Invalid));
             // Only OPEN and SHARED are listed; INVALID is held back.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWepAuth), new EnumHelper.TypeInfo(false, new List<object>
@@ -1774,7 +3108,9 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.SHARED,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.AUTOMATIC,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa2
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wpa2,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.Wep,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth.MixedWpaWpa2
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), EnumHelper<BrineNex.Mobile.WiFiConfiguration.eWiFiAuth>.Invalid));
             // Mode values (INFRASTRUCTURE, AD_HOC) and security values share one enum and one
             // list.
@@ -1785,7 +3121,10 @@ namespace BrineNex.Mobile
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Open,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.WEP,
             	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Wpa,
-            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Wpa2
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.Wpa2,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.WepOpen,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.WepShared,
+            	BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.MixedWpaWpa2
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.WiFiConfiguration.eWiFiAuth4HiddenNetworks.INVALID));
             // A two-state list; INVALID is held back, so it is not among the registered values.
             EnumHelper.Register(typeof(BrineNex.Mobile.WiFiConfiguration.eWiFiDhcp), new EnumHelper.TypeInfo(false, new List<object>

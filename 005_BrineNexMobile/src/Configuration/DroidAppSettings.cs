@@ -14,5 +14,7 @@ namespace BrineNex.Mobile.Configuration
 		public override bool ConsumptionsAsCurrencyEnabled { get { return true; } }
 		public override bool GeofencingEnabled { get { return true; } }
 		public override bool PilotEnabled => true;
+		// The build variant of this app id (MyApplication.AppId).
+		public override BrineNex.Mobile.Entities.eBrand Brand => BrineNex.Mobile.Entities.eBrand.Syvono;
 	}
 }
