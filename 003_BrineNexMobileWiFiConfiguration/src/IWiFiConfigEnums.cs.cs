@@ -4,7 +4,9 @@ namespace BrineNex.Mobile.WiFiConfiguration{
 	/// The values are not contiguous (Wpa2 is 100), so keep the explicit numbers when adding
 	/// members.
 	/// </summary>
-	public enum eWiFiAuth : byte { Open=0, Wep=1, Wpa=2, Wpa2=100, MixedWpaWpa2=101 }
+	public enum eWiFiAuth : byte { Open=0, Wep=1, Wpa=2, Wpa2=100, MixedWpaWpa2=101,
+ SHARED = 102,
+ AUTOMATIC = 103, }
 
 	public enum eWepAuth : byte { Open=0, SharedKey=1 }
 
@@ -67,6 +69,19 @@ namespace BrineNex.Mobile.WiFiConfiguration{
 		Singapore = 43,
 		Indonesia = 44,
 		Slovenia = 45,
+		ALBANIA = 46,
+		AUSTRALIA = 47,
+		BOSNIA_HERZEGOVINA = 48,
+		FIJI = 49,
+		FINLAND = 50,
+		KOSOVO = 51,
+		MACEDONIA = 52,
+		MAURITIUS = 53,
+		MONTENEGRO = 54,
+		NEW_ZEALAND = 55,
+		NORWAY = 56,
+		SOUTH_AFRICA = 57,
+		SWEDEN = 58,
 
 	}
 }

@@ -6,16 +6,13 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Core.Infrastructure;
-using BrineNex.Mobile.Core.Mapping;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Dtos;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
-using BrineNex.Mobile.WiFiConfiguration.Portable.ViewModel;
 using SQLite.Repos;
 using UtilsLite;
-using UtilsLite.DateTime;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;
 using UtilsLite.Patterns;
@@ -88,7 +85,7 @@ namespace BrineNex.Mobile
 			// Shows the cached profile at once; GetProfile asks for a fresh one, which reaches
 			// _Handle_EntityChanged when the database stores it.
 			var catProfile = Database._.CatProfiles.TryGet (AppState._.CurrentGatewayId);
-			CatService._.GetProfile (AppState._.AuthToken, AppState._.CurrentGatewayId);
+			CatService._.GetProfile (AppState._.AuthToken, AppState._.CurrentGatewayId, System.Threading.CancellationToken.None);
 
 			// Removing before adding keeps a single handler even if OnCreate runs again on the
 			// same views.
@@ -108,7 +105,7 @@ namespace BrineNex.Mobile
 
 		private void _Handle_BtnResellerNearToYou_Click (object sender, EventArgs e)
 		{
-			var url = AppSettings.Value.ContactAssistanceUrl (AppState.Value.AppOptions, AppState._.CurrentGatewayId);
+			var url = AppSettings.Value.ManagePlantUrl (AppState.Value.AppOptions, AppState._.CurrentGatewayId);
 
 			WebViewActivity.StartMe (context: this, url: url);
 		}

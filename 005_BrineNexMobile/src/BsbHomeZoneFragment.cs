@@ -46,8 +46,7 @@ namespace BrineNex.Mobile
         HomeKnobButton.ITextProvider
       , UtilsLite.Diagnostics.IDiagnosableObject
     {
-        [System.Diagnostics.DebuggerStepThrough]
-        public int LineNo { get; private set; }
+        public int LineNo { [System.Diagnostics.DebuggerStepThrough] get; private set; }
         /// <summary>
         /// Stores a progress marker in LineNo. When an exception is reported through
         /// IDiagnosableObject, the marker shows how far the knob-release handler got.
@@ -559,7 +558,7 @@ namespace BrineNex.Mobile
                 // Nothing is positioned until the model has a temperature range.
                 if (m_model.RangeTemp.Value == null) { return; }
 
-                var aRecommendedTempConfiguration = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp());
+                var aRecommendedTempConfiguration = Convert.ToDecimal(AppSettings.Value.RecommendedComfortTemp);
                 // The eco icon sits at the recommended comfort temperature converted to a knob
                 // percentage. The temperature label shows the upper bound of the wide range, for
                 // example "30°".
@@ -660,27 +659,27 @@ namespace BrineNex.Mobile
                             break;
                         } // case BsbHomeViewModel.eNotificationType.None
 
-                    case BsbHomeViewModel.eNotificationType.ProgramTurnOn:
+                    case BsbHomeViewModel.eNotificationType.TurnOnAuto:
                         {
                             ViewHelper.Visible(LytTurnOnProgramNotifications, true);
                             // Each case shows its banner and then jumps to None, so the
                             // container's visibility is recalculated in one place.
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.ProgramTurnOn
+                        } // case BsbHomeViewModel.eNotificationType.TurnOnAuto
 
-                    case BsbHomeViewModel.eNotificationType.ProgramTurnOff:
+                    case BsbHomeViewModel.eNotificationType.Auto:
                         {
                             ViewHelper.Visible(LytProgramNotifications, true);
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.ProgramTurnOff
+                        } // case BsbHomeViewModel.eNotificationType.Auto
 
-                    case BsbHomeViewModel.eNotificationType.HolidayTurnOn:
+                    case BsbHomeViewModel.eNotificationType.Holiday:
                         {
                             LytHolidayNotifications.Visibility = ViewStates.Visible;
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.HolidayTurnOn
+                        } // case BsbHomeViewModel.eNotificationType.Holiday
 
-                    case BsbHomeViewModel.eNotificationType.ErrorShow:
+                    case BsbHomeViewModel.eNotificationType.Error:
                         {
                             var aErrorHolder = m_model.NotBlockingError.Value;
                             // Without an error holder there is nothing to describe, so no banner
@@ -693,13 +692,13 @@ namespace BrineNex.Mobile
                             TxtErrorDescription.Text = decoratedErr;
                             LytErrorNotifications.Visibility = ViewStates.Visible;
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.ErrorShow
+                        } // case BsbHomeViewModel.eNotificationType.Error
 
-                    case BsbHomeViewModel.eNotificationType.TurnOnZone:
+                    case BsbHomeViewModel.eNotificationType.ZoneOff:
                         {
                             LytTurnOnNotifications.Visibility = ViewStates.Visible;
                             goto case BsbHomeViewModel.eNotificationType.None;
-                        } // case BsbHomeViewModel.eNotificationType.TurnOnZone
+                        } // case BsbHomeViewModel.eNotificationType.ZoneOff
 
                     default:
                         throw new ArgumentOutOfRangeException(nameof(notificationType), notificationType, null);

@@ -39,7 +39,7 @@ namespace BrineNex.Mobile {
 			SetContentView (Resource.Layout.CustomMessageActivity);
 			
 			var title = Resources.GetString(Resource.String.ScreenTitle_Information);
-			_SetToolbarAsActionBar(true, false);
+			_SetToolbarAsActionBar(true);
 			SupportActionBar.Title = title;
 			
 			// Extras must be present; each missing value becomes an empty string.
@@ -94,13 +94,13 @@ namespace BrineNex.Mobile {
 			intent.PutExtra(IntentKeys.FinalUser, finalUser);
 			intent.PutExtra(IntentKeys.Subject, subject);
 			intent.PutExtra(IntentKeys.Body, body);
-			AckNotificationMessageIntentService.RunIntentInService(this, intent);
+			AckNotificationMessageIntentService.EnqueueWork(this, intent);
 		}
 		
 		/// <summary>
 		/// Opened from a notification, so it works without a logged-in session.
 		/// </summary>
-		protected override bool _RequiresAuthentication { get { return false; } }
+		protected bool _RequiresAuthentication { get { return false; } }
 		#endregion FragmentActivityBase overrides
 		#region private methods
 		private void _SetCatInfo(string catName, string address, string city, string phone) {
@@ -117,7 +117,7 @@ namespace BrineNex.Mobile {
 				var callIntent = new Intent(Intent.ActionView, number);
 				StartActivity(callIntent);
 			} catch (ActivityNotFoundException) {
-				MessageBox.ShowError(this, Resources.GetString(Resource.String.PhoneNumNotWorking));
+				MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.PhoneNumNotWorking));
 			}
 		}
 		#endregion event handlers

@@ -27,8 +27,6 @@ using BrineNex.Mobile.Presentation.Infrastructure;
 using BrineNex.Mobile.Presentation.Tutorials;
 using BrineNex.Mobile.Reports;
 using BrineNex.Mobile.TimeProgramming;
-using BrineNex.Mobile.Wiz.Infrastructure;
-using BrineNex.Mobile.Wiz.PressurePrediction;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
 using UtilsLite.Extensions;
@@ -411,7 +409,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
                 {
                     // The dialog returns its result in its arguments as a number of minutes.
-                    var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                    var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                     m_viewModel.SetFireplace.Execute(expiresOn);
                     // DB listening resumes only 200 ms after the command is issued.
                     await Task.Delay(200);
@@ -460,7 +458,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
             {
                 m_handlingFireplace = false;
-                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                 m_viewModel.SetFireplace.Execute(expiresOn);
                 await Task.Delay(200);
                 m_viewModel.StartListeningDbEvents();
@@ -502,7 +500,7 @@ namespace BrineNex.Mobile
 
         private void BtnVirtZoneNoTempLearnMore_Click(object sender, EventArgs e)
         {
-            var servicePortalLink = AppSettings.Value.ServicePortal(AppState.Value.AppOptions, AppState.Value.CurrentGatewayId);
+            var servicePortalLink = AppSettings.Value.ManagePlantUrl(AppState.Value.AppOptions, AppState.Value.CurrentGatewayId);
             WebViewActivity.StartMe(base.Context, servicePortalLink);
         }
 
@@ -700,7 +698,7 @@ namespace BrineNex.Mobile
             fragment.OnSave += async (o, args) =>
             {
                 m_handlingProposedDeroga = false;
-                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.IntentKeys.ExpiresOnResult));
+                var expiresOn = TimeSpan.FromMinutes(fragment.Arguments.GetInt(DerogaDialogFragment.BundleKeys.ExpiresOnResult));
                 // The proposed temperature is copied to DesiredTemp before SetDeroga runs, with
                 // the duration chosen in the dialog.
                 m_viewModel.DesiredTemp.Value = m_viewModel.ProposedZoneDeroga.Value.Temperature;
@@ -767,7 +765,7 @@ namespace BrineNex.Mobile
                         }
                     }
                     break; 
-                case HomeViewModel.eNotificationType.PinAntiFrostTime:
+                case HomeViewModel.eNotificationType.PreHeating:
                     LytPreHeatingNotification.Visible(true);
                     m_BottomSheetLytActive = LytPreHeatingNotification;
                     {
@@ -784,17 +782,17 @@ namespace BrineNex.Mobile
                         }
                     }
                     break;
-                case HomeViewModel.eNotificationType.NoTempRoomSensor:
+                case HomeViewModel.eNotificationType.VirtZoneNoTemp:
                     TxtVirtZoneNoTempNotificationBody.Text = string.Empty;
                     LytVirtZoneNoTempNotification.Visible(true);
                     m_BottomSheetLytActive = LytVirtZoneNoTempNotification;
                     ChangeViewGroupHeight(LytVirtZoneNoTempNotification, plantPreference.VirtZoneNoTempHalfExpanded? NotificationStatus.HalfExpanded : NotificationStatus.Collapsed);
                     break;
-                case HomeViewModel.eNotificationType.PlantOff:
+                case HomeViewModel.eNotificationType.ZoneOff:
                     LytZoneOffNotifications.Visibility = ViewStates.Visible;
                     break;
 
-                case HomeViewModel.eNotificationType.ProgramError:
+                case HomeViewModel.eNotificationType.TurnOnProgram:
                     LytTurnOnProgramNotifications.Visible(true);
                     if (m_viewModel.ZigbeeActive)
                     {
@@ -812,19 +810,19 @@ namespace BrineNex.Mobile
                     }
                     break;
 
-                case HomeViewModel.eNotificationType.TemperatureWarning:
-                case HomeViewModel.eNotificationType.TemperatureError:
+                case HomeViewModel.eNotificationType.Program:
+                case HomeViewModel.eNotificationType.ProgramSmart:
                     LytProgramNotifications.Visible(true);
                     BtnEditProgram.VisibleOrGone(!m_viewModel.ZigbeeActive);
                     break;
 
-                case HomeViewModel.eNotificationType.PermanentDeroga:
+                case HomeViewModel.eNotificationType.Deroga:
                     LytDerogaNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.HolidayMode:
+                case HomeViewModel.eNotificationType.Holiday:
                     LytHolidayNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.Blocking:
+                case HomeViewModel.eNotificationType.Error:
                     var error = m_viewModel.NotBlockingError.Value;
                     // Nothing is shown for this type when there is no error to describe.
                     if (error == null) break;
@@ -832,33 +830,33 @@ namespace BrineNex.Mobile
                     TxtErrorDescription.Text = message;
                     LytErrorNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.Auto:
+                case HomeViewModel.eNotificationType.Off:
                     TxtTurnOnPlantTitle.Text = Resources.GetString(Resource.String.zone_plant_turn_off_description);
                     TxtTurnOnPlant.Text = Resources.GetString(Resource.String.zone_plant_turn_on_description);
                     LytTurnOnNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.Manual:
+                case HomeViewModel.eNotificationType.Summer:
                     TxtTurnOnPlantTitle.Text = Resources.GetString(Resource.String.zone_plant_turn_off_description_manual);
                     TxtTurnOnPlant.Text = Resources.GetString(Resource.String.zone_plant_turn_on_description);
                     LytTurnOnNotifications.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.FirstMonthConsumption:
+                case HomeViewModel.eNotificationType.FirstOfMonthReport:
                     TxtLookMonthConsumptionDescription.Text = Resources.GetString(Resource.String.home_look_monthly_report_message).FormatMe(m_viewModel.MonthReport.Value);
                     LytFirstMonthConsumptionNotification.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.NoInstallerRoomSensor:
+                case HomeViewModel.eNotificationType.NoRoomSensor:
                     LytNoRoomSensorNotification.Visibility = ViewStates.Visible;
                     break;
-                case HomeViewModel.eNotificationType.AccessControlActive:
+                case HomeViewModel.eNotificationType.RemoteControlActive:
                     LytRemoteControlActive.Visible(true);
                     break;
-                case HomeViewModel.eNotificationType.RemoteControlAsked:
+                case HomeViewModel.eNotificationType.RemoteControlPending:
                     LytRemoteControlPending.Visible(true);
                     break;
-                case HomeViewModel.eNotificationType.ActiveFireplace:
+                case HomeViewModel.eNotificationType.FireplaceActive:
                     LytFireplaceNotifications.Visible(true);
                     break;
-                case HomeViewModel.eNotificationType.ReducedApplianceControlCapability:
+                case HomeViewModel.eNotificationType.ReducedControlCapability:
                     LytReducedControlCapability.Visible(true);
                     break;
                 case HomeViewModel.eNotificationType.None:
@@ -941,7 +939,7 @@ namespace BrineNex.Mobile
             var pois = new Dictionary<ePoi, Coords>();
 
             //Tap zone tutorial
-            const int imageResId = Resource.Id.ImgThermostat;
+            int imageResId = Resource.Id.ImgThermostat;
             var heatingPower = View.FindViewById<ImageView>(imageResId);
             var xy = new int[2];
             heatingPower.GetLocationOnScreen(xy);

@@ -174,6 +174,25 @@ namespace BrineNex.Mobile.Entities
         Singapore = 43,
         Indonesia = 44,
         Slovenia = 45,
+        France2 = 46,
+        ALBANIA = 47,
+        AUSTRALIA = 48,
+        BOSNIA_HERZEGOVINA = 49,
+        CZECH = 50,
+        FIJI = 51,
+        FINLAND = 52,
+        HOLLAND = 53,
+        KOSOVO = 54,
+        MACEDONIA = 55,
+        MAURITIUS = 56,
+        MONTENEGRO = 57,
+        NEW_ZEALAND = 58,
+        NORWAY = 59,
+        REPUBLIC_OF_IRELAND = 60,
+        SOUTH_AFRICA = 61,
+        SWEDEN = 62,
+        UNITED_KINGDOM = 63,
+        UNKNOWN = 64,
     }
 
     /// <summary>
@@ -1088,7 +1107,9 @@ namespace BrineNex.Mobile.Entities
     public enum eMeasurementSystem : byte
     {
         Metric = 0,
-        UsCustomary
+        UsCustomary,
+        IMPERIAL = 2,
+        INVALID = 3,
     }
     
     /// <summary>
@@ -1622,7 +1643,24 @@ namespace BrineNex.Mobile.Entities
     {
         None = 0,
         NativeReview,
-        SoftGatingReview
+        SoftGatingReview,
+        ANALYTICS_ID = 3,
+        APP_RATING = 4,
+        APP_RATING_EU = 5,
+    }
+
+    /// <summary>
+    /// The boiler's firmware generation, with the numbers of eBoilerVersionDTO.
+    /// </summary>
+    public enum eBoilerVersion
+    {
+        INVALID = -1,
+        V1 = 0,
+        V2 = 1,
+        V2S = 2,
+        V2S_MINUS = 3,
+        V2S_NR = 4,
+        V3 = 5,
     }
     #endregion GeneralPurpose
 }

@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             Auto = 2,
             Holiday = 3,
             Error = 4,
-            ZoneOff = 5
+            ZoneOff = 5,
         }
         
         public ObservableProperty<bool> IsLoading { get; protected set; }

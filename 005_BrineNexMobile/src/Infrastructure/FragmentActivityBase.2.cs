@@ -122,7 +122,7 @@ namespace BrineNex.Mobile.Infrastructure
                         case GwCommunicationErrorEvent.eError.Offline:
                             CommunicationErrorActivity.StartMe(this, gatewayId, gatewaySerial, CommunicationErrorActivity.eErrorType.Offline);
                             break;
-                        case GwCommunicationErrorEvent.eError.Offline48H:
+                        case GwCommunicationErrorEvent.eError.Offline48h:
                             CommunicationErrorActivity.StartMe(this, gatewayId, gatewaySerial, CommunicationErrorActivity.eErrorType.Offline48H);
                             break;
                         case GwCommunicationErrorEvent.eError.PlantNotExists:
@@ -499,7 +499,7 @@ namespace BrineNex.Mobile.Infrastructure
             _ShowOrHideBlockingErrorNotification();
         }
 
-        private void _Handle_Database_Changed(object sender, EventArgs<IEntity> e)
+        protected void _Handle_Database_Changed(object sender, EventArgs<IEntity> e)
         {
             // Only bus-error entities matter here. Every other database change is ignored.
             if (e.Value is BusError)
@@ -727,6 +727,17 @@ namespace BrineNex.Mobile.Infrastructure
             startMain.AddCategory(Intent.CategoryHome);
             startMain.AddFlags(ActivityFlags.NewTask);
             StartActivity(startMain);
+        }
+
+        /// <summary>
+        /// Back to the sign-in screen with an empty back stack (as LegacyFragmentActivityBase does).
+        /// </summary>
+        protected void _BackToLogin()
+        {
+            var intent = new Intent(this, typeof(LoginActivity));
+            intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
+            StartActivity(intent);
+            Finish();
         }
         #endregion
 

@@ -2,13 +2,14 @@ using System;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.WiFiConfiguration;
 using BrineNex.Mobile.WiFiConfiguration.Wizards;
-using BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantDataStep;
+using static BrineNex.Mobile.WiFiConfiguration.Wizards.EnterPlantDataStep;
 using Android.OS;
 using Google.Android.Material.TextField;
 using Android.Views;
 using Android.Widget;
 using UtilsLite;
 using UtilsLite.Droid;
+using Thickness = UtilsLite.Droid.ViewGroupHelper.Margins;
 using UtilsLite.Patterns.Mvvm;
 using UtilsLite.Wizards;
 

@@ -8,13 +8,12 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Core.Heating.Abstractions;
-using BrineNex.Mobile.Droid.Resources;
 using BrineNex.Mobile.Infrastructure;
 using BrineNex.Mobile.Presentation.Heating.RaldetraDiagnostics;
 using BrineNex.Mobile.Presentation.Heating.Infrastructure;
 using UtilsLite.Diagnostics;
 using UtilsLite.Droid;
+using UtilsLite.Extensions;
 using UtilsLite.Patterns.Mvvm;
 
 namespace BrineNex.Mobile.RaldetraDiagnostics
@@ -74,7 +73,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.__RaldetraBoilerSettings);
-            this._SetToolbarAsActionBar(hasBack: true);
+            this._SetToolbarAsActionBar(true);
             var plantFeatures = Database._.PlantFeatures.Get(AppState._.CurrentGatewayId);
             // Hybrid and heat-pump plants get the appliance-specific title; every other plant gets
             // the generic settings title.
@@ -328,7 +327,7 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
             intent.PutExtra("InputValue", inputValue);
             this._StartActivityForResult(
                 intent: intent,
-                onActivityResultCallback: (result, data, activity) =>
+                action: (result, data, activity) =>
                 {
                     if (result == Android.App.Result.Ok)
                     {

@@ -4,10 +4,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 	using AndroidX.AppCompat.App;
 	using AndroidX.Fragment.App;
 	using UtilsLite.Droid;
-	using UtilsLite.Droid.Patterns;
-	using UtilsLite.Droid.Patterns.Utils;
 	using AndroidX.Core.Content;
-	using Android;
 	using Android.Content.PM;
 	using Android.Graphics;
 	using Android.Media;

@@ -1,7 +1,6 @@
 namespace BrineNex.Mobile.WiFiConfiguration
 {
 	using System;
-	using Android;
 	using Android.Content.PM;
 	using Android.Graphics;
 	using Android.Media;
@@ -14,7 +13,6 @@ namespace BrineNex.Mobile.WiFiConfiguration
 	using AndroidX.AppCompat.App;
 	using AndroidX.Core.Content;
 	using UtilsLite.Droid;
-	using UtilsLite.Droid.Patterns.Utils;
 
 	/// <summary>
 	/// First wizard step: shows the setup instructions and moves on when the user taps Next.

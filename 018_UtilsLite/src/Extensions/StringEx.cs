@@ -7,6 +7,14 @@ namespace UtilsLite.Extensions
 {
     public static class StringEx
     {
+        /// <summary>
+        /// The text's bytes in the encoding, as a stream to read from the start.
+        /// </summary>
+        public static System.IO.Stream ToStream(this string self, Encoding encoding)
+        {
+            return new System.IO.MemoryStream(encoding.GetBytes(self));
+        }
+
         public static string EmptyIfNull(this string self)
         {
             return self ?? string.Empty;
@@ -181,6 +189,15 @@ namespace UtilsLite.Extensions
             var parts = self.Trim().Split(':');
             if (parts.Length != 2) throw new FormatException("Not a HH:mm time: " + self);
             return new TimeSpan(int.Parse(parts[0], CultureInfo.InvariantCulture), int.Parse(parts[1], CultureInfo.InvariantCulture), 0);
+        }
+
+        /// <summary>
+        /// Reads a time of day written in the culture's short time pattern; "24:00" gives a whole day.
+        /// </summary>
+        public static TimeSpan FromShortTimeString(this string self, IFormatProvider culture)
+        {
+            if (self.Trim() == "24:00") return TimeSpan.FromDays(1);
+            return DateTime.ParseExact(self.Trim(), "t", culture).TimeOfDay;
         }
 
         /// <summary>
