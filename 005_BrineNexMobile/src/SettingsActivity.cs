@@ -60,7 +60,7 @@ namespace BrineNex.Mobile
             // The plant is read from the local database for the current gateway; the result is
             // used without a null check, so a gateway must already be stored before this screen
             // opens.
-            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);
+            var plant = Database.PlantFeatures.Get(AppState.Value.CurrentGatewayId);
 
             // Advanced settings stay hidden unless the plant is a heat-pump or hybrid system; the
             // click handler is attached only here, so the button is inert otherwise.
@@ -90,21 +90,21 @@ namespace BrineNex.Mobile
             // The plant is read again at click time so the choice between the heat-pump and hybrid
             // screens follows the current gateway; any plant that is not heat-pump opens the
             // hybrid screen.
-            var plant = Database.Plants.Get(AppState.Value.CurrentGatewayId);           
+            var plant = Database.PlantFeatures.Get(AppState.Value.CurrentGatewayId);           
             if (plant.IsHpSystem)
             {
-                SettingActivityAdvancedHP.Start(this);
+                SettingActivityAdvancedHP.Start(this, false);
             }
             else
             {
-                SettingActivityAdvancedHybrid.Start(this);
+                SettingActivityAdvancedHybrid.Start(this, false);
             }
           
         }
 
         void _Handle_BtnMultiPlant_Click(object sender, EventArgs e)
         {
-            ChoosePlantActivity.Start(this);
+            ChoosePlantActivity.Start(this, false);
         }
 
         async void _Handle_SendErrorReport(object sender, EventArgs e)
@@ -198,7 +198,7 @@ namespace BrineNex.Mobile
                 }
             };
             var text = Resources.GetString(Resource.String.PlantViewer_Confirm_ResetStatistics);
-            MessageBox.Value.ShowConfirm(this, text, onConfirm, Resources.GetString(Resource.String.Cancel), Resources.GetString(Resource.String.No), Resources.GetString(Resource.String.Yes), true);
+            MessageBox.Value.ShowConfirm(this, text, onConfirm, null, Resources.GetString(Resource.String.Cancel), Resources.GetString(Resource.String.No), Resources.GetString(Resource.String.Yes), true);
         }
 
         async void _Handle_btnLogout_Click(object sender, EventArgs e)

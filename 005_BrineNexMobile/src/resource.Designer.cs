@@ -189,6 +189,11 @@ namespace BrineNex.Mobile
                     return 2131501056;
                 }
             }
+            public static int ChTemperatureListItem {
+                get {
+                    return 2131501058;
+                }
+            }
             public static int DhwTempTuningActivity {
                 get {
                     return 2131493526;
@@ -8075,6 +8080,16 @@ namespace BrineNex.Mobile
                     return 2131304449;
                 }
             }
+            public static int txt_item_value {
+                get {
+                    return 2131304451;
+                }
+            }
+            public static int img_favorite_star {
+                get {
+                    return 2131304452;
+                }
+            }
             public static int DayProg_TableLayout {
                 get {
                     return 2131298039;
@@ -13975,6 +13990,21 @@ namespace BrineNex.Mobile
                     return 2131299218;
                 }
             }
+            public static int btnNeverShowAgain {
+                get {
+                    return 2131299219;
+                }
+            }
+            public static int txtAlertContent {
+                get {
+                    return 2131299220;
+                }
+            }
+            public static int txtAlertHeader {
+                get {
+                    return 2131299221;
+                }
+            }
         }
 
         public partial class Animation {
@@ -15567,7 +15597,6 @@ namespace BrineNex.Mobile
                 }
             }
         }
-
     }
 }
 #pragma warning restore 1591
