@@ -4,42 +4,46 @@ using System.IO;
 using System.Text;
 using BrineNex.Common.Communications.CloudMessages;
 using Newtonsoft.Json;
-using UtilsLite.Messaging;
 using Xunit;
 
 namespace BrineNex.Tests.P005_Screens4
 {
     /// <summary>
     /// Push messages, geofence transitions and the Wi-Fi set-up, run as the host example runs the
-    /// app (its own process, its data in a folder of its own), starting in demo mode.
+    /// app (its own process, its data in a folder of its own).
     /// </summary>
     public class PushGeofenceWiFiTests
     {
         [Fact]
         public void A_custom_message_pushed_to_the_receiver_shows_its_notification()
         {
-            var output = _Start("click btnDemo", "push " + _Pushed(new CustomMessageNotification
+            var output = _Start("push " + _Pushed(new CustomMessageNotification
                 { GatewayId = "gw", UtcTimestamp = DateTime.UtcNow, Subject = "Service visit", Body = "Tomorrow at 9" }));
 
             Assert.Contains("[notification] Service visit | Tomorrow at 9", output);
         }
 
         [Theory]
-        [InlineData("bm90IGpzb24=")] // "not json": the parser gives nothing
+        [InlineData("push bm90IGpzb24=")] // "not json": the parser gives nothing
         [InlineData(null)] // a gateway offline for a plant the phone does not know
-        public void A_push_the_app_cannot_read_or_place_posts_nothing(string base64)
+        [InlineData("geofence exit unknown")] // a fence of a plant the phone does not keep
+        public void What_the_app_cannot_read_or_place_posts_nothing_and_leaves_the_screen(string line)
         {
-            base64 ??= _Pushed(new GatewayOfflineNotification { GatewayId = "unknown", UtcTimestamp = DateTime.UtcNow });
+            line ??= "push " + _Pushed(new GatewayOfflineNotification { GatewayId = "unknown", UtcTimestamp = DateTime.UtcNow });
 
-            var output = _Start("click btnDemo", "push " + base64, "views");
+            var output = _Start(line, "views");
 
             Assert.DoesNotContain("[notification]", output);
-            Assert.Contains("== HomeActivity", output);
+            Assert.Contains("== WelcomeActivity", output.Substring(output.IndexOf("== WelcomeActivity") + 1));
         }
 
+        /// <summary>
+        /// The message as the cloud sends it: an envelope whose header is the message's full type
+        /// name, in JSON, in Base64.
+        /// </summary>
         private static string _Pushed<T>(T message) where T : CloudMessage
         {
-            var envelope = new MessageEnvelope<T>(message) { Header = typeof(T).FullName };
+            var envelope = new { Header = typeof(T).FullName, Body = message };
             return Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(envelope)));
         }
 
