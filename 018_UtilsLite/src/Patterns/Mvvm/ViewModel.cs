@@ -186,7 +186,7 @@ namespace UtilsLite.Patterns.Mvvm {
           // exists.
           props = ms_dictionary.GetValueOrDefault(GetType(), () => null);
         }
-        return props.Where(prop => PropertyInfoHelper.IsMvvmCommand(prop.Property)).Select(x => (IMvvmCommandBase)x.Getter(this));
+        return props.Where(prop => PropertyInfoHelper.IsMvvmCommand(prop.Property)).Select(x => x.Getter(this)).OfType<IMvvmCommandBase>();
       }
     }
 
