@@ -264,6 +264,14 @@ namespace BrineNex.Mobile.WiFiConfiguration
             // Broker dialing is paused while this screen is visible and resumed in OnStop.
             BrokerChannelDialer._.Pause = true;
 
+            // A fake Wi-Fi manager simulates what the debug properties say; they are read again
+            // while the screen is visible.
+            if (WiFiManager._ is IFakeWiFiManager)
+            {
+                m_cancellationTokenSource = new CancellationTokenSource();
+                _FetchMobileDebugPropsLoopAsync(m_cancellationTokenSource.Token);
+            }
+
             var wizard = WiFiConfigWizard.Current;
             if (wizard != null)
             {
@@ -306,6 +314,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             WiFiManager._.WiFiEnabler = null;
             BrokerChannelDialer._.Pause = false;
+            m_cancellationTokenSource?.Cancel();
 
             var wizard = WiFiConfigWizard.Current;
             if (wizard != null)
