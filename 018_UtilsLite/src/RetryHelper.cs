@@ -35,7 +35,14 @@ namespace UtilsLite
                     return result;
                 }
                 Logger.WriteInfo("{0}: attempt #{1} failed, retrying".FormatMe(loggingSeed ?? "RunAndRetry", attempt));
-                await Task.Delay(delayMs, cancellationToken).ConfigureAwait(false);
+                try
+                {
+                    await Task.Delay(delayMs, cancellationToken).ConfigureAwait(false);
+                }
+                catch (OperationCanceledException)
+                {
+                    return result;
+                }
                 delayMs = Math.Min(delayMs * 2, maxRetryDelayMs);
             }
         }
