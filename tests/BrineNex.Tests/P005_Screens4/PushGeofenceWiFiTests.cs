@@ -72,3 +72,51 @@ namespace BrineNex.Tests.P005_Screens4
         }
     }
 }
+
+namespace BrineNex.Tests.P005_Screens4
+{
+    using Android.Runtime;
+    using Android.StandIn;
+    using Android.Views;
+    using Android.Widget;
+    using BrineNex.Mobile;
+    using BrineNex.Mobile.WiFiConfiguration;
+
+    /// <summary>
+    /// The Wi-Fi set-up wizard in this process, the app started as the host starts it (only this
+    /// test starts the app here).
+    /// </summary>
+    public class WiFiWizardTests
+    {
+        [Fact]
+        public void The_wizard_refuses_a_malformed_gateway_serial_and_takes_a_good_one_to_plant_registration()
+        {
+            UiThread.Attach();
+            var app = new MyApplication(System.IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            app.OnCreate();
+            UiThread.Run(() => WifiConfigWizardActivity.StartMe(app));
+            UiThread.RunUntilIdle();
+
+            _Touch("lytProductOnline", v => v.PerformClick());
+            _Touch("txtSerialNumber", v => ((TextView)v).Text = "1234");
+            _Touch("BtnPlantSerialAddDevice", v => v.PerformClick());
+            Assert.NotNull(_OnScreen("txtSerialNumber"));
+
+            _Touch("txtSerialNumber", v => ((TextView)v).Text = "ABC123456789");
+            _Touch("BtnPlantSerialAddDevice", v => v.PerformClick());
+            Assert.Null(_OnScreen("txtSerialNumber"));
+            Assert.NotNull(_OnScreen("maps_fragment"));
+            Assert.IsType<WifiConfigWizardActivity>(ActivityHost.Current);
+        }
+
+        private static View _OnScreen(string id) => ViewTree.FindOnScreen(ResourceNames.IdOf(id));
+
+        private static void _Touch(string id, System.Action<View> touch)
+        {
+            var view = _OnScreen(id);
+            Assert.NotNull(view);
+            UiThread.Run(() => touch(view));
+            UiThread.RunUntilIdle();
+        }
+    }
+}
