@@ -75,26 +75,40 @@ namespace BrineNex.Tests.P005_Screens4
 
 namespace BrineNex.Tests.P005_Screens4
 {
+    using Android.Content;
+    using Android.Gms.Location;
     using Android.Runtime;
     using Android.StandIn;
     using Android.Views;
     using Android.Widget;
     using BrineNex.Mobile;
+    using BrineNex.Mobile.Entities;
+    using BrineNex.Mobile.Entities.Repos;
+    using BrineNex.Mobile.Geofencing;
     using BrineNex.Mobile.WiFiConfiguration;
+    using UtilsLite.Patterns;
 
     /// <summary>
-    /// The Wi-Fi set-up wizard in this process, the app started as the host starts it (only this
-    /// test starts the app here).
+    /// The Wi-Fi set-up wizard and a geofence transition in this process, the app started once as
+    /// the host starts it (only these tests start the app here).
     /// </summary>
-    public class WiFiWizardTests
+    public class WiFiWizardAndGeofenceTests
     {
-        [Fact]
-        public void The_wizard_refuses_a_malformed_gateway_serial_and_takes_a_good_one_to_plant_registration()
+        private static readonly MyApplication ms_app = _StartApp();
+
+        private static MyApplication _StartApp()
         {
             UiThread.Attach();
             var app = new MyApplication(System.IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             app.OnCreate();
-            UiThread.Run(() => WifiConfigWizardActivity.StartMe(app));
+            return app;
+        }
+
+        [Fact]
+        public void The_wizard_refuses_a_malformed_gateway_serial_and_takes_a_good_one_to_plant_registration()
+        {
+            UiThread.Attach();
+            UiThread.Run(() => WifiConfigWizardActivity.StartMe(ms_app));
             UiThread.RunUntilIdle();
 
             _Touch("lytProductOnline", v => v.PerformClick());
@@ -107,6 +121,27 @@ namespace BrineNex.Tests.P005_Screens4
             Assert.Null(_OnScreen("txtSerialNumber"));
             Assert.NotNull(_OnScreen("maps_fragment"));
             Assert.IsType<WifiConfigWizardActivity>(ActivityHost.Current);
+        }
+
+        [Fact]
+        public void A_geofence_exit_for_a_plant_with_geofencing_is_recorded_and_the_plant_stays_subscribed()
+        {
+            var app = ms_app;
+            UiThread.Attach();
+            var database = InjectableBase.DependencyResolver.Value.Resolve<IDatabase>();
+            database.Plants.AddOrUpdate(new Plant { GatewayId = "gw-geo", GatewaySerial = "GEO123456789", SystemType = eGwSystemType.WInLAN, LinkType = eGwLinkType.DNS_MQTT });
+            var preference = database.Preferences.GetDefault();
+            preference.PlantsWithGeofencing.Add("gw-geo");
+            database.Preferences.AddOrUpdate(preference);
+
+            var exit = new Intent(app, typeof(GeofenceBroadcastReceiver));
+            exit.PutExtra(GeofencingEvent.ExtraTransition, Android.Gms.Location.Geofence.GeofenceTransitionExit);
+            exit.PutExtra(GeofencingEvent.ExtraTriggeringRequestIds, new[] { "gw-geo" });
+            UiThread.Run(() => new GeofenceBroadcastReceiver().OnReceive(app, exit));
+            UiThread.RunUntilIdle();
+
+            Assert.Contains(database.Geofences.All(), g => g.GatewayId == "gw-geo" && g.Event == eGeofenceEvent.Exit);
+            Assert.Contains("gw-geo", database.Preferences.GetDefault().PlantsWithGeofencing);
         }
 
         private static View _OnScreen(string id) => ViewTree.FindOnScreen(ResourceNames.IdOf(id));
