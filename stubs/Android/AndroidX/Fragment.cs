@@ -320,7 +320,7 @@ namespace Android.Support.V4.App
         }
     }
 
-    public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter
+    public abstract class FragmentPagerAdapter : global::AndroidX.ViewPager.Widget.PagerAdapter
     {
         public const int BehaviorSetUserVisibleHint = 0, BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager m_manager;
