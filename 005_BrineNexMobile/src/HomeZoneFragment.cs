@@ -591,17 +591,17 @@ namespace BrineNex.Mobile
         {
             switch (programIconType)
             {
-                case HomeViewModel.eProgramIconType.Regular:
+                case HomeViewModel.eProgramIconType.On:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_on);
                     break;
-                case HomeViewModel.eProgramIconType.NoProgram:
+                case HomeViewModel.eProgramIconType.Off:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_nothing);
                     break;
-                case HomeViewModel.eProgramIconType.NoPrograOrgDelta:
+                case HomeViewModel.eProgramIconType.Smart:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_nothing_delta);
                     break;
-                case HomeViewModel.eProgramIconType.Deroga:
-                case HomeViewModel.eProgramIconType.Holiday:
+                case HomeViewModel.eProgramIconType.WithDeroga:
+                case HomeViewModel.eProgramIconType.SmartWithDeroga:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_error);
                     break;
                 default:

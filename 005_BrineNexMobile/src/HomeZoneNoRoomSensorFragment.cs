@@ -690,19 +690,19 @@ namespace BrineNex.Mobile
         {
             switch (programIconType)
             {
-                case HomeViewModel.eProgramIconType.All:
+                case HomeViewModel.eProgramIconType.On:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_all);
                     break;
-                case HomeViewModel.eProgramIconType.AllDisabled:
+                case HomeViewModel.eProgramIconType.WithDeroga:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_all_disabled);
                     break;
-                case HomeViewModel.eProgramIconType.No:
+                case HomeViewModel.eProgramIconType.Off:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_empty);
                     break;
-                case HomeViewModel.eProgramIconType.AtLeastOne:
+                case HomeViewModel.eProgramIconType.Smart:
                 // Both "at least one" states share one icon; the disabled variant has no icon of
                 // its own. Any new enum value throws here.
-                case HomeViewModel.eProgramIconType.AtLeastOneDisabled:
+                case HomeViewModel.eProgramIconType.SmartWithDeroga:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_one);
                     break;
                 default:
