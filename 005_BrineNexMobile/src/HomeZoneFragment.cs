@@ -273,7 +273,7 @@ namespace BrineNex.Mobile
 
         private void _Handle_ImgProgram_Click(object sender, EventArgs eventArgs)
         {
-            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Automatic).ToConfirmMessage(FragmentManager));
+            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Program).ToConfirmMessage(FragmentManager));
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace BrineNex.Mobile
 
         void _Handele_BtnActivateProgram_Click(object sender, EventArgs e)
         {
-            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Automatic).ToConfirmMessage(FragmentManager));
+            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Program).ToConfirmMessage(FragmentManager));
         }
 
         void _Handle_BtnEditProgram_Click(object sender, EventArgs e)
