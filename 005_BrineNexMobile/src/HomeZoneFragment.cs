@@ -273,7 +273,7 @@ namespace BrineNex.Mobile
 
         private void _Handle_ImgProgram_Click(object sender, EventArgs eventArgs)
         {
-            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Automatic).ToConfirmMessage(FragmentManager));
+            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Program).ToConfirmMessage(FragmentManager));
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace BrineNex.Mobile
 
         void _Handele_BtnActivateProgram_Click(object sender, EventArgs e)
         {
-            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Automatic).ToConfirmMessage(FragmentManager));
+            m_viewModel.SetZoneProgram.Execute(_CreateChangeModeConfirmDialog(eZoneMode.Program).ToConfirmMessage(FragmentManager));
         }
 
         void _Handle_BtnEditProgram_Click(object sender, EventArgs e)
@@ -591,17 +591,17 @@ namespace BrineNex.Mobile
         {
             switch (programIconType)
             {
-                case HomeViewModel.eProgramIconType.Regular:
+                case HomeViewModel.eProgramIconType.On:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_on);
                     break;
-                case HomeViewModel.eProgramIconType.NoProgram:
+                case HomeViewModel.eProgramIconType.Off:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_nothing);
                     break;
-                case HomeViewModel.eProgramIconType.NoPrograOrgDelta:
+                case HomeViewModel.eProgramIconType.Smart:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_nothing_delta);
                     break;
-                case HomeViewModel.eProgramIconType.Deroga:
-                case HomeViewModel.eProgramIconType.Holiday:
+                case HomeViewModel.eProgramIconType.WithDeroga:
+                case HomeViewModel.eProgramIconType.SmartWithDeroga:
                     ImgProgram.SetImageResource(Resource.Drawable.ic_program_error);
                     break;
                 default:
