@@ -1635,6 +1635,52 @@ namespace BrineNex.Mobile.Entities
     }
 
     /// <summary>
+    /// The brand the app is built for; the first members follow eBrandDTO.
+    /// </summary>
+    public enum eBrand
+    {
+        NONE = 0,
+        MIVIREL,
+        SYVONO,
+        RENTAVIA,
+        VELVORO,
+        MELDAREX,
+        STAR,
+        Nice,
+        Talnodor,
+        OSA4,
+        // The other brand builds the code tells apart; Syvono, Rentavia and Velvoro are the same
+        // brands as SYVONO, RENTAVIA and VELVORO.
+        Syvono = SYVONO,
+        Rentavia = RENTAVIA,
+        Velvoro = VELVORO,
+        Raldetra = OSA4 + 1,
+        Galrira,
+        Cyleren,
+        Galevo,
+        Cooling1,
+        Cooling2,
+        Blow,
+        Dravilio,
+        Zentalio,
+        Alnolor,
+        Bsb,
+        EcodesignDhw,
+        EcodesignHp,
+        IductPortal,
+        KariEvrimex,
+        LorvefenCalor,
+        Melsavik,
+        Norrorio,
+        ObvalioAzureSyvono,
+        Pelvonix,
+        Seltafen,
+        SyvonoOringhiWaterFilters,
+        DIRECT,
+        FENSAVIA
+    }
+
+    /// <summary>
     /// How the app asks the user for a review: not at all, through the store's own dialog, or
     /// through the app's soft gating first.
     /// </summary>

@@ -33,11 +33,6 @@ namespace BrineNex.Mobile.Presentation.Heating
             Holiday = 3,
             Error = 4,
             ZoneOff = 5,
-            ErrorShow = 6,
-            HolidayTurnOn = 7,
-            ProgramTurnOff = 8,
-            ProgramTurnOn = 9,
-            TurnOnZone = 10,
         }
         
         public ObservableProperty<bool> IsLoading { get; protected set; }
@@ -606,7 +601,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
-            var dataItems = Enumerable.ToHashSet(PlantFeaturesHelper.BsbRequestableItems(features));
+            var dataItems = Enumerable.ToHashSet(features.BsbRequestableItems());
 
             // Keeps the fixed list order but drops items the plant's features cannot request.
             return fn().Where(x => dataItems.Contains(x));
