@@ -70,19 +70,19 @@ namespace BrineNex.Mobile.Support
         { get { return false; } }
 
         private void _Handle_CardSetTemperature_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToActivity>(eTopQuestion.SetComfortTemperature);
+            => _StartActivity<HowToActivity>(eTopQuestion.FirstUse);
 
         private void _Handle_CardWaterManagement_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToActivity>(eTopQuestion.HotWaterManagement);
+            => _StartActivity<HowToActivity>(eTopQuestion.Monitoring);
 
         private void _Handle_CardConsumptionsCheck_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToActivity>(eTopQuestion.ConsumptionsCheck);
+            => _StartActivity<HowToActivity>(eTopQuestion.Economic);
 
         private void _Handle_CardWeeklyProg_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToActivity>(eTopQuestion.WeeklyProgram);
+            => _StartActivity<HowToActivity>(eTopQuestion.Programming);
 
         private void _Handle_CardPlantHeating_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToActivity>(eTopQuestion.ChangeHeatingSystem);
+            => _StartActivity<HowToActivity>(eTopQuestion.Confortable);
 
         /// <summary>
         /// fromSupport is passed as false even though the guide is opened from this screen.
@@ -99,19 +99,19 @@ namespace BrineNex.Mobile.Support
         }
 
         private void _Handle_LytFrequentFirst_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToTextActivity>(eFrequentQuestion.NonFunzionaIlRiscaldamento);
+            => _StartActivity<HowToTextActivity>(eFrequentQuestion.T_E);
 
         private void _Handle_LytFrequentSecond_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToTextActivity>(eFrequentQuestion.RiscaldamentoMoltoLento);
+            => _StartActivity<HowToTextActivity>(eFrequentQuestion.BRICK_ICON);
 
         private void _Handle_LytFrequentThird_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToTextActivity>(eFrequentQuestion.ScaldaAcquaUnPo);
+            => _StartActivity<HowToTextActivity>(eFrequentQuestion.OFFSET);
 
         private void _Handle_LytFrequentFourth_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToTextActivity>(eFrequentQuestion.ScaldaPocoAcquaSodo);
+            => _StartActivity<HowToTextActivity>(eFrequentQuestion.NO_PROGRAM);
 
         private void _Handle_LytFrequentFifth_Click(object sender, System.EventArgs e)
-            => _StartActivity<HowToTextActivity>(eFrequentQuestion.AccensioneLucePilotaInstabile);
+            => _StartActivity<HowToTextActivity>(eFrequentQuestion.COMMANDS);
 
         /// <summary>
         /// Opens a how-to screen for one of the top-question cards.
