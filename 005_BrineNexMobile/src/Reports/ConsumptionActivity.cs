@@ -203,7 +203,7 @@ namespace BrineNex.Mobile.Reports
             // Solar is left out of the pager, so the page index does not line up with
             // m_model.Energies when that list holds SOLAR before another energy. _UpdateSwitch
             // indexes Energies by the pager position.
-            OverviewPager.Adapter = new ConsumptionDonutFragment.PagerAdapter(SupportFragmentManager, m_model.Energies.Value.Where(x => x != eEnergy.SOLAR));
+            OverviewPager.Adapter = new ConsumptionDonutFragment.PagerAdapter(SupportFragmentManager, m_model.Energies.Value.Where(x => x != eEnergy.ProducedSolar));
 
             OverviewPager.PageSelected += _Handle_DonutPager_Click;
 
@@ -259,13 +259,13 @@ namespace BrineNex.Mobile.Reports
 	    private string eEnergyToContentDescription(string title)
         {
             if (title == Android.App.Application.Context.Resources.GetString(Resource.String.meter_energy_title))
-                return eEnergyToContentDescription(eEnergy.GAS);
+                return eEnergyToContentDescription(eEnergy.ConsumedGas);
             if (title == Android.App.Application.Context.Resources.GetString(Resource.String.meter_water_title))
-                return eEnergyToContentDescription(eEnergy.WATER);
+                return eEnergyToContentDescription(eEnergy.ConsumedElectricity);
             if (title == Android.App.Application.Context.Resources.GetString(Resource.String.meter_solar_title))
-                return eEnergyToContentDescription(eEnergy.SOLAR);
+                return eEnergyToContentDescription(eEnergy.ProducedSolar);
             if (title == Android.App.Application.Context.Resources.GetString(Resource.String.consumption_vmc_title))
-                return eEnergyToContentDescription(eEnergy.VMC);
+                return eEnergyToContentDescription(eEnergy.VmcElectricity);
             return String.Empty;
         }
 
@@ -273,13 +273,13 @@ namespace BrineNex.Mobile.Reports
         {
             switch (eEnergy)
             {
-                case eEnergy.WATER:
+                case eEnergy.ConsumedElectricity:
                     return "tab-elec";
-                case eEnergy.GAS:
+                case eEnergy.ConsumedGas:
                     return "tab-gas";
-                case eEnergy.SOLAR:
+                case eEnergy.ProducedSolar:
                     return "tab-solar";
-                case eEnergy.VMC:
+                case eEnergy.VmcElectricity:
                     return "tab-vmc";
                 default:
                     return String.Empty;
@@ -341,15 +341,15 @@ namespace BrineNex.Mobile.Reports
 
                 // Only gas uses the configured gas unit. Solar and every other energy show the
                 // water unit.
-                if (m_model.Energies.Value[OverviewPager.CurrentItem] == eEnergy.SOLAR)
-                    OverSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.WATER));
+                if (m_model.Energies.Value[OverviewPager.CurrentItem] == eEnergy.ProducedSolar)
+                    OverSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.kWh));
                 else
-                    if (m_model.Energies.Value[OverviewPager.CurrentItem] == eEnergy.GAS)
+                    if (m_model.Energies.Value[OverviewPager.CurrentItem] == eEnergy.ConsumedGas)
                     {
                     OverSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit( settings.GasEnergyUnit) );
                 }
                 else
-                    OverSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.WATER));
+                    OverSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.kWh));
 
                 // Setting the mode fires the DonutViewMode binding, which in turn notifies the
                 // switch listeners.

@@ -161,8 +161,8 @@ namespace BrineNex.Mobile.Reports
         {
             // Solar pages show the unit panel and hide the currency switch. Every other energy
             // does the reverse.
-            ViewHelper.VisibleOrGone(LytSolarUnit, m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.Solar);
-            ViewHelper.VisibleOrGone(LytTrendSwitch, m_model.Energies.Value[TrendPager.CurrentItem] != eEnergy.Solar);
+            ViewHelper.VisibleOrGone(LytSolarUnit, m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.ProducedSolar);
+            ViewHelper.VisibleOrGone(LytTrendSwitch, m_model.Energies.Value[TrendPager.CurrentItem] != eEnergy.ProducedSolar);
 
             // The switch labels are refreshed on every page change because the energy unit depends
             // on the energy type.
@@ -206,11 +206,11 @@ namespace BrineNex.Mobile.Reports
                 TrendSwitchFragment.SetCurrencyLabel(CurrencyHelper.GetCurrencySymbol(settings.Currency));
                 // Only gas uses the configured gas unit. Solar and every other energy are labelled
                 // in kWh.
-                if (m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.Solar)
+                if (m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.ProducedSolar)
                 {
                     TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.kWh));
                 }
-                else if (m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.Gas)
+                else if (m_model.Energies.Value[TrendPager.CurrentItem] == eEnergy.ConsumedGas)
                 {
                     TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider._.GasEnergyUnit(settings.GasEnergyUnit));
                 }
@@ -322,20 +322,20 @@ namespace BrineNex.Mobile.Reports
         {
             if (title == global::Android.App.Application.Context.Resources.GetString(Resource.String.ConsumptionTrend_ElectricityTab_Content))
             {
-                return eEnergyToContentDescription(eEnergy.Elec);
+                return eEnergyToContentDescription(eEnergy.ConsumedElectricity);
             }
 
             if (title == global::Android.App.Application.Context.Resources.GetString(Resource.String.ConsumptionTrend_GasTab_Content))
             {
-                return eEnergyToContentDescription(eEnergy.Gas);
+                return eEnergyToContentDescription(eEnergy.ConsumedGas);
             }
             if (title == global::Android.App.Application.Context.Resources.GetString(Resource.String.ConsumptionTrend_SolarTab_Content))
             {
-                return eEnergyToContentDescription(eEnergy.Solar);
+                return eEnergyToContentDescription(eEnergy.ProducedSolar);
             }
             if (title == global::Android.App.Application.Context.Resources.GetString(Resource.String.ConsumptionTrend_VMCTab_Content))
             {
-                return eEnergyToContentDescription(eEnergy.VMC);
+                return eEnergyToContentDescription(eEnergy.VmcElectricity);
             }
             return String.Empty;
         }
@@ -348,13 +348,13 @@ namespace BrineNex.Mobile.Reports
         {
             switch (eEnergy)
             {
-                case eEnergy.Elec:
+                case eEnergy.ConsumedElectricity:
                     return "tab-elec";
-                case eEnergy.Gas:
+                case eEnergy.ConsumedGas:
                     return "tab-gas";
-                case eEnergy.Solar:
+                case eEnergy.ProducedSolar:
                     return "tab-solar";
-                case eEnergy.VMC:
+                case eEnergy.VmcElectricity:
                     return "tab-vmc";
                 default:
                     return string.Empty;
