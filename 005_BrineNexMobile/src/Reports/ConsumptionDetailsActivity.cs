@@ -50,9 +50,9 @@ namespace BrineNex.Mobile.Reports
             base.OnCreate(savedInstanceState);
 
             m_chartPeriodsMap.Clear();
-            m_chartPeriodsMap.Add(eChartPeriod.SevenDays, GetString(Resource.String._7_Days));
-            m_chartPeriodsMap.Add(eChartPeriod.AMonth, GetString(Resource.String.onemonth));
-            m_chartPeriodsMap.Add(eChartPeriod.AYear, GetString(Resource.String.oneyear));
+            m_chartPeriodsMap.Add(eChartPeriod.Day, GetString(Resource.String._7_Days));
+            m_chartPeriodsMap.Add(eChartPeriod.Month, GetString(Resource.String.onemonth));
+            m_chartPeriodsMap.Add(eChartPeriod.Year, GetString(Resource.String.oneyear));
 
             SetContentView(Resource.Layout.ConsumptionDetails);
             var namesMap = m_chartPeriodsMap
@@ -64,11 +64,11 @@ namespace BrineNex.Mobile.Reports
             SpPeriods.Adapter = dataAdapter;
             // The initial spinner selection must match the SevenDays period the model is created
             // with below.
-            SpPeriods.SelectedValue(eChartPeriod.SevenDays);
+            SpPeriods.SelectedValue(eChartPeriod.Day);
 
             _SetToolbarAsActionBar(true);
 
-            Model = new StackedColumnsViewModel(_Energy, eChartPeriod.SevenDays);
+            Model = new StackedColumnsViewModel(_Energy, eChartPeriod.Day);
 
             m_bindingList = Model.BindingList(this);
 

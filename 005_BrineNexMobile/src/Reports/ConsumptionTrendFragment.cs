@@ -181,7 +181,7 @@ namespace BrineNex.Mobile.Reports
             }
             else
             {
-                m_model = new StackedColumnsViewModel( Energy, eChartPeriod.LastYear);
+                m_model = new StackedColumnsViewModel( Energy, eChartPeriod.Year);
             }
             var withExplicitTheme = new ContextThemeWrapper( Activity , Resource.Style.myStyle );
             // Inflated through a wrapper so that myStyle applies regardless of the activity theme.
@@ -402,12 +402,12 @@ namespace BrineNex.Mobile.Reports
             axis.AxisMinimum = (float)_ConvertTemperatureIfNeeded( (double)x.YRange2.LowerBound );
             axis.AxisMaximum = (float)_ConvertTemperatureIfNeeded( (double)x.YRange2.UpperBound );
             var additionalEntry = new LegendEntry(
-                m_labelsMap[ eChartSeries.Setpoint ],
+                m_labelsMap[ eChartSeries.RoomTemp ],
                 Legend.LegendForm.Line,
                 10,
                 2 ,
                 new Android.Graphics.DashPathEffect(new float[] { 5, 5 }, 0 ) ,
-                (int)m_legendColorsMap[ eChartSeries.Setpoint ]  );
+                (int)m_legendColorsMap[ eChartSeries.RoomTemp ]  );
             var allLegendEntries = m_legendEntryList.Concat( additionalEntry.Enumerate() )
                                                     .ToArray();
             legend.SetCustom(allLegendEntries );
@@ -519,7 +519,7 @@ namespace BrineNex.Mobile.Reports
                 [eChartSeries.Ch        ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb() ,
                 [eChartSeries.CH2       ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb() ,
                 [eChartSeries.Appliances] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb() ,
-                [eChartSeries.Setpoint  ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_temperature, Activity.Theme ).ToArgb()
+                [eChartSeries.RoomTemp  ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_temperature, Activity.Theme ).ToArgb()
             };
 
             m_labelsMap = new Dictionary< eChartSeries , string >( 5 )
@@ -528,7 +528,7 @@ namespace BrineNex.Mobile.Reports
                 [ eChartSeries.Ch         ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating   ) ,
                 [ eChartSeries.CH2        ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating2  ) ,
                 [ eChartSeries.Appliances ] = Resources.GetString( Resource.String.StackedColumnsLegend_Appliances) ,
-                [ eChartSeries.Setpoint   ] = Resources.GetString( Resource.String.StackedColumnsLegend_Temperature),
+                [ eChartSeries.RoomTemp   ] = Resources.GetString( Resource.String.StackedColumnsLegend_Temperature),
             };
 
             m_gradientsColorsMap = new Dictionary<eChartSeries , GradientColor >( 4 )
@@ -561,7 +561,7 @@ namespace BrineNex.Mobile.Reports
             // first value in each stack and is drawn at the bottom.
             var seriesMap = new Dictionary<int, eChartSeries>(3);
             // Only the cases of one, two or three stacked series build entries.
-            int seriesCount = stackedColumnsData.YValues.Keys.Count( x => x != eChartSeries.Setpoint );
+            int seriesCount = stackedColumnsData.YValues.Keys.Count( x => x != eChartSeries.RoomTemp );
 
             var nextId = 0;
             if(stackedColumnsData.YValues.ContainsKey(eChartSeries.CH2))
@@ -683,7 +683,7 @@ namespace BrineNex.Mobile.Reports
                     yValues1.Add( new Entry( index , (float)value ) );
                 }
             }
-            var set1 = new LineDataSet( yValues1 , m_labelsMap[ eChartSeries.Setpoint ] );
+            var set1 = new LineDataSet( yValues1 , m_labelsMap[ eChartSeries.RoomTemp ] );
             var color   = DroidResourcesHelper.GetColor(Resource.Color.rc_chart_ch2_line, Activity.Theme);
             var legendColor = color.ToArgb();
             set1.SetColor( legendColor, 255 );
