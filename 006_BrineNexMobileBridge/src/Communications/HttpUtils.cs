@@ -1,5 +1,9 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
+using BrineNex.Mobile.Communications.Infrastructure;
+using BrineNex.Mobile.Communications.Proxies;
 
 namespace BrineNex.Mobile.Bridge.Communications
 {
@@ -11,6 +15,11 @@ namespace BrineNex.Mobile.Bridge.Communications
         public string UrlEncode(string value)
         {
             return Uri.EscapeDataString(value);
+        }
+
+        public Task<ProxyResult<TResult>> RestApiRequest<TResult>(IRestMethod<TResult> restMethod, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return restMethod.ExecuteGetAsync(AuthToken.None, cancellationToken);
         }
     }
 }

@@ -7,6 +7,10 @@ namespace BrineNex.Mobile.Communications.Infrastructure
 {
     public interface IRestMethod<TResult>
     {
+        /// <summary>
+        /// Query string parameters sent with the GET requests.
+        /// </summary>
+        IDictionary<string, string> Parameters { get; }
         Task<ProxyResult<TResult>> ExecuteGetAsync(AuthToken authToken, CancellationToken cancellationToken);
         Task<ProxyResult<TResult>> ExecutePostAsync<TBody>(AuthToken authToken, TBody body, CancellationToken cancellationToken);
         ProxyResult<TResult> ExecutePost<TBody>(AuthToken authToken, TBody body);

@@ -28,6 +28,11 @@ namespace BrineNex.Mobile.Communications.Infrastructure
             m_connectivityChecker = connectivityChecker;
         }
 
+        public IDictionary<string, string> Parameters
+        {
+            get { return m_restMethod.Parameters; }
+        }
+
         public Task<ProxyResult<T>> ExecuteGetAsync(AuthToken authToken, CancellationToken cancellationToken)
         {
             // The exception is thrown synchronously, before any Task exists, so callers see it at

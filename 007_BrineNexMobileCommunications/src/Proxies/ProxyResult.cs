@@ -123,6 +123,14 @@ namespace BrineNex.Mobile.Communications.Proxies
       get { return m_result; }
     }
 
+    /// <summary>
+    /// The result, empty when there is none (a failed call gives none).
+    /// </summary>
+    public Option<TResult> Output
+    {
+      get { return m_result; }
+    }
+
     #endregion
   }
 }

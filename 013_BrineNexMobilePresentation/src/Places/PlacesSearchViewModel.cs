@@ -78,7 +78,7 @@ namespace BrineNex.Mobile.Presentation.Places
 				Check.That<PreCondition>().WithId("190317141704").IsInstanceOf<PlacesResponseDTO.ItemDTO>(args[0]);
 				var item = (PlacesResponseDTO.ItemDTO)args[0];
 
-				var ip = RestMethodFactory._.Create<PlaceDetailsResponseDTO>();
+				var ip = RestMethodFactory._.Create<PlaceDetailsResponseDTO>(GoogleMapsApiConstants.PlaceDetails_RelativeUrl);
 				// The same session token as the autocomplete calls ties these requests to one
 				// search session.
 				ip.Parameters[GoogleMapsApiConstants.Input_SessionToken] = _SessionToken;
@@ -88,7 +88,7 @@ namespace BrineNex.Mobile.Presentation.Places
 
 				var result = await HttpUtils._.RestApiRequest(ip);
 
-				if (result.Output.IsNull)
+				if (result.Output.IsEmpty)
 					throw new UnexpectedStateException("190317141147");
 
 				if (result.Output.Value.Result == null)
@@ -166,7 +166,7 @@ namespace BrineNex.Mobile.Presentation.Places
 				return;
 			}
 
-			var ip = RestMethodFactory._.Create<PlacesResponseDTO>();
+			var ip = RestMethodFactory._.Create<PlacesResponseDTO>(GoogleMapsApiConstants.PlaceAutocomplete_RelativeUrl);
 			ip.Parameters[GoogleMapsApiConstants.Input_SessionToken] = _SessionToken;
 			ip.Parameters[GoogleMapsApiConstants.Input_ApiKey] = PlacesSearchViewModel.ApyKey;
 			ip.Parameters[GoogleMapsApiConstants.Input_Types] = "address";

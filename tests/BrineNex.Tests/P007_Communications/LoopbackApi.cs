@@ -81,6 +81,7 @@ namespace BrineNex.Tests.P007_Communications
             private readonly RestClient m_client;
             private readonly string m_relativeUrl;
             public Method(RestClient client, string relativeUrl) { m_client = client; m_relativeUrl = relativeUrl; }
+            public IDictionary<string, string> Parameters { get; } = new Dictionary<string, string>();
 
             private RestRequest Request(AuthToken authToken, Method method)
             {
@@ -116,6 +117,8 @@ namespace BrineNex.Tests.P007_Communications
     public class UriHttpUtils : IHttpUtils
     {
         public string UrlEncode(string value) => Uri.EscapeDataString(value);
+        public Task<ProxyResult<TResult>> RestApiRequest<TResult>(IRestMethod<TResult> restMethod, CancellationToken cancellationToken = default)
+            => restMethod.ExecuteGetAsync(AuthToken.None, cancellationToken);
     }
 
     public class FixedConnectivity : IConnectivityChecker

@@ -68,6 +68,8 @@ namespace BrineNex.Mobile.Bridge.Communications.Proxies
       private readonly Func<TResult> m_onFailure;
       private readonly Func<HttpStatusCode, bool> m_isSuccess;
 
+      public IDictionary<string, string> Parameters { get; } = new Dictionary<string, string>();
+
       /// <summary>
       /// A parser from JsonParserRegistry takes priority; Newtonsoft is the fallback for types it
       /// cannot parse.
@@ -84,6 +86,7 @@ namespace BrineNex.Mobile.Bridge.Communications.Proxies
       {
          Check.That<PreCondition>().WithId("710201001246").IsNotNull(authToken);
          var request = new RestRequest(m_relativeUrl, Method.GET);
+         foreach (var parameter in Parameters) request.AddQueryParameter(parameter.Key, parameter.Value);
          // Unauthenticated tokens send no header, but the request is still made.
          if (authToken.Authenticated) request.AddHeader(authToken.HttpHeader , (string)authToken);
          try
