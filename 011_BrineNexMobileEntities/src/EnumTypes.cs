@@ -1091,13 +1091,14 @@ namespace BrineNex.Mobile.Entities
         Standard = 0,
         OnlyHp,
         Fast,
-        BOILER = 3,
-        BestConsumption = 4,
-        BestPerformance = 5,
-        Comfort = 6,
-        HP = 7,
-        HP_T2_BOILER_T3 = 8,
-        INVALID = 9,
+        // The values the DTO gives them (EnumMapperLoader maps 0 to 2 as the same numbers).
+        HP = 0,
+        BOILER = 1,
+        HP_T2_BOILER_T3 = 2,
+        BestConsumption = HP,
+        BestPerformance = BOILER,
+        Comfort = HP_T2_BOILER_T3,
+        INVALID = -1,
     }
 
     /// <summary>
