@@ -2384,13 +2384,7 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.Entities.eHybridTankChargeMode.HP,
             	BrineNex.Mobile.Entities.eHybridTankChargeMode.BOILER,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.HP_T2_BOILER_T3,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.Standard,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.OnlyHp,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.Fast,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.BestConsumption,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.BestPerformance,
-            	BrineNex.Mobile.Entities.eHybridTankChargeMode.Comfort
+            	BrineNex.Mobile.Entities.eHybridTankChargeMode.HP_T2_BOILER_T3
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHybridTankChargeMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eMeasurementSystem), new EnumHelper.TypeInfo(false, new List<object>
             {
