@@ -2362,14 +2362,7 @@ namespace BrineNex.Mobile
             {
             	BrineNex.Mobile.Entities.eHybridMode.DHW_HP_CH_BOILER,
             	BrineNex.Mobile.Entities.eHybridMode.CH_HP_BOILER,
-            	BrineNex.Mobile.Entities.eHybridMode.CH_NO_HP_BOILER,
-            	BrineNex.Mobile.Entities.eHybridMode.Auto,
-            	BrineNex.Mobile.Entities.eHybridMode.OnlyBoiler,
-            	BrineNex.Mobile.Entities.eHybridMode.OnlyHp,
-            	BrineNex.Mobile.Entities.eHybridMode.Confort,
-            	BrineNex.Mobile.Entities.eHybridMode.Economic,
-            	BrineNex.Mobile.Entities.eHybridMode.Green,
-            	BrineNex.Mobile.Entities.eHybridMode.HP_AND_BOILER
+            	BrineNex.Mobile.Entities.eHybridMode.CH_NO_HP_BOILER
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), BrineNex.Mobile.Entities.eHybridMode.INVALID));
             EnumHelper.Register(typeof(BrineNex.Mobile.Entities.eHybridSystemHydraulicScheme), new EnumHelper.TypeInfo(false, new List<object>
             {

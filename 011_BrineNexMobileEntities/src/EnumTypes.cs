@@ -1064,14 +1064,15 @@ namespace BrineNex.Mobile.Entities
         Auto = 0,
         OnlyBoiler,
         OnlyHp,
-        CH_HP_BOILER = 3,
-        CH_NO_HP_BOILER = 4,
-        Confort = 5,
-        DHW_HP_CH_BOILER = 6,
-        Economic = 7,
-        Green = 8,
-        HP_AND_BOILER = 9,
-        INVALID = 10,
+        // The values the DTO gives them (EnumMapperLoader maps 0 to 2 as the same numbers).
+        DHW_HP_CH_BOILER = 0,
+        CH_HP_BOILER = 1,
+        CH_NO_HP_BOILER = 2,
+        HP_AND_BOILER = Auto,
+        Confort = Auto,
+        Economic = OnlyBoiler,
+        Green = OnlyHp,
+        INVALID = -1,
     }
 
     [StoreAsText]
