@@ -5,6 +5,11 @@ namespace BrineNex.Common.Communications.Models
     [DataContract]
     public class LoginResultDTO_V2
     {
+        public LoginResultDTO_V2()
+        {
+            Account = new AccountDTO();
+        }
+
         [DataMember(Name = "token")]
         public string AuthToken { get; set; }
 
