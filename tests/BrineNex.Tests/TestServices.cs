@@ -15,6 +15,15 @@ namespace BrineNex.Tests
     {
         private static readonly List<IDictionary<Type, object>> ms_sets = new List<IDictionary<Type, object>>();
 
+        /// <summary>
+        /// The enum lists the app registers at its start (EnumHelperLoader), before any test reads them.
+        /// </summary>
+        static TestServices()
+        {
+            if (EnumHelper.MapFactory.TryInitialize(new UtilsLite.Collections.ConcurrentMapFactory(4, 97)))
+                BrineNex.Mobile.EnumHelperLoader.Load();
+        }
+
         public static void Add(IDictionary<Type, object> services)
         {
             lock (ms_sets)
