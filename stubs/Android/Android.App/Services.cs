@@ -1,13 +1,52 @@
 // Stand-in for the services, notifications and alarms of Mono.Android (not served here):
 // nothing is scheduled or shown here; posted notifications are kept for the host and queued
-// job work runs at once.
+// job work runs at once. The app's own services are made, started and destroyed on the UI thread.
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
+using Android.StandIn;
 
 namespace Android.App
 {
+    /// <summary>The app's started services, one instance per type, as the activity manager keeps them:
+    /// the first start makes it (OnCreate), each start calls OnStartCommand, a stop calls OnDestroy.</summary>
+    static class StartedServices
+    {
+        static readonly HashSet<Type> ms_started = new HashSet<Type>();
+        static readonly Dictionary<Type, Service> ms_running = new Dictionary<Type, Service>();
+        static int ms_startId;
+
+        public static ComponentName Start(Context context, Intent intent)
+        {
+            var type = intent?.ComponentType;
+            if (type == null || !typeof(Service).IsAssignableFrom(type)) return null;
+            lock (ms_started) ms_started.Add(type);
+            UiThread.Post(() =>
+            {
+                if (!ms_running.TryGetValue(type, out var service))
+                {
+                    service = (Service) Activator.CreateInstance(type, true);
+                    service.Attach(context.ApplicationContext ?? context);
+                    ms_running[type] = service;
+                    service.OnCreate();
+                }
+                service.OnStartCommand(intent, 0, ++ms_startId);
+            });
+            return new ComponentName(context, type);
+        }
+
+        public static bool Stop(Intent intent)
+        {
+            var type = intent?.ComponentType;
+            bool started;
+            lock (ms_started) started = type != null && ms_started.Remove(type);
+            if (started) UiThread.Post(() => { if (ms_running.Remove(type, out var service)) service.OnDestroy(); });
+            return started;
+        }
+    }
+
     public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
     [Flags] public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
 

@@ -68,8 +68,8 @@ namespace Android.Content
         public virtual void SendBroadcast(Intent intent) => BroadcastHub.Send(this, intent);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { BroadcastHub.Register(receiver, filter); return null; }
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => BroadcastHub.Unregister(receiver);
-        public virtual ComponentName StartService(Intent service) => null;
-        public virtual bool StopService(Intent service) => false;
+        public virtual ComponentName StartService(Intent service) => StartedServices.Start(this, service);
+        public virtual bool StopService(Intent service) => StartedServices.Stop(service);
         public virtual Permission CheckSelfPermission(string permission) => Permission.Denied;
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
     }
