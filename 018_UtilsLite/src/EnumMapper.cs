@@ -115,7 +115,8 @@ namespace UtilsLite
 
                 if (checkValid)
                 {
-                    Check.That<PostCondition>().IsTrue(EnumHelper<TDest>.Contains(result),
+                    // The invalid value of TSource (e.g. None) stands for the invalid value of TDest.
+                    Check.That<PostCondition>().IsTrue(EnumHelper<TDest>.Contains(result) || !EnumHelper<TSource>.Contains(m_value),
                         "No " + typeof(TDest).Name + " for " + typeof(TSource).Name + "." + m_value);
                 }
                 return result;

@@ -434,6 +434,12 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.SolarPump:
                 case eDataItemId.TemperatureExternal:
                 case eDataItemId.VaporCompressionCycles:
+                // Plant items of the home data request.
+                case eDataItemId.DHWPresent:
+                case eDataItemId.GWRealTime:
+                case eDataItemId.OutdoorTemp:
+                case eDataItemId.OutdoorTempAtm:
+                case eDataItemId.PWMinTemp:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -461,6 +467,25 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.CoolingFlowTemp:
                 case eDataItemId.HeatingFlowOffset:
                 case eDataItemId.CoolingFlowOffset:
+                // Zone items of the home data request.
+                case eDataItemId.AutoThermoregulationType:
+                case eDataItemId.CSetPoint:
+                case eDataItemId.HSetPoint:
+                case eDataItemId.HeatingCurveOffset:
+                case eDataItemId.HeatingCurveSlope:
+                case eDataItemId.Mode:
+                case eDataItemId.PreHeatingEnabled:
+                case eDataItemId.PreHeatingTemp:
+                case eDataItemId.SetAutomaticThermoregulation:
+                case eDataItemId.Status:
+                case eDataItemId.Temp:
+                case eDataItemId.VirtualComfortTemp:
+                case eDataItemId.VirtualConfig:
+                case eDataItemId.VirtualHeatingCurve:
+                case eDataItemId.VirtualHeatingOffset:
+                case eDataItemId.VirtualReducedTemp:
+                case eDataItemId.VirtualTempOffset:
+                case eDataItemId.ZoneList:
 					return true;
 
                 default:
