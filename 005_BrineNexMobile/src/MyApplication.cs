@@ -89,9 +89,10 @@ namespace BrineNex.Mobile
             PerfEvents.Add("MyApplication.OnCreate.Begin");
 
             {
-                // This is set before any injection takes place, so that later resolution runs
-                // without reflection.
-                InjectableBase.ReflectionDisabled.TryInitialize(true);
+                // This is set before any injection takes place. The core objects made with new (async
+                // operations, cache policies, AppSettings' lazy Injectable) get their [Inject]
+                // members only from InjectableBase's constructor, so its injection stays on.
+                InjectableBase.ReflectionDisabled.TryInitialize(false);
             }
 
             {
