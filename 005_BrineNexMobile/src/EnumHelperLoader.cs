@@ -104,7 +104,10 @@ namespace BrineNex.Mobile
             {
             	eDataItemKindDTO.COMFORT,
             	eDataItemKindDTO.ECO,
-            	eDataItemKindDTO.SENTRY
+            	eDataItemKindDTO.SENTRY,
+            	eDataItemKindDTO.Numeric,
+            	eDataItemKindDTO.Enum,
+            	eDataItemKindDTO.Boolean
             }.Select(j => new UtilsLite.Pair<object, string>(j, j.ToString())).ToArray(), eDataItemKindDTO.NONE));
             EnumHelper.Register(typeof(eDhwModeDTO), new EnumHelper.TypeInfo(false, new List<object>
             {

@@ -6,5 +6,9 @@ namespace BrineNex.Common.Communications.Models
         COMFORT = 1,
         ECO = 2,
         SENTRY = 3,
+        // The kinds of a data item's value, as eDataItemKind has them.
+        Numeric = 4,
+        Enum = 5,
+        Boolean = 6,
     }
 }
