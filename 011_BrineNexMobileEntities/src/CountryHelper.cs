@@ -114,11 +114,12 @@ namespace BrineNex.Mobile.Entities
       }
 
       /// <summary>
-      /// Lists every enum value that IsEnabled accepts, including values with no code in the map.
+      /// Lists every enum value that IsEnabled accepts and that has a code in the map (callers
+      /// ask each one's TwoLettersCode).
       /// </summary>
       public static IEnumerable<eCountry> EnabledCountries()
       {
-         return EnumHelper<eCountry>.Values.Where(IsEnabled);
+         return EnumHelper<eCountry>.Values.Where(x => IsEnabled(x) && ms_reverseMap.ContainsKey(x));
       }
 
       /// <summary>

@@ -15,8 +15,9 @@ namespace DroidHost
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
     /// touches from standard input, one a line: click ID, type ID TEXT, check ID, back, views (ID
     /// is the name in Resource.Id); ends at the end of input. Besides touches it hands the app what
-    /// the phone would: push BASE64 (a push message, to the app's GCM receiver) and geofence
-    /// enter|exit GATEWAYID (a transition, to the app's geofence receiver).
+    /// the phone would: push BASE64 (a push message, to the app's GCM receiver) geofence
+    /// enter|exit GATEWAYID (a transition, to the app's geofence receiver) and map LAT LNG COUNTRY
+    /// STREET (a place picked on the map, which the stand-in does not draw).
     /// </summary>
     public static class Program
     {
@@ -56,11 +57,14 @@ namespace DroidHost
                     case "push" when parts.Length >= 2:
                         UiThread.Run(() => _Push(app, parts[1]));
                         break;
+                    case "map" when parts.Length >= 3:
+                        UiThread.Run(() => _Map(line.Trim().Split(' ', 5)));
+                        break;
                     case "geofence" when parts.Length >= 3:
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views | push BASE64 | geofence enter|exit GATEWAYID");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
                         continue;
                 }
                 _Settle();
@@ -81,6 +85,22 @@ namespace DroidHost
                 kind == "enter" ? Android.Gms.Location.Geofence.GeofenceTransitionEnter : Android.Gms.Location.Geofence.GeofenceTransitionExit);
             intent.PutExtra(Android.Gms.Location.GeofencingEvent.ExtraTriggeringRequestIds, new[] { gatewayId });
             new BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver().OnReceive(context, intent);
+        }
+
+        /// <summary>
+        /// A place picked on the map (map LAT LNG COUNTRYCODE STREET), handed to the screen as the
+        /// map hands its state.
+        /// </summary>
+        private static void _Map(string[] p)
+        {
+            (ActivityHost.Current as BrineNex.Mobile.Infrastructure.MapsFragment.IStateChangedListener)?.OnChanged(
+                new BrineNex.Mobile.Infrastructure.MapsFragment.MyState
+                {
+                    Latitude = double.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture),
+                    Longitude = double.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture),
+                    Country = p.Length > 3 ? p[3] : null,
+                    Street = p.Length > 4 ? p[4] : null,
+                });
         }
 
         private static void _OnView(string idName, Action<View> touch)

@@ -37,6 +37,18 @@ namespace BrineNex.Tests.P005_Screens4
             Assert.Contains("== WelcomeActivity", output.Substring(output.IndexOf("== WelcomeActivity") + 1));
         }
 
+        [Fact]
+        public void The_wizard_adds_a_product_online_from_its_first_screen_to_the_gateway_registration()
+        {
+            var output = _Start("click btnDemo", "click btn_add_plant", "click btnLandingAddDevice", "click lytProductOnline",
+                "type txtSerialNumber A1B2C3D4E5F6", "click BtnPlantSerialAddDevice",
+                "map 41.89 12.49 IT Via Roma 1", "type txtPlantName Casa", "click btnNext", "views");
+
+            var registration = output.Substring(output.LastIndexOf("== WifiConfigWizardActivity"));
+            Assert.Contains("cameraPreparationLayout LinearLayout\n", registration.Replace("\r", ""));
+            Assert.Contains("cameraPreparationFailLayout LinearLayout (Gone)", registration);
+        }
+
         /// <summary>
         /// The message as the cloud sends it: an envelope whose header is the message's full type
         /// name, in JSON, in Base64.
