@@ -29,14 +29,6 @@ namespace BrineNex.Mobile.Core.Configuration
             }
             [Inject]
             public IHttpUtils HttpUtils { get; set; }
-
-            public Injectable()
-            {
-                // The app turns reflection off (InjectableBase.ReflectionDisabled), so nothing is
-                // injected above; the two are then resolved by type.
-                AppEnvironment = AppEnvironment ?? DependencyResolver.Value.Resolve<IAppEnvironment>();
-                HttpUtils = HttpUtils ?? DependencyResolver.Value.Resolve<IHttpUtils>();
-            }
         }
 
         private readonly Range<double> m_outsideTempRange;
