@@ -25,9 +25,7 @@ namespace BrineNex.Mobile.Core
 		ReloadHomeData = 18,
 		ReloadTimeProg = 19,
 		DataSynchronizationTask = 20,
-		DHW_LOAD_DEVICES,
-		GenericDelegate,
-		LOAD_SLP_DHW_ITEMS,
+		LOAD_SLP_DHW_ITEMS = 23,
 		RaldetraParticleAntiLegionella,
 		RaldetraParticleGetBoiler,
 		RaldetraParticleGetThermostat,
@@ -237,5 +235,9 @@ namespace BrineNex.Mobile.Core
 		UpdateDerogaState = 230,
 		UpdateDeviceInputs = 231,
 		UpdateTimeProgMenuData = 232,
+		// The plant settings reload is shown as a plant data fetch; delegate operations are told
+		// apart by their tag, as the error dialog does under SimpleDhw.
+		DHW_LOAD_DEVICES = FetchPlantData,
+		GenericDelegate = SimpleDhw,
 	}
 }

@@ -50,6 +50,28 @@ namespace BrineNex.Mobile.Core.Operations
             yield return eDataItemId.COMFORT;
             yield return eDataItemId.DHW_ECO;
             yield return eDataItemId.DHW_EXTECO;
+            // The items the plant settings screens (PlantSettingsViewModel, BsbPlantSettingsViewModel) ask for.
+            yield return eDataItemId.TS_FLAME;
+            yield return eDataItemId.TS_PUMP;
+            yield return eDataItemId.TS_ELECTRIC_HEATER;
+            yield return eDataItemId.ModeAutomaticHeating;
+            yield return eDataItemId.ModeSilence;
+            yield return eDataItemId.HybridMode;
+            yield return eDataItemId.AntilegionellaOnOff;
+            yield return eDataItemId.AntilegionellaTemp;
+            yield return eDataItemId.AntilegionellaFreq;
+            yield return eDataItemId.TS_WATER_PRESSURE;
+            yield return eDataItemId.TS_CH_SETTINGA_TEMP_OUT;
+            yield return eDataItemId.TS_STATE_VMC_BL;
+            yield return eDataItemId.ModePowerBoost;
+            yield return eDataItemId.ModeVmcImmediate;
+            yield return eDataItemId.VmcCovDiluition;
+            yield return eDataItemId.VmcHumidityOffset;
+            yield return eDataItemId.BufferMode;
+            yield return eDataItemId.FlameStatus;
+            yield return eDataItemId.HeatingPumpStatus;
+            yield return eDataItemId.ChPressure;
+            yield return eDataItemId.SystemFlowTemp;
         }
 
         #endregion

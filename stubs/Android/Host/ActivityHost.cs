@@ -77,7 +77,8 @@ namespace Android.StandIn
             if (activity.IsFinishing) return;
             activity.PerformStart();
             activity.PerformResume();
-            if (below != null && below.Started && Current != below) below.PerformStop();
+            // An overlay (translucent theme) leaves the activity below it started, as Android does.
+            if (below != null && below.Started && Current != below && !_Translucent(activity)) below.PerformStop();
             // A NoHistory activity leaves the stack once another comes on top of it.
             if (below != null && Current != below && _NoHistory(below)) _Destroy(below);
         }
@@ -85,6 +86,10 @@ namespace Android.StandIn
         static bool _NoHistory(Activity a) =>
             (a.Intent != null && (a.Intent.Flags & ActivityFlags.NoHistory) != 0) ||
             (a.GetType().GetCustomAttributes(typeof(ActivityAttribute), true).FirstOrDefault() as ActivityAttribute)?.NoHistory == true;
+
+        static bool _Translucent(Activity a) =>
+            (a.GetType().GetCustomAttributes(typeof(ActivityAttribute), true).FirstOrDefault() as ActivityAttribute)?.Theme is string theme &&
+            (theme.Contains("Loading") || theme.Contains("Transparent") || theme.Contains("PopUp"));
 
         static Activity _Create(Type type)
         {
