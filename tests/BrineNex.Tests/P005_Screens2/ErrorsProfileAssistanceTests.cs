@@ -45,6 +45,16 @@ namespace BrineNex.Tests.P005_Screens2
             Assert.DoesNotContain("== GuestActivity", output);
         }
 
+        [Fact]
+        public void A_plant_setting_changed_reads_back_and_the_action_history_is_listed()
+        {
+            var output = _Start("click btnDemo", "click lyt_plant_settings", "click lytPlantName", "type EdtInput Villa Test", "click btnOk", "click lytOpHistory");
+
+            Assert.Contains("txtPlantName TextView \"Villa Test\"", output);
+            Assert.Contains("== ActionHistoryActivity", output);
+            Assert.Contains("txt_title TextView \"ID_HOLIDAY\"", output);
+        }
+
         private static string _Start(params string[] lines)
         {
             var data = Path.Combine(Path.GetTempPath(), "p005s2-" + Guid.NewGuid().ToString("N"));
