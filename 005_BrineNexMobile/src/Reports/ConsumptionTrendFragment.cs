@@ -122,10 +122,10 @@ namespace BrineNex.Mobile.Reports
                 string title;
                 switch( energy )
                 {
-                    case eEnergy.Electric :
+                    case eEnergy.ConsumedElectricity :
                         title = Android.App.Application.Context.Resources.GetString( Resource.String.ElectricityConsumption );
                         break;
-                    case eEnergy.Gas :
+                    case eEnergy.ConsumedGas :
                         title = Android.App.Application.Context.Resources.GetString( Resource.String.GasConsumption  );
                         break;
                     case eEnergy.Oil :
@@ -727,7 +727,7 @@ namespace BrineNex.Mobile.Reports
             {
                 case eViewMode.Energy:
                     formattedValue = value.ToKwhRoundedString();
-                    if( Energy != eEnergy.Gas)
+                    if( Energy != eEnergy.ConsumedGas)
                     {
                         formattedValue += " " + GasTypeTextProvider._.GasEnergyUnit(eGasEnergyUnit.kWh);
                     }
