@@ -83,8 +83,8 @@ namespace BrineNex.Mobile.Reports
 
             // Water shows the unit layout in place of the energy/currency switch. The two layouts
             // are never visible together.
-            LytSolarUnit.VisibleOrGone(_Energy == eEnergy.Distance);
-            LytTrendSwitch.VisibleOrGone(_Energy != eEnergy.Distance);
+            LytSolarUnit.VisibleOrGone(_Energy == eEnergy.ProducedSolar);
+            LytTrendSwitch.VisibleOrGone(_Energy != eEnergy.ProducedSolar);
 
             Model.Refresh();
             // The click and selection handlers are attached only after the model exists and has
@@ -145,9 +145,9 @@ namespace BrineNex.Mobile.Reports
 
             // Water (Distance) and every energy other than gas are always labelled in kilowatts.
             // Only gas uses the unit configured in settings.
-            if (_Energy == eEnergy.Distance)
+            if (_Energy == eEnergy.ProducedSolar)
                 TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.Kilowatts));
-            else if (Model.Energy == eEnergy.Gas)
+            else if (Model.Energy == eEnergy.ConsumedGas)
                 TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(settings.GasEnergyUnit));
             else
                 TrendSwitchFragment.SetEnergyLabel(GasTypeTextProvider.@_.GasEnergyUnit(eGasEnergyUnit.Kilowatts));
@@ -179,16 +179,16 @@ namespace BrineNex.Mobile.Reports
         {
             switch (_Energy)
             {
-                case eEnergy.Gas:
+                case eEnergy.ConsumedGas:
                     _SetActionBarTitle(GetString(Resource.String.gasconsumption));
                     break;
-                case eEnergy.Electricity:
+                case eEnergy.ConsumedElectricity:
                     _SetActionBarTitle(GetString(Resource.String.electricityconsumption));
                     break;
-                case eEnergy.Distance:
+                case eEnergy.ProducedSolar:
                     _SetActionBarTitle(GetString(Resource.String.water_consumption));
                     break;
-                case eEnergy.Recovery:
+                case eEnergy.VmcElectricity:
                     _SetActionBarTitle(GetString(Resource.String.heatrecovery));
                     break;
                 default:

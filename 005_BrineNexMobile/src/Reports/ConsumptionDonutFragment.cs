@@ -204,7 +204,7 @@ namespace BrineNex.Mobile.Reports
             };
             // Water pages have no gas share, so the gas key is left out; that hides the
             // bottom-right block and drops the gas slice.
-            if (m_model.Energy != eEnergy.Water)
+            if (m_model.Energy != eEnergy.ConsumedElectricity)
                 res.Add(eChartSeries.OutdoorGas, decimal.Zero);
             return res;
         }
@@ -219,7 +219,7 @@ namespace BrineNex.Mobile.Reports
                 { eChartSeries.Produced, decimal.One },
                 { eChartSeries.OutdoorElectricity, decimal.Zero }
             };
-            if (m_model.Energy != eEnergy.Water)
+            if (m_model.Energy != eEnergy.ConsumedElectricity)
                 res.Add(eChartSeries.OutdoorGas, decimal.Zero);
             return res;
         }
