@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Entities.Repos;
+using BrineNex.Mobile.Infrastructure;
 using UtilsLite.Patterns;
 
 #endregion

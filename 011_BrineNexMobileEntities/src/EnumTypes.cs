@@ -1064,14 +1064,15 @@ namespace BrineNex.Mobile.Entities
         Auto = 0,
         OnlyBoiler,
         OnlyHp,
-        CH_HP_BOILER = 3,
-        CH_NO_HP_BOILER = 4,
-        Confort = 5,
-        DHW_HP_CH_BOILER = 6,
-        Economic = 7,
-        Green = 8,
-        HP_AND_BOILER = 9,
-        INVALID = 10,
+        // The values the DTO gives them (EnumMapperLoader maps 0 to 2 as the same numbers).
+        DHW_HP_CH_BOILER = 0,
+        CH_HP_BOILER = 1,
+        CH_NO_HP_BOILER = 2,
+        HP_AND_BOILER = Auto,
+        Confort = Auto,
+        Economic = OnlyBoiler,
+        Green = OnlyHp,
+        INVALID = -1,
     }
 
     [StoreAsText]
@@ -1091,13 +1092,14 @@ namespace BrineNex.Mobile.Entities
         Standard = 0,
         OnlyHp,
         Fast,
-        BOILER = 3,
-        BestConsumption = 4,
-        BestPerformance = 5,
-        Comfort = 6,
-        HP = 7,
-        HP_T2_BOILER_T3 = 8,
-        INVALID = 9,
+        // The values the DTO gives them (EnumMapperLoader maps 0 to 2 as the same numbers).
+        HP = 0,
+        BOILER = 1,
+        HP_T2_BOILER_T3 = 2,
+        BestConsumption = HP,
+        BestPerformance = BOILER,
+        Comfort = HP_T2_BOILER_T3,
+        INVALID = -1,
     }
 
     /// <summary>
