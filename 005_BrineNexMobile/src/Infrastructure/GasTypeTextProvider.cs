@@ -61,6 +61,7 @@ namespace BrineNex.Mobile.Infrastructure
                 case eGasEnergyUnit.MegaWatt:
                     return m_context.GetString(Resource.String.msg_gas_energy_megawatt);
 
+                case eGasEnergyUnit.kWh:
                 case eGasEnergyUnit.KiloWattHour:
                     return m_context.GetString(Resource.String.msg_gas_energy_kilowatthour);
 
