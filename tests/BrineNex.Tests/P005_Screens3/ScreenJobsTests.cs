@@ -40,7 +40,7 @@ namespace BrineNex.Tests.P005_Screens3
             Assert.Contains("switchProg SwitchCompat \"\" [x]", _Start(Consumptions + "click lyt_recommendations\ncheck switchProg\nviews"));
         }
 
-        [Fact(Skip = "A zone row of the time program summary takes no typed click (its row has no id)")]
+        [Fact(Skip = "A zone row of the time program summary takes no typed click (no id), and the time program stops in Core's cache policy")]
         public void A_scenario_is_saved_under_its_name_and_an_empty_name_is_refused()
         {
             var output = _Start(Demo + "click lyt_item_time_prog\nclick zoneName\nclick btnSaveAsScenario\nclick btnSave\nclick btnSaveAsScenario\ntype TxtScenarioName Weekdays\nclick btnSave\nclick btnScenario\nviews");
