@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models.Remote;
@@ -10,17 +9,8 @@ using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Entities.Cryptography;
-using BrineNex.Mobile.Repositories.RepoCache;
 using BrineNex.Mobile.Repositories.SQLiteDb;
-using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
-using Newtonsoft.Json;
-using SQLite;
-using SQLite.Repos;
 using UtilsLite;
-using UtilsLite.Collections;
-using UtilsLite.Serialization;
-using UtilsLite.Patterns;
 using Xunit;
 
 namespace BrineNex.Tests.P009_Core
@@ -33,26 +23,14 @@ namespace BrineNex.Tests.P009_Core
     [Collection("SqlDatabase")]
     public class OperationQueueTests : IDisposable
     {
-        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
-        private static readonly Doubles ms_doubles = new Doubles();
+        private static readonly TestDoubles ms_doubles = new TestDoubles("p009");
+        private static readonly ConcurrentDictionary<Type, object> ms_services = ms_doubles.SqlServices();
         private readonly string m_gw = "GW-" + Guid.NewGuid().ToString("N");
-        private readonly SqlDatabase m_db;
         private readonly AsyncOperationQueue m_queue = new AsyncOperationQueue(new AsyncOperationRunner(), new MockClock());
-
-        static OperationQueueTests()
-        {
-            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter) })
-                ms_services[type] = ms_doubles;
-        }
+        private readonly SqlDatabase m_db = ms_doubles.NewDatabase(ms_services);
 
         public OperationQueueTests()
         {
-            TestServices.Use(ms_services);
-            ms_doubles.Path = Path.Combine(Path.GetTempPath(), "p009-" + Guid.NewGuid() + ".db");
-            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
-            m_db = new SqlDatabase();
             ms_services[typeof(IDatabase)] = m_db;
             ms_services[typeof(IAsyncOperationQueue)] = m_queue;
             ms_services[typeof(IPredictor)] = new Predictor();
@@ -71,8 +49,7 @@ namespace BrineNex.Tests.P009_Core
         {
             m_queue.CancelPendingOperations();
             m_queue.Stop();
-            m_db.Dispose();
-            File.Delete(ms_doubles.Path);
+            ms_doubles.DeleteDatabase(m_db);
             TestServices.Use(ms_services, first: false);
         }
 
@@ -139,19 +116,6 @@ namespace BrineNex.Tests.P009_Core
             Assert.Equal((mode, ePlantMode.Winter), ((ePlantMode)proxy.Args[2], (ePlantMode)proxy.Args[3]));
             Assert.Equal(mode, m_db.PlantData.Get(m_gw).PlantMode.Value);
             Assert.Null(m_db.PlantData.Get(m_gw).HolidayUntil);
-        }
-
-        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter
-        {
-            public string Path;
-            public DateTime UtcNow => DateTime.UtcNow;
-            public DateTime Now => DateTime.Now;
-            public ISQLiteConnection Create() => new SQLiteConn(Path);
-            public byte[] Encrypt(byte[] bytes) => bytes;
-            public byte[] Decrypt(byte[] bytes) => bytes;
-            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
-            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
-            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
         }
 
         /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>

@@ -1,33 +1,17 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrineNex.Mobile.Communications;
-using BrineNex.Common.Communications.Models;
-using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Configuration;
-using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Demo;
-using BrineNex.Mobile.Demo.Infrastructure;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Cryptography;
 using BrineNex.Mobile.Entities.Repos;
-using BrineNex.Mobile.Repositories.RepoCache;
-using BrineNex.Mobile.Repositories.SQLiteDb;
-using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
-using Newtonsoft.Json;
-using SQLite;
-using SQLite.Repos;
-using UtilsLite;
-using UtilsLite.Collections;
-using UtilsLite.Serialization;
 using Xunit;
 
 namespace BrineNex.Tests.P010_Demo
@@ -40,50 +24,15 @@ namespace BrineNex.Tests.P010_Demo
     [Collection("SqlDatabase")]
     public class DemoTests : IDisposable
     {
-        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
         private static readonly AppState ms_appState = new AppState();
         private static readonly AuthToken ms_token = new AuthToken("demo-token", "demo");
+        private static readonly ConcurrentDictionary<Type, object> ms_services = new TestDoubles("p010").DemoServices(ms_appState);
 
-        static DemoTests()
-        {
-            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            var doubles = new Doubles();
-            foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider) })
-                ms_services[type] = doubles;
-            TestServices.Use(ms_services);
-            // The value maps the app's EnumMapperLoader registers for the plant list.
-            _Same<eGwSystemType, eGwSystemTypeDTO>();
-            _Same<eGwSystemTypeDTO, eGwSystemType>();
-            _Same<eGwLinkTypeDTO, eGwLinkType>();
-            _Same<eMeasurementSystem, eMeasurementSystemDTO>();
-            _Same<eMeasurementSystemDTO, eMeasurementSystem>();
-            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
-            ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
-            ms_services[typeof(IDatabase)] = new SqlDatabase();
-            ms_services[typeof(AppState)] = ms_appState;
-            ms_services[typeof(ReadOnlyAppState)] = new ReadOnlyAppState(ms_appState);
-            ms_services[typeof(IDemoEnvironment)] = new DemoEnvironment();
-            ms_services[typeof(ICoreObjMapper)] = new CoreObjMapper();
-            ms_services[typeof(IDemoObjMapper)] = new DemoObjMapper();
-            ms_services[typeof(HeatRequestManagerDemo)] = new HeatRequestManagerDemo();
-            ms_services[typeof(IEnumerable<SequencesFillerBase>)] = new SequencesFillerBase[] { new BoilerSequencesFiller(), new HpSequencesFiller(), new HybridSequencesFiller() };
-            ms_services[typeof(IPlantProxy)] = new PlantProxyDemo(new PlantProxy());
-            ms_services[typeof(IZoneProxy)] = new ZoneProxyDemo(new ZoneProxy());
-            ms_services[typeof(IPredictor)] = new Predictor();
-            ms_services[typeof(IAsyncOperationQueue)] = new AsyncOperationQueue(new AsyncOperationRunner(), doubles);
-
-            // Entering demo mode as the login does for a demo user.
-            ms_appState.DemoMode = ((IDemoEnvironment)ms_services[typeof(IDemoEnvironment)]).IsDemoUser("demo");
-            new DebugDemoBootstrapper().Run();
-        }
+        static DemoTests() => TestDoubles.StartDemo(ms_services, ms_appState);
 
         public DemoTests() => TestServices.Use(ms_services);
 
         public void Dispose() => TestServices.Use(ms_services, first: false);
-
-        private static void _Same<TSource, TDest>() where TSource : struct, IComparable where TDest : struct, IComparable
-            => EnumMapper.RegisterMappingFunc<TSource, TDest>((value, invalid) => (TDest)Enum.ToObject(typeof(TDest), value));
 
         private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
 
@@ -133,23 +82,6 @@ namespace BrineNex.Tests.P010_Demo
 
             var expected = fillers.Single(f => f.GetType() == fillerType).CreateSequences(features, 1).Select(s => (s.Kind, s.Period)).Distinct().OrderBy(x => x);
             Assert.Equal(expected, Db.Sequences.Where(gatewayId).Select(s => (s.Kind, s.Period)).OrderBy(x => x));
-        }
-
-        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider
-        {
-            public DateTime UtcNow => DateTime.UtcNow;
-            public DateTime Now => DateTime.Now;
-            public ISQLiteConnection Create() => new SQLiteConn(Path.Combine(Path.GetTempPath(), "p010-" + Guid.NewGuid() + ".db"));
-            public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
-            public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);
-            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
-            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
-            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
-            public Option<string> PlantName(string gatewayId) => Option.None<string>();
-            public List<string> ZoneNames() => new List<string> { "Living", "Night" };
-            public string TextForDhwModeOption(int value) => value.ToString();
-            public string TextForHybridTankChargeMode(int value) => value.ToString();
-            public string TextForHybridModeOption(int value) => value.ToString();
         }
     }
 }

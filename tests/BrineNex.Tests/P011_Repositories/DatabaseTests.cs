@@ -1,20 +1,9 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Cryptography;
-using BrineNex.Mobile.Repositories.RepoCache;
 using BrineNex.Mobile.Repositories.SQLiteDb;
-using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
-using Newtonsoft.Json;
-using SQLite;
-using SQLite.Repos;
-using UtilsLite;
-using UtilsLite.Collections;
-using UtilsLite.Serialization;
 using Xunit;
 
 namespace BrineNex.Tests.P011_Repositories
@@ -26,35 +15,11 @@ namespace BrineNex.Tests.P011_Repositories
     [Collection("SqlDatabase")]
     public class DatabaseTests : IDisposable
     {
-        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
-        private static readonly Doubles ms_doubles = new Doubles();
+        private static readonly TestDoubles ms_doubles = new TestDoubles("p011");
+        private static readonly ConcurrentDictionary<Type, object> ms_services = ms_doubles.SqlServices();
+        private readonly SqlDatabase m_db = ms_doubles.NewDatabase(ms_services);
 
-        static DatabaseTests()
-        {
-            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            ms_services[typeof(IClock)] = ms_doubles;
-            ms_services[typeof(ISQLiteConnectionFactory)] = ms_doubles;
-            ms_services[typeof(ICryptoProvider)] = ms_doubles;
-            ms_services[typeof(IJsonConverter)] = ms_doubles;
-            TestServices.Add(ms_services);
-            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
-        }
-
-        private readonly SqlDatabase m_db;
-
-        public DatabaseTests()
-        {
-            TestServices.Use(ms_services);
-            ms_doubles.Path = Path.Combine(Path.GetTempPath(), "p011-" + Guid.NewGuid() + ".db");
-            m_db = new SqlDatabase();
-        }
-
-        public void Dispose()
-        {
-            m_db.Dispose();
-            File.Delete(ms_doubles.Path);
-        }
+        public void Dispose() => ms_doubles.DeleteDatabase(m_db);
 
         private static Plant _Plant(string name = "Home") => new Plant
         {
@@ -183,20 +148,6 @@ namespace BrineNex.Tests.P011_Repositories
             }
             Assert.Equal(1, changed);
             Assert.Equal(eActionKind.EcoMode, m_db.ActionHistory.Where("GW1", 1).First().ActionKind);
-        }
-
-        /// <summary>Clock, connection factory (on the test's file), a reversible cipher and JSON.</summary>
-        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter
-        {
-            public string Path;
-            public DateTime UtcNow => DateTime.UtcNow;
-            public DateTime Now => DateTime.Now;
-            public ISQLiteConnection Create() => new SQLiteConn(Path);
-            public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
-            public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);
-            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
-            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
-            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
         }
     }
 }

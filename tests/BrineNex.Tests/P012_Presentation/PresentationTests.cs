@@ -1,35 +1,20 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BrineNex.Common.Communications.Models;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
-using BrineNex.Mobile.Core.Configuration;
 using BrineNex.Mobile.Core.Infrastructure;
 using BrineNex.Mobile.Core.Operations;
 using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Demo;
-using BrineNex.Mobile.Demo.Infrastructure;
 using BrineNex.Mobile.Entities;
-using BrineNex.Mobile.Entities.Cryptography;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Heating;
-using BrineNex.Mobile.Repositories.RepoCache;
-using BrineNex.Mobile.Repositories.SQLiteDb;
-using BrineNex.Mobile.Repositories.SQLiteDb.Infrastructure;
-using Newtonsoft.Json;
-using SQLite;
-using SQLite.Repos;
-using UtilsLite;
-using UtilsLite.Collections;
-using UtilsLite.Serialization;
 using Xunit;
 
 namespace BrineNex.Tests.P012_Presentation
@@ -43,44 +28,16 @@ namespace BrineNex.Tests.P012_Presentation
     public class PresentationTests : IDisposable
     {
         private const string k_gw = "GALEVO";
-        private static readonly ConcurrentDictionary<Type, object> ms_services = new ConcurrentDictionary<Type, object>();
         private static readonly AppState ms_appState = new AppState();
         private static readonly AuthToken ms_token = new AuthToken("demo-token", "demo");
+        private static readonly ConcurrentDictionary<Type, object> ms_services = new TestDoubles("p012").DemoServices(ms_appState, typeof(IAppEnvironment));
 
         static PresentationTests()
         {
-            RepositoryRegistry.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            RepositoryCacheBase.MapFactory.TryInitialize(new ConcurrentMapFactory(4, 17));
-            var doubles = new Doubles();
-            foreach (var type in new[] { typeof(IClock), typeof(ISQLiteConnectionFactory), typeof(ICryptoProvider), typeof(IJsonConverter), typeof(IDemoTextProvider), typeof(IAppEnvironment) })
-                ms_services[type] = doubles;
-            TestServices.Use(ms_services);
-            // The value maps the app's EnumMapperLoader registers for the plant list.
-            _Same<eGwSystemType, eGwSystemTypeDTO>();
-            _Same<eGwSystemTypeDTO, eGwSystemType>();
-            _Same<eGwLinkTypeDTO, eGwLinkType>();
-            _Same<eMeasurementSystem, eMeasurementSystemDTO>();
-            _Same<eMeasurementSystemDTO, eMeasurementSystem>();
-            ms_services[typeof(ISqlObjMapper)] = new SqlObjMapper();
-            ms_services[typeof(IAppSettings)] = new AppSettings { Brand = eBrand.Syvono };
-            ms_services[typeof(IDatabase)] = new SqlDatabase();
-            ms_services[typeof(AppState)] = ms_appState;
-            ms_services[typeof(ReadOnlyAppState)] = new ReadOnlyAppState(ms_appState);
-            ms_services[typeof(IDemoEnvironment)] = new DemoEnvironment();
-            ms_services[typeof(ICoreObjMapper)] = new CoreObjMapper();
-            ms_services[typeof(IDemoObjMapper)] = new DemoObjMapper();
-            ms_services[typeof(HeatRequestManagerDemo)] = new HeatRequestManagerDemo();
-            ms_services[typeof(IEnumerable<SequencesFillerBase>)] = new SequencesFillerBase[] { new BoilerSequencesFiller(), new HpSequencesFiller(), new HybridSequencesFiller() };
-            ms_services[typeof(IPlantProxy)] = new PlantProxyDemo(new PlantProxy());
             ms_services[typeof(IPlantDataProxy)] = new PlantDataProxyDemo(new PlantDataProxy());
-            ms_services[typeof(IZoneProxy)] = new ZoneProxyDemo(new ZoneProxy());
             ms_services[typeof(ITimeProgProxy)] = new TimeProgProxyDemo(new TimeProgProxy());
-            ms_services[typeof(IPredictor)] = new Predictor();
             ms_services[typeof(IVirtualZonesHelper)] = new VirtualZonesHelper();
-            ms_services[typeof(IAsyncOperationQueue)] = new AsyncOperationQueue(new AsyncOperationRunner(), doubles);
-
-            ms_appState.DemoMode = ((IDemoEnvironment)ms_services[typeof(IDemoEnvironment)]).IsDemoUser("demo");
-            new DebugDemoBootstrapper().Run();
+            TestDoubles.StartDemo(ms_services, ms_appState);
             ms_appState.AuthToken = ms_token;
             ms_appState.PlantEnvironment = new PlantEnvironment(Db.Plants.Get(k_gw), 3);
         }
@@ -88,9 +45,6 @@ namespace BrineNex.Tests.P012_Presentation
         public PresentationTests() => TestServices.Use(ms_services);
 
         public void Dispose() => TestServices.Use(ms_services, first: false);
-
-        private static void _Same<TSource, TDest>() where TSource : struct, IComparable where TDest : struct, IComparable
-            => EnumMapper.RegisterMappingFunc<TSource, TDest>((value, invalid) => (TDest)Enum.ToObject(typeof(TDest), value));
 
         private static IDatabase Db => (IDatabase)ms_services[typeof(IDatabase)];
         private static IAsyncOperationQueue Queue => (IAsyncOperationQueue)ms_services[typeof(IAsyncOperationQueue)];
@@ -206,28 +160,6 @@ namespace BrineNex.Tests.P012_Presentation
             await Task.Delay(1000);
             Assert.Equal(target, home.ProposedZoneDeroga.Value.Temperature);
             Assert.Empty(Queue.PendingOperations());
-        }
-
-        private class Doubles : IClock, ISQLiteConnectionFactory, ICryptoProvider, IJsonConverter, IDemoTextProvider, IAppEnvironment
-        {
-            public DateTime UtcNow => DateTime.UtcNow;
-            public DateTime Now => DateTime.Now;
-            public ISQLiteConnection Create() => new SQLiteConn(Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid() + ".db"));
-            public byte[] Encrypt(byte[] bytes) => bytes.Select(b => (byte)(b ^ 0x5A)).ToArray();
-            public byte[] Decrypt(byte[] bytes) => Encrypt(bytes);
-            public string ToJsonString(object obj) => JsonConvert.SerializeObject(obj);
-            public T FromJsonString<T>(string json) => JsonConvert.DeserializeObject<T>(json);
-            public object FromJsonString(string json, Type type) => JsonConvert.DeserializeObject(json, type);
-            public Option<string> PlantName(string gatewayId) => Option.None<string>();
-            public List<string> ZoneNames() => new List<string> { "Living", "Night" };
-            public string TextForDhwModeOption(int value) => value.ToString();
-            public string TextForHybridTankChargeMode(int value) => value.ToString();
-            public string TextForHybridModeOption(int value) => value.ToString();
-            public CultureInfo SystemCulture => CultureInfo.InvariantCulture;
-            public string SystemCultureName => "en";
-            public eMobileOperatingSystemDTO OperatingSystem => eMobileOperatingSystemDTO.Android;
-            public bool IsDarkMode => false;
-            public void EvaluateDarkMode() { }
         }
     }
 }
