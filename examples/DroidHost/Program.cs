@@ -46,7 +46,7 @@ namespace DroidHost
                         _PrintScreen();
                         continue;
                     case "click" when parts.Length >= 2:
-                        _OnView(parts[1], v => v.PerformClick());
+                        _OnView(parts[1], v => { while (v != null && !v.PerformClick()) v = v.Parent as View; });
                         break;
                     case "type" when parts.Length >= 2:
                         _OnView(parts[1], v => ((TextView)v).Text = parts.Length > 2 ? parts[2] : string.Empty);

@@ -440,6 +440,12 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.OutdoorTemp:
                 case eDataItemId.OutdoorTempAtm:
                 case eDataItemId.PWMinTemp:
+                // Hot-water items of the time program.
+                case eDataItemId.Setting_DhwProgComfortSetPointTemperature:
+                case eDataItemId.Setting_DhwProgEconomySetPointTemperature:
+                case eDataItemId.Setting_SLP_DhwComfortSetPointTemperature:
+                case eDataItemId.Setting_SLP_DhwEconomySetPointTemperature:
+                case eDataItemId.Setting_SLP_PreHeatingIsActive:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -486,6 +492,11 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.VirtualReducedTemp:
                 case eDataItemId.VirtualTempOffset:
                 case eDataItemId.ZoneList:
+                // Zone items of the time program.
+                case eDataItemId.Setting_ChComfortSetPointTemperature:
+                case eDataItemId.Setting_ChEconomySetPointTemperature:
+                case eDataItemId.Setting_CoolComfortSetPointTemperature:
+                case eDataItemId.Setting_CoolEconomySetPointTemperature:
 					return true;
 
                 default:
