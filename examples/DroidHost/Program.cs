@@ -49,7 +49,7 @@ namespace DroidHost
                         _OnView(parts[1], v => { while (v != null && !v.PerformClick()) v = v.Parent as View; });
                         break;
                     case "type" when parts.Length >= 2:
-                        _OnView(parts[1], v => ((TextView)v).Text = parts.Length > 2 ? parts[2] : string.Empty);
+                        _OnView(parts[1], v => ((TextView)v).Text = parts.Length > 2 ? parts[2] : string.Empty, true);
                         break;
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
@@ -103,9 +103,16 @@ namespace DroidHost
                 });
         }
 
-        private static void _OnView(string idName, Action<View> touch)
+        private static void _OnView(string idName, Action<View> touch, bool editable = false)
         {
             var view = ViewTree.FindOnScreen(ResourceNames.IdOf(idName));
+            if (view == null && editable)
+            {
+                // A field the screen has not looked up yet is still in its layout (the stand-in makes views on first look-up).
+                var root = (ViewGroup)ActivityHost.Dialogs.LastOrDefault()?.ContentRoot ?? ActivityHost.Current?.ContentRoot;
+                var layout = root?.ChildCount == 1 && root.GetChildAt(0) is ViewGroup g ? g : root;
+                UiThread.Run(() => view = layout?.FindViewById<EditText>(ResourceNames.IdOf(idName)));
+            }
             if (view == null)
             {
                 Console.WriteLine($"no view {idName} on screen");

@@ -446,6 +446,11 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.Setting_SLP_DhwComfortSetPointTemperature:
                 case eDataItemId.Setting_SLP_DhwEconomySetPointTemperature:
                 case eDataItemId.Setting_SLP_PreHeatingIsActive:
+                case eDataItemId.SpGas:
+                case eDataItemId.SpElectric:
+                case eDataItemId.ItsSetpoint:
+                case eDataItemId.ItsDelta:
+                case eDataItemId.ItsSlpSetpoint:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -497,6 +502,10 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.Setting_ChEconomySetPointTemperature:
                 case eDataItemId.Setting_CoolComfortSetPointTemperature:
                 case eDataItemId.Setting_CoolEconomySetPointTemperature:
+                case eDataItemId.SpTempWinter:
+                case eDataItemId.SpTempSummer:
+                case eDataItemId.SpTempWinterCool:
+                case eDataItemId.SpTempSummerCool:
 					return true;
 
                 default:
