@@ -25,7 +25,9 @@ namespace BrineNex.Mobile.Core
 		public event EventHandler Changed;
 
 		public AppStateSnapshot TakeSnapshot ( ) {
-			return TakeSnapshot ( CurrentZoneNumber );
+			// Screens pass their zone to TakeSnapshot(zone); without one (and no zone chosen) the
+			// snapshot is plant-wide, zone 0, as in stored state.
+			return TakeSnapshot ( m_plantEnvironment == null ? 0 : CurrentZoneNumber );
 		}
 
 		public AppStateSnapshot TakeSnapshot ( int zone ) {

@@ -1,3 +1,4 @@
+using BrineNex.Tests.P005_App;
 using Xunit;
 
 namespace BrineNex.Tests.P005_Screens1

@@ -3,26 +3,38 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
-namespace BrineNex.Tests.P005_Screens1
+namespace BrineNex.Tests.P005_App
 {
     /// <summary>
-    /// The app started as the host example starts it (its own process, data in a new folder) and
-    /// touched as a person would ("click btnDemo" on the welcome screen for demo mode). Returns
-    /// what the host printed, one block per screen that came up.
+    /// The app started as the host example starts it (its own process: the application's
+    /// registries are set once per process; data in a folder of its own) and touched as a person
+    /// would ("click btnDemo" on the welcome screen for demo mode). Returns what the host printed,
+    /// one block per screen that came up.
     /// </summary>
     internal static class DemoHost
     {
         public static string Run(params string[] touches)
         {
-            var folder = Path.Combine(Path.GetTempPath(), "p005s1-" + Guid.NewGuid().ToString("N"));
+            return RunIn(NewDataFolder(), touches);
+        }
+
+        public static string NewDataFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "p005-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>Runs the host with the touches as its input; the stand-in keeps the app's data under TMPDIR.</summary>
+        public static string RunIn(string dataFolder, params string[] touches)
+        {
             var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "DroidHost.dll") + "\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
-            start.Environment["TMPDIR"] = folder + "/";
+            start.Environment["TMPDIR"] = dataFolder + "/";
             using (var process = Process.Start(start))
             {
                 foreach (var touch in touches) process.StandardInput.WriteLine(touch);
