@@ -13,8 +13,9 @@ namespace DroidHost
     /// <summary>
     /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
-    /// touches from standard input, one a line: click ID, type ID TEXT, check ID, back, views (ID
-    /// is the name in Resource.Id); ends at the end of input. Besides touches it hands the app what
+    /// touches from standard input, one a line: click ID, type ID TEXT, check ID, slide ID N (a
+    /// seek bar to N), back, views (ID is the name in Resource.Id, or OUTER/ID for the view inside
+    /// another); ends at the end of input. Besides touches it hands the app what
     /// the phone would: push BASE64 (a push message, to the app's GCM receiver) and geofence
     /// enter|exit GATEWAYID (a transition, to the app's geofence receiver).
     /// </summary>
@@ -50,6 +51,9 @@ namespace DroidHost
                     case "type" when parts.Length >= 2:
                         _OnView(parts[1], v => ((TextView)v).Text = parts.Length > 2 ? parts[2] : string.Empty);
                         break;
+                    case "slide" when parts.Length >= 3:
+                        _OnView(parts[1], v => ((SeekBar)v).Slide(int.Parse(parts[2])));
+                        break;
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
@@ -60,7 +64,7 @@ namespace DroidHost
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views | push BASE64 | geofence enter|exit GATEWAYID");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | back | views | push BASE64 | geofence enter|exit GATEWAYID");
                         continue;
                 }
                 _Settle();
@@ -85,7 +89,9 @@ namespace DroidHost
 
         private static void _OnView(string idName, Action<View> touch)
         {
-            var view = ViewTree.FindOnScreen(ResourceNames.IdOf(idName));
+            var path = idName.Split('/');
+            var view = ViewTree.FindOnScreen(ResourceNames.IdOf(path[0]));
+            foreach (var inner in path.Skip(1)) view = ViewTree.Find(view, ResourceNames.IdOf(inner));
             if (view == null)
             {
                 Console.WriteLine($"no view {idName} on screen");

@@ -154,7 +154,7 @@ namespace Android.Widget
     {
         protected AbsSeekBar(Context context) : base(context) { }
         protected AbsSeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public virtual Drawable Thumb { get; set; }
+        public virtual Drawable Thumb { get; set; } = new Drawable(); // the default thumb the theme gives
         public virtual int ThumbOffset { get; set; }
         public virtual void SetThumb(Drawable thumb) => Thumb = thumb;
     }
