@@ -14,8 +14,8 @@ namespace DroidHost
     /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
     /// touches from standard input, one a line: click ID, type ID TEXT, check ID, slide ID N (a
-    /// seek bar to N), back, views (ID is the name in Resource.Id, or OUTER/ID for the view inside
-    /// another); ends at the end of input. Besides touches it hands the app what
+    /// seek bar to N), back, views (ID is the name in Resource.Id, ID:N the N-th view with that id as
+    /// views lists them); ends at the end of input. Besides touches it hands the app what
     /// the phone would: push BASE64 (a push message, to the app's GCM receiver) and geofence
     /// enter|exit GATEWAYID (a transition, to the app's geofence receiver).
     /// </summary>
@@ -89,9 +89,10 @@ namespace DroidHost
 
         private static void _OnView(string idName, Action<View> touch)
         {
-            var path = idName.Split('/');
-            var view = ViewTree.FindOnScreen(ResourceNames.IdOf(path[0]));
-            foreach (var inner in path.Skip(1)) view = ViewTree.Find(view, ResourceNames.IdOf(inner));
+            var name = idName.Split(':');
+            var root = ActivityHost.Dialogs.LastOrDefault()?.ContentRoot ?? ActivityHost.Current?.ContentRoot;
+            var view = name.Length == 1 ? ViewTree.FindOnScreen(ResourceNames.IdOf(idName))
+                : ViewTree.Walk(root).Select(x => x.View).Where(v => v.Id == ResourceNames.IdOf(name[0])).Skip(int.Parse(name[1]) - 1).FirstOrDefault();
             if (view == null)
             {
                 Console.WriteLine($"no view {idName} on screen");

@@ -1,0 +1,39 @@
+using System.Linq;
+using BrineNex.Tests.P005_App;
+using Xunit;
+
+namespace BrineNex.Tests.P005_Screens1
+{
+    /// <summary>
+    /// The plant's own settings as a person sets them from the menu in demo mode; each change goes
+    /// to the demo plant and is read back on a screen that comes up after it.
+    /// </summary>
+    public class PlantControlTests
+    {
+        private static readonly string[] ms_winter = { "click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done" };
+
+        [Fact]
+        public void A_holiday_saved_from_the_operative_modes_brings_up_the_holiday_notice_on_home()
+        {
+            var before = DemoHost.LastScreen(DemoHost.Run(ms_winter), "HomeActivity");
+            Assert.Contains("LytHolidayNotifications ViewGroup (Gone)", before);
+
+            var output = DemoHost.Run(ms_winter.Concat(new[] { "click lyt_item_mod_op", "click Operative_mode_item_container:6", "click btnApplyHoliday" }).ToArray());
+
+            Assert.Contains("== HolidayActivity", output);
+            var home = DemoHost.LastScreen(output, "HomeActivity");
+            Assert.Contains("LytHolidayNotifications ViewGroup\n", home);
+        }
+
+        [Fact]
+        public void A_hot_water_comfort_temperature_saved_is_read_back_when_the_slider_opens_again()
+        {
+            var output = DemoHost.Run("click btnDemo", "click lyt_dhw_settings", "click LytTemp", "slide sldValue:3 20", "click btnOk", "click LytTemp");
+
+            Assert.Contains("TxtTempValue TextView \"55.0°\"", DemoHost.LastScreen(output, "DhwActivity"));
+            var slider = DemoHost.LastScreen(output, "SliderDialogActivity");
+            Assert.Contains("txtValue TextView \"40.0°\"", slider);
+            Assert.DoesNotContain("\"57.0°\"", slider);
+        }
+    }
+}
