@@ -14,7 +14,8 @@ namespace DroidHost
     /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
     /// touches from standard input, one a line: click ID, type ID TEXT, check ID, slide ID N (a
-    /// seek bar to N), back, views (ID is the name in Resource.Id, ID:N the N-th view with that id as
+    /// seek bar to N), knob ID FRACTION (the home dial turned to that part of its arc), wait SECONDS
+    /// (for work the app puts off), back, views (ID is the name in Resource.Id, ID:N the N-th view with that id as
     /// views lists them); ends at the end of input. Besides touches it hands the app what
     /// the phone would: push BASE64 (a push message, to the app's GCM receiver) and geofence
     /// enter|exit GATEWAYID (a transition, to the app's geofence receiver).
@@ -54,6 +55,12 @@ namespace DroidHost
                     case "slide" when parts.Length >= 3:
                         _OnView(parts[1], v => ((SeekBar)v).Slide(int.Parse(parts[2])));
                         break;
+                    case "knob" when parts.Length >= 3:
+                        _OnView(parts[1], v => _Knob((BrineNex.Mobile.Knob.HomeKnobButton)v, double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture)));
+                        break;
+                    case "wait" when parts.Length >= 2:
+                        for (var until = DateTime.Now.AddSeconds(int.Parse(parts[1])); DateTime.Now < until; ) UiThread.Pump(TimeSpan.FromMilliseconds(100));
+                        break;
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
@@ -64,7 +71,7 @@ namespace DroidHost
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | back | views | push BASE64 | geofence enter|exit GATEWAYID");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID");
                         continue;
                 }
                 _Settle();
@@ -85,6 +92,13 @@ namespace DroidHost
                 kind == "enter" ? Android.Gms.Location.Geofence.GeofenceTransitionEnter : Android.Gms.Location.Geofence.GeofenceTransitionExit);
             intent.PutExtra(Android.Gms.Location.GeofencingEvent.ExtraTriggeringRequestIds, new[] { gatewayId });
             new BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver().OnReceive(context, intent);
+        }
+
+        /// <summary>A finger that turns the home dial to the fraction (0-1) of its arc and lets go.</summary>
+        private static void _Knob(BrineNex.Mobile.Knob.HomeKnobButton knob, double percent)
+        {
+            if (knob.IsLocked) knob.EventHandler?.OnLockedTouch();
+            else knob.EventHandler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Hidle);
         }
 
         private static void _OnView(string idName, Action<View> touch)
@@ -139,6 +153,7 @@ namespace DroidHost
             {
                 if (view.Id <= 0 && !(view is TextView)) continue;
                 var text = view is TextView t ? $" \"{t.Text}\"" : string.Empty;
+                if (view is BrineNex.Mobile.Knob.HomeKnobButton k && k.TextProvider != null) text = $" \"{k.TextProvider.UpdateRequest(0)}\""; // the value drawn on the dial
                 var check = view is CompoundButton c ? (c.Checked ? " [x]" : " [ ]") : string.Empty;
                 var shown = view.Visibility == ViewStates.Visible ? string.Empty : $" ({view.Visibility})";
                 var name = view.Id > 0 ? ResourceNames.NameOf(view.Id, "Id") : "-";
