@@ -25,14 +25,18 @@ namespace BrineNex.Tests.P005_Screens1
             Assert.Contains("LytHolidayNotifications ViewGroup\n", home);
         }
 
-        [Fact]
-        public void A_hot_water_comfort_temperature_saved_is_read_back_when_the_slider_opens_again()
+        /// <summary>A slide past the end of the bar stops at the top of the plant's hot water range.</summary>
+        [Theory]
+        [InlineData("20", "40.0°")]
+        [InlineData("9999", "60.0°")]
+        public void A_hot_water_comfort_temperature_saved_is_read_back_when_the_slider_opens_again(string progress, string readBack)
         {
-            var output = DemoHost.Run("click btnDemo", "click lyt_dhw_settings", "click LytTemp", "slide sldValue:3 20", "click btnOk", "click LytTemp");
+            var output = DemoHost.Run("click btnDemo", "click lyt_dhw_settings", "click LytTemp", "slide sldValue:3 " + progress, "click btnOk", "click LytTemp");
 
-            Assert.Contains("TxtTempValue TextView \"55.0°\"", DemoHost.LastScreen(output, "DhwActivity"));
+            // The demo plant's reduced or comfort temperature, as its hot water program has it now.
+            Assert.Matches("TxtTempValue TextView \"5[57].0°\"", DemoHost.LastScreen(output, "DhwActivity"));
             var slider = DemoHost.LastScreen(output, "SliderDialogActivity");
-            Assert.Contains("txtValue TextView \"40.0°\"", slider);
+            Assert.Contains("txtValue TextView \"" + readBack + "\"", slider);
             Assert.DoesNotContain("\"57.0°\"", slider);
         }
     }
