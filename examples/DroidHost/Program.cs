@@ -15,10 +15,11 @@ namespace DroidHost
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
     /// touches from standard input, one a line: click ID, type ID TEXT, check ID, slide ID N (a
     /// seek bar to N), knob ID FRACTION (the home dial turned to that part of its arc), wait SECONDS
-    /// (for work the app puts off), back, views (ID is the name in Resource.Id, ID:N the N-th view with that id as
-    /// views lists them); ends at the end of input. Besides touches it hands the app what
-    /// the phone would: push BASE64 (a push message, to the app's GCM receiver) and geofence
-    /// enter|exit GATEWAYID (a transition, to the app's geofence receiver).
+    /// (for work the app puts off), back, views (ID is the name in Resource.Id, ID:N the N-th view
+    /// with that id as views lists them); ends at the end of input. Besides touches it hands the app
+    /// what the phone would: push BASE64 (a push message, to the app's GCM receiver) geofence
+    /// enter|exit GATEWAYID (a transition, to the app's geofence receiver) and map LAT LNG COUNTRY
+    /// STREET (a place picked on the map, which the stand-in does not draw).
     /// </summary>
     public static class Program
     {
@@ -67,11 +68,14 @@ namespace DroidHost
                     case "push" when parts.Length >= 2:
                         UiThread.Run(() => _Push(app, parts[1]));
                         break;
+                    case "map" when parts.Length >= 3:
+                        UiThread.Run(() => _Map(line.Trim().Split(' ', 5)));
+                        break;
                     case "geofence" when parts.Length >= 3:
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
                         continue;
                 }
                 _Settle();
@@ -99,6 +103,22 @@ namespace DroidHost
         {
             if (knob.IsLocked) knob.EventHandler?.OnLockedTouch();
             else knob.EventHandler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Hidle);
+        }
+
+        /// <summary>
+        /// A place picked on the map (map LAT LNG COUNTRYCODE STREET), handed to the screen as the
+        /// map hands its state.
+        /// </summary>
+        private static void _Map(string[] p)
+        {
+            (ActivityHost.Current as BrineNex.Mobile.Infrastructure.MapsFragment.IStateChangedListener)?.OnChanged(
+                new BrineNex.Mobile.Infrastructure.MapsFragment.MyState
+                {
+                    Latitude = double.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture),
+                    Longitude = double.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture),
+                    Country = p.Length > 3 ? p[3] : null,
+                    Street = p.Length > 4 ? p[4] : null,
+                });
         }
 
         private static void _OnView(string idName, Action<View> touch)
