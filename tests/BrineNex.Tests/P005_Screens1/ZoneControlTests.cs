@@ -22,5 +22,16 @@ namespace BrineNex.Tests.P005_Screens1
             // The first zone at 27, the second untouched.
             Assert.Matches("HomeKnobButton \"27.0°\"[^=]*HomeKnobButton \"20.5°\"", home);
         }
+
+        [Fact]
+        public void The_program_button_confirmed_puts_the_zone_in_program_as_home_shows_when_it_comes_back()
+        {
+            var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
+                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back");
+
+            // The first zone offers its program no more and shows it; the second still offers it.
+            var home = DemoHost.LastScreen(output, "HomeActivity");
+            Assert.Matches("LytProgramNotifications ViewGroup\n[^=]*LytTurnOnProgramNotifications ViewGroup \\(Gone\\)[^=]*LytProgramNotifications ViewGroup \\(Gone\\)", home);
+        }
     }
 }
