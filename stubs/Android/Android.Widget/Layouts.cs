@@ -242,8 +242,10 @@ namespace Android.Widget
 
     public class TimePicker : FrameLayout
     {
-        public TimePicker(Context context) : base(context) { }
-        public TimePicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public TimePicker(Context context) : base(context) { _AddSpinners(); }
+        public TimePicker(Context context, IAttributeSet attrs) : base(context, attrs) { _AddSpinners(); }
+        // The hour and minute spinners the platform's spinner-mode picker is made of.
+        void _AddSpinners() { AddView(new NumberPicker(Context) { MaxValue = 23 }); AddView(new NumberPicker(Context) { MaxValue = 59 }); }
         int m_hour, m_minute;
         public virtual int Hour { get => m_hour; set { m_hour = value; TimeChanged?.Invoke(this, new TimeChangedEventArgs(m_hour, m_minute)); } }
         public virtual int Minute { get => m_minute; set { m_minute = value; TimeChanged?.Invoke(this, new TimeChangedEventArgs(m_hour, m_minute)); } }
