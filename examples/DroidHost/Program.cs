@@ -13,9 +13,11 @@ namespace DroidHost
     /// <summary>
     /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
     /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
-    /// touches from standard input, one a line: click ID, type ID TEXT, check ID, back, views (ID
-    /// is the name in Resource.Id); ends at the end of input. Besides touches it hands the app what
-    /// the phone would: push BASE64 (a push message, to the app's GCM receiver) geofence
+    /// touches from standard input, one a line: click ID, type ID TEXT, check ID, slide ID N (a
+    /// seek bar to N), knob ID FRACTION (the home dial turned to that part of its arc), wait SECONDS
+    /// (for work the app puts off), back, views (ID is the name in Resource.Id, ID:N the N-th view
+    /// with that id as views lists them); ends at the end of input. Besides touches it hands the app
+    /// what the phone would: push BASE64 (a push message, to the app's GCM receiver) geofence
     /// enter|exit GATEWAYID (a transition, to the app's geofence receiver) and map LAT LNG COUNTRY
     /// STREET (a place picked on the map, which the stand-in does not draw).
     /// </summary>
@@ -51,6 +53,15 @@ namespace DroidHost
                     case "type" when parts.Length >= 2:
                         _OnView(parts[1], v => ((TextView)v).Text = parts.Length > 2 ? parts[2] : string.Empty, true);
                         break;
+                    case "slide" when parts.Length >= 3:
+                        _OnView(parts[1], v => ((SeekBar)v).Slide(int.Parse(parts[2])));
+                        break;
+                    case "knob" when parts.Length >= 3:
+                        _OnView(parts[1], v => _Knob((BrineNex.Mobile.Knob.HomeKnobButton)v, double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture)));
+                        break;
+                    case "wait" when parts.Length >= 2:
+                        for (var until = DateTime.Now.AddSeconds(int.Parse(parts[1])); DateTime.Now < until; ) UiThread.Pump(TimeSpan.FromMilliseconds(100));
+                        break;
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
@@ -64,7 +75,7 @@ namespace DroidHost
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
                         continue;
                 }
                 _Settle();
@@ -87,6 +98,13 @@ namespace DroidHost
             new BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver().OnReceive(context, intent);
         }
 
+        /// <summary>A finger that turns the home dial to the fraction (0-1) of its arc and lets go.</summary>
+        private static void _Knob(BrineNex.Mobile.Knob.HomeKnobButton knob, double percent)
+        {
+            if (knob.IsLocked) knob.EventHandler?.OnLockedTouch();
+            else knob.EventHandler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Hidle);
+        }
+
         /// <summary>
         /// A place picked on the map (map LAT LNG COUNTRYCODE STREET), handed to the screen as the
         /// map hands its state.
@@ -105,11 +123,13 @@ namespace DroidHost
 
         private static void _OnView(string idName, Action<View> touch, bool editable = false)
         {
-            var view = ViewTree.FindOnScreen(ResourceNames.IdOf(idName));
+            var name = idName.Split(':');
+            var root = ActivityHost.Dialogs.LastOrDefault()?.ContentRoot ?? ActivityHost.Current?.ContentRoot;
+            var view = name.Length == 1 ? ViewTree.FindOnScreen(ResourceNames.IdOf(idName))
+                : ViewTree.Walk(root).Select(x => x.View).Where(v => v.Id == ResourceNames.IdOf(name[0])).Skip(int.Parse(name[1]) - 1).FirstOrDefault();
             if (view == null && editable)
             {
                 // A field the screen has not looked up yet is still in its layout (the stand-in makes views on first look-up).
-                var root = (ViewGroup)ActivityHost.Dialogs.LastOrDefault()?.ContentRoot ?? ActivityHost.Current?.ContentRoot;
                 var layout = root?.ChildCount == 1 && root.GetChildAt(0) is ViewGroup g ? g : root;
                 UiThread.Run(() => view = layout?.FindViewById<EditText>(ResourceNames.IdOf(idName)));
             }
@@ -159,6 +179,7 @@ namespace DroidHost
             {
                 if (view.Id <= 0 && !(view is TextView)) continue;
                 var text = view is TextView t ? $" \"{t.Text}\"" : string.Empty;
+                if (view is BrineNex.Mobile.Knob.HomeKnobButton k && k.TextProvider != null) text = $" \"{k.TextProvider.UpdateRequest(0)}\""; // the value drawn on the dial
                 var check = view is CompoundButton c ? (c.Checked ? " [x]" : " [ ]") : string.Empty;
                 var shown = view.Visibility == ViewStates.Visible ? string.Empty : $" ({view.Visibility})";
                 var name = view.Id > 0 ? ResourceNames.NameOf(view.Id, "Id") : "-";
