@@ -28,7 +28,7 @@ namespace Android.Support.V4.App
         internal override void PerformStart() { base.PerformStart(); SupportFragmentManager.DispatchState(FragmentManager.Started); }
         internal override void PerformResume() { base.PerformResume(); SupportFragmentManager.DispatchState(FragmentManager.Resumed); }
         internal override void PerformPause() { SupportFragmentManager.DispatchState(FragmentManager.Started); base.PerformPause(); }
-        internal override void PerformStop() { SupportFragmentManager.DispatchState(FragmentManager.Created); base.PerformStop(); }
+        internal override void PerformStop() { SupportFragmentManager.DispatchState(FragmentManager.ViewCreated); base.PerformStop(); }
         internal override void PerformDestroy() { SupportFragmentManager.DispatchState(FragmentManager.Gone); base.PerformDestroy(); }
 
         /// <summary>Passes a result asked for by a fragment on to it.</summary>
