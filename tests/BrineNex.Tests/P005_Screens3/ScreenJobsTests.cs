@@ -40,14 +40,17 @@ namespace BrineNex.Tests.P005_Screens3
             Assert.Contains("switchProg SwitchCompat \"\" [x]", _Start(Consumptions + "click lyt_recommendations\ncheck switchProg\nviews"));
         }
 
-        [Fact(Skip = "A zone row of the time program summary takes no typed click (no id), and the time program stops in Core's cache policy")]
-        public void A_scenario_is_saved_under_its_name_and_an_empty_name_is_refused()
+        [Fact]
+        public void A_scenario_is_saved_under_its_name_and_applied_and_an_empty_name_is_refused()
         {
-            var output = _Start(Demo + "click lyt_item_time_prog\nclick zoneName\nclick btnSaveAsScenario\nclick btnSave\nclick btnSaveAsScenario\ntype TxtScenarioName Weekdays\nclick btnSave\nclick btnScenario\nviews");
+            var output = _Start(Demo + "click lyt_item_time_prog\nclick zoneName\nclick btnSaveAsScenario\nclick btnSave\nclick btnSaveAsScenario\ntype TxtScenarioName Weekdays\nclick btnSave\nclick btnScenario\nviews\nclick root:5\nclick btn_apply\nviews");
 
             Assert.Contains("== ScenarioListActivity", output);
             Assert.Contains("list_title TextView \"Weekdays\"", output);
             Assert.DoesNotContain("list_title TextView \"\"", output);
+            var applied = output.Substring(output.LastIndexOf("== "));
+            Assert.Contains("== TimeProgActivity", applied);
+            Assert.Contains("txtNameScenario TextView \"Weekdays\"", applied);
         }
 
         [Fact(Skip = "The plant settings screen stops in Core's cache policy before the diagnostics list")]
