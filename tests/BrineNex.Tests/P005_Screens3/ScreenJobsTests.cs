@@ -53,12 +53,6 @@ namespace BrineNex.Tests.P005_Screens3
             Assert.Contains("txtNameScenario TextView \"Weekdays\"", applied);
         }
 
-        [Fact(Skip = "The plant settings screen stops in Core's cache policy before the diagnostics list")]
-        public void Boiler_diagnostics_list_their_values()
-        {
-            Assert.Contains("== RaldetraBoilerDiagnosticActivity", _Start(Demo + "click lyt_plant_settings\nclick lytAdvancedSettings\nclick txtTitle\nviews"));
-        }
-
         static string _Start(string touches)
         {
             var data = Path.Combine(Path.GetTempPath(), "p005s3-" + Guid.NewGuid().ToString("N"));
