@@ -23,15 +23,22 @@ namespace BrineNex.Tests.P005_Screens1
             Assert.Matches("HomeKnobButton \"27.0°\"[^=]*HomeKnobButton \"20.5°\"", home);
         }
 
+        /// <summary>
+        /// In program the dial proposes a derogation until a time; saved, home shows it for the
+        /// zone.
+        /// </summary>
         [Fact]
-        public void The_program_button_confirmed_puts_the_zone_in_program_as_home_shows_when_it_comes_back()
+        public void The_program_button_confirmed_puts_the_zone_in_program_where_the_dial_saves_a_derogation()
         {
             var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
-                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back");
+                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back", "knob HomeKnobButton:1 0.9", "wait 2", "click btnSave", "wait 7", "views");
 
-            // The first zone offers its program no more and shows it; the second still offers it.
-            var home = DemoHost.LastScreen(output, "HomeActivity");
-            Assert.Matches("LytProgramNotifications ViewGroup\n[^=]*LytTurnOnProgramNotifications ViewGroup \\(Gone\\)[^=]*LytProgramNotifications ViewGroup \\(Gone\\)", home);
+            // The first zone shows its program (the second still offers it), then its derogation.
+            var blocks = output.Split("== ");
+            Assert.Contains(blocks, b => b.StartsWith("HomeActivity") && System.Text.RegularExpressions.Regex.IsMatch(b,
+                "LytProgramNotifications ViewGroup\n[^=]*LytTurnOnProgramNotifications ViewGroup \\(Gone\\)[^=]*LytProgramNotifications ViewGroup \\(Gone\\)"));
+            Assert.Contains("txtTitle TextView \"home_deroga_proposed_title\"", DemoHost.LastScreen(output, "dialog over HomeActivity"));
+            Assert.Matches("LytDerogaNotifications ViewGroup\n[^=]*TxtDerogaUntil TextView \"27.0°C[^=]*LytDerogaNotifications ViewGroup \\(Gone\\)", DemoHost.LastScreen(output, "HomeActivity"));
         }
     }
 }
