@@ -233,9 +233,6 @@ namespace BrineNex.Mobile
             // already store their lookups in it.
             DependencyInjectionHelper.Cache.TryInitialize(new Cache());
             InjectableBase.DependencyResolver.Value = container.Resolver();
-            // The shared cache policies are made before there is a resolver (and injection by
-            // reflection is off), so they are given their Database, AppState and Clock here.
-            foreach (var policy in new[] { Core.Services.CachePolicies.CacheExpirationPolicy.AlwaysExpired, Core.Services.CachePolicies.CacheExpirationPolicy.Default, Core.Services.CachePolicies.CacheExpirationPolicy.Slow, Core.Services.CachePolicies.CacheExpirationPolicy.Missing }) policy.InjectProperties(container.Resolver());
             // FontManager.Current is set eagerly because its static accessor does not go through
             // LazyInjectable.
             Infrastructure.FontManager.Current = container.Resolver().Resolve<Infrastructure.IFontManager>();
