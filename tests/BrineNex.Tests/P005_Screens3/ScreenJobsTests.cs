@@ -53,23 +53,6 @@ namespace BrineNex.Tests.P005_Screens3
             Assert.Contains("txtNameScenario TextView \"Weekdays\"", applied);
         }
 
-        static string _Start(string touches)
-        {
-            var data = Path.Combine(Path.GetTempPath(), "p005s3-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "DroidHost.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
-            };
-            start.Environment["TMPDIR"] = data + "/";
-            using (var process = Process.Start(start))
-            {
-                process.StandardInput.WriteLine(touches);
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(60000));
-                return output;
-            }
-        }
+        static string _Start(string touches) => P005_App.DemoHost.Run(touches);
     }
 }

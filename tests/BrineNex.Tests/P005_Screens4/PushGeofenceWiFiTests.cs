@@ -63,25 +63,6 @@ namespace BrineNex.Tests.P005_Screens4
         /// <summary>
         /// Runs the host with the lines as its input and gives what it printed.
         /// </summary>
-        private static string _Start(params string[] lines)
-        {
-            var data = Path.Combine(Path.GetTempPath(), "p005s4-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "DroidHost.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-            };
-            start.Environment["TMPDIR"] = data + "/";
-            using (var process = Process.Start(start))
-            {
-                process.StandardInput.WriteLine(string.Join("\n", lines));
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(60000));
-                return output;
-            }
-        }
+        private static string _Start(params string[] lines) => P005_App.DemoHost.Run(lines);
     }
 }
