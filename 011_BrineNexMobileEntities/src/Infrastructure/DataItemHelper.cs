@@ -364,6 +364,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
             // which forces a decision for new ids.
             switch (self)
             {
+                case eDataItemId.PlantReducedData:
                 case eDataItemId.PlantMode:
                 case eDataItemId.DhwMode:
                 case eDataItemId.DhwTemp:
@@ -570,6 +571,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.HybridTankChargeMode:
                 case eDataItemId.IsQuite:
                 case eDataItemId.HybridMode:
+                case eDataItemId.Antilegionella:
                 case eDataItemId.AntilegionellaOnOff:
                 case eDataItemId.AntilegionellaTemp:
                 case eDataItemId.AntilegionellaFreq:

@@ -9,7 +9,7 @@ namespace UtilsLite.Conditionals
         {
             get
             {
-#if DEBUG
+#if BRINENEX_DEBUG
                 return true;
 #else
                 return false;
