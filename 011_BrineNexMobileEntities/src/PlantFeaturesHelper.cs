@@ -7,7 +7,7 @@ namespace BrineNex.Mobile.Entities
 {
     /// <summary>
     /// The data items a plant can be asked for: those DataItemHelper places on the plant or on a
-    /// zone, less those of the equipment the plant's features say it lacks.
+    /// zone and gives a semantic, less those of the equipment the plant's features say it lacks.
     /// </summary>
     public static class PlantFeaturesHelper
     {
@@ -34,6 +34,7 @@ namespace BrineNex.Mobile.Entities
             try
             {
                 item.HasZone();
+                item.Semantic();
                 return true;
             }
             catch (ArgumentOutOfRangeException)

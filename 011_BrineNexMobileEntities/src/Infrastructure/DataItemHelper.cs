@@ -365,6 +365,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
             switch (self)
             {
                 case eDataItemId.PlantReducedData:
+                case eDataItemId.TimeProgData:
                 case eDataItemId.PlantMode:
                 case eDataItemId.DhwMode:
                 case eDataItemId.DhwTemp:
@@ -452,6 +453,9 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.ItsSetpoint:
                 case eDataItemId.ItsDelta:
                 case eDataItemId.ItsSlpSetpoint:
+                // Plant items the holiday operation reads back.
+                case eDataItemId.HolidayDeltaCH:
+                case eDataItemId.HolidayDeltaDHW:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -480,6 +484,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.HeatingFlowOffset:
                 case eDataItemId.CoolingFlowOffset:
                 // Zone items of the home data request.
+                case eDataItemId.ZoneReducedData:
                 case eDataItemId.AutoThermoregulationType:
                 case eDataItemId.CSetPoint:
                 case eDataItemId.HSetPoint:

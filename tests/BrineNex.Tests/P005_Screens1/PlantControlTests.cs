@@ -12,7 +12,7 @@ namespace BrineNex.Tests.P005_Screens1
     {
         private static readonly string[] ms_winter = { "click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done" };
 
-        [Fact(Skip = "Since main's injection fix the background data sync runs in demo and fails (its debug-build step asks the remote-control proxy, which has no demo decorator; DataItemHelper.Semantic lacks plant items the demo holds); the failed DataSynchronizationTask opens the operation error dialog, whose text switch throws for that id, and the host crashes")]
+        [Fact]
         public void A_holiday_saved_from_the_operative_modes_brings_up_the_holiday_notice_on_home()
         {
             var before = DemoHost.LastScreen(DemoHost.Run(ms_winter), "HomeActivity");

@@ -27,7 +27,7 @@ namespace BrineNex.Tests.P005_Screens1
         /// In program the dial proposes a derogation until a time; saved, home shows it for the
         /// zone.
         /// </summary>
-        [Fact(Skip = "Since main's injection fix the background data sync runs in demo and fails (its debug-build step asks the remote-control proxy, which has no demo decorator; DataItemHelper.Semantic lacks plant items the demo holds); the failed DataSynchronizationTask opens the operation error dialog, whose text switch throws for that id, and the host crashes")]
+        [Fact]
         public void The_program_button_confirmed_puts_the_zone_in_program_where_the_dial_saves_a_derogation()
         {
             var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
