@@ -19,7 +19,9 @@ namespace DroidHost
     /// with that id as views lists them); ends at the end of input. Besides touches it hands the app
     /// what the phone would: push BASE64 (a push message, to the app's GCM receiver) geofence
     /// enter|exit GATEWAYID (a transition, to the app's geofence receiver) and map LAT LNG COUNTRY
-    /// STREET (a place picked on the map, which the stand-in does not draw).
+    /// STREET (a place picked on the map, which the stand-in does not draw), page JSON (what the web page
+    /// shown answers to the app's next script: the stand-in runs none). A view with no id is named by
+    /// its content description.
     /// </summary>
     public static class Program
     {
@@ -71,11 +73,14 @@ namespace DroidHost
                     case "map" when parts.Length >= 3:
                         UiThread.Run(() => _Map(line.Trim().Split(' ', 5)));
                         break;
+                    case "page" when parts.Length >= 2:
+                        Android.Webkit.WebView.PageAnswers.Enqueue(line.Trim().Substring(5));
+                        break;
                     case "geofence" when parts.Length >= 3:
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET | page JSON");
                         continue;
                 }
                 _Settle();
@@ -125,7 +130,9 @@ namespace DroidHost
         {
             var name = idName.Split(':');
             var root = ActivityHost.Dialogs.LastOrDefault()?.ContentRoot ?? ActivityHost.Current?.ContentRoot;
-            var view = name.Length == 1 ? ViewTree.FindOnScreen(ResourceNames.IdOf(idName))
+            var view = name.Length == 1 && ResourceNames.IdOf(idName) == 0 // a view with no id, by the description the app gives it for UI automation
+                ? ViewTree.Walk(root).Select(x => x.View).FirstOrDefault(v => v.ContentDescription == idName)
+                : name.Length == 1 ? ViewTree.FindOnScreen(ResourceNames.IdOf(idName))
                 : ViewTree.Walk(root).Select(x => x.View).Where(v => v.Id == ResourceNames.IdOf(name[0])).Skip(int.Parse(name[1]) - 1).FirstOrDefault();
             if (view == null && editable)
             {

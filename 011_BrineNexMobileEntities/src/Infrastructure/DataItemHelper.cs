@@ -504,6 +504,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.VirtualTempOffset:
                 case eDataItemId.ZoneList:
                 // Zone items of the time program.
+                case eDataItemId.CurrentTemperature:
                 case eDataItemId.Setting_ChComfortSetPointTemperature:
                 case eDataItemId.Setting_ChEconomySetPointTemperature:
                 case eDataItemId.Setting_CoolComfortSetPointTemperature:

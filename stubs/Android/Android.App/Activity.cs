@@ -102,7 +102,8 @@ namespace Android.App
             ContentRoot.AddView(view);
         }
 
-        public virtual View FindViewById(int id) => FindViewById<View>(id);
+        /// <summary>Untyped: a view whose id names a web view (WebView1) is made a web view, as its layout declares.</summary>
+        public virtual View FindViewById(int id) => ResourceNames.NameOf(id, "Id").StartsWith("WebView") ? FindViewById<Android.Webkit.WebView>(id) : FindViewById<View>(id);
 
         /// <summary>The view with that id in the current content, made on first look-up and kept.</summary>
         public virtual T FindViewById<T>(int id) where T : View

@@ -31,7 +31,9 @@ namespace Android.Webkit
         }
         public virtual void LoadData(string data, string mimeType, string encoding) => LoadUrl("about:blank");
         public virtual void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => LoadUrl(baseUrl ?? "about:blank");
-        public virtual void EvaluateJavascript(string script, IValueCallback resultCallback) => UiThread.Post(() => resultCallback?.OnReceiveValue(new Java.Lang.String("null")));
+        /// <summary>No script runs here: the page answers with what the host handed in (`page JSON`), one answer a script, else "null".</summary>
+        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> PageAnswers = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        public virtual void EvaluateJavascript(string script, IValueCallback resultCallback) => UiThread.Post(() => resultCallback?.OnReceiveValue(new Java.Lang.String(PageAnswers.TryDequeue(out var answer) ? answer : "null")));
         public virtual bool CanGoBack() => false;
         public virtual void GoBack() { }
         public virtual void Reload() { if (Url != null) LoadUrl(Url); }
