@@ -467,6 +467,7 @@ namespace BrineNex.Mobile
                 case eProgId.Thu:
                 case eProgId.Fri:
                 case eProgId.Sat:
+                case eProgId.Dhw:
                     return GetString(Resource.String.s_weekProgDhwWithoutSilence);
 
                 case eProgId.BufferMon:
