@@ -1067,8 +1067,8 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton);
 
 
-            // _UseFakeWiFiConfig always returns false, so only the else branch registers Wi-Fi
-            // services.
+            // _UseFakeWiFiConfig is true on a device without Wi-Fi: the fake Wi-Fi services and the
+            // mock registration adapter (its result set by the debug properties) are registered.
             if (_UseFakeWiFiConfig())
             {
                 container.Register<WiFiConfiguration.IWiFiManager, WiFiConfiguration.FakeWiFiManager>(
