@@ -63,7 +63,7 @@ namespace BrineNex.Mobile
                 // Nothing else starts the first screen: a plant kept from the last start (signed in
                 // or in demo) opens at home, any other start at the welcome screen.
                 if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && HasRequiredData())
-                    HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId);
+                    HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId, Intent.GetStringExtra(IntentKeys.Landing), Intent.GetStringExtra(IntentKeys.UrlWebview));
                 else
                     WelcomeActivity.StartAsRoot(this);
                 Finish();

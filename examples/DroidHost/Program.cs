@@ -17,7 +17,9 @@ namespace DroidHost
     /// seek bar to N), knob ID FRACTION (the home dial turned to that part of its arc), wait SECONDS
     /// (for work the app puts off), back, views (ID is the name in Resource.Id, ID:N the N-th view
     /// with that id as views lists them); ends at the end of input. Besides touches it hands the app
-    /// what the phone would: push BASE64 (a push message, to the app's GCM receiver) geofence
+    /// what the phone would: push BASE64 (a push message, to the app's GCM receiver; push KEY=VALUE...
+    /// a campaign push, its data as the intent's extras), tap notification (the last one posted opens
+    /// what it was given to open), geofence
     /// enter|exit GATEWAYID (a transition, to the app's geofence receiver) and map LAT LNG COUNTRY
     /// STREET (a place picked on the map, which the stand-in does not draw).
     /// </summary>
@@ -66,7 +68,12 @@ namespace DroidHost
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
                     case "push" when parts.Length >= 2:
-                        UiThread.Run(() => _Push(app, parts[1]));
+                        UiThread.Run(() => _Push(app, line.Trim().Substring(5)));
+                        break;
+                    case "tap" when parts.Length >= 2 && parts[1] == "notification":
+                        Intent tapped;
+                        lock (NotificationManager.Posted) tapped = NotificationManager.Posted.LastOrDefault()?.ContentIntent?.Intent;
+                        if (tapped != null) UiThread.Run(() => app.StartActivity(tapped));
                         break;
                     case "map" when parts.Length >= 3:
                         UiThread.Run(() => _Map(line.Trim().Split(' ', 5)));
@@ -75,17 +82,18 @@ namespace DroidHost
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | push KEY=VALUE... | tap notification | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET");
                         continue;
                 }
                 _Settle();
             }
         }
 
-        private static void _Push(Context context, string base64Message)
+        private static void _Push(Context context, string message)
         {
             var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
-            intent.PutExtra("Base64Message", base64Message);
+            if (!message.TrimEnd('=').Contains('=')) intent.PutExtra("Base64Message", message); // Base64 has '=' only as its end padding
+            else foreach (var pair in message.Split(' ', StringSplitOptions.RemoveEmptyEntries)) intent.PutExtra(pair.Split('=', 2)[0], pair.Split('=', 2)[1]);
             new BrineNex.Mobile.CloudMessages.MyGcmBroadcastReceiver().OnReceive(context, intent);
         }
 
