@@ -1172,6 +1172,36 @@ namespace BrineNex.Mobile
         }
 
         public partial class String {
+            public static int msg_gas_energy_therm {
+                get {
+                    return 2131906733;
+                }
+            }
+            public static int msg_gas_energy_megabtu {
+                get {
+                    return 2131906734;
+                }
+            }
+            public static int msg_gas_energy_smc {
+                get {
+                    return 2131906735;
+                }
+            }
+            public static int msg_gas_energy_m3 {
+                get {
+                    return 2131906736;
+                }
+            }
+            public static int msg_gas_energy_liter {
+                get {
+                    return 2131906737;
+                }
+            }
+            public static int msg_gas_energy_gallons {
+                get {
+                    return 2131906738;
+                }
+            }
             public static int BtnHybridDiagnostics {
                 get {
                     return 2131902563;

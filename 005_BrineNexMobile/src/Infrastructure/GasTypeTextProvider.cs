@@ -71,6 +71,24 @@ namespace BrineNex.Mobile.Infrastructure
                 case eGasEnergyUnit.Calory:
                     return m_context.GetString(Resource.String.msg_gas_energy_calory);
 
+                case eGasEnergyUnit.Therm:
+                    return m_context.GetString(Resource.String.msg_gas_energy_therm);
+
+                case eGasEnergyUnit.MegaBtu:
+                    return m_context.GetString(Resource.String.msg_gas_energy_megabtu);
+
+                case eGasEnergyUnit.Smc:
+                    return m_context.GetString(Resource.String.msg_gas_energy_smc);
+
+                case eGasEnergyUnit.m3:
+                    return m_context.GetString(Resource.String.msg_gas_energy_m3);
+
+                case eGasEnergyUnit.Liter:
+                    return m_context.GetString(Resource.String.msg_gas_energy_liter);
+
+                case eGasEnergyUnit.Gallons:
+                    return m_context.GetString(Resource.String.msg_gas_energy_gallons);
+
                 default:
                     throw new ArgumentOutOfRangeException(nameof(unit), unit, null);
             }
