@@ -519,6 +519,7 @@ namespace BrineNex.Mobile.Reports
                 [eChartSeries.Ch        ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb() ,
                 [eChartSeries.CH2       ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb() ,
                 [eChartSeries.Appliances] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb() ,
+                [eChartSeries.Solar     ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.orange_yellow           , Activity.Theme ).ToArgb() ,
                 [eChartSeries.RoomTemp  ] = (Java.Lang.Integer)DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_temperature, Activity.Theme ).ToArgb()
             };
 
@@ -528,6 +529,7 @@ namespace BrineNex.Mobile.Reports
                 [ eChartSeries.Ch         ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating   ) ,
                 [ eChartSeries.CH2        ] = Resources.GetString( Resource.String.StackedColumnsLegend_Heating2  ) ,
                 [ eChartSeries.Appliances ] = Resources.GetString( Resource.String.StackedColumnsLegend_Appliances) ,
+                [ eChartSeries.Solar      ] = Resources.GetString( Resource.String.meter_solar_title) ,
                 [ eChartSeries.RoomTemp   ] = Resources.GetString( Resource.String.StackedColumnsLegend_Temperature),
             };
 
@@ -537,6 +539,7 @@ namespace BrineNex.Mobile.Reports
                 [ eChartSeries.Ch         ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb()) ,
                 [ eChartSeries.CH2        ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_1  , Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_stacked_column_ch_2  , Activity.Theme ).ToArgb()) ,
                 [ eChartSeries.Appliances ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.rc_gas_trend_gas_appl_ch, Activity.Theme ).ToArgb()) ,
+                [ eChartSeries.Solar      ] = new GradientColor( DroidResourcesHelper.GetColor( Resource.Color.orange_yellow           , Activity.Theme ).ToArgb(), DroidResourcesHelper.GetColor( Resource.Color.orange_yellow           , Activity.Theme ).ToArgb()) ,
             };
 
             Chart.SetOnChartValueSelectedListener( this );
@@ -583,6 +586,11 @@ namespace BrineNex.Mobile.Reports
             {
                 nextId++;
                 seriesMap.Add( nextId, eChartSeries.Appliances  );
+            }
+            if(stackedColumnsData.YValues.ContainsKey(eChartSeries.Solar))
+            {
+                nextId++;
+                seriesMap.Add( nextId, eChartSeries.Solar  );
             }
 
             for( var i = 0 ; i < xCount ; i++ )
