@@ -65,6 +65,9 @@ namespace DroidHost
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
+                    case "pick" when parts.Length >= 3: // the N-th entry of a drop-down list (spinner)
+                        _OnView(parts[1], v => ((AdapterView)v).SetSelection(int.Parse(parts[2]) - 1));
+                        break;
                     case "push" when parts.Length >= 2:
                         UiThread.Run(() => _Push(app, parts[1]));
                         break;
@@ -180,6 +183,7 @@ namespace DroidHost
                 if (view.Id <= 0 && !(view is TextView)) continue;
                 var text = view is TextView t ? $" \"{t.Text}\"" : string.Empty;
                 if (view is BrineNex.Mobile.Knob.HomeKnobButton k && k.TextProvider != null) text = $" \"{k.TextProvider.UpdateRequest(0)}\""; // the value drawn on the dial
+                if (view is MikePhil.Charting.Charts.CombinedChart chart && chart.Data?.BarData != null) text = $" \"{string.Join(" ", chart.Data.BarData.DataSets.OfType<MikePhil.Charting.Data.DataSet>().SelectMany(d => d.Values).Select(e => e.Y.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture)))}\""; // the columns drawn
                 var check = view is CompoundButton c ? (c.Checked ? " [x]" : " [ ]") : string.Empty;
                 var shown = view.Visibility == ViewStates.Visible ? string.Empty : $" ({view.Visibility})";
                 var name = view.Id > 0 ? ResourceNames.NameOf(view.Id, "Id") : "-";

@@ -13,6 +13,7 @@ namespace Java.Lang
         protected virtual void Dispose(bool disposing) { }
         public virtual Class Class => new Class(GetType());
         public virtual bool Equals(Object obj) => base.Equals(obj);
+        public override bool Equals(object obj) => obj is Object o ? Equals(o) : base.Equals(obj); // as on a phone: a Java object compares through its own equals
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static implicit operator Object(int value) => new Integer(value);
         public static implicit operator Object(bool value) => new Boolean(value);
