@@ -56,6 +56,7 @@ namespace BrineNex.Mobile.Infrastructure
                     return m_context.GetString(Resource.String.msg_gas_energy_gigajoule);
 
                 case eGasEnergyUnit.KiloWatt:
+                case eGasEnergyUnit.Kilowatts:
                     return m_context.GetString(Resource.String.msg_gas_energy_kilowatt);
 
                 case eGasEnergyUnit.MegaWatt:
