@@ -63,10 +63,10 @@ namespace BrineNex.Mobile.Tutorials
 
         private void _LayoutElements()
         {
-            var pointCoords = m_pois[ePoi.CentralDateAnchorRight];
+            var pointCoords = m_pois[ePoi.ConsLeftArrow];
             CentralDateLayout.SetMargins(pointCoords.X, pointCoords.Y);
 
-            pointCoords = m_pois[ePoi.CentralDateAnchorLeft];
+            pointCoords = m_pois[ePoi.ConsRightArrow];
             // Turns the left anchor's X into a distance from the right edge; the stored Coords is
             // changed too, not a copy.
             pointCoords.X = m_windowWidth - pointCoords.X;
@@ -77,7 +77,7 @@ namespace BrineNex.Mobile.Tutorials
             var imageWidth = Convert.ToInt32(65 * DeviceDisplay.MainDisplayInfo.Density);
             var textWidth = Convert.ToInt32(150 * DeviceDisplay.MainDisplayInfo.Density);
 
-            pointCoords = m_pois[ePoi.GraphColumnsAnchor];
+            pointCoords = m_pois[ePoi.CostsScreenChart];
             // Places the panel two thirds of its combined image and text width left of the anchor,
             // then another 40 dp. At density 2: 430 / 3 * 2 = 286 (integer division), then minus
             // 80.
@@ -86,11 +86,11 @@ namespace BrineNex.Mobile.Tutorials
             GraphColumnsLayout.SetMargins(graphColumnsX, pointCoords.Y);
 
             //Spinner layout
-            pointCoords = m_pois[ePoi.DropDownArrow];
+            pointCoords = m_pois[ePoi.ConsPeriodSpinner];
             var spinnerX = pointCoords.X;
             var spinnerY = pointCoords.Y;
 
-            pointCoords = m_pois[ePoi.DropDownAnchorRight];
+            pointCoords = m_pois[ePoi.ConsPeriodSwitch];
             // Right margin equals the distance from the right window edge to the drop-down's right
             // anchor.
             var rightMargin = m_windowWidth - pointCoords.X;
@@ -102,14 +102,14 @@ namespace BrineNex.Mobile.Tutorials
             var switchPadding = Convert.ToInt32(42 * DeviceDisplay.MainDisplayInfo.Density);
             var arrowWidth = Convert.ToInt32(43 * DeviceDisplay.MainDisplayInfo.Density);
 
-            pointCoords = m_pois[ePoi.SwitchAnchorRight];
+            pointCoords = m_pois[ePoi.ConsCurrencySwitch];
             rightMargin = m_windowWidth - pointCoords.X;
             var switchY = pointCoords.Y + switchPadding;
 
             // The switch panel is right-aligned to its anchor and exactly switchWidth wide.
             var leftMargin = (m_windowWidth - rightMargin - switchWidth);
 
-            pointCoords = m_pois[ePoi.SwitchAnchorLeft];
+            pointCoords = m_pois[ePoi.ConsEnergyOrCurrency];
             // Half the horizontal span between the two switch anchors, i.e. the offset of their
             // midpoint from the right anchor.
             var difference = (m_windowWidth - rightMargin - pointCoords.X) / 2;
