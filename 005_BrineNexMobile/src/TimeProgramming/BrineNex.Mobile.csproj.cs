@@ -830,7 +830,7 @@ namespace BrineNex.Mobile.TimeProgramming
             var poi = new Dictionary<ePoi, Coords>();
 
             // POI 0: zone number
-            poi.Add(ePoi.pointOfInterest0, new Coords(m_intentValues.ZoneNumber, m_intentValues.ZoneNumber));
+            poi.Add(ePoi.CHO, new Coords(m_intentValues.ZoneNumber, m_intentValues.ZoneNumber));
 
             // POI 5: instant programming
             var xY = new int[2];
@@ -838,7 +838,7 @@ namespace BrineNex.Mobile.TimeProgramming
             var x = xY[0];
             var y = xY[1] + BtnScenario.Height / 2;
 
-            poi.Add(ePoi.pointOfInterest5, new Coords(x, y));
+            poi.Add(ePoi.PROG, new Coords(x, y));
 
             // POI 6: change temperatures --> only if can change temperatures
             if (m_viewModel.CanChangeTemperatures)
@@ -848,7 +848,7 @@ namespace BrineNex.Mobile.TimeProgramming
                 x = xY[0] + BtnChangeTemp.Width / 2;
                 y = xY[1] + BtnChangeTemp.Height / 2;
 
-                poi.Add(ePoi.pointOfInterest6, new Coords(x, y));
+                poi.Add(ePoi.TEMP, new Coords(x, y));
             }
 
             // Relies on the tag saved on first creation; the cast and the Pois call assume that

@@ -251,12 +251,12 @@ namespace BrineNex.Mobile.TimeProgramming
             ImgAdd.GetLocationOnScreen(coords);
             var cornerTopRightX = coords[0];
             var cornerTopRightY = coords[1] + ImgAdd.Height;                               
-            result.Add(ePoi.RightOfAddButton, new Coords(cornerTopRightX, cornerTopRightY));
+            result.Add(ePoi.DayPart0, new Coords(cornerTopRightX, cornerTopRightY));
 
             ImgRemove.GetLocationOnScreen(coords);     
             cornerTopRightX = coords[0] + ImgRemove.Width;
             cornerTopRightY = coords[1] + ImgRemove.Height;            
-            result.Add(ePoi.RightOfRemoveButton, new Coords(cornerTopRightX, cornerTopRightY));            
+            result.Add(ePoi.DayPart1, new Coords(cornerTopRightX, cornerTopRightY));            
             return result;            
         }
 

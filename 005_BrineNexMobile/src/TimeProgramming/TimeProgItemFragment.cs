@@ -434,7 +434,7 @@ namespace BrineNex.Mobile.TimeProgramming
             var lytCheck = View.FindViewById<ImageView>(Resource.Id.ImgCheck);
             int[] location = new int[2];
             lytCheck.GetLocationOnScreen(location);
-            pois.Add(ePoi.TimeSlot, new Coords(location[0], location[1]));
+            pois.Add(ePoi.CTR, new Coords(location[0], location[1]));
 
             return pois;
         }

@@ -54,8 +54,9 @@ namespace Android.Views
         public Android.Content.Res.Resources Resources => Context?.Resources;
         public virtual ViewTreeObserver ViewTreeObserver { get; } = new ViewTreeObserver();
         public virtual View RootView { get { View v = this; while (v.ParentGroup != null) v = v.ParentGroup; return v; } }
-        public virtual int Width => 0;
-        public virtual int Height => 0;
+        public virtual int Width => ScreenLayout.Width(this);
+        public virtual int Height => ScreenLayout.Height(this);
+        internal bool LaidOut;
         public virtual int MeasuredWidth => 0;
         public virtual int MeasuredHeight => 0;
         public int Left => 0;
@@ -137,8 +138,8 @@ namespace Android.Views
         public virtual void SetLayerType(LayerType layerType, Paint paint) { }
         public virtual void SetMinimumHeight(int minHeight) { }
         public virtual void SetMinimumWidth(int minWidth) { }
-        public virtual void GetLocationOnScreen(int[] location) { location[0] = 0; location[1] = 0; }
-        public virtual void GetLocationInWindow(int[] location) { location[0] = 0; location[1] = 0; }
+        public virtual void GetLocationOnScreen(int[] location) => ScreenLayout.Locate(this, location);
+        public virtual void GetLocationInWindow(int[] location) => ScreenLayout.Locate(this, location);
         public virtual bool GetGlobalVisibleRect(Rect r) => IsShown;
         public virtual void GetHitRect(Rect r) { }
         public virtual ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
@@ -365,12 +366,18 @@ namespace Android.Views
         public event EventHandler GlobalLayout;
         public event EventHandler<PreDrawEventArgs> PreDraw;
         public bool IsAlive => true;
-        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { }
+        readonly List<IOnGlobalLayoutListener> m_globalLayout = new List<IOnGlobalLayoutListener>();
+        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => m_globalLayout.Add(listener);
+        public void DispatchOnGlobalLayout()
+        {
+            foreach (var l in m_globalLayout.ToArray()) l.OnGlobalLayout();
+            GlobalLayout?.Invoke(this, EventArgs.Empty);
+        }
         public void AddOnScrollChangedListener(IOnScrollChangedListener listener) { }
         public void RemoveOnScrollChangedListener(IOnScrollChangedListener listener) { }
         public interface IOnScrollChangedListener : IJavaObject { void OnScrollChanged(); }
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { }
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) { }
+        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => m_globalLayout.Remove(listener);
+        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) => m_globalLayout.Remove(listener);
         public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }
         public class PreDrawEventArgs : EventArgs { public bool Handled { get; set; } }
     }

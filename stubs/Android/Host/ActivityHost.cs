@@ -77,6 +77,7 @@ namespace Android.StandIn
             if (activity.IsFinishing) return;
             activity.PerformStart();
             activity.PerformResume();
+            UiThread.Post(() => { if (!activity.IsFinishing) ScreenLayout.LayOut(activity.ContentRoot); });
             // An overlay (translucent theme) leaves the activity below it started, as Android does.
             if (below != null && below.Started && Current != below && !_Translucent(activity)) below.PerformStop();
             // A NoHistory activity leaves the stack once another comes on top of it.
