@@ -10,7 +10,7 @@ namespace BrineNex.Tests.P005_Screens3
     /// </summary>
     public class DayProgramTests
     {
-        const string ZoneProgram = "click btnDemo\nclick lyt_item_time_prog\nclick zoneName\nclick prog-red-temp-mon\n";
+        const string ZoneProgram = "click btnDemo\nclick lyt_item_time_prog\nclick zoneName\nclick prog-red-temp-mon\nclick mainView\n";
 
         [Fact]
         public void A_day_edited_and_copied_to_another_is_saved_to_the_demo_plant_and_read_back()

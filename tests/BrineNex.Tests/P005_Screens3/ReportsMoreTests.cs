@@ -31,8 +31,8 @@ namespace BrineNex.Tests.P005_Screens3
         [Fact]
         public void The_consumption_details_show_the_columns_of_the_chosen_period()
         {
-            // The first visit starts the screen's tutorial, which waits for a layout the stand-in never makes: the second is plain.
-            var output = Run(Consumptions + "click lyt_trend\nclick btnReadMore\nback\nclick btnReadMore\nviews\npick sp_period 3\nviews\nclick img_left\nviews");
+            // The first visit shows the screen's tutorial over it: a tap closes it.
+            var output = Run(Consumptions + "click lyt_trend\nclick btnReadMore\nclick mainView\npick sp_period 3\nviews\nclick img_left\nviews");
 
             var blocks = output.Split("== ConsumptionDetailsActivity\n");
             string day = blocks[^3], year = blocks[^2], previousYear = blocks[^1];
