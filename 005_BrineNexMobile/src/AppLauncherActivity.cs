@@ -62,6 +62,13 @@ namespace BrineNex.Mobile
 
                 // Nothing else starts the first screen: a plant kept from the last start (signed in
                 // or in demo) opens at home, any other start at the welcome screen.
+                // A plant chosen in the drawer comes as the gateway id: its login is completed first.
+                var gatewayId = Intent.GetStringExtra(IntentKeys.GatewayId);
+                if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && !string.IsNullOrEmpty(gatewayId) && gatewayId != AppState.Value.CurrentGatewayId)
+                {
+                    _CompleteLogin(gatewayId);
+                    return;
+                }
                 if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && HasRequiredData())
                     HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId);
                 else
@@ -77,6 +84,14 @@ namespace BrineNex.Mobile
                     this.MessageBox.Value.ShowToast(this, "USING FAKE WIFI MANAGER!!!", true);
                 }
             }
+        }
+
+        async void _CompleteLogin(string gatewayId)
+        {
+            m_cancellationTokenSource = new CancellationTokenSource();
+            await LoginWorkflow.Value.CompleteLogin(gatewayId, m_cancellationTokenSource.Token);
+            HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId);
+            Finish();
         }
 
         protected override bool _CheckBlockingErrorsOnStart => false;
