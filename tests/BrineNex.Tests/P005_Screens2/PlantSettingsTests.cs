@@ -1,0 +1,40 @@
+using Xunit;
+
+namespace BrineNex.Tests.P005_Screens2
+{
+    /// <summary>
+    /// Plant settings of the demo plants, run as the host example runs the app, in demo mode: a
+    /// choice made on a settings screen reaches the plant and shows when the screen opens again.
+    /// </summary>
+    public class PlantSettingsTests
+    {
+        [Fact]
+        public void The_hybrid_plant_chosen_in_the_drawer_keeps_the_hybrid_mode_picked_for_it()
+        {
+            var output = P005_App.DemoHost.Run("click btnDemo", "click textview_title:3", "click lyt_plant_settings", "click lytHybridMode",
+                "click RdoButton:3", "click dlg_button_done", "back", "click lyt_plant_settings");
+
+            var reopened = P005_App.DemoHost.LastScreen(output, "PlantSettingsActivity");
+            Assert.Contains("txt_selected_plant TextView \"model_hybrid\"", reopened);
+            Assert.Contains("txtHybridMode TextView \"HyB_rBtnHPOnly\"", reopened);
+        }
+
+        [Fact]
+        public void A_zone_name_picked_from_the_list_shows_when_the_zone_list_opens_again()
+        {
+            var output = P005_App.DemoHost.Run("click btnDemo", "click lyt_plant_settings", "click lytZonesName", "click lyi_item:2",
+                "click RdoButton:3", "click dlg_button_done", "back", "click lytZonesName");
+
+            Assert.Contains("txt_item_name TextView \"HP_temp\"", P005_App.DemoHost.LastScreen(output, "ZoneListActivity"));
+        }
+
+        [Fact]
+        public void Resetting_the_statistics_of_a_demo_plant_is_not_even_asked()
+        {
+            var output = P005_App.DemoHost.Run("click btnDemo", "click lyt_plant_settings", "click lytResetStatistics", "click btnOk", "views");
+
+            Assert.Contains("== ResetStatisticsActivity", output);
+            Assert.DoesNotContain("== dialog over ResetStatisticsActivity", output);
+        }
+    }
+}
