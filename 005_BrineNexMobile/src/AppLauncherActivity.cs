@@ -70,7 +70,7 @@ namespace BrineNex.Mobile
                     return;
                 }
                 if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && HasRequiredData())
-                    HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId);
+                    HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId, Intent.GetStringExtra(IntentKeys.Landing), Intent.GetStringExtra(IntentKeys.UrlWebview));
                 else
                     WelcomeActivity.StartAsRoot(this);
                 Finish();
