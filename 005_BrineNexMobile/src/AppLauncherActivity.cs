@@ -90,7 +90,7 @@ namespace BrineNex.Mobile
         {
             m_cancellationTokenSource = new CancellationTokenSource();
             await LoginWorkflow.Value.CompleteLogin(gatewayId, m_cancellationTokenSource.Token);
-            HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId);
+            HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId, Intent.GetStringExtra(IntentKeys.Landing), Intent.GetStringExtra(IntentKeys.UrlWebview));
             Finish();
         }
 
