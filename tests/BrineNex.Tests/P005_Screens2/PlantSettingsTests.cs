@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace BrineNex.Tests.P005_Screens2
@@ -28,13 +29,15 @@ namespace BrineNex.Tests.P005_Screens2
             Assert.Contains("txt_item_name TextView \"HP_temp\"", P005_App.DemoHost.LastScreen(output, "ZoneListActivity"));
         }
 
-        [Fact]
-        public void Resetting_the_statistics_of_a_demo_plant_is_not_even_asked()
+        [Theory]
+        [InlineData("click lytResetStatistics", "click btnOk", "ResetStatisticsActivity")]
+        [InlineData("click lytPlantPosition", "views", "PlantSettingsActivity")]
+        public void Resetting_the_statistics_or_moving_a_demo_plant_is_not_even_asked(string open, string touch, string screen)
         {
-            var output = P005_App.DemoHost.Run("click btnDemo", "click lyt_plant_settings", "click lytResetStatistics", "click btnOk", "views");
+            var output = P005_App.DemoHost.Run("click btnDemo", "click lyt_plant_settings", open, touch);
 
-            Assert.Contains("== ResetStatisticsActivity", output);
-            Assert.DoesNotContain("== dialog over ResetStatisticsActivity", output);
+            Assert.Equal("== " + screen, output.Split('\n').Last(l => l.StartsWith("== ")));
+            Assert.DoesNotContain("== dialog over " + screen, output);
         }
     }
 }
