@@ -153,6 +153,14 @@ namespace BrineNex.Mobile.Core.Operations
             yield return eDataItemId.DhwBoiler;
             yield return eDataItemId.PdcDhwxh;
             yield return eDataItemId.DhwMorXclDelta;
+            // The items the DHW settings screen (DhwSettingsViewModel) asks for.
+            yield return eDataItemId.eDhwMode;
+            yield return eDataItemId.eDhwTempManual;
+            yield return eDataItemId.eStorageTemp;
+            yield return eDataItemId.eTankChargeModeRequestDev;
+            yield return eDataItemId.eDhwBoost;
+            yield return eDataItemId.eDhwTempComfort;
+            yield return eDataItemId.eDhwTempReduced;
         }
     }
 }
