@@ -60,8 +60,6 @@ namespace BrineNex.Mobile
 
                 this.SetContentView(Resource.Layout.ApplauncherActivity);
 
-                // Nothing else starts the first screen: a plant kept from the last start (signed in
-                // or in demo) opens at home, any other start at the welcome screen.
                 // A plant chosen in the drawer comes as the gateway id: its login is completed first.
                 var gatewayId = Intent.GetStringExtra(IntentKeys.GatewayId);
                 if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && !string.IsNullOrEmpty(gatewayId) && gatewayId != AppState.Value.CurrentGatewayId)
@@ -69,6 +67,8 @@ namespace BrineNex.Mobile
                     _CompleteLogin(gatewayId);
                     return;
                 }
+                // Nothing else starts the first screen: a plant kept from the last start (signed in
+                // or in demo) opens at home, any other start at the welcome screen.
                 if ((AppState.Value.AuthToken.Authenticated || AppState.Value.DemoMode) && HasRequiredData())
                     HomeActivity.StartMe(this, AppState.Value.CurrentGatewayId, Intent.GetStringExtra(IntentKeys.Landing), Intent.GetStringExtra(IntentKeys.UrlWebview));
                 else
