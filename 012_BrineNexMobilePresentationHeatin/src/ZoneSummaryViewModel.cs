@@ -84,11 +84,12 @@ namespace BrineNex.Mobile.Presentation.Heating
 
       Reduced = 7,
       Comfort = 8,
-      Auto = 9,
+      // The zones summary screen reads the program and off modes as Auto and SummerOn.
+      Auto = Program,
       DhwOff = 10,
       Holiday = 11,
       NoTimedProg = 12,
-      SummerOn = 13,
+      SummerOn = Off,
       ZoneHoliday = 14,
     }
 
@@ -189,7 +190,7 @@ namespace BrineNex.Mobile.Presentation.Heating
       foreach (var zone in zones)
       {
         // With no mode item for the zone, the entry is still listed but with the invalid mode.
-        var dataItem = dataItems.GetValueOrDefault(Tuple.Create(zone.ZoneNumber, eDataItemId.GlvAirBaseManual), Null.OfType<DataItem>);
+        var dataItem = dataItems.GetValueOrDefault(Tuple.Create(zone.ZoneNumber, eDataItemId.ZoneMode), Null.OfType<DataItem>);
 
         // These lookups do not depend on the zone, so they give the same result on every pass of
         // the loop.
@@ -226,7 +227,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     private void _RefreshGalevoDhw(IDictionary<Tuple<int, eDataItemId>, DataItem> dataItems)
     {
       var dataItem = dataItems
-        .GetValueOrDefault(Tuple.Create(0, eDataItemId.OnOffDhwProg), Null.OfType<DataItem>);
+        .GetValueOrDefault(Tuple.Create(0, eDataItemId.DhwMode), Null.OfType<DataItem>);
 
       // Hot-water, buffer and SLP entries default to Manual when no data item exists, unlike
       // zones.
@@ -419,7 +420,7 @@ namespace BrineNex.Mobile.Presentation.Heating
     /// </summary>
     private IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
     {
-      yield return eDataItemId.GlvAirBaseManual;
+      yield return eDataItemId.ZoneMode;
       yield return eDataItemId.GlvAirRiduManual;
       yield return eDataItemId.GlvBbpCmdUiManual;
 
@@ -436,7 +437,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         yield return eDataItemId.WhOnOff;
         yield return eDataItemId.DhwComfortTemp;
         yield return eDataItemId.DhwReducedTemp;
-        yield return eDataItemId.OnOffDhwProg;
+        yield return eDataItemId.DhwMode;
       }
 
       if (features.BufferTimeProgAvailable)
