@@ -512,6 +512,10 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.SpTempSummer:
                 case eDataItemId.SpTempWinterCool:
                 case eDataItemId.SpTempSummerCool:
+                // Zone items the zone mode operations read back.
+                case eDataItemId.NextChange:
+                case eDataItemId.ManualModeTemp:
+                case eDataItemId.TimerTemp:
 					return true;
 
                 default:
