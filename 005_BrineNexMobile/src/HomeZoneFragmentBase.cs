@@ -373,6 +373,10 @@ namespace BrineNex.Mobile
                     message = Resources.GetString(Resource.String.confirm_restore_plant_program_message);
                     title = Resources.GetString(Resource.String.confirm_restore_plant_program);
                     break;
+                case eZoneMode.Manual:
+                    message = Resources.GetString(Resource.String.dialogManuallyModeConfirm);
+                    title = null;
+                    break;
                 case eZoneMode.Off:
                     message = Resources.GetString(Resource.String.confirm_active_plant_permanently_off_message);
                     title = Resources.GetString(Resource.String.confirm_active_plant_permanently_off);

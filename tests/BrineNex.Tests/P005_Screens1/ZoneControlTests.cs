@@ -40,5 +40,20 @@ namespace BrineNex.Tests.P005_Screens1
             Assert.Contains("txtTitle TextView \"home_deroga_proposed_title\"", DemoHost.LastScreen(output, "dialog over HomeActivity"));
             Assert.Matches("LytDerogaNotifications ViewGroup\n[^=]*TxtDerogaUntil TextView \"27.0°C[^=]*LytDerogaNotifications ViewGroup \\(Gone\\)", DemoHost.LastScreen(output, "HomeActivity"));
         }
+
+        /// <summary>
+        /// The manual button of a zone in program asks first (its own message, no subtitle);
+        /// confirmed, the zone is back in manual, as the zones summary reads it.
+        /// </summary>
+        [Fact]
+        public void The_manual_button_confirmed_puts_a_zone_in_program_back_in_manual()
+        {
+            var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
+                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back", "click ImgManual", "click btnOk", "wait 5", "click lyt_item_time_prog");
+
+            Assert.Contains("txtTitle TextView \"dialogManuallyModeConfirm\"\n    txtSubTitle TextView \"\" (Gone)", DemoHost.LastScreen(output, "dialog over HomeActivity"));
+            var summary = DemoHost.LastScreen(output, "ZonesSummaryActivity");
+            Assert.StartsWith("zoneProgStateMessage TextView \"const_text_prog_status_manual\"", summary.Substring(summary.IndexOf("zoneProgStateMessage")));
+        }
     }
 }
