@@ -39,5 +39,19 @@ namespace BrineNex.Tests.P005_Screens1
             Assert.Contains("txtValue TextView \"" + readBack + "\"", slider);
             Assert.DoesNotContain("\"57.0°\"", slider);
         }
+
+        /// <summary>
+        /// The zones item of the plant settings lists the zones; the demo plant offers a fixed
+        /// list of names, one picked and confirmed renames the zone, as the list reads it when it
+        /// opens again.
+        /// </summary>
+        [Fact]
+        public void A_zone_renamed_from_the_plant_settings_is_read_back_when_the_zone_list_opens_again()
+        {
+            var output = DemoHost.Run("click btnDemo", "click lyt_plant_settings", "click lytZonesName", "click lyi_item", "click RdoButton:2", "click dlg_button_done",
+                "wait 3", "back", "click lytZonesName");
+
+            Assert.Matches("txt_item_name TextView \"common_Holidays\"[^=]*txt_item_name TextView \"HeatSettingRoomLabel\"", DemoHost.LastScreen(output, "ZoneListActivity"));
+        }
     }
 }

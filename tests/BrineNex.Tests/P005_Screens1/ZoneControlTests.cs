@@ -55,5 +55,17 @@ namespace BrineNex.Tests.P005_Screens1
             var summary = DemoHost.LastScreen(output, "ZonesSummaryActivity");
             Assert.StartsWith("zoneProgStateMessage TextView \"const_text_prog_status_manual\"", summary.Substring(summary.IndexOf("zoneProgStateMessage")));
         }
+
+        /// <summary>The demo plant starts in summer: the dial is locked and a turn sets nothing.</summary>
+        [Fact]
+        public void The_dial_turned_in_summer_leaves_the_zone_temperature_as_it_was()
+        {
+            var data = DemoHost.NewDataFolder();
+            DemoHost.RunIn(data, "click btnDemo", "knob HomeKnobButton:1 0.9", "wait 7");
+
+            var home = DemoHost.LastScreen(DemoHost.RunIn(data, "views"), "HomeActivity");
+            Assert.Contains("HomeKnobButton \"20.5°\"", home);
+            Assert.DoesNotContain("HomeKnobButton \"27.0°\"", home);
+        }
     }
 }
