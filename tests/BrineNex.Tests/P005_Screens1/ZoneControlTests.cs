@@ -40,5 +40,32 @@ namespace BrineNex.Tests.P005_Screens1
             Assert.Contains("txtTitle TextView \"home_deroga_proposed_title\"", DemoHost.LastScreen(output, "dialog over HomeActivity"));
             Assert.Matches("LytDerogaNotifications ViewGroup\n[^=]*TxtDerogaUntil TextView \"27.0°C[^=]*LytDerogaNotifications ViewGroup \\(Gone\\)", DemoHost.LastScreen(output, "HomeActivity"));
         }
+
+        /// <summary>
+        /// The manual button of a zone in program asks first (its own message, no subtitle);
+        /// confirmed, the zone is back in manual, as the zones summary reads it.
+        /// </summary>
+        [Fact]
+        public void The_manual_button_confirmed_puts_a_zone_in_program_back_in_manual()
+        {
+            var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
+                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back", "click ImgManual", "click btnOk", "wait 5", "click lyt_item_time_prog");
+
+            Assert.Contains("txtTitle TextView \"dialogManuallyModeConfirm\"\n    txtSubTitle TextView \"\" (Gone)", DemoHost.LastScreen(output, "dialog over HomeActivity"));
+            var summary = DemoHost.LastScreen(output, "ZonesSummaryActivity");
+            Assert.StartsWith("zoneProgStateMessage TextView \"const_text_prog_status_manual\"", summary.Substring(summary.IndexOf("zoneProgStateMessage")));
+        }
+
+        /// <summary>The demo plant starts in summer: the dial is locked and a turn sets nothing.</summary>
+        [Fact]
+        public void The_dial_turned_in_summer_leaves_the_zone_temperature_as_it_was()
+        {
+            var data = DemoHost.NewDataFolder();
+            DemoHost.RunIn(data, "click btnDemo", "knob HomeKnobButton:1 0.9", "wait 7");
+
+            var home = DemoHost.LastScreen(DemoHost.RunIn(data, "views"), "HomeActivity");
+            Assert.Contains("HomeKnobButton \"20.5°\"", home);
+            Assert.DoesNotContain("HomeKnobButton \"27.0°\"", home);
+        }
     }
 }
