@@ -1,5 +1,6 @@
 // Stand-in for Android.Views.View and ViewGroup of Mono.Android (not served here): views keep
-// their state; a missing view is made on first look-up and kept in the tree.
+// their state; a missing view is made on first look-up and kept in the tree. Size and place come
+// from the screen's one plain layout (Host/ScreenLayout).
 using System;
 using System.Collections.Generic;
 using Android.Content;
