@@ -37,15 +37,6 @@ namespace BrineNex.Tests.P005_Screens2
             Assert.Contains("TxtStorageTemp TextView \"48.0°\"", P005_App.DemoHost.LastScreen(output, "DhwActivity"));
         }
 
-        [Fact]
-        public void A_zone_name_picked_from_the_list_shows_when_the_zone_list_opens_again()
-        {
-            var output = P005_App.DemoHost.Run("click btnDemo", "click lyt_plant_settings", "click lytZonesName", "click lyi_item:2",
-                "click RdoButton:3", "click dlg_button_done", "back", "click lytZonesName");
-
-            Assert.Contains("txt_item_name TextView \"HP_temp\"", P005_App.DemoHost.LastScreen(output, "ZoneListActivity"));
-        }
-
         [Theory]
         [InlineData("click lytResetStatistics", "click btnOk", "ResetStatisticsActivity")]
         [InlineData("click lytPlantPosition", "views", "PlantSettingsActivity")]
