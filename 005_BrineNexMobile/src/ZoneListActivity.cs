@@ -258,7 +258,7 @@ namespace BrineNex.Mobile
                     // be changed in place without rebuilding the list.
                     var fragment = self.SupportFragmentManager.FindFragmentByTag(zoneNumber.ToString());
                     if (fragment != null) {
-                        fragment.View.FindViewById<TextView>(Resource.Id.activity_name_tv).Text = zoneName;
+                        fragment.View.FindViewById<TextView>(Resource.Id.txt_item_name).Text = zoneName;
                     }
                     // The zone record is saved only after the server call succeeds. A zone missing
                     // from the database still has its label updated.

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using BrineNex.Tests.P005_App;
 using Xunit;
@@ -42,16 +43,18 @@ namespace BrineNex.Tests.P005_Screens1
 
         /// <summary>
         /// The zones item of the plant settings lists the zones; the demo plant offers a fixed
-        /// list of names, one picked and confirmed renames the zone, as the list reads it when it
-        /// opens again.
+        /// list of names, one picked and confirmed renames the zone, as the list shows it at once
+        /// and reads it when it opens again.
         /// </summary>
         [Fact]
-        public void A_zone_renamed_from_the_plant_settings_is_read_back_when_the_zone_list_opens_again()
+        public void A_zone_renamed_from_the_plant_settings_is_shown_by_the_list_and_read_back_when_it_opens_again()
         {
             var output = DemoHost.Run("click btnDemo", "click lyt_plant_settings", "click lytZonesName", "click lyi_item", "click RdoButton:2", "click dlg_button_done",
                 "wait 3", "back", "click lytZonesName");
 
-            Assert.Matches("txt_item_name TextView \"common_Holidays\"[^=]*txt_item_name TextView \"HeatSettingRoomLabel\"", DemoHost.LastScreen(output, "ZoneListActivity"));
+            var beforeBack = output.Substring(0, output.LastIndexOf("== PlantSettingsActivity", StringComparison.Ordinal));
+            foreach (var list in new[] { DemoHost.LastScreen(beforeBack, "ZoneListActivity"), DemoHost.LastScreen(output, "ZoneListActivity") })
+                Assert.Matches("txt_item_name TextView \"common_Holidays\"[^=]*txt_item_name TextView \"HeatSettingRoomLabel\"", list);
         }
     }
 }
