@@ -64,7 +64,7 @@ namespace BrineNex.Mobile.Entities
 
                 // On/off to temperature: slices with id 1 become comfort, every other id becomes
                 // reduced.
-                if (destination.Mode == eTimeProgMode.ComfortOrReduced && WeeklyPlan.Mode == eTimeProgMode.TempRange)
+                if (destination.Mode == eTimeProgMode.TempRange && WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
                 {
                     int comfort;
                     int reduced;
@@ -90,7 +90,7 @@ namespace BrineNex.Mobile.Entities
                     foreach (var slice in slices)
                         dplDestination.Add(slice);
                 }
-                else if (destination.Mode == eTimeProgMode.TempRange && WeeklyPlan.Mode == eTimeProgMode.ComfortOrReduced)
+                else if (destination.Mode == eTimeProgMode.ComfortOrReduced && WeeklyPlan.Mode == eTimeProgMode.TempRange)
                 {
                     var convert = dplScenario.WeeklyPlan.Convert;
 

@@ -45,7 +45,7 @@ namespace BrineNex.Mobile.Reports
 
         public class ResultIntentKey
         {
-            public static string Result { get; set; }
+            public static string Result => "Result";
         }
         #endregion
 

@@ -304,7 +304,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
       foreach (var zone in m_zones)
       {
-        var progItem = Database._.DataItems.TryGet(m_gatewayId, zone.ZoneNumber, eDataItemId.SimpleOperationMode);
+        var progItem = Database._.DataItems.TryGet(m_gatewayId, zone.ZoneNumber, eDataItemId.ZoneMode);
 
         // The new value flips the current state: Timed when ProgState is false, Off when it is
         // true. The item is built before the skip check below, so a skipped zone still costs a

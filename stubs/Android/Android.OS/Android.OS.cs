@@ -8,7 +8,17 @@ namespace Android.OS
 {
     public class BaseBundle : Java.Lang.Object
     {
-        internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+        internal readonly KeyMap Values = new KeyMap();
+
+        /// <summary>A phone's bundle (an ArrayMap) takes a null key as any other; a Dictionary throws on it.</summary>
+        internal sealed class KeyMap : Dictionary<string, object>
+        {
+            const string k_null = "\0null";
+            public new object this[string key] { get => base[key ?? k_null]; set => base[key ?? k_null] = value; }
+            public new bool TryGetValue(string key, out object value) => base.TryGetValue(key ?? k_null, out value);
+            public new bool ContainsKey(string key) => base.ContainsKey(key ?? k_null);
+            public new bool Remove(string key) => base.Remove(key ?? k_null);
+        }
         public bool ContainsKey(string key) => Values.ContainsKey(key);
         public void Remove(string key) => Values.Remove(key);
         public bool IsEmpty => Values.Count == 0;

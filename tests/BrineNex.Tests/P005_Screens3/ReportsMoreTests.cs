@@ -16,9 +16,12 @@ namespace BrineNex.Tests.P005_Screens3
         [Fact]
         public void A_gas_unit_and_tariff_set_in_the_consumption_settings_are_used_by_the_overview()
         {
-            var output = Run(Consumptions + "click ico_settings\nclick LytGasUnit\nclick TxtItemTitle:5\nclick dlg_button_done\n" +
+            // Left once with back; then a negative cost is refused with a message.
+            var output = Run(Consumptions + "click ico_settings\nback\nclick ico_settings\ntype TxtGasCost -1\nclick BtnConfirm\nclick dlg_button_done\n" +
+                             "click LytGasUnit\nclick TxtItemTitle:5\nclick dlg_button_done\n" +
                              "type TxtGasCost 0.8\ntype TxtEnergyCost 0.2\nclick BtnConfirm\nviews\nclick imgOval\nviews");
 
+            Assert.Contains("dlg_message TextView \"ErrSettingsGasCostMustBeAPositiveNumber", output);
             // The month's 1000 kWh of natural gas are 95 Smc (10.5 kWh each), at 0.8 a Smc 76 €.
             var energy = LastScreen(output.Substring(0, output.LastIndexOf("== ", StringComparison.Ordinal)), "ConsumptionActivity");
             Assert.Contains("TxtCenterVal TextView \"95\"", energy);

@@ -37,20 +37,28 @@ namespace BrineNex.Tests.P005_Screens3
         public void Consumption_tips_are_listed_and_a_proactive_saving_switched_on()
         {
             Assert.Contains("tipsListView RecyclerView", _Start(Consumptions + "click lyt_tips\nviews"));
-            Assert.Contains("switchProg SwitchCompat \"\" [x]", _Start(Consumptions + "click lyt_recommendations\ncheck switchProg\nviews"));
+            // Switched on, the zones' time program mode is read back when the screen opens again.
+            var saving = _Start(Consumptions + "click lyt_recommendations\nclick switchProg\nback\nclick lyt_recommendations\nviews");
+            Assert.Contains("switchProg SwitchCompat \"\" [x]", P005_App.DemoHost.LastScreen(saving, "ConsumptionProactiveSavingActivity"));
         }
 
         [Fact]
-        public void A_scenario_is_saved_under_its_name_and_applied_and_an_empty_name_is_refused()
+        public void A_scenario_is_saved_under_its_name_and_applied_a_standard_one_converted_and_an_empty_name_is_refused()
         {
-            var output = _Start(Demo + "click lyt_item_time_prog\nclick zoneName\nclick btnSaveAsScenario\nclick btnSave\nclick btnSaveAsScenario\ntype TxtScenarioName Weekdays\nclick btnSave\nclick btnScenario\nviews\nclick root:5\nclick btn_apply\nviews");
+            var output = _Start(Demo + "click lyt_item_time_prog\nclick zoneName\nclick btnSaveAsScenario\nclick btnSave\nclick btnSaveAsScenario\ntype TxtScenarioName Weekdays\nclick btnSave\nclick btnScenario\nviews\nclick root:5\nclick btn_apply\nviews"
+                + "\nclick btnScenario\nclick root:2\nclick btn_apply\nwait 8\nviews");
 
             Assert.Contains("== ScenarioListActivity", output);
             Assert.Contains("list_title TextView \"Weekdays\"", output);
             Assert.DoesNotContain("list_title TextView \"\"", output);
-            var applied = output.Substring(output.LastIndexOf("== "));
+            var family = output.LastIndexOf("== ScenarioListActivity");
+            var applied = output.Substring(0, family);
+            applied = applied.Substring(applied.LastIndexOf("== "));
             Assert.Contains("== TimeProgActivity", applied);
             Assert.Contains("txtNameScenario TextView \"Weekdays\"", applied);
+            // The standard Family scenario (comfort or reduced) on the zone's temperature program: comfort 20° from 05:30.
+            Assert.Matches("\"Monday\"\\s+lytCopy LinearLayout\\s+lytTimeProgBar LinearLayout\\s+- TextView \"05:30\"\\s+- TextView \"17.5°\"\\s+- TextView \"20°\"",
+                P005_App.DemoHost.LastScreen(output.Substring(family), "TimeProgActivity"));
         }
 
         static string _Start(string touches) => P005_App.DemoHost.Run(touches);

@@ -342,6 +342,6 @@ namespace UtilsLite.Patterns.Mvvm {
     /// Check starts at 1, so default(eIcon) is not a valid icon.
     /// </summary>
     public enum eIcon { Check = 1, Info, Warning, Error, InfoMenu = 5, }
-    public enum eStyle { Popup = 0, Toast, ToastWithLongDuration, Embedded, AskYesNoQuestion = 4, ShowMessage = 5, }
+    public enum eStyle { Popup = 0, Toast, ToastWithLongDuration, Embedded, AskYesNoQuestion = 4, ShowMessage = Popup, }
   }
 }
