@@ -578,16 +578,16 @@ namespace BrineNex.Mobile
             // The active-zone point carries the zone number in both coordinates, not a screen
             // position.
             var tabIndex = m_zones.ElementAt(_State.ActiveTabIndex).ZoneNumber;
-            result.Add(ePoi.ActiveZone, new Coords(tabIndex, tabIndex));
+            result.Add(ePoi.CHO, new Coords(tabIndex, tabIndex));
             tabLayout.GetLocationOnScreen(locationOnScreen);
-            result.Add(ePoi.Tabs, new Coords(0, locationOnScreen[1]));
+            result.Add(ePoi.TIMEPROG, new Coords(0, locationOnScreen[1]));
 
             //Notifications
             var icoNotification = FindViewById<ImageView>(Resource.Id.iconNotifications);
             icoNotification.GetLocationOnScreen(locationOnScreen);
             // Both coordinates are built from the x location: the icon's horizontal centre and its
             // right edge.
-            result.Add(ePoi.Notifications, new Coords(locationOnScreen[0] + icoNotification.Width / 2, locationOnScreen[0] + icoNotification.Width));
+            result.Add(ePoi.FLOORHEATER, new Coords(locationOnScreen[0] + icoNotification.Width / 2, locationOnScreen[0] + icoNotification.Width));
 
             //Active tab
             if (m_adapter.GetFragmentAt(_State.ActiveTabIndex) is ITutorialSubject tutorialSubject)

@@ -948,21 +948,21 @@ namespace BrineNex.Mobile
             var xy = new int[2];
             heatingPower.GetLocationOnScreen(xy);
             var width = heatingPower.Height;
-            pois.Add(ePoi.ExtBtzone, new Coords(0, xy[1] + (int)(width * 0.75)));
+            pois.Add(ePoi.VALVE, new Coords(0, xy[1] + (int)(width * 0.75)));
 
             //Select plant mode
             var xZoneMode = ((View.Width / 2.0) - _State.MaxRadAvaible);
-            pois.Add(ePoi.PlantMode, new Coords((int)xZoneMode, 0));
+            pois.Add(ePoi.RETURN, new Coords((int)xZoneMode, 0));
 
             //Tap to add extra boiler program 
             var y = (View.Height / 2) ;
             var x = View.Width / 2;
-            pois.Add(ePoi.AddBoilerProg, new Coords(x, y));
+            pois.Add(ePoi.SOLAR, new Coords(x, y));
 
             //Your first floor
             LytFireplace.GetLocationOnScreen(xy);
             var firePlaceBtnCoords = new Coords(xy[0], xy[1] + LytFireplace.Height);
-            pois.Add(ePoi.Zone, firePlaceBtnCoords);
+            pois.Add(ePoi.MODULE, firePlaceBtnCoords);
 
             return pois;
         }
