@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.Presentation.Heating {
             if (zoneData == null)
                 return;
 
-            m_zoneMode = Database._.DataItems.TryGet(zoneData.GatewayId, zoneData.ZoneNumber, eDataItemId.ZONE_MODE);
+            m_zoneMode = Database._.DataItems.TryGet(zoneData.GatewayId, zoneData.ZoneNumber, eDataItemId.ZoneMode);
             if (m_zoneMode == null)
                 return;
             ZoneMode.Value = (eZoneMode)(int)m_zoneMode.Value;
@@ -323,9 +323,9 @@ namespace BrineNex.Mobile.Presentation.Heating {
             Off,
             NotActive,
             Running,
-            Active = 3,
-            Disabled = 4,
-            Enabled = 5,
+            Active = Running,
+            Disabled = Off,
+            Enabled = NotActive,
         };
     }
 }
