@@ -20,8 +20,8 @@ namespace DroidHost
     /// what the phone would: push BASE64 (a push message, to the app's GCM receiver; push KEY=VALUE...
     /// a campaign push, its data as the intent's extras), tap notification (the last one posted opens
     /// what it was given to open), geofence
-    /// enter|exit GATEWAYID (a transition, to the app's geofence receiver) and map LAT LNG COUNTRY
-    /// STREET (a place picked on the map, which the stand-in does not draw), page JSON (what the web page
+    /// enter|exit GATEWAYID (the phone crosses the fence the app watches for that plant) and map LAT LNG
+    /// COUNTRY STREET (a place picked on the map, which the stand-in does not draw), page JSON (what the web page
     /// shown answers to the app's next script: the stand-in runs none). A view with no id is named by
     /// its content description.
     /// </summary>
@@ -105,13 +105,12 @@ namespace DroidHost
             new BrineNex.Mobile.CloudMessages.MyGcmBroadcastReceiver().OnReceive(context, intent);
         }
 
+        /// <summary>The phone crosses the fence watched for the gateway, if the app has added one.</summary>
         private static void _Geofence(Context context, string kind, string gatewayId)
         {
-            var intent = new Intent(context, typeof(BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver));
-            intent.PutExtra(Android.Gms.Location.GeofencingEvent.ExtraTransition,
-                kind == "enter" ? Android.Gms.Location.Geofence.GeofenceTransitionEnter : Android.Gms.Location.Geofence.GeofenceTransitionExit);
-            intent.PutExtra(Android.Gms.Location.GeofencingEvent.ExtraTriggeringRequestIds, new[] { gatewayId });
-            new BrineNex.Mobile.Geofencing.GeofenceBroadcastReceiver().OnReceive(context, intent);
+            if (!Android.Gms.Location.GeofencingClient.Cross(context,
+                kind == "enter" ? Android.Gms.Location.Geofence.GeofenceTransitionEnter : Android.Gms.Location.Geofence.GeofenceTransitionExit, gatewayId))
+                Console.WriteLine("[geofence] none watched for " + gatewayId);
         }
 
         /// <summary>A finger that turns the home dial to the fraction (0-1) of its arc and lets go.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for Android.App.Activity of Mono.Android (not served here): the lifecycle is run by
-// ActivityHost, the content is a tree of stand-in views.
+// ActivityHost, the content is a tree of stand-in views; the permissions it requests are granted,
+// as by a user who allows what the app asks.
 using System;
 using Android.Content;
 using Android.OS;
@@ -127,7 +128,7 @@ namespace Android.App
         public virtual bool MoveTaskToBack(bool nonRoot) => false;
         public virtual void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public virtual void RequestPermissions(string[] permissions, int requestCode) =>
-            UiThread.Post(() => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, _ => Android.Content.PM.Permission.Denied)));
+            UiThread.Post(() => OnRequestPermissionsResult(requestCode, permissions, GrantedPermissions.Grant(permissions)));
         public virtual bool ShouldShowRequestPermissionRationale(string permission) => false;
         public virtual void Recreate() { }
         public virtual void InvalidateOptionsMenu() { }

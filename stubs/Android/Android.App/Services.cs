@@ -75,9 +75,9 @@ namespace Android.App
     public class PendingIntent : Java.Lang.Object
     {
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
-        /// <summary>The intent an activity pending intent starts (for the host).</summary>
+        /// <summary>The intent an activity pending intent starts, or a broadcast one sends (for the host).</summary>
         public Intent Intent { get; private set; }
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
         public void Cancel() { }
     }
@@ -227,7 +227,7 @@ namespace AndroidX.Core.App
 
     public static class ActivityCompat
     {
-        /// <summary>Permissions are never granted here.</summary>
+        /// <summary>The user allows what the app asks: the permissions are granted.</summary>
         public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
         public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => false;
         public static void FinishAffinity(Android.App.Activity activity) => activity.FinishAffinity();
@@ -238,7 +238,7 @@ namespace AndroidX.Core.Content
 {
     public static class ContextCompat
     {
-        public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) => Android.Content.PM.Permission.Denied;
+        public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
         public static Android.Graphics.Color GetColor(Context context, int id) => context.Resources.GetColor(id);
         public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
         public static Android.Content.Res.ColorStateList GetColorStateList(Context context, int id) => Android.Content.Res.ColorStateList.ValueOf(context.Resources.GetColor(id));

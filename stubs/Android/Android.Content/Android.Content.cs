@@ -1,4 +1,6 @@
-// Stand-in for Android.Content of Mono.Android (not served here): only what the app calls.
+// Stand-in for Android.Content of Mono.Android (not served here): only what the app calls. The
+// permissions the app requests are granted (kept in its folder); a broadcast that names a receiver
+// the app declares makes that receiver.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -70,7 +72,7 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => BroadcastHub.Unregister(receiver);
         public virtual ComponentName StartService(Intent service) => StartedServices.Start(this, service);
         public virtual bool StopService(Intent service) => StartedServices.Stop(service);
-        public virtual Permission CheckSelfPermission(string permission) => Permission.Denied;
+        public virtual Permission CheckSelfPermission(string permission) => GrantedPermissions.Check(permission);
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
     }
 
@@ -99,6 +101,34 @@ namespace Android.Content
     static class AppFolders
     {
         public static string Root => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-standin");
+    }
+
+    /// <summary>
+    /// The permissions the phone's user has granted the app: each is granted when the app requests
+    /// it, and kept in the app's folder, so that it lasts across starts as on a phone.
+    /// </summary>
+    static class GrantedPermissions
+    {
+        static string _File => System.IO.Path.Combine(AppFolders.Root, "granted_permissions");
+        static readonly object ms_lock = new object();
+
+        public static Permission Check(string permission)
+        {
+            lock (ms_lock)
+                return System.IO.File.Exists(_File) && Array.IndexOf(System.IO.File.ReadAllLines(_File), permission) >= 0 ? Permission.Granted : Permission.Denied;
+        }
+
+        /// <summary>The user allows each permission asked: all are granted.</summary>
+        public static Permission[] Grant(string[] permissions)
+        {
+            lock (ms_lock)
+            {
+                System.IO.Directory.CreateDirectory(AppFolders.Root);
+                foreach (var permission in permissions)
+                    if (Check(permission) == Permission.Denied) System.IO.File.AppendAllLines(_File, new[] { permission });
+            }
+            return Array.ConvertAll(permissions, Check);
+        }
     }
 
     [Flags]
@@ -215,6 +245,10 @@ namespace Android.Content
             foreach (var (r, f) in all)
                 if (f == null || f.HasAction(intent.Action) || (intent.ComponentType != null && intent.ComponentType.IsInstanceOfType(r)))
                     UiThread.Post(() => r.OnReceive(context, intent));
+            // An intent naming a receiver that no registered one is: the receiver the app declares
+            // is made for it, as on a phone.
+            if (intent.ComponentType != null && typeof(BroadcastReceiver).IsAssignableFrom(intent.ComponentType) && !all.Exists(x => intent.ComponentType.IsInstanceOfType(x.Item1)))
+                UiThread.Post(() => ((BroadcastReceiver)Activator.CreateInstance(intent.ComponentType)).OnReceive(context, intent));
         }
     }
 

@@ -116,7 +116,7 @@ namespace Android.Support.V4.App
             Activity.StartActivityForResult(intent, requestCode);
         }
         public virtual void RequestPermissions(string[] permissions, int requestCode) =>
-            UiThread.Post(() => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, _ => Android.Content.PM.Permission.Denied)));
+            UiThread.Post(() => OnRequestPermissionsResult(requestCode, permissions, Android.Content.GrantedPermissions.Grant(permissions)));
         public virtual bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         /// <summary>Brings the fragment to the state (Gone..Resumed), running the lifecycle steps in order.</summary>

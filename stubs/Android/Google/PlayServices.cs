@@ -1,6 +1,8 @@
 // Stand-in for Google Play services, Firebase, GCM, Play Core review and RootBeer (not served
-// here): a phone without Play services: nothing available, no token, no review, not rooted;
-// geofence transitions and push messages are delivered as the host hands them in.
+// here): a phone with Play services present and its location on (the location manager's fixed
+// position), a plain geofencing client that keeps the fences the app adds (in the app's folder,
+// as the phone keeps them across the app's starts); no push token, no review, not rooted.
+// Geofence transitions and push messages are delivered as the host hands them in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +20,7 @@ namespace Android.Gms.Common
     public class GoogleApiAvailability : Java.Lang.Object
     {
         public static GoogleApiAvailability Instance { get; } = new GoogleApiAvailability();
-        public virtual int IsGooglePlayServicesAvailable(Context context) => ConnectionResult.ServiceMissing;
+        public virtual int IsGooglePlayServicesAvailable(Context context) => ConnectionResult.Success;
         public virtual bool IsUserResolvableError(int errorCode) => false;
         public virtual string GetErrorString(int errorCode) => "SERVICE_MISSING";
         public virtual Dialog GetErrorDialog(Activity activity, int errorCode, int requestCode) => null;
@@ -107,20 +109,25 @@ namespace Android.Gms.Tasks
     public interface IOnSuccessListener : IJavaObject { void OnSuccess(Java.Lang.Object result); }
     public interface IOnFailureListener : IJavaObject { void OnFailure(Java.Lang.Exception e); }
 
-    /// <summary>A finished task: failed with "not available".</summary>
+    /// <summary>A finished task: failed with "not available", or done with its result (a call the stand-in served).</summary>
     public class Task : Java.Lang.Object
     {
+        public Task() { }
+        internal Task(Java.Lang.Object result) { m_done = true; m_result = result; }
+        readonly bool m_done;
+        readonly Java.Lang.Object m_result;
+
         public virtual bool IsComplete => true;
-        public virtual bool IsSuccessful => false;
+        public virtual bool IsSuccessful => m_done;
         public virtual bool IsCanceled => false;
-        public virtual Java.Lang.Exception Exception { get; } = new Java.Lang.Exception("Google Play services are not available.");
-        public virtual Java.Lang.Object Result => throw Exception;
-        public virtual Java.Lang.Object GetResult(Java.Lang.Class exceptionType) => throw Exception;
+        public virtual Java.Lang.Exception Exception => m_done ? null : new Java.Lang.Exception("Google Play services are not available.");
+        public virtual Java.Lang.Object Result => m_done ? m_result : throw Exception;
+        public virtual Java.Lang.Object GetResult(Java.Lang.Class exceptionType) => Result;
         public virtual Task AddOnCompleteListener(IOnCompleteListener listener) { global::Android.StandIn.UiThread.Post(() => listener.OnComplete(this)); return this; }
         public virtual Task AddOnCompleteListener(Activity activity, IOnCompleteListener listener) => AddOnCompleteListener(listener);
-        public virtual Task AddOnSuccessListener(IOnSuccessListener listener) => this;
-        public virtual Task AddOnSuccessListener(Activity activity, IOnSuccessListener listener) => this;
-        public virtual Task AddOnFailureListener(IOnFailureListener listener) { global::Android.StandIn.UiThread.Post(() => listener.OnFailure(Exception)); return this; }
+        public virtual Task AddOnSuccessListener(IOnSuccessListener listener) { if (m_done) global::Android.StandIn.UiThread.Post(() => listener.OnSuccess(m_result)); return this; }
+        public virtual Task AddOnSuccessListener(Activity activity, IOnSuccessListener listener) => AddOnSuccessListener(listener);
+        public virtual Task AddOnFailureListener(IOnFailureListener listener) { if (!m_done) global::Android.StandIn.UiThread.Post(() => listener.OnFailure(Exception)); return this; }
         public virtual Task AddOnFailureListener(Activity activity, IOnFailureListener listener) => AddOnFailureListener(listener);
     }
 }
@@ -129,8 +136,10 @@ namespace Android.Gms.Extensions
 {
     public static class TasksExtensions
     {
-        public static System.Threading.Tasks.Task<Java.Lang.Object> AsAsync(this Android.Gms.Tasks.Task task) => System.Threading.Tasks.Task.FromException<Java.Lang.Object>(task.Exception);
-        public static System.Threading.Tasks.Task<T> AsAsync<T>(this Android.Gms.Tasks.Task task) where T : Java.Lang.Object => System.Threading.Tasks.Task.FromException<T>(task.Exception);
+        public static System.Threading.Tasks.Task<Java.Lang.Object> AsAsync(this Android.Gms.Tasks.Task task) =>
+            task.IsSuccessful ? System.Threading.Tasks.Task.FromResult(task.Result) : System.Threading.Tasks.Task.FromException<Java.Lang.Object>(task.Exception);
+        public static System.Threading.Tasks.Task<T> AsAsync<T>(this Android.Gms.Tasks.Task task) where T : Java.Lang.Object =>
+            task.IsSuccessful ? System.Threading.Tasks.Task.FromResult((T)task.Result) : System.Threading.Tasks.Task.FromException<T>(task.Exception);
     }
 }
 
@@ -149,8 +158,9 @@ namespace Android.Gms.Location
         sealed class LocationApi : Api { }
         sealed class SettingsApiImpl : Java.Lang.Object, ISettingsApi
         {
+            /// <summary>The phone's location is on: the settings any request asks for are met.</summary>
             public PendingResult CheckLocationSettings(GoogleApiClient client, LocationSettingsRequest request) =>
-                new AnsweredPendingResult(new LocationSettingsResult(new Statuses(LocationSettingsStatusCodes.SettingsChangeUnavailable)));
+                new AnsweredPendingResult(new LocationSettingsResult(new Statuses(LocationSettingsStatusCodes.Success)));
         }
     }
 
@@ -198,9 +208,9 @@ namespace Android.Gms.Location
 
     public class FusedLocationProviderClient : Java.Lang.Object
     {
-        public Task LastLocation => new Task();
-        /// <summary>No fix here.</summary>
-        public System.Threading.Tasks.Task<Android.Locations.Location> GetLastLocationAsync() => System.Threading.Tasks.Task.FromResult<Android.Locations.Location>(null);
+        public Task LastLocation => new Task(Android.Locations.LocationManager.Fix(Android.Locations.LocationManager.FusedProvider));
+        /// <summary>The phone's fixed position.</summary>
+        public System.Threading.Tasks.Task<Android.Locations.Location> GetLastLocationAsync() => System.Threading.Tasks.Task.FromResult(Android.Locations.LocationManager.Fix(Android.Locations.LocationManager.FusedProvider));
         public Task RequestLocationUpdates(LocationRequest request, LocationCallback callback, Android.OS.Looper looper) => new Task();
         public Task RemoveLocationUpdates(LocationCallback callback) => new Task();
     }
@@ -215,11 +225,56 @@ namespace Android.Gms.Location
         public Android.Locations.Location LastLocation => null;
     }
 
+    /// <summary>
+    /// The phone's one list of watched fences: each request id with the broadcast its transitions
+    /// send (the receiver and action of the pending intent it was added with), kept in the app's
+    /// folder, one fence a line.
+    /// </summary>
     public class GeofencingClient : Java.Lang.Object
     {
-        public Task AddGeofences(GeofencingRequest request, PendingIntent pendingIntent) => new Task();
-        public Task RemoveGeofences(IList<string> geofenceRequestIds) => new Task();
-        public Task RemoveGeofences(PendingIntent pendingIntent) => new Task();
+        static string _File => System.IO.Path.Combine(global::Android.Content.AppFolders.Root, "geofences");
+        static readonly object ms_lock = new object();
+
+        public Task AddGeofences(GeofencingRequest request, PendingIntent pendingIntent)
+        {
+            var ids = request.Geofences.Select(x => x.RequestId).ToList();
+            _Keep(x => !ids.Contains(x[0]), ids.Select(id => new[] { id, pendingIntent.Intent.ComponentType.AssemblyQualifiedName, pendingIntent.Intent.Action ?? "" }));
+            return new Task(null);
+        }
+        public Task RemoveGeofences(IList<string> geofenceRequestIds) { _Keep(x => !geofenceRequestIds.Contains(x[0])); return new Task(null); }
+        public Task RemoveGeofences(PendingIntent pendingIntent) { _Keep(x => x[1] != pendingIntent.Intent.ComponentType.AssemblyQualifiedName || x[2] != (pendingIntent.Intent.Action ?? "")); return new Task(null); }
+
+        /// <summary>
+        /// The phone crosses a fence (for the host): a watched one sends its broadcast with the
+        /// transition (Geofence.GeofenceTransition*) and the fence's request id; false if none is
+        /// watched under that id.
+        /// </summary>
+        public static bool Cross(Context context, int transition, string requestId)
+        {
+            var fence = _Read().FirstOrDefault(x => x[0] == requestId);
+            if (fence == null) return false;
+            var intent = new Intent(context, Type.GetType(fence[1])).SetAction(fence[2] == "" ? null : fence[2]);
+            intent.PutExtra(GeofencingEvent.ExtraTransition, transition);
+            intent.PutExtra(GeofencingEvent.ExtraTriggeringRequestIds, new[] { requestId });
+            context.SendBroadcast(intent);
+            return true;
+        }
+
+        static List<string[]> _Read()
+        {
+            lock (ms_lock)
+                return System.IO.File.Exists(_File) ? System.IO.File.ReadAllLines(_File).Select(x => x.Split('\t')).ToList() : new List<string[]>();
+        }
+
+        /// <summary>Keeps the fences that match, then adds the new ones.</summary>
+        static void _Keep(Func<string[], bool> keep, IEnumerable<string[]> added = null)
+        {
+            lock (ms_lock)
+            {
+                System.IO.Directory.CreateDirectory(global::Android.Content.AppFolders.Root);
+                System.IO.File.WriteAllLines(_File, _Read().Where(keep).Concat(added ?? new string[0][]).Select(x => string.Join("\t", x)));
+            }
+        }
     }
 
     public interface IGeofence : IJavaObject { string RequestId { get; } }
@@ -230,26 +285,30 @@ namespace Android.Gms.Location
         public const long NeverExpire = -1;
     }
 
+    /// <summary>Keeps the fence's request id (the region and timings are the phone's business).</summary>
     public class GeofenceBuilder : Java.Lang.Object
     {
-        public GeofenceBuilder SetRequestId(string requestId) => this;
+        string m_requestId;
+        public GeofenceBuilder SetRequestId(string requestId) { m_requestId = requestId; return this; }
         public GeofenceBuilder SetCircularRegion(double latitude, double longitude, float radius) => this;
         public GeofenceBuilder SetExpirationDuration(long durationMillis) => this;
         public GeofenceBuilder SetTransitionTypes(int transitionTypes) => this;
         public GeofenceBuilder SetLoiteringDelay(int loiteringDelayMs) => this;
         public GeofenceBuilder SetNotificationResponsiveness(int notificationResponsivenessMs) => this;
-        public IGeofence Build() => null;
+        public IGeofence Build() => new GeofencingEvent.Fence(m_requestId);
     }
 
     public class GeofencingRequest : Java.Lang.Object
     {
         public const int InitialTriggerEnter = 1, InitialTriggerExit = 2, InitialTriggerDwell = 4;
+        internal List<IGeofence> Geofences { get; } = new List<IGeofence>();
         public class Builder : Java.Lang.Object
         {
+            readonly GeofencingRequest m_request = new GeofencingRequest();
             public Builder SetInitialTrigger(int initialTrigger) => this;
-            public Builder AddGeofence(IGeofence geofence) => this;
-            public Builder AddGeofences(IList<IGeofence> geofences) => this;
-            public GeofencingRequest Build() => new GeofencingRequest();
+            public Builder AddGeofence(IGeofence geofence) { m_request.Geofences.Add(geofence); return this; }
+            public Builder AddGeofences(IList<IGeofence> geofences) { m_request.Geofences.AddRange(geofences); return this; }
+            public GeofencingRequest Build() => m_request;
         }
     }
 
@@ -267,7 +326,7 @@ namespace Android.Gms.Location
         {
             GeofenceTransition = intent.GetIntExtra(ExtraTransition, -1),
             TriggeringGeofences = (intent.GetStringArrayExtra(ExtraTriggeringRequestIds) ?? new string[0])
-                .Select(id => (IGeofence)new TriggeredGeofence(id)).ToList()
+                .Select(id => (IGeofence)new Fence(id)).ToList()
         };
         public bool HasError => GeofenceTransition < 0;
         public int ErrorCode => HasError ? GeofenceStatusCodes.GeofenceNotAvailable : 0;
@@ -275,9 +334,10 @@ namespace Android.Gms.Location
         public IList<IGeofence> TriggeringGeofences { get; private set; } = new List<IGeofence>();
         public Android.Locations.Location TriggeringLocation => null;
 
-        class TriggeredGeofence : Java.Lang.Object, IGeofence
+        /// <summary>A fence by its request id.</summary>
+        internal class Fence : Java.Lang.Object, IGeofence
         {
-            public TriggeredGeofence(string requestId) { RequestId = requestId; }
+            public Fence(string requestId) { RequestId = requestId; }
             public string RequestId { get; }
         }
     }

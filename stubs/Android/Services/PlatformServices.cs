@@ -1,5 +1,6 @@
 // Stand-in for the platform services (Wi-Fi, connectivity, location; Mono.Android, not served
-// here): a phone with no network, no location fix and no permission granted.
+// here): a phone with no network; its location is on (GPS and network providers) and it stands at
+// one fixed, plain position.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -193,9 +194,13 @@ namespace Android.Locations
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
         public const string PassiveProvider = "passive";
-        public Location GetLastKnownLocation(string provider) => null;
-        public bool IsProviderEnabled(string provider) => false;
-        public IList<string> GetProviders(bool enabledOnly) => new List<string>();
+        internal const string FusedProvider = "fused";
+        public Location GetLastKnownLocation(string provider) => IsProviderEnabled(provider) ? Fix(provider) : null;
+        public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider || provider == PassiveProvider;
+        public IList<string> GetProviders(bool enabledOnly) => new List<string> { GpsProvider, NetworkProvider, PassiveProvider };
+
+        /// <summary>The phone's one fixed position (45.4641 N, 9.1919 E, to 10 m), as the provider gives it.</summary>
+        internal static Location Fix(string provider) => new Location(provider) { Latitude = 45.4641, Longitude = 9.1919, Accuracy = 10, Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { }
         public void RemoveUpdates(ILocationListener listener) { }
     }

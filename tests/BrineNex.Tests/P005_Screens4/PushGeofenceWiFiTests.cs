@@ -26,7 +26,6 @@ namespace BrineNex.Tests.P005_Screens4
         [Theory]
         [InlineData("push bm90IGpzb24=")] // "not json": the parser gives nothing
         [InlineData(null)] // a gateway offline for a plant the phone does not know
-        [InlineData("geofence exit unknown")] // a fence of a plant the phone does not keep
         public void What_the_app_cannot_read_or_place_posts_nothing_and_leaves_the_screen(string line)
         {
             line ??= "push " + _Pushed(new GatewayOfflineNotification { GatewayId = "unknown", UtcTimestamp = DateTime.UtcNow });
@@ -35,6 +34,23 @@ namespace BrineNex.Tests.P005_Screens4
 
             Assert.DoesNotContain("[notification]", output);
             Assert.Contains("== WelcomeActivity", output.Substring(output.IndexOf("== WelcomeActivity") + 1));
+        }
+
+        [Fact]
+        public void Geofencing_switched_on_asks_location_watches_the_plant_and_puts_its_zone_on_its_program()
+        {
+            // The fence asks for fine location (granted) and the plant's place (the map, left).
+            var output = _Start("click btnDemo", "push campaign_id=7 landing=geofencing title=Tips", "tap notification",
+                "click btnSwitch", "click dlg_button_done", "click dlg_button_done", "back", "geofence enter GALEVO",
+                "push campaign_id=7 landing=smart_functions title=Tips", "tap notification");
+
+            var geofencing = P005_App.DemoHost.LastScreen(output, "GeofencingSmartFunctionActivity");
+            Assert.Contains("btnSwitch SwitchCompat \"\" [x]", geofencing);
+            Assert.Contains("txtTab1Subtitle TextView \"devices_title 1\"", geofencing); // this phone, watching
+            Assert.DoesNotContain("[geofence] none watched", output);
+            var overview = P005_App.DemoHost.LastScreen(output, "SmartFunctionsActivity");
+            Assert.Contains("txtPreHeatingMode TextView \"smart_function_pre_heating_not_scheduled\"", overview);
+            Assert.Contains("txtPreHeatingState TextView \"SmartFunction_Off\"", overview);
         }
 
         [Fact]
