@@ -269,6 +269,7 @@ namespace BrineNex.Mobile
                                 MessageBox.Value.ShowInfo(this, Resources.GetText(Resource.String.Login_ExpiredPwdErr_Message_), null);
                                 return;
                             case eLoginWorkflowResult.AuthenticationFailed:
+                            case eLoginWorkflowResult.AuthFailed:
                                 MessageBox.Value.ShowInfo(this, Resources.GetText(Resource.String.Login_WrongCred_Message_), null);
                                 return;
                             case eLoginWorkflowResult.InvokeWiFiWizard_SoftAp:
@@ -276,31 +277,39 @@ namespace BrineNex.Mobile
                                 Finish();
                                 return;
                             case eLoginWorkflowResult.InvokeWiFiWizard_MyAp:
+                            case eLoginWorkflowResult.UserIsCat: // the landing page has its own layout for a technical assistance user
                                 WifiCfgLandingPageActivity.StartMe(this);
                                 Finish();
                                 return;
-                            // Missing gateway, communication error and unavailable setting all
-                            // share the server-error screen.
+                            // Missing gateway or plant, communication, server or bus error, and
+                            // unavailable setting or zone all share the server-error screen.
                             case eLoginWorkflowResult.NoGateway:
+                            case eLoginWorkflowResult.NoPlants:
                             case eLoginWorkflowResult.CommunicationError:
+                            case eLoginWorkflowResult.ServerError:
+                            case eLoginWorkflowResult.BusAccessError:
                             case eLoginWorkflowResult.SettingParameterUnavailable:
+                            case eLoginWorkflowResult.NoZones:
                                 CommunicationErrorActivity.StartMe(this, workflowResult.GatewayId, workflowResult.GatewaySerial,
                                     CommunicationErrorActivity.eErrorType.ServerError);
                                 Finish();
                                 return;
                             case eLoginWorkflowResult.CriticalOffline48:
+                            case eLoginWorkflowResult.GatewayOffline48h:
                                 CommunicationErrorActivity.StartMe(this, workflowResult.GatewayId, workflowResult.GatewaySerial,
                                     CommunicationErrorActivity.eErrorType.Offline48H);
                                 Finish();
                                 return;
                             case eLoginWorkflowResult.Offline:
+                            case eLoginWorkflowResult.GatewayOffline:
                                 CommunicationErrorActivity.StartMe(this, workflowResult.GatewayId, workflowResult.GatewaySerial,
                                     CommunicationErrorActivity.eErrorType.Offline);
                                 Finish(); 
                                 return;
-                            // The demo guide is opened without finishing this screen, so Back
-                            // returns to sign-in.
+                            // The guide (demo, first log in) is opened without finishing this screen,
+                            // so Back returns to sign-in.
                             case eLoginWorkflowResult.DemoNotReady:
+                            case eLoginWorkflowResult.ShowGuide:
                                 GuideActivity.StartMe(this, AppState._.CurrentGatewayId, true);
                                 return;
                             case eLoginWorkflowResult.Success:

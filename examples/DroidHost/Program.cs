@@ -11,8 +11,9 @@ using BrineNex.Mobile;
 namespace DroidHost
 {
     /// <summary>
-    /// Does Android's part and no more: makes the application, runs its OnCreate, starts the
-    /// launcher activity and pumps the UI thread, printing each screen that comes up. Then reads
+    /// Does Android's part and no more: makes the application, starts the cloud's stand-in as the
+    /// phone's proxy, runs the application's OnCreate, starts the launcher activity and pumps the UI
+    /// thread, printing each screen that comes up. Then reads
     /// touches from standard input, one a line: click ID, type ID TEXT, check ID, slide ID N (a
     /// seek bar to N), knob ID FRACTION (the home dial turned to that part of its arc), wait SECONDS
     /// (for work the app puts off), back, views (ID is the name in Resource.Id, ID:N the N-th view
@@ -31,8 +32,35 @@ namespace DroidHost
         {
             UiThread.Attach();
             var app = new MyApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-            app.OnCreate();
+            using (var cloud = _StartCloud(app))
+            {
+                app.OnCreate();
+                _Run(app);
+            }
+        }
 
+        /// <summary>
+        /// Starts the cloud's stand-in (its state kept in the app's data folder) and points the phone's
+        /// proxy setting at it, as the Java properties the app reads and as the default proxy of .NET's
+        /// HTTP clients. Its root certificate leaves the trusted roots when the run ends.
+        /// </summary>
+        private static Cloud.StandIn.CloudStandIn _StartCloud(Context app)
+        {
+            var cloud = new Cloud.StandIn.CloudStandIn(System.IO.Path.Combine(AppContext.BaseDirectory, "cloud.json"),
+                System.IO.Path.Combine(app.FilesDir.AbsolutePath, "cloud-standin.json"));
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => cloud.Dispose();
+            AppDomain.CurrentDomain.UnhandledException += (s, e) => cloud.Dispose();
+            foreach (var scheme in new[] { "http", "https" })
+            {
+                Java.Lang.JavaSystem.SetProperty(scheme + ".proxyHost", "localhost");
+                Java.Lang.JavaSystem.SetProperty(scheme + ".proxyPort", cloud.Port.ToString());
+            }
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + cloud.Port);
+            return cloud;
+        }
+
+        private static void _Run(Application app)
+        {
             var launch = new Intent(app, typeof(AppLauncherActivity));
             launch.AddFlags(ActivityFlags.NewTask);
             app.StartActivity(launch);

@@ -112,8 +112,15 @@ namespace Java.Lang
 
     public static class JavaSystem
     {
-        /// <summary>No system property is set here.</summary>
-        public static string GetProperty(string name) => null;
+        /// <summary>The system properties the host sets (the phone's proxy setting); none else is set here.</summary>
+        public static string GetProperty(string name) => ms_properties.TryGetValue(name, out var value) ? value : null;
+        public static string SetProperty(string name, string value)
+        {
+            ms_properties.TryGetValue(name, out var old);
+            ms_properties[name] = value;
+            return old;
+        }
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> ms_properties = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
         public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         public static long NanoTime() => System.Diagnostics.Stopwatch.GetTimestamp() * (1_000_000_000L / System.Diagnostics.Stopwatch.Frequency);
     }

@@ -269,7 +269,8 @@ namespace Java.Net
         }
         public string Spec { get; }
         public override string ToString() => Spec;
-        public URLConnection OpenConnection() => throw new Java.IO.IOException("No network here.");
+        // The phone's one way out: through the proxy of its settings, when the host sets one (Java.Net.cs).
+        public URLConnection OpenConnection() => new ProxiedHttpURLConnection(this);
     }
 
     public abstract class URLConnection : Java.Lang.Object
