@@ -76,8 +76,12 @@ namespace BrineNex.Mobile.Core.Services
 			return result;
 		}
 
-		public Task<IResultInfo<AuthToken>> SignIn ( String usr, String pwd, Boolean rememberMe, CancellationToken cancellationToken ) {
-			return Authenticate ( usr, pwd, rememberMe, cancellationToken );
+		/// <summary>
+		/// The third argument is the caller's loadPlantsWithFeatures (the plants are loaded apart
+		/// here); a sign-in keeps the password, as the re-logins from a remembered login expect.
+		/// </summary>
+		public Task<IResultInfo<AuthToken>> SignIn ( String usr, String pwd, Boolean loadPlantsWithFeatures, CancellationToken cancellationToken ) {
+			return Authenticate ( usr, pwd, true, cancellationToken );
 		}
 
 		/// <summary>

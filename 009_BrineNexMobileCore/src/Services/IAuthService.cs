@@ -9,7 +9,7 @@ namespace BrineNex.Mobile.Core.Services
 	{
 		Task<IResultInfo<AuthToken>> Authenticate(string usr, string pwd, bool rememberMe, CancellationToken cancellationToken);
 
-		Task<IResultInfo<AuthToken>> SignIn(string usr, string pwd, bool rememberMe, CancellationToken cancellationToken);
+		Task<IResultInfo<AuthToken>> SignIn(string usr, string pwd, bool loadPlantsWithFeatures, CancellationToken cancellationToken);
 
 		Task<IResult> SignOut(bool logout = true, CancellationToken cancellationToken = default(CancellationToken));
 

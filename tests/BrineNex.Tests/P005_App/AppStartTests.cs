@@ -23,6 +23,8 @@ namespace BrineNex.Tests.P005_App
 
             Assert.Contains("== HomeActivity", second);
             Assert.DoesNotContain("== WelcomeActivity", second);
+            // Still signed in to demo: the drawer lists the demo plants.
+            Assert.Contains("textview_title TextView \"model_galevo\"", second);
         }
     }
 }
