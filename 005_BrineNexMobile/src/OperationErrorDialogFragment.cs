@@ -171,6 +171,8 @@ namespace BrineNex.Mobile
                     return Resources.GetString(Resource.String.operation_outdoor_temperature_switch_point);
                 case eOperationId.SetupTimeProg8:
                     return Resources.GetString(Resource.String.operation_setup_time_prog_8);
+                // The read-back of the device's data after a change.
+                case eOperationId.SynchronizeData:
                 case eOperationId.FetchDeviceData:
                     return Resources.GetString(Resource.String.operation_fetch_device_data);
                 case eOperationId.FetchElectricalPowerData:

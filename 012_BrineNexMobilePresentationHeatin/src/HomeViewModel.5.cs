@@ -192,12 +192,14 @@ namespace BrineNex.Mobile.Presentation.Heating
                         {
                             var itemId = (eDataItemId)dataItem.ItemId;
 
-                            // Only data items shown on this screen trigger a refresh.
-                            // Zone-specific items must also belong to the zone being shown.
-                            if (!_HomeItems.Any(x => x == itemId))
+                            // Only data items shown on this screen trigger a refresh: the home
+                            // items, the plant's holiday and the data of the zone shown (its mode,
+                            // temperatures, derogation...). Zone-specific items must also belong
+                            // to the zone being shown.
+                            if (!_HomeItems.Any(x => x == itemId) && itemId != eDataItemId.Holiday && dataItem.Zone != m_zoneNum)
                                 break;
 
-                            if (DataItemHelper.HasZone(itemId) && dataItem.Zone != m_zoneNum)
+                            if (dataItem.Zone != m_zoneNum && DataItemHelper.HasZone(itemId))
                                 break;
 
                             // Events go through the suppressor, so a burst of database writes

@@ -456,6 +456,9 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 // Plant items the holiday operation reads back.
                 case eDataItemId.HolidayDeltaCH:
                 case eDataItemId.HolidayDeltaDHW:
+                // Plant data the holiday and temperature operations read back.
+                case eDataItemId.GetHomeData:
+                case eDataItemId.BsbPlantData:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -517,6 +520,13 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.NextChange:
                 case eDataItemId.ManualModeTemp:
                 case eDataItemId.TimerTemp:
+                // Zone data the holiday, derogation and temperature operations read back.
+                case eDataItemId.GetZoneData:
+                case eDataItemId.GetZoneDerogaString:
+                case eDataItemId.GetZonePredictions:
+                case eDataItemId.GetZoneGreenWarmLevelString:
+                case eDataItemId.BsbZoneData:
+                case eDataItemId.BsbHolidays:
 					return true;
 
                 default:
