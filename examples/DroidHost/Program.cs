@@ -72,6 +72,13 @@ namespace DroidHost
                     case "pick" when parts.Length >= 3: // the N-th entry of a drop-down list (spinner)
                         _OnView(parts[1], v => ((AdapterView)v).SetSelection(int.Parse(parts[2]) - 1));
                         break;
+                    case "date" when parts.Length >= 3: // a date picker turned to YYYY-MM-DD
+                        var date = DateTime.ParseExact(parts[2], "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        _OnView(parts[1], v => ((DatePicker)v).UpdateDate(date.Year, date.Month - 1, date.Day));
+                        break;
+                    case "time" when parts.Length >= 3: // a time picker's spinners turned to HH:MM
+                        _OnView(parts[1], v => _Time((TimePicker)v, parts[2].Split(':')));
+                        break;
                     case "push" when parts.Length >= 2:
                         UiThread.Run(() => _Push(app, line.Trim().Substring(5)));
                         break;
@@ -120,6 +127,20 @@ namespace DroidHost
             if (knob.IsLocked) knob.EventHandler?.OnLockedTouch();
             else knob.EventHandler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Hidle);
         }
+
+        /// <summary>
+        /// A finger that turns a time picker's hour spinner to HH and its minute spinner to the entry
+        /// that shows MM (the app may relabel the entries, e.g. quarter hours).
+        /// </summary>
+        private static void _Time(TimePicker picker, string[] hhmm)
+        {
+            var shown = _MinuteLabels(picker);
+            var minute = shown == null ? int.Parse(hhmm[1]) : Array.IndexOf(shown, hhmm[1]);
+            if (minute < 0) Console.WriteLine($"no {hhmm[1]} on the minute spinner");
+            else { picker.Hour = int.Parse(hhmm[0]); picker.Minute = minute; }
+        }
+
+        private static string[] _MinuteLabels(TimePicker picker) => ViewTree.Walk(picker).Select(x => x.View).OfType<NumberPicker>().Last().GetDisplayedValues();
 
         /// <summary>
         /// A place picked on the map (map LAT LNG COUNTRYCODE STREET), handed to the screen as the
@@ -199,6 +220,8 @@ namespace DroidHost
                 var text = view is TextView t ? $" \"{t.Text}\"" : string.Empty;
                 if (view is BrineNex.Mobile.Knob.HomeKnobButton k && k.TextProvider != null) text = $" \"{k.TextProvider.UpdateRequest(0)}\""; // the value drawn on the dial
                 if (view is MikePhil.Charting.Charts.CombinedChart chart && chart.Data?.BarData != null) text = $" \"{string.Join(" ", chart.Data.BarData.DataSets.OfType<MikePhil.Charting.Data.DataSet>().SelectMany(d => d.Values).Select(e => e.Y.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture)))}\""; // the columns drawn
+                if (view is DatePicker dp) text = $" \"{dp.DateTime:yyyy-MM-dd}\""; // the date and time the pickers are turned to
+                if (view is TimePicker tp) text = $" \"{tp.Hour:00}:{(_MinuteLabels(tp) is string[] m && tp.Minute >= 0 && tp.Minute < m.Length ? m[tp.Minute] : tp.Minute.ToString("00"))}\"";
                 var check = view is CompoundButton c ? (c.Checked ? " [x]" : " [ ]") : string.Empty;
                 var shown = view.Visibility == ViewStates.Visible ? string.Empty : $" ({view.Visibility})";
                 var name = view.Id > 0 ? ResourceNames.NameOf(view.Id, "Id") : "-";

@@ -273,7 +273,15 @@ namespace Android.Widget
         public virtual DateTime DateTime { get => new DateTime(Year, Month + 1, DayOfMonth); set => UpdateDate(value.Year, value.Month - 1, value.Day); }
         public virtual long MinDate { get; set; }
         public virtual long MaxDate { get; set; }
-        public virtual void UpdateDate(int year, int month, int dayOfMonth) { Year = year; Month = month; DayOfMonth = dayOfMonth; DateChanged?.Invoke(this, new DateChangedEventArgs(year, month, dayOfMonth)); }
+        // As on a phone, a date outside MinDate..MaxDate (milliseconds since 1970, MaxDate 0 for none) is moved to the nearer end.
+        public virtual void UpdateDate(int year, int month, int dayOfMonth)
+        {
+            var date = new DateTime(year, month + 1, dayOfMonth);
+            var min = DateTime.UnixEpoch.AddMilliseconds(MinDate).Date;
+            if (date < min) date = min;
+            if (MaxDate != 0 && date > DateTime.UnixEpoch.AddMilliseconds(MaxDate).Date) date = DateTime.UnixEpoch.AddMilliseconds(MaxDate).Date;
+            Year = date.Year; Month = date.Month - 1; DayOfMonth = date.Day; DateChanged?.Invoke(this, new DateChangedEventArgs(Year, Month, DayOfMonth));
+        }
         public virtual void Init(int year, int monthOfYear, int dayOfMonth, IOnDateChangedListener onDateChangedListener) { Year = year; Month = monthOfYear; DayOfMonth = dayOfMonth; }
         public event EventHandler<DateChangedEventArgs> DateChanged;
 
@@ -296,7 +304,9 @@ namespace Android.Widget
         public virtual int MinValue { get; set; }
         public virtual int MaxValue { get; set; }
         public virtual bool WrapSelectorWheel { get; set; }
-        public virtual void SetDisplayedValues(string[] displayedValues) { }
+        string[] m_displayedValues;
+        public virtual void SetDisplayedValues(string[] displayedValues) { m_displayedValues = displayedValues; }
+        public virtual string[] GetDisplayedValues() => m_displayedValues;
         public virtual int Value { get => m_value; set { int old = m_value; m_value = value; if (old != value) ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value)); } }
         public event EventHandler<ValueChangeEventArgs> ValueChanged;
 

@@ -12,17 +12,26 @@ namespace BrineNex.Tests.P005_Screens1
     {
         private static readonly string[] ms_winter = { "click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done" };
 
+        /// <summary>
+        /// The holiday's end is picked (a day before today stops at today, the picker's least);
+        /// saved, home shows the holiday; deleted on home, home no longer shows it, and home is
+        /// left and reached again after the follow-up sync.
+        /// </summary>
         [Fact]
-        public void A_holiday_saved_from_the_operative_modes_brings_up_the_holiday_notice_on_home()
+        public void A_holiday_saved_from_the_operative_modes_brings_up_the_holiday_notice_on_home_and_its_deletion_takes_it_away()
         {
             var before = DemoHost.LastScreen(DemoHost.Run(ms_winter), "HomeActivity");
             Assert.Contains("LytHolidayNotifications ViewGroup (Gone)", before);
 
-            var output = DemoHost.Run(ms_winter.Concat(new[] { "click lyt_item_mod_op", "click Operative_mode_item_container:6", "click btnApplyHoliday" }).ToArray());
+            var output = DemoHost.Run(ms_winter.Concat(new[] { "click lyt_item_mod_op", "click Operative_mode_item_container:6",
+                "click txtDate", "date datePicker 2001-01-01", "click btnSave", "click txtDate", "date datePicker 2030-03-14", "click btnSave",
+                "click btnApplyHoliday", "wait 3", "views", "click BtnDeleteHoliday", "wait 7", "click lyt_dhw_settings", "back" }).ToArray());
 
-            Assert.Contains("== HolidayActivity", output);
-            var home = DemoHost.LastScreen(output, "HomeActivity");
-            Assert.Contains("LytHolidayNotifications ViewGroup\n", home);
+            var dates = System.Text.RegularExpressions.Regex.Matches(output, "txtDate TextView \"([^\"]*)\"");
+            Assert.Equal(dates[0].Groups[1].Value, dates[1].Groups[1].Value);
+            Assert.Contains("2030", dates[2].Groups[1].Value);
+            Assert.Contains("LytHolidayNotifications ViewGroup\n", DemoHost.LastScreen(output.Substring(0, output.LastIndexOf("== DhwActivity")), "HomeActivity"));
+            Assert.DoesNotContain("LytHolidayNotifications ViewGroup\n", DemoHost.LastScreen(output, "HomeActivity"));
         }
 
         /// <summary>A slide past the end of the bar stops at the top of the plant's hot water range.</summary>

@@ -24,21 +24,26 @@ namespace BrineNex.Tests.P005_Screens1
         }
 
         /// <summary>
-        /// In program the dial proposes a derogation until a time; saved, home shows it for the
-        /// zone.
+        /// In program (home shows it at once) the dial proposes a derogation until a time, chosen on
+        /// the dialog's spinners; saved, home shows it for the zone and its text opens the time it
+        /// ends; deleted, home no longer shows it, and home is left and reached again after the
+        /// follow-up sync.
         /// </summary>
         [Fact]
         public void The_program_button_confirmed_puts_the_zone_in_program_where_the_dial_saves_a_derogation()
         {
             var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
-                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back", "knob HomeKnobButton:1 0.9", "wait 2", "click btnSave", "wait 7", "views");
+                "click BtnActivateProgram", "click btnOk", "knob HomeKnobButton:1 0.9", "wait 2", "time timePicker 23:45", "click btnSave", "wait 7", "views",
+                "click LytDerogaTexts", "click btnCancel", "click BtnDeleteDeroga", "wait 7", "click lyt_dhw_settings", "back");
 
             // The first zone shows its program (the second still offers it), then its derogation.
-            var blocks = output.Split("== ");
-            Assert.Contains(blocks, b => b.StartsWith("HomeActivity") && System.Text.RegularExpressions.Regex.IsMatch(b,
-                "LytProgramNotifications ViewGroup\n[^=]*LytTurnOnProgramNotifications ViewGroup \\(Gone\\)[^=]*LytProgramNotifications ViewGroup \\(Gone\\)"));
-            Assert.Contains("txtTitle TextView \"home_deroga_proposed_title\"", DemoHost.LastScreen(output, "dialog over HomeActivity"));
-            Assert.Matches("LytDerogaNotifications ViewGroup\n[^=]*TxtDerogaUntil TextView \"27.0°C[^=]*LytDerogaNotifications ViewGroup \\(Gone\\)", DemoHost.LastScreen(output, "HomeActivity"));
+            var proposed = output.IndexOf("home_deroga_proposed_title");
+            Assert.Matches("LytProgramNotifications ViewGroup\n[^=]*LytTurnOnProgramNotifications ViewGroup \\(Gone\\)[^=]*LytProgramNotifications ViewGroup \\(Gone\\)",
+                DemoHost.LastScreen(output.Substring(0, proposed), "HomeActivity"));
+            Assert.Matches("LytDerogaNotifications ViewGroup\n[^=]*TxtDerogaUntil TextView \"27.0°C[^=]*LytDerogaNotifications ViewGroup \\(Gone\\)",
+                DemoHost.LastScreen(output.Substring(0, output.IndexOf("deroga_dialog_title")), "HomeActivity"));
+            Assert.Contains("timePicker TimePicker \"23:45\"", DemoHost.LastScreen(output, "dialog over HomeActivity"));
+            Assert.DoesNotContain("LytDerogaNotifications ViewGroup\n", DemoHost.LastScreen(output, "HomeActivity"));
         }
 
         /// <summary>
@@ -49,7 +54,7 @@ namespace BrineNex.Tests.P005_Screens1
         public void The_manual_button_confirmed_puts_a_zone_in_program_back_in_manual()
         {
             var output = DemoHost.Run("click btnDemo", "click BtnTurnOnPlant", "click Operative_mode_item_container", "click dlg_button_done",
-                "click BtnActivateProgram", "click btnOk", "click lyt_dhw_settings", "back", "click ImgManual", "click btnOk", "wait 5", "click lyt_item_time_prog");
+                "click BtnActivateProgram", "click btnOk", "click ImgManual", "click btnOk", "wait 5", "click lyt_item_time_prog");
 
             Assert.Contains("txtTitle TextView \"dialogManuallyModeConfirm\"\n    txtSubTitle TextView \"\" (Gone)", DemoHost.LastScreen(output, "dialog over HomeActivity"));
             var summary = DemoHost.LastScreen(output, "ZonesSummaryActivity");
