@@ -131,7 +131,7 @@ namespace BrineNex.Mobile.Core.Operations
 			// Otherwise a reload could overwrite the optimistic local values before the gateway
 			// applies them.
 			RemoveFromQueue(eOperationId.ReloadHomeData);
-			var syncOperations = RemoveFromQueue(eOperationId.Synchronize).OfType<SynchronizeDataAsyncOperation>();
+			var syncOperations = RemoveFromQueue(eOperationId.SynchronizeData).OfType<SynchronizeDataAsyncOperation>();
 			var resultOp = new SynchronizeDataAsyncOperation(m_appState, _ItemsToSync);
 
 			foreach (var op in syncOperations)

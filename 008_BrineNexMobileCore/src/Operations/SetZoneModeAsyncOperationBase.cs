@@ -105,7 +105,7 @@ namespace BrineNex.Mobile.Core.Operations
 			// Pending reloads and syncs are merged into one sync so they cannot overwrite the
 			// optimistic local state.
 			RemoveFromQueue(eOperationId.ReloadHomeData);
-			var syncOperations = RemoveFromQueue(eOperationId.Synchronize).OfType<SynchronizeDataAsyncOperation>();
+			var syncOperations = RemoveFromQueue(eOperationId.SynchronizeData).OfType<SynchronizeDataAsyncOperation>();
 			var resultOp = new SynchronizeDataAsyncOperation(m_appState, _SyncItems);
 
 			foreach(var op in syncOperations)

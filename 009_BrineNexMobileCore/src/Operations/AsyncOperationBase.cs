@@ -81,7 +81,9 @@ namespace BrineNex.Mobile.Core.Operations
 
                 m_completionSource.SetResult(Null.Instance);
             }
-            catch (TaskCanceledException)
+            // A cancel seen by the operation's own token checks (OperationCanceledException) is a
+            // cancel too, as one seen while waiting (TaskCanceledException, derived from it).
+            catch (OperationCanceledException)
             {
                 Cancelled = true;
                 Result = ResultInfo.Success();
