@@ -827,7 +827,7 @@ namespace BrineNex.Mobile
                 initInstance: ctx => new Infrastructure.X509CertificateValidatorDroid(),
                 reuse: eReuse.Singleton);
 
-            container.Register<Core.ITextEncodingProvider, Bridge.TextEncodingProvider>(
+            container.Register<WiFiConfiguration.ITextEncodingProvider, Bridge.TextEncodingProvider>(
                 initInstance: ctx => new Bridge.TextEncodingProvider(),
                 reuse: eReuse.Singleton);
             container.Register<WiFiConfiguration.IWiFiConfigParser, Bridge.WiFiConfiguration.WiFiConfigParser>(

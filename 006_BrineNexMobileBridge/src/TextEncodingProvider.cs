@@ -6,7 +6,7 @@ namespace BrineNex.Mobile.Bridge
     /// <summary>
     /// The GB2312 (simplified Chinese) encoding, from the runtime's code pages.
     /// </summary>
-    public class TextEncodingProvider : ITextEncodingProvider
+    public class TextEncodingProvider : ITextEncodingProvider, Mobile.WiFiConfiguration.ITextEncodingProvider
     {
         public Encoding GetGb2312()
         {

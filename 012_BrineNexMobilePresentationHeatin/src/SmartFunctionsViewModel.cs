@@ -48,7 +48,7 @@ namespace BrineNex.Mobile.Presentation.Heating {
 
             OptimumStartVisible.Value = plantFeatures.PreHeatingSupported;
             if (OptimumStartVisible) {
-                m_preHeatingEnabled = Database._.DataItems.TryGet(zoneData.GatewayId, zoneData.ZoneNumber, eDataItemId.ZONE_HEATING_PRE_HEATING_ENABLED);
+                m_preHeatingEnabled = Database._.DataItems.TryGet(zoneData.GatewayId, zoneData.ZoneNumber, eDataItemId.PreHeatingEnabled);
                 if (m_preHeatingEnabled == null)
                     return;
 
@@ -69,7 +69,7 @@ namespace BrineNex.Mobile.Presentation.Heating {
 
             SmartSchedulingVisible.Value = plantFeatures.IsPilotSupported;
             if (SmartSchedulingVisible) {
-                m_pilotOn = Database._.DataItems.TryGet(zoneData.GatewayId, zoneData.ZoneNumber, eDataItemId.ZONE_HEATING_PILOT_ON);
+                m_pilotOn = Database._.DataItems.TryGet(zoneData.GatewayId, zoneData.ZoneNumber, eDataItemId.IsZonePilotOn);
                 if (m_pilotOn == null)
                     return;
 

@@ -600,6 +600,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.BufferControlMode:
                 case eDataItemId.PreHeatingOnOff:
                 case eDataItemId.PreHeatingRunning:
+                case eDataItemId.PreHeatingEnabled:
                     return eDataItemSemantic.Setting;
 
                 case eDataItemId.ChFlowTemp:

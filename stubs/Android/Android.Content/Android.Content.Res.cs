@@ -61,8 +61,13 @@ namespace Android.Content.Res
 
     public class AssetManager : Java.Lang.Object
     {
-        /// <summary>The app's assets are not part of this build.</summary>
-        public global::System.IO.Stream Open(string fileName) => throw new Java.IO.FileNotFoundException(fileName);
+        /// <summary>An asset of the app, from its Assets folder beside the binaries (as in its package).</summary>
+        public global::System.IO.Stream Open(string fileName)
+        {
+            var path = global::System.IO.Path.Combine(global::System.AppContext.BaseDirectory, "Assets", fileName);
+            if (!global::System.IO.File.Exists(path)) throw new Java.IO.FileNotFoundException(fileName);
+            return global::System.IO.File.OpenRead(path);
+        }
         public string[] List(string path) => new string[0];
     }
 
