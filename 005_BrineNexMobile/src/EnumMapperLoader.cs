@@ -48,7 +48,7 @@ namespace BrineNex.Mobile
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.eHybridSystemHybridModeDTO, eHybridMode>(Same<Common.Communications.Models.eHybridSystemHybridModeDTO, eHybridMode>(0, 2));
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.eHybridSystemHydraulicSchemeDTO, eHybridSystemHydraulicScheme>(Same<Common.Communications.Models.eHybridSystemHydraulicSchemeDTO, eHybridSystemHydraulicScheme>(0, 2));
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.eHybridTankChargeModeDTO, eHybridTankChargeMode>(Same<Common.Communications.Models.eHybridTankChargeModeDTO, eHybridTankChargeMode>(0, 2));
-            EnumMapper.RegisterMappingFunc<Common.Communications.Models.eMeasurementSystemDTO, BrineNex.Common.UnitOfMeasures.eMeasurementSystem>(Same<Common.Communications.Models.eMeasurementSystemDTO, BrineNex.Common.UnitOfMeasures.eMeasurementSystem>(0, 1));
+            EnumMapper.RegisterMappingFunc<Common.Communications.Models.eMeasurementSystemDTO, eMeasurementSystem>(Same<Common.Communications.Models.eMeasurementSystemDTO, eMeasurementSystem>(0, 1));
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.eMenuItemDTO, eMenuItem>(Map<Common.Communications.Models.eMenuItemDTO, eMenuItem>(MenuItemDtoToEntity));
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.eProgIdDTO, eProgId>(Same<Common.Communications.Models.eProgIdDTO, eProgId>(1, 16));
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.eSequenceKindDTO, eSequenceKind>(Map<Common.Communications.Models.eSequenceKindDTO, eSequenceKind>(SequenceKindDtoToEntity));
@@ -59,7 +59,7 @@ namespace BrineNex.Mobile
             EnumMapper.RegisterMappingFunc<Common.Communications.Models.Remote.eBsbZoneModeDTO, eBsbZoneMode>(Same<Common.Communications.Models.Remote.eBsbZoneModeDTO, eBsbZoneMode>(0, 3));
             EnumMapper.RegisterMappingFunc<Common.UnitOfMeasures.eGasEnergyUnit, Common.Communications.Models.eGasEnergyUnitDTO>(Same<Common.UnitOfMeasures.eGasEnergyUnit, Common.Communications.Models.eGasEnergyUnitDTO>(0, 7));
             EnumMapper.RegisterMappingFunc<Common.UnitOfMeasures.eGasGenre, eGasType>(Same<Common.UnitOfMeasures.eGasGenre, eGasType>(0, 4));
-            EnumMapper.RegisterMappingFunc<Common.UnitOfMeasures.eMeasurementSystem, Common.Communications.Models.eMeasurementSystemDTO>(Same<Common.UnitOfMeasures.eMeasurementSystem, Common.Communications.Models.eMeasurementSystemDTO>(0, 1));
+            EnumMapper.RegisterMappingFunc<eMeasurementSystem, Common.Communications.Models.eMeasurementSystemDTO>(Same<eMeasurementSystem, Common.Communications.Models.eMeasurementSystemDTO>(0, 1));
             EnumMapper.RegisterMappingFunc<eActionKind, Common.Communications.Models.eActionKindDTO>(Same<eActionKind, Common.Communications.Models.eActionKindDTO>(1, 24));
             EnumMapper.RegisterMappingFunc<eBoilerVersion, Common.Communications.Models.eBoilerVersionDTO>(Same<eBoilerVersion, Common.Communications.Models.eBoilerVersionDTO>(0, 5));
             EnumMapper.RegisterMappingFunc<eBrand, Common.Communications.Models.eBrandDTO>(Same<eBrand, Common.Communications.Models.eBrandDTO>(1, 6));

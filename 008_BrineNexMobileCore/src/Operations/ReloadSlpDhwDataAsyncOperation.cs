@@ -28,9 +28,10 @@ namespace BrineNex.Mobile.Core.Operations
 
         /// <summary>
         /// Built once from the same iterator that Create passes in full, so Create always requests
-        /// every id and passes its own allowed-ids check.
+        /// every id and passes its own allowed-ids check; the hot-water heat pump's items, which its
+        /// screen reloads, are allowed too.
         /// </summary>
-        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_DataItems());
+        private static readonly HashSet<eDataItemId> ms_allowedItems = Enumerable.ToHashSet(_DataItems().Concat(Entities.Infrastructure.DataItemHelper.SlpDataItems()));
 
         private static IEnumerable<eDataItemId> _DataItems()
         {

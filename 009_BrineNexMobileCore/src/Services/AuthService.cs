@@ -66,7 +66,9 @@ namespace BrineNex.Mobile.Core.Services
 			var authToken = new AuthToken ( authRes.Result.AuthToken, AppOptions.StripOptionsFromUser ( usr.Trim ( ) ) );
 
 			// cache login info
-			var login = new Entities.Login ( ) { UserName = usr, Password = rememberMe ? pwd : string.Empty, FirstName = authRes.Result.Account?.FirstName, LastName = authRes.Result.Account?.LastName, AuthToken = authRes.Result.AuthToken };
+			var login = new Entities.Login ( ) { UserName = usr, Password = rememberMe ? pwd : string.Empty, FirstName = authRes.Result.Account?.FirstName, LastName = authRes.Result.Account?.LastName, AuthToken = authRes.Result.AuthToken,
+				Role = authRes.Result.Account?.Role, CountryCode = authRes.Result.Account?.CountryCode, AcceptTermsAndCondsOfGdpr = authRes.Result.Account?.AcceptTermsAndCondsOfGdpr ?? false,
+				AcceptCountrySpecificTermsAndConds = authRes.Result.Account?.AcceptCountrySpecificTermsAndConds };
 			m_database.Logins.AddOrUpdate ( login );
 
 			result.Success = true;

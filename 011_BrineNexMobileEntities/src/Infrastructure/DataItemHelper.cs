@@ -456,6 +456,8 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 // Plant items the holiday operation reads back.
                 case eDataItemId.HolidayDeltaCH:
                 case eDataItemId.HolidayDeltaDHW:
+                // The home data request, as the zone temperature operation reads it back.
+                case eDataItemId.GetHomeData:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -517,6 +519,11 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.NextChange:
                 case eDataItemId.ManualModeTemp:
                 case eDataItemId.TimerTemp:
+                // Zone requests the zone temperature and derogation operations read back.
+                case eDataItemId.GetZoneData:
+                case eDataItemId.GetZonePredictions:
+                case eDataItemId.GetZoneDerogaString:
+                case eDataItemId.GetZoneGreenWarmLevelString:
 					return true;
 
                 default:
