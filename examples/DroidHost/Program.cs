@@ -149,19 +149,21 @@ namespace DroidHost
         }
 
         /// <summary>
-        /// A place picked on the map (map LAT LNG COUNTRYCODE STREET), handed to the screen as the
-        /// map hands its state.
+        /// A place picked on the map (map LAT LNG COUNTRYCODE STREET): it becomes the state of the
+        /// screen's map (its other address parts cleared, its radius kept), which the map hands to the
+        /// screen.
         /// </summary>
         private static void _Map(string[] p)
         {
-            (ActivityHost.Current as BrineNex.Mobile.Infrastructure.MapsFragment.IStateChangedListener)?.OnChanged(
-                new BrineNex.Mobile.Infrastructure.MapsFragment.MyState
-                {
-                    Latitude = double.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture),
-                    Longitude = double.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture),
-                    Country = p.Length > 3 ? p[3] : null,
-                    Street = p.Length > 4 ? p[4] : null,
-                });
+            var map = (ActivityHost.Current as AndroidX.Fragment.App.FragmentActivity)?.SupportFragmentManager.Fragments
+                .OfType<BrineNex.Mobile.Infrastructure.MapsFragment>().FirstOrDefault();
+            var state = map?.GetState() ?? new BrineNex.Mobile.Infrastructure.MapsFragment.MyState();
+            state.Latitude = double.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture);
+            state.Longitude = double.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture);
+            state.Country = p.Length > 3 ? p[3] : null;
+            state.Street = p.Length > 4 ? p[4] : null;
+            state.Admin1 = state.Admin2 = state.City = state.PostalCode = null;
+            (ActivityHost.Current as BrineNex.Mobile.Infrastructure.MapsFragment.IStateChangedListener)?.OnChanged(state);
         }
 
         private static void _OnView(string idName, Action<View> touch, bool editable = false)
@@ -231,6 +233,10 @@ namespace DroidHost
                 var name = view.Id > 0 ? ResourceNames.NameOf(view.Id, "Id") : "-";
                 Console.WriteLine($"{new string(' ', depth * 2)}{name} {view.GetType().Name}{text}{check}{shown}");
             }
+            // A map draws nothing here: it prints the place it shows.
+            var map = dialog == null ? (activity as AndroidX.Fragment.App.FragmentActivity)?.SupportFragmentManager.Fragments.OfType<BrineNex.Mobile.Infrastructure.MapsFragment>().FirstOrDefault()?.GetState() : null;
+            if (map != null)
+                Console.WriteLine(FormattableString.Invariant($"  map {map.Latitude} {map.Longitude} \"{map.Country}\" \"{map.Street}\" \"{map.City}\" \"{map.PostalCode}\""));
         }
 
         private static object ms_shown;

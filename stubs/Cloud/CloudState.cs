@@ -43,6 +43,18 @@ namespace Cloud.StandIn
         public bool Owns(JObject account, string gatewayId) =>
             account["plants"].Values<string>().Contains(gatewayId);
 
+        /// <summary>
+        /// Records a change made to the plant in its action history ("actions", ActionDTO: the kind as
+        /// eActionKindDTO numbers it, the time, the zone, 0 for the plant's own), which the action calls
+        /// read back; kind 0 (none) is not recorded.
+        /// </summary>
+        public void Record(JObject plant, int kind, int zone)
+        {
+            if (kind == 0) return;
+            var actions = (JArray)(plant["actions"] ?? (plant["actions"] = new JArray()));
+            actions.Add(new JObject { ["Kind"] = kind, ["UtcTimestamp"] = DateTime.UtcNow, ["Zone"] = zone });
+        }
+
         public void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(m_stateFile));

@@ -1,7 +1,7 @@
 // Stand-in for the cloud API (not rebuilt here): the data items of a plant's gateway (DataItemProxy),
 // each kept as DataItemDTO in the plant's "items", plant items under zone 0. A get answers the items
 // asked for that the gateway has (GetDataItemsReply; those it has not are left out, as the app
-// expects); a set writes the values sent.
+// expects); a set writes the values sent (a change is recorded, Actions).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -30,6 +30,7 @@ namespace Cloud.StandIn.Areas
                 {
                     var item = Item(call.Plant, (string)sent["id"], (int?)sent["zone"] ?? 0);
                     if (item == null) return new Answer(400, "\"no item " + sent["id"] + "\"");
+                    if (Actions.Changes(item, sent["value"])) call.State.Record(call.Plant, Actions.KindOf((string)sent["id"]), (int?)sent["zone"] ?? 0);
                     item["value"] = sent["value"];
                 }
                 return Answer.Ok();

@@ -1,6 +1,6 @@
 // Stand-in for the cloud API (not rebuilt here): the zone calls (ZoneProxy). A zone's temperatures and
 // mode are the gateway's data items of that zone (ZoneComfortTemp, ZoneEconomyTemp, ZoneMode): the
-// calls that change them write those items; the names a zone may take are the plant's "zoneNameOptions".
+// calls that change them write those items (and record the change, Actions); the names a zone may take are the plant's "zoneNameOptions".
 using Newtonsoft.Json.Linq;
 
 namespace Cloud.StandIn.Areas
@@ -23,7 +23,9 @@ namespace Cloud.StandIn.Areas
         {
             var item = DataItems.Item(call.Plant, id, int.Parse(call["zone"]));
             if (item == null) return new Answer(404);
-            if (value != null && value.Type != JTokenType.Null) item["value"] = value;
+            if (value == null || value.Type == JTokenType.Null || !Actions.Changes(item, value)) return null;
+            item["value"] = value;
+            call.State.Record(call.Plant, Actions.KindOf(id), int.Parse(call["zone"]));
             return null;
         }
     }
