@@ -100,15 +100,18 @@ namespace BrineNex.Mobile.Entities
         Comfort,
         Auto = Program,
         VacationMode = Program,
-        BsbAuto = 6,
-        BsbComfort = 7,
-        BsbReduced = 8,
-        BsbTurnZoneOff = 9,
-        CHRON = 10,
+        // The same modes under the names of the home's turn-on sheet, which is handed the zone's
+        // allowed modes, and under the cloud's names (the registered display list): the home's
+        // mode buttons go through every registered value.
+        BsbAuto = Program,
+        BsbComfort = Comfort,
+        BsbReduced = Reduced,
+        BsbTurnZoneOff = Off,
+        CHRON = Program,
         INVALID = 11,
-        MANUAL = 12,
-        Manual = 13,
-        NIGHT = 14,
+        MANUAL = Comfort,
+        Manual = Comfort,
+        NIGHT = Reduced,
     }
 
     public enum eBufferControlMode
@@ -1471,9 +1474,11 @@ namespace BrineNex.Mobile.Entities
         On,
         Dehumidifier,
         ExtraVentilation,
-        Auto = 4,
+        // The plant settings card's names: the ventilation running on its automatic levels, and at
+        // its extra (highest) flow.
+        Auto = On,
         INVALID = 5,
-        Max = 6,
+        Max = ExtraVentilation,
         Min = 7,
         OFF_READY = 8,
         ON_AUTO_1 = 9,

@@ -173,19 +173,19 @@ namespace BrineNex.Mobile.Presentation.Heating
         }
         private async void _SaveVmcImmediateBoost(bool obj)
         {
-            await this._SaveDataItem(eDataItemId.ModeVmcImmediate, this.SaveVmcImmediateBoost, "SaveVmcImmediateBoost", obj, this.IsVmcImmediateBoostOn.Value, x => _BoolConverter(x));
+            await this._SaveDataItem(eDataItemId.VmcImmediateBoost, this.SaveVmcImmediateBoost, "SaveVmcImmediateBoost", obj, this.IsVmcImmediateBoostOn.Value, x => _BoolConverter(x));
         }
         private async void _SaveVmcBoost(bool obj)
         {
-            await this._SaveDataItem(eDataItemId.ModePowerBoost, this.SaveVmcBoost, "SaveVmcBoost", obj, this.IsVmcBoostModeOn.Value, x => _BoolConverter(x));
+            await this._SaveDataItem(eDataItemId.VmcBoostMode, this.SaveVmcBoost, "SaveVmcBoost", obj, this.IsVmcBoostModeOn.Value, x => _BoolConverter(x));
         }
         private async void _SaveVmcHumidity(decimal val)
         {
-            await this._SaveDataItem(eDataItemId.VmcHumidityOffset, this.SaveVmcHumidity, "SaveVmcHumidity", val, this.VmcHumidity.Value, x => x);
+            await this._SaveDataItem(eDataItemId.VmcHumiditySetpoint, this.SaveVmcHumidity, "SaveVmcHumidity", val, this.VmcHumidity.Value, x => x);
         }
         private async void _SaveVmcCov(decimal val)
         {
-            await this._SaveDataItem(eDataItemId.VmcCovDiluition, this.SaveVmcCov, "SaveVmcCov", val, this.VmcCov.Value, x => x);
+            await this._SaveDataItem(eDataItemId.VmcCovSetpoint, this.SaveVmcCov, "SaveVmcCov", val, this.VmcCov.Value, x => x);
         }
         private async void _SaveAutomaticThermoregulation(bool obj)
         {
@@ -451,28 +451,28 @@ namespace BrineNex.Mobile.Presentation.Heating
                         this.IsFlameOn.IsVisible.Value = true;
                         state = eSingleStateCard.Flame;
                         break;
-                    case eDataItemId.TS_STATE_VMC_BL:
+                    case eDataItemId.VmcState:
                         this.VmcState.Value = BrineNex.Mobile.Entities.VmcHelper.VmcState(item).GetOrElse(eVmcState.Off);
                         this.VmcState.IsVisible.Value = true;
                         break;
 
-                    case eDataItemId.VmcCovDiluition:
+                    case eDataItemId.VmcCovSetpoint:
                         this.VmcCov.IsVisible.Value = true;
                         // The slider range is the gateway's own item range cut down to the range
                         // in app settings. If the two ranges do not overlap, the result is empty.
                         this.VmcCovRange.Value = item.Range();
                         this.VmcCov.Value = item.Value;
                         break;
-                    case eDataItemId.VmcHumidityOffset:
+                    case eDataItemId.VmcHumiditySetpoint:
                         this.VmcHumidity.IsVisible.Value = true;
                         this.VmcHumidityRange.Value = item.Range();
                         this.VmcHumidity.Value = item.Value;
                         break;
-                    case eDataItemId.ModePowerBoost:
+                    case eDataItemId.VmcBoostMode:
                         this.IsVmcBoostModeOn.Value = item.ValueAsBoolean();
                         this.IsVmcBoostModeOn.IsVisible.Value = true;
                         break;
-                    case eDataItemId.ModeVmcImmediate:
+                    case eDataItemId.VmcImmediateBoost:
                         this.IsVmcImmediateBoostOn.Value = item.ValueAsBoolean();
                         this.IsVmcImmediateBoostOn.IsVisible.Value = true;
                         break;
@@ -649,11 +649,11 @@ namespace BrineNex.Mobile.Presentation.Heating
             yield return eDataItemId.TS_WATER_PRESSURE;
             yield return eDataItemId.TS_CH_SETTINGA_TEMP_OUT;
 
-            yield return eDataItemId.TS_STATE_VMC_BL;
-            yield return eDataItemId.ModePowerBoost;
-            yield return eDataItemId.ModeVmcImmediate;
-            yield return eDataItemId.VmcCovDiluition;
-            yield return eDataItemId.VmcHumidityOffset;
+            yield return eDataItemId.VmcState;
+            yield return eDataItemId.VmcBoostMode;
+            yield return eDataItemId.VmcImmediateBoost;
+            yield return eDataItemId.VmcCovSetpoint;
+            yield return eDataItemId.VmcHumiditySetpoint;
 
             yield return eDataItemId.BufferMode;
         }

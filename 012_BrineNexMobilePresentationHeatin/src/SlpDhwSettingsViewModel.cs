@@ -164,7 +164,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             var appState = AppState.Value.TakeSnapshot();
             // The flag is read and written on index 0 of the current gateway. Dirty is only
             // cleared when the device accepts the value.
-            var dataItem = Database.Value.DataItems.Get(appState.CurrentGatewayId, 0, eDataItemId.SlpAntiLegionellaCycleFlag);
+            var dataItem = Database.Value.DataItems.Get(appState.CurrentGatewayId, 0, eDataItemId.SlpAntilegionellaOnOff);
             var newItem = SetDataItem.New(dataItem, IsAntilegionellaOn.Value ? 1 : 0);
             OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(appState, "SlpSaveAntilegionella", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None), false, true, true, true),
                 op =>
@@ -178,7 +178,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
         void _SaveBoost(object[] obj) {
             var appState = AppState.Value.TakeSnapshot();
-            var dataItem = Database.Value.DataItems.Get(appState.CurrentGatewayId, 0, eDataItemId.SlpBoost60MinFlag);
+            var dataItem = Database.Value.DataItems.Get(appState.CurrentGatewayId, 0, eDataItemId.SlpTemporaryBoostOnOff);
             var newItem = SetDataItem.New(dataItem, IsBoost.Value ? 1 : 0);
             OperationQueue.Value.Enqueue(new DelegateAsyncOperation<IResultInfo<Null>>(appState, "SlpSaveBoost", op => DataItemService.Value.SetItems(appState.AuthToken, appState.CurrentGatewayId, newItem.Enumerate(), System.Threading.CancellationToken.None), false, true, true, true),
                op =>
@@ -368,14 +368,14 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The edit is dropped first, so the refresh can write the stored value back.
             SlpDhwOperativeMode.IsDirty.Value = false;
             var currentGatewayId = AppState.Value.CurrentGatewayId;
-            _Refresh(currentGatewayId, eDataItemId.SlpStateDHW);
+            _Refresh(currentGatewayId, eDataItemId.SlpDhwOperMode);
         }
 
         void _CancelProgramOrManualChange(object[] obj)
         {
             SlpModeProgramOrManual.IsDirty.Value = false;
             var currentGatewayId = AppState.Value.CurrentGatewayId;
-            _Refresh(currentGatewayId, eDataItemId.SlpChronoMode);
+            _Refresh(currentGatewayId, eDataItemId.SlpDhwProgOrManual);
         }
 
         void _CancelMinTempChange(object[] obj)
@@ -383,7 +383,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             MinTemp.IsDirty.Value = false;
             var currentGatewayId = AppState.Value.CurrentGatewayId;
 
-            _Refresh(currentGatewayId, eDataItemId.SlpMinTempLimitation);
+            _Refresh(currentGatewayId, eDataItemId.SlpDhwTempMin);
         }
 
         void _CancelMaxTempChange(object[] obj)
@@ -391,7 +391,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             MaxTemp.IsDirty.Value = false;
             var currentGatewayId = AppState.Value.CurrentGatewayId;
 
-            _Refresh(currentGatewayId, eDataItemId.SlpMaxTempLimitation);
+            _Refresh(currentGatewayId, eDataItemId.SlpDhwTempMax);
         }
 
         void _CancelTempChange(object[] objects)
@@ -402,7 +402,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             ReducedTemp.IsDirty.Value = false;
             var currentGatewayId = AppState.Value.CurrentGatewayId;
 
-            var filter = new[] { eDataItemId.SlpComfortTemp, eDataItemId.SlpReducedTemp };
+            var filter = new[] { eDataItemId.SlpDhwComfortTemp, eDataItemId.SlpDhwEconomyTemp };
             _Refresh(currentGatewayId, filter);
             // Pulsing forces the view to show the stored values again, even when they equal the
             // values currently held.
@@ -460,7 +460,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                 }
                 switch (item.ItemId)
                 {
-                    case eDataItemId.SlpChronoMode:
+                    case eDataItemId.SlpDhwProgOrManual:
                         SlpModeProgramOrManual.Value = (int)item.Value;
                         SlpModeProgramOrManual.IsVisible.Value = true;
                         SlpModeProgramOrManualFullOptions.Value = new CompareableList<int, string>(item.OptionDictionary());
@@ -469,21 +469,21 @@ namespace BrineNex.Mobile.Presentation.Heating
                         SlpModeProgramOrManualOptions.Value = new CompareableList<int, string>(item.OptionDictionary().Where(x => x.Key != 0));
                         break;
 
-                    case eDataItemId.SlpHcHpAvailable:
+                    case eDataItemId.SlpHcHpSupported:
                         IsHcHpSupported.Value = item.ValueAsBoolean();
                         break;
 
-                    case eDataItemId.SlpMeasuredTemp:
+                    case eDataItemId.SlpMeasuredDhwTemp:
                         MeasuredTemp.Value = item.Value;
                         MeasuredTemp.IsVisible.Value = true;
                         break;
 
-                    case eDataItemId.SlpSetTemp:
+                    case eDataItemId.SlpDesiredDhwTemp:
                         DesiredTemp.Value = item.Value;
                         DesiredTemp.IsVisible.Value = true;
                         break;
 
-                    case eDataItemId.SlpComfortTemp:
+                    case eDataItemId.SlpDhwComfortTemp:
                         // A value the user is still editing is not overwritten by a refresh. Only
                         // clean values follow the stored reading, and they are marked clean again
                         // afterwards.
@@ -501,7 +501,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         ComfortTemp.Label.Value = item.UnitLabel;
                         break;
 
-                    case eDataItemId.SlpReducedTemp:
+                    case eDataItemId.SlpDhwEconomyTemp:
                         if (ReducedTemp.IsDirty == false)
                         {
                             ReducedTemp.Value = item.Value;
@@ -517,11 +517,11 @@ namespace BrineNex.Mobile.Presentation.Heating
                         ReducedTemp.Label.Value = item.UnitLabel;
                         break;
 
-                    case eDataItemId.SlpGreenTemp:
+                    case eDataItemId.SlpDhwGreenTemp:
                         GreenTemp.Value = item.Value;
                         break;
 
-                    case eDataItemId.SlpStateDHW:
+                    case eDataItemId.SlpDhwOperMode:
                         var options = item.OptionDictionary();
                         // The full option list is captured before any removals. The removals below
                         // only affect the short list.
@@ -549,17 +549,17 @@ namespace BrineNex.Mobile.Presentation.Heating
                         SlpDhwOperativeMode.IsVisible.Value = true;
                         break;
 
-                    case eDataItemId.SlpBoost60MinFlag:
+                    case eDataItemId.SlpTemporaryBoostOnOff:
                         IsBoost.Value = item.Value != 0;
                         IsBoost.IsVisible.Value = true;
                         break;
 
-                    case eDataItemId.SlpAntiLegionellaCycleFlag:
+                    case eDataItemId.SlpAntilegionellaOnOff:
                         IsAntilegionellaOn.Value = item.Value != 0;
                         IsAntilegionellaOn.IsVisible.Value = true;
                         break;
 
-                    case eDataItemId.SlpMaxTempLimitation:
+                    case eDataItemId.SlpDhwTempMax:
                         MaxTempRange.Value = item.Range().IntersectOrEmpty(m_slpMaxTempRange);
                         MaxTemp.IsVisible.Value = true;
                         MaxTemp.Label.Value = item.UnitLabel;
@@ -573,7 +573,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         max = item.Value;
                         break;
 
-                    case eDataItemId.SlpMinTempLimitation:
+                    case eDataItemId.SlpDhwTempMin:
                         MinTempRange.Value = item.Range().IntersectOrEmpty(m_slpMinTempRange);
                         MinTemp.IsVisible.Value = true;
                         MinTemp.Label.Value = item.UnitLabel;
@@ -585,7 +585,7 @@ namespace BrineNex.Mobile.Presentation.Heating
                         min = item.Value;
                         break;
 
-                    case eDataItemId.SlpAntiLegionellaCyclePrehFlag:
+                    case eDataItemId.SlpPreheatingOnOff:
                         IsPreHeatingOn.Value = item.Value != 0;
                         IsPreHeatingOn.IsVisible.Value = true;
                         break;
@@ -617,15 +617,15 @@ namespace BrineNex.Mobile.Presentation.Heating
             {
                 switch (item.ItemId)
                 {
-                    case eDataItemId.SlpChronoMode:
+                    case eDataItemId.SlpDhwProgOrManual:
                         return 0;
-                    case eDataItemId.SlpHcHpAvailable:
+                    case eDataItemId.SlpHcHpSupported:
                         return 1;
-                    case eDataItemId.SlpMinTempLimitation:
+                    case eDataItemId.SlpDhwTempMin:
                         return 2;
-                    case eDataItemId.SlpMaxTempLimitation:
+                    case eDataItemId.SlpDhwTempMax:
                         return 3;
-                    case eDataItemId.SlpStateDHW:
+                    case eDataItemId.SlpDhwOperMode:
                         return 4;
                     default:
                         return 50;

@@ -62,11 +62,11 @@ namespace BrineNex.Mobile.Core.Operations
             yield return eDataItemId.AntilegionellaFreq;
             yield return eDataItemId.TS_WATER_PRESSURE;
             yield return eDataItemId.TS_CH_SETTINGA_TEMP_OUT;
-            yield return eDataItemId.TS_STATE_VMC_BL;
-            yield return eDataItemId.ModePowerBoost;
-            yield return eDataItemId.ModeVmcImmediate;
-            yield return eDataItemId.VmcCovDiluition;
-            yield return eDataItemId.VmcHumidityOffset;
+            yield return eDataItemId.VmcState;
+            yield return eDataItemId.VmcBoostMode;
+            yield return eDataItemId.VmcImmediateBoost;
+            yield return eDataItemId.VmcCovSetpoint;
+            yield return eDataItemId.VmcHumiditySetpoint;
             yield return eDataItemId.BufferMode;
             yield return eDataItemId.FlameStatus;
             yield return eDataItemId.HeatingPumpStatus;

@@ -15,8 +15,8 @@ using BrineNex.Mobile.Core.Services.CachePolicies;
 namespace BrineNex.Mobile.Core.Operations
 {
     /// <summary>
-    /// Reloads heating and hot-water time-program entries, modes and program temperatures from the
-    /// current gateway. Requested ids must belong to the set below.
+    /// Reloads the SLP hot water items (temperatures, limits, modes and flags) from the current
+    /// gateway. Requested ids must belong to the set below.
     /// </summary>
     public class ReloadSlpDhwDataAsyncOperation : AsyncOperationBase
     {
@@ -34,19 +34,8 @@ namespace BrineNex.Mobile.Core.Operations
 
         private static IEnumerable<eDataItemId> _DataItems()
         {
-            yield return eDataItemId.TimeProgEntries_Iterative_CH;
-            yield return eDataItemId.TimeProgEntries_Iterative_DHW;
-            yield return eDataItemId.TimeProgEntries_Binary_CH;
-            yield return eDataItemId.TimeProgEntries_Binary_DHW;
-            yield return eDataItemId.TimeProgMode_Binary_CH;
-            yield return eDataItemId.TimeProgMode_Binary_DHW;
-            yield return eDataItemId.TimeProgMode_Iterative_CH;
-            yield return eDataItemId.TimeProgMode_Iterative_DHW;
-            yield return eDataItemId.TIMPROG_OUTSIDE_TEMP;
-            yield return eDataItemId.TIMPROG_COMFORT_TEMP;
-            yield return eDataItemId.TIMPROG_ECONOMY_TEMP;
-            yield return eDataItemId.DHW_TIMPROG_ECONOMY_TEMP;
-            yield return eDataItemId.DHW_TIMPROG_COMFORT_TEMP;
+            // The SLP hot water items, as the SLP screen asks for them.
+            return Entities.Infrastructure.DataItemHelper.SlpDataItems(false);
         }
 
         #endregion

@@ -83,7 +83,7 @@ namespace BrineNex.Mobile.Core.Operations
       // the marker for "comfort only".
       if (m_newReducedTemp != null)
       {
-        m_prevReduced = Database.@_.DataItems.Get(gatewayId, 0, eDataItemId.SlpDhwReducedTemp);
+        m_prevReduced = Database.@_.DataItems.Get(gatewayId, 0, eDataItemId.SlpDhwEconomyTemp);
       }
 
       // The clone gets the new value and the fetched object stays as the snapshot for Undo and for
@@ -125,7 +125,7 @@ namespace BrineNex.Mobile.Core.Operations
 
         if (m_newReducedTemp != null)
         {
-          yield return eDataItemId.SlpDhwReducedTemp;
+          yield return eDataItemId.SlpDhwEconomyTemp;
         }
 
         // We need this item because the back-end sets subordinated values according to operative mode

@@ -456,6 +456,8 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 // Plant items the holiday operation reads back.
                 case eDataItemId.HolidayDeltaCH:
                 case eDataItemId.HolidayDeltaDHW:
+                // Plant item the SLP hot water operations read back.
+                case eDataItemId.SlpDhwStatus:
                     return false;
 
                 case eDataItemId.ZoneMode:
