@@ -141,11 +141,18 @@ namespace DroidHost
                 Console.WriteLine("[geofence] none watched for " + gatewayId);
         }
 
-        /// <summary>A finger that turns the home dial to the fraction (0-1) of its arc and lets go.</summary>
+        /// <summary>
+        /// A finger that turns the home dial to the fraction (0-1) of its arc and lets go, told to the
+        /// dial's handler in the order the dial tells a drag: moved (tracking starts), let go (tracking ends).
+        /// </summary>
         private static void _Knob(BrineNex.Mobile.Knob.HomeKnobButton knob, double percent)
         {
-            if (knob.IsLocked) knob.EventHandler?.OnLockedTouch();
-            else knob.EventHandler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Hidle);
+            var handler = knob.EventHandler;
+            if (knob.IsLocked) { handler?.OnLockedTouch(); return; }
+            handler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Moving);
+            handler?.OnStartTracking();
+            handler?.OnPercentChanged(percent, BrineNex.Mobile.Knob.HomeKnobButton.eHandleMovementType.Hidle);
+            handler?.OnEndTracking();
         }
 
         /// <summary>

@@ -19,26 +19,30 @@ namespace Cloud.StandIn.Areas
 
         public void Register(Routes routes)
         {
-            routes.Api("GET", "v2/remote/timeProgs/{gw}/{progIds}", call =>
-            {
-                var plans = new JObject();
-                foreach (var progId in call["progIds"].Split(','))
-                {
-                    var number = _Number(progId);
-                    var plan = call.Plant["timeProgs"]?[number];
-                    if (plan != null) plans[number] = plan;
-                }
-                return Answer.Json(plans);
-            });
+            routes.Api("GET", "v2/remote/timeProgs/{gw}/{progIds}", Plans);
             routes.Api("POST", "v2/remote/timeProgs/{gw}/{progId}", call =>
             {
                 var timeProgs = (JObject)(call.Plant["timeProgs"] ?? (call.Plant["timeProgs"] = new JObject()));
-                timeProgs[_Number(call["progId"])] = call.Json;
+                timeProgs[Number(call["progId"])] = call.Json;
                 return Answer.Ok();
             });
         }
 
-        private static string _Number(string progId)
+        /// <summary>The plans of the programs asked for ({progIds}) that the plant has, by number.</summary>
+        internal static Answer Plans(Call call)
+        {
+            var plans = new JObject();
+            foreach (var progId in call["progIds"].Split(','))
+            {
+                var number = Number(progId);
+                var plan = call.Plant["timeProgs"]?[number];
+                if (plan != null) plans[number] = plan;
+            }
+            return Answer.Json(plans);
+        }
+
+        /// <summary>The number of a program id, named as the cloud names it or by its number.</summary>
+        internal static string Number(string progId)
         {
             var index = Array.FindIndex(ms_progIds, name => string.Equals(name, progId.Trim(), StringComparison.OrdinalIgnoreCase));
             return index >= 0 ? index.ToString() : progId.Trim();

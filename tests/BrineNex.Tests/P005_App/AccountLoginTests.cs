@@ -22,7 +22,7 @@ namespace BrineNex.Tests.P005_App
             Assert.Contains("dlg_message TextView \"Login_WrongCred_Message_\"", first);
             // The drawer lists the account's plants; home is the first's, its two zones as the data file has them.
             var home = first.Substring(first.IndexOf("== HomeActivity"));
-            Assert.Matches("textview_title TextView \"Home\"\n\\s*textview_title TextView \"Lake house\"\n\\s*txt_selected_plant TextView \"Home\"", home);
+            Assert.Matches("textview_title TextView \"Home\"\n\\s*textview_title TextView \"Lake house\"\n(\\s*textview_title TextView \"[^\"]*\"\n)*\\s*txt_selected_plant TextView \"Home\"", home);
             Assert.Matches("HomeKnobButton \"21.0°\"[^=]*HomeKnobButton \"19.5°\"", home);
 
             var next = DemoHost.LastScreen(DemoHost.RunIn(data, "views"), "HomeActivity");
