@@ -459,6 +459,8 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 // Plant data the holiday and temperature operations read back.
                 case eDataItemId.GetHomeData:
                 case eDataItemId.BsbPlantData:
+                // Plant item the SLP hot water operations read back.
+                case eDataItemId.SlpDhwStatus:
                     return false;
 
                 case eDataItemId.ZoneMode:
