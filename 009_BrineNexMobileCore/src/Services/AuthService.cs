@@ -138,8 +138,12 @@ namespace BrineNex.Mobile.Core.Services
 			return result.Success ? result.Result.Value : null;
 		}
 
+		/// <summary>
+		/// Waits for the renewal on a pool thread: a proxy's renewal may come on the UI thread, where
+		/// the log in's own awaits would wait for the thread that this call blocks.
+		/// </summary>
 		public String TryRenew ( String userName ) {
-			return TryRenewAsync ( userName, CancellationToken.None ).Result;
+			return Task.Run ( ( ) => TryRenewAsync ( userName, CancellationToken.None ) ).Result;
 		}
 
 		private IAccountProxy AccountProxy {

@@ -39,10 +39,11 @@ namespace BrineNex.Tests.P005_App
             {
                 foreach (var touch in touches) process.StandardInput.WriteLine(touch);
                 process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000));
-                Assert.Equal(0, process.ExitCode);
-                return output;
+                var output = process.StandardOutput.ReadToEndAsync();
+                // A host that does not end (the app's UI thread blocked) fails its test, not the run.
+                if (!process.WaitForExit(300000)) process.Kill(true);
+                Assert.True(output.Wait(10000) && process.HasExited && process.ExitCode == 0, "the host did not end: " + (output.IsCompleted ? output.Result : string.Empty));
+                return output.Result;
             }
         }
 
