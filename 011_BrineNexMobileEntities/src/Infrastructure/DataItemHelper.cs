@@ -461,6 +461,10 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.BsbPlantData:
                 // Plant item the SLP hot water operations read back.
                 case eDataItemId.SlpDhwStatus:
+                // Plant items the plant settings screen shows.
+                case eDataItemId.TS_PUMP:
+                case eDataItemId.ModeSilence:
+                case eDataItemId.TS_WATER_PRESSURE:
                     return false;
 
                 case eDataItemId.ZoneMode:
@@ -613,6 +617,7 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.PreHeatingOnOff:
                 case eDataItemId.PreHeatingRunning:
                 case eDataItemId.PreHeatingEnabled:
+                case eDataItemId.ModeSilence:
                     return eDataItemSemantic.Setting;
 
                 case eDataItemId.ChFlowTemp:
@@ -622,6 +627,8 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.HeatingCircuitPressure:
                 case eDataItemId.VmcState:
                 case eDataItemId.ChFlowSetpointTemp:
+                case eDataItemId.TS_PUMP:
+                case eDataItemId.TS_WATER_PRESSURE:
                     return eDataItemSemantic.SecondaryMeasure;
 
                 default:
