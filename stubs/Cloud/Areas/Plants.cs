@@ -1,7 +1,7 @@
 // Stand-in for the cloud API (not rebuilt here): the plant calls (PlantProxy): the account's plants in
 // their lite form (RemoteLitePlantDTO), a plant's features (RemotePlantFeaturesDTO), whether its
 // gateway is online (GatewayInfoDTO), its name, its consumption settings (ConsumptionsSettingsDTO,
-// "consumptionsSettings").
+// "consumptionsSettings": a save keeps what was sent, a read answers it).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -18,6 +18,11 @@ namespace Cloud.StandIn.Areas
             routes.Api("POST", "v2/remote/plants/{gw}/name", call =>
             {
                 call.Plant["lite"]["plantName"] = call.Json;
+                return Answer.Ok();
+            });
+            routes.Api("POST", "v2/remote/plants/{gw}/consumptionsSettings", call =>
+            {
+                call.Plant["consumptionsSettings"] = call.Json;
                 return Answer.Ok();
             });
             // A read by POST: the app sends the plant's features with it.
