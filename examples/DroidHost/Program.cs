@@ -94,6 +94,9 @@ namespace DroidHost
                     case "wait" when parts.Length >= 2:
                         for (var until = DateTime.Now.AddSeconds(int.Parse(parts[1])); DateTime.Now < until; ) UiThread.Pump(TimeSpan.FromMilliseconds(100));
                         break;
+                    case "clock" when parts.Length >= 2: // the phone's clock set ahead by MINUTES
+                        Android.Text.Format.Time.Ahead += TimeSpan.FromMinutes(int.Parse(parts[1]));
+                        break;
                     case "check" when parts.Length >= 2:
                         _OnView(parts[1], v => ((CompoundButton)v).Checked = !((CompoundButton)v).Checked);
                         break;
@@ -125,7 +128,7 @@ namespace DroidHost
                         UiThread.Run(() => _Geofence(app, parts[1], parts[2]));
                         break;
                     default:
-                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | back | views | push BASE64 | push KEY=VALUE... | tap notification | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET | page JSON");
+                        Console.WriteLine("? click ID | type ID TEXT | check ID | slide ID N | knob ID FRACTION | wait SECONDS | clock MINUTES | back | views | push BASE64 | push KEY=VALUE... | tap notification | geofence enter|exit GATEWAYID | map LAT LNG COUNTRY STREET | page JSON");
                         continue;
                 }
                 _Settle();

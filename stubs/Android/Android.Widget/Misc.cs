@@ -238,9 +238,13 @@ namespace Android.Text.Format
     {
         public int Year, Month, MonthDay, Hour, Minute, Second;
         public long Gmtoff;
+
+        /// <summary>How far the phone's clock is set ahead (its date and time settings; the host's clock line).</summary>
+        public static TimeSpan Ahead;
+
         public void SetToNow()
         {
-            var now = DateTimeOffset.Now;
+            var now = DateTimeOffset.Now + Ahead;
             Year = now.Year; Month = now.Month - 1; MonthDay = now.Day;
             Hour = now.Hour; Minute = now.Minute; Second = now.Second;
             Gmtoff = (long)now.Offset.TotalSeconds;

@@ -64,7 +64,7 @@ namespace Cloud.StandIn.Areas
         private static JObject _Reported(JObject plant, string number, JObject zone)
         {
             var kind = (bool?)zone["IsCoolingActive"] == true ? "Cool" : "Ch";
-            var now = DateTime.UtcNow.AddMinutes((int?)plant["lite"]["utcOffset"] ?? 0);
+            var now = LocalTime(plant);
             JToken desired;
             switch ((int)zone["Mode"]["Value"])
             {
@@ -74,7 +74,7 @@ namespace Cloud.StandIn.Areas
                 default:
                     var onHoliday = zone["Holidays"].Any(h => (bool?)h["IsOutOfService"] != true
                         && (DateTime)h["From"] <= now && now.Date <= ((DateTime)h["To"]).Date);
-                    var comfort = !onHoliday && _Slice(plant["timeProgs"]?[number], now) == 1;
+                    var comfort = !onHoliday && Slice(plant["timeProgs"]?[number], now) == 1;
                     desired = comfort ? zone[kind + "ComfortTemp"]["Value"]
                         : !onHoliday || (bool?)zone["UseReducedOperationModeOnHoliday"] == true ? zone[kind + "ReducedTemp"]["Value"] : zone[kind + "ProtectionTemp"];
                     break;
@@ -84,8 +84,11 @@ namespace Cloud.StandIn.Areas
             return reported;
         }
 
+        /// <summary>The plant's time now (its lite form's utcOffset, in minutes).</summary>
+        internal static DateTime LocalTime(JObject plant) => DateTime.UtcNow.AddMinutes((int?)plant["lite"]["utcOffset"] ?? 0);
+
         /// <summary>The temperature of the program's slice at that time (PackedWeeklyPlanDTO: days 0 Sunday, slices from minutes).</summary>
-        private static int? _Slice(JToken program, DateTime time)
+        internal static int? Slice(JToken program, DateTime time)
         {
             var plan = program?["plans"]?.FirstOrDefault(p => p["days"].Values<int>().Contains((int)time.DayOfWeek));
             return (int?)plan?["slices"].LastOrDefault(s => (int)s["from"] <= time.TimeOfDay.TotalMinutes)?["temp"];

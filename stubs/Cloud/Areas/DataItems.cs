@@ -1,7 +1,8 @@
 // Stand-in for the cloud API (not rebuilt here): the data items of a plant's gateway (DataItemProxy),
 // each kept as DataItemDTO in the plant's "items", plant items under zone 0. A get answers the items
 // asked for that the gateway has (GetDataItemsReply; those it has not are left out, as the app
-// expects); a set writes the values sent (a change is recorded, Actions).
+// expects), a zone's desired temperature as computed now (Zones.DesiredTemp); a set writes the values
+// sent (a change is recorded, Actions). Temperatures go in the call's measurement system (Units).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -20,7 +21,10 @@ namespace Cloud.StandIn.Areas
                     int zone = (int?)asked["zn"] ?? 0;
                     var item = Item(call.Plant, id, zone);
                     // Once, under the name asked for: the app knows some items by more than one.
-                    if (item != null && !items.Any(i => _Is(i, id, zone))) items.Add(new JObject(item) { ["id"] = id });
+                    if (item == null || items.Any(i => _Is(i, id, zone))) continue;
+                    var answer = new JObject(item) { ["id"] = id };
+                    if (_Is(item, "ZoneDesiredTemp", zone)) answer["value"] = Zones.DesiredTemp(call.Plant, zone);
+                    items.Add(Units.Item(call, answer));
                 }
                 return Answer.Json(new JObject { ["features"] = call.Plant["features"], ["items"] = items });
             });
@@ -30,8 +34,9 @@ namespace Cloud.StandIn.Areas
                 {
                     var item = Item(call.Plant, (string)sent["id"], (int?)sent["zone"] ?? 0);
                     if (item == null) return new Answer(400, "\"no item " + sent["id"] + "\"");
-                    if (Actions.Changes(item, sent["value"])) call.State.Record(call.Plant, Actions.KindOf((string)sent["id"]), (int?)sent["zone"] ?? 0);
-                    item["value"] = sent["value"];
+                    var value = Units.IsTemperature(item) ? Units.Celsius(call, sent["value"]) : sent["value"];
+                    if (Actions.Changes(item, value)) call.State.Record(call.Plant, Actions.KindOf((string)sent["id"]), (int?)sent["zone"] ?? 0);
+                    item["value"] = value;
                 }
                 return Answer.Ok();
             });

@@ -23,10 +23,11 @@ namespace BrineNex.Tests.P005_App
             // The drawer lists the account's plants; home is the first's, its two zones as the data file has them.
             var home = first.Substring(first.IndexOf("== HomeActivity"));
             Assert.Matches("textview_title TextView \"Home\"\n\\s*textview_title TextView \"Lake house\"\n(\\s*textview_title TextView \"[^\"]*\"\n)*\\s*txt_selected_plant TextView \"Home\"", home);
-            Assert.Matches("HomeKnobButton \"21.0°\"[^=]*HomeKnobButton \"19.5°\"", home);
+            // The second zone is in program: its comfort or economy temperature, by its program's slice now.
+            Assert.Matches("HomeKnobButton \"21.0°\"[^=]*HomeKnobButton \"(19.5|16.0)°\"", home);
 
             var next = DemoHost.LastScreen(DemoHost.RunIn(data, "views"), "HomeActivity");
-            Assert.Matches("HomeKnobButton \"27.0°\"[^=]*HomeKnobButton \"19.5°\"", next);
+            Assert.Matches("HomeKnobButton \"27.0°\"[^=]*HomeKnobButton \"(19.5|16.0)°\"", next);
             var cloud = JObject.Parse(File.ReadAllText(Path.Combine(data, "android-standin", "files", "cloud-standin.json")));
             Assert.Equal(27m, cloud["plants"][0]["items"].Single(i => (string)i["id"] == "ZoneComfortTemp" && (int)i["zone"] == 1)["value"].Value<decimal>());
         }
