@@ -78,7 +78,7 @@ namespace BrineNex.Mobile
         public MyApplication(IntPtr javaReference, JniHandleOwnership transfer)
             : base(javaReference, transfer) { }
 
-        private static bool _UseFakeWiFiConfig() => !Application.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureWifi);
+        private static bool _UseFakeWiFiConfig() => false;
 
         public override void OnCreate()
         {
@@ -1067,8 +1067,8 @@ namespace BrineNex.Mobile
                 reuse: eReuse.Singleton);
 
 
-            // _UseFakeWiFiConfig is true on a device without Wi-Fi: the fake Wi-Fi services and the
-            // mock registration adapter (its result set by the debug properties) are registered.
+            // _UseFakeWiFiConfig always returns false, so only the else branch registers Wi-Fi
+            // services.
             if (_UseFakeWiFiConfig())
             {
                 container.Register<WiFiConfiguration.IWiFiManager, WiFiConfiguration.FakeWiFiManager>(

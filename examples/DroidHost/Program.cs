@@ -42,7 +42,8 @@ namespace DroidHost
         /// <summary>
         /// Starts the cloud's stand-in (its state kept in the app's data folder) and points the phone's
         /// proxy setting at it, as the Java properties the app reads and as the default proxy of .NET's
-        /// HTTP clients. Its root certificate leaves the trusted roots when the run ends.
+        /// HTTP clients; puts the new gateway's access point on the phone's air. Its root certificate
+        /// leaves the trusted roots when the run ends.
         /// </summary>
         private static Cloud.StandIn.CloudStandIn _StartCloud(Context app)
         {
@@ -56,6 +57,11 @@ namespace DroidHost
                 Java.Lang.JavaSystem.SetProperty(scheme + ".proxyPort", cloud.Port.ToString());
             }
             System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + cloud.Port);
+            // The new gateway stands in the house: it sees the phone's home network (WPA2, 100 as the
+            // app numbers it), and the phone sees its access point while it is up.
+            cloud.Gateway.Networks.Add((PhoneWiFi.Home.Ssid, 100, PhoneWiFi.Home.Level));
+            var accessPoint = new PhoneWiFi.AccessPoint(Cloud.StandIn.Gateway.AccessPointSsid, Cloud.StandIn.Gateway.MacAddress, "[ESS]", -40, Cloud.StandIn.Gateway.Address);
+            PhoneWiFi.OnAir = () => cloud.Gateway.AccessPointUp ? new[] { accessPoint } : new PhoneWiFi.AccessPoint[0];
             return cloud;
         }
 

@@ -61,13 +61,8 @@ namespace Android.Content.Res
 
     public class AssetManager : Java.Lang.Object
     {
-        /// <summary>An asset of the app, from its Assets folder beside the binaries (as in its package).</summary>
-        public global::System.IO.Stream Open(string fileName)
-        {
-            var path = global::System.IO.Path.Combine(global::System.AppContext.BaseDirectory, "Assets", fileName);
-            if (!global::System.IO.File.Exists(path)) throw new Java.IO.FileNotFoundException(fileName);
-            return global::System.IO.File.OpenRead(path);
-        }
+        /// <summary>The app's assets are not part of this build.</summary>
+        public global::System.IO.Stream Open(string fileName) => throw new Java.IO.FileNotFoundException(fileName);
         public string[] List(string path) => new string[0];
     }
 

@@ -53,7 +53,7 @@ namespace Android.Content
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id);
         public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id);
 
-        /// <summary>The platform services of a phone with Wi-Fi off, no network, no location fix.</summary>
+        /// <summary>The platform services of the phone: Wi-Fi on, at home (PhoneWiFi), location on.</summary>
         public virtual Java.Lang.Object GetSystemService(string name) => name switch
         {
             WifiService => new Android.Net.Wifi.WifiManager(),
@@ -327,7 +327,8 @@ namespace Android.Content.PM
         public const string FeatureLocation = "android.hardware.location";
         public virtual PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => new PackageInfo();
         public virtual PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo();
-        public virtual bool HasSystemFeature(string name) => false;
+        /// <summary>The phone has Wi-Fi.</summary>
+        public virtual bool HasSystemFeature(string name) => name == FeatureWifi;
     }
 
     public class PackageInfo : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Android.Net of Mono.Android (not served here): no network state is reported.
+// Stand-in for Android.Net of Mono.Android (not served here): Uri (the network services: Services/PlatformServices.cs).
 using System;
 
 namespace Android.Net

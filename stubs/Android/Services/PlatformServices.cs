@@ -1,10 +1,13 @@
 // Stand-in for the platform services (Wi-Fi, connectivity, location; Mono.Android, not served
-// here): a phone with no network; its location is on (GPS and network providers) and it stands at
-// one fixed, plain position.
+// here): the phone's Wi-Fi is on, on its home network (PhoneWiFi); a network the app asks for by its
+// name joins it; each connection goes through the phone's proxy setting (Java.Net.cs). Its location
+// is on (GPS and network providers) and it stands at one fixed, plain position.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Runtime;
+using Android.StandIn;
 
 namespace Android.Net
 {
@@ -18,8 +21,25 @@ namespace Android.Net
         public bool BindProcessToNetwork(Network network) => false;
         public Network BoundNetworkForProcess => null;
         public void RequestNetwork(NetworkRequest request, NetworkCallback networkCallback) { }
-        public void RequestNetwork(NetworkRequest request, NetworkCallback networkCallback, int timeoutMs) { }
-        public void UnregisterNetworkCallback(NetworkCallback networkCallback) { }
+
+        /// <summary>
+        /// A Wi-Fi network asked for by its name: one in range is joined and held for the callback
+        /// until it is unregistered; with no name, the Wi-Fi the phone is on. The answer comes on
+        /// another thread, as the system's does.
+        /// </summary>
+        public void RequestNetwork(NetworkRequest request, NetworkCallback networkCallback, int timeoutMs)
+        {
+            var accessPoint = request.Ssid == null ? PhoneWiFi.Connected : PhoneWiFi.InRange.FirstOrDefault(a => a.Ssid == request.Ssid);
+            if (accessPoint != null && request.Ssid != null) PhoneWiFi.Join(accessPoint, networkCallback);
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                if (accessPoint == null) networkCallback.OnUnavailable();
+                else networkCallback.OnAvailable(new Network(accessPoint));
+            });
+        }
+
+        /// <summary>A network held for the callback is let go: the phone is back on its home network.</summary>
+        public void UnregisterNetworkCallback(NetworkCallback networkCallback) => PhoneWiFi.Release(networkCallback);
         public void RegisterNetworkCallback(NetworkRequest request, NetworkCallback networkCallback) { }
         public static bool SetProcessDefaultNetwork(Network network) => false;
 
@@ -34,8 +54,15 @@ namespace Android.Net
 
     public class Network : Java.Lang.Object
     {
-        public long NetworkHandle => 0;
-        public Java.Net.URLConnection OpenConnection(Java.Net.URL url) => throw new Java.IO.IOException("No network here.");
+        private readonly PhoneWiFi.AccessPoint m_accessPoint;
+
+        internal Network(PhoneWiFi.AccessPoint accessPoint) { m_accessPoint = accessPoint; }
+
+        public long NetworkHandle => m_accessPoint.GetHashCode();
+
+        /// <summary>A connection over this Wi-Fi while the phone is on it (through the phone's proxy setting).</summary>
+        public Java.Net.URLConnection OpenConnection(Java.Net.URL url) =>
+            PhoneWiFi.Connected == m_accessPoint ? url.OpenConnection() : throw new Java.IO.IOException("Network is unreachable");
         public Javax.Net.SocketFactory SocketFactory => null;
     }
 
@@ -66,9 +93,13 @@ namespace Android.Net
             public Builder AddTransportType(TransportType transportType) => this;
             public Builder AddCapability(NetCapability capability) => this;
             public Builder RemoveCapability(NetCapability capability) => this;
-            public Builder SetNetworkSpecifier(NetworkSpecifier networkSpecifier) => this;
-            public NetworkRequest Build() => new NetworkRequest();
+            public Builder SetNetworkSpecifier(NetworkSpecifier networkSpecifier) { m_ssid = (networkSpecifier as Wifi.WifiNetworkSpecifier)?.Ssid; return this; }
+            public NetworkRequest Build() => new NetworkRequest { Ssid = m_ssid };
+            private string m_ssid;
         }
+
+        /// <summary>The name of the Wi-Fi network asked for, null for any.</summary>
+        internal string Ssid { get; private set; }
     }
 
     public abstract class NetworkSpecifier : Java.Lang.Object { }
@@ -85,12 +116,19 @@ namespace Android.Net.Wifi
         public const string SupplicantStateChangedAction = "android.net.wifi.supplicant.STATE_CHANGE";
         public const string SupplicantConnectionChangeAction = "android.net.wifi.supplicant.CONNECTION_CHANGE";
         public const string NetworkIdsChangedAction = "android.net.wifi.NETWORK_IDS_CHANGED";
-        public bool IsWifiEnabled => false;
-        public WifiState WifiState => WifiState.Disabled;
+        public bool IsWifiEnabled => true;
+        public WifiState WifiState => WifiState.Enabled;
         public bool SetWifiEnabled(bool enabled) => false;
-        public bool StartScan() => false;
-        public IList<ScanResult> ScanResults => new List<ScanResult>();
-        public WifiInfo ConnectionInfo => new WifiInfo();
+
+        /// <summary>A scan: its results are broadcast (SCAN_RESULTS), as on a phone.</summary>
+        public bool StartScan()
+        {
+            Android.App.Application.Context.SendBroadcast(new Intent(ScanResultsAvailableAction).PutExtra(ExtraResultsUpdated, true));
+            return true;
+        }
+
+        public IList<ScanResult> ScanResults => PhoneWiFi.InRange.Select(a => new ScanResult { Ssid = a.Ssid, Bssid = a.Bssid, Capabilities = a.Capabilities, Level = a.Level, Frequency = 2437 }).ToList();
+        public WifiInfo ConnectionInfo => new WifiInfo(PhoneWiFi.Connected);
         public IList<WifiConfiguration> ConfiguredNetworks => new List<WifiConfiguration>();
         public int AddNetwork(WifiConfiguration config) => -1;
         public bool RemoveNetwork(int netId) => false;
@@ -99,7 +137,8 @@ namespace Android.Net.Wifi
         public bool Disconnect() => false;
         public bool Reconnect() => false;
         public bool SaveConfiguration() => false;
-        public DhcpInfo DhcpInfo => new DhcpInfo();
+        /// <summary>The DHCP answer of the network the phone is on: its gateway's address (as an int, in the byte order Android gives).</summary>
+        public DhcpInfo DhcpInfo => new DhcpInfo { Gateway = BitConverter.ToInt32(System.Net.IPAddress.Parse(PhoneWiFi.Connected.Address).GetAddressBytes(), 0) };
         public static int CalculateSignalLevel(int rssi, int numLevels) => 0;
     }
 
@@ -114,15 +153,18 @@ namespace Android.Net.Wifi
         public int Frequency { get; set; }
     }
 
+    /// <summary>The network the phone is on: its name (quoted, as Android gives it) and its access point's MAC address.</summary>
     public class WifiInfo : Java.Lang.Object
     {
-        public string SSID => "<unknown ssid>";
-        public string BSSID => null;
-        public string MacAddress => "02:00:00:00:00:00";
-        public int NetworkId => -1;
+        private readonly PhoneWiFi.AccessPoint m_accessPoint;
+        internal WifiInfo(PhoneWiFi.AccessPoint accessPoint) { m_accessPoint = accessPoint; }
+        public string SSID => "\"" + m_accessPoint.Ssid + "\"";
+        public string BSSID => m_accessPoint.Bssid;
+        public string MacAddress => m_accessPoint.Bssid;
+        public int NetworkId => 0;
         public int IpAddress => 0;
-        public int Rssi => -127;
-        public SupplicantState SupplicantState => SupplicantState.Disconnected;
+        public int Rssi => m_accessPoint.Level;
+        public SupplicantState SupplicantState => SupplicantState.Completed;
     }
 
     public class SupplicantState : Java.Lang.Object
@@ -159,13 +201,62 @@ namespace Android.Net.Wifi
 
     public class WifiNetworkSpecifier : Android.Net.NetworkSpecifier
     {
+        internal string Ssid { get; private set; }
+
         public class Builder : Java.Lang.Object
         {
-            public Builder SetSsid(string ssid) => this;
+            private string m_ssid;
+            public Builder SetSsid(string ssid) { m_ssid = ssid; return this; }
             public Builder SetSsidPattern(Android.OS.PatternMatcher ssidPattern) => this;
             public Builder SetWpa2Passphrase(string passphrase) => this;
             public Builder SetIsHiddenSsid(bool isHiddenSsid) => this;
-            public WifiNetworkSpecifier Build() => new WifiNetworkSpecifier();
+            public WifiNetworkSpecifier Build() => new WifiNetworkSpecifier { Ssid = m_ssid };
+        }
+    }
+}
+
+namespace Android.StandIn
+{
+    /// <summary>
+    /// The phone's Wi-Fi: on, at home, on its home network (Home). A scan finds Home and the access
+    /// points the host puts on the air (OnAir: a new gateway's, while it is up). A network the app asks
+    /// for by name is the one the phone is on while it is on the air and until the app lets it go;
+    /// then the phone is back on its home network.
+    /// </summary>
+    public static class PhoneWiFi
+    {
+        /// <summary>An access point: its network's name, its MAC address, security, signal, and the gateway address its DHCP gives.</summary>
+        public sealed record AccessPoint(string Ssid, string Bssid, string Capabilities, int Level, string Address);
+
+        public static readonly AccessPoint Home = new AccessPoint("CasaBerg", "a4:91:b1:2c:07:e2", "[WPA2-PSK-CCMP][ESS]", -52, "192.168.0.1");
+
+        /// <summary>The other access points on the air now (the host's).</summary>
+        public static Func<IEnumerable<AccessPoint>> OnAir { get; set; } = () => Enumerable.Empty<AccessPoint>();
+
+        private static AccessPoint ms_joined;
+        private static object ms_holder;
+
+        internal static IEnumerable<AccessPoint> InRange => new[] { Home }.Concat(OnAir());
+
+        /// <summary>The network the phone is on.</summary>
+        internal static AccessPoint Connected
+        {
+            get
+            {
+                var joined = ms_joined;
+                return joined != null && InRange.Any(a => a.Ssid == joined.Ssid) ? joined : Home;
+            }
+        }
+
+        internal static void Join(AccessPoint accessPoint, object holder)
+        {
+            ms_holder = holder;
+            ms_joined = accessPoint;
+        }
+
+        internal static void Release(object holder)
+        {
+            if (holder == ms_holder) ms_joined = null;
         }
     }
 }

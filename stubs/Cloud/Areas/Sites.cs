@@ -17,21 +17,23 @@ namespace Cloud.StandIn.Areas
                 if ((string)place?["CountryCode"] == null || call.State.Root["countries"].Values<JObject>().All(c => (string)c["code"] != (string)place["CountryCode"]))
                     return new Answer(400);
                 var lite = (JObject)call.Plant["lite"];
-                var radius = (double?)place["Radius"] ?? 0;
-                lite["location"] = new JObject
-                {
-                    ["country"] = place["CountryCode"],
-                    ["addr"] = place["Street"],
-                    ["cityName"] = place["City"],
-                    ["adm1Name"] = place["Adm1"],
-                    ["adm2Name"] = place["Adm2"],
-                    ["postalCode"] = place["PostalCode"],
-                    ["lat"] = place["Latitude"],
-                    ["lng"] = place["Longitude"],
-                    ["radius"] = radius > 0 ? radius : (double?)lite["location"]?["radius"] ?? 100,
-                };
+                lite["location"] = Location(place, (double?)lite["location"]?["radius"] ?? 100);
                 return Answer.Ok();
             });
         }
+
+        /// <summary>A place picked on the map as a plant's location; a radius of 0 takes the one given.</summary>
+        internal static JObject Location(JToken place, double radius) => new JObject
+        {
+            ["country"] = place["CountryCode"],
+            ["addr"] = place["Street"],
+            ["cityName"] = place["City"],
+            ["adm1Name"] = place["Adm1"],
+            ["adm2Name"] = place["Adm2"],
+            ["postalCode"] = place["PostalCode"],
+            ["lat"] = place["Latitude"],
+            ["lng"] = place["Longitude"],
+            ["radius"] = (double?)place["Radius"] > 0 ? (double)place["Radius"] : radius,
+        };
     }
 }
