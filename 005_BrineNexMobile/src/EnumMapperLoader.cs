@@ -68,6 +68,11 @@ namespace BrineNex.Mobile
             EnumMapper.RegisterMappingFunc<eDhwMode, Common.Communications.Models.eDhwModeDTO>(Same<eDhwMode, Common.Communications.Models.eDhwModeDTO>(0, 5));
             EnumMapper.RegisterMappingFunc<eEnergyAccountPeriod, Common.Communications.Models.eEnergyAccountPeriodDTO>(Same<eEnergyAccountPeriod, Common.Communications.Models.eEnergyAccountPeriodDTO>(1, 4));
             EnumMapper.RegisterMappingFunc<eEnergyUsage, Common.Communications.Models.eEnergyUsageDTO>(Same<eEnergyUsage, Common.Communications.Models.eEnergyUsageDTO>(1, 25));
+            // The phone's crossings, Enter and Exit (In and Out for a plant gone from the account), are
+            // the cloud's DEVICE_COMMUNITY_ENTER (2) and _EXIT (3); the other events are the cloud's of
+            // the same name (AWAY, TOGETHER, LIKELY_AWAY, LIKELY_HOME, NONE, SET_MANUAL).
+            EnumMapper.RegisterMappingFunc<eGeofenceEvent, Common.Communications.Models.eGeofenceEventDTO>(Map<eGeofenceEvent, Common.Communications.Models.eGeofenceEventDTO>(Pairs(
+                15, 2, 16, 3, 5, 2, 6, 3, 8, 1, 12, 2, 13, 3, 14, 4, 17, 5, 18, 6, 19, 0, 21, 7)));
             EnumMapper.RegisterMappingFunc<eGasType, Common.Communications.Models.eGasTypeDTO>(Same<eGasType, Common.Communications.Models.eGasTypeDTO>(0, 4));
             EnumMapper.RegisterMappingFunc<eGasType, Common.UnitOfMeasures.eGasGenre>(Same<eGasType, Common.UnitOfMeasures.eGasGenre>(0, 4));
             EnumMapper.RegisterMappingFunc<eGwLinkType, Common.Communications.Models.eGwLinkTypeDTO>(Same<eGwLinkType, Common.Communications.Models.eGwLinkTypeDTO>(1, 3));

@@ -131,7 +131,10 @@ namespace BrineNex.Mobile
 
         /// <summary>
         /// Maps each operation id to its user-facing name; an id with no case throws
-        /// ArgumentOutOfRangeException, so every new id needs a case here.
+        /// ArgumentOutOfRangeException, so every new id needs a case here. This build's operations
+        /// (Set…, Reload…, Synchronize…) join the case of the same meaning; those whose meaning has
+        /// no text (SetPilot, SetPreHeatingEnabled, SetSlpMax/MinTemperature, ReloadVmcSynopticData,
+        /// RaldetraSetFireplace) have none.
         /// </summary>
         private string _OperationLocalizableText(eOperationId id, string tag)
         {
@@ -154,6 +157,8 @@ namespace BrineNex.Mobile
                 // Both zone time-program operations share one label.
                 case eOperationId.ChangeZoneTimeProg:
                 case eOperationId.ChangeZoneTimeProgMode:
+                case eOperationId.SetTimeProg:
+                case eOperationId.SetBsbTimeProg:
                     return Resources.GetString(Resource.String.operation_change_zone_time_prog);
                 case eOperationId.EnableDisableZone:
                     return Resources.GetString(Resource.String.operation_enable_disable_zone);
@@ -174,6 +179,11 @@ namespace BrineNex.Mobile
                 // The read-back of the device's data after a change.
                 case eOperationId.SynchronizeData:
                 case eOperationId.FetchDeviceData:
+                case eOperationId.ReloadHomeData:
+                case eOperationId.RelHomeData:
+                case eOperationId.SynchronizeBsbPlantData:
+                case eOperationId.SynchronizeBsbZoneData:
+                case eOperationId.SynchronizeBsbHolidays:
                     return Resources.GetString(Resource.String.operation_fetch_device_data);
                 case eOperationId.FetchElectricalPowerData:
                     return Resources.GetString(Resource.String.operation_fetch_electrical_power_data);
@@ -186,22 +196,60 @@ namespace BrineNex.Mobile
                 case eOperationId.ChangeHeatingFlowTemperature:
                     return Resources.GetString(Resource.String.operation_change_heating_flow_temperature);
                 case eOperationId.ChangePlantMode:
+                case eOperationId.SetWinter:
+                case eOperationId.SetSummer:
+                case eOperationId.SetHeatingOnly:
+                case eOperationId.SetCooling:
+                case eOperationId.TurnOff:
                     return Resources.GetString(Resource.String.operation_change_plant_mode);
                 case eOperationId.ChangeZoneMode:
+                case eOperationId.SetZoneAutoMode:
+                case eOperationId.SetZoneManualMode:
+                case eOperationId.SetZoneOffMode:
+                case eOperationId.SetBsbZoneMode_Off:
+                case eOperationId.SetBsbZoneMode_On:
+                case eOperationId.SetBsbZoneMode_Reduced:
+                case eOperationId.SetBsbZoneMode_Holiday:
                     return Resources.GetString(Resource.String.operation_change_zone_mode);
                 case eOperationId.ChangeZoneComfortTemperature:
+                case eOperationId.SetChTemperature:
+                case eOperationId.SetVirtualZoneTemp:
+                case eOperationId.SetDistCoolingChTemperature:
+                case eOperationId.SetZoneTemperatures:
+                case eOperationId.SetBsbComfortTemp:
                     return Resources.GetString(Resource.String.operation_change_zone_comfort_temperature);
                 case eOperationId.ChangeZoneReducedTemperature:
+                case eOperationId.SetBsbReducedTempValue:
                     return Resources.GetString(Resource.String.operation_change_zone_reduced_temperature);
                 case eOperationId.ChangeZoneName:
                     return Resources.GetString(Resource.String.operation_change_zone_name);
                 case eOperationId.ChangeZoneDesiredTemperature:
                     return Resources.GetString(Resource.String.operation_change_zone_desired_temperature);
                 case eOperationId.ChangeHolidayMode:
+                case eOperationId.SetHoliday:
+                case eOperationId.ResetHoliday:
+                case eOperationId.SetBsbHoliday:
+                case eOperationId.RemoveBsbHoliday:
                     return Resources.GetString(Resource.String.operation_change_holiday_mode);
                 case eOperationId.ChangeDhwMode:
+                case eOperationId.SetDhwModeBoost:
+                case eOperationId.SetDhwModeComfort:
+                case eOperationId.SetDhwModeEconomy:
+                case eOperationId.SetBsbDhwOnValue:
+                case eOperationId.SetBsbDhwOffValue:
+                case eOperationId.SetSlpComfortMode:
+                case eOperationId.SetSlpGreenMode:
+                case eOperationId.SetSlpFastMode:
+                case eOperationId.SetSlpIMemoryMode:
+                case eOperationId.SetSlpHcHpMode:
+                case eOperationId.SetSlpManual:
+                case eOperationId.SetSlpProgram:
+                case eOperationId.SetSlpProgramReduced:
                     return Resources.GetString(Resource.String.operation_change_dhw_mode);
                 case eOperationId.ChangeDhwComfortTemperature:
+                case eOperationId.SetDhwTemperature:
+                case eOperationId.SetDhwTemperatures:
+                case eOperationId.SetSlpDhwTemperature:
                     return Resources.GetString(Resource.String.operation_change_dhw_comfort_temperature);
                 case eOperationId.ChangeDhwReducedTemperature:
                     return Resources.GetString(Resource.String.operation_change_dhw_reduced_temperature);
@@ -256,6 +304,7 @@ namespace BrineNex.Mobile
                 case eOperationId.ClearFaults:
                     return Resources.GetString(Resource.String.operation_clear_faults);
                 case eOperationId.Deroga:
+                case eOperationId.SetDeroga:
                     return Resources.GetString(Resource.String.operation_deroga);
                 case eOperationId.MenuItem01:
                     return Resources.GetString(Resource.String.operation_menu_item_01);
@@ -266,11 +315,17 @@ namespace BrineNex.Mobile
                     return Resources.GetString(Resource.String.operation_load_device_inputs);
                 case eOperationId.UpdateTimeProgMenuData:
                 case eOperationId.SlpUpdateTimeProgMenuData:
+                case eOperationId.ReloadTimeProgAsyncOperation:
+                case eOperationId.ReloadTimeProgTempAsyncOperation:
+                case eOperationId.ReloadBsbTimeProgTemperature:
+                case eOperationId.SynchronizeTimeProg:
                     return Resources.GetString(Resource.String.operation_update_time_prog_menu_data);
                 case eOperationId.LoadEleParams:
                     return Resources.GetString(Resource.String.operation_load_ele_params);
                 case eOperationId.SimpleDhwUpdateDhwMode:
                 case eOperationId.ReloadDhw:
+                case eOperationId.ReloadDhwData:
+                case eOperationId.LOAD_SLP_DHW_ITEMS:
                     return Resources.GetString(Resource.String.operation_reload_dhw);
                 case eOperationId.CostsUpdateRuntimeData:
                 case eOperationId.SlpCostsUpdateRuntimeData:

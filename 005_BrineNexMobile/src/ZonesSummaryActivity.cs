@@ -191,6 +191,9 @@ namespace BrineNex.Mobile
             _TxtZoneProgState.Text = Application.Context.Resources?.GetString(Resource.String.const_text_prog_status_off);
             break;
           case ZoneSummaryViewModel.eMode.Auto:
+          // A BSB plant's hot water on, or on in its eco mode.
+          case ZoneSummaryViewModel.eMode.On:
+          case ZoneSummaryViewModel.eMode.Eco:
             _ImgZoneState.SetImageResource(Resource.Drawable.cross_circle);
             _TxtZoneProgState.Text = Application.Context.Resources?.GetString(Resource.String.const_text_prog_status_on);
             break;
@@ -248,8 +251,8 @@ namespace BrineNex.Mobile
           _ImgZoneState.SetImageResource(Resource.Drawable.prog_manual);
           _TxtZoneProgState.Text = Application.Context.Resources?.GetString(Resource.String.const_text_prog_status_manual);
           break;
-        // Only regular zones accept NoTimedProg, Comfort, Eco and ZoneHoliday. The same modes on a
-        // DHW or buffer row throw.
+        // Only regular zones accept NoTimedProg, Comfort, Reduced and ZoneHoliday. The same modes on
+        // a DHW or buffer row throw.
         case ZoneSummaryViewModel.eMode.NoTimedProg:
           _ImgZoneState.SetImageResource(Resource.Drawable.prog_manual);
           _TxtZoneProgState.Text = Application.Context.Resources?.GetString(Resource.String.const_text_prog_status_no_time_prog);
@@ -259,6 +262,8 @@ namespace BrineNex.Mobile
           _TxtZoneProgState.Text = Application.Context.Resources?.GetString(Resource.String.const_text_prog_status_comfort);
           break;
         case ZoneSummaryViewModel.eMode.Eco:
+        // A BSB zone in reduced.
+        case ZoneSummaryViewModel.eMode.Reduced:
           _ImgZoneState.SetImageResource(Resource.Drawable.prog_thumb_up_man);
           _TxtZoneProgState.Text = Application.Context.Resources?.GetString(Resource.String.const_text_prog_status_eco);
           break;

@@ -208,12 +208,20 @@ namespace DroidHost
                 var layout = root?.ChildCount == 1 && root.GetChildAt(0) is ViewGroup g ? g : root;
                 UiThread.Run(() => view = layout?.FindViewById<EditText>(ResourceNames.IdOf(idName)));
             }
-            if (view == null)
+            if (view == null || _Gone(view))
             {
                 Console.WriteLine($"no view {idName} on screen");
                 return;
             }
             UiThread.Run(() => touch(view));
+        }
+
+        /// <summary>A view that is Gone, or under a Gone parent, is not on screen: a finger cannot touch it.</summary>
+        private static bool _Gone(View view)
+        {
+            for (; view != null; view = view.Parent as View)
+                if (view.Visibility == ViewStates.Gone) return true;
+            return false;
         }
 
         /// <summary>

@@ -3,7 +3,9 @@
 // parts in braces ("v2/remote/zones/{gw}/{zone}/mode"). A new area is a new IArea class: the core
 // finds them all. Calls under the API need the token handed out at log in (header ar.authToken): an
 // unknown one gets 405, which the app's proxies take for an expired token; a gateway ({gw} of the path
-// or gatewayId of the query) that is not the account's gets 403. One call at a time changes the state; each is saved after it.
+// or gatewayId of the query) that is not the account's gets 403; a command to a gateway that is offline
+// gets 504, the gateway not reached (the proxies take any status but 2xx and 405 for a failure); reads
+// answer from what the cloud keeps. One call at a time changes the state; each is saved after it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,6 +106,7 @@ namespace Cloud.StandIn
                     }
                     var call = new Call(request, m_state, values, account);
                     if (account != null && call.GatewayId != null && !m_state.Owns(account, call.GatewayId)) return new Answer(403);
+                    if (account != null && call.GatewayId != null && _ToOfflineGateway(request, path, call.Plant)) return new Answer(504);
                     var answer = route.Handler(call);
                     if (request.Method != "GET") m_state.Save();
                     return answer;
@@ -112,6 +115,14 @@ namespace Cloud.StandIn
             // Another host is not reached from here.
             return new Answer(string.Equals(request.Url.Host, m_state.Host, StringComparison.OrdinalIgnoreCase) ? 404 : 502);
         }
+
+        /// <summary>
+        /// A command of the remote API (api/v2/remote/..., not a read: a GET, or a read sent by POST, named get...)
+        /// to a plant whose gateway is offline (its gatewayInfo): the cloud cannot hand it on.
+        /// </summary>
+        private static bool _ToOfflineGateway(Request request, string[] path, JObject plant) =>
+            request.Method != "GET" && path.Length > 3 && path[0] == "api" && path[1] == "v2" && path[2] == "remote" &&
+            !path[^1].StartsWith("get", StringComparison.OrdinalIgnoreCase) && (bool?)plant?["gatewayInfo"]?["isOnline"] == false;
 
         private static Dictionary<string, string> _Match(string[] pattern, string[] path)
         {

@@ -63,8 +63,8 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 				result.IpConfig.NetworkMask = IpAddress.Parse(NetworkMask.Value);
 				result.IpConfig.Dns = IpAddress.Parse(Dns.Value);
 				// The password is trimmed only here. The ASCII check in validation sees the
-				// untrimmed text.
-				result.Password = WiFiPassword.Value.Trim();
+				// untrimmed text. A field never typed in (null) is the blank password of a cleared one.
+				result.Password = (WiFiPassword.Value ?? string.Empty).Trim();
 				result.GatewaySerial = GatewaySerial.Value;
 				return result;
 			}

@@ -110,6 +110,17 @@ namespace BrineNex.Mobile.Core.Operations
         }
 
 
+        /// <summary>
+        /// Ends an operation that the queue drops before it ran, as a cancelled run ends.
+        /// </summary>
+        internal void Drop()
+        {
+            Cancelled = true;
+            Result = ResultInfo.Success();
+            Completed = true;
+            m_completionSource.TrySetCanceled();
+        }
+
         internal virtual void OnBeforeEnqueue()
         {
         }

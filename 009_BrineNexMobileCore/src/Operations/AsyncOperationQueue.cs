@@ -70,6 +70,7 @@ namespace BrineNex.Mobile.Core.Operations
 				// Handle operation result
 				if (!operation.Cancelled && !operation.Result.Success)
 				{
+					AsyncOperationBase[] dropped;
 					// Undo all operations
 					lock (m_operations)
 					{
@@ -78,8 +79,12 @@ namespace BrineNex.Mobile.Core.Operations
 						m_operations.AsEnumerable().Reverse().Each((op) => op.Undo());
 						// The failed operation stays at the head so the removal below takes it out
 						// and raises the change event; every waiting operation goes with it.
+						dropped = m_operations.Where((op) => !ReferenceEquals(op, m_currentOperation)).ToArray();
 						m_operations.RemoveWhere((op) => !ReferenceEquals(op, m_currentOperation));
 					}
+					// The waiting operations never run: each ends cancelled, so whoever awaits one
+					// (a screen's loading overlay waiting for its reload) goes on.
+					dropped.Each((op) => op.Drop());
 					// Remove all deferred operations
 					lock (m_deferredOperations)
 					{

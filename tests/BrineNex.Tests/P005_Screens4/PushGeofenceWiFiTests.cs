@@ -56,8 +56,8 @@ namespace BrineNex.Tests.P005_Screens4
         [Fact]
         public void The_wizard_adds_a_product_online_from_its_first_screen_to_the_gateway_registration()
         {
-            // Offline only demo mode signs in; its drawer hides add-plant (Gone), which the host still touches.
-            var output = _Start("click btnDemo", "click btn_add_plant", "click btnLandingAddDevice", "click lytProductOnline",
+            // Signed in: demo mode's drawer hides add-plant (Gone), which cannot be touched.
+            var output = P005_App.DemoHost.RunIn(P005_App.SignedIn.Copy(), "click btn_add_plant", "click btnLandingAddDevice", "click lytProductOnline",
                 "type txtSerialNumber A1B2C3D4E5F6", "click BtnPlantSerialAddDevice",
                 "map 41.89 12.49 IT Via Roma 1", "type txtPlantName Casa", "click btnNext", "views");
 
