@@ -18,7 +18,7 @@ namespace BrineNex.Tests.P005_App
         private static readonly string[] ms_anna = { "click tvLogin", "type txtUsr anna.berg@example.org", "type txtPwd Winter2024!", "click btnLogin", "click button_skip" };
 
         // The privacy screen makes its second box on the first look-up, as the host makes views.
-        private static readonly string[] ms_chen = { "click tvLogin", "type txtUsr chen.wei@example.org", "type txtPwd Spring2025!", "click btnLogin",
+        internal static readonly string[] ms_chen = { "click tvLogin", "type txtUsr chen.wei@example.org", "type txtPwd Spring2025!", "click btnLogin",
             "click btnNext", "check checkbox1", "click btnNext", "check checkbox2", "click btnNext" };
 
         [Fact]
