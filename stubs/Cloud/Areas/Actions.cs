@@ -43,7 +43,8 @@ namespace Cloud.StandIn.Areas
                 case "dhwtimeprogeconomytemperature": return 3; // DHW_SET_TEMP
                 case "zonemode": return 5;                  // ZONE_ENABLE
                 case "zonecomforttemp":
-                case "zoneeconomytemp": return 8;           // USER_SET_TEMP_HEATING
+                case "zoneeconomytemp":
+                case "zonederoga": return 8;                // USER_SET_TEMP_HEATING
                 default: return itemId != null && itemId.StartsWith("holiday", StringComparison.OrdinalIgnoreCase) ? 12 : 0; // HOLIDAY_SPAN_ENABLE
             }
         }

@@ -1,6 +1,11 @@
-// Stand-in for the cloud API (not rebuilt here): the zone calls (ZoneProxy). A zone's temperatures and
-// mode are the gateway's data items of that zone (ZoneComfortTemp, ZoneEconomyTemp, ZoneMode): the
-// calls that change them write those items (and record the change, Actions); the names a zone may take are the plant's "zoneNameOptions".
+// Stand-in for the cloud API (not rebuilt here): the zone calls (ZoneProxy). A zone's temperatures,
+// mode and derogation are the gateway's data items of that zone (ZoneComfortTemp, ZoneEconomyTemp,
+// ZoneMode; ZoneDeroga: its temperature while one is on, else 0, and its end in expiresOn): the calls
+// that change them write those items (Set: temperatures as sent, and record the change, Actions). A
+// derogation is taken only on a zone in its time program (mode 3) within its set points' limits. A
+// zone's name is its "name" in the plant's features; the names a zone may take are the plant's
+// "zoneNameOptions" (any name but a blank one when it has none).
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace Cloud.StandIn.Areas
@@ -13,19 +18,56 @@ namespace Cloud.StandIn.Areas
             routes.Api("POST", "v2/remote/zones/{gw}/{zone}/temperatures", call =>
             {
                 var temperatures = call.Json["NewValue"];
-                return _Set(call, "ZoneComfortTemp", temperatures["Comfort"]) ?? _Set(call, "ZoneEconomyTemp", temperatures["Economy"]) ?? Answer.Ok();
+                return Set(call, "ZoneComfortTemp", _Zone(call), temperatures["Comfort"]) ?? Set(call, "ZoneEconomyTemp", _Zone(call), temperatures["Economy"]) ?? Answer.Ok();
             });
-            routes.Api("POST", "v2/remote/zones/{gw}/{zone}/mode", call => _Set(call, "ZoneMode", call.Json["NewValue"]) ?? Answer.Ok());
+            routes.Api("POST", "v2/remote/zones/{gw}/{zone}/mode", call => Set(call, "ZoneMode", _Zone(call), call.Json["NewValue"]) ?? Answer.Ok());
+            routes.Api("POST", "v2/remote/zones/{gw}/{zone}/deroga", call =>
+            {
+                var deroga = call.Json?["NewValue"];
+                if (deroga == null || deroga.Type == JTokenType.Null) return new Answer(400);
+                if ((bool?)deroga["Enabled"] != true) return Set(call, "ZoneDeroga", _Zone(call), 0, JValue.CreateNull()) ?? Answer.Ok();
+                if ((int?)DataItems.Item(call.Plant, "ZoneMode", _Zone(call))?["value"] != 3) return new Answer(400, "\"the zone is not in its time program\"");
+                return Refusal(DataItems.Item(call.Plant, "ZoneComfortTemp", _Zone(call)), deroga["Temperature"])
+                    ?? Set(call, "ZoneDeroga", _Zone(call), deroga["Temperature"], deroga["ExpiresOn"]) ?? Answer.Ok();
+            });
+            routes.Api("POST", "v2/remote/zones/{gw}/{zone}/name", call =>
+            {
+                var zone = call.Plant["features"]["zones"].FirstOrDefault(z => (int)z["num"] == _Zone(call));
+                var name = call.Json?.Type == JTokenType.String ? (string)call.Json : null;
+                var options = call.Plant["zoneNameOptions"]?.Values<string>().ToList();
+                if (zone == null) return new Answer(404);
+                if (string.IsNullOrWhiteSpace(name) || options?.Count > 0 && !options.Contains(name)) return new Answer(400, "\"not a name the zone may take\"");
+                zone["name"] = name;
+                return Answer.Ok();
+            });
         }
 
-        /// <summary>Writes the zone's item; an answer only when the zone has no such item.</summary>
-        private static Answer _Set(Call call, string id, JToken value)
+        private static int _Zone(Call call) => int.Parse(call["zone"]);
+
+        /// <summary>
+        /// Writes the value into the plant's item of that zone (0 for the plant's own) as sent, and its
+        /// end (expiresOn) where one is given; a change of either is recorded. An answer only when the
+        /// plant has no such item (404) or the item refuses the value (Refusal).
+        /// </summary>
+        internal static Answer Set(Call call, string id, int zone, JToken value, JToken expiresOn = null)
         {
-            var item = DataItems.Item(call.Plant, id, int.Parse(call["zone"]));
+            var item = DataItems.Item(call.Plant, id, zone);
             if (item == null) return new Answer(404);
-            if (value == null || value.Type == JTokenType.Null || !Actions.Changes(item, value)) return null;
+            if (value == null || value.Type == JTokenType.Null) return null;
+            var refusal = Refusal(item, value);
+            if (refusal != null) return refusal;
+            var changes = Actions.Changes(item, value) || expiresOn != null && !JToken.DeepEquals(item["expiresOn"], expiresOn);
             item["value"] = value;
-            call.State.Record(call.Plant, Actions.KindOf(id), int.Parse(call["zone"]));
+            if (expiresOn != null) item["expiresOn"] = expiresOn;
+            if (changes) call.State.Record(call.Plant, Actions.KindOf(id), zone);
+            return null;
+        }
+
+        /// <summary>A 400 when the value is not one of the item's options or is outside its limits, else null.</summary>
+        internal static Answer Refusal(JObject item, JToken value)
+        {
+            if (item?["options"] is JArray options && !options.Any(o => (decimal)o == (decimal)value)) return new Answer(400, "\"not an option of " + item["id"] + "\"");
+            if (item?["min"] != null && ((decimal)value < (decimal)item["min"] || (decimal)value > (decimal)item["max"])) return new Answer(400, "\"outside the limits of " + item["id"] + "\"");
             return null;
         }
     }
