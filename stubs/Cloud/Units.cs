@@ -31,7 +31,9 @@ namespace Cloud.StandIn
         {
             if (!Us(call) || !IsTemperature(item)) return item;
             var reported = (JObject)item.DeepClone();
-            foreach (var name in new[] { "value", "min", "max" }) reported[name] = Temperature(call, item[name]);
+            // A timed item that is not running (a derogation with no end) keeps its 0 for none.
+            var off = item.ContainsKey("expiresOn") && _IsNull(item["expiresOn"]);
+            foreach (var name in new[] { "value", "min", "max" }) if (name != "value" || !off) reported[name] = Temperature(call, item[name]);
             if (!_IsNull(item["step"])) reported["step"] = (decimal)item["step"] * 9 / 5;
             reported["unit"] = "°F";
             return reported;
