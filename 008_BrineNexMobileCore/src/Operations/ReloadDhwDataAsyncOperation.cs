@@ -96,8 +96,8 @@ namespace BrineNex.Mobile.Core.Operations
         }
 
         /// <summary>
-        /// The time program is requested exactly when DhwProg and D7 are added to the item list,
-        /// since both follow IsDhwProgSupported.
+        /// The time program is requested exactly when eDhwTempComfort and eDhwTempReduced are added
+        /// to the item list, since both follow IsDhwProgSupported.
         /// </summary>
         public static ReloadDhwDataAsyncOperation Create(AppStateSnapshot appState, PlantFeatures features, ICacheExpirationPolicy policy, bool explicitlyRequestedByUser = true) 
         {
@@ -105,8 +105,8 @@ namespace BrineNex.Mobile.Core.Operations
         }
 
         /// <summary>
-        /// Dhw and DhwWater are always included, so the sequence is never empty and passes the
-        /// constructor's non-empty check.
+        /// eDhwMode and eDhwTempManual are always included, so the sequence is never empty and
+        /// passes the constructor's non-empty check.
         /// </summary>
         private static IEnumerable<eDataItemId> _DataItems(PlantFeatures features)
         {
@@ -114,28 +114,28 @@ namespace BrineNex.Mobile.Core.Operations
             // constructor's checks, not at this call.
             Check.That<PreCondition>().WithId("191104150100").IsNotNull(features);
         
-            yield return eDataItemId.Dhw;
-            yield return eDataItemId.DhwWater;
+            yield return eDataItemId.eDhwMode;
+            yield return eDataItemId.eDhwTempManual;
 
             if (features.IsDhwBoilerPresent.ValueOrDefault())
             {
-                yield return eDataItemId.DhwBoiler;
+                yield return eDataItemId.eStorageTemp;
             }
 
             if (features.IsHybridSystem)
             {
-                yield return eDataItemId.DhwMorXclDelta;
+                yield return eDataItemId.eTankChargeModeRequestDev;
             }
             
             if (features.IsHpSystem)
             {
-                yield return eDataItemId.PdcDhwxh;
+                yield return eDataItemId.eDhwBoost;
             }
                 
             if (features.IsDhwProgSupported.ValueOrDefault())
             {
-                yield return eDataItemId.DhwProg;
-                yield return eDataItemId.D7;
+                yield return eDataItemId.eDhwTempComfort;
+                yield return eDataItemId.eDhwTempReduced;
             }
         }
 
