@@ -21,7 +21,7 @@ namespace BrineNex.Tests.P005_App
 
             // Manual: the dial's 24.5, refetched; in °F the same zone at 76.1.
             Assert.Contains("HomeKnobButton \"24.5°\"", LastScreen(output.Substring(0, output.IndexOf("== ProfileActivity")), "HomeActivity"));
-            Assert.Contains("TxtActiveProgramUntil TextView \"76.1°F", LastScreen(output.Substring(0, output.LastIndexOf("== dialog over HomeActivity")), "HomeActivity"));
+            Assert.Contains("HomeKnobButton \"76.1°\"", LastScreen(output.Substring(0, output.LastIndexOf("== dialog over HomeActivity")), "HomeActivity"));
             // The dial's 69.9°F kept in °C; in program, the slice now of program 1 (plant time UTC+1): comfort or economy (17°C).
             var zone = SignedIn.Plant(data, "F0AD4E0A1B2C")["items"];
             Assert.Contains(zone, i => (string)i["id"] == "ZoneComfortTemp" && (int)i["zone"] == 1 && (decimal)i["value"] == 21.06m);

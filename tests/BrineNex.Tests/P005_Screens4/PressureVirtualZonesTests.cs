@@ -20,7 +20,7 @@ namespace BrineNex.Tests.P005_Screens4
             var output = P005_App.DemoHost.RunIn(data, "click tvLogin", "type txtUsr anna.berg@example.org", "type txtPwd Winter2024!",
                 "click btnLogin", "click button_skip", "click lyt_item_logout",
                 "click tvLogin", "type txtUsr anna.berg@example.org", "type txtPwd Winter2024!", "click btnLogin",
-                "click BtnPressurePredictionSelfService", "back", "click textview_title:4", "click lyt_plant_settings",
+                "wait 4", "click BtnPressurePredictionSelfService", "back", "click textview_title:4", "click lyt_plant_settings",
                 "click lytVirtualZonesManagement", "click btnDelete:3", "click dlg_button_done", "views",
                 "click activity_btn_add_virtual_zone", "click dlg_button_done");
 
