@@ -54,11 +54,11 @@ namespace BrineNex.Tests.P005_App
 
             var output = DemoHost.RunIn(data, "click BtnDeleteDeroga:2", "wait 3", "views", "click lyt_plant_settings", "click lytZonesName", "back",
                 "click lyt_dhw_settings", "click lyt_item_time_prog", "click zoneName:3", "click btnChangeTemp");
-            // Zone 2 (the second dial) with its derogation after the restart; deleted, back to its program's 19.5°.
+            // Zone 2 (the second dial) with its derogation after the restart; deleted, back to its program's slice now: comfort 19.5° or economy 16.0°.
             var homes = _Screens(output, "HomeActivity");
             Assert.Matches("LytDerogaNotifications ViewGroup\n[^=]*TxtDerogaUntil TextView \"21.0°C", homes[0]);
             Assert.DoesNotContain("LytDerogaNotifications ViewGroup\n", homes[1]);
-            Assert.Matches("HomeKnobButton \"21.0°\"[^=]*HomeKnobButton \"19.5°\"", homes[1]);
+            Assert.Matches("HomeKnobButton \"21.0°\"[^=]*HomeKnobButton \"(19.5|16.0)°\"", homes[1]);
             Assert.Matches("txt_item_name TextView \"Kitchen\"[^=]*txt_item_name TextView \"Study\"", DemoHost.LastScreen(output, "ZoneListActivity"));
             Assert.Contains("TxtTempValue TextView \"45.0°\"", DemoHost.LastScreen(output, "DhwActivity"));
             Assert.Contains("TxtModeValue TextView \"Always on\"", DemoHost.LastScreen(output, "DhwActivity"));
