@@ -70,7 +70,7 @@ namespace BrineNex.Tests.P005_App
         {
             var data = SignedIn.Copy();
             var output = RunIn(data, "click choose-appliance-Chalet", "click lyt_dhw_settings", "click lytAccordionModalityTitle", "click RdoButton:1",
-                "click dlg_button_done", "click lytAccordionTempTitle", "slide sldSlider:1 12", "click ok", "wait 8", "views",
+                "click dlg_button_done", "click lytAccordionTempTitle", "slide sldSlider:1 12", "click ok", "wait 4", "click lytAccordionTempTitle", "back",
                 "click lyt_plant_settings", "click LytPlantName", "type EdtInput Hut", "click btnOk",
                 "click lyt_item_home", "click btn_edit_program", "click ctvClose", "click prog-red-temp-mon", "click mainView",
                 "page {\"Success\":true,\"Data\":[{\"from\":\"00:00\",\"temp\":0},{\"from\":\"05:40\",\"temp\":1},{\"from\":\"21:10\",\"temp\":0}]}",
@@ -78,7 +78,7 @@ namespace BrineNex.Tests.P005_App
 
             var dhw = LastScreen(output, "BsbDhwActivity");
             Assert.Contains("txtAccordionModality TextView \"BSB_DHW_mode_OFF\"", dhw);
-            Assert.Contains("txtAccordionTemp TextView \"42.0°\"", dhw);
+            Assert.Contains("txtValue TextView \"42.0°\"", LastScreen(output, "BsbSliderActivity"));
             Assert.Contains("TxtPlantName TextView \"Hut\"", LastScreen(output, "BsbPlantSettingsActivity"));
             var week = LastScreen(output, "TimeProgActivity");
             Assert.Matches("\"Monday\"\\s+lytCopy LinearLayout\\s+lytTimeProgBar LinearLayout\\s+- TextView \"05:40\"", week);

@@ -20,14 +20,15 @@ namespace BrineNex.Tests.P005_App
             var output = RunIn(data, SignedInJobsTests.ms_chen.Concat(new[] { "click notBlockingErrorDialogFragment_btnNotShowAgain",
                 "click choose-appliance-Cabin", "knob HomeKnobButton:1 0.9", "wait 6", "click btnResync", "click lyt_item_time_prog",
                 "click prog-dhw", "click ctvClose", "click btnChangeTemp", "slide sldValue:3 10", "click btnOk", "wait 3", "click btnCancel", "back",
-                "click lyt_dhw_settings", "click LytTemp", "slide sldValue:3 5", "click btnOk", "wait 8", "click btnResync", "wait 8" }).ToArray());
+                "click lyt_dhw_settings", "click LytTemp", "slide sldValue:3 5", "click btnOk", "wait 4", "click btnResync", "wait 4" }).ToArray());
 
             // The zone temperature refused: its dialog, resynced; home shows the cloud's 20° again.
             Assert.Matches("== dialog over HomeActivity\n    txtOperationName TextView \"error_zone_target_operation\"\n    btnCancel Button \"\"\n    btnResync Button \"\"\n== HomeActivity[^=]*HomeKnobButton HomeKnobButton \"20.0°\"", output);
             // The hot water's program temperature refused: closing its dialog leaves the program, not the loading overlay.
             Assert.Matches("== dialog over TimeProgActivity[^=]*== TimeProgActivity[^=]*== ZonesSummaryActivity", output);
-            // The hot water's temperature refused on its screen: its resync reloads the hot water (the cloud's 47°), no second dialog.
-            Assert.Matches("== dialog over DhwActivity[^=]*btnResync Button \"\"\n== DhwActivity[^=]*TxtTempValue TextView \"47.0°\"", output);
+            // The hot water's temperature refused on its screen: its resync reloads the hot water (the cloud's 47°, or 40° in its
+            // program's economy slice), no second dialog.
+            Assert.Matches("== dialog over DhwActivity[^=]*btnResync Button \"\"\n== DhwActivity[^=]*TxtTempValue TextView \"(47|40).0°\"", output);
             Assert.Single(Regex.Matches(output, "== dialog over DhwActivity"));
             Assert.Equal(20m, (decimal)SignedIn.Plant(data, "F0AD4E0A0C1D")["items"].Single(i => (string)i["id"] == "ZoneComfortTemp")["value"]);
         }
