@@ -378,8 +378,9 @@ namespace BrineNex.Common.TimeProg {
             decimal newMin = Math.Min(Convert.FromId( minId ), targetTempRange.LowerBound );
             decimal newMax = Math.Max(Convert.FromId( maxId ), targetTempRange.UpperBound );
             targetTempRange = new Range< decimal >( newMin, newMax);
-            // Unlike ShrinkTempRange, PilotExtras is not copied to the result.
+            // As in ShrinkTempRange, PilotExtras is copied to the result.
             var result = new WeeklyPlan( targetTempRange.LowerBound, targetTempRange.UpperBound, TempTick ) {MaxDailySwitches = MaxDailySwitches, IsExtended = IsExtended};
+            result.PilotExtras = PilotExtras?.Clone();
             foreach (KeyValuePair< DayOfWeek, DailyPlan > kvpair in DailyPlans()) {
                 DailyPlan targetDayPlan = result[kvpair.Key];
                 foreach (DaySlice slice in kvpair.Value.Slices) {
