@@ -52,12 +52,12 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 			if (wiFiConfig.IsRem3OrAbove)
 			{
 				var list = new List<Tuple<KeyValuePair<string, string>, double>>();
-				// RssiList is read by the same index as nameValuePair, so entry i must describe
-				// the same network in both lists.
+				// RssiList is read by the raw SSID's position in Options, so each entry keeps the
+				// signal strength of its own network even when blank entries were dropped.
 				for (var i = 0; i < nameValuePair.Count; i++)
 				{
 					var info = nameValuePair[i];
-					var rssi = Math.Abs(wiFiConfig.RssiList[i]);
+					var rssi = Math.Abs(wiFiConfig.RssiList[wiFiConfig.Ssid.Options.IndexOf(info.Key)]);
 					list.Add(Tuple.Create(info, rssi));
 				}
 
