@@ -108,14 +108,14 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 else
                 {
                     // Precondition: a Country is selected whenever Admin2 gets a value, since
-                    // Country is dereferenced without a null check. The same holds for City below.
+                    // Country is dereferenced without a null check. City below checks it for null.
                     model.CityVisible.Value = model.Country.Value.EnteringCityEnabled;
                 }
             };
 
             model.City.Changed += (sender, e) =>
             {
-                model.AddressVisible.Value = model.Country.Value.EnteringAddressEnabled;
+                model.AddressVisible.Value = model.Country.Value != null && model.Country.Value.EnteringAddressEnabled;
             };
 
             // Init is enabled only while no countries are loaded, so the location prefill cannot
