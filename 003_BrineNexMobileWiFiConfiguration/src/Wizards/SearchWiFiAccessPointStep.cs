@@ -78,8 +78,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
             var wiFiScanInterval = TimeSpan.FromSeconds(5);
 
-            // Android Pie and later get a longer interval. The value is never read below, and the
-            // loop always waits a fixed 5000 ms.
+            // Android Pie and later get a longer interval, which the loop waits between scans.
             if (WizardContextHelper.IsAndroidPieOrAbove(_Context))
                 wiFiScanInterval = TimeSpan.FromSeconds(15);
 
@@ -136,7 +135,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
                     // When cancelled, this delay throws and ends the loop through the finally
                     // block.
-                    await TaskEx.Delay(5000, token).ConfigureAwait(false);
+                    await TaskEx.Delay((int)wiFiScanInterval.TotalMilliseconds, token).ConfigureAwait(false);
                 }
             }
             finally
