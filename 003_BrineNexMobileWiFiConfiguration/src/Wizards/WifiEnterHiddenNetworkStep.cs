@@ -208,7 +208,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                 clone.IpConfig.Dns = IpAddress.Parse(Dns);
                 // Surrounding spaces are removed from the password that is sent, while validation
                 // runs on the value as typed.
-                clone.Password = WiFiPassword.Value.Trim();
+                clone.Password = WiFiPassword.Value.EmptyIfNull().Trim();
                 clone.GatewaySerial = GatewaySerial;
 
                 // When the config keeps the SSID hex-encoded, the name is sent as the hex of its
