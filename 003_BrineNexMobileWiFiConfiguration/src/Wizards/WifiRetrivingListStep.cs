@@ -81,7 +81,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
                         var wiFiConfig = WiFiConfigManager._.CurrentConfig;
                         _SetNetworkList(wiFiConfig);
 
-                        if (Model.NetworkList.Value.Any())
+                        if (Model.NetworkList.Value != null && Model.NetworkList.Value.Any())
                         {
                             if (wiFiConfig.IsRem3OrAbove)
                             {
