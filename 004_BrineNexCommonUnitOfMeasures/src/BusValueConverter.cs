@@ -170,7 +170,7 @@ namespace BrineNex.Common.UnitOfMeasures
 			var mod = (value * maxStepCheck) % (step * maxStepCheck);
 
 			// Values already on a step boundary come back unchanged.
-			if (Math.Abs(mod) < 1e-17)
+			if (Math.Abs(mod) < 1e-9 || Math.Abs(Math.Abs(mod) - Math.Abs(step * maxStepCheck)) < 1e-9)
 			{
 				return value;
 			}
