@@ -44,7 +44,7 @@ namespace BrineNex.Common.UnitOfMeasures
 		{
 			int[] parts = new int[2];
 			// Multiplies by 3.2808 rounded to nearest: 1000 gives (32808000+5000)/10000 = 3281.
-			int result = (value * 32808 + 5000) / 10000;
+			int result = (int)(((long)value * 32808 + 5000) / 10000);
 
 			// With approx the result is rounded to the nearest hundred, halves up: 3281 becomes
 			// 3300.
@@ -69,7 +69,7 @@ namespace BrineNex.Common.UnitOfMeasures
 		public static int FromUsCustomary(int value, bool approx = false)
 		{
 			// Adding 16404, half of 32808, rounds the division to nearest: 3281 gives 1000.
-			int result = (value * 10000 + 16404) / 32808;
+			int result = (int)(((long)value * 10000 + 16404) / 32808);
 			return result;
 		}
 
