@@ -121,7 +121,7 @@ namespace BrineNex.Mobile
         {
           // Reached with null only when the current list is non-empty, since an empty current list
           // matches an empty source.
-          m_actions = actions.ToArray();
+          m_actions = actions.EmptyIfNull().ToArray();
           NotifyDataSetChanged();
         }
       }
