@@ -154,12 +154,13 @@ namespace BrineNex.Mobile
 		}
 
 		/// <summary>
-		/// Relaunching with a new fault updates the texts in place; the description is still read
-		/// from the activity's Intent, not the new one.
+		/// Relaunching with a new fault updates the texts in place; the activity's Intent is
+		/// replaced by the new one, so the description is read from it.
 		/// </summary>
 		protected override void OnNewIntent (Intent intent)
 		{
 			base.OnNewIntent (intent);
+			Intent = intent;
 			TxtBodyTitle.Text = intent.GetStringExtra (IntentKeys.ErrorCode);
 			TxtBody.Text = _CleanUpBsbErrorDescription ();
 		}
