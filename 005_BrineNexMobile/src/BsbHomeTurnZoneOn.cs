@@ -67,12 +67,13 @@ namespace BrineNex.Mobile
 
             // Rows for modes missing from the list are gone rather than hidden, so they take no
             // space in the sheet.
-            LytAuto.VisibleOrGone(ms_entries.Contains(eBsbZoneMode.BsbAuto));
-            LytComfort.VisibleOrGone(ms_entries.Contains(eBsbZoneMode.BsbComfort));
-            LytReduced.VisibleOrGone(ms_entries.Contains(eBsbZoneMode.BsbReduced));
+            var entries = ms_entries ?? Enumerable.Empty<eBsbZoneMode>();
+            LytAuto.VisibleOrGone(entries.Contains(eBsbZoneMode.BsbAuto));
+            LytComfort.VisibleOrGone(entries.Contains(eBsbZoneMode.BsbComfort));
+            LytReduced.VisibleOrGone(entries.Contains(eBsbZoneMode.BsbReduced));
             // The back row is shown only when the zone's modes include BsbTurnZoneOff, not by a
             // back-specific entry.
-            LytBack.VisibleOrGone(ms_entries.Contains(eBsbZoneMode.BsbTurnZoneOff));
+            LytBack.VisibleOrGone(entries.Contains(eBsbZoneMode.BsbTurnZoneOff));
 
             return view;
         }
