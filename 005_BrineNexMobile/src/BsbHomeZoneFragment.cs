@@ -279,12 +279,12 @@ namespace BrineNex.Mobile
                         UtilsLite.Droid.ViewHelper.Visible(TxtNowSmall, false);
                         UtilsLite.Droid.ViewHelper.Visible(TxtCentralTitle, false);
                         //shows the fan/ flame mode heating/cooling
-                        UtilsLite.Droid.ViewHelper.Visible(TxtHeating, false);
-                        UtilsLite.Droid.ViewHelper.Visible(TxtHeatingSmall, false);
-                        UtilsLite.Droid.ViewHelper.Visible(TxtCentralHeatingTitle, false);
-                        UtilsLite.Droid.ViewHelper.Visible(TxtCooling, true);
-                        UtilsLite.Droid.ViewHelper.Visible(TxtCoolingSmall, true);
-                        UtilsLite.Droid.ViewHelper.Visible(TxtCentralCoolingTitle, true);
+                        UtilsLite.Droid.ViewHelper.Visible(TxtHeating, true);
+                        UtilsLite.Droid.ViewHelper.Visible(TxtHeatingSmall, true);
+                        UtilsLite.Droid.ViewHelper.Visible(TxtCentralHeatingTitle, true);
+                        UtilsLite.Droid.ViewHelper.Visible(TxtCooling, false);
+                        UtilsLite.Droid.ViewHelper.Visible(TxtCoolingSmall, false);
+                        UtilsLite.Droid.ViewHelper.Visible(TxtCentralCoolingTitle, false);
                         //shows the fan the flame and the background states
                         UtilsLite.Droid.ViewHelper.Visible(ImageFlameFan, true);
                         UtilsLite.Droid.ViewHelper.Visible(ImageFlameFanSmall, true);
@@ -1083,6 +1083,12 @@ namespace BrineNex.Mobile
 
             public void Deactivate()
             {
+                if (m_model == null)
+                {
+                    m_delayedActivation = false;
+                    return;
+                }
+
                 m_model.IsActive.Value = false;
             }
 
