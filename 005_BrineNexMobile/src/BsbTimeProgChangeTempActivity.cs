@@ -96,10 +96,10 @@ namespace BrineNex.Mobile
                          .ToUIElement(_UpdateComfortSeekBar)
                          .Add();
 
-            // Moves the slider by one model step converted to progress units. IncrementProgressBy
-            // is relative to the current progress.
+            // Sets the slider's key increment to one model step converted to progress units; the
+            // step is scaled before the cast to int.
             m_bindingList.Binding(x => x.Step)
-                         .ToUIElement(x => { ComfortSlider.IncrementProgressBy((int)x * _ScaleFactor); })
+                         .ToUIElement(x => { ComfortSlider.KeyProgressIncrement = (int)(x * _ScaleFactor); })
                          .Add();
 
             m_bindingList.Binding(x => x.ComfortRangeAttempted)
@@ -128,7 +128,7 @@ namespace BrineNex.Mobile
                          .Add();
 
             m_bindingList.Binding(x => x.Step)
-                         .ToUIElement(x => { ReducedSlider.IncrementProgressBy((int)x * _ScaleFactor); })
+                         .ToUIElement(x => { ReducedSlider.KeyProgressIncrement = (int)(x * _ScaleFactor); })
                          .Add();
 
             ReducedSlider.StartTrackingTouch += _Handle_SeekBar_StartTrackingTouch;
@@ -181,9 +181,9 @@ namespace BrineNex.Mobile
             if (m_model.WideRange.IsNull() == true)
                 return;
 
-            // Both terms are cast to int before subtracting, so any fractional part of the comfort
-            // value or the lower bound is dropped from the slider position.
-            ComfortSlider.Progress = ((int)m_model.Comfort.Value - (int)m_model.WideRange.Value.LowerBound) * _ScaleFactor;
+            // The difference is scaled before the cast to int, so a fractional part of the comfort
+            // value or the lower bound is kept in the slider position.
+            ComfortSlider.Progress = (int)((m_model.Comfort.Value - m_model.WideRange.Value.LowerBound) * _ScaleFactor);
             TxtComfortValue.Text = TemperatureFormatter.FormatTemperature(value: value, _Decimals, "°", false);
         }
 
@@ -192,7 +192,7 @@ namespace BrineNex.Mobile
             if (m_model.WideRange.IsNull() == true)
                 return;
 
-            ReducedSlider.Progress = ((int)m_model.Reduced.Value - (int)m_model.WideRange.Value.LowerBound) * _ScaleFactor;
+            ReducedSlider.Progress = (int)((m_model.Reduced.Value - m_model.WideRange.Value.LowerBound) * _ScaleFactor);
             TxtReducedValue.Text = TemperatureFormatter.FormatTemperature(value: value, _Decimals, "°", false);
         }
 
@@ -334,9 +334,9 @@ namespace BrineNex.Mobile
                 if (m_model.ComfortRangeAttempted.Value.Contains(newval) == false)
                     _BounceToNearestValue(s, m_model.ComfortRangeAttempted.Value);
 
-                // The save and cancel buttons appear only when the whole-degree part changes, so a
-                // move between 21.0 and 21.5 does not show them.
-                if ((int)newval != (int)m_model.Comfort.Value)
+                // The save and cancel buttons appear only when the value changes, including a move
+                // between 21.0 and 21.5.
+                if (newval != m_model.Comfort.Value)
                     LytButtons.Visibility = ViewStates.Visible;
 
                 // Progress is read again here instead of reusing newval, so a snapped position is
@@ -348,7 +348,7 @@ namespace BrineNex.Mobile
                 if (m_model.ReducedRangeAttempted.Value.Contains(newval) == false)
                     _BounceToNearestValue(s, m_model.ReducedRangeAttempted.Value);
 
-                if ((int)newval != (int)m_model.Reduced.Value)
+                if (newval != m_model.Reduced.Value)
                     LytButtons.Visibility = ViewStates.Visible;
 
                 m_model.Reduced.Value = ((decimal)s.Progress / _ScaleFactor) + m_model.WideRange.Value.LowerBound;
