@@ -58,8 +58,8 @@ namespace BrineNex.Mobile
             m_timePicker.SetHour(date.Hour);
 
             // Converts a minute to its spinner index, e.g. 30 gives index 2; a minute not on a
-            // quarter hour gives -1.
-            var displayedMinuteValueIndex = m_minutesDisplayValue.IndexOf(date.Minute.ToString("00"));
+            // quarter hour is rounded down to the previous quarter hour.
+            var displayedMinuteValueIndex = m_minutesDisplayValue.IndexOf((date.Minute / 15 * 15).ToString("00"));
 
             m_timePicker.SetMinute(displayedMinuteValueIndex);
 
