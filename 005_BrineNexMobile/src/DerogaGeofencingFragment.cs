@@ -40,12 +40,14 @@ namespace BrineNex.Mobile
                 monitorThisDeviceOn.Text = isChecked ? Resources.GetText(Resource.String.text_yes) : Resources.GetText(Resource.String.text_no);
 
                 // When the host rejects the change, the switch and label are reverted; the revert
-                // re-raises CheckedChange and so calls the host again with the old value.
+                // is made with the handler detached, so the host is not called again.
                 if (!await activity.OnCheckChange(ZoneNumber, isChecked))
                 {
                     var checkBox = (CompoundButton) sender;
+                    checkBox.CheckedChange -= _Handle_CheckBox_CheckedChange;
                     checkBox.Checked = !isChecked;
-                    monitorThisDeviceOn.Text = !isChecked ? Resources.GetText(Resource.String.text_no) : Resources.GetText(Resource.String.text_yes);
+                    checkBox.CheckedChange += _Handle_CheckBox_CheckedChange;
+                    monitorThisDeviceOn.Text = !isChecked ? Resources.GetText(Resource.String.text_yes) : Resources.GetText(Resource.String.text_no);
                 }
             }
         }
