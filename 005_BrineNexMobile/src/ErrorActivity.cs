@@ -164,9 +164,9 @@ namespace BrineNex.Mobile
                 // The notification is passed as JSON and read back in OnStart.
                 intent.PutExtra(IntentKeys.PushNotification, JsonConvert.SerializeObject(pushNotification));
             }
-            // ClearTop with SingleTop reuses a running error screen. Its OnCreate doesn't run
-            // again, so the text shown is from the first intent.
-            intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
+            // ClearTop without SingleTop replaces a running error screen with a new one, so
+            // OnCreate and OnStart run again with this intent.
+            intent.AddFlags(ActivityFlags.ClearTop);
 
             context.StartActivity(intent);
         }
