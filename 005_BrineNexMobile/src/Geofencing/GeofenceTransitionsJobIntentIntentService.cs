@@ -157,7 +157,7 @@ namespace BrineNex.Mobile.Geofencing
             var intent = new Intent(Application.Context, typeof(GeofenceBroadcastReceiver));
             // Request code 0 with an unchanged intent yields the same PendingIntent each time, so
             // re-registration points at the same receiver.
-            return PendingIntent.GetBroadcast(Application.Context, 0, intent, PendingIntentFlags.Immutable);
+            return PendingIntent.GetBroadcast(Application.Context, 0, intent, PendingIntentFlags.Mutable);
         }
 
         IList<IGeofence> _CreateAndroidGeofenceList()
