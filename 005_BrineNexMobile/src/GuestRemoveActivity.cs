@@ -163,6 +163,12 @@ namespace BrineNex.Mobile
                     MessageBox.Value.ShowInfo(this, Resources.GetString(Resource.String.NoInternetConnection), null);
                     return;
                 }
+                catch (System.Exception ex)
+                {
+                    ExceptionManager.Manage(ex);
+                    MessageBox.Value.ShowError(this, Resources.GetString(Resource.String.ErrorLoggingOut), null);
+                    return;
+                }
 
             // Finally, show the welcome screen to log-in again
             WelcomeActivity.StartAsRoot(this);
