@@ -515,6 +515,10 @@ namespace BrineNex.Mobile
         protected override void OnStop()
         {
             base.OnStop();
+            m_dbRepeatedEventSuppressor.Survived -= _Handle_Event_Survived;
+            Database.Value.EntityRemoved -= _Handle_Database_EntityRemoved;
+            Database.Value.EntityAdded -= _Handle_Database_EntityAdded_OrUpdate;
+            Database.Value.EntityChanged -= _Handle_Database_EntityAdded_OrUpdate;
             // Set when the activity leaves the screen and not reset in this class.
             this._State.UnavailableForReview = true;
         }
