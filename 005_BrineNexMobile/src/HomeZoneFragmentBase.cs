@@ -931,6 +931,11 @@ namespace BrineNex.Mobile
 
         void ITabContent.Deactivate()
         {
+            if (m_viewModel == null)
+            {
+                m_delayedActivation = false;
+                return;
+            }
             m_viewModel.IsActive.Value = false;
         }
 
