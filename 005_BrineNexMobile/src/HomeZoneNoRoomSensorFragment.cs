@@ -398,7 +398,7 @@ namespace BrineNex.Mobile
 
         /// <summary>
         /// Switches the central area between the status icon with its heating or cooling title and
-        /// the plain title and body texts. Hot water shows the cooling title and Flame or Fan the
+        /// the plain title and body texts. Hot water and Fan show the cooling title and Flame the
         /// heating title, as the code stands. Unknown values leave the views as they are.
         /// </summary>
         private void _OnFanFlameIconMode(FanFlameIconEnum fanFlameIcon)
@@ -432,8 +432,8 @@ namespace BrineNex.Mobile
 
                     this.TxtCentralTitle.Visible(false);
                     this.TxtCentralBody.Visible(false);
-                    this.TxtCentralCoolingTitle.Visible(false);
-                    this.TxtCentralHeatingTitle.Visible(true);
+                    this.TxtCentralCoolingTitle.Visible(fanFlameIcon == FanFlameIconEnum.Fan);
+                    this.TxtCentralHeatingTitle.Visible(fanFlameIcon == FanFlameIconEnum.Flame);
                     this.ImageFlameFanNrs.Visible(true);
                     this.ViewImageFlameFanNrs.Visible(true);
                     break;
