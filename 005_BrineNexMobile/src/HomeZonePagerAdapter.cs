@@ -83,6 +83,12 @@ namespace BrineNex.Mobile
             base.DestroyItem(container, position, fragment);
         }
 
+        public override int GetItemPosition(Java.Lang.Object @object)
+        {
+            // Pages are rebuilt whenever the data set changes, so each shows the zone at its position.
+            return PositionNone;
+        }
+
         public override Fragment GetItem(int position)
         {
             var fragment = m_homeZoneFragmentFactory(m_zones[position]);
