@@ -104,16 +104,17 @@ namespace BrineNex.Mobile.Infrastructure
 			await m_dialer.ConnectAsync();
 			// The first started activity is used, which may differ from the one passed in; the
 			// error page is not opened on top of itself.
-			if (m_appState.AuthToken.Authenticated && CurrentActivity.GetType() != typeof(ErrorPageActivity))
+			Activity current = CurrentActivity;
+			if (m_appState.AuthToken.Authenticated && current != null && current.GetType() != typeof(ErrorPageActivity))
 			{
 				BlockingError error = m_database.BlockingErrors.All().FirstOrDefault();
 				if (error != null)
 				{
-					var intent = new Intent(CurrentActivity, typeof(ErrorPageActivity));
+					var intent = new Intent(current, typeof(ErrorPageActivity));
 					intent.PutExtra("GatewayId", error.GatewayId);
 					intent.PutExtra("Description", error.ErrorDescription);
 					intent.PutExtra("FaultCode", error.FaultCode);
-					CurrentActivity.StartActivity(intent);
+					current.StartActivity(intent);
 				}
 			}
 
