@@ -43,9 +43,9 @@ namespace BrineNex.Mobile.Infrastructure
         {
             lock (ms_handlerMap)
             {
-                // The indexer throws KeyNotFoundException for an unregistered code instead of
-                // returning null.
-                var item = ms_handlerMap[requestCode];
+                // An unregistered code yields null.
+                IActivityResultHandler item;
+                ms_handlerMap.TryGetValue(requestCode, out item);
                 return item;
             }
         }
