@@ -28,7 +28,7 @@ namespace BrineNex.Mobile.Infrastructure
 
             try
             {
-                symptoms = _RootBeer(Application.Context);
+                symptoms = _RootBeer(Application.Context).ToList();
             }
             catch (Exception exc)
             {
@@ -98,8 +98,8 @@ namespace BrineNex.Mobile.Infrastructure
         }
 
         /// <summary>
-        /// True as soon as one symptom is found. Any() stops the enumeration after the first
-        /// symptom.
+        /// True as soon as one symptom is found. All checks run once in CrackSymptoms() before
+        /// Any() looks at the result.
         /// </summary>
         public bool IsCracked()
         {
