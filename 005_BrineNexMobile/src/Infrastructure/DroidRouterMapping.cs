@@ -176,11 +176,11 @@ namespace BrineNex.Mobile.Infrastructure
                 case "hot_water":
                     return (() => {
                         PlantFeatures plantFeatures = database.PlantFeatures.TryGet(gateway);
-                        if (plantFeatures.HasSlp == true && !plant.IsBsb)
+                        if (plantFeatures?.HasSlp == true && !plant.IsBsb)
                             _StartActivity<SlpDhwActivity>(activity, homeIntent);
-                        else if (plantFeatures.IsDhwHidden == true && plant.IsBsb)
+                        else if (plantFeatures?.IsDhwHidden == true && plant.IsBsb)
                             _StartActivity<BsbDhwActivity>(activity, homeIntent);
-                        else if (plantFeatures.IsDhwProgSupported == true)
+                        else if (plantFeatures?.IsDhwProgSupported == true)
                             _StartActivity<DhwActivity>(activity, homeIntent);
                         else
                         {
