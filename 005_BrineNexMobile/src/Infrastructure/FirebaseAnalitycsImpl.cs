@@ -51,7 +51,7 @@ namespace BrineNex.Mobile.Infrastructure
 				// Falls back to the most recent stored login when the auth token carries no user
 				// name.
 				var login = this.Database.@_.Logins.TryGetMostRecent();
-				this._hash = Hash(login.UserName);
+				this._hash = Hash(login?.UserName);
 			}
 			if (!this._hash.IsNullOrBlank())
 			{
