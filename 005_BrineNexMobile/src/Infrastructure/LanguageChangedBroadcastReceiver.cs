@@ -42,14 +42,16 @@ namespace BrineNex.Mobile.Infrastructure
             Activity objActivityInstance;
             if ((objActivityInstance = ActivityManager.Value.CurrentActivity) != null)
             {
-                // With a current gateway, the root is started once with that gateway id, and the
-                // plain start below then runs as well.
+                // With a current gateway, the root is started once with that gateway id; otherwise
+                // the plain start below runs.
                 if (!AppState.Value.CurrentGatewayId.IsNullOrBlank())
                 {
                     AppLauncherActivity.StartAsRoot(objActivityInstance, AppState.Value.CurrentGatewayId, rootActivityHasToBeAbleToAcceptPendingStartupRequest: false);
                 }
-
-                AppLauncherActivity.StartAsRoot(objActivityInstance, rootActivityHasToBeAbleToAcceptPendingStartupRequest: false);
+                else
+                {
+                    AppLauncherActivity.StartAsRoot(objActivityInstance, rootActivityHasToBeAbleToAcceptPendingStartupRequest: false);
+                }
             }
         }
         public readonly Injectable<MyActivityManager> ActivityManager = new Injectable<MyActivityManager>();
