@@ -171,9 +171,14 @@ namespace BrineNex.Mobile.Infrastructure
         //--------------------------------------------------------------------
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            // A result with no registered handler is not guarded here; every request code must
-            // come from the helpers above.
+            // A result with no registered handler, such as a fragment's own request, is passed to
+            // the base class.
             IActivityResultHandler handler = ActivityResultHandlerRegistry.GetHandler(requestCode);
+            if (handler == null)
+            {
+                base.OnActivityResult(requestCode, resultCode, data);
+                return;
+            }
             handler.Handle(resultCode, data, this);
             // Handlers are one-shot and removed after use so the registry does not grow with each
             // request.
