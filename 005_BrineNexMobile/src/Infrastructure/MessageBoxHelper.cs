@@ -63,14 +63,13 @@ namespace BrineNex.Mobile.Infrastructure
                     // Check for empty title
                     if (title.IsNullOrBlank())
                     {
-                        // With a blank title the OK action is passed; with a title given, the OK
-                        // action is dropped and null is passed instead.
+                        // The OK action is passed whether or not a title is given.
                         self.ShowInfo(activity, userMessageValue.Message,
                             userMessageValue.OkAction);
                         break;
                     }
                     self.ShowInfo(activity, userMessageValue.Message,
-                        title, null);
+                        title, userMessageValue.OkAction);
                     break;
                 case UserMessage.eIcon.Warning:
                     self.ShowWarning(activity, userMessageValue.Message,
