@@ -51,7 +51,12 @@ namespace BrineNex.Mobile.Infrastructure
         {
             try
             {
-                return _Validate(httpsUrl);
+                var task = System.Threading.Tasks.Task.Run(() => _Validate(httpsUrl));
+                if(!task.Wait(timeout))
+                {
+                    return SslHandshakeValidationResult.Timeout;
+                }
+                return task.Result;
             }
             catch(Java.Lang.InterruptedException)
             {
