@@ -124,8 +124,11 @@ namespace BrineNex.Mobile.Infrastructure
 
             MyAlertDialog dialog = MyAlertDialog.Create(context, msg, true);
 
+            bool okPressed = false;
+
             void okhandler(object sender, EventArgs args)
             {
+                okPressed = true;
                 onDismiss?.Invoke();
             }
 
@@ -133,7 +136,10 @@ namespace BrineNex.Mobile.Infrastructure
             dialog.DismissEvent += (sender, args) =>
                                    {
                                        dialog.OkClick -= okhandler;
-                                       onDismiss?.Invoke();
+                                       if(okPressed == false)
+                                       {
+                                           onDismiss?.Invoke();
+                                       }
 
                                        dialog.Dispose();
                                    };
