@@ -52,11 +52,13 @@ namespace BrineNex.Mobile.Infrastructure
             recyclerView.LayoutParameters = layoutParams;
 
             List<double> items = new List<double> { _numeric.Min };
-            var t = _numeric.Min;
-            while (t < _numeric.Max)
+            var t = (decimal)_numeric.Min;
+            var step = (decimal)_numeric.Step;
+            var max = (decimal)_numeric.Max;
+            while (t + step <= max)
             {
-                t = t + _numeric.Step;
-                items.Add(t);
+                t = t + step;
+                items.Add((double)t);
             }
 
             var adapter = new Adapter(this, items);
