@@ -21,6 +21,10 @@ namespace BrineNex.Mobile.Infrastructure
             {
                 return true;
             }
+            if(sslpolicyerrors != SslPolicyErrors.None)
+            {
+                return false;
+            }
             var url = new UriBuilder(AppSettings._.UserRegistrationUrl(((ReadOnlyAppState)AppState).AppOptions));
             if(url.Port == 80)
             {
