@@ -141,7 +141,7 @@ namespace BrineNex.Mobile.Knob
                         Resource.Drawable.riscaldamento_lines_center);
                     // Square size equals the bar thickness, so the cursor fills the ring's width.
                     var miglaSize = (int)(HomeZoneFragmentStateHelper.OuterBarRad(KnobParams) - HomeZoneFragmentStateHelper.InnerBarRad(KnobParams));
-                    var bmpScaled = Bitmap.CreateScaledBitmap(cursorBmp, miglaSize, miglaSize, true);
+                    using var bmpScaled = Bitmap.CreateScaledBitmap(cursorBmp, miglaSize, miglaSize, true);
                     canvas.DrawBitmapCenteredAt(bmpScaled, migliaPoint);
                 }
                 distance += linesDistance;
