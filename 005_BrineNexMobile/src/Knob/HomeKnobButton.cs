@@ -299,6 +299,18 @@ namespace BrineNex.Mobile.Knob
 
         public override bool OnTouchEvent(MotionEvent motionEvent)
         {
+            // A disabled dial ends any drag in progress and ignores touches.
+            if (!m_isEnabled)
+            {
+                _setTooltipVisibility(false);
+                if (m_buttonMoving)
+                {
+                    _SetButtonMoving(false);
+                }
+
+                return false;
+            }
+
             // During a drag the whole usable radius accepts touches; otherwise only twice the
             // handle radius around the handle.
             var rad = m_buttonMoving ? KnobParams.MaxRadAvaible : KnobParams.HandlerRad * 2;
