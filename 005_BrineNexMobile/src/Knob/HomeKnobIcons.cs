@@ -73,7 +73,7 @@ namespace BrineNex.Mobile.Knob
             if (m_ecoIconPosition != null)
             {
                 var imageId = m_isEco ? m_homeEco_on : m_homeEco;
-                // The bitmap is decoded again on every draw; the scaled copy is not disposed here.
+                // The bitmap is decoded again on every draw; the scaled copy is disposed after drawing.
                 using (var originalBitmap = BitmapFactory.DecodeResource(Context.Resources, imageId))
                 {
                     var imagePosition = Convert.ToDouble(m_ecoIconPosition);
@@ -82,9 +82,11 @@ namespace BrineNex.Mobile.Knob
                     var value = m_angleStart + (Math.Abs(m_angleEnd) + Math.Abs(m_angleStart)) * imagePosition;
                     // The icon size is one fifth of the usable radius.
                     var size = (int) (KnobParams.MaxRadAvaible * 0.2);
-                    var resizeImg = Bitmap.CreateScaledBitmap(originalBitmap, size, size, true);
-                    canvas.DrawBitmapCenteredAt(resizeImg,
-                        PolarPoint.Create(value, middleBarRad).ToCartesianRelativeTo(center));
+                    using (var resizeImg = Bitmap.CreateScaledBitmap(originalBitmap, size, size, true))
+                    {
+                        canvas.DrawBitmapCenteredAt(resizeImg,
+                            PolarPoint.Create(value, middleBarRad).ToCartesianRelativeTo(center));
+                    }
                 }
             }
         }
