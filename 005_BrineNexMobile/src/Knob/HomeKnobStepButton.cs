@@ -228,6 +228,10 @@ namespace BrineNex.Mobile.Knob
                             Alpha = _State.AnimationStarted ? 12 * _State.ProgressAnimation : 255
                         };
                         CanvasHelper.DrawBitmapCenteredAt(canvas, DestBitmap, draggableCirclePosition, loghePaint);
+                        if (DestBitmap != bmpsrc) {
+                            DestBitmap.Recycle();
+                            DestBitmap.Dispose();
+                        }
                     }
                     break;
             }
@@ -261,7 +265,7 @@ namespace BrineNex.Mobile.Knob
 
         public override bool OnTouchEvent(MotionEvent motionEvent)
         {
-            if (m_isHidden) {
+            if (m_isHidden || !m_isEnabled) {
                 return true;
             }
 
