@@ -124,12 +124,11 @@ namespace BrineNex.Mobile.OldWiFiConfiguration
 
             bool fragmentsToRemove = false;
             
-            // Only SSIDs in the current list are looked up, so a fragment for a network that has
-            // left the list is not removed here.
-            foreach (System.Collections.Generic.KeyValuePair<string, string> ssid in ssidList)
+            // Every SSID button fragment in the list container is removed, including those for
+            // networks that have left the list.
+            foreach (var fragment in Activity.SupportFragmentManager.Fragments)
             {
-                var fragment = Activity.SupportFragmentManager.FindFragmentByTag(ssid.Key);
-                if (fragment != null)
+                if (fragment is ButtonSsidFragment && fragment.Id == Resource.Id.SsidListContainer)
                 {
                     transaction.Remove(fragment);
                     fragmentsToRemove = true;
