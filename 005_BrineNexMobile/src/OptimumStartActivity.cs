@@ -57,9 +57,9 @@ namespace BrineNex.Mobile
                 
                 string contentText = string.Empty;
                 string title = string.Empty;
-                // Turning the function on while the zone is not off needs explicit confirmation.
-                // When the zone is off, it is switched on directly.
-                if (m_viewModel.ZoneMode != eZoneMode.Off)
+                // Turning the function on moves the zone to its time program, so a zone that is not
+                // on it needs explicit confirmation. A zone already on it is switched on directly.
+                if (m_viewModel.ZoneMode != eZoneMode.TimeProg)
                 {
                     title = GetString(Resource.String.alert_title_optimum_start);
                     contentText = GetString(Resource.String.alert_content_optimum_start_summer);
