@@ -286,11 +286,11 @@ namespace BrineNex.Mobile
 					if (m_model.IsResistorOn.IsVisible)
 					{
 						bool isOn = m_model.IsResistorOn.Value;
-						ImgResistanceState.SetImageResource(isOn ? Resource.Drawable.off : Resource.Drawable.on);
+						ImgResistanceState.SetImageResource(isOn ? Resource.Drawable.on : Resource.Drawable.off);
 						TxtReistanceState.SetTextColor(DroidResourcesHelper.GetColor(isOn ? Resource.Color.syvono_grey : Resource.Color.syvono_dark_blue, Theme));
 						TxtReistanceState.Text = isOn.ToOnOff();
 
-						ImgSingleCardState.SetImageResource(isOn ? Resource.Drawable.off : Resource.Drawable.on);
+						ImgSingleCardState.SetImageResource(isOn ? Resource.Drawable.on : Resource.Drawable.off);
 						TxtSingleCardState.SetTextColor(DroidResourcesHelper.GetColor(isOn ? Resource.Color.syvono_grey : Resource.Color.syvono_dark_blue, Theme));
 						TxtSingleCardState.Text = isOn.ToOnOff();
 						TxtTitleSingleCardState.Text = this.GetString(Resource.String.resistance_state);
@@ -300,11 +300,11 @@ namespace BrineNex.Mobile
 					if (m_model.IsFlameOn.IsVisible)
 					{
 						bool isOn = m_model.IsFlameOn.Value;
-						ImgFlameState.SetImageResource(isOn ? Resource.Drawable.off : Resource.Drawable.on);
+						ImgFlameState.SetImageResource(isOn ? Resource.Drawable.on : Resource.Drawable.off);
 						TxtFlameState.SetTextColor(DroidResourcesHelper.GetColor(isOn ? Resource.Color.syvono_grey : Resource.Color.syvono_dark_blue, Theme));
 						TxtFlameState.Text = isOn.ToOnOff();
 
-						ImgSingleCardState.SetImageResource(isOn ? Resource.Drawable.off : Resource.Drawable.on);
+						ImgSingleCardState.SetImageResource(isOn ? Resource.Drawable.on : Resource.Drawable.off);
 						TxtSingleCardState.SetTextColor(DroidResourcesHelper.GetColor(isOn ? Resource.Color.syvono_grey : Resource.Color.syvono_dark_blue, Theme));
 						TxtSingleCardState.Text = isOn.ToOnOff();
 						TxtTitleSingleCardState.Text = this.GetString(Resource.String.FlameState);
