@@ -119,15 +119,16 @@ namespace BrineNex.Mobile
             _SetToolbarAsActionBar(true);
             _SetActionBarTitle(m_intentValues.PageTitle);
 
+            TxtHeader.Text = m_intentValues.Header;
+            TxtHeader.VisibleOrGone(!m_intentValues.Header.IsNullOrBlank());
+
             // On recreation the fragments already exist in the fragment manager and the saved
             // state holds the selection, so adding them again would duplicate the rows.
             if (_State.RunOnce)
                 return;
 
-            TxtHeader.Text = m_intentValues.Header;
-            TxtHeader.VisibleOrGone(!m_intentValues.Header.IsNullOrBlank());
-
             _State.ItemSelected = m_intentValues.SelectedItem;
+            _State.RunOnce = true;
 
             var ft = SupportFragmentManager.BeginTransaction();
             foreach (var item in m_intentValues.Items)
