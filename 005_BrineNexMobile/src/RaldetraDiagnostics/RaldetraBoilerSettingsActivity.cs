@@ -343,6 +343,8 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
 
         private void Handle_TxtChMaxSetPointValue_Click(object sender, EventArgs e)
         {
+            if (!ViewModel.IsLoaded)
+                return;
             _CallNumericUpDownActivity(
                 Resources.GetText(Resource.String.atagsettings_title_ch),
                 (double)ViewModel.MaxChAdjustableMeta.Value.Step,
@@ -355,6 +357,8 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
 
         private void _Handle_AntilegionellaTempValue_Click(object sender, EventArgs e)
         {
+            if (!ViewModel.IsLoaded)
+                return;
             _CallNumericUpDownActivity(
                 Resources.GetText(Resource.String.antilegionellabstemp_title),
                 (double)ViewModel.AntilegionellaTempMeta.Value.Step,
@@ -367,6 +371,8 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
 
         private void _Handle_AntilegionellaFreqValue_Click(object sender, EventArgs e)
         {
+            if (!ViewModel.IsLoaded)
+                return;
             _CallNumericUpDownActivity(
                 Resources.GetText(Resource.String.antilegionellabstfreq_title),
                 (double)ViewModel.AntilegionellaFreqMeta.Value.Step,
@@ -391,6 +397,8 @@ namespace BrineNex.Mobile.RaldetraDiagnostics
                     return;
                 }
             }
+            if (!ViewModel.IsLoaded)
+                return;
             _CallNumericUpDownActivity(
                 Resources.GetText(Resource.String.heating_screenTitle_hotWater),
                 (double)ViewModel.DhwSetTempMeta.Value.Step,
