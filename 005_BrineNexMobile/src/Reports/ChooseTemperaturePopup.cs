@@ -65,6 +65,10 @@ namespace BrineNex.Mobile.Reports
 		{
 			Check.That<PreCondition>().WithId("710201001311").IsNotNull(activity);
 
+			var originalComfort = _comfortTemperature;
+			var originalEconomy = _economyTemperature;
+			var originalWater = _waterTemperature;
+
 			var builder = new AndroidX.AppCompat.App.AlertDialog.Builder(activity);
 
 			var inflater = activity.LayoutInflater;
@@ -104,8 +108,7 @@ namespace BrineNex.Mobile.Reports
 					txtEconomyTemp.Text = $"{_economyTemperature}{_CorF}";
 					
 					// A new bottom sheet is created on each tap, and the chosen value is written
-					// straight into the passed NumericVariable, so it stays changed even if the
-					// user then cancels.
+					// straight into the passed NumericVariable; Cancel puts the earlier value back.
 					txtComfortTemp.Click += (s, e) =>
 					{
 						var bottomSheet = new TemperatureBottomSheetFragment(_comfort, _unitOfMeasure);
@@ -184,6 +187,21 @@ namespace BrineNex.Mobile.Reports
 			// dismisses.
 			cancelButton.Click += (s, e) =>
 			{
+				if (_comfort != null)
+				{
+					_comfort.Value = originalComfort;
+					_comfortTemperature = originalComfort;
+				}
+				if (_economy != null)
+				{
+					_economy.Value = originalEconomy;
+					_economyTemperature = originalEconomy;
+				}
+				if (_dhw != null)
+				{
+					_dhw.Value = originalWater;
+					_waterTemperature = originalWater;
+				}
 				alert.Dismiss();
 				onCancel?.Invoke();
 				
