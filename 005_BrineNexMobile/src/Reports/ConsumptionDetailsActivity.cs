@@ -278,8 +278,6 @@ namespace BrineNex.Mobile.Reports
                     _ManageSwitchAndPreference(true);
                 }
             });
-
-            ConsumptionSettingsActivity.StartMe(this);
         }
 
         public ViewGroup LytStackBarContainer => FindViewById<ViewGroup>(Resource.Id.lyt_stackBarContainer);
