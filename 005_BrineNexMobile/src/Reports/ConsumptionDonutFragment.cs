@@ -152,7 +152,7 @@ namespace BrineNex.Mobile.Reports
                 .ToUIElement(x=>
                 {
                     activity.TxtBoilerElectricity
-                        .Text = base.Resources.GetString(Resource.String.heating_devices_meteringStatistics_boilerWidget_totalElectricityConsumption).FormatMe((FormatByViewMode(m_model.ViewMode.Value, x) + base.Resources.GetString(Resource.String.meter_kwh)));
+                        .Text = base.Resources.GetString(Resource.String.heating_devices_meteringStatistics_boilerWidget_totalElectricityConsumption).FormatMe((FormatByViewMode(m_model.ViewMode.Value, x) + (m_model.ViewMode.Value == eViewMode.Currency ? "" : base.Resources.GetString(Resource.String.meter_kwh))));
                 })
                 .Add();
 
@@ -314,7 +314,7 @@ namespace BrineNex.Mobile.Reports
         }
 
         /// <summary>
-        /// Shared with the boiler electricity line, which appends a kWh unit whatever the mode.
+        /// Shared with the boiler electricity line, which appends a kWh unit outside currency mode.
         /// </summary>
         internal static string FormatByViewMode(eViewMode mode, decimal value)
         {
