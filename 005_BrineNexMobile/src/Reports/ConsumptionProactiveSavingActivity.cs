@@ -332,7 +332,10 @@ namespace BrineNex.Mobile.Reports
             // means try to enable. The switch's own Checked value is not consulted.
             if (m_model.GeoState.Value)
             {
-                await _TryChangeGeofencingState(false);
+                if (!await _TryChangeGeofencingState(false))
+                {
+                    m_bindingList.RefreshUI();
+                }
             }
             else if (await _TryChangeGeofencingState(true))
             {
@@ -340,6 +343,10 @@ namespace BrineNex.Mobile.Reports
                 m_geofenceActivator = m_geofenceActivator ?? new GeofenceActivator(this, m_model.FirstZone.Value.ZoneNumber);
                 m_geofenceActivator.TryActivate(m_model.FirstZone.Value.ZoneNumber, true);
                 AnalyticsService.Current.LogEvent("set_geofencing_device_on");
+            }
+            else
+            {
+                m_bindingList.RefreshUI();
             }
         }
 
