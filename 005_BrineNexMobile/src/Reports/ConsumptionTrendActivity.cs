@@ -166,7 +166,7 @@ namespace BrineNex.Mobile.Reports
 
             // The switch labels are refreshed on every page change because the energy unit depends
             // on the energy type.
-            _UpdateSwitch(m_model.DonutViewMode == eViewMode.Currency, k_stackedBarsSwitch);
+            _UpdateSwitch(m_model.StackBarViewMode.Value == eViewMode.Currency, k_stackedBarsSwitch);
         }
 
         void _Handle_Switch_Inhibite(Boolean value)
@@ -245,7 +245,6 @@ namespace BrineNex.Mobile.Reports
                     }
 
                 });
-                ConsumptionSettingsActivity.StartMe(this);
                 return;
             }
             
