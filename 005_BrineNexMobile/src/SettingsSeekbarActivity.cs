@@ -67,9 +67,9 @@ namespace BrineNex.Mobile
             // MinValue and MaxValue are already multiplied by StepValue, so this is the scaled
             // range. For example, step 2, min 5 and max 15 give 10 and 30, so Max is 20.
             this.Slider.Max = this.m_intentValues.MaxValue - this.m_intentValues.MinValue;
-            // StartValue is not pre-multiplied, so it is scaled here. With start 8, min 10 and
-            // step 2, (8 - 10) * 2 = -4; SeekBar progress is normally kept within 0 to Max.
-            this.Slider.Progress = (this.m_intentValues.StartValue - this.m_intentValues.MinValue) * this.m_intentValues.StepValue;
+            // StartValue is not pre-multiplied, so it is scaled here. With start 8, scaled min 10
+            // and step 2, 8 * 2 - 10 = 6; SeekBar progress is normally kept within 0 to Max.
+            this.Slider.Progress = (this.m_intentValues.StartValue * this.m_intentValues.StepValue) - this.m_intentValues.MinValue;
 
             // Handlers are attached after Max and Progress are set, so the initial assignment does
             // not raise ProgressChanged.
@@ -89,7 +89,7 @@ namespace BrineNex.Mobile
             // Integer division truncates, and a StepValue of 0 throws DivideByZeroException. The
             // same formula is repeated in the OK and ProgressChanged handlers and must stay
             // identical in all three.
-            var value = (this.Slider.Progress / this.m_intentValues.StepValue) + this.m_intentValues.MinValue;
+            var value = (this.Slider.Progress / this.m_intentValues.StepValue) + (this.m_intentValues.MinValue / this.m_intentValues.StepValue);
 
             // The buttons are shown only when the released value differs from the starting value.
             this.LytButtons.VisibleOrGone(value != this.m_intentValues.StartValue);
@@ -101,7 +101,7 @@ namespace BrineNex.Mobile
 
             // The result is an int extra under ResultIntentKey.Result, computed with the same
             // formula as the displayed value.
-            intent.PutExtra(ResultIntentKey.Result, (Slider.Progress / m_intentValues.StepValue) + m_intentValues.MinValue);
+            intent.PutExtra(ResultIntentKey.Result, (Slider.Progress / m_intentValues.StepValue) + (m_intentValues.MinValue / m_intentValues.StepValue));
 
             this.SetResult(Result.Ok, intent);
 
@@ -114,13 +114,13 @@ namespace BrineNex.Mobile
         {
             // Restores the starting position with the same formula used in OnCreate. This raises
             // ProgressChanged, which rewrites the label, and no result is set.
-            this.Slider.Progress = (this.m_intentValues.StartValue - this.m_intentValues.MinValue) * this.m_intentValues.StepValue;
+            this.Slider.Progress = (this.m_intentValues.StartValue * this.m_intentValues.StepValue) - this.m_intentValues.MinValue;
             this.LytButtons.Visibility = ViewStates.Gone;
         }
 
         private void _Handle_SeekBar_ProgressChanged(object sender, SeekBar.ProgressChangedEventArgs e)
         {
-            var value = Convert.ToDecimal((((SeekBar)sender).Progress / m_intentValues.StepValue) + m_intentValues.MinValue);
+            var value = Convert.ToDecimal((((SeekBar)sender).Progress / m_intentValues.StepValue) + (m_intentValues.MinValue / m_intentValues.StepValue));
 
             this._SetTextValue(value);
         }
