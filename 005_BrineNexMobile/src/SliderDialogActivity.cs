@@ -357,10 +357,9 @@ namespace BrineNex.Mobile
 
         void _SetSeekbarRange(ProgressBar seekbar, Range<decimal> range)
         {
-            // The cast binds before the multiply, so any fractional part of the span is dropped
-            // before scaling: a room range of 5.5 to 30 gives (int)24.5 = 24, times 2 = 48 steps,
-            // one half-degree short of the upper bound.
-            seekbar.Max = (int)(range.UpperBound - range.LowerBound) * _ScaleFactor;
+            // The span is scaled before the cast, so a fractional part is kept: a room range of
+            // 5.5 to 30 gives 24.5 times 2 = 49 steps, reaching the upper bound.
+            seekbar.Max = (int)((range.UpperBound - range.LowerBound) * _ScaleFactor);
         }
 
         #endregion
