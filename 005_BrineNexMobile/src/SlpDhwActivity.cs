@@ -405,7 +405,8 @@ namespace BrineNex.Mobile
 
 		private void _Handle_ProgramOrManualAccordion_Click(object sender, EventArgs e)
 		{
-			// Unlike the operating-mode editor, this does not guard against a null option list.
+			// Nothing opens until the option list is loaded.
+			if(m_model.SlpModeProgramOrManualOptions.IsNull()) return;
 			var list = m_model.SlpModeProgramOrManualOptions.Value.Select(x => new RadioButtonActivity.Item(x)).ToList();
 
 			var intentRes = RadioButtonActivity.BuildIntent(this, GetString(Resource.String.AccordionProgramManual), string.Empty, list, m_model.SlpModeProgramOrManual.Value, false, "");
