@@ -58,7 +58,7 @@ namespace BrineNex.Mobile {
 
             // Only heating programs carry a learning level to show; for any other program all
             // three bars keep the neutral gray set above and the description stays empty.
-            if (!ProgIdHelper.IsHeatingProg(timeProg.ProgId))
+            if (timeProg == null || !ProgIdHelper.IsHeatingProg(timeProg.ProgId))
                 return;
 
             _ColorLearningLevel(timeProg.LearningLevel);
