@@ -95,9 +95,8 @@ namespace BrineNex.Mobile.TimeProgramming
       m_bindingList.Binding ( x => x.ComfortRange ).ToUIElement ( x => _UpdateComfortTitle (x, progId) ).Add ();
 
       // The step is scaled to ticks so that the arrow keys move by one model step. For example, a
-      // step of 0.5 with a factor of 2 gives 1 tick. The cast to int happens before scaling, so a
-      // step below 1 becomes 0.
-      m_bindingList.Binding ( x => x.Step ).ToUIElement ( step => { m_allSeekBars.Each ( x => x.IncrementProgressBy ((int)step * m_scaleFactor) ); }).Add ();
+      // step of 0.5 with a factor of 2 gives 1 tick. The step is scaled before the cast to int.
+      m_bindingList.Binding ( x => x.Step ).ToUIElement ( step => { m_allSeekBars.Each ( x => x.KeyProgressIncrement = (int)(step * m_scaleFactor) ); }).Add ();
       m_bindingList.Binding ( x => x.Comfort ).ToUIElement ( _UpdateComfortSeekBar ).Add ();
       m_bindingList.Binding ( x => x.Reduced ).ToUIElement ( _UpdateReducedSeekBar ).Add ();
 
@@ -139,6 +138,7 @@ namespace BrineNex.Mobile.TimeProgramming
       // A bar whose drag was cut off by the activity stopping may never get StopTrackingTouch.
       // Clearing the set here stops that bar from being frozen against model updates.
       m_draggingBars.Clear ();
+      m_started = false;
       m_model.StopListeningDbEvents ();
     }
 
@@ -365,9 +365,9 @@ namespace BrineNex.Mobile.TimeProgramming
     {
       // ProgressChanged also fires when the range, step and initial progress are set during
       // OnCreate, before any model value should be written. Until OnStart has run, those changes
-      // must not reach the model. m_started is never reset, so after the first start every
-      // progress change is written through.
-      if (!m_started)
+      // must not reach the model. m_started is reset in OnStop, and only progress changes made by
+      // the user are written through.
+      if (!m_started || !e.FromUser)
       {
         return;
       }

@@ -156,6 +156,7 @@ namespace Android.Widget
         protected AbsSeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public virtual Drawable Thumb { get; set; } = new Drawable(); // the default thumb the theme gives
         public virtual int ThumbOffset { get; set; }
+        public virtual int KeyProgressIncrement { get; set; } = 1;
         public virtual void SetThumb(Drawable thumb) => Thumb = thumb;
     }
 
