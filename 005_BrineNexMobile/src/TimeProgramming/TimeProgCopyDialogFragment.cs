@@ -88,14 +88,15 @@ namespace BrineNex.Mobile.TimeProgramming
 			}
 
 			/// <summary>
-			/// The checkbox's Checked state is not set here, so a recycled row may show a stale
-			/// tick while m_days holds the real state.
+			/// The checkbox's Checked state is set here from m_days, so a recycled row shows the
+			/// stored state rather than a stale tick.
 			/// </summary>
 			public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
 			{
 				var viewHolder = (DataHolder) holder;
 				viewHolder.CheckBox.Text = m_days[position].Item1.Translate();
 				viewHolder.Day = m_days[position].Item1;
+				viewHolder.CheckBox.Checked = m_days[position].Item2;
 			}
 
 			public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
