@@ -33,8 +33,11 @@ namespace BrineNex.Mobile.TimeProgramming
 			m_btnOk.Click += _Handle_Ok_Click;
 
 			// This applies text given to OkText before the view existed. If OkText was never
-			// called, the label is null.
-			m_btnOk.Text = m_okText;
+			// called, the label from the layout is kept.
+			if (m_okText != null)
+			{
+				m_btnOk.Text = m_okText;
+			}
 
 			return view;
 		}
