@@ -62,6 +62,7 @@ namespace BrineNex.Mobile.TimeProgramming
             m_gestureDetector = new GestureDetector(Activity, this);
             m_viewMain.SetOnTouchListener(this);
 
+            m_segments.Clear();
             // Segment starts are three hours apart; _BuildDataSource assumes each layout spans
             // exactly three hours.
             m_segments.Add(Tuple.Create(TimeSpan.FromHours( 0), m_viewMain.FindViewById<LinearLayout>(Resource.Id.timebar_part_1)));
@@ -72,6 +73,8 @@ namespace BrineNex.Mobile.TimeProgramming
             m_segments.Add(Tuple.Create(TimeSpan.FromHours(15), m_viewMain.FindViewById<LinearLayout>(Resource.Id.timebar_part_6)));
             m_segments.Add(Tuple.Create(TimeSpan.FromHours(18), m_viewMain.FindViewById<LinearLayout>(Resource.Id.timebar_part_7)));
             m_segments.Add(Tuple.Create(TimeSpan.FromHours(21), m_viewMain.FindViewById<LinearLayout>(Resource.Id.timebar_part_8)));
+            // Fresh layouts hold no items yet, so the next Redraw paints every non-empty segment.
+            m_dataSource = m_segments.Select(s => new List<SegmentItem>()).ToList();
 
             return m_viewMain;
         }
