@@ -49,8 +49,8 @@ namespace BrineNex.Mobile.Tutorials
             FindViewById<ViewGroup>(Resource.Id.basementImageDialog).SetMargins((int)horitzontalMarginDiff, 0, (int)horitzontalMarginDiff, 0);
 
             p = coords[ePoi.TopBasementButton];
-            // Here the 20 is raw pixels, not scaled by density like the other offsets.
-            point = new Point(p.X, Convert.ToInt32(p.Y - 20));
+            // Here the 20 is scaled by density like the other offsets.
+            point = new Point(p.X, Convert.ToInt32(p.Y - 20 * deviceRatio));
 
             FindViewById<ViewGroup>(Resource.Id.lytBackgroundStartBtnIg).SetMargins(0, point.Y, 0, 0);
 
