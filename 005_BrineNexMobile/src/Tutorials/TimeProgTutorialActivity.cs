@@ -116,9 +116,8 @@ namespace BrineNex.Mobile.Tutorials
             iconCloudOn.SetMargins(left: pos.X, top: pos.Y);
 
             var iconCloudOff = FindViewById<ViewGroup>(Resource.Id.ctcCloudOff);
-            // Here delta is multiplied by the density again, so the offset scales with the square
-            // of the density, unlike the 5 dp offset used for the other cloud icon.
-            pos = new Coords(0, Convert.ToInt32(coords.Y - delta * screenDensity));
+            // Here delta is already in pixels, so the icon sits 20 dp above the point.
+            pos = new Coords(0, Convert.ToInt32(coords.Y - delta));
             iconCloudOff.SetMargins(left: pos.X, top: pos.Y);
 
             // The cloud icons follow the same rule as the temperature stats: one of the two is
