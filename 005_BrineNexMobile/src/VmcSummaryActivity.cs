@@ -117,7 +117,7 @@ namespace BrineNex.Mobile
                 TxtZoneName.Text = Observable.Name;
                 TxtZoneState.Text = Observable.Subtitle;
                 // The icon is chosen only from IsVmcZone.
-                ImgZoneState.SetImageResource(Observable.IsVmcZone ? Resource.Drawable.fujitsu_heating : Resource.Drawable.ventilation);
+                ImgZoneState.SetImageResource(Observable.IsVmcZone ? Resource.Drawable.ventilation : Resource.Drawable.fujitsu_heating);
             }
         }
 
