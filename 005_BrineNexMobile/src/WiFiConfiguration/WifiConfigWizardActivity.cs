@@ -489,9 +489,8 @@ namespace BrineNex.Mobile.WiFiConfiguration
             var serialStep = e.Value.OfType<IWizStepModelWithSerial>().FirstOrDefault();
             Login login = Database._.Logins.TryGetMostRecent();
 
-            // Unlike the IsCat check below, this dereferences login without a null test, so a
-            // stored login is required when a serial step exists.
-            if (serialStep != null && !login.IsCat)
+            // Like the IsCat check below, a missing login counts as not IsCat.
+            if (serialStep != null && login?.IsCat != true)
             {
                 var serial = serialStep.GatewaySerial;
                 var plant = Database._.Plants.TryGetBySerial(serial);
