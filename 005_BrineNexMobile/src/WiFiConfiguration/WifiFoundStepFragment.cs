@@ -177,7 +177,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
                     // while no network list is loaded.
                     TxtSelectedSSID.Text =
                     Model.NetworkList.Value != null && Model.NetworkList.Value.Any()
-                    ? Model.NetworkList.Value.First(x => x.Ssid == ssid).SsidName
+                    ? Model.NetworkList.Value.FirstOrDefault(x => x.Ssid == ssid)?.SsidName ?? string.Empty
                     : string.Empty;
                 }).Add();
 
@@ -265,6 +265,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
         {
             public TextView TxtSsid { get; }
             public ImageView ImgWifi { get; }
+            public EventHandler ClickHandler { get; set; }
 
             public DataHolder(View itemView) : base(itemView)
             {
@@ -278,6 +279,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
             private Context _context;
             private IList<NetworkListItem> m_list;
             private Action<string> _onClickSsid;
+            private readonly object m_lock = new object();
 
             public Adapter(Context context, IList<NetworkListItem> items, Action<string> onClickSsid)
             {
@@ -288,7 +290,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
 
             public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
             {
-                lock (m_list)
+                lock (m_lock)
                 {
                     var myHolder = holder as DataHolder;
                     // Invalid holders, an empty list and out-of-range positions leave the row
@@ -299,8 +301,10 @@ namespace BrineNex.Mobile.WiFiConfiguration
                     var item = m_list?.ElementAtOrDefault(position);
                     if (item == null) return;
 
-                    myHolder.ItemView.Click -= (s, e) => { _onClickSsid?.Invoke(item.Ssid); };
-                    myHolder.ItemView.Click += (s, e) => { _onClickSsid?.Invoke(item.Ssid); };
+                    if (myHolder.ClickHandler != null)
+                        myHolder.ItemView.Click -= myHolder.ClickHandler;
+                    myHolder.ClickHandler = (s, e) => { _onClickSsid?.Invoke(item.Ssid); };
+                    myHolder.ItemView.Click += myHolder.ClickHandler;
 
                     if (myHolder.TxtSsid != null)
                     {
@@ -343,7 +347,7 @@ namespace BrineNex.Mobile.WiFiConfiguration
             /// </summary>
             public void Update(IList<NetworkListItem> list)
             {
-                lock (m_list)
+                lock (m_lock)
                 {
                     this.m_list = list;
                 }
