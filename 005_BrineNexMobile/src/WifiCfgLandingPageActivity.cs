@@ -53,9 +53,9 @@ namespace BrineNex.Mobile
                 SetContentView(Resource.Layout.wificfg_landing_page);
                 _SetToolbarWithDrawer();
 
-                // latestLogin is dereferenced here even when the IsCat check failed because no
+                // latestLogin may be null here when the IsCat check failed because no
                 // login was found.
-                FindViewById<TextView>(Resource.Id.wificfgLandingPageName).Text = GetString(Resource.String.wificfg_prev_page_title_userlogged).FormatMe(latestLogin.FirstName);
+                FindViewById<TextView>(Resource.Id.wificfgLandingPageName).Text = GetString(Resource.String.wificfg_prev_page_title_userlogged).FormatMe(latestLogin?.FirstName);
             }
 
             _permissionsService = new PermissionsService(this);
