@@ -109,16 +109,17 @@ namespace BrineNex.Mobile
                         var oldParagraph = FindViewById<TextView>(Resource.Id.settings_paragraph_1);
                         oldParagraph.Visibility = ViewStates.Gone;
                         _SetActionBarTitle(Resources.GetString(Resource.String.MenuVirtualZone));
+                        // The button and its handler are set up on every creation, before the
+                        // list is built.
+                        BtnAddNewVirtualZone = FindViewById<Button>(Resource.Id.activity_btn_add_virtual_zone);
+                        BtnAddNewVirtualZone.Click += BtnAddNewVirtualZone_Click;
                         if (!_State.RunOnce)
                         {
                             _State.RunOnce = true;
-                            // The button and its handler are set up only on the first creation.
-                            // After re-creation BtnAddNewVirtualZone stays null, which
-                            // _GenerateEditDeleteTabs relies on.
-                            BtnAddNewVirtualZone = FindViewById<Button>(Resource.Id.activity_btn_add_virtual_zone);
-                            BtnAddNewVirtualZone.Click += BtnAddNewVirtualZone_Click;
                             _GenerateEditDeleteTabs();
                         }
+                        else
+                            itemWithEditDeleteFragments.AddRange(SupportFragmentManager.Fragments.OfType<ItemWithEditDeleteFragment>());
                     }
                     break;
                 case eZoneList.ChangeAutoThermoTemp:
@@ -234,10 +235,10 @@ namespace BrineNex.Mobile
                 var hasZoneNames = plantFeat?.HasZoneNames == true;
                 var zone = self.Database.Value.Zones.TryGet(self.AppState.Value.CurrentGatewayId, zoneNumber);
 
-                if (hasZoneNames) {
+                if (hasZoneNames && self._State.NameOptions != null && self._State.NameOptions.Contains(zoneName)) {
                     // When no name item is stored yet, one is created locally. The chosen name is
-                    // stored as its index in NameOptions, so NameOptions must be set here. A name
-                    // not in the list gives -1.
+                    // stored as its index in NameOptions. A name not in the list is sent as free
+                    // text instead.
                     var dataItem = self.Database.Value.DataItems.TryGet(self.AppState.Value.CurrentGatewayId, zoneNumber, eDataItemId.Obj65_Name_TU) 
                         ?? DataItem.CreateZoneName(self.AppState.Value.CurrentGatewayId, zoneNumber, self._State.NameOptions.IndexOf(zoneName));
                     var set = SetDataItem.New(dataItem, self._State.NameOptions.IndexOf(zoneName));
