@@ -61,6 +61,7 @@ namespace BrineNex.Mobile
       base.OnStop();
       m_model.StopListeningDbEvents();
       m_bindingList = m_model.BindingList(this);
+      m_bindingList.Binding(vm => vm.ZoneItems).ToUIElement(_UpdateZoneItems).Add();
     }
 
     void _EventsAndModelBindings()
