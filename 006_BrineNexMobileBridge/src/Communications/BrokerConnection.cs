@@ -98,8 +98,8 @@ namespace BrineNex.Mobile.Bridge.Communications
     /// </summary>
     public async Task DisconnectAsync()
     {
-        // Connection is already disconnected.
-        if (!Connected)
+        // Connection is already cleared.
+        if (m_connection == null)
             return;
        
         // Disconnect.
