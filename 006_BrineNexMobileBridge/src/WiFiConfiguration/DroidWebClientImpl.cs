@@ -36,7 +36,7 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration
             {
                 var u = new URL(url);
 
-                if (!m_network.IsDefined)
+                if (!m_network.IsDefined || m_network.Value == null)
                 {
                     Logger.WriteInfo("Network is NULL");
                     return u.OpenConnection();
