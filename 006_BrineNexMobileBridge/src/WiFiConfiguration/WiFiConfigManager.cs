@@ -146,9 +146,8 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration {
             queryString.AddOrReplace("confirm", "GO!");
             var qsValue = queryString.ToString();
             var currentGw = WiFiManager._.CurrentGateway();
-            // Unlike Download, any non-null gateway string replaces the host here, without
-            // checking that it is a valid IP.
-            if (currentGw != null) {
+            // As in Download, the gateway replaces the host only when it is a valid IP.
+            if (currentGw != null && IpAddress.Parse(currentGw).IsValid) {
                 url = new UriBuilder(url) {
                     Host = currentGw
                 }.ToString();
