@@ -247,7 +247,7 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration
                 return null;
             }
 
-            var macAddress = droidWifiManager.ConnectionInfo.MacAddress;
+            var macAddress = droidWifiManager.ConnectionInfo.BSSID;
 
             Logger.WriteInfo("Gateway MAC: " + macAddress);
 
@@ -257,7 +257,7 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration
             {
                 cnt += 50;
                 Thread.Sleep(50);
-                macAddress = droidWifiManager.ConnectionInfo.MacAddress;
+                macAddress = droidWifiManager.ConnectionInfo.BSSID;
                 Logger.WriteInfo("Gateway MAC: " + macAddress);
                 if (cnt > 1000) { break; }
             }
