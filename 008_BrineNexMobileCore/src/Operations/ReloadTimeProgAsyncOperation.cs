@@ -112,7 +112,7 @@ namespace BrineNex.Mobile.Core.Operations
 					PlantFeatures pf = Database._.PlantFeatures.TryGet( m_appState.CurrentGatewayId );
 
 					// SPECS_1_13_10 - issue #2119
-					if( m_progId.IsCoolingProg() && pf.HasDistinctHeatCoolSetpoints )
+					if( m_progId.IsCoolingProg() && pf != null && pf.HasDistinctHeatCoolSetpoints )
 						getItemsRes = await _GetDataItems( token, zone, eDataItemId.SpTempWinterCool, eDataItemId.SpTempSummerCool );
 					else
 						getItemsRes = await _GetDataItems( token, zone, eDataItemId.SpTempWinter, eDataItemId.SpTempSummer );
