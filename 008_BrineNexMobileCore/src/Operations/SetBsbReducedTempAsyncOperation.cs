@@ -97,7 +97,7 @@ namespace BrineNex.Mobile.Core.Operations
             // Queued zone-mode and reduced-temperature operations are replaced by this one; zone
             // data is then synced.
             RemoveFromQueue(eOperationId.SetBsbZoneMode);
-            RemoveFromQueue(eOperationId.SetBsbReducedTemp);
+            RemoveFromQueue(eOperationId.SetBsbReducedTempValue);
 
             OperationQueue.Value.Enqueue(new SynchronizeBsbZoneDataAsyncOperation(m_appState));
             }
