@@ -129,7 +129,7 @@ namespace BrineNex.Mobile.Core.Operations
 			}
 
 			PlantFeatures plantFeatures = Database.Value.PlantFeatures.TryGet (m_appState.CurrentGatewayId);
-			bool hasDistinctSetpoints = PlantModeHelper.IsCooling (plantData.PlantMode) && plantFeatures.HasDistinctHeatCoolSetpoints;
+			bool hasDistinctSetpoints = PlantModeHelper.IsCooling (plantData.PlantMode) && plantFeatures != null && plantFeatures.HasDistinctHeatCoolSetpoints;
 			bool skipComfortTempCheck = _SkipComfortTempCheck (plantData);
 
 			foreach (var kvp in m_expectedZoneDataMap) {
