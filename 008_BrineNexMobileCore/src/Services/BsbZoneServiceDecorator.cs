@@ -99,7 +99,7 @@ namespace BrineNex.Mobile.Core.Services
 					{
 						if (requestingOperation.CancelNotRequested())
 						{
-							Database._.ZoneData.Remove(gatewayId, zoneNumber);
+							Database._.BsbZoneData.Remove(gatewayId, zoneNumber);
 							Database._.BsbHolidays.RemoveWhere(x => x.GatewayId == gatewayId && x.ZoneNumber == zoneNumber);
 						}
 					}
