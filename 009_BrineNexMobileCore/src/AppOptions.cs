@@ -127,8 +127,8 @@ namespace BrineNex.Mobile.Core
             if (user.Contains("@@"))
                 return user.Replace("@@", "@");
 
-            // Matches "@", then one to three digits, then "@". For example "a@5@b" becomes "a@b".
-            var r = new Regex(@"@[\d]{1,3}@", RegexOptions.IgnoreCase);
+            // Matches "@", then one to four digits, then "@". For example "a@5@b" becomes "a@b".
+            var r = new Regex(@"@[\d]{1,4}@", RegexOptions.IgnoreCase);
             var m = r.Match(user);
             if (m.Success)
             {
