@@ -49,7 +49,7 @@ namespace BrineNex.Mobile.Core.Broker
 
             var gatewayId = m_appState.CurrentGatewayId;
 
-            if (m_connection.Connected && gatewayId == m_gatewayId)
+            if (m_connection.Connected && gatewayId == m_gatewayId && m_appState.AuthToken.Authenticated)
                 return;
 
             // Any existing link is closed before reconnecting, so a gateway change never leaves
