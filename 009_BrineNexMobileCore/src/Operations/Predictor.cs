@@ -50,7 +50,7 @@ namespace BrineNex.Mobile.Core.Operations
             if (zoneData.Mode.Value == eZoneMode.Automatic)
             {
                     // DEROGA
-                if (zoneData.Deroga.Enabled && zoneData.Deroga.ExpiresOn < plantNow)
+                if (zoneData.Deroga.Enabled && zoneData.Deroga.ExpiresOn > plantNow)
                 {
                     zoneData.DesiredRoomTemp = zoneData.Deroga.Temperature;
                     return;
