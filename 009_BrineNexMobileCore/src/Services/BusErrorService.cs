@@ -42,7 +42,8 @@ namespace BrineNex.Mobile.Core.Services
             // caller's policy.
             if (!policy.IsExpired(busErrorsFromCache))
             {
-                var cachedResult = ResultInfo.Success<IList<BusError>>(busErrorsFromCache);
+                var shimKey = BusError.Shim(gatewayId).Key;
+                var cachedResult = ResultInfo.Success<IList<BusError>>(busErrorsFromCache.Where(x => !object.Equals(x.Key, shimKey)).ToList());
                 return cachedResult;
             }
 
