@@ -315,9 +315,9 @@ namespace BrineNex.Mobile.Core.Services
             {
               Sequence sequence = ObjMapper.Map(dtoItem, new Sequence());
               sequence.GatewayId = gatewayId;
-              // The plant used for local time comes from the current gateway in app state, not
-              // from gatewayId. The time it yields is the same for every sequence in the loop.
-              Plant plant = m_database.Plants.Get(m_appState.CurrentGatewayId);
+              // The plant used for local time comes from gatewayId. The time it yields is the same
+              // for every sequence in the loop.
+              Plant plant = m_database.Plants.Get(gatewayId);
               DateTime dateTime = plant.LocalTime(m_clock);
               int intervals;
               switch (sequence.Period)
