@@ -168,7 +168,8 @@ namespace BrineNex.Mobile.Core.WiFiConfiguration
                 GatewaySerial = GatewaySerial,
                 Key = Key,
                 Password = Password,
-                Ssid = Ssid,
+                // Copied by hand: Option.Clone drops IsHexEncoded.
+                Ssid = new Option<string> {Value = Ssid.Value, Options = Ssid.Options.ToList(), IsHexEncoded = Ssid.IsHexEncoded},
                 StaticIpConfig = StaticIpConfig == null ? null : StaticIpConfig.Clone(),
                 WepAuth = WepAuth.Clone()
             };
