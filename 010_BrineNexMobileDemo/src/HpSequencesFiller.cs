@@ -20,12 +20,11 @@ namespace BrineNex.Mobile.Demo
             // kinds; every other sequence passes through unchanged.
             foreach (var seq in _CreateConsKwhSequences(features.GatewayId, fillPercentage))
             {
+                yield return seq;
                 if (seq.Kind == eSequenceKind.OutdoorTempAvg)
                     yield return seq.CloneMe().WithKind(eSequenceKind.OutdoorTempAvgForPeak);
                 else if (seq.Kind == eSequenceKind.HdwRuntime)
                     yield return seq.CloneMe().WithKind(eSequenceKind.HdwRuntimeForPeak);
-                else
-                    yield return seq;
             }
 
             // Production sequences are left out for Syvono; cooling sequences are added only for
