@@ -135,6 +135,7 @@ namespace BrineNex.Mobile.Entities {
 				CoolProtectionTemp = CoolProtectionTemp,
 				UseReducedOperationModeOnHoliday = UseReducedOperationModeOnHoliday,
 				DesiredRoomTemp = DesiredRoomTemp,
+				RoomTempError = RoomTempError,
 			};
 		}
 		object ICloneable.Clone() {
