@@ -109,8 +109,12 @@ namespace BrineNex.Mobile.Entities
             {
                 return progId;
             }
-            // Maps by renaming, e.g. CoolZn3 becomes ChZn3; Extra2 has no "CoolZn" part and parses
-            // as itself, so it does not map back to Extra1.
+            if (progId == eProgId.Extra2)
+            {
+                return eProgId.Extra1;
+            }
+            // Maps by renaming, e.g. CoolZn3 becomes ChZn3; Extra2 has no "CoolZn" part, so it
+            // is mapped to Extra1 above.
             return EnumHelper<eProgId>.Parse(progId.ToString().Replace("CoolZn", "ChZn"));
         }
 
