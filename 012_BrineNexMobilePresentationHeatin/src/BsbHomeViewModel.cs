@@ -107,6 +107,8 @@ namespace BrineNex.Mobile.Presentation.Heating
         private bool m_tutorialMode;
         private bool m_knobDirty;
         private int m_zoneNum;
+        private int m_knobZoneNum;
+        private eBsbZoneMode m_knobZoneMode;
 
         public BsbHomeViewModel(int zoneNum) : base(false)
         {
@@ -796,6 +798,8 @@ namespace BrineNex.Mobile.Presentation.Heating
             // Sending is debounced through the knob suppressor with a 500 ms window, so a drag
             // only sends the value that survives. m_knobDirty stays true until that send happens,
             // so that Refresh does not snap the knob back to the stored setpoint mid-drag.
+            m_knobZoneNum = m_zoneNum;
+            m_knobZoneMode = ZoneMode.Value;
             m_knobEventSuppressor.NotifyEvent(Null.Instance, val);
             m_knobDirty = true;
         }
@@ -823,6 +827,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             // The zone number must change before Refresh and the expiry check, because both take
             // their snapshot from m_zoneNum.
             m_zoneNum = zone;
+            m_knobDirty = false;
 
             Refresh();
 
@@ -1013,15 +1018,15 @@ namespace BrineNex.Mobile.Presentation.Heating
             // nothing is queued, but the dirty flag is still cleared.
             var valToSend = e.Args.Value;
 
-            if (IsZoneComfort.Value)
+            if (m_knobZoneMode == eBsbZoneMode.Comfort)
             {
-                var snapshot = AppState.@_.TakeSnapshot(m_zoneNum);
+                var snapshot = AppState.@_.TakeSnapshot(m_knobZoneNum);
 
                 OperationQueue.@_.Enqueue(new SetBsbComfortTempAsyncOperation(snapshot, valToSend));
             }
-            else if (IsZoneReduced.Value)
+            else if (m_knobZoneMode == eBsbZoneMode.Reduced)
             {
-                var snapshot = AppState.@_.TakeSnapshot(m_zoneNum);
+                var snapshot = AppState.@_.TakeSnapshot(m_knobZoneNum);
 
                 OperationQueue.@_.Enqueue(new SetBsbReducedTempAsyncOperation(snapshot, valToSend));   
             }
