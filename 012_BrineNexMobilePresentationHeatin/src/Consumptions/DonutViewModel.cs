@@ -404,8 +404,8 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             var result = new Dictionary<eChartSeries , decimal>( dictionary.Count );
             foreach (var kvp in dictionary)
             {
-                // Only gas and consumed electricity are converted. For VmcElectricity no entries
-                // are added, so the result stays empty.
+                // Gas is converted with the gas tariff. Consumed and ventilation electricity are
+                // converted with the electricity tariff.
                 if (Energy == eEnergy.ConsumedGas)
                 {
                     if ( settings == null )
@@ -419,7 +419,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     }
                 }
                 
-                if (Energy == eEnergy.ConsumedElectricity)
+                if (Energy == eEnergy.ConsumedElectricity || Energy == eEnergy.VmcElectricity)
                 {
                     if (settings == null)
                     {
