@@ -192,7 +192,8 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
                 if (ViewMode.Value == eViewMode.Currency)
                 {
-                    maxY = MeteringDataHelper.RoundCurrency(localMaxY);
+                    // Gas costs are plotted per gas energy unit, so the maximum is converted too.
+                    maxY = MeteringDataHelper.RoundCurrency(m_energy == eEnergy.ConsumedGas ? MeteringDataHelper.KwhToGasEnergyUnit(localMaxY, settings.GasEnergyUnit, converter) : localMaxY);
                 }
                 else if (m_energy == eEnergy.ConsumedGas)
                 {
@@ -300,7 +301,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
 
                     var yValues = list.Where(x => prevPeriod.Contains(x.Timestamp)).Select(x => x.Value);
 
-                    if (m_energy == eEnergy.ConsumedGas)
+                    if (m_energy == eEnergy.ConsumedGas && kvp.Key != eChartSeries.RoomTemp)
                     {
                         yValues = yValues.Select(x => MeteringDataHelper.KwhToGasEnergyUnit(x, settings.GasEnergyUnit, converter));
                     }
@@ -655,7 +656,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
                     }
                 }
 
-                if (m_energy == eEnergy.ConsumedElectricity)
+                if (m_energy == eEnergy.ConsumedElectricity || m_energy == eEnergy.VmcElectricity)
                 {
                     if (settings is null)
                     {
