@@ -219,6 +219,8 @@ namespace BrineNex.Mobile.Presentation.Heating
             // already on a program, giving a way back to the program.
             VwModelHelper.Command(this, m => m.SetZoneProgram)
                 .DependsOn(m => m.IsZoneProgram)
+                .DependsOn(m => m.IsZoneProgramSmart)
+                .DependsOn(m => m.IsZoneFireplace)
                 .DependsOn(m => m.IsOn)
                 .DependsOn(m => m.IsHoliday)
                 .Enabled(m => m.IsOn && !m.IsHoliday && (!m.IsZoneProgram && !m.IsZoneProgramSmart || m.IsZoneFireplace))
