@@ -141,9 +141,9 @@ namespace BrineNex.Mobile.Presentation.Heating
 
             var zone_var = Database.@_.Zones.Where(snapshot.CurrentGatewayId);
 
-            // Min throws on an empty sequence, so this line needs the gateway to have at least one
-            // stored zone.
-            m_first_zoneNum = zone_var.Select(x => x.ZoneNumber).Min();
+            // With no stored zone yet, the first zone number falls back to its default and
+            // FirstZone is left empty.
+            m_first_zoneNum = zone_var.Select(x => x.ZoneNumber).DefaultIfEmpty().Min();
             FirstZone.Value = zone_var.FirstOrDefault(x => x.ZoneNumber == m_first_zoneNum);
 
             ZoneData zoneData = Database.@_.ZoneData.GetOrDefault(snapshot.CurrentGatewayId, m_zoneNum);
@@ -380,6 +380,7 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
             catch (Exception ex)
             {
+                IsLoading.Value = false;
                 Logger.WriteError(ex.Message);
             }
         }
