@@ -94,9 +94,9 @@ namespace BrineNex.Mobile.Presentation.Heating
          // compared with the plant's local date, so IsHoliday needs both a plant that is on and a
          // date of today or later.
          IsHoliday.Value = IsOn && plantData.HolidayUntil.ValueOrDefault(DateTimeConverter.Default.TimeReference) >= localTime.Date;
-         // Holiday wins over every plant mode whenever the holiday date is today or later, and is
-         // checked before IsOn, so Mode can be Holiday even while IsOn is false.
-         if(plantData.HolidayUntil.ValueOrDefault(DateTimeConverter.Default.TimeReference) >= localTime.Date)
+         // Holiday wins over every plant mode whenever IsHoliday is true, so Mode is Holiday only
+         // while the plant is on.
+         if(IsHoliday)
          {
             Mode.Value = eOperMode.Holiday;
          }
