@@ -538,7 +538,6 @@ namespace BrineNex.Mobile.Presentation.Heating
                         {
                             options.Remove((int)eSlpOperMode.HcHp);
                         }
-                        options.Remove((int)eSlpOperMode.HcHp);
                         SlpDhwOperativeModeOptions.Value = new CompareableList<int, string>(options);
                         if (SlpDhwOperativeMode.IsDirty == false)
                         {
