@@ -326,9 +326,9 @@ namespace BrineNex.Mobile.Presentation.Heating
             }
             else
             {
-                // Virtual zones take precedence over distinct heat/cool setpoints here. _Save
-                // checks distinct cooling first.
-                if (features.HasVirtualZones)
+                // Distinct cooling setpoints take precedence over virtual zones here, as in _Save,
+                // which checks distinct cooling first.
+                if (features.HasVirtualZones && !(features.HasDistinctHeatCoolSetpoints && ProgIdHelper.IsCoolingProg(m_progId)))
                 {
                     yield return eDataItemId.VirtChTimeProgComfortTemp;
                     yield return eDataItemId.VirtChTimeProgEconomyTemp;
