@@ -133,9 +133,8 @@ namespace BrineNex.Mobile.Presentation.Geonames
 
             City.Changed += (sender, e) =>
             {
-                // Reads Country.Value without a null check; the handler relies on a city only
-                // being set while a country is selected.
-                AddressVisible.Value = Country.Value.EnteringAddressEnabled;
+                // The address stays hidden while no country is selected.
+                AddressVisible.Value = Country.Value != null && Country.Value.EnteringAddressEnabled;
             };
 
             // Init is enabled only while the country list is empty, so it runs once per screen
