@@ -55,8 +55,9 @@ namespace BrineNex.Mobile.Presentation.Main
 		/// </summary>
 		public void Refresh()
 		{
-			// The flame/vent flag is never reset here, so it keeps whatever value it had before.
+			// All flags are reset here, so no value from a previous refresh remains.
 			IsIconFlameVisible = false;
+			IsIconFlameVentVisible = false;
 			IsIconBlockingErrorVisible = false;
 			IsIconResistorVisible = false;
 			IsIconFanVisible = false;
@@ -78,9 +79,10 @@ namespace BrineNex.Mobile.Presentation.Main
 			IsIconFlameVisible = plantData.FlameSensor;
 			IsIconFanVisible = plantData.HeatingPumpOn;
 
-			// This block sets values the two lines above already produce whenever both are true.
+			// When both are on, the flame/vent flag is set too; the single icons stay set.
 			if (plantData.FlameSensor && plantData.HeatingPumpOn)
 			{
+				IsIconFlameVentVisible = true;
 				IsIconFlameVisible = true;
 				IsIconFanVisible = true;
 			}
