@@ -344,9 +344,9 @@ namespace BrineNex.Mobile.Presentation.Reports
             {
                 return m_appEnvironment.SystemCulture.DateTimeFormat.GetAbbreviatedMonthName(date.Month);
             }
-            // Takes the first three letters of the full month name; this throws for a name shorter
-            // than three characters.
-            return m_appEnvironment.SystemCulture.DateTimeFormat.MonthNames[date.Month - 1].Substring(0, 3).Capitalize();
+            // Takes up to the first three letters of the full month name.
+            string monthName = m_appEnvironment.SystemCulture.DateTimeFormat.MonthNames[date.Month - 1];
+            return monthName.Substring(0, Math.Min(3, monthName.Length)).Capitalize();
         }
 
         /// <summary>Liefert den abgekuerzten Jahr-Namen.</summary>
