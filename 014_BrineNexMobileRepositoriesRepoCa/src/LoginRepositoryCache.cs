@@ -49,7 +49,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
       var encryptedUserName = CryptoProvider.@_.EncryptText(userName);
       var refLogin = m_decoratedObj.TryGet(encryptedUserName);
       if (refLogin != null)
-      { m_dictionary.AddOrUpdate(userName, refLogin); }
+      { m_dictionary.AddOrUpdate(userName, refLogin.CloneMe()); }
 
       return refLogin;
     }
@@ -62,7 +62,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
       var encryptedUserName = CryptoProvider.@_.EncryptText(userName);
       var refLogin = m_decoratedObj.Get(encryptedUserName);
       if (refLogin != null)
-      { m_dictionary.AddOrUpdate(userName, refLogin); }
+      { m_dictionary.AddOrUpdate(userName, refLogin.CloneMe()); }
 
       return refLogin;
     }
@@ -74,7 +74,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
 
       var refLogin = _DecoratedObj.TryGetMostRecent();
       if (refLogin != null)
-      { m_dictionary.AddOrUpdate(k_mostRecentKey, refLogin); }
+      { m_dictionary.AddOrUpdate(k_mostRecentKey, refLogin.CloneMe()); }
 
       return refLogin;
     }
