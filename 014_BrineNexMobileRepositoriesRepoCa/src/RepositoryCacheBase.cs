@@ -42,7 +42,11 @@ namespace BrineNex.Mobile.Repositories.RepoCache
     public new bool TryUpdate(object primaryKey, Action<TEntity> action)
     {
       var wasUpdated =
-        m_decoratedObj.TryUpdate(primaryKey, action);
+        m_decoratedObj.TryUpdate(primaryKey, e =>
+        {
+          _SafeRemoveFromCache(e);
+          action(e);
+        });
       if (wasUpdated)
       {
         var dictionaryEntity = m_dictionary.Get(primaryKey);
@@ -66,6 +70,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
     public void RemoveAll()
     {
       m_dictionary.Clear();
+      m_decoratedObj.All().Each(_SafeRemoveFromCache);
       m_decoratedObj.RemoveAll();
     }
 
@@ -101,7 +106,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
 
       var entity = m_decoratedObj.TryGet(primaryKey);
       _AddToCache(entity);
-      return entity;
+      return entity == null ? null : entity.CloneMe();
     }
     public TEntity Get(object primaryKey)
     {
@@ -111,7 +116,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
 
       var entity = m_decoratedObj.Get(primaryKey);
       _AddToCache(entity);
-      return entity;
+      return entity.CloneMe();
     }
 
     public IDatastore Database
