@@ -55,7 +55,8 @@ namespace BrineNex.Mobile.Repositories.RepoCache
           x => x.CloneMe()).ToArray();
       }
       var zones = _DecoratedObj.Where(gatewayId);
-      m_whereMap.AddOrUpdate(gatewayId, zones);
+      m_whereMap.AddOrUpdate(gatewayId, zones.Select(
+        x => x.CloneMe()).ToArray());
       return zones;
     }
     
