@@ -59,16 +59,16 @@ namespace BrineNex.Mobile.Repositories.RepoProfiler
         }
 
         /// <summary>
-        /// This method times under the "Get" label and returns whatever m_decoratedObj.TryGet gives
+        /// This method times under the "Get" label and returns whatever DecoratedObj.Get gives
         /// for this key.
         /// </summary>
         public BsbPlantData Get(string gatewayId)
         {
             using (CodePerformanceLogger.Create("Get(string gatewayId)"))
             {
-                // m_decoratedObj is typed as the generic repository, so this resolves to
-                // TryGet(object primaryKey) with the string boxed as the key.
-                return m_decoratedObj.TryGet(gatewayId);
+                // DecoratedObj is typed as the plant data repository, so this resolves to
+                // Get(string gatewayId) and keeps the inner Get contract.
+                return DecoratedObj.Get(gatewayId);
             }
         }
 
