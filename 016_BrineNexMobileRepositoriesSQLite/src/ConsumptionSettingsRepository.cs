@@ -37,6 +37,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             if(null == settings)
             {
                 settings = new ConsumptionSettings();
+                settings.GatewayId = gatewayId;
                 settings.Currency = eCurrency.Euro;
                 settings.GasEnergyUnit = eGasEnergyUnit.Smc;
                 settings.GasType = eGasType.NaturalGas;
