@@ -221,9 +221,9 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             {
                 var list = new List<PlantData>();
 
-                // Items of all zones are grouped here by gateway, so non-zero zone items also feed
-                // into each plant.
-                foreach (var grouping in m_database.DataItems.All().GroupBy(x => x.GatewayId))
+                // Only zone 0 items are grouped here by gateway, as in TryGet, so non-zero zone
+                // items do not feed into each plant.
+                foreach (var grouping in m_database.DataItems.All().Where(x => x.Zone == 0).GroupBy(x => x.GatewayId))
                 {
                     var plantData = _PlantData(
                         grouping,
