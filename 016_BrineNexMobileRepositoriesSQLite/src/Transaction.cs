@@ -18,7 +18,15 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
             // disposing on this same thread.
             Monitor.Enter(database);
             m_database = database;
-            m_database.Connection.BeginTransaction();
+            try
+            {
+                m_database.Connection.BeginTransaction();
+            }
+            catch
+            {
+                Monitor.Exit(database);
+                throw;
+            }
         }
 
         protected override void _DoDispose(bool disposing)
