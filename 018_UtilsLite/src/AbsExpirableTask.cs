@@ -56,21 +56,21 @@ namespace UtilsLite
 			// arriving in between all await the same task.
 			if (m_task == null || IsExpired)
 			{
-				m_task = func();
+				var task = m_task = func();
 				// Expiry is counted from when the factory is called, not from completion. For
 				// example, 5 minutes after 12:00:00 expires at 12:05:00 even if the task takes a
 				// minute.
 				m_expiresOn = m_clock.UtcNow.Add(m_expiresAfter);
 				// A faulted task is dropped so that the next call retries instead of replaying the
 				// fault until it expires.
-				m_task.ContinueWith(t =>
+				task.ContinueWith(t =>
 				{
 					Clear();
 				},k_faultOpt);
 
                 // A successful task is still dropped when it carries an IResult with Success
                 // false, or an empty result that is not to be kept.
-                m_task.ContinueWith(t =>
+                task.ContinueWith(t =>
                 {
                     var res = t.Result as IResult;
                     if (null != res && !res.Success)
@@ -82,6 +82,7 @@ namespace UtilsLite
                         Clear();
                     }
                 },k_opt);
+				return task;
 			}
 			return m_task;
 		}
