@@ -377,9 +377,13 @@ namespace UtilsLite
                 // The cast to ulong assumes the value is not negative.
                 if (((ulong) item & (ulong) value) == item)
                 {
-                    // Each bit is looked up through its numeric text, so bits that are not
+                    // Each bit is looked up in the map by its value, so bits that are not
                     // registered are skipped.
-                    var f = TryParse (item.ToString (CultureInfo.InvariantCulture));
+                    DynEnum<TEnum> f;
+                    lock (ms_map)
+                    {
+                        ms_map.TryGetValue (_ToEnum (item), out f);
+                    }
                     if (f != null)
                     {
                         list.Add (f);
