@@ -99,7 +99,7 @@ namespace UtilsLite
 
             var isFlag = enumType.EnumerateCustomAttributes<FlagsAttribute>().Any();
             var fields = enumType.GetEnumLiterals().ToArray();
-            helper.WriteLine(string.Format("var list = new List<object>({0});", fields.Length));
+            helper.WriteLine(string.Format("var list = new List<Pair<object, string>>({0});", fields.Length));
 
             var set = new HashSet<long>();
 
@@ -109,7 +109,7 @@ namespace UtilsLite
                 // Turning every value into long makes all underlying types comparable in one set,
                 // which the invalid-value choice below uses.
                 set.Add((long)Convert.ChangeType(raw_value, typeof(long), CultureInfo.CurrentCulture));
-                helper.WriteLine("list.Add(" + enumType.FullName + "." + field.Name + ");");
+                helper.WriteLine("list.Add(new Pair<object, string>(" + enumType.FullName + "." + field.Name + ", \"" + field.Name + "\"));");
             }
 
             var invalid = 0L;
@@ -125,9 +125,9 @@ namespace UtilsLite
                     invalid = -1;
             }
 
-            // The emitted call stores each value with its ToString() text and passes the marker as
+            // The emitted call stores each value with its declared field name and passes the marker as
             // a cast literal, such as (Ns.Color)(-1).
-            helper.WriteLine(string.Format("EnumHelper.Register(typeof({0}), new EnumHelper.TypeInfo({1}, list.Select(j => new Pair<object, string>(j, j.ToString())).ToArray(), ({2})({3})));",
+            helper.WriteLine(string.Format("EnumHelper.Register(typeof({0}), new EnumHelper.TypeInfo({1}, list.ToArray(), ({2})({3})));",
                              enumType.FullName,
                              isFlag.ToString().ToLower(),
                              enumType.FullName,
