@@ -673,6 +673,11 @@ namespace UtilsLite.Extensions
 
             int size = otherSequence.Count();
 
+            if (size == 0)
+            {
+                return 0;
+            }
+
             // The windows are taken over the filtered pairs, not over self. Example: self
             // [a,x,b,a,b] with other [a,b] filters to (a,0),(b,2),(a,3),(b,4). Window 0 matches
             // a,b but its indices 0,2 are not consecutive. Window 2 matches with indices 3,4, so 3
