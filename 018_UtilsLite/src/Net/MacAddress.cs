@@ -60,13 +60,13 @@ namespace UtilsLite.Net
          {
             value = value.Trim();
          }
-         // The pattern is not anchored, so any string that contains a matching run passes, and ':'
+         // The pattern is anchored, so the whole string must match, and ':'
          // and '-' may be mixed.
          return ms_macRegex.IsMatch(value.ToLower());
       }
 
       private static readonly Regex ms_macRegex =
-            new Regex("[0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f]");
+            new Regex("\\A[0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f][:-][0-9a-f][0-9a-f]\\z");
 
       public static String NormalizeMac(string macAddr)
       {
