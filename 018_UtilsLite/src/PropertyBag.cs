@@ -94,8 +94,8 @@ namespace UtilsLite
 
 
 			/// <summary>
-			/// Exact type match is returned as is; otherwise Convert.ChangeType runs with the
-			/// current culture, so "1,5" parsed to double depends on the locale.
+			/// A value whose type is assignable to T is returned as is; otherwise Convert.ChangeType
+			/// runs with the current culture, so "1,5" parsed to double depends on the locale.
 			/// </summary>
 			public bool TryGet<T>(string key, out T result)
 			{
@@ -109,7 +109,7 @@ namespace UtilsLite
 				try {
 					// A stored null makes GetType throw; that is caught below and reported as not
 					// found.
-					if (typeof(T) == val.GetType()) {
+					if (typeof(T).IsAssignableFrom(val.GetType())) {
 						result = (T)val;
 						return true;
 					}
