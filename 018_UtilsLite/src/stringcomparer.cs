@@ -30,6 +30,9 @@ namespace UtilsLite
                     // equal get the same hash code.
                     obj = obj.ToLower();
                     break;
+                case System.StringComparison.InvariantCultureIgnoreCase:
+                    obj = obj.ToLowerInvariant();
+                    break;
                 default:
                     break;
             }
