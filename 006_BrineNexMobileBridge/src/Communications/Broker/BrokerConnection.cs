@@ -186,12 +186,12 @@ namespace BrineNex.Mobile.Bridge.Communications.Broker
         }
 
         /// <summary>
-        /// Does nothing unless the state is Connected, so a connection still connecting or
-        /// reconnecting is not destroyed here.
+        /// Does nothing once the connection is cleared, so a connection that dropped or is still
+        /// connecting is destroyed here too.
         /// </summary>
         public async Task DisconnectAsync()
         {
-            if (Connected == false)
+            if (m_connection == null)
                 return;
 
             Action action = _ThreadSafeDestroyConnection;
