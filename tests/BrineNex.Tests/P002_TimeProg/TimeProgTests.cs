@@ -46,5 +46,17 @@ namespace BrineNex.Tests.P002_TimeProg
 
             Assert.Equal(new[] { "00:00 - 06:00 T0", "06:00 - 12:00 T1", "12:00 - 00:00 T0" }, day.Slices.Select(s => s.ToString()));
         }
+
+        [Fact]
+        public void InflatingTheTemperatureRangeKeepsThePilotExtras()
+        {
+            var plan = new WeeklyPlan(18m, 22m, 0.5m, 20m) { PilotExtras = new PilotExtras { ProgType = PilotExtras.eProgType.PilotGenerated } };
+            plan[DayOfWeek.Monday].Add("06:00", "08:00", 8);
+
+            var inflated = plan.InflateTempRange(5m, 35m);
+
+            Assert.Equal(5m, inflated.TempRange().LowerBound);
+            Assert.Equal(PilotExtras.eProgType.PilotGenerated, inflated.PilotExtras?.ProgType);
+        }
     }
 }
