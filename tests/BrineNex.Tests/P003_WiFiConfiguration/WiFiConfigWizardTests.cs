@@ -134,6 +134,34 @@ namespace BrineNex.Tests.P003_WiFiConfiguration
             Assert.Equal("GatewaySerialIsInvalid", step.Model.UserMessage.Value.Message);
         }
 
+        [Fact]
+        public async Task WifiEnterHiddenNetworkStep_AcceptsOpenNetworkWithoutPassword()
+        {
+            ms_config.MockConfig = _GatewayConfig();
+            ms_config.DownloadSucceeded = true;
+            await ms_config.Download("http://192.168.1.1/apconfig.xml");
+            var step = new WifiEnterHiddenNetworkStep();
+            step.Model.Ssid.Value = "attic";
+            step.Model.Auth.Value = eWiFiAuth.Open;
+            step.Model.Dhcp.Value = true;
+
+            Assert.True(step.Validate());
+            Assert.Equal(string.Empty, step.Model.ToWiFiConfig().Password);
+        }
+
+        [Fact]
+        public void EnterPlantDataStep_ClearingTheCountryClearsTheCity()
+        {
+            var step = new EnterPlantDataStep();
+            step.Model.Country.Value = new CountryItem("IT", "Italy", true, true);
+            step.Model.City.Value = new GeonameItem(3173435, "Milano", false);
+
+            step.Model.Country.Value = null;
+
+            Assert.Null(step.Model.City.Value);
+            Assert.False(step.Model.AddressVisible.Value);
+        }
+
         [Theory]
         [InlineData("686f6d65", "home")]
         [InlineData("e5aeb6", "家")]
