@@ -97,7 +97,7 @@ namespace BrineNex.Mobile.Core.Operations
             // temperature are removed; then holidays and zone data are synced in that order.
             RemoveFromQueue(eOperationId.SetBsbZoneMode);
             RemoveFromQueue(eOperationId.SetBsbHolidayPeriod);
-            RemoveFromQueue(eOperationId.SetBsbReducedTemp);
+            RemoveFromQueue(eOperationId.SetBsbReducedTempValue);
 
             OperationQueue.Value.Enqueue(new SynchronizeBsbHolidaysAsyncOperation(m_appState));
             OperationQueue.Value.Enqueue(new SynchronizeBsbZoneDataAsyncOperation(m_appState));
