@@ -92,6 +92,20 @@ namespace BrineNex.Tests.P011_Repositories
             Assert.Equal("Cottage", m_db.Plants.Get("GW1").Name);
         }
 
+        [Fact]
+        public void BsbZoneRoomTemperatureErrorIsReadBackThroughTheCache()
+        {
+            m_db.BsbZoneData.AddOrUpdate(new BsbZoneData
+            {
+                GatewayId = "GW1", ZoneNumber = 1, RoomTempError = true,
+                Mode = new OptionVariable<eBsbZoneMode>(eBsbZoneMode.Auto, eBsbZoneMode.Auto),
+                ChComfortTemp = new NumericVariable(10, 30, 21, 0.5), ChReducedTemp = new NumericVariable(10, 30, 17, 0.5),
+                CoolComfortTemp = new NumericVariable(10, 30, 24, 0.5), CoolReducedTemp = new NumericVariable(10, 30, 26, 0.5)
+            });
+
+            Assert.True(m_db.BsbZoneData.Get("GW1", 1).RoomTempError);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
