@@ -49,9 +49,9 @@ namespace BrineNex.Mobile.Presentation.Infrastructure
 			}
 			else
 			{
-				// This assumes every month name has at least three characters; a shorter name
-				// makes Substring throw.
-				return systemCulture.DateTimeFormat.MonthNames[date.Month - 1].Substring(0, 3).Capitalize();
+				// Takes up to the first three letters of the full month name.
+				var longName = systemCulture.DateTimeFormat.MonthNames[date.Month - 1];
+				return longName.Substring(0, Math.Min(3, longName.Length)).Capitalize();
 			}
 		}
 	}
