@@ -265,7 +265,7 @@ namespace BrineNex.Mobile.Presentation.Heating
 
       // Holiday takes precedence over cooling, and cooling over the plant mode. Any plant mode not
       // listed below throws an exception.
-      if (plantData.HolidayUntil.ValueOrDefault(DateTimeConverter.Default.TimeReference) >= localTime.Date)
+      if (IsHoliday.Value)
       {
         OperativeMode.Value = eOperMode.Holiday;
       }
