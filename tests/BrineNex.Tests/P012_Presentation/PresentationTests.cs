@@ -105,6 +105,33 @@ namespace BrineNex.Tests.P012_Presentation
         }
 
         [Fact]
+        public async Task APlantSwitchedOffWithAHolidayStillStoredShowsOff()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var plantData = Db.PlantData.Get(k_gw);
+            var (mode, until) = (plantData.PlantMode.Value, plantData.HolidayUntil);
+            plantData.PlantMode.Value = ePlantMode.Off;
+            plantData.HolidayUntil = DateTime.Today.AddDays(3);
+            Db.PlantData.AddOrUpdate(plantData);
+            try
+            {
+                var modes = new OperativeModeViewModel();
+                modes.Refresh();
+                var home = new HomeViewModel(1);
+                home.Refresh();
+
+                Assert.Equal(OperativeModeViewModel.eOperMode.Off, modes.Mode.Value);
+                Assert.Equal(HomeViewModel.eOperMode.Off, home.OperativeMode.Value);
+            }
+            finally
+            {
+                plantData.PlantMode.Value = mode;
+                plantData.HolidayUntil = until;
+                Db.PlantData.AddOrUpdate(plantData);
+            }
+        }
+
+        [Fact]
         public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
