@@ -35,7 +35,7 @@ namespace BrineNex.Mobile.Repositories.RepoCache
       { return plant.Value.CloneMe(); }
       var refPlant = _DecoratedObj.TryGetBySerial(gatewaySerial);
       _SafeAddToCache(refPlant);
-      return refPlant;
+      return refPlant == null ? null : refPlant.CloneMe();
     }
     public IList<Plant> OwnedBy(string userName)
     {
