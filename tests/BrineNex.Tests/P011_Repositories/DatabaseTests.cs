@@ -106,6 +106,15 @@ namespace BrineNex.Tests.P011_Repositories
             Assert.True(m_db.BsbZoneData.Get("GW1", 1).RoomTempError);
         }
 
+        [Fact]
+        public void CacheKeepsTheStoredPlantWhenACopyFromAMissIsEditedUnsaved()
+        {
+            m_db.Plants.AddOrUpdate(_Plant());
+            m_db.Plants.Get("GW1").Name = "Cottage";
+
+            Assert.Equal("Home", m_db.Plants.Get("GW1").Name);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
