@@ -569,7 +569,7 @@ namespace BrineNex.Mobile
                     TxtTitle.Text = GetString(Resource.String.s_slider_dhw_temp);
                     TxtDescription.Text = GetString(Resource.String.s_max_dhw_set_temp_description);
 
-                    m_model = DhwSettingsViewModelFactory.Create(features.IsHpCascadeSystem);
+                    m_model = DhwSettingsViewModelFactory.Create(features?.IsHpCascadeSystem == true);
                     break;
 
                 case eModel.TimeProgChangeTempViewModel:
