@@ -375,7 +375,6 @@ namespace BrineNex.Mobile.Reports
                             if (m_model.CanSwitchToCurrencyView.Value && switchTag == k_donutSwitch)
                                 m_model.SwitchDonutMode.Execute(eViewMode.Currency);
                     });
-                ConsumptionSettingsActivity.StartMe(this);
 
                 return;
             }
