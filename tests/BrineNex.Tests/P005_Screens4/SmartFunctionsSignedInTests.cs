@@ -49,5 +49,14 @@ namespace BrineNex.Tests.P005_Screens4
             Assert.Single(((JObject)hut["trackedDevices"]).Properties());
             Assert.True(((JArray)hut["geofenceEvents"]).Count >= 2); // switched on, then the exit
         }
+
+        [Fact]
+        public void Optimum_start_asks_before_it_turns_an_off_zone_on()
+        {
+            var output = P005_App.DemoHost.RunIn(P005_App.SignedIn.Copy(), "click textview_title:3", "click ImgOff", "click btnOk", "wait 3",
+                "click lyt_item_smart_fun", "click lytOptimumStart", "click btnSwitch", "views");
+
+            Assert.Contains("dlg_message TextView \"alert_content_optimum_start_summer\"", P005_App.DemoHost.LastScreen(output, "dialog over OptimumStartActivity"));
+        }
     }
 }
