@@ -79,7 +79,7 @@ namespace BrineNex.Mobile
 			eProgId prog = PlantModeHelper.ActiveTimeProgForZone(Database.Value.PlantData.Get(AppState.Value.CurrentGatewayId).PlantMode.Value, _ZoneNumber);
 			TimeProg tp = Database.Value.TimeProgs.GetOrDefault(AppState.Value.CurrentGatewayId, prog);
 
-			if (ProgIdHelper.IsHeatingProg(tp.ProgId))
+			if (tp != null && ProgIdHelper.IsHeatingProg(tp.ProgId))
 			{
 				switch (tp.LearningLevel)
 				{
