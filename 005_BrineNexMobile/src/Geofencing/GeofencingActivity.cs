@@ -106,7 +106,7 @@ namespace BrineNex.Mobile.Geofencing
 
             // Learning level colours are shown only for a heating program and only in an enabled
             // view; otherwise all three levels keep the default colour.
-            if (timeProg.ProgId.IsHeatingProg() && EnabledView)
+            if (timeProg != null && timeProg.ProgId.IsHeatingProg() && EnabledView)
                 _ColorLearningLevel(timeProg.LearningLevel);
 
             var ft = SupportFragmentManager.BeginTransaction();
