@@ -88,6 +88,20 @@ namespace BrineNex.Tests.P005_App
             Assert.Equal("Hut", (string)plant["lite"]["plantName"]);
             Assert.Contains(plant["timeProgs"]["1"]["plans"], p => p["days"].Values<int>().SequenceEqual(new[] { 1 }) && (int)p["slices"][1]["from"] == 340);
         }
+
+        /// <summary>A half degree moved on the program's comfort or reduced slider brings up save and cancel.</summary>
+        [Theory]
+        [InlineData("seekbarSlider:1 23", "21.5°")]
+        [InlineData("seekbarSlider:2 15", "17.5°")]
+        public void A_BSB_program_temperature_moved_by_half_a_degree_can_be_saved(string slide, string shown)
+        {
+            var output = RunIn(SignedIn.Copy(), "click choose-appliance-Chalet", "click btn_edit_program", "click ctvClose", "click btnChangeTemp",
+                "slide " + slide, "views");
+
+            var screen = LastScreen(output, "BsbTimeProgChangeTempActivity");
+            Assert.Contains("txtValue TextView \"" + shown + "\"", screen);
+            Assert.Contains("lytButtons ViewGroup\n", screen);
+        }
     }
 
     public class SignedInVentilationTests
