@@ -179,8 +179,8 @@ namespace BrineNex.Common.UnitOfMeasures
 			// One converter per gas genre is built lazily and then reused.
 			lock (m_converterMap)
 			{
-				var fbvf = new Func<IEnergyConverter>(() => { return _Factory(gasGenre); });
-				return m_converterMap.GetValueOrAdd(gasGenre, fbvf);
+				var factory = new Func<IEnergyConverter>(() => { return _Factory(gasGenre); });
+				return m_converterMap.GetValueOrAdd(gasGenre, factory);
 			}
 		}
 

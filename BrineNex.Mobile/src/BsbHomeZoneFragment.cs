@@ -753,9 +753,9 @@ namespace BrineNex.Mobile
                 string centralImageId;
                 // The automation description depends on whether the current gateway's plant has
                 // virtual zones.
-                var aGat = Database.@_.PlantFeatures.Get(AppState.@_.CurrentGatewayId);
+                var plantFeatures = Database.@_.PlantFeatures.Get(AppState.@_.CurrentGatewayId);
 
-                if (aGat.HasVirtualZones)
+                if (plantFeatures.HasVirtualZones)
                 {
                     centralImageId = m_model.IsCooling ? UiAutomationResources.Home_knob_snowflakes_icon : UiAutomationResources.Home_knob_radiator_icon;
                 }

@@ -159,12 +159,12 @@ namespace BrineNex.Mobile
         private void _Handle_SendErrorReport_Click(Object sender, EventArgs e) => SendErrorReportActivity.StartMe(this);
 
         /// <summary>
-        /// ctc is the number of state cards to show.
+        /// iconCount is the number of state cards to show.
         /// </summary>
-        private void _SetLytStates(Int32 ctc)
+        private void _SetLytStates(Int32 iconCount)
         {
-            LytSingleCard.VisibleOrGone(ctc == 1);
-            LytMultiCard.VisibleOrGone(ctc != 1);
+            LytSingleCard.VisibleOrGone(iconCount == 1);
+            LytMultiCard.VisibleOrGone(iconCount != 1);
         }
 
         /// <summary>

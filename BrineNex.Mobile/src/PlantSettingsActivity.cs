@@ -482,9 +482,9 @@ namespace BrineNex.Mobile
 		/// Exactly one icon uses the single-card layout. Zero or several icons use the multi-card
 		/// layout.
 		/// </summary>
-		private void _SetLytStates(int ctc)
+		private void _SetLytStates(int iconCount)
 		{
-			var singleCard = ctc == 1;
+			var singleCard = iconCount == 1;
 
 			LytSingleCard.VisibleOrGone(singleCard);
 			LytMultiCard.VisibleOrGone(!singleCard);

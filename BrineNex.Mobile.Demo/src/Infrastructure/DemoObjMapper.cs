@@ -10,8 +10,6 @@ using DataItemDTO = BrineNex.Common.Communications.Models.DataItemDTO;
 
 using NumericVariableDTO = BrineNex.Common.Communications.Models.NumericVariableDTO;
 
-using AntDeroga = BrineNex.Mobile.Entities.Deroga;
-using DadTimeSlotDTO = BrineNex.Common.Communications.Models.Remote.TimeProg.PackedDaySliceDTO;
 using DayPlanDTO = BrineNex.Common.Communications.Models.Remote.TimeProg.PackedDailyPlanDTO;
 
 namespace BrineNex.Mobile.Demo.Infrastructure
@@ -42,7 +40,7 @@ namespace BrineNex.Mobile.Demo.Infrastructure
             return CoreObjMapper._.Map(source, destination);
         }
 
-        public DerogaDTO Map(AntDeroga source, DerogaDTO destination)
+        public DerogaDTO Map(Deroga source, DerogaDTO destination)
         {
             return CoreObjMapper._.Map(source, destination);
         }
@@ -53,15 +51,15 @@ namespace BrineNex.Mobile.Demo.Infrastructure
         }
 
         /// <summary>
-        /// DayPlanDTO and DadTimeSlotDTO are aliases for the packed daily-plan and day-slice
-        /// transfer types, declared in the using block above.
+        /// DayPlanDTO is an alias for the packed daily-plan transfer type, declared in the using
+        /// block above.
         /// </summary>
         public DayPlanDTO Map(PackedDailyPlan source, DayPlanDTO destination)
         {
             return CoreObjMapper._.Map(source, destination);
         }
 
-        public DadTimeSlotDTO Map(PackedDaySlice source, DadTimeSlotDTO destination)
+        public PackedDaySliceDTO Map(PackedDaySlice source, PackedDaySliceDTO destination)
         {
             return CoreObjMapper._.Map(source, destination);
         }

@@ -9,8 +9,6 @@ using DataItemDTO = BrineNex.Common.Communications.Models.DataItemDTO;
 
 using NumericVariableDTO = BrineNex.Common.Communications.Models.NumericVariableDTO;
 
-using AntDeroga = BrineNex.Mobile.Entities.Deroga;
-using DadTimeSlotDTO = BrineNex.Common.Communications.Models.Remote.TimeProg.PackedDaySliceDTO;
 using DayPlanDTO = BrineNex.Common.Communications.Models.Remote.TimeProg.PackedDailyPlanDTO;
 
 namespace BrineNex.Mobile.Demo.Infrastructure
@@ -25,17 +23,13 @@ namespace BrineNex.Mobile.Demo.Infrastructure
 
         NumericVariableDTO Map(NumericVariable source, NumericVariableDTO destination);
 
-        /// <summary>
-        /// AntDeroga is an alias for the entity Deroga type, which keeps it apart from the
-        /// DerogaDTO it maps to.
-        /// </summary>
-        DerogaDTO Map(AntDeroga source, DerogaDTO destination);
+        DerogaDTO Map(Deroga source, DerogaDTO destination);
 
         PackedWeeklyPlanDTO Map(PackedWeeklyPlan source, PackedWeeklyPlanDTO destination);
 
         DayPlanDTO Map(PackedDailyPlan source, DayPlanDTO destination);
 
-        DadTimeSlotDTO Map(PackedDaySlice source, DadTimeSlotDTO destination);
+        PackedDaySliceDTO Map(PackedDaySlice source, PackedDaySliceDTO destination);
 
         ZoneDTO Map(Zone source, ZoneDTO destination);
 

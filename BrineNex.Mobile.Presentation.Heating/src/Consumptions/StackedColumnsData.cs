@@ -207,36 +207,36 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         /// </summary>
         public override bool Equals(object obj)
         {
-            var okj = obj as StackedColumnsData;
-            if (okj == null)
+            var other = obj as StackedColumnsData;
+            if (other == null)
             {
                 return false;
             }
 
-            if (YRange != okj.YRange)
+            if (YRange != other.YRange)
             {
                 return false;
             }
 
-            if (YRange2 != okj.YRange2)
+            if (YRange2 != other.YRange2)
             {
                 return false;
             }
 
-            if (!XLabels.EmptyIfNull().SequenceEqual(okj.XLabels.EmptyIfNull()))
+            if (!XLabels.EmptyIfNull().SequenceEqual(other.XLabels.EmptyIfNull()))
             {
                 return false;
             }
 
             // Counts how many of the two value dictionaries are null: both null means equal,
             // exactly one means unequal.
-            var ncc = new List<object> { YValues, okj.YValues }.Count(x => x == null);
-            if (ncc >= 2)
+            var nullCount = new List<object> { YValues, other.YValues }.Count(x => x == null);
+            if (nullCount >= 2)
             {
                 return true;
             }
 
-            if (ncc == 1)
+            if (nullCount == 1)
             {
                 return false;
             }
@@ -244,7 +244,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             // Keys are sorted before comparing so dictionary enumeration order cannot make equal
             // data compare unequal.
             var keys1 = YValues.Select(x => x.Key).OrderBy(x => x);
-            var keys2 = okj.YValues.Select(x => x.Key).OrderBy(x => x);
+            var keys2 = other.YValues.Select(x => x.Key).OrderBy(x => x);
 
             if (!keys1.SequenceEqual(keys2))
             {
@@ -254,7 +254,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             foreach (var kVp in YValues)
             {
                 // The indexer is safe here because the key sets were already shown to match.
-                var kValues = okj.YValues[kVp.Key].EmptyIfNull();
+                var kValues = other.YValues[kVp.Key].EmptyIfNull();
 
                 if (!kVp.Value.EmptyIfNull().SequenceEqual(kValues))
                 {

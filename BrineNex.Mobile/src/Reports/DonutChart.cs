@@ -198,12 +198,12 @@ namespace BrineNex.Mobile.Reports
             // 180 offset the first slice centres at 225 degrees.
             double rotationAngle = Math.Atan((double)canvas.Height / (double)canvas.Width) * 180 / Math.PI;
 
-            double aa = 180 + rotationAngle; // adjustmentAngle
+            double adjustmentAngle = 180 + rotationAngle;
             // Half of the first item's sweep is subtracted so that the slice is centred on the
             // adjustment angle, not started at it.
-            float tho = 360 * datasetItem.Percent * 0.5F;
+            float halfSweepAngle = 360 * datasetItem.Percent * 0.5F;
 
-            return (float)aa - tho;
+            return (float)adjustmentAngle - halfSweepAngle;
         }
     }
 }
