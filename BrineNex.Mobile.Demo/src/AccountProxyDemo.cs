@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.Demo
 			{
 				// Awaits a short delay so the demo sign-in stays asynchronous like a real network
 				// call; cancelling the token makes it throw instead of returning a result.
-				await TaskEx.Delay(100, cancellationToken);
+				await TaskEx.Delay(Delay, cancellationToken);
 				// The Account initializer sets properties on the instance the DTO constructor
 				// creates rather than assigning a new one, so it needs Account to be non-null
 				// after construction.

@@ -39,7 +39,7 @@ namespace BrineNex.Mobile.Demo
 
             // A short delay keeps demo calls asynchronous like the live service; cancelling the
             // token ends it with a cancellation exception before any list is built.
-            await System.Threading.Tasks.TaskEx.Delay(100, cancellationToken);
+            await System.Threading.Tasks.TaskEx.Delay(Delay, cancellationToken);
 
             var actions = new List<Common.Communications.Models.ActionDTO>();
             

@@ -67,7 +67,7 @@ namespace BrineNex.Mobile.Demo
             }
             // The short delay stands in for network latency and lets a cancelled token end the
             // call with a cancellation, as a real request would.
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
             return new ProxyResult<List<BusErrorDTO>>(true, 200, result);
         }
 
@@ -79,7 +79,7 @@ namespace BrineNex.Mobile.Demo
             // multiplicity are passed, and no sample fault is changed by it.
             if (!AppState.Value.DemoMode) return await m_busErrorProxy.Reset(authToken, gatewayId, faultIndex, multiplicity, cancellationToken);
             
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
             return new ProxyResult<Null>(true, 200, Null.Instance);
         }
         
@@ -136,7 +136,7 @@ namespace BrineNex.Mobile.Demo
                 // every device regardless of its time zone.
                 result.Each(x=> x.LocalTime = x.UtcTime);
             }
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
             return new ProxyResult<List<ErrorEventDTO>>(true, 200, result);
         }
         

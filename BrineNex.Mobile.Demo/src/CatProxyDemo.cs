@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Demo
             {
                 // Demo mode only simulates latency and stores nothing; readOnly is ignored.
                 // Cancelling during the 100 ms delay throws instead of returning a result.
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
                 return new ProxyResult<Null>(true, 200, Null.Instance);
             }
 

@@ -122,7 +122,7 @@ namespace BrineNex.Mobile.Demo
 			{
 				// Nothing is stored in demo mode; the delay only imitates a round trip and ends
 				// early with cancellation.
-				await TaskEx.Delay(100, cancellationToken);
+				await TaskEx.Delay(Delay, cancellationToken);
 				return new ProxyResult<Null>(true, 200, null);
 			}
 		}

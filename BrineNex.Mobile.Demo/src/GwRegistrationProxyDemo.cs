@@ -60,7 +60,7 @@ namespace BrineNex.Mobile.Demo
             {
                 // Short delay mimics network latency and still honours cancellation, throwing if
                 // the token is cancelled before success is returned.
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
                 // Reports HTTP 200 with no payload without contacting the service, so nothing is
                 // actually registered.
                 return new ProxyResult<Null>(true, (int)HttpStatusCode.OK, Null.Instance);

@@ -41,7 +41,7 @@ namespace BrineNex.Mobile.Demo
 			// The short pause makes demo replies arrive asynchronously, the way network replies
 			// do. Cancelling the token during the pause makes the returned task cancelled instead
 			// of successful.
-			await TaskEx.Delay( 100, cancellationToken );
+			await TaskEx.Delay( Delay, cancellationToken );
 
 			// In demo mode the version always counts as accepted, whatever operating system,
 			// version or id is passed.
@@ -56,7 +56,7 @@ namespace BrineNex.Mobile.Demo
             if ( AppState._.DemoMode == false )
                 return await m_mobileAppProxy.Register( authToken, registrationDTO, cancellationToken );
 
-            await TaskEx.Delay( 100, cancellationToken );
+            await TaskEx.Delay( Delay, cancellationToken );
 
             // Registration is never sent anywhere in demo mode. The arguments, including the
             // token, are ignored.
@@ -71,7 +71,7 @@ namespace BrineNex.Mobile.Demo
             if ( AppState._.DemoMode == false )
                 return await m_mobileAppProxy.Unregister( authToken, registrationId, cancellationToken );
 
-            await TaskEx.Delay( 100, cancellationToken );
+            await TaskEx.Delay( Delay, cancellationToken );
 
             return new ProxyResult<Null>( success: true, statusCode: 200, result: Null.Instance );
         }
@@ -81,7 +81,7 @@ namespace BrineNex.Mobile.Demo
             if ( AppState._.DemoMode == false )
                 return await m_mobileAppProxy.MobileDebugProperties( cancellationToken );
 
-            await TaskEx.Delay( 100, cancellationToken );
+            await TaskEx.Delay( Delay, cancellationToken );
 
             // An empty properties object is returned, so callers see only the DTO's default
             // values.
@@ -157,7 +157,7 @@ namespace BrineNex.Mobile.Demo
                     correlationId, like, review, cancellationToken );
             }
 
-            await TaskEx.Delay( 100, cancellationToken );
+            await TaskEx.Delay( Delay, cancellationToken );
 
             return new ProxyResult<Null>( success: true, statusCode: 200, result: Null.Instance );
         }

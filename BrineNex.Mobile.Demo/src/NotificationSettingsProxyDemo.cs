@@ -32,7 +32,7 @@ namespace BrineNex.Mobile.Demo
 
             // A 100 ms pause imitates network latency; cancelling the token during the pause makes
             // the call end as cancelled instead of returning the canned result.
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
             // Create test result
             var res = new ProxyResult<EngagementNotificationSettingsDto>(true, 200, new EngagementNotificationSettingsDto { notifyEngagementByPush = true });
             return res;
@@ -46,7 +46,7 @@ namespace BrineNex.Mobile.Demo
                 return res1;
             }
             // Nothing is stored in demo mode, so the isActive value sent here is discarded.
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
             // Create test result
             var res = new ProxyResult<Null>(true, 200, Null.Instance);
             return res;

@@ -46,7 +46,7 @@ namespace BrineNex.Mobile.Demo {
             if (AppState._.DemoMode) {
                 // The delay observes the cancellation token, so a cancelled call ends with a
                 // cancelled task before any database read or result.
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 // The capacity of 1 is only a starting size; the list grows with every stored
                 // plant, and an empty table yields an empty array with a success result.
@@ -78,7 +78,7 @@ namespace BrineNex.Mobile.Demo {
         /// </summary>
         public async Task<ProxyResult<Null>> RenamePlant(AuthToken authToken, string gatewayId, string plantName, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null);
             }
@@ -89,7 +89,7 @@ namespace BrineNex.Mobile.Demo {
         // Demo
         public async Task<ProxyResult<Null>> SetLocation(AuthToken authToken, string gatewayId, LocationDTO location, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null);
             }
@@ -100,7 +100,7 @@ namespace BrineNex.Mobile.Demo {
         public async Task<ProxyResult<List<BusDeviceInfoDTO>>> BusDevices(AuthToken authToken, string gatewayId, System.Globalization.CultureInfo culture,
             CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
                 var list = new List<BusDeviceInfoDTO>();
 
                 // A single fixed boiler is returned for every gateway; gatewayId and culture are
@@ -116,7 +116,7 @@ namespace BrineNex.Mobile.Demo {
         // Demo
         public async Task<ProxyResult<Null>> SetConsumptionsSettings(AuthToken authToken, string gatewayId, ConsumptionsSettingsDTO consumptionSettings, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null);
             }
@@ -127,7 +127,7 @@ namespace BrineNex.Mobile.Demo {
         // Demo
         public async Task<ProxyResult<ConsumptionsSettingsDTO>> GetConsumptionsSettings(AuthToken authToken, string gatewayId, RemotePlantFeaturesDTO features, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 // The settings row is read by gateway id without a fallback; unlike Features,
                 // which uses GetOrDefault, nothing here handles a missing row before its fields
@@ -151,7 +151,7 @@ namespace BrineNex.Mobile.Demo {
         // Demo
         public async Task<ProxyResult<GatewayInfoDTO>> GatewayInfo(AuthToken authToken, string gatewayId, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 // Only IsOnline is set, so demo gateways always look online and the other fields
                 // keep their defaults.
@@ -168,7 +168,7 @@ namespace BrineNex.Mobile.Demo {
         // Demo
         public async Task<ProxyResult<Null>> SetMeasurementSystem(AuthToken authToken, string gatewayId, eMeasurementSystemDTO measurementSystem, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
             }
@@ -178,7 +178,7 @@ namespace BrineNex.Mobile.Demo {
 
         public async Task<ProxyResult<Null>> SetGmapsLocation(AuthToken authToken, string gatewayId, GoogleMapsDataDTO GoogleMapsData, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
             }
@@ -188,7 +188,7 @@ namespace BrineNex.Mobile.Demo {
 
         public async Task<ProxyResult<Null>> RenamePlantEtc(AuthToken authToken, string gatewayId, RenamePlantEtcDTO renamePlantEtcDTO, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
             }
@@ -201,7 +201,7 @@ namespace BrineNex.Mobile.Demo {
         /// </summary>
         public async Task<ProxyResult<RemotePlantFeaturesDTO>> Features(AuthToken authToken, string gatewayId, bool eagerMode, CancellationToken cancellationToken) {
             if (AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 // GetOrDefault lets a gateway with no stored features still produce a features
                 // object, which the zone list is then attached to.
@@ -221,7 +221,7 @@ namespace BrineNex.Mobile.Demo {
         // Demo
         public async Task<ProxyResult<Null>> Reset(AuthToken authToken, string gatewayId, eGwResetTypeDTO type, CancellationToken cancellationToken) {
             if(AppState._.DemoMode) {
-                await TaskEx.Delay(100, cancellationToken);
+                await TaskEx.Delay(Delay, cancellationToken);
 
                 return new ProxyResult<Null>(true, HttpStatusCode.OK, null); // Just to test
             }

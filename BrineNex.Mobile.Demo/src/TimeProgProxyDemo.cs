@@ -37,7 +37,7 @@ namespace BrineNex.Mobile.Demo
             if (!AppState.Value.DemoMode) return await m_timeProgProxy.GetTimeProgs(authToken, gatewayId, progIds, cancellationToken);
 
             // Cancelling during this pause throws and no result is built.
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
 
             var tpMap = new Dictionary<eProgId, PackedWeeklyPlanDTO>();
 
@@ -61,7 +61,7 @@ namespace BrineNex.Mobile.Demo
             if (!AppState.Value.DemoMode) return await m_timeProgProxy.SetTimeProg(authToken, gatewayId, progId, packedWeeklyPlan, cancellationToken);
 
             // The schedule is not stored, so a later GetTimeProgs still returns the old plan.
-            await TaskEx.Delay(100, cancellationToken);
+            await TaskEx.Delay(Delay, cancellationToken);
 
             return new ProxyResult<UtilsLite.Null>(true, 200, null);
         }

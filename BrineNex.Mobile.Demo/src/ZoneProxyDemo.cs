@@ -47,7 +47,7 @@ namespace BrineNex.Mobile.Demo
 			// Every demo command waits 100 ms before answering so the app sees a short round trip;
 			// cancellation during the wait ends the call with a cancelled task instead of a
 			// result.
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			return new ProxyResult<Null>(true, StatusCode.OK, null);
 		}
 
@@ -56,7 +56,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.SetTemperatures(authToken, gatewayId, zoneNumber, newTemperatures, oldTemperatures, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			return new ProxyResult<Null>(true, StatusCode.OK, null);
 		}
 
@@ -65,7 +65,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.SetDeroga(authToken, gatewayId, zoneNumber, newDeroga, oldDeroga, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			return new ProxyResult<Null>(true, StatusCode.OK, null);
 		}
 
@@ -74,7 +74,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.RenameZone(authToken, gatewayId, zoneNumber, zoneName, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			return new ProxyResult<Null>(true, StatusCode.OK, null);
 		}
 
@@ -83,7 +83,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.SetFireplace(authToken, gatewayId, zoneNumber, newExpiresOn, oldExpiresOn, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			return new ProxyResult<Null>(true, StatusCode.OK, null);
 		}
 
@@ -91,7 +91,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.SetPilot(authToken, gatewayId, zoneNumber, on, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			return new ProxyResult<Null>(true, StatusCode.OK, null);
 		}
 
@@ -100,7 +100,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.EnableOrDisableGeofenceDeroga(authToken, gatewayId, zoneNumber, enabled, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			// In demo mode the geofence flag is persisted to the local store, unlike the other
 			// write commands, so later reads of the zone show the new setting. The store write
 			// happens only after the delay, so a cancelled call changes nothing.
@@ -117,7 +117,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.NameOptions(authToken, gatewayId, culture, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			// Name options in demo mode ignore the culture argument and come from the demo text
 			// provider.
 			return new ProxyResult<List<string>>(true, StatusCode.OK, DemoTextProvider._.ZoneNames());
@@ -127,7 +127,7 @@ namespace BrineNex.Mobile.Demo
 		{
 			if (!AppState._.DemoMode)
 				return await m_zoneProxy.GetData(authToken, gatewayId, zoneNumber, cancellationToken);
-			await TaskEx.Delay(100, cancellationToken);
+			await TaskEx.Delay(Delay, cancellationToken);
 			var zoneData = Database._.ZoneData.Get(gatewayId, zoneNumber);
 
 			// An enabled override whose expiry time has passed is reported as disabled, so the

@@ -68,7 +68,7 @@ namespace BrineNex.Mobile.Bridge.WiFiConfiguration
 
         private static bool _IsOreoOrAbove
         {
-            get { return (int)Build.VERSION.SdkInt >= 26; }
+            get { return Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O; }
         }
 
         public string CurrentGateway()

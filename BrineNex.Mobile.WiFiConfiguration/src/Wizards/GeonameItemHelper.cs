@@ -14,8 +14,8 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
             {
                 return new GeonameDTO()
                 {
-                    Id = -1,
-                    Name = "__UNDEFINED__"
+                    Id = GeonameItem.UndefinedId,
+                    Name = GeonameItem.UndefinedName
                 };
             }
 

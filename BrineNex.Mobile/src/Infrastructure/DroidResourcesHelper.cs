@@ -13,7 +13,7 @@ namespace BrineNex.Mobile.Infrastructure
 		{
 			// Below API 24 the theme is ignored, so themed colour attributes resolve against the
 			// application theme only.
-			if ((int)Build.VERSION.SdkInt < 24)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.N)
 			{
 				var r = Application.Context.Resources;
 				return r.GetColor(resourceId);
@@ -30,7 +30,7 @@ namespace BrineNex.Mobile.Infrastructure
 		/// </summary>
 		public static Drawable GetDrawable(int resourceId, Android.Content.Res.Resources.Theme theme)
 		{
-			if ((int)Build.VERSION.SdkInt < 24)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.N)
 			{
 				return AppCompatDrawableManager.Get().GetDrawable(Application.Context, resourceId);
 			}

@@ -47,8 +47,8 @@ namespace BrineNex.Mobile.Infrastructure
         /// <summary>
         /// Evaluated on each access; SDK 23 is the first level with Hour and Minute.
         /// </summary>
-        static bool _IsMarshmallowOrAbove => (int) Android.OS.Build.VERSION.SdkInt >=
-                                             (int) Android.OS.BuildVersionCodes.M;
+        static bool _IsMarshmallowOrAbove => Android.OS.Build.VERSION.SdkInt >=
+                                             Android.OS.BuildVersionCodes.M;
 
         #endregion
     }

@@ -224,7 +224,7 @@ namespace BrineNex.Mobile.Reports {
         /// return immediately.
         /// </summary>
         void _FixAndroidBugs() {
-            if ((int)Build.VERSION.SdkInt > 11) {
+            if (Build.VERSION.SdkInt > BuildVersionCodes.Honeycomb) {
                 return;
             }
             FindViewById<RadioButton>(Resource.Id.charts_maintenance_radioButton).SetBackgroundResource(Resources.GetIdentifier
