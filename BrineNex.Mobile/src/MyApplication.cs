@@ -1188,15 +1188,11 @@ namespace BrineNex.Mobile
         /// </summary>
         public static void SignalUnhandledException(Exception exception)
         {
-            var sdkVersion = ms_sdkVersion;
-            var manufacturer = ms_manufacturer;
-            var model = ms_model;
-
             // If the assembly has no version, the version field in the flag line is left empty.
             var versionName = global::System.Reflection.Assembly.GetExecutingAssembly().GetName().Version?.ToString();
 
             var fileContent =
-                $"{MyApplication.AppId} {versionName} {DateTime.UtcNow.ToGeneralLongTimeString()} (android|{sdkVersion}|{manufacturer}|{model})";
+                $"{MyApplication.AppId} {versionName} {DateTime.UtcNow.ToGeneralLongTimeString()} (android|{ms_sdkVersion}|{ms_manufacturer}|{ms_model})";
             global::System.IO.File.WriteAllText(ms_appPaths.UnhandledExceptionsFlagFilePath, fileContent);
 
             ExceptionManager.NotifyUnhandledException(exception);

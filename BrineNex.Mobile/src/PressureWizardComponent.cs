@@ -58,8 +58,7 @@ namespace BrineNex.Mobile
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
-            var fragment = (AndroidX.Fragment.App.Fragment)base.InstantiateItem(container, position);
-            return fragment;
+            return base.InstantiateItem(container, position);
         }
 
         /// <summary>

@@ -135,7 +135,7 @@ namespace BrineNex.Mobile.WiFiConfiguration.Wizards
 
                     // When cancelled, this delay throws and ends the loop through the finally
                     // block.
-                    await TaskEx.Delay((int)wiFiScanInterval.TotalMilliseconds, token).ConfigureAwait(false);
+                    await TaskEx.Delay(wiFiScanInterval, token).ConfigureAwait(false);
                 }
             }
             finally

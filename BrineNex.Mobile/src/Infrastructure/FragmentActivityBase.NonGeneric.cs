@@ -676,7 +676,7 @@ namespace BrineNex.Mobile.Infrastructure
         {
             if (_HideKeyboardWhenTappingOutOfEditableViews)
             {
-                var imm = (InputMethodManager)(GetSystemService(InputMethodService) as InputMethodManager);
+                var imm = GetSystemService(InputMethodService) as InputMethodManager;
                 foreach (
                     var view in FindViewById<ViewGroup>(Android.Resource.Id.Content).Descendants()
                                     .Where(x => x is EditText))
