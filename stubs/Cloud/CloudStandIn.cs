@@ -1,4 +1,4 @@
-// Stand-in for the cloud API that the app's proxies (part 007) call; the cloud commands the plants'
+// Stand-in for the cloud API that the app's communication proxies call; the cloud commands the plants'
 // gateways and is not rebuilt here. It answers as an HTTP proxy on 127.0.0.1 (Listener), from its state
 // (CloudState: seeded by the data file cloud.json, kept in a state file in the app's data folder),
 // through the routes of its areas (Routes, Areas/). The same proxy reaches the new gateway of the

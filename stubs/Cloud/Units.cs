@@ -2,7 +2,7 @@
 // and reads. The gateways keep them in °C; a call names the system the app shows (the query's umsys,
 // "si" or "us", which the app's proxies set from the plant's measurement system), and the cloud answers
 // and reads that call's temperatures in it: in °F, a temperature is °C × 9/5 + 32 and a step × 9/5, in
-// tenths of a degree as the app's own converters (part 004) count them; one sent in °F is kept in
+// tenths of a degree as the app's own unit-of-measure converters count them; one sent in °F is kept in
 // hundredths of a °C, so that it reads back as sent. A call with no umsys (the BSB calls, whose screens
 // show °C) is answered in °C.
 using System;

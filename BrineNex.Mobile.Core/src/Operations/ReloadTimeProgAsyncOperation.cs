@@ -111,7 +111,8 @@ namespace BrineNex.Mobile.Core.Operations
 					// TryGet may return nothing, but pf is only dereferenced for cooling programs.
 					PlantFeatures pf = Database._.PlantFeatures.TryGet( m_appState.CurrentGatewayId );
 
-					// SPECS_1_13_10 - issue #2119
+					// A cooling program of a plant with distinct heating and cooling setpoints loads the
+					// cooling setpoints; any other program loads the winter and summer ones.
 					if( m_progId.IsCoolingProg() && pf != null && pf.HasDistinctHeatCoolSetpoints )
 						getItemsRes = await _GetDataItems( token, zone, eDataItemId.SpTempWinterCool, eDataItemId.SpTempSummerCool );
 					else
