@@ -66,9 +66,8 @@ namespace BrineNex.Mobile.Core.WiFiConfiguration
         //IClonable
         public Option<T> Clone()
         {
-            // The options list is copied but IsHexEncoded is not carried over, so a clone always
-            // reads false.
-            return new Option<T> {Value = Value, Options = Options.ToList()};
+            // The options list is copied and IsHexEncoded carried over, as WiFiCfgOption does.
+            return new Option<T> {Value = Value, Options = Options.ToList(), IsHexEncoded = IsHexEncoded};
         }
 
         object ICloneable.Clone()

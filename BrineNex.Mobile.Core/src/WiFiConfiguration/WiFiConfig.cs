@@ -168,8 +168,7 @@ namespace BrineNex.Mobile.Core.WiFiConfiguration
                 GatewaySerial = GatewaySerial,
                 Key = Key,
                 Password = Password,
-                // Copied by hand: Option.Clone drops IsHexEncoded.
-                Ssid = new Option<string> {Value = Ssid.Value, Options = Ssid.Options.ToList(), IsHexEncoded = Ssid.IsHexEncoded},
+                Ssid = Ssid.Clone(),
                 StaticIpConfig = StaticIpConfig == null ? null : StaticIpConfig.Clone(),
                 WepAuth = WepAuth.Clone()
             };
