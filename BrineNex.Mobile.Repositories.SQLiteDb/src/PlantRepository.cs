@@ -47,6 +47,7 @@ namespace BrineNex.Mobile.Repositories.SQLiteDb
                 m_database.BsbPlantData.RemoveWhere(x => x.GatewayId == gatewayId);
                 m_database.BsbZoneData.RemoveWhere(x => x.GatewayId == gatewayId);
                 m_database.PlantPreferences.RemoveWhere(x => x.GatewayId == gatewayId);
+                m_database.PlantFeatures.RemoveWhere(x => x.GatewayId == gatewayId);
 
                 return removed;
             }

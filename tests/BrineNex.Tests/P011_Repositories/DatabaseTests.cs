@@ -115,6 +115,17 @@ namespace BrineNex.Tests.P011_Repositories
             Assert.Equal("Home", m_db.Plants.Get("GW1").Name);
         }
 
+        [Fact]
+        public void RemovedPlantTakesItsFeaturesAlong_SoTheSameGatewayAddedAgainGetsDefaults()
+        {
+            m_db.Plants.AddOrUpdate(_Plant());
+            m_db.PlantFeatures.AddOrUpdate(new PlantFeatures { GatewayId = "GW1", HasBoiler = true });
+            m_db.Plants.Remove(m_db.Plants.Get("GW1"));
+            m_db.Plants.AddOrUpdate(_Plant());
+
+            Assert.False(m_db.PlantFeatures.GetOrDefault("GW1").HasBoiler);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
