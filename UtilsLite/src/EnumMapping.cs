@@ -138,9 +138,10 @@ namespace UtilsLite
             {
                 Check.That<PreCondition> ().WithId ("150113222448").IsTrue (EnumHelper<TSource>.Contains (source));
 
-                // Overwrites any earlier mapping for this source. Pairings made after _DestSet was
-                // first used do not show up in MissingMappings.
+                // Overwrites any earlier mapping for this source, and marks the destination as
+                // handled for MissingMappings.
                 m_mapping.m_source2destMap[source.ToString ()] = m_destination.ToString ();
+                m_mapping._DestSet.Add (m_destination.ToString ());
                 return m_mapping;
             }
         }

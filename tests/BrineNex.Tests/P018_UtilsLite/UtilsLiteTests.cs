@@ -81,5 +81,14 @@ namespace BrineNex.Tests.P018_UtilsLite
             EnumMapper.RegisterMappingFunc<eP018Source, eP018Dest>((s, fallback) => s == eP018Source.Gamma ? eP018Dest.Alpha : fallback);
             Assert.Equal(eP018Dest.Alpha, EnumMapper.Map(eP018Source.Gamma).To<eP018Dest>());
         }
+
+        [Fact]
+        public void EnumMapping_PairMadeAfterAnIgnore_IsNotReportedMissing()
+        {
+            var mapping = new EnumMapping<eP018Dest, eP018Source>().Ignore(eP018Source.None);
+            mapping.Pair(eP018Source.Gamma).With(eP018Dest.Beta);
+
+            Assert.Empty(mapping.MissingMappings());
+        }
     }
 }
