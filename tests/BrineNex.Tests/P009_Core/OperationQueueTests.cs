@@ -7,6 +7,7 @@ using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Operations;
+using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Repositories.SQLiteDb;
@@ -116,6 +117,16 @@ namespace BrineNex.Tests.P009_Core
             Assert.Equal((mode, ePlantMode.Winter), ((ePlantMode)proxy.Args[2], (ePlantMode)proxy.Args[3]));
             Assert.Equal(mode, m_db.PlantData.Get(m_gw).PlantMode.Value);
             Assert.Null(m_db.PlantData.Get(m_gw).HolidayUntil);
+        }
+
+        [Fact]
+        public void FreshPlantDataFromBsdIsStaleForTheSlowPolicyWhenBsdIsNotAccepted()
+        {
+            var policy = (SlowCacheExpirationPolicy)Activator.CreateInstance(typeof(SlowCacheExpirationPolicy), nonPublic: true);
+            (policy.AppState, policy.Database, policy.Clock) = (new ReadOnlyAppState(new AppState()), m_db, new MockClock());
+            var data = new PlantData { GatewayId = m_gw, FromBsd = true, LastUpdate = policy.Clock.UtcNow };
+
+            Assert.Equal((true, false), (policy.IsExpired(data, false), policy.IsExpired(data, true)));
         }
 
         /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>

@@ -63,6 +63,9 @@ namespace BrineNex.Mobile.Core.Services.CachePolicies
 
         protected override bool _DoCheckIfEspired(PlantData data, Plant plant, bool useBsd)
         {
+            if (!useBsd && data.FromBsd)
+                return true;
+
             var diffLimit = AppState.AppOptions.QuickCacheExpiration ? TimeSpan.FromMinutes(2) : TimeSpan.FromMinutes(15);
             return Clock.UtcNow.Subtract(data.LastUpdate) > diffLimit;
         }
