@@ -282,6 +282,7 @@ namespace BrineNex.Mobile.Core.Services
                 // The hybrid items are already mapped to Evo2 here. The caller maps them again
                 // with the same flag.
                 yield return eMenuItem.HybridSystemTankChargeMode.ToEvo2( features.IsEvo2);
+                yield return eMenuItem.HybridSystemHybridMode.ToEvo2( features.IsEvo2);
                 yield return eMenuItem.HybridSystemQuiet.ToEvo2( features.IsEvo2);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models.Remote;
@@ -7,6 +8,7 @@ using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
 using BrineNex.Mobile.Core.Operations;
+using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Entities;
 using BrineNex.Mobile.Entities.Repos;
@@ -127,6 +129,16 @@ namespace BrineNex.Tests.P009_Core
             var data = new PlantData { GatewayId = m_gw, FromBsd = true, LastUpdate = policy.Clock.UtcNow };
 
             Assert.Equal((true, false), (policy.IsExpired(data, false), policy.IsExpired(data, true)));
+        }
+
+        [Fact]
+        public void AHybridPlantsStoredHybridModeIsReadIntoItsAdvancedSettings()
+        {
+            m_db.PlantFeatures.AddOrUpdate(new PlantFeatures { GatewayId = m_gw, IsHybridSystem = true });
+            m_db.MenuItemInfos.AddOrUpdate(new MenuItemInfo { GatewayId = m_gw, MenuItem = eMenuItem.HybridSystemHybridMode, IsEnum = true, Value = (decimal)eHybridMode.OnlyHp,
+                Options = new Dictionary<int, string> { [0] = "Auto", [1] = "OnlyBoiler", [2] = "OnlyHp" } });
+
+            Assert.Equal(eHybridMode.OnlyHp, new MenuItemService().GetHybridAdvSettings(m_db.Plants.Get(m_gw)).HybridMode.Value);
         }
 
         /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>
