@@ -173,7 +173,7 @@ namespace BrineNex.Mobile.Demo
 
 			Kwh.AddRange(Kwh);
 			numMonthsBack = (int) (60 * fillPercentage);
-			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, (int)(15*fillPercentage)), FirstXValue=Clock.Value.Now.Date.AddDays(-numMonthsBack), Kind=eSequenceKind.Solar, GatewayId=gatewayId };
+			yield return new Sequence(){ Period=eSequencePeriod.Last30Days, YValues=Kwh.GetRange(0, numMonthsBack), FirstXValue=Clock.Value.Now.Date.AddDays(-numMonthsBack), Kind=eSequenceKind.Solar, GatewayId=gatewayId };
 
 			Kwh = new List<decimal>(7){ 9, 8, 2, 8, 8, 8, 6};
 			numMonthsBack     = (int) (7 * fillPercentage);

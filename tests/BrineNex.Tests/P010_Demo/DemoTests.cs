@@ -83,5 +83,15 @@ namespace BrineNex.Tests.P010_Demo
             var expected = fillers.Single(f => f.GetType() == fillerType).CreateSequences(features, 1).Select(s => (s.Kind, s.Period)).Distinct().OrderBy(x => x);
             Assert.Equal(expected, Db.Sequences.Where(gatewayId).Select(s => (s.Kind, s.Period)).OrderBy(x => x));
         }
+
+        [Fact]
+        public void TheDemoMonthOfSolarProductionRunsUpToTodayAsTheMonthOfConsumptionDoes()
+        {
+            var filler = ((IEnumerable<SequencesFillerBase>)ms_services[typeof(IEnumerable<SequencesFillerBase>)]).OfType<BoilerSequencesFiller>().Single();
+            var month = filler.CreateSequences(Db.PlantFeatures.Get("GALEVO"), 1).Where(s => s.Period == eSequencePeriod.Last30Days).ToDictionary(s => s.Kind);
+
+            Assert.Equal(DateTime.Today, month[eSequenceKind.Ch].FirstXValue.AddDays(month[eSequenceKind.Ch].YValues.Count));
+            Assert.Equal(DateTime.Today, month[eSequenceKind.Solar].FirstXValue.AddDays(month[eSequenceKind.Solar].YValues.Count));
+        }
     }
 }
