@@ -79,7 +79,7 @@ namespace BrineNex.Mobile.Entities
             eProgId progId;
             if (isCool)
             {
-                if (virtualInfo.ThermoregModeCool == eVirtThermoregModeCool.OutdoorTempOnly)
+                if (virtualInfo.ThermoregModeCool != eVirtThermoregModeCool.OutdoorTempOnly)
                 {
                     if (zoneMode.IsManual())
                     {
@@ -98,7 +98,7 @@ namespace BrineNex.Mobile.Entities
             else
             {
                 // In heating, both outdoor-only and basic thermoregulation use the offset knob,
-                // unlike cooling, where only outdoor-only goes through the schedule.
+                // unlike cooling, where only outdoor-only does.
                 if (virtualInfo.ThermoregModeHeat == eVirtThermoregModeHeat.OutdoorTempOnly
                  || virtualInfo.ThermoregModeHeat == eVirtThermoregModeHeat.BasicThermoreg)
                 {

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using BrineNex.Common.TimeProg;
 using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Repositories.SQLiteDb;
 using Xunit;
 
@@ -127,6 +128,29 @@ namespace BrineNex.Tests.P011_Repositories
             Assert.Equal(isVirtual, zone.VirtualInfo != null);
             if (isVirtual)
                 Assert.Equal(eVirtHeatRequestMode.ForcingHeatDemand, zone.VirtualInfo.HeatRequestMode);
+        }
+
+        [Theory]
+        [InlineData(ePlantMode.Winter, eDataItemId.VirtTempOffsetHeat)]
+        [InlineData(ePlantMode.Cooling, eDataItemId.VirtTempOffsetCool)]
+        public void AVirtualZoneOnOutdoorTemperatureOnlyIsTurnedByTheOffsetKnob(ePlantMode mode, eDataItemId knob)
+        {
+            ms_services[typeof(IDatabase)] = m_db;
+            try
+            {
+                m_db.Plants.AddOrUpdate(_Plant());
+                m_db.Zones.AddOrUpdate(new Zone { GatewayId = "GW1", ZoneNumber = 1, Name = "Zone 1", IsVirtual = true,
+                    VirtualInfo = new VirtualZoneInfo { ThermoregModeHeat = eVirtThermoregModeHeat.OutdoorTempOnly, ThermoregModeCool = eVirtThermoregModeCool.OutdoorTempOnly } });
+                m_db.DataItems.AddOrUpdate(DataItem.CreateEnum("GW1", 0, eDataItemId.PlantMode, mode));
+                m_db.DataItems.AddOrUpdate(DataItem.CreateBoolean("GW1", 0, eDataItemId.AutomaticThermoregulation, true));
+                m_db.DataItems.AddOrUpdate(DataItem.CreateEnum("GW1", 1, eDataItemId.ZoneMode, eZoneMode.Manual));
+
+                Assert.Equal(knob, new VirtualZonesHelper().KnobDataItem("GW1", 1));
+            }
+            finally
+            {
+                ms_services.TryRemove(typeof(IDatabase), out _);
+            }
         }
 
         [Fact]
