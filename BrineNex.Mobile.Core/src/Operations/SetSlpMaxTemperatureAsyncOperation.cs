@@ -76,9 +76,9 @@ namespace BrineNex.Mobile.Core.Operations
 
 			// The indexer throws if any of these items is missing from the local database for this
 			// gateway.
-			DataItem slpDhwItem = items[eDataItemId.ID41_USER_DHW_COMF_TEMP];
-			DataItem slpDhwEco = items[eDataItemId.ID42_USER_DHW_ECO_TEMP];
-			DataItem slpMaxTemp = items[eDataItemId.ID49_USER_DHW_MAX_TEMP];
+			DataItem slpDhwItem = items[eDataItemId.SlpDhwComfortTemp];
+			DataItem slpDhwEco = items[eDataItemId.SlpDhwEconomyTemp];
+			DataItem slpMaxTemp = items[eDataItemId.SlpDhwTempMax];
 
 			// Clones are taken before any value is changed, so Undo can restore the earlier state.
 			m_prevMaxTempItem = slpMaxTemp.CloneMe();
@@ -110,9 +110,9 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			get
 			{
-				yield return eDataItemId.ID49_USER_DHW_MAX_TEMP;
-				yield return eDataItemId.ID41_USER_DHW_COMF_TEMP;
-				yield return eDataItemId.ID42_USER_DHW_ECO_TEMP;
+				yield return eDataItemId.SlpDhwTempMax;
+				yield return eDataItemId.SlpDhwComfortTemp;
+				yield return eDataItemId.SlpDhwEconomyTemp;
 				// ID40 is only re-synchronized, never written by this operation.
 				yield return eDataItemId.ID40_USER_DHW_TEMP;
 			}

@@ -85,9 +85,9 @@ namespace BrineNex.Mobile.Core.Operations
 					.Where(gatewayId, _ItemsToSync)
 					.ToDictionary(x => x.ItemId);
 
-			DataItem comfortItem = dataItemsByItemId[eDataItemId.AntilegionellaSetpoint];
-			DataItem economyItem = dataItemsByItemId[eDataItemId.EconomySetpoint];
-			DataItem minTempItem = dataItemsByItemId[eDataItemId.MinSetpoint];
+			DataItem comfortItem = dataItemsByItemId[eDataItemId.SlpDhwComfortTemp];
+			DataItem economyItem = dataItemsByItemId[eDataItemId.SlpDhwEconomyTemp];
+			DataItem minTempItem = dataItemsByItemId[eDataItemId.SlpDhwTempMin];
 
 			// We need to backup the previous data to be able to perform "undo" in case the used cancelled the operation
 			m_prevMinTempItem = minTempItem.CloneMe();
@@ -140,9 +140,9 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			get
 			{
-				yield return eDataItemId.MinSetpoint;
-				yield return eDataItemId.AntilegionellaSetpoint;
-				yield return eDataItemId.EconomySetpoint;
+				yield return eDataItemId.SlpDhwTempMin;
+				yield return eDataItemId.SlpDhwComfortTemp;
+				yield return eDataItemId.SlpDhwEconomyTemp;
 				yield return eDataItemId.ReducedSetpoint;
 			}
 		}

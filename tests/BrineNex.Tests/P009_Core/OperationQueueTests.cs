@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using BrineNex.Common.Communications.Models.Remote;
@@ -116,6 +117,26 @@ namespace BrineNex.Tests.P009_Core
             Assert.Equal((mode, ePlantMode.Winter), ((ePlantMode)proxy.Args[2], (ePlantMode)proxy.Args[3]));
             Assert.Equal(mode, m_db.PlantData.Get(m_gw).PlantMode.Value);
             Assert.Null(m_db.PlantData.Get(m_gw).HolidayUntil);
+        }
+
+        /// <summary>Queues (without running) an SLP hot water maximum or minimum set on the items the SLP screen loads.</summary>
+        private void _SetSlpLimit(bool max, decimal value)
+        {
+            foreach (var (id, v) in new[] { (eDataItemId.SlpDhwComfortTemp, 60m), (eDataItemId.SlpDhwEconomyTemp, 42m), (eDataItemId.SlpDhwTempMax, 65m), (eDataItemId.SlpDhwTempMin, 40m) })
+                if (!m_db.DataItems.Where(m_gw, new[] { id }).Any())
+                    m_db.DataItems.AddOrUpdate(DataItem.CreateNumeric(m_gw, 0, id, v, new Range<decimal>(35, 75), 0, 1, "°C"));
+            m_queue.Enqueue(max ? new SetSlpMaxTemperatureAsyncOperation(_Snapshot(), value) : new SetSlpMinTemperatureAsyncOperation(_Snapshot(), value));
+        }
+
+        [Theory]
+        [InlineData(true, 55, 55, 42)]
+        [InlineData(false, 45, 60, 45)]
+        public void An_SLP_hot_water_limit_is_stored_and_moves_comfort_and_economy_within_it(bool max, int value, int comfort, int economy)
+        {
+            _SetSlpLimit(max, value);
+
+            var ids = new[] { eDataItemId.SlpDhwComfortTemp, eDataItemId.SlpDhwEconomyTemp, max ? eDataItemId.SlpDhwTempMax : eDataItemId.SlpDhwTempMin };
+            Assert.Equal(new decimal[] { comfort, economy, value }, ids.Select(id => m_db.DataItems.Get(m_gw, 0, id).Value));
         }
 
         /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>
