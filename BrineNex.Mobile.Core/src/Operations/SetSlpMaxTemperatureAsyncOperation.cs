@@ -124,8 +124,8 @@ namespace BrineNex.Mobile.Core.Operations
 			//   - current op (SetSlpMaxTemperatureAsyncOperation),
 			//   - AND all previous enqueued SetSlpXAsyncOperation WITH REGARD TO CURRENT ITEMS.
 
-			// Thus, SynchronizeDataAsyncOperation must be placed at the end of queue with its eOperationId ARBITRARILY close to that of ReloadData. Hence SynchronizeDataAsyncOperations enqueued earlier (if any) must be removed from the queue and merged with current one.
-			IList<AsyncOperationBase> synchronizationOperations = RemoveFromQueue(eOperationId.ReloadData);
+			// Thus, SynchronizeDataAsyncOperation must be placed at the end of queue. Hence SynchronizeDataAsyncOperations enqueued earlier (if any) must be removed from the queue and merged with current one.
+			IList<AsyncOperationBase> synchronizationOperations = RemoveFromQueue(eOperationId.SynchronizeData);
 			SynchronizeDataAsyncOperation mergedSyncOperation = new SynchronizeDataAsyncOperation(m_appState, _ItemsToSync);
 			foreach (SynchronizeDataAsyncOperation x in synchronizationOperations.OfType<SynchronizeDataAsyncOperation>())
 			{

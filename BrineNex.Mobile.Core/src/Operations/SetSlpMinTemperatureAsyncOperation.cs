@@ -123,7 +123,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// </summary>
 		internal override void OnAfterEnqueue()
 		{
-			var queuedOperations = RemoveFromQueue(eOperationId.SynchronizeDataItems);
+			var queuedOperations = RemoveFromQueue(eOperationId.SynchronizeData);
 			var newMergedOperation = new SynchronizeDataAsyncOperation(m_appState, _ItemsToSync);
 			foreach (SynchronizeDataAsyncOperation op in queuedOperations.OfType<SynchronizeDataAsyncOperation>())
 			{

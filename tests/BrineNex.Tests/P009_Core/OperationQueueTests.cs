@@ -139,6 +139,17 @@ namespace BrineNex.Tests.P009_Core
             Assert.Equal(new decimal[] { comfort, economy, value }, ids.Select(id => m_db.DataItems.Get(m_gw, 0, id).Value));
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Two_SLP_hot_water_limits_set_in_a_row_leave_one_read_back(bool max)
+        {
+            _SetSlpLimit(max, 55);
+            _SetSlpLimit(max, 50);
+
+            Assert.Single(m_queue.PendingOperations().OfType<SynchronizeDataAsyncOperation>());
+        }
+
         /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>
         public class Recorder : DispatchProxy
         {
