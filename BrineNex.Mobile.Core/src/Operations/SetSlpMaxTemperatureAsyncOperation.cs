@@ -113,8 +113,8 @@ namespace BrineNex.Mobile.Core.Operations
 				yield return eDataItemId.SlpDhwTempMax;
 				yield return eDataItemId.SlpDhwComfortTemp;
 				yield return eDataItemId.SlpDhwEconomyTemp;
-				// ID40 is only re-synchronized, never written by this operation.
-				yield return eDataItemId.ID40_USER_DHW_TEMP;
+				// The desired temperature is only re-synchronized, never written by this operation.
+				yield return eDataItemId.SlpDesiredDhwTemp;
 			}
 		}
 

@@ -134,7 +134,7 @@ namespace BrineNex.Mobile.Core.Operations
 		}
 
 		/// <summary>
-		/// ReducedSetpoint is synced too, even though this operation never changes it.
+		/// The desired temperature is synced too, even though this operation never changes it.
 		/// </summary>
 		private IEnumerable<eDataItemId> _ItemsToSync
 		{
@@ -143,7 +143,7 @@ namespace BrineNex.Mobile.Core.Operations
 				yield return eDataItemId.SlpDhwTempMin;
 				yield return eDataItemId.SlpDhwComfortTemp;
 				yield return eDataItemId.SlpDhwEconomyTemp;
-				yield return eDataItemId.ReducedSetpoint;
+				yield return eDataItemId.SlpDesiredDhwTemp;
 			}
 		}
 

@@ -136,5 +136,18 @@ namespace BrineNex.Tests.P005_App
             var items = SignedIn.Plant(data, "F0AD4E0A93A4")["items"];
             Assert.Equal(new[] { 55m, 45m }, new[] { "SlpDhwComfortTemp", "SlpDhwEconomyTemp" }.Select(id => (decimal)items.Single(i => (string)i["id"] == id)["value"]));
         }
+
+        [Fact]
+        public void SLP_hot_water_maximum_and_minimum_are_set_and_read_back_without_an_error()
+        {
+            var data = SignedIn.Copy();
+            var output = RunIn(data, "click choose-appliance-Villa", "click lyt_dhw_settings", "click LytAccordionMaxTempTitle", "slide sliderValue_slider:3 5",
+                "click slp_slider_save", "wait 5", "click LytAccordionMinTempTitle", "slide sliderValue_slider:4 10", "click slp_slider_save", "wait 5", "views");
+
+            Assert.DoesNotContain("== dialog", output);
+            Assert.Matches("TxtAccordionMaxTemp TextView \"55.0°\"[^=]*TxtAccordionMinTemp TextView \"45.0°\"", LastScreen(output, "SlpDhwActivity"));
+            var items = SignedIn.Plant(data, "F0AD4E0A93A4")["items"];
+            Assert.Equal(new[] { 55m, 45m }, new[] { "SlpDhwTempMax", "SlpDhwTempMin" }.Select(id => (decimal)items.Single(i => (string)i["id"] == id)["value"]));
+        }
     }
 }
