@@ -76,9 +76,9 @@ namespace BrineNex.Mobile.Core.Operations
 
 			// The indexer throws if any of these items is missing from the local database for this
 			// gateway.
-			DataItem slpDhwItem = items[eDataItemId.ID41_USER_DHW_COMF_TEMP];
-			DataItem slpDhwEco = items[eDataItemId.ID42_USER_DHW_ECO_TEMP];
-			DataItem slpMaxTemp = items[eDataItemId.ID49_USER_DHW_MAX_TEMP];
+			DataItem slpDhwItem = items[eDataItemId.SlpDhwComfortTemp];
+			DataItem slpDhwEco = items[eDataItemId.SlpDhwEconomyTemp];
+			DataItem slpMaxTemp = items[eDataItemId.SlpDhwTempMax];
 
 			// Clones are taken before any value is changed, so Undo can restore the earlier state.
 			m_prevMaxTempItem = slpMaxTemp.CloneMe();
@@ -110,11 +110,11 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			get
 			{
-				yield return eDataItemId.ID49_USER_DHW_MAX_TEMP;
-				yield return eDataItemId.ID41_USER_DHW_COMF_TEMP;
-				yield return eDataItemId.ID42_USER_DHW_ECO_TEMP;
-				// ID40 is only re-synchronized, never written by this operation.
-				yield return eDataItemId.ID40_USER_DHW_TEMP;
+				yield return eDataItemId.SlpDhwTempMax;
+				yield return eDataItemId.SlpDhwComfortTemp;
+				yield return eDataItemId.SlpDhwEconomyTemp;
+				// The desired temperature is only re-synchronized, never written by this operation.
+				yield return eDataItemId.SlpDesiredDhwTemp;
 			}
 		}
 
@@ -124,8 +124,8 @@ namespace BrineNex.Mobile.Core.Operations
 			//   - current op (SetSlpMaxTemperatureAsyncOperation),
 			//   - AND all previous enqueued SetSlpXAsyncOperation WITH REGARD TO CURRENT ITEMS.
 
-			// Thus, SynchronizeDataAsyncOperation must be placed at the end of queue with its eOperationId ARBITRARILY close to that of ReloadData. Hence SynchronizeDataAsyncOperations enqueued earlier (if any) must be removed from the queue and merged with current one.
-			IList<AsyncOperationBase> synchronizationOperations = RemoveFromQueue(eOperationId.ReloadData);
+			// Thus, SynchronizeDataAsyncOperation must be placed at the end of queue. Hence SynchronizeDataAsyncOperations enqueued earlier (if any) must be removed from the queue and merged with current one.
+			IList<AsyncOperationBase> synchronizationOperations = RemoveFromQueue(eOperationId.SynchronizeData);
 			SynchronizeDataAsyncOperation mergedSyncOperation = new SynchronizeDataAsyncOperation(m_appState, _ItemsToSync);
 			foreach (SynchronizeDataAsyncOperation x in synchronizationOperations.OfType<SynchronizeDataAsyncOperation>())
 			{

@@ -85,9 +85,9 @@ namespace BrineNex.Mobile.Core.Operations
 					.Where(gatewayId, _ItemsToSync)
 					.ToDictionary(x => x.ItemId);
 
-			DataItem comfortItem = dataItemsByItemId[eDataItemId.AntilegionellaSetpoint];
-			DataItem economyItem = dataItemsByItemId[eDataItemId.EconomySetpoint];
-			DataItem minTempItem = dataItemsByItemId[eDataItemId.MinSetpoint];
+			DataItem comfortItem = dataItemsByItemId[eDataItemId.SlpDhwComfortTemp];
+			DataItem economyItem = dataItemsByItemId[eDataItemId.SlpDhwEconomyTemp];
+			DataItem minTempItem = dataItemsByItemId[eDataItemId.SlpDhwTempMin];
 
 			// We need to backup the previous data to be able to perform "undo" in case the used cancelled the operation
 			m_prevMinTempItem = minTempItem.CloneMe();
@@ -123,7 +123,7 @@ namespace BrineNex.Mobile.Core.Operations
 		/// </summary>
 		internal override void OnAfterEnqueue()
 		{
-			var queuedOperations = RemoveFromQueue(eOperationId.SynchronizeDataItems);
+			var queuedOperations = RemoveFromQueue(eOperationId.SynchronizeData);
 			var newMergedOperation = new SynchronizeDataAsyncOperation(m_appState, _ItemsToSync);
 			foreach (SynchronizeDataAsyncOperation op in queuedOperations.OfType<SynchronizeDataAsyncOperation>())
 			{
@@ -134,16 +134,16 @@ namespace BrineNex.Mobile.Core.Operations
 		}
 
 		/// <summary>
-		/// ReducedSetpoint is synced too, even though this operation never changes it.
+		/// The desired temperature is synced too, even though this operation never changes it.
 		/// </summary>
 		private IEnumerable<eDataItemId> _ItemsToSync
 		{
 			get
 			{
-				yield return eDataItemId.MinSetpoint;
-				yield return eDataItemId.AntilegionellaSetpoint;
-				yield return eDataItemId.EconomySetpoint;
-				yield return eDataItemId.ReducedSetpoint;
+				yield return eDataItemId.SlpDhwTempMin;
+				yield return eDataItemId.SlpDhwComfortTemp;
+				yield return eDataItemId.SlpDhwEconomyTemp;
+				yield return eDataItemId.SlpDesiredDhwTemp;
 			}
 		}
 
