@@ -453,8 +453,9 @@ namespace BrineNex.Mobile
         }
 
         /// <summary>
-        /// Describes the weekly programme edited on this screen. Sunday and its buffer twin are not
-        /// listed and throw like any other unlisted programme.
+        /// Describes the weekly programme edited on this screen, among them each programme that
+        /// TimeProgChangeTempViewModelFactory takes: hot water, a zone's heating or cooling
+        /// programme and a buffer programme. Any other programme throws.
         /// </summary>
         string _TemperatureDescription(PlantFeatures features)
         {
@@ -469,12 +470,28 @@ namespace BrineNex.Mobile
                 case eProgId.Dhw:
                     return GetString(Resource.String.s_weekProgDhwWithoutSilence);
 
+                case eProgId.ChZn1:
+                case eProgId.ChZn2:
+                case eProgId.ChZn3:
+                case eProgId.ChZn4:
+                case eProgId.ChZn5:
+                case eProgId.ChZn6:
+                case eProgId.CoolZn1:
+                case eProgId.CoolZn2:
+                case eProgId.CoolZn3:
+                case eProgId.CoolZn4:
+                case eProgId.CoolZn5:
+                case eProgId.CoolZn6:
+                    return GetString(Resource.String.s_weekProgHeatCoolWithoutSilence);
+
                 case eProgId.BufferMon:
                 case eProgId.BufferTue:
                 case eProgId.BufferWed:
                 case eProgId.BufferThu:
                 case eProgId.BufferFri:
                 case eProgId.BufferSat:
+                case eProgId.Extra1:
+                case eProgId.Extra2:
                     // Buffer programmes mention priority only when the plant has separate heating
                     // and cooling setpoints.
                     if (features.HasDistinctHeatCoolSetpoints)
