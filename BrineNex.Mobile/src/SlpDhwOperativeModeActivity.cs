@@ -62,22 +62,22 @@ namespace BrineNex.Mobile
 			_SetToolbarAsActionBar(true);
 			_SetActionBarTitle(Resources.GetString(Resource.String.ev_menu_operative_mode));
 
+			var itemsAsJson      = Intent.GetStringExtra(IntentKeys.ItemsAsJson);
+			var selectedItemJson = Intent.GetStringExtra(IntentKeys.SelectedItem);
+			var greenTempJson = Intent.GetStringExtra(IntentKeys.GreenTemperature);
+
+			// The JSON object's keys are enum names. Its values become the row titles and the
+			// confirmation titles.
+			m_items             = JsonConvert.DeserializeObject<Dictionary<eSlpOperMode, string>>(itemsAsJson).ToDictionary(x => x.Key, x => x.Value);
+			// The selected mode arrives as its integer value, not its name.
+			m_selectedItem      = (eSlpOperMode)JsonConvert.DeserializeObject<int>(selectedItemJson);
+			m_greenTemperature  = JsonConvert.DeserializeObject<int>(greenTempJson);
+
 			// The fragment manager re-adds the item fragments itself after recreation. Adding them
 			// again here would duplicate the list, so this runs once per state.
 			if (!_State.RunOnce)
 			{
 				_State.RunOnce = true;
-
-				var itemsAsJson      = Intent.GetStringExtra(IntentKeys.ItemsAsJson);
-				var selectedItemJson = Intent.GetStringExtra(IntentKeys.SelectedItem);
-				var greenTempJson = Intent.GetStringExtra(IntentKeys.GreenTemperature);
-
-				// The JSON object's keys are enum names. Its values become the row titles and the
-				// confirmation titles.
-				m_items             = JsonConvert.DeserializeObject<Dictionary<eSlpOperMode, string>>(itemsAsJson).ToDictionary(x => x.Key, x => x.Value);
-				// The selected mode arrives as its integer value, not its name.
-				m_selectedItem      = (eSlpOperMode)JsonConvert.DeserializeObject<int>(selectedItemJson);
-				m_greenTemperature  = JsonConvert.DeserializeObject<int>(greenTempJson);
 
 				var listOptions = FindViewById<LinearLayout>(Resource.Id.itemsList);
 				var transaction = SupportFragmentManager.BeginTransaction();
