@@ -54,14 +54,12 @@ namespace BrineNex.Mobile.Reports
         }
         /// <summary>
         /// Formats the X axis from Labels by index. Negative indexes and indexes past the end
-        /// produce an empty label. On a YAxis the value is shown as a temperature, converted for
-        /// plants that use the US measurement system.
+        /// produce an empty label. On a YAxis the value is shown as a temperature, as it is: the
+        /// right axis bounds and the line are already converted for plants that use the US
+        /// measurement system.
         /// </summary>
         private class MyXLabelFormatter: ValueFormatter
         {
-            public readonly Injectable< ReadOnlyAppState > AppState    = new Injectable< ReadOnlyAppState >();
-            public readonly Injectable< IDatabase > Database    = new Injectable< IDatabase >();
-
             public override string GetAxisLabel( float value , AxisBase axis )
             {
                 if( value < 0 )
@@ -79,17 +77,6 @@ namespace BrineNex.Mobile.Reports
                 if( axis is YAxis )
                 {
                     double temperature = value;
-                    if( AppState._.HasCurrentGateway )
-                    {
-                        string gatewayId   = AppState._.CurrentGatewayId;
-                        var    measurementsSystem = Database._.Plants.Get( gatewayId ).MeasurementSystem;
-                        if( measurementsSystem == BrineNex.Mobile.Entities.eMeasurementSystem.UsCustomary )
-                        {
-                            // Converts to US customary units, with the last argument used as a 0.5
-                            // step.
-                            temperature = TemperatureValueConverter.ToUsCustomary( value , true , 0.5 );
-                        }
-                    }
                     return TemperatureFormatter.FormatTemperature( temperature , 1 , "°" );
                 }
                 return value.ToString();
