@@ -78,7 +78,7 @@ namespace BrineNex.Mobile.TimeProgramming
             }
             else
             {
-                comfortTempTextView.SetTextColor(this.Resources.GetColor(Resource.Color.temp_selected_text));
+                economyTempTextView.SetTextColor(this.Resources.GetColor(Resource.Color.temp_selected_text));
                 economyTempTextView.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.temperature_left_unselected));
                 comfortTempTextView.SetTextColor(Color.ParseColor("#576066"));
                 comfortTempTextView.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.temperature_left_selected));
