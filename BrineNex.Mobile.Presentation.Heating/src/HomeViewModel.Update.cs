@@ -263,8 +263,9 @@ namespace BrineNex.Mobile.Presentation.Heating
                            && zoneData.Deroga.Enabled == true
                            && zoneData.Deroga.ExpiresOn > localTime;
 
-      // Holiday takes precedence over cooling, and cooling over the plant mode. Any plant mode not
-      // listed below throws an exception.
+      // Holiday takes precedence over cooling, and cooling over the plant mode. Time mode heats on
+      // the zones' programs, so it shows as Winter. Any plant mode not listed below throws an
+      // exception.
       if (IsHoliday.Value)
       {
         OperativeMode.Value = eOperMode.Holiday;
@@ -278,6 +279,7 @@ namespace BrineNex.Mobile.Presentation.Heating
         switch (plantData.PlantMode.Value)
         {
           case ePlantMode.Winter:
+          case ePlantMode.Automatic:
             OperativeMode.Value = eOperMode.Winter;
             break;
           case ePlantMode.Summer:

@@ -132,6 +132,30 @@ namespace BrineNex.Tests.P012_Presentation
         }
 
         [Fact]
+        public async Task APlantInTimeModeShowsItsHomeAsHeating()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var plantData = Db.PlantData.Get(k_gw);
+            var (mode, until) = (plantData.PlantMode.Value, plantData.HolidayUntil);
+            plantData.PlantMode.Value = ePlantMode.Automatic;
+            plantData.HolidayUntil = null;
+            Db.PlantData.AddOrUpdate(plantData);
+            try
+            {
+                var home = new HomeViewModel(1);
+                home.Refresh();
+
+                Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
+            }
+            finally
+            {
+                plantData.PlantMode.Value = mode;
+                plantData.HolidayUntil = until;
+                Db.PlantData.AddOrUpdate(plantData);
+            }
+        }
+
+        [Fact]
         public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
