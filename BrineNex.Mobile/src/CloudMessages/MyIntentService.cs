@@ -80,7 +80,9 @@ namespace BrineNex.Mobile.CloudMessages
 
                 else // FCM notifications
                 {
-                    _HandleMessage(ctx, intent);
+                    // Waited for, as the job ends when this method returns: the service may then
+                    // stop before the message's refresh and notification are done.
+                    _HandleMessage(ctx, intent).Wait();
                 }
             }
         }
@@ -155,7 +157,7 @@ namespace BrineNex.Mobile.CloudMessages
         /// whole method, so no later branch runs. The try/catch is the only handler for failures,
         /// including those after an await.
         /// </summary>
-        private async void _HandleMessage(Context context, Intent intent)
+        private async Task _HandleMessage(Context context, Intent intent)
         {
             try
             {

@@ -1,6 +1,7 @@
 // Stand-in for the services, notifications and alarms of Mono.Android (not served here):
 // nothing is scheduled or shown here; posted notifications are kept for the host and queued
-// job work runs at once. The app's own services are made, started and destroyed on the UI thread.
+// job work runs at once, on a worker thread. The app's own services are made, started and destroyed
+// on the UI thread.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -178,14 +179,19 @@ namespace AndroidX.Core.App
         protected JobIntentService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         protected abstract void OnHandleWork(Intent intent);
         public override IBinder OnBind(Intent intent) => null;
-        /// <summary>The work runs at once, on the calling thread, in a new instance of the service.</summary>
+        /// <summary>The work runs at once in a new instance of the service, on a worker thread as on a phone (so
+        /// an await in it does not resume on the UI thread); a caller on the UI thread keeps running that thread
+        /// meanwhile. The job ends, and the service is destroyed, when OnHandleWork returns.</summary>
         public static void EnqueueWork(Context context, Java.Lang.Class cls, int jobId, Intent work) => EnqueueWork(context, cls.Type, jobId, work);
         public static void EnqueueWork(Context context, Type type, int jobId, Intent work)
         {
             var service = (JobIntentService)Activator.CreateInstance(type);
             service.Attach(context);
             service.OnCreate();
-            service.OnHandleWork(work);
+            var job = System.Threading.Tasks.Task.Run(() => service.OnHandleWork(work));
+            while (!job.IsCompleted)
+                if (UiThread.IsUiThread) UiThread.Pump(TimeSpan.FromMilliseconds(10)); else job.Wait();
+            job.GetAwaiter().GetResult();
             service.OnDestroy();
         }
     }
