@@ -99,10 +99,9 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
       UnitOfMeasure.Value = m_plant.MeasurementSystem;
 
       CorF = UnitOfMeasure.Value == eMeasurementSystem.Metric ? "°C" : "°F";
-      // Thresholds are given in the plant's unit: 10/20/18 °C map to 50/68/64 °F. The 10 is a
-      // difference added to the hot-water recommendation, so in Fahrenheit it becomes 50 rather
-      // than 18.
-      Celsius10 = UnitOfMeasure == eMeasurementSystem.Metric ? 10 : 50;
+      // Thresholds are given in the plant's unit: 20/18 °C map to 68/64 °F. The 10 is a
+      // difference added to the hot-water recommendation, so in Fahrenheit it becomes 18.
+      Celsius10 = UnitOfMeasure == eMeasurementSystem.Metric ? 10 : 18;
       Celsius20 = UnitOfMeasure == eMeasurementSystem.Metric ? 20 : 68;
       Celsius18 = UnitOfMeasure == eMeasurementSystem.Metric ? 18 : 64;
 

@@ -156,6 +156,28 @@ namespace BrineNex.Tests.P012_Presentation
         }
 
         [Fact]
+        public void ProactiveSavingAddsTheHotWaterMarginAsADifferenceOnAFahrenheitPlant()
+        {
+            var plant = Db.Plants.Get(k_gw);
+            var system = plant.MeasurementSystem;
+            plant.MeasurementSystem = eMeasurementSystem.UsCustomary;
+            Db.Plants.AddOrUpdate(plant);
+            try
+            {
+                var saving = new BrineNex.Mobile.Presentation.Heating.Consumptions.ConsumptionProactiveSavingViewModel();
+                saving.Refresh();
+
+                // 10 °C more is 18 °F more, not the 50 °F that 10 °C reads as.
+                Assert.Equal(BrineNex.Common.UnitOfMeasures.TempOffsetValueConverter.ToUsCustomary(10m), saving.Celsius10);
+            }
+            finally
+            {
+                plant.MeasurementSystem = system;
+                Db.Plants.AddOrUpdate(plant);
+            }
+        }
+
+        [Fact]
         public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
