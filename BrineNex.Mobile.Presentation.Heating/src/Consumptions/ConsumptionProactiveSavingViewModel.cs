@@ -435,10 +435,10 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         var comfortTemp = (decimal)DhwComfortTemp.Value.Value;
         var economyTemp = (decimal)DhwEconomyTemp.Value.Value;
 
-        // A write happens when ProgState is true or the cached setpoints exceed the limits;
-        // otherwise nothing is sent. Passed values win over the cached ones, so an argument of
-        // null keeps the current setting.
-        if (ProgState.Value || comfortTemp > DhwRecommendedTemp.Value + Celsius10 || economyTemp > DhwRecommendedTemp.Value)
+        // A write happens when DhwState is true (the saving turned off, with the chosen values) or
+        // the cached setpoints exceed the limits; otherwise nothing is sent. Passed values win over
+        // the cached ones, so an argument of null keeps the current setting.
+        if (DhwState.Value || comfortTemp > DhwRecommendedTemp.Value + Celsius10 || economyTemp > DhwRecommendedTemp.Value)
         {
           var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.TimeProg, newComfortTemp ?? comfortTemp, newEconomyTemp ?? economyTemp);
 
@@ -451,7 +451,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
       {
         var cachedLogic = (decimal)DhwTemp.Value.Value;
 
-        if (ProgState.Value || cachedLogic > DhwRecommendedTemp.Value)
+        if (DhwState.Value || cachedLogic > DhwRecommendedTemp.Value)
         {
           {
             var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.Manual, newDhwTemp ?? cachedLogic, null);

@@ -178,6 +178,26 @@ namespace BrineNex.Tests.P012_Presentation
         }
 
         [Fact]
+        public async Task HotWaterSavingTurnedOffSendsTheChosenTemperatures()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var plantData = Db.PlantData.Get(k_gw);
+            plantData.DhwTimeProgComfortTemp.Value = 50;
+            plantData.DhwTimeProgEconomyTemp.Value = 45;
+            Db.PlantData.AddOrUpdate(plantData);
+            var saving = new BrineNex.Mobile.Presentation.Heating.Consumptions.ConsumptionProactiveSavingViewModel();
+            saving.Refresh();
+            Assert.True(saving.DhwState.Value);
+
+            // Turned off, with the temperatures chosen in its popup, while the zones are not all on their programs.
+            _ = saving.ChangeDhw(null, 52, 44);
+            Assert.True((await _RunQueued<SetDhwTemperatureAsyncOperation>()).Result.Success);
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            Assert.Equal(52, Db.PlantData.Get(k_gw).DhwTimeProgComfortTemp.Value);
+            Assert.Equal(44, Db.PlantData.Get(k_gw).DhwTimeProgEconomyTemp.Value);
+        }
+
+        [Fact]
         public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
