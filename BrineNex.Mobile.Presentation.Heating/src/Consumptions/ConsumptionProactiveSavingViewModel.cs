@@ -99,10 +99,9 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
       UnitOfMeasure.Value = m_plant.MeasurementSystem;
 
       CorF = UnitOfMeasure.Value == eMeasurementSystem.Metric ? "°C" : "°F";
-      // Thresholds are given in the plant's unit: 10/20/18 °C map to 50/68/64 °F. The 10 is a
-      // difference added to the hot-water recommendation, so in Fahrenheit it becomes 50 rather
-      // than 18.
-      Celsius10 = UnitOfMeasure == eMeasurementSystem.Metric ? 10 : 50;
+      // Thresholds are given in the plant's unit: 20/18 °C map to 68/64 °F. The 10 is a
+      // difference added to the hot-water recommendation, so in Fahrenheit it becomes 18.
+      Celsius10 = UnitOfMeasure == eMeasurementSystem.Metric ? 10 : 18;
       Celsius20 = UnitOfMeasure == eMeasurementSystem.Metric ? 20 : 68;
       Celsius18 = UnitOfMeasure == eMeasurementSystem.Metric ? 18 : 64;
 
@@ -436,10 +435,10 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
         var comfortTemp = (decimal)DhwComfortTemp.Value.Value;
         var economyTemp = (decimal)DhwEconomyTemp.Value.Value;
 
-        // A write happens when ProgState is true or the cached setpoints exceed the limits;
-        // otherwise nothing is sent. Passed values win over the cached ones, so an argument of
-        // null keeps the current setting.
-        if (ProgState.Value || comfortTemp > DhwRecommendedTemp.Value + Celsius10 || economyTemp > DhwRecommendedTemp.Value)
+        // A write happens when DhwState is true (the saving turned off, with the chosen values) or
+        // the cached setpoints exceed the limits; otherwise nothing is sent. Passed values win over
+        // the cached ones, so an argument of null keeps the current setting.
+        if (DhwState.Value || comfortTemp > DhwRecommendedTemp.Value + Celsius10 || economyTemp > DhwRecommendedTemp.Value)
         {
           var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.TimeProg, newComfortTemp ?? comfortTemp, newEconomyTemp ?? economyTemp);
 
@@ -452,7 +451,7 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
       {
         var cachedLogic = (decimal)DhwTemp.Value.Value;
 
-        if (ProgState.Value || cachedLogic > DhwRecommendedTemp.Value)
+        if (DhwState.Value || cachedLogic > DhwRecommendedTemp.Value)
         {
           {
             var op = new SetDhwTemperatureAsyncOperation(snapshot, SetDhwTemperatureAsyncOperation.eTempKind.Manual, newDhwTemp ?? cachedLogic, null);

@@ -132,6 +132,72 @@ namespace BrineNex.Tests.P012_Presentation
         }
 
         [Fact]
+        public async Task APlantInTimeModeShowsItsHomeAsHeating()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var plantData = Db.PlantData.Get(k_gw);
+            var (mode, until) = (plantData.PlantMode.Value, plantData.HolidayUntil);
+            plantData.PlantMode.Value = ePlantMode.Automatic;
+            plantData.HolidayUntil = null;
+            Db.PlantData.AddOrUpdate(plantData);
+            try
+            {
+                var home = new HomeViewModel(1);
+                home.Refresh();
+
+                Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
+            }
+            finally
+            {
+                plantData.PlantMode.Value = mode;
+                plantData.HolidayUntil = until;
+                Db.PlantData.AddOrUpdate(plantData);
+            }
+        }
+
+        [Fact]
+        public void ProactiveSavingAddsTheHotWaterMarginAsADifferenceOnAFahrenheitPlant()
+        {
+            var plant = Db.Plants.Get(k_gw);
+            var system = plant.MeasurementSystem;
+            plant.MeasurementSystem = eMeasurementSystem.UsCustomary;
+            Db.Plants.AddOrUpdate(plant);
+            try
+            {
+                var saving = new BrineNex.Mobile.Presentation.Heating.Consumptions.ConsumptionProactiveSavingViewModel();
+                saving.Refresh();
+
+                // 10 °C more is 18 °F more, not the 50 °F that 10 °C reads as.
+                Assert.Equal(BrineNex.Common.UnitOfMeasures.TempOffsetValueConverter.ToUsCustomary(10m), saving.Celsius10);
+            }
+            finally
+            {
+                plant.MeasurementSystem = system;
+                Db.Plants.AddOrUpdate(plant);
+            }
+        }
+
+        [Fact]
+        public async Task HotWaterSavingTurnedOffSendsTheChosenTemperatures()
+        {
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            var plantData = Db.PlantData.Get(k_gw);
+            plantData.DhwTimeProgComfortTemp.Value = 50;
+            plantData.DhwTimeProgEconomyTemp.Value = 45;
+            Db.PlantData.AddOrUpdate(plantData);
+            var saving = new BrineNex.Mobile.Presentation.Heating.Consumptions.ConsumptionProactiveSavingViewModel();
+            saving.Refresh();
+            Assert.True(saving.DhwState.Value);
+
+            // Turned off, with the temperatures chosen in its popup, while the zones are not all on their programs.
+            _ = saving.ChangeDhw(null, 52, 44);
+            Assert.True((await _RunQueued<SetDhwTemperatureAsyncOperation>()).Result.Success);
+            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
+            Assert.Equal(52, Db.PlantData.Get(k_gw).DhwTimeProgComfortTemp.Value);
+            Assert.Equal(44, Db.PlantData.Get(k_gw).DhwTimeProgEconomyTemp.Value);
+        }
+
+        [Fact]
         public async Task TimeProgramTemperaturesEditedAreSentThroughTheQueueAndReadBack()
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
