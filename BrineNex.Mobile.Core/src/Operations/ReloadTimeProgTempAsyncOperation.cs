@@ -75,6 +75,12 @@ namespace BrineNex.Mobile.Core.Operations
 			yield return eDataItemId.SettableTemperatureUpperLimitWhileHeating;
 			yield return eDataItemId.SpTempWinterCool;
 			yield return eDataItemId.SpTempSummerCool;
+			yield return eDataItemId.ChTimeProgComfortTemp;
+			yield return eDataItemId.ChTimeProgEconomyTemp;
+			yield return eDataItemId.VirtChTimeProgComfortTemp;
+			yield return eDataItemId.VirtChTimeProgEconomyTemp;
+			yield return eDataItemId.ChSetpointTimeProgCoolingConfort;
+			yield return eDataItemId.ChSetpointTimeProgCoolingEconomy;
 		}
 
 		public override bool ExplicitlyRequestedByUser { get { return m_explicitlyRequestedByUser; } }

@@ -533,6 +533,13 @@ namespace BrineNex.Mobile.Entities.Infrastructure
                 case eDataItemId.GetZoneGreenWarmLevelString:
                 case eDataItemId.BsbZoneData:
                 case eDataItemId.BsbHolidays:
+                // Zone items of the time program temperatures.
+                case eDataItemId.ChTimeProgComfortTemp:
+                case eDataItemId.ChTimeProgEconomyTemp:
+                case eDataItemId.VirtChTimeProgComfortTemp:
+                case eDataItemId.VirtChTimeProgEconomyTemp:
+                case eDataItemId.ChSetpointTimeProgCoolingConfort:
+                case eDataItemId.ChSetpointTimeProgCoolingEconomy:
 					return true;
 
                 default:

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using static BrineNex.Tests.P005_App.DemoHost;
 
@@ -46,6 +47,19 @@ namespace BrineNex.Tests.P005_Screens3
             var reread = LastScreen(output, "SliderDialogActivity");
             Assert.Contains("txtValue TextView \"59°\"", reread);
             Assert.DoesNotContain("\"57°\"", reread);
+        }
+
+        [Fact]
+        public void A_heating_zone_program_comfort_temperature_is_changed_and_read_back()
+        {
+            var data = P005_App.SignedIn.Copy();
+            var output = RunIn(data, "click lyt_item_time_prog", "click zoneName:1", "click ctvClose", "click btnChangeTemp",
+                "slide sldValue:3 24", "click btnOk", "wait 6", "click btnChangeTemp");
+
+            Assert.Contains("txtDescription TextView \"s_weekProgHeatCoolWithoutSilence\"", output);
+            Assert.Contains("txtValue TextView \"22.0°\"", LastScreen(output, "SliderDialogActivity"));
+            Assert.Equal(22m, (decimal)P005_App.SignedIn.Plant(data, "F0AD4E0A1B2C")["items"]
+                .Single(i => (string)i["id"] == "ZoneComfortTemp" && (int)i["zone"] == 1)["value"]);
         }
 
         /// <summary>The rows of one day on the week program as the host printed them.</summary>
