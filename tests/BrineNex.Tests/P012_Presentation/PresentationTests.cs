@@ -104,24 +104,18 @@ namespace BrineNex.Tests.P012_Presentation
             Assert.Equal(target, home.DesiredTemp.Value);
         }
 
-        [Fact]
-        public async Task APlantSwitchedOffWithAHolidayStillStoredShowsOff()
+        /// <summary>Refreshes the view models over zone 1's stored plant data with the given mode and holiday end, then restores both.</summary>
+        private async Task _WithPlantMode(ePlantMode newMode, DateTime? newUntil, Action check)
         {
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
             var plantData = Db.PlantData.Get(k_gw);
             var (mode, until) = (plantData.PlantMode.Value, plantData.HolidayUntil);
-            plantData.PlantMode.Value = ePlantMode.Off;
-            plantData.HolidayUntil = DateTime.Today.AddDays(3);
+            plantData.PlantMode.Value = newMode;
+            plantData.HolidayUntil = newUntil;
             Db.PlantData.AddOrUpdate(plantData);
             try
             {
-                var modes = new OperativeModeViewModel();
-                modes.Refresh();
-                var home = new HomeViewModel(1);
-                home.Refresh();
-
-                Assert.Equal(OperativeModeViewModel.eOperMode.Off, modes.Mode.Value);
-                Assert.Equal(HomeViewModel.eOperMode.Off, home.OperativeMode.Value);
+                check();
             }
             finally
             {
@@ -132,28 +126,25 @@ namespace BrineNex.Tests.P012_Presentation
         }
 
         [Fact]
-        public async Task APlantInTimeModeShowsItsHomeAsHeating()
+        public Task APlantSwitchedOffWithAHolidayStillStoredShowsOff() => _WithPlantMode(ePlantMode.Off, DateTime.Today.AddDays(3), () =>
         {
-            Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
-            var plantData = Db.PlantData.Get(k_gw);
-            var (mode, until) = (plantData.PlantMode.Value, plantData.HolidayUntil);
-            plantData.PlantMode.Value = ePlantMode.Automatic;
-            plantData.HolidayUntil = null;
-            Db.PlantData.AddOrUpdate(plantData);
-            try
-            {
-                var home = new HomeViewModel(1);
-                home.Refresh();
+            var modes = new OperativeModeViewModel();
+            modes.Refresh();
+            var home = new HomeViewModel(1);
+            home.Refresh();
 
-                Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
-            }
-            finally
-            {
-                plantData.PlantMode.Value = mode;
-                plantData.HolidayUntil = until;
-                Db.PlantData.AddOrUpdate(plantData);
-            }
-        }
+            Assert.Equal(OperativeModeViewModel.eOperMode.Off, modes.Mode.Value);
+            Assert.Equal(HomeViewModel.eOperMode.Off, home.OperativeMode.Value);
+        });
+
+        [Fact]
+        public Task APlantInTimeModeShowsItsHomeAsHeating() => _WithPlantMode(ePlantMode.Automatic, null, () =>
+        {
+            var home = new HomeViewModel(1);
+            home.Refresh();
+
+            Assert.Equal(HomeViewModel.eOperMode.Winter, home.OperativeMode.Value);
+        });
 
         [Fact]
         public void ProactiveSavingAddsTheHotWaterMarginAsADifferenceOnAFahrenheitPlant()
