@@ -206,8 +206,9 @@ namespace BrineNex.Mobile.Core.Operations
 					x.Cancel();
 				});
 				// Every queued operation is told to cancel, but only cancellable ones are dropped;
-				// the rest stay queued and still run.
-				m_operations.RemoveWhere((x) => x.IsCancellable);
+				// the rest stay queued and still run. The running one stays at the head until the
+				// processing loop removes it.
+				m_operations.RemoveWhere((x) => x.IsCancellable && !ReferenceEquals(x, m_currentOperation));
 				_RaisePendingOperationsChangedAsync();
 			}
 		}
@@ -377,11 +378,12 @@ namespace BrineNex.Mobile.Core.Operations
 		{
 			lock (m_operations)
 			{
+				// Setting m_quit back to false lets a stopped queue start again, and keeps a loop that
+				// is still finishing its operation after Stop running.
+				m_quit = false;
 				if (m_running)
 					return;
-				m_quit = false;
 				m_running = true;
-				// Setting m_quit back to false lets a stopped queue start again.
 				Task.Factory.StartNew(_Process, TaskCreationOptions.LongRunning);
 			}
 		}

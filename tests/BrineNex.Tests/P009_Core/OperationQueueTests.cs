@@ -173,6 +173,58 @@ namespace BrineNex.Tests.P009_Core
             Assert.Single(m_queue.PendingOperations().OfType<SynchronizeDataAsyncOperation>());
         }
 
+        /// <summary>An operation that says when it starts and runs until its gate opens or it is cancelled.</summary>
+        private class Gated : AsyncOperationBase
+        {
+            public readonly TaskCompletionSource Started = new TaskCompletionSource(), Gate = new TaskCompletionSource();
+            private readonly bool m_cancellable;
+
+            public Gated(AppStateSnapshot appState, bool cancellable = true) : base(eOperationId.SynchronizeData, appState) { m_cancellable = cancellable; }
+
+            public override bool IsCancellable => m_cancellable;
+
+            protected override async Task<IResultInfo<Null>> _DoRunAsync()
+            {
+                Started.TrySetResult();
+                await Gate.Task.WaitAsync(m_cancellationTokenSource.Token);
+                return ResultInfo.Success();
+            }
+        }
+
+        [Fact]
+        public async Task Cancelling_while_an_operation_runs_keeps_the_waiting_operation_that_cannot_be_cancelled()
+        {
+            var (running, waiting) = (new Gated(_Snapshot()), new Gated(_Snapshot(), cancellable: false));
+            waiting.Gate.SetResult();
+            m_queue.Enqueue(running);
+            m_queue.Enqueue(waiting);
+            m_queue.Start();
+            await running.Started.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            m_queue.CancelPendingOperations();
+
+            await waiting.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal((true, false), (running.Cancelled, waiting.Cancelled));
+        }
+
+        [Fact]
+        public async Task The_queue_stopped_and_started_again_while_an_operation_runs_goes_on_running_operations()
+        {
+            var (first, next) = (new Gated(_Snapshot()), new Gated(_Snapshot()));
+            m_queue.Enqueue(first);
+            m_queue.Start();
+            await first.Started.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            m_queue.Stop();
+            m_queue.Start();
+            first.Gate.SetResult();
+            next.Gate.SetResult();
+            m_queue.Enqueue(next);
+
+            await next.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.True(m_queue.Running);
+        }
+
         /// <summary>Stands for a proxy: keeps the arguments of the last call and answers 200 or 500.</summary>
         public class Recorder : DispatchProxy
         {
