@@ -94,15 +94,16 @@ namespace BrineNex.Mobile.Presentation.Heating {
 					EmailButtonSwitch.Value = _initEmailValue;
 				}
 				else {
-					PushButtonSwitch.Value = false;
-					EmailButtonSwitch.Value = false;
+					PushButtonSwitch.Value = _initPushValue = false;
+					EmailButtonSwitch.Value = _initEmailValue = false;
 				}
 			}
 			catch (Exception) {
 				// Network errors, timeouts and other exceptions all end with both toggles off, as
-				// when the service reports a failure.
-				PushButtonSwitch.Value = false;
-				EmailButtonSwitch.Value = false;
+				// when the service reports a failure; the baseline follows, so an unchanged screen
+				// saves nothing.
+				PushButtonSwitch.Value = _initPushValue = false;
+				EmailButtonSwitch.Value = _initEmailValue = false;
 			}
 		}
 
@@ -172,16 +173,16 @@ namespace BrineNex.Mobile.Presentation.Heating {
 					 // A missing flag from the service shows as on here, but any failed request
 					 // shows it as off.
 					 EnergyTipsButtonSwitch.Value = ((bool?)preferences.Result.notifyEngagementByPush) ?? true;
-					// The baseline is set only on success, so after a failure a later save
-					// compares against the older value.
 					_initEnergyTipsValue = EnergyTipsButtonSwitch.Value;
 				}
 				else {
-					EnergyTipsButtonSwitch.Value = false;
+					// After a failure the baseline follows the toggle, so an unchanged screen
+					// saves nothing.
+					EnergyTipsButtonSwitch.Value = _initEnergyTipsValue = false;
 				}
 			}
 			catch (Exception) {
-				EnergyTipsButtonSwitch.Value = false;
+				EnergyTipsButtonSwitch.Value = _initEnergyTipsValue = false;
 			}
 		}
 	}

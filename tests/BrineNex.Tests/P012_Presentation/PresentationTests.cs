@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using BrineNex.Common.Communications.Models.Remote;
 using BrineNex.Mobile.Communications;
 using BrineNex.Mobile.Communications.Proxies;
 using BrineNex.Mobile.Core;
@@ -13,6 +14,7 @@ using BrineNex.Mobile.Core.Services;
 using BrineNex.Mobile.Core.Services.CachePolicies;
 using BrineNex.Mobile.Demo;
 using BrineNex.Mobile.Entities;
+using BrineNex.Mobile.Entities.Dtos;
 using BrineNex.Mobile.Entities.Repos;
 using BrineNex.Mobile.Presentation.Heating;
 using Xunit;
@@ -186,6 +188,58 @@ namespace BrineNex.Tests.P012_Presentation
             Assert.True((await new ZoneService().GetData(ms_token, k_gw, 1, CacheExpirationPolicy.AlwaysExpired, CancellationToken.None, null)).Success);
             Assert.Equal(52, Db.PlantData.Get(k_gw).DhwTimeProgComfortTemp.Value);
             Assert.Equal(44, Db.PlantData.Get(k_gw).DhwTimeProgEconomyTemp.Value);
+        }
+
+        /// <summary>Stands for the alert settings services: all alerts on while reachable, else a failure; counts the writes.</summary>
+        private class AlertSettingsCloud : IErrorNotificationSettingsProxy, INotificationSettingsProxy
+        {
+            public bool Reachable = true;
+            public int Writes;
+
+            private Task<ProxyResult<T>> _Answer<T>(T value) => Task.FromResult(new ProxyResult<T>(Reachable, Reachable ? 200 : 500, value));
+
+            public Task<ProxyResult<ErrorNotificationSettingsDTO>> GetErrorNotificationSettings(AuthToken authToken, string gatewayId, CancellationToken cancellationToken) =>
+                _Answer(new ErrorNotificationSettingsDTO { NotifyErrorsByPush = true, NotifyErrorsByEmail = true });
+
+            public Task<ProxyResult<ErrorNotificationSettingsDTO>> SetErrorNotificationSettings(AuthToken authToken, string gatewayId, bool pushNotification, bool emailNotification, CancellationToken cancellationToken)
+            {
+                Writes++;
+                return _Answer<ErrorNotificationSettingsDTO>(null);
+            }
+
+            public Task<ProxyResult<EngagementNotificationSettingsDto>> GetEngagementNotificationSettings(AuthToken authToken, string gatewayId, CancellationToken cancellationToken) =>
+                _Answer(new EngagementNotificationSettingsDto { notifyEngagementByPush = true });
+
+            public Task<ProxyResult<UtilsLite.Null>> PostEngagementNotificationSettings(AuthToken authToken, string gatewayId, bool isActive, CancellationToken cancellationToken)
+            {
+                Writes++;
+                return _Answer(UtilsLite.Null.Instance);
+            }
+        }
+
+        [Fact]
+        public async Task AlertSettingsThatFailToLoadAgainAreNotSavedAsOffWhenLeftUnchanged()
+        {
+            var cloud = new AlertSettingsCloud();
+            (ms_services[typeof(IErrorNotificationSettingsProxy)], ms_services[typeof(INotificationSettingsProxy)]) = (cloud, cloud);
+            try
+            {
+                var settings = new ErrorNotificationSettingsViewModel();
+                await settings.RefreshPreferences();
+                await settings.RefreshEnergyTips();
+                cloud.Reachable = false;
+                await settings.RefreshPreferences();
+                await settings.RefreshEnergyTips();
+
+                Assert.True(await settings.SetPreferences());
+                Assert.True(await settings.SetEnergyTips());
+                Assert.Equal(0, cloud.Writes);
+            }
+            finally
+            {
+                ms_services.TryRemove(typeof(IErrorNotificationSettingsProxy), out _);
+                ms_services.TryRemove(typeof(INotificationSettingsProxy), out _);
+            }
         }
 
         [Fact]
