@@ -7,9 +7,9 @@ namespace UtilsLite
     public static class MathEx
     {
         /// <summary>
-        /// Returns the difference divided by the larger of the two signed values, so 10 and 8 give
-        /// 2 / 10 = 0.2. Both values below the tolerance in magnitude count as equal and return
-        /// zero.
+        /// Returns the difference divided by the larger of the two magnitudes, so 10 and 8 give
+        /// 2 / 10 = 0.2, as do -10 and -8. Both values below the tolerance in magnitude count as
+        /// equal and return zero.
         /// </summary>
         public static double RelativeDifference(double x, double y)
         {
@@ -18,7 +18,7 @@ namespace UtilsLite
                 return 0;
             }
 
-            return Math.Abs(x - y) / Math.Max(x, y);
+            return Math.Abs(x - y) / Math.Max(Math.Abs(x), Math.Abs(y));
         }
 
         /// <summary>

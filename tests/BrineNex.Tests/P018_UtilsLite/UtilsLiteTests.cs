@@ -56,6 +56,14 @@ namespace BrineNex.Tests.P018_UtilsLite
             Assert.Null(parser.TryParse(string.Empty, _FromJson));
         }
 
+        [Theory]
+        [InlineData(0, -5, 1)]
+        [InlineData(-10, -8, 0.2)]
+        public void RelativeDifference_DividesByTheLargerMagnitude(double x, double y, double difference)
+        {
+            Assert.Equal(difference, MathEx.RelativeDifference(x, y), 9);
+        }
+
         [Fact]
         public void SettableOnce_KeepsTheFirstValue_AndRefusesASecondSet()
         {
