@@ -136,10 +136,9 @@ namespace BrineNex.Mobile.Geofencing
 					}
 					catch (Exception e)
 					{
+						// The exception is recorded; this callback has no caller to catch it, so
+						// the location settings stay as they are.
 						ExceptionManager.Manage(e);
-						// The exception is recorded and then rethrown to the caller of the
-						// callback.
-						throw;
 					}
 
 					break;
