@@ -15562,6 +15562,11 @@ namespace BrineNex.Mobile
                     return 2131361793;
                 }
             }
+            public static int lato_bold {
+                get {
+                    return 2131361794;
+                }
+            }
         }
 
         public partial class Menu {

@@ -39,8 +39,8 @@ namespace BrineNex.Mobile.Infrastructure
 			switch (font)
 			{
 				case eFontTypes.Regular:
-					// Fonts are loaded from raw resource ids, so these constants must match the
-					// generated resource table.
+					// Fonts are loaded by their generated resource ids, so they follow the resource
+					// table when it is made anew.
 					return ResourcesCompat.GetFont(Application.Context, k_regularFont);
 
 				case eFontTypes.Bold:
@@ -65,7 +65,7 @@ namespace BrineNex.Mobile.Infrastructure
 			}
 		}
 
-		private const int k_boldFont = 2131230720;
-		private const int k_regularFont = 2131230723;
+		private static readonly int k_boldFont = Resource.Font.lato_bold;
+		private static readonly int k_regularFont = Resource.Font.lato_regular;
 	}
 }
