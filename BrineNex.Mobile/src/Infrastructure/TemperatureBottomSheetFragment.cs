@@ -26,6 +26,10 @@ namespace BrineNex.Mobile.Infrastructure
         NumericVariable _numeric;
         string _CorF;
 
+        // Android makes the sheet anew with this constructor when its activity is recreated; the
+        // sheet then has no values to offer and no listener, so it closes.
+        public TemperatureBottomSheetFragment() { }
+
         public TemperatureBottomSheetFragment(NumericVariable numeric, eMeasurementSystem unitOfMeasure): base()
         {
             _numeric = numeric;
@@ -35,6 +39,7 @@ namespace BrineNex.Mobile.Infrastructure
         public override void SetupDialog(Dialog dialog, int style)
         {
             base.SetupDialog(dialog, style);
+            if (_numeric == null) { Dismiss(); return; }
             var contentView = View.Inflate(Context, Resource.Layout.widgets_bottomsheet_temperature, null);
             var context = contentView.Context;
             dialog.SetContentView(contentView);

@@ -284,7 +284,8 @@ namespace Android.Support.V4.App
         public virtual bool Cancelable { get; set; } = true;
         public virtual bool ShowsDialog { get; set; } = true;
         public virtual int Theme { get; private set; }
-        public virtual void SetStyle(int style, int theme) => Theme = theme;
+        int m_style;
+        public virtual void SetStyle(int style, int theme) => (m_style, Theme) = (style, theme);
         public virtual void SetupDialog(Dialog dialog, int style) { }
 
         public virtual void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
@@ -302,6 +303,7 @@ namespace Android.Support.V4.App
             if (ShowsDialog)
             {
                 Dialog = OnCreateDialog(null);
+                SetupDialog(Dialog, m_style);
                 Dialog.SetCancelable(Cancelable);
                 Dialog.OwnerFragment = this;
             }
