@@ -280,6 +280,10 @@ namespace BrineNex.Mobile.Presentation.Heating.Consumptions
             continue;
         }
 
+        // A zone without both setpoints counts as economical, as in the refresh, and is not written.
+        if (comfortItem == null || economyItem == null)
+          continue;
+
         var setComfort = SetDataItem.New(comfortItem, newComfortTemp.Value);
         var setEconomy = SetDataItem.New(economyItem, newEconomyTemp.Value);
 

@@ -40,6 +40,9 @@ namespace BrineNex.Tests.P005_Screens3
             // Switched on, the zones' time program mode is read back when the screen opens again.
             var saving = _Start(Consumptions + "click lyt_recommendations\nclick switchProg\nback\nclick lyt_recommendations\nviews");
             Assert.Contains("switchProg SwitchCompat \"\" [x]", P005_App.DemoHost.LastScreen(saving, "ConsumptionProactiveSavingActivity"));
+            // Economical temperatures turned off with a comfort temperature picked from the sheet.
+            var eco = _Start(Consumptions + "click lyt_recommendations\nclick switchEcoTemp\nclick txtComfortTemp\nclick TemperatureCard:5\nviews\nclick btnDiaOk\nviews");
+            Assert.Contains("txtComfortTemp TextInputEditText \"12°C\"", eco);
         }
 
         [Fact]
