@@ -173,10 +173,13 @@ namespace BrineNex.Tests.P009_Core
             Assert.Single(m_queue.PendingOperations().OfType<SynchronizeDataAsyncOperation>());
         }
 
-        /// <summary>An operation that says when it starts and runs until its gate opens or it is cancelled.</summary>
+        /// <summary>
+        /// An operation that says when it starts and runs until its gate opens or it is cancelled. It waits on a
+        /// pool thread, so the queue's loop never goes on in the test's own thread.
+        /// </summary>
         private class Gated : AsyncOperationBase
         {
-            public readonly TaskCompletionSource Started = new TaskCompletionSource(), Gate = new TaskCompletionSource();
+            public readonly TaskCompletionSource Started = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously), Gate = new TaskCompletionSource();
             private readonly bool m_cancellable;
 
             public Gated(AppStateSnapshot appState, bool cancellable = true) : base(eOperationId.SynchronizeData, appState) { m_cancellable = cancellable; }
@@ -186,7 +189,7 @@ namespace BrineNex.Tests.P009_Core
             protected override async Task<IResultInfo<Null>> _DoRunAsync()
             {
                 Started.TrySetResult();
-                await Gate.Task.WaitAsync(m_cancellationTokenSource.Token);
+                await Task.Run(() => Gate.Task.Wait(m_cancellationTokenSource.Token));
                 return ResultInfo.Success();
             }
         }
