@@ -284,8 +284,7 @@ namespace Android.Support.V4.App
         public virtual bool Cancelable { get; set; } = true;
         public virtual bool ShowsDialog { get; set; } = true;
         public virtual int Theme { get; private set; }
-        int m_style;
-        public virtual void SetStyle(int style, int theme) => (m_style, Theme) = (style, theme);
+        public virtual void SetStyle(int style, int theme) => Theme = theme;
         public virtual void SetupDialog(Dialog dialog, int style) { }
 
         public virtual void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
@@ -303,7 +302,7 @@ namespace Android.Support.V4.App
             if (ShowsDialog)
             {
                 Dialog = OnCreateDialog(null);
-                SetupDialog(Dialog, m_style);
+                SetupDialog(Dialog, StyleNormal);
                 Dialog.SetCancelable(Cancelable);
                 Dialog.OwnerFragment = this;
             }
